@@ -1,0 +1,32 @@
+using System.Windows;
+
+using garviNix.cysaRel.LicenseManager.Utils;
+
+
+namespace garviNix.cysaRel.LicenseManager.Views
+{
+    public partial class TrialRequestView : Window
+    {
+        public TrialRequestView()
+        {
+            InitializeComponent();
+            this.Initialize();
+        }
+
+        private void Initialize()
+        {
+            // Must run after InitializeComponent, which creates lsvPacks.
+            Utilities.Instance.TranslateGridViewColumnsInListView(lsvPacks);
+        }
+
+        /// <summary>
+        /// Setting DialogResult ends the dialog when shown with ShowDialog; other windows only
+        /// close.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = true;
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+#pragma warning disable 1591
+
+namespace zenreZa {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.2.0-preview1.23462.5")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetGeneralFilesInfoForOffice", WrapperNamespace="http://www.garvinix.com/", IsWrapped=true)]
+    public class GetGeneralFilesInfoForOfficeRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=0)]
+        public string strRootFolder;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=1)]
+        public string strInternalDirectoryPath;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=2)]
+        public string strOffice;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=3)]
+        public string strFileSearchPattern;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=4)]
+        public string strMsg;
+        
+        public GetGeneralFilesInfoForOfficeRequest() {
+        }
+        
+        public GetGeneralFilesInfoForOfficeRequest(string strRootFolder, string strInternalDirectoryPath, string strOffice, string strFileSearchPattern, string strMsg) {
+            this.strRootFolder = strRootFolder;
+            this.strInternalDirectoryPath = strInternalDirectoryPath;
+            this.strOffice = strOffice;
+            this.strFileSearchPattern = strFileSearchPattern;
+            this.strMsg = strMsg;
+        }
+    }
+}

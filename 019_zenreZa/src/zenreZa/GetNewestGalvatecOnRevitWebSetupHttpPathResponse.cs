@@ -1,0 +1,24 @@
+namespace zenreZa {
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.2.0-preview1.23462.5")]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetNewestGalvatecOnRevitWebSetupHttpPathResponse", WrapperNamespace="http://www.garvinix.com/", IsWrapped=true)]
+    public class GetNewestGalvatecOnRevitWebSetupHttpPathResponse {
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=0)]
+        public string GetNewestGalvatecOnRevitWebSetupHttpPathResult;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=1)]
+        public string strAdditionalSetupInfo;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=2)]
+        public string strReturnMsg;
+        
+        public GetNewestGalvatecOnRevitWebSetupHttpPathResponse() {
+        }
+        
+        public GetNewestGalvatecOnRevitWebSetupHttpPathResponse(string GetNewestGalvatecOnRevitWebSetupHttpPathResult, string strAdditionalSetupInfo, string strReturnMsg) {
+            this.GetNewestGalvatecOnRevitWebSetupHttpPathResult = GetNewestGalvatecOnRevitWebSetupHttpPathResult;
+            this.strAdditionalSetupInfo = strAdditionalSetupInfo;
+            this.strReturnMsg = strReturnMsg;
+        }
+    }
+}

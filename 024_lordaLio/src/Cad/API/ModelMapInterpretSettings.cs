@@ -1,0 +1,40 @@
+using System;
+
+namespace lordaLio.Cad.API
+{
+    /// <summary>
+    /// Obsolete class, use class CadModelInterpretSettings instead.
+    /// </summary>
+    [Obsolete("Use CadModelInterpretSettings instead.")]
+    public class ModelMapInterpretSettings
+    {
+        /// <summary>
+        /// Resolved entities in map representing a CAD model according to element information.
+        /// Note that stand alone XClips, XRefs like hampers etc. cannot be resolved. 
+        /// </summary>
+        public Boolean ResolveEntitiesByHandle { get; set; }
+        /// <summary>
+        /// Resolve elements handles by stored element Number in each element. If element number is an empty string the handle will be a child of the Model handle element.
+        /// Or a not matched element is found.
+        /// </summary>
+        public Boolean ResolveElementsByNumber { get; set; }
+        /// <summary>
+        /// Set Type name and color from Beam Code, if not set on the current beam type.
+        /// </summary>
+        public Boolean SetBeamTypeNameAndColorFromHsbId { get; set; }
+
+        /// <summary>
+        /// Creates a new settings object each call; any flag added to CadModelInterpretSettings
+        /// must also be copied here or it stays false.
+        /// </summary>
+        public CadModelInterpretSettings ToCadModelInterpretSettings()
+        {
+            return new CadModelInterpretSettings()
+            {
+                ResolveEntitiesByHandle = this.ResolveEntitiesByHandle,
+                ResolveElementsByNumber = this.ResolveElementsByNumber,
+                SetBeamTypeNameAndColorFromHsbId = this.SetBeamTypeNameAndColorFromHsbId
+            };
+        }
+    }
+}
