@@ -520,8 +520,8 @@ namespace syveZo
                 System.IO.Directory.CreateDirectory(ProductManager.Instance.GarviNixTempGarviNixLicenseRegistratorDirPath);
             strGarviNixLicenseRegistratorDownloadedZipFilePath = ProductManager.Instance.GarviNixTempGarviNixLicenseRegistratorDirPath + @"\" +
                 ProductManager.Instance.GarviNixLicenseRegistratorZipFileName;
-            string strFile = CDownloadLocationManager.Instance.GalvatecHTTPRootPath + "/" +
-                ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "/" +
+            string strFile = CDownloadLocationManager.Instance.HsbHTTPRootPath + "/" +
+                ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/" +
                 dl.DirectoryPath + "/" + ProductManager.Instance.GarviNixLicenseRegistratorZipFileName;
             var webpage = new WebPage(strFile);
             if (!webpage.Exists())
@@ -563,7 +563,7 @@ namespace syveZo
             strReturnMsg = "";
             if (!zenraVio.Packing.ZipManager.Instance.UnzipFile(strZipFilePath, pInfo.Parent.FullName, ref strReturnMsg))
             {
-                strReturnMsg = String.Format(lordaLio.Applications.Localisation.Localisation.Translate("|The '{0}' File failed to be unzipped.|"), strZipFilePath);
+                strReturnMsg = String.Format(garviNix.Localisation.Localisation.Translate("|The '{0}' File failed to be unzipped.|"), strZipFilePath);
                 return false;
             }
             return true;
@@ -606,7 +606,7 @@ namespace syveZo
                 return false;
             if (!System.IO.File.Exists(strNewGarviNixLicenseRegistratorDownloadedZipFilePath))
             {
-                strReturnMsg = String.Format(lordaLio.Applications.Localisation.Localisation.Translate("The File '{0}' is not present."), strNewGarviNixLicenseRegistratorDownloadedZipFilePath);
+                strReturnMsg = String.Format(garviNix.Localisation.Localisation.Translate("The File '{0}' is not present."), strNewGarviNixLicenseRegistratorDownloadedZipFilePath);
                 return false;
             }
 

@@ -461,7 +461,7 @@ namespace syveZo
             strError = "";
             bool bAuthorized = AppSecurityConnector.Instance.ActivateLicense(licReg.BaseCode,
                                                                         strStringRequestFP,
-                                                                        FingerPrintSaveMode.SuppliedFileName,
+                                                                        FingerPrintSaveMode.InSpecificFilePath,
                                                                         strCryptKeyFingerPrintFile,
                                                                         true,
                                                                         ref iLicenseId,
@@ -537,7 +537,7 @@ namespace syveZo
             strError = "";
             // Unlike ActivateLicense, ExtendLicense takes no base code.
             bool bResult = AppSecurityConnector.Instance.ExtendLicense(strStringRequestFP, 
-FingerPrintSaveMode.SuppliedFileName, strCryptKeyFingerPrintFile, ref iLicenseId, ref strError);
+FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicenseId, ref strError);
 
             // Error Message from AppSecurityProcessor if they exist
             if (strError.Trim().Length > 0)

@@ -32,7 +32,7 @@ namespace talneNex
             // are added only in a 64-bit process.
             try
             {
-                FillAcadVersionsInstalled(TalneNexSettings.Instance.X86AcadVersions, OSPlatform.x86);
+                FillAcadVersionsInstalled(TalneNexSettings.Instance.X86AcadVersions, OSPlatform.Win32);
             
                 if (ProcessPlatform.Is64Bit())
                 {

@@ -21,7 +21,6 @@ using cysaRelClient;
 using zenraVio;
 using zenraVio.Diagnostics;
 using zenraVio.Applications;
-using zenraVio.Forms;
 using zenraVio.Licensing;
 using zenraVio.Structures;
 using calvaTra.Applications;
@@ -1264,7 +1263,7 @@ namespace talneNex
 
       // Getting the information of the zip files in a dataset from Server.
       DataSet dsZipFiles = zenraVio.WebServices.ValidationService.Instance.GetFilesOfDirectoryTreeX(
-        zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, dl.DirectoryPath,
+        zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, dl.DirectoryPath,
         false, "*.zip");
 
       // Validate if we have zip files from server.
@@ -1412,7 +1411,7 @@ namespace talneNex
         }
 
         // Building URI(encoded paths with http format) for zip file.
-        strDirURI = zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "/" + dl.DirectoryPath;
+        strDirURI = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/" + dl.DirectoryPath;
         strInternalPath = Utilities.GetDirInternalPathFromFileInternalPath(drZipFile["InternalPath"].ToString());
 
         if (strInternalPath.Length > 0)
@@ -1421,8 +1420,8 @@ namespace talneNex
         }
 
         // Building URL(paths with ftp format) for zip file.
-        strFullFileVDirURI = CDownloadLocationManager.Instance.GalvatecFTPRootPath;
-        strFullFileURI = CDownloadLocationManager.Instance.GalvatecHTTPRootPath;
+        strFullFileVDirURI = CDownloadLocationManager.Instance.HsbFTPRootPath;
+        strFullFileURI = CDownloadLocationManager.Instance.HsbHTTPRootPath;
 
         // strDirURI always begins with the internal HTTP path, so both roots are always followed
         // by "/" and the directory URI.

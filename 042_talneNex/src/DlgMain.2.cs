@@ -160,7 +160,7 @@ namespace talneNex
         }
 
         // Method to add all Products based on GALVATEC web site
-        private void AddAllProductsBasedOnGalvatecWebSite()
+        private void AddAllProductsBasedOnHsbWebSite()
         {
             InitializeFields();
             

@@ -139,7 +139,7 @@ namespace talneNex
 
                         else    // it is a wwhdds xml file or a galvatec file setup, so it is in the Server folder
                         {
-                            strUri = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/";       
+                            strUri = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/";       
 
                             strRelPath = cdownloadLocation.DirectoryPath + "/" + zipFileObj.Name;   // for example: GarviNix/2012/GalvatecCADXP2011_12.1.245.0
 
@@ -294,7 +294,7 @@ namespace talneNex
                     catch (Exception)
                     {
                         strMessage = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strBackupFolderPath, "\n\n");
-                        MessageManager.ShowMessage(Application.ProductName, messageType.OkCancel_Error, strMessage);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMessage);
                     }
                 } while (!bDeleteBackupDir);
             }
@@ -476,7 +476,7 @@ namespace talneNex
                     if (!SetupOperations.Instance.InstallJREIfItIsNeeded(oData.CPSubCVersionAssociated.InstallPath))
                     {
                         strMessage = Translator.TM("|The Java Runtime Environment could not be installed.|");
-                        MessageManager.ShowMessage(Application.ProductName, messageType.OK_Warning, strMessage, true);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Warning, strMessage, true);
                     }
                 }
                 finally
@@ -505,7 +505,7 @@ namespace talneNex
                         if (!EvmeDexProcessor.Instance.ExecuteEvmeDex(sPlugInDirPath, ref strError))
                         {
                             strError = Translator.TM("|The Plug In dlls have not run successfully because:|") + "\n\n" + strError;
-                            MessageManager.ShowMessage(Application.ProductName, messageType.OK_Warning, strError);
+                            MessageManager.ShowMessage(Application.ProductName, messageType.Warning, strError);
                         }
                     }
                     finally
@@ -532,7 +532,7 @@ namespace talneNex
             {
                 string strMsg = Translator.TM("|Unzip process failed because:|\n\n");
                 strMsg += zenraVio.Utilities.GetExceptionMsg(ex);
-                MessageManager.ShowMessage(Application.ProductName, messageType.OkOnly_Error, strMsg);
+                MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMsg);
             }
             finally
             {
@@ -555,7 +555,7 @@ namespace talneNex
             if (!File.Exists(strZipFilePath))
             {
                 strMessage = string.Format(Translator.TM("|The zip file {0} is not found.|"), strZipFilePath);
-                MessageManager.ShowMessage(Application.ProductName, messageType.OkCancel_Error, strMessage);
+                MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMessage);
                 return false;
             }
 
@@ -590,7 +590,7 @@ namespace talneNex
                     catch (Exception)
                     {
                         strMessage = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strUnzippedFilesPath, "\n\n");
-                        MessageManager.ShowMessage(Application.ProductName, messageType.OkCancel_Error, strMessage);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMessage);
                     }
                 } while (!bUnzippedFilesTempDir);
             }
@@ -623,7 +623,7 @@ namespace talneNex
             if (!zenraVio.Utilities.CopyDirectory2(tempHdi, installDi, ref strErrorMessage))
             {
                 strMessage = Translator.TM("|talneNex failed to be installed.|\n\n") + strErrorMessage;
-                MessageManager.ShowMessage(Application.ProductName, messageType.OK_Warning, strMessage);
+                MessageManager.ShowMessage(Application.ProductName, messageType.Warning, strMessage);
                 bSuccessUnzippingProccess = false;
             }
 
@@ -638,7 +638,7 @@ namespace talneNex
                 catch (Exception)
                 {
                     strMessage = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strUnzippedFilesPath, "\n\n");
-                    MessageManager.ShowMessage(Application.ProductName, messageType.OkCancel_Error, strMessage);
+                    MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMessage);
                 }
             } while (!bUzippedDir);
 

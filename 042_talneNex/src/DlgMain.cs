@@ -134,7 +134,7 @@ namespace talneNex
 
 		private string m_strLocalServerPath = "";
 		private string m_strZipFileLocationToDownloadedFiles = "";
-		private string m_strFTPSerRootFolder = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath;
+		private string m_strFTPSerRootFolder = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath;
 
 		public string GalvatecInternalUser => "galvatecInternalUser";
 		public string talneNexZipFileName => "Galvatec_Updater.zip";
@@ -248,7 +248,7 @@ namespace talneNex
 
 			if (bNeedLicenseToDownload)
 			{
-				PVsNotificationManager.Instance.RemoveITWProductsNotifierLinkFromStartupDir();
+				PVsNotificationManager.Instance.RemoveCYNEZAProductsNotifierLinkFromStartupDir();
 				m_bnDownload.Enabled = false;
 
 				if (SecurityPortal.IsPassportKeyCreated() == false)
@@ -449,7 +449,7 @@ namespace talneNex
 			
 			// Answering No ends the process. Answering Yes continues with only local-server
 			// updates.
-			if (MessageManager.ShowMessage(Application.ProductName, messageType.YesNo, strMess) == DialogResult.No)
+			if (MessageManager.ShowMessage(Application.ProductName, messageType.Question, strMess) == DialogResult.No)
 			{
 				//	User can cancel or not the process
 				Environment.Exit(1);
@@ -669,7 +669,7 @@ namespace talneNex
 					if (!WebSetupData.WebSetup)
 						strStatus += zenraVio.Translator.TM("\n\n|If you choose not to download these files again, talneNex will not be able to update, and you will have to download all of the files again.|");
 
-					DialogResult dr = MessageManager.ShowMessage(Application.ProductName, messageType.YesNo, strStatus);
+					DialogResult dr = MessageManager.ShowMessage(Application.ProductName, messageType.Question, strStatus);
 					if (dr == DialogResult.Yes)
 					{
 						// Retrying bumps the attempt counter and starts a new download, then
@@ -769,7 +769,7 @@ namespace talneNex
 				if (newDwl.SoftVersionType == softVersionType.Beta && bReviewBeta == false)
 					continue;
 
-				if (newDwl.SoftVersionType == softVersionType.UnTestedServicePack && bReviewUntestedServiceRelease == false)
+				if (newDwl.SoftVersionType == softVersionType.UntestedServiceRelease && bReviewUntestedServiceRelease == false)
 					continue;
 
 				if (download == null)
@@ -792,7 +792,7 @@ namespace talneNex
 					{
 						if (download.SoftVersionType != softVersionType.Beta || newDwl.SoftVersionType == softVersionType.Development)
 						{
-							if(download.SoftVersionType != softVersionType.UnTestedServicePack || (newDwl.SoftVersionType == softVersionType.Development || newDwl.SoftVersionType == softVersionType.Beta))
+							if(download.SoftVersionType != softVersionType.UntestedServiceRelease || (newDwl.SoftVersionType == softVersionType.Development || newDwl.SoftVersionType == softVersionType.Beta))
 							{
 								if(download.SoftVersionType != softVersionType.Normal || newDwl.SoftVersionType != softVersionType.Normal)
 									download = newDwl;

@@ -1447,7 +1447,7 @@ namespace talneNex
             // the version options untouched.
             if (!IsDataValid(ref strError))
 			{
-				MessageManager.ShowMessage(Application.ProductName, messageType.eError, strError);
+				MessageManager.ShowMessage(Application.ProductName, messageType.Error, strError);
 				return false;
 			}
 
@@ -1513,14 +1513,14 @@ namespace talneNex
 			if(m_fiFP == null) 
 			{
 				string sMsg = Translator.TM("|talneNex does not have a fingerprint*.bmp file.|");
-				MessageManager.ShowMessage(Application.ProductName, messageType.eWarning, sMsg);
+				MessageManager.ShowMessage(Application.ProductName, messageType.Warning, sMsg);
 				return;
 			}
 
 			string strError = "";
 			if(!Utilities.DisplayFingerprintInFPViewer(m_fiFP.FullName, ref strError))
 			{
-				MessageManager.ShowMessage(Application.ProductName, messageType.eError, strError);
+				MessageManager.ShowMessage(Application.ProductName, messageType.Error, strError);
 			}
 		}
 

@@ -229,7 +229,7 @@ namespace talneNex
 				catch(Exception)
 				{
                     string strMsg = String.Format(zenraVio.Translator.TM("|Please close this file: {0} in order to update.{1}Click Ok after you close this file.|"), strFileLocalName, "\n\n");
-					zenraVio.MessageManager.ShowMessage(Application.ProductName, zenraVio.messageType.Attention, strMsg);
+					zenraVio.MessageManager.ShowMessage(Application.ProductName, zenraVio.messageType.Warning, strMsg);
 				}
 			}
 			while(bOk == false);

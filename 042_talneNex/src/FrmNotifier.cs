@@ -109,7 +109,7 @@ namespace talneNex
 			if (e.CloseReason == CloseReason.UserClosing && this.m_bCloseFromCode == false)
 			{
                 string strErrorMessage = zenraVio.Translator.TM("|The Automatic Update process can not be stopped manually. Please abort the process if you want to stop it.|");
-                zenraVio.MessageManager.ShowMessage(Application.ProductName, zenraVio.messageType.Attention, strErrorMessage, true);
+                zenraVio.MessageManager.ShowMessage(Application.ProductName, zenraVio.messageType.Warning, strErrorMessage, true);
 				e.Cancel = true;
 			}
 		}

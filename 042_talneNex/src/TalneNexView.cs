@@ -61,7 +61,7 @@ namespace talneNex
                 // interface stops them being found.
                 lstClasses.Add("evleDex.ITalneNexPlugIn");
 
-                List<evleDex.GalvatecPlugIn> lstGalvatecPlugIns = evleDex.GalvatecPlugInManager.Instance.GetGalvatecPlugIns(lstClasses, lstPath);
+                List<evleDex.HsbPlugIn> lstGalvatecPlugIns = evleDex.HsbPlugInManager.Instance.GetHsbPlugIns(lstClasses, lstPath);
                 
                 if (lstGalvatecPlugIns == null)
                     return true;
@@ -71,7 +71,7 @@ namespace talneNex
 
                 //Execute
                 strReturnMsg = "";
-                if (!evleDex.GalvatecPlugInManager.Instance.ExecuteGalvatecPlugIns(lstGalvatecPlugIns, ref strReturnMsg))
+                if (!evleDex.HsbPlugInManager.Instance.ExecuteHsbPlugIns(lstGalvatecPlugIns, ref strReturnMsg))
                     return false;
 
                 return true;

@@ -13,7 +13,7 @@ using System.Windows;
 using System.Windows.Forms;
 using galvatecApplication;
 using garviNix.cysaRel;
-using galvatecUpdatesManager.Updates;
+using hsbUpdatesManager.Updates;
 using galvatecUpdatesManager.galvatecUpdatesManager;
 using zenraVio;
 using zenraVio.Acad;
@@ -465,7 +465,7 @@ namespace talneNex
                 }
                 if (Directory.Exists(strDestinySubDirPath))
                 {
-                    zenraVio.Utilities.DeleteDirectoryWithNotifications(strDestinySubDirPath, DeleteFileMode.SilentMode);
+                    zenraVio.Utilities.DeleteDirectoryWithNotifications(strDestinySubDirPath, DeleteFileMode.DeleteFileIfItIsPossible);
                 }
                 Directory.CreateDirectory(strDestinySubDirPath);
 
@@ -568,7 +568,7 @@ namespace talneNex
             string strTempProductDirectoryPath = strTempDirPath + "\\" + diSource.Name;
             if (Directory.Exists(strTempProductDirectoryPath))
             {
-                zenraVio.Utilities.DeleteDirectoryWithNotifications(strTempProductDirectoryPath, DeleteFileMode.SilentMode);
+                zenraVio.Utilities.DeleteDirectoryWithNotifications(strTempProductDirectoryPath, DeleteFileMode.DeleteFileIfItIsPossible);
             }
 
             DirectoryInfo diDest = new DirectoryInfo(strTempProductDirectoryPath);
@@ -629,8 +629,8 @@ namespace talneNex
                 {
                     Directory.CreateDirectory(strTempDirPathToPrepareDirsToBackup);
                 }
-                string strSpecialProductSourceDirPath = strProductFolderPath + "\\" + ZipManager.Instance.GetFirstDirNameOfGalvatecFileName(strFileNameWithoutExt);
-                string strSpecialProductDestinyDirPath = strTempDirPathToPrepareDirsToBackup + "\\" + ZipManager.Instance.GetFirstDirNameOfGalvatecFileName(strFileNameWithoutExt);
+                string strSpecialProductSourceDirPath = strProductFolderPath + "\\" + ZipManager.Instance.GetFirstDirNameOfHsbFileName(strFileNameWithoutExt);
+                string strSpecialProductDestinyDirPath = strTempDirPathToPrepareDirsToBackup + "\\" + ZipManager.Instance.GetFirstDirNameOfHsbFileName(strFileNameWithoutExt);
                 // Each top-level folder is copied only once per shared temp folder. A later call
                 // for a module under the same folder reuses the copy that is already there.
                 if (Directory.Exists(strSpecialProductSourceDirPath) && !Directory.Exists(strSpecialProductDestinyDirPath))
@@ -1510,7 +1510,7 @@ namespace talneNex
         public static bool ProxyNeedsToBeConfigured()
         {
             string strMsgQuestion = zenraVio.Translator.TM("|No Internet Connection is available.|") + "\n\n" + zenraVio.Translator.TM("Do you use a Proxy server in your network to access to Internet?") + "\n\n" + zenraVio.Translator.TM("|If you use a proxy, click Yes and configure it.|") + "\n\n" + zenraVio.Translator.TM("|Else, click No to continue.|");
-            DialogResult result = MessageManager.ShowMessage(Application.ProductName, messageType.YesNo, strMsgQuestion);
+            DialogResult result = MessageManager.ShowMessage(Application.ProductName, messageType.Question, strMsgQuestion);
             if (result != DialogResult.Yes)
             {
                 return false;
@@ -1689,22 +1689,22 @@ namespace talneNex
             string strFTPDownloadDirFilesPath = "";
             // 64-bit requirements live in an "x64" subfolder of the requirement folder. Any other
             // platform leaves both paths empty.
-            if (osPlatform == OSPlatform.Windows32Bits)
+            if (osPlatform == OSPlatform.Win32)
             {
-                strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName;
+                strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName;
             }
-            else if (osPlatform == OSPlatform.Windows64Bits)
+            else if (osPlatform == OSPlatform.x64)
             {
-                strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName + "\\x64";
+                strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName + "\\x64";
             }
             ValidationService.Instance.GetAllFilesOfDirectory(strFTPDownloadDirFilesPath, "", ref strFilesToExclude);
             
             string strDirName = "";
-            if (osPlatform == OSPlatform.Windows32Bits)
+            if (osPlatform == OSPlatform.Win32)
             {
                 strDirName = wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName;
             }
-            else if (osPlatform == OSPlatform.Windows64Bits)
+            else if (osPlatform == OSPlatform.x64)
             {
                 strDirName = wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.RequirementDirectoryName + "\\x64";
             }
@@ -1763,7 +1763,7 @@ namespace talneNex
                 }
 
                 ZipType eZipType = ZipType.RequirementZip;
-                if (osPlatform == OSPlatform.Windows64Bits)
+                if (osPlatform == OSPlatform.x64)
                 {
                     eZipType = ZipType.RequirementZip64;
                 }
@@ -1781,7 +1781,7 @@ namespace talneNex
                 return lstZipFiles;
             }
             string strFilesToExclude = "";
-            string strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.ImagesDirectoryName;
+            string strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.ImagesDirectoryName;
             ValidationService.Instance.GetAllFilesOfDirectory(strFTPDownloadDirFilesPath, "", ref strFilesToExclude);
             DateTime[] arDates = ValidationService.Instance.GetLastModifyDate(wp.WebFolder.FolderName + "\\" + CDownloadLocationManager.Instance.ImagesDirectoryName, strFilesToExclude);
             if (arDates == null)
@@ -1842,7 +1842,7 @@ namespace talneNex
             }
 
             string strFilesToExclude = "";
-            string strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + "CustomizedSetupDlls";
+            string strFTPDownloadDirFilesPath = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "\\" + wp.WebFolder.FolderName + "\\" + "CustomizedSetupDlls";
             ValidationService.Instance.GetAllFilesOfDirectory(strFTPDownloadDirFilesPath, "", ref strFilesToExclude);
             DateTime[] arDates = ValidationService.Instance.GetLastModifyDate(wp.WebFolder.FolderName + "\\" + "CustomizedSetupDlls", strFilesToExclude);
             if (arDates == null)
@@ -2572,14 +2572,14 @@ namespace talneNex
             }
             if (!Directory.Exists(strHelpDirPath))
             {
-                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.OK, strReturnMsg);
+                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.Information, strReturnMsg);
                 return;
             }
             DirectoryInfo di = new DirectoryInfo(strHelpDirPath);
             FileInfo[] arFiles = di.GetFiles();
             if (arFiles == null)
             {
-                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.OK, strReturnMsg);
+                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.Information, strReturnMsg);
                 return;
             }
             string strLno = "";
@@ -2632,7 +2632,7 @@ namespace talneNex
 
             if (!File.Exists(strFilePath))
             {
-                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.OK, strReturnMsg);
+                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.Information, strReturnMsg);
                 return;
             }
             try
@@ -2645,7 +2645,7 @@ namespace talneNex
             catch (Exception exc)
             {
                 strReturnMsg = string.Format(zenraVio.Translator.TM("|The help file could not be loaded because: {0}{1}Please review that you have Acrobat Reader installed or any application to read .pdf files installed.|"), exc.Message, "\n\n");
-                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.OK, strReturnMsg);
+                zenraVio.MessageManager.ShowMessage(Application.ProductName, messageType.Information, strReturnMsg);
             }
         }
         public static void OpenHelp()
@@ -2776,7 +2776,7 @@ namespace talneNex
                 return false;
             }
 
-            DataSet dsFiles = ValidationService.Instance.GetFilesOfDirectoryTree(ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, 
+            DataSet dsFiles = ValidationService.Instance.GetFilesOfDirectoryTree(ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, 
                                                                                  p.Name + "\\" + m_strProductInfoFolderName
                                                                                , m_strProductInfoFileName);
             return IsThereAnyProductInfoFileToShow(cpsv, dsFiles);
@@ -2793,7 +2793,7 @@ namespace talneNex
                 return false;
             }
 
-            DataSet dsFiles = ValidationService.Instance.GetFilesOfDirectoryTree(ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, 
+            DataSet dsFiles = ValidationService.Instance.GetFilesOfDirectoryTree(ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, 
                                                                                  p.Name + "\\" + dl.Name + "\\" + m_strProductInfoFolderName
                                                                                , m_strProductInfoFileName);
             return IsThereAnyProductInfoFileToShow(cpsv, dsFiles);
@@ -2892,7 +2892,7 @@ namespace talneNex
             }
             WebClient wcDownLoad = new WebClient();
 
-            string strHttp = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/" + cp.Name + "/" + dl.Name + "/" + ProductManager.Instance.ProductVersionFileName;
+            string strHttp = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/" + cp.Name + "/" + dl.Name + "/" + ProductManager.Instance.ProductVersionFileName;
             string strLocalFilePath = cpsv.InstallPath + "\\" + ProductManager.Instance.ProductVersionFileName;
             // A stale local version file is deleted first, and the user is asked again and again
             // until it can go. This keeps an old version from being read if the download fails.
@@ -3081,11 +3081,11 @@ namespace talneNex
         private static string m_strSyvoNiaApplicationName = "syvoNia.exe";
         private static string m_strUpdaterFixInfoXmlFileName = "UpdaterFixInfo.xml";
         private static FrmProcessRunning m_FrmProcessRunning = null;
-        private static string m_strFTPDownloadDirName = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath;
+        private static string m_strFTPDownloadDirName = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath;
         private static string m_strGalvatecReleaseNotesDisplayerExeName = "galvatecReleaseNotesDisplayer.exe";
         private static string m_strProductInfoFolderName = "ProductInfo";
         private static string m_strProductInfoFileName = "index.html";
-        private static string m_strProductInfoWebLink = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/" + "ProductVersionInfo.aspx";
+        private static string m_strProductInfoWebLink = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/" + "ProductVersionInfo.aspx";
         private static string m_strGarvinixProductsWordPressHttpPath = "https://products.example/category/products";
         private static string m_strUpdaterDirectoryName = "Updater";
         private static string m_strTalneNexDirectoryName = "talneNex";

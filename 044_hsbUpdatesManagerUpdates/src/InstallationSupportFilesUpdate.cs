@@ -186,7 +186,7 @@ namespace hsbUpdatesManager.Updates
 			strNorraNiaLocalDirPath = fileInfo.Directory.FullName + "\\" + ProductManager.Instance.NorraNiaProductName;
 			if (Directory.Exists(strNorraNiaLocalDirPath))
 			{
-				Utilities.DeleteDirectoryWithNotifications(strNorraNiaLocalDirPath, DeleteFileMode.None);
+				Utilities.DeleteDirectoryWithNotifications(strNorraNiaLocalDirPath, DeleteFileMode.DeleteFileIfItIsPossible);
 				Thread.Sleep(1000);
 			}
 			Directory.CreateDirectory(strNorraNiaLocalDirPath);
@@ -214,7 +214,7 @@ namespace hsbUpdatesManager.Updates
 			strCustomizedSetupDllsLocalDirPath = fileInfo.Directory.FullName + "\\" + CDownloadLocationManager.Instance.CustomizedSetupDllsDirectoryName;
 			if (Directory.Exists(strCustomizedSetupDllsLocalDirPath))
 			{
-				Utilities.DeleteDirectoryWithNotifications(strCustomizedSetupDllsLocalDirPath, DeleteFileMode.None);
+				Utilities.DeleteDirectoryWithNotifications(strCustomizedSetupDllsLocalDirPath, DeleteFileMode.DeleteFileIfItIsPossible);
 				Thread.Sleep(1000);
 			}
 
@@ -271,7 +271,7 @@ namespace hsbUpdatesManager.Updates
 			{
 				if (bReplaceDestinyDirectory && Directory.Exists(strDestinyDirPath))
 				{
-					Utilities.DeleteDirectoryWithNotifications(strDestinyDirPath, DeleteFileMode.None);
+					Utilities.DeleteDirectoryWithNotifications(strDestinyDirPath, DeleteFileMode.DeleteFileIfItIsPossible);
 					Thread.Sleep(1000);
 				}
 				Utilities.CopyDirectory(new DirectoryInfo(strSourceDirPath), new DirectoryInfo(strDestinyDirPath));

@@ -6,11 +6,8 @@ using System.Globalization;
 
 using zenraVio;
 using zenraVio.Applications;
-using zenraVio.FileUtilities;
-using zenraVio.WebConnect;
 using zenraVio.WebServices;
 using zenraVio.Settings;
-using zenraVio.Constants;
 
 namespace zenraVio
 {
@@ -44,7 +41,7 @@ namespace zenraVio
         {
             get
             {
-                return "/" + ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalFTPPath + "/";
+                return "/" + ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalFTPPath + "/";
             }
         }
 
@@ -137,7 +134,7 @@ namespace zenraVio
         }
         public string GalvatecDownloadFolder
         {
-            get { return ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath; }
+            get { return ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath; }
         }
 
         public string Name
@@ -327,7 +324,7 @@ namespace zenraVio
             try
             {
                 if (m_dtLastUpdating == Convert.ToDateTime(null) && ValidationService.Instance.WebService != null)
-                    m_dtLastUpdating = ValidationService.Instance.WebService.GetLastUpdatingDateToFolder(ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, this.DirectoryPath, ref error);
+                    m_dtLastUpdating = ValidationService.Instance.WebService.GetLastUpdatingDateToFolder(ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, this.DirectoryPath, ref error);
             }
             catch (WebException wcErr)
             {

@@ -460,7 +460,7 @@ namespace zenraVio
                 return lstResultDownloadLocations;
             // The installed version of the product is the baseline. Without it nothing is treated
             // as newer.
-            ProductVersion pvCurrent = HsbIO.GetProductVersion(wp.Name);
+            ProductVersion pvCurrent = GalvatecIO.GetProductVersion(wp.Name);
             if (pvCurrent == null)
                 return lstResultDownloadLocations;
             lstResultDownloadLocations = this.GetNewestLocations(wp, pvCurrent);
@@ -477,7 +477,7 @@ namespace zenraVio
             ArrayList al = new ArrayList();
             if (m_WebProduct == null)
                 return al;
-            ProductVersion pvCurrent = HsbIO.GetProductVersion(m_WebProduct.Name);
+            ProductVersion pvCurrent = GalvatecIO.GetProductVersion(m_WebProduct.Name);
             if(pvCurrent == null )
                 return al;
             List<CDownloadLocation> lstResultDownLocs = this.GetNewestLocations(m_WebProduct, pvCurrent);

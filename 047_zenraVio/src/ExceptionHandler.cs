@@ -11,7 +11,6 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using zenraVio;
-using ITwSecurityLib;
 using Console = System.Console;
 
 namespace zenraVio
@@ -73,7 +72,7 @@ namespace zenraVio
 				// A null path later means no access to the file system or registry, while an empty
 				// path means some other failure; Log reports these two cases with different status
 				// messages.
-				garviNixLogFilePath = HsbIO.GetDefaultPath + "\\hsbErrorLog.txt";
+				garviNixLogFilePath = GalvatecIO.GetDefaultPath + "\\hsbErrorLog.txt";
 			}
 			catch (SecurityException)
 			{
@@ -318,7 +317,7 @@ namespace zenraVio
 			Hashtable appDomainAssemblyHTable = null;
 			try
 			{
-				appDomainAssemblyHTable = HsbIO.GetAppDomainAssemblies;
+				appDomainAssemblyHTable = GalvatecIO.GetAppDomainAssemblies;
 			}
 			catch (SystemException)
 			{ appDomainAssemblyHTable = null; }

@@ -964,7 +964,7 @@ namespace zenraVio
             // hold the last folder tried.
             if (product == null) { return -1; }
 
-            CustomerProduct cProduct = ProductManager.Instance.GetCustomerProductBasedOnGalvatecWebSite(product.ProductId, iLicenseIdToCheckProduct, false);
+            CustomerProduct cProduct = ProductManager.Instance.GetCustomerProductBasedOnHsbWebSite(product.ProductId, iLicenseIdToCheckProduct, false);
             if (cProduct == null) { return -1; }
 
             CPSubVersion cpSubVersion = CustomerProduct.GetMajorCPSubVerFromSoftVerType(cProduct, softVersionType.Release);

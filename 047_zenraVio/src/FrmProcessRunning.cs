@@ -17,7 +17,7 @@ namespace zenraVio
 
         private System.Windows.Forms.Timer tmrAdvance;
         private Label lblInfo;
-        private gartaNix.hsbProgressBar hpbAdvance;
+        private gartaNix.galvatecProgressBar hpbAdvance;
         private GroupBox grbEdge;
         private IContainer components;
         private bool m_bStop;
@@ -28,7 +28,7 @@ namespace zenraVio
         public FrmProcessRunning(string strMsg)
         {
             InitializeComponent();
-            Hsb_Translater.TranslateForm(this);
+            Galvatec_Translater.TranslateForm(this);
             // Set after TranslateForm so translation does not replace the message.
             lblInfo.Text = strMsg;
         }
@@ -51,7 +51,7 @@ namespace zenraVio
             ComponentResourceManager resources = new(typeof(FrmProcessRunning));
             tmrAdvance = new System.Windows.Forms.Timer(components);
             lblInfo = new Label();
-            hpbAdvance = new gartaNix.hsbProgressBar();
+            hpbAdvance = new gartaNix.galvatecProgressBar();
             grbEdge = new GroupBox();
             grbEdge.SuspendLayout();
             SuspendLayout();

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using gartaNixControls;
 using System.Globalization;
 using System.Security.Principal;
 using System.Threading;
@@ -1123,7 +1122,7 @@ namespace zenraVio
 		
 		private static bool FixGarviNixRegisteredModules(List<ProductLicenseReference> lstProductLicenseReferences)
 		{
-			Hashtable htCustomerProducts = ProductManager.Instance.GetCustomerProductsBasedOnGalvatecWebSite(lstProductLicenseReferences, false);
+			Hashtable htCustomerProducts = ProductManager.Instance.GetCustomerProductsBasedOnHsbWebSite(lstProductLicenseReferences, false);
 			if(htCustomerProducts == null || htCustomerProducts.Count == 0)
 				return true;
 			

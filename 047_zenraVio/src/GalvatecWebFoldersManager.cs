@@ -32,7 +32,7 @@ namespace zenraVio
     {
       get
       {
-        return ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath;
+        return ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath;
       }
     }
     private Hashtable m_htChildWebFolders = new Hashtable();
@@ -121,15 +121,15 @@ namespace zenraVio
         if (ValidationService.Instance.WebService == null)
           return;
 
-        string strTemp = Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "/";
+        string strTemp = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/";
         string[] arSubFolders = ValidationService.Instance.WebService.GetFTPSubFolders(strTemp, "");
 
         // Each subfolder becomes a root WebFolder built from the configured FTP and HTTP paths
         // with a trailing slash.
         foreach (string strSubFolder in arSubFolders)
         {
-          string strTemp1 = Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.FTPPath + "/";
-          string strTemp2 = Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/";
+          string strTemp1 = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.FTPPath + "/";
+          string strTemp2 = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/";
           WebFolder wfRoot = new WebFolder(strTemp1, strTemp2, strSubFolder);
           m_arDownloadFolders.Add(wfRoot);
         }

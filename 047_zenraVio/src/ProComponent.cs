@@ -5,7 +5,7 @@ using System.ComponentModel;
 using zenraVio.Shortcuts;
 using zenraVio;
 
-namespace zenraVio
+namespace zenraVio.Applications
 {
 	/// <summary>
 	/// Pro Component Class.

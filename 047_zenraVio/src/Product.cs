@@ -5,16 +5,12 @@ using System.Windows;
 
 using zenraVio;
 using zenraVio.Controls;
-using zenraVio.ProtectionClasses;
-using zenraVio.Pickers;
-using zenraVio.Bundles;
 using zenraVio.Shortcuts;
-using zenraVio.Exceptions;
 using zenraVio.Persistence;
 
 
 
-namespace zenraVio
+namespace zenraVio.Applications
 {
 	/// <summary>
 	/// Product Class.

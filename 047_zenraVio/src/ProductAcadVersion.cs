@@ -1,4 +1,5 @@
 using System;
+using zenraVio.Applications;
 
 namespace zenraVio
 {

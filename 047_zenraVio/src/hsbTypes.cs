@@ -26,12 +26,6 @@ namespace zenraVio
 	public delegate void StringDel(string strValue);
 
 
-	/// Delegate to define the customer selected on manager
-	/// EmailErrorEventHandler, hSBManager, email error event.
-	/// This event handler permits to open directly the error log form
-	/// selected on email's error. The function has been included in older
-	/// hsbmanagent version.
-	public delegate void EmailErrorEventHandler(object sender, ErrorEventArg errorArgument);
 
 	//-------------------------------------------------------------------------
 	// Delegados - Comprimir

@@ -1399,7 +1399,7 @@ namespace norraNia
 			}
 			else
 			{
-				osPlatform = OSPlatform.x86;
+				osPlatform = OSPlatform.Win32;
 			}
 			string strRet = PlatformEnvironment.GetProgramFilesFolder
                                     (osPlatform)
@@ -1429,7 +1429,7 @@ namespace norraNia
 			}
 			else
 			{
-				osPlatform = OSPlatform.x86;
+				osPlatform = OSPlatform.Win32;
 			}
             string strRet = PlatformEnvironment.GetProgramFilesFolder(osPlatform) + "\\CYNEZA\\";
             strRet += Instance.SelectedProduct.DisplayName;
@@ -1592,7 +1592,7 @@ namespace norraNia
 				FileInfo fi = new FileInfo(strGalvatecZipFileName);
 				strFileNameWithNeitherDirPathNorExtension = fi.Name;
 				if(strFileNameWithNeitherDirPathNorExtension.ToLower().StartsWith("galvatec_"))
-					strFileNameWithNeitherDirPathNorExtension = strFileNameWithNeitherDirPathNorExtension.Substring(4);
+					strFileNameWithNeitherDirPathNorExtension = strFileNameWithNeitherDirPathNorExtension.Substring("galvatec_".Length);
 				int iPos = strFileNameWithNeitherDirPathNorExtension.LastIndexOf(".");
 				strFileNameWithNeitherDirPathNorExtension = strFileNameWithNeitherDirPathNorExtension.Substring(0, iPos);
 				return strFileNameWithNeitherDirPathNorExtension;
@@ -1975,7 +1975,7 @@ namespace norraNia
 			if(Proxy.ProxyEnable)
 				GlobalProxySelection.Select = Proxy.GetProxy();
 			WebClient webClient = new WebClient();
-            string strSource = zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath
+            string strSource = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath
                                + "/" + Instance.SelectedProduct.Name
                                + "/" + dl.Name
                                + "/" + ProductManager.Instance.ProductVersionFileName;
@@ -2065,7 +2065,7 @@ namespace norraNia
 				GlobalProxySelection.Select = Proxy.GetProxy();
 				wcDownloader.Proxy = Proxy.GetProxy();
 			}
-            string strSource = zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath
+            string strSource = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath
                                + "/" + Instance.SelectedProduct.Name
                                + "/" + strDirectoryName + "/" + strZipFileName + ".zip";
 			string strSetupDirPath = Instance.GetSetupDirectoryPath();
@@ -2327,7 +2327,7 @@ namespace norraNia
 				return false;
 			string strArxZipFile = "galvatec_arx" + AcadVersion.ToString();
             //In ACAD 2011 and 2012 ARX 32 Bit zips files have win32
-            if (osPlatform == OSPlatform.x86)
+            if (osPlatform == OSPlatform.Win32)
             {
                 if (AcadVersion >= 2011)
                     strArxZipFile += "win32.zip";
@@ -2404,7 +2404,7 @@ namespace norraNia
                     if (fiFile.Name.StartsWith(strArxZipFile, true, CultureInfo.InvariantCulture))
                     {
                         //In ACAD 2011 and 2012 ARX 32 Bit zips files have win32
-                        if (osPlatform == OSPlatform.x86)
+                        if (osPlatform == OSPlatform.Win32)
                         {
                             if (fiFile.Name.EndsWith("win32.zip", true, CultureInfo.InvariantCulture))
                                 return true;

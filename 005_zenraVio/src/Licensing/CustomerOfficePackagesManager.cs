@@ -193,7 +193,7 @@ namespace zenraVio.Licensing
 
             // Rows pointing to an unknown office or package are dropped. This guarantees that
             // every loaded OfficePackage has a non-null office and package.
-            HsbOffice office = HsbOffice.GetOfficeById(iOfficeId);
+            GalvatecOffice office = GalvatecOffice.GetOfficeById(iOfficeId);
             if (office == null)
             {
                 return null;
@@ -274,7 +274,7 @@ namespace zenraVio.Licensing
             }
 
             string strSql = " SELECT OPA_ID, OFF_ID, PAC_ID FROM HSB_OFFICE_PACKAGE";
-            DataSet dsOfficePackages = HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
+            DataSet dsOfficePackages = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
             // On a failed query, the cache stays as a new empty dictionary. Later non-refresh
             // calls return it without querying again.
             if (dsOfficePackages == null)
@@ -307,7 +307,7 @@ namespace zenraVio.Licensing
         /// <param name="lstOffices">Offices to check.</param>
         /// <param name="bRefresh">Determines if it had to refresh all the office packages.</param>
         /// <returns>Office package wrappers.</returns>
-        public Dictionary<int, OfficePackageWrapper> GetOfficePackageWrappers(List<HsbOffice> lstOffices, bool bRefresh)
+        public Dictionary<int, OfficePackageWrapper> GetOfficePackageWrappers(List<GalvatecOffice> lstOffices, bool bRefresh)
         {
             Dictionary<int, OfficePackageWrapper> dicToReturn = new Dictionary<int, OfficePackageWrapper>();
 
@@ -325,7 +325,7 @@ namespace zenraVio.Licensing
 
             foreach (OfficePackage officePackage in dicOfficePackages.Values)
             {
-                if ((officePackage != null) && (officePackage.OfficeAssociated != null) && (HsbOffice.GeHsbOfficeFromOfficeId(lstOffices, officePackage.OfficeAssociated.officeId) != null))
+                if ((officePackage != null) && (officePackage.OfficeAssociated != null) && (GalvatecOffice.GeGalvatecOfficeFromOfficeId(lstOffices, officePackage.OfficeAssociated.officeId) != null))
                 {
                     // Every wrapper built here starts with the flag value true.
                     OfficePackageWrapper officePackageWrapper = new OfficePackageWrapper(officePackage, true);
@@ -342,7 +342,7 @@ namespace zenraVio.Licensing
         /// </summary>
         /// <param name="office">Office to check.</param>
         /// <returns>Office packages of the office passed as parameter.</returns>
-        public Dictionary<int, OfficePackage> GetOfficePackagesByOffice(HsbOffice office)
+        public Dictionary<int, OfficePackage> GetOfficePackagesByOffice(GalvatecOffice office)
         {
             Dictionary<int, OfficePackage> dicToReturn = new Dictionary<int, OfficePackage>();
             if (office == null)
@@ -451,13 +451,13 @@ namespace zenraVio.Licensing
 
                     // I can only change the amount.
 
-                    if ((customerOfficePackage.CurrentObjectState != ObjectState.New) && (customerOfficePackage.CurrentObjectState != ObjectState.Deleted) && (customerOfficePackage.CurrentObjectState != ObjectState.Modified))
+                    if ((customerOfficePackage.CurrentObjectState != ObjectState.Created) && (customerOfficePackage.CurrentObjectState != ObjectState.Deleted) && (customerOfficePackage.CurrentObjectState != ObjectState.Modified))
                     {
                         continue;
                     }
                     // Only New, Modified and Deleted reach this point, so one of the three
                     // branches always sets strSql for this item.
-                    if (customerOfficePackage.CurrentObjectState == ObjectState.New)
+                    if (customerOfficePackage.CurrentObjectState == ObjectState.Created)
                     {
                         // The new UOP_ID is the current maximum plus one. For example, a maximum
                         // of 41 gives 42. The outer FROM over a single-row aggregate makes the
@@ -534,7 +534,7 @@ namespace zenraVio.Licensing
             // All statements run in one transaction, so either every change is stored or none is.
             // The wrappers are reloaded only after it succeeds, so a failure leaves the in-memory
             // states for a retry.
-            if (!HSBUserFPWeb.Instance.ExeNonQueriesInTransaction(arrlSqlSentences, ref strErrorMesage))
+            if (!GALVATECUserFPWeb.Instance.ExeNonQueriesInTransaction(arrlSqlSentences, ref strErrorMesage))
             {
                 return false;
             }
@@ -627,9 +627,9 @@ namespace zenraVio.Licensing
         /// </summary>
         /// <param name="lstOfficePackages">Office packages selected to return their offices.</param>
         /// <returns>Offices of the office packages selected.</returns>
-        public List<HsbOffice> GetOfficesFromOfficePackages(List<OfficePackage> lstOfficePackages)
+        public List<GalvatecOffice> GetOfficesFromOfficePackages(List<OfficePackage> lstOfficePackages)
         {
-            List<HsbOffice> lstOfficesFromOfficePackages = new List<HsbOffice>();
+            List<GalvatecOffice> lstOfficesFromOfficePackages = new List<GalvatecOffice>();
             if (lstOfficePackages == null)
             {
                 return lstOfficesFromOfficePackages;
@@ -649,7 +649,7 @@ namespace zenraVio.Licensing
                     continue;
                 }
                 // Keeps each office once, even when several of the given packages belong to it.
-                if (HsbOffice.IsOfficeAddedToList(officePackage.OfficeAssociated.officeId, lstOfficesFromOfficePackages))
+                if (GalvatecOffice.IsOfficeAddedToList(officePackage.OfficeAssociated.officeId, lstOfficesFromOfficePackages))
                 {
                     continue;
                 }
@@ -721,7 +721,7 @@ namespace zenraVio.Licensing
                             " AND MOD1.MOD_ID = PMO1.MOD_ID " +
                             " AND OPA1.PAC_ID = PAC1.PAC_ID " +
                             " AND OPA1.OPA_ID IN (" + strOfficePackageIds + ")";
-            DataSet dsModules = HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
+            DataSet dsModules = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
             if (dsModules == null)
             {
                 return lstModuleIds;
@@ -756,7 +756,7 @@ namespace zenraVio.Licensing
             }
 
             // Only customers of the offices that own the chosen packages are returned.
-            List<HsbOffice> lstOffices = GetOfficesFromOfficePackages(lstOfficePackages);
+            List<GalvatecOffice> lstOffices = GetOfficesFromOfficePackages(lstOfficePackages);
             if (lstOffices == null)
             {
                 return null;
@@ -765,7 +765,7 @@ namespace zenraVio.Licensing
             {
                 return null;
             }
-            string strOfficeIds = HsbOffice.GeOfficeIdsAsStringSeparatedByCommaFromList(lstOffices);
+            string strOfficeIds = GalvatecOffice.GeOfficeIdsAsStringSeparatedByCommaFromList(lstOffices);
             if (string.IsNullOrEmpty(strOfficeIds))
             {
                 return null;
@@ -818,7 +818,7 @@ namespace zenraVio.Licensing
                 // makes this a prefix match on the customer name.
                 strSql += " AND USE1.USE_NAME LIKE '" + strCustomerNameToFilterBy.Replace("'", "''") + "%'";
             }
-            return HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
+            return GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
         }
 
         /// <summary>
@@ -867,7 +867,7 @@ namespace zenraVio.Licensing
         /// <param name="lstOfficePackages">All the office packages to filter by office.</param>
         /// <param name="lstOffices">Offices to check.</param>
         /// <returns>All the office packages affiliated to the offices passed as parameter.</returns>
-        private List<OfficePackage> GetOfficePackagesByOffices(List<OfficePackage> lstOfficePackages, List<HsbOffice> lstOffices)
+        private List<OfficePackage> GetOfficePackagesByOffices(List<OfficePackage> lstOfficePackages, List<GalvatecOffice> lstOffices)
         {
             List<OfficePackage> lstOfficePackagesAffCurOffs = new List<OfficePackage>();
             if (lstOfficePackages == null)
@@ -890,7 +890,7 @@ namespace zenraVio.Licensing
                 }
                 // Packages of offices outside lstOffices are dropped before the customer query is
                 // built.
-                if (HsbOffice.GeHsbOfficeFromOfficeId(lstOffices, officePackage.OfficeAssociated.officeId) == null)
+                if (GalvatecOffice.GeGalvatecOfficeFromOfficeId(lstOffices, officePackage.OfficeAssociated.officeId) == null)
                 {
                     continue;
                 }
@@ -906,7 +906,7 @@ namespace zenraVio.Licensing
         /// <param name="lstOfficesToFilterBy">Offices to filter by.</param>
         /// <param name="strCustomerNameToFilterBy">Customer name to filter by.</param>
         /// <returns>Customers.</returns>
-        public List<Customer> GetCustomersByOfficePackages_OfficesAndCustomers(List<OfficePackage> lstOfficePackages, List<HsbOffice> lstOfficesToFilterBy, string strCustomerNameToFilterBy)
+        public List<Customer> GetCustomersByOfficePackages_OfficesAndCustomers(List<OfficePackage> lstOfficePackages, List<GalvatecOffice> lstOfficesToFilterBy, string strCustomerNameToFilterBy)
         {
             List<Customer> lstCustomers = new List<Customer>();
             if (lstOfficePackages == null)
@@ -945,7 +945,7 @@ namespace zenraVio.Licensing
         public List<Customer> GetCustomersByOfficePackages(List<OfficePackage> lstOfficePackages)
         {
             // It calls the same method than the method including filtering by office and customer name, but without the arguments to filter by offices and customer name.
-            return GetCustomersByOfficePackages_OfficesAndCustomers(lstOfficePackages, new List<HsbOffice>(), "");
+            return GetCustomersByOfficePackages_OfficesAndCustomers(lstOfficePackages, new List<GalvatecOffice>(), "");
         }
 
         /// <summary>
@@ -970,16 +970,16 @@ namespace zenraVio.Licensing
             // Unselected keeps only 0. Any other option leaves 0 to 0.
             int iMinValue = 0;
             int iMaxValue = 0;
-            if (selectionOption == SelectionOption.NoneAndUndefinedOptions)
+            if (selectionOption == SelectionOption.All)
             {
                 iMaxValue = 1;
             }
-            else if (selectionOption == SelectionOption.SelectedOption)
+            else if (selectionOption == SelectionOption.Selected)
             {
                 iMinValue = 1;
                 iMaxValue = 1;
             }
-            else if (selectionOption == SelectionOption.UnselectedOption)
+            else if (selectionOption == SelectionOption.Unselected)
             {
                 iMinValue = 0;
                 iMaxValue = 0;
@@ -1132,7 +1132,7 @@ namespace zenraVio.Licensing
         /// <param name="lstOfficePackageModuleLinks">Office package module links to filter by office.</param>
         /// <param name="office">Office to filter by.</param>
         /// <returns>Office package module links filtered by office.</returns>
-        private List<OfficePackageModuleLink> FilterOfficePackageModuleLinksByOffice(List<OfficePackageModuleLink> lstOfficePackageModuleLinks, HsbOffice office)
+        private List<OfficePackageModuleLink> FilterOfficePackageModuleLinksByOffice(List<OfficePackageModuleLink> lstOfficePackageModuleLinks, GalvatecOffice office)
         {
             List<OfficePackageModuleLink> lstOfficePackageModuleLinksFilteredByOffice = new List<OfficePackageModuleLink>();
             if (lstOfficePackageModuleLinks == null)

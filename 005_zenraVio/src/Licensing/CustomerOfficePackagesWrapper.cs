@@ -80,7 +80,7 @@ namespace zenraVio.Licensing
 				// Rows whose OPA_ID has no known office package are left out silently.
 				if (officePackage != null)
 				{
-					CustomerOfficePackage currCustomerOfficePackage = new CustomerOfficePackage(iCustomerOfficePackageId, m_Customer, officePackage, iOfficePackageAmount, ObjectState.UNCHANGED);
+					CustomerOfficePackage currCustomerOfficePackage = new CustomerOfficePackage(iCustomerOfficePackageId, m_Customer, officePackage, iOfficePackageAmount, ObjectState.Unchanged);
 					// Duplicate UOP_ID values keep the first row read. Add would throw on a
 					// duplicate key.
 					if (!dicCustomerOfficePackages.ContainsKey(currCustomerOfficePackage.Id))

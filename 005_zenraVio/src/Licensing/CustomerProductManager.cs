@@ -95,18 +95,18 @@ namespace zenraVio.Licensing
 		{
 			// NONE and any unlisted value give an empty string. Using that inside a comparison
 			// would produce invalid SQL.
-			if (svt == softVersionType.NONE) { return ""; }
+			if (svt == softVersionType.Unknown) { return ""; }
 
 			String strResult = "";
-			if (svt == softVersionType.UNTESTEDSERVICERELEASE)
+			if (svt == softVersionType.UntestedServiceRelease)
 			{
 				strResult = "PUS_UNTESTED_SERVICE_RELEASE";
 			}
-			else if (svt == softVersionType.BETA)
+			else if (svt == softVersionType.Beta)
 			{
 				strResult = "PUS_BETA";
 			}
-			else if (svt == softVersionType.TEST)
+			else if (svt == softVersionType.Development)
 			{
 				strResult = "PUS_DEVELOPMENT";
 			}
@@ -217,9 +217,9 @@ namespace zenraVio.Licensing
 				String strQuery =
 					" SELECT DISTINCTROW " +
 					" PRO0.PRO_NAME, PRO0.PRO_DISPLAYNAME, USE0.USE_NAME, " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, true) + ", " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, true) + ", " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, true) +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, true) + ", " +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, true) + ", " +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, true) +
 					" FROM " +
 					"GALVATEC_PRODUCT AS PRO0, " +
 					"GALVATEC_PRODUCT_MODULE AS PMO0, " +
@@ -240,9 +240,9 @@ namespace zenraVio.Licensing
 					"USE0.USE_NAME LIKE '" + EscapeSqlLiteral(cusProdFilters.CustomerName) + "%' AND " +
 					"OFF0.OFF_NAME LIKE '" + EscapeSqlLiteral(cusProdFilters.OfficeName) + "%' AND " +
 					"(" +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, false) + " <= " + iBetaTo + " ) AND " +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, false) + " <= " + iDevTo + " ) OR " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " <= " + iBetaTo + " ) AND " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " <= " + iDevTo + " ) OR " +
 					"(" + iUntestedServiceReleaseTo.ToString() + " = 0 AND " + iBetaTo.ToString() + " = 0 AND " + iDevTo.ToString() + " = 0 )" +
 					") AND PRO0.PRO_RESTRICTED <> 0";
 				// The license id is an int, so adding it to the query needs no escaping.
@@ -350,9 +350,9 @@ namespace zenraVio.Licensing
 				String strQuery =
 					" SELECT DISTINCTROW " +
 					" PRO0.PRO_NAME, PRO0.PRO_DISPLAYNAME, USE0.USE_NAME, " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, true) + ", " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, true) + ", " +
-					GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, true) +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, true) + ", " +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, true) + ", " +
+					GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, true) +
 					" FROM " +
 					"GALVATEC_PRODUCT AS PRO0, " +
 					"GALVATEC_PRODUCT_MODULE AS PMO0, " +
@@ -373,9 +373,9 @@ namespace zenraVio.Licensing
 					"USE0.USE_NAME LIKE '" + EscapeSqlLiteral(cusProdFilters.CustomerName) + "%' AND " +
 					"OFF0.OFF_NAME LIKE '" + EscapeSqlLiteral(cusProdFilters.OfficeName) + "%' AND " +
 					"(" +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UNTESTEDSERVICERELEASE, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.BETA, false) + " <= " + iBetaTo + " ) AND " +
-					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.TEST, false) + " <= " + iDevTo + " ) OR " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " <= " + iBetaTo + " ) AND " +
+					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " <= " + iDevTo + " ) OR " +
 					"(" + iUntestedServiceReleaseTo.ToString() + " = 0 AND " + iBetaTo.ToString() + " = 0 AND " + iDevTo.ToString() + " = 0 )" +
 					") AND PRO0.PRO_RESTRICTED = 0";
 

@@ -446,7 +446,7 @@ namespace zenraVio.Licensing
             }
             //We read the Fingerprint (Software Registered Users Fingerprint DB)
             string strSql = " SELECT FPS0.FPS_ID, LIC0.LIC_ID, FPS0.PRO_ID, LIC0.LIC_LITE, LIC0.LIC_INACTIVE, FPS0.FPS_MAIL, FPS0.FPS_AUTOCADSN, FPS0.FPS_COMPUTER_NAME, FPS0.FPS_COMPUTER_USERNAME, FPS0.FPS_VOLUME_SERIAL_NUMBER, FPS0.FPS_WEEKS, FPS0.FPS_DATE_CREATION, FPS0.FPS_DATE_EXPIRATION, FPS0.FPS_GENERATOR_CVOLSN, FPS0.FPS_AUTOCAD_VERSION, FPS0.FPS_HSB_VERSION, FPS0.FPS_COMPUTER_OS, LIC0.LIC_LAST_VERSION_ALLOWED, FPS0.FPS_CONTACT, FPS0.FPS_PHONE_NUMBERS, FPS0.FPS_ORDER_ID, FPS0.FPS_REQUEST_CODE, FPS0.FPS_AUTHORIZATION_CODE, FPS0.FPS_ADESK_REQUEST_CODE, FPS0.FPS_ADESK_ACTIVATION_CODE FROM HSB_LICENSE AS LIC0, HSB_FPS AS FPS0 WHERE LIC0.LIC_ID = FPS0.LIC_ID AND LIC0.LIC_ID = " + iLicenseId.ToString() + " AND FPS0.FPS_ID =  ( SELECT MAX(FPS1.FPS_ID) FROM HSB_FPS AS FPS1" + " WHERE FPS1.LIC_ID = " + iLicenseId.ToString() + " )";
-            DataSet dsFingerprint = HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
+            DataSet dsFingerprint = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
             if (dsFingerprint == null)
             {
                 return null;
@@ -525,7 +525,7 @@ namespace zenraVio.Licensing
             {
                 return dicFingerprints;
             }
-            DataSet dsFingerprints = HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, true);
+            DataSet dsFingerprints = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, true);
             //We Create and return the fingerprints
             return GetFingerprintsFromFingerprintsDS(dsFingerprints, dicLicenses, dicLicenseModuleIds);
         }
@@ -571,7 +571,7 @@ namespace zenraVio.Licensing
             {
                 return -1;
             }
-            DataSet dsResult = HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, true);
+            DataSet dsResult = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, true);
             if (dsResult == null)
             {
                 return -1;
@@ -653,7 +653,7 @@ namespace zenraVio.Licensing
                 strSql += ", " + iProductId.ToString();
             }
             strSql += ", '" + fingerprint.MailAddress.Replace("'", "''") + "', '" + EscapeSqlText(fingerprint.AutoCadSN) + "', '" + EscapeSqlText(fingerprint.ComputerName) + "', '" + fingerprint.UserName.Replace("'", "''") + "', '" + EscapeSqlText(strCVolumeSerialNumber) + "', " + fingerprint.Weeks + ", '" + DateManager.SetDateFormat(DateTime.UtcNow) + "', '" + DateManager.SetDateFormat(fingerprint.ExpirationDate) + "', '" + EscapeSqlText(fingerprint.GeneratorCVolSN) + "', '" + EscapeSqlText(fingerprint.AutoCadVersion) + "', '" + EscapeSqlText(fingerprint.HsbVersion) + "', '" + EscapeSqlText(fingerprint.ComputerOS) + "', '" + EscapeSqlText(fingerprint.LastVersionAllowed) + "', '" + fingerprint.Contact.Replace("'", "''") + "', '" + EscapeSqlText(fingerprint.PhoneNumbers) + "', '" + EscapeSqlText(fingerprint.OrderId) + "', '" + EscapeSqlText(fingerprint.RequestCode) + "', '" + EscapeSqlText(fingerprint.AuthorizationCode) + "', '" + EscapeSqlText(fingerprint.AutodeskRequestCode) + "', '" + EscapeSqlText(fingerprint.AutodeskActivationCode) + "' FROM HSB_DUMMY";
-            if (!HSBUserFPWeb.Instance.ExecuteQuery(strSql, false))
+            if (!GALVATECUserFPWeb.Instance.ExecuteQuery(strSql, false))
             {
                 strReturnMsg = "The Next Insert Sql failed:\n\n" + strSql;
                 return false;
@@ -681,7 +681,7 @@ namespace zenraVio.Licensing
             }
             //We get the DataBase Fingerprints
             string strSql = " SELECT FPS.FPS_ID, FPS.FPS_VOLUME_SERIAL_NUMBER AS HARDWARE_KEY, FPS.FPS_AUTOCADSN AS AUTOCADSN, FPS.FPS_AUTOCAD_VERSION AS AUTOCAD_VERSION, FPS.FPS_HSB_VERSION AS HSB_VERSION, FPS.FPS_COMPUTER_OS AS COMPUTER_OS, FPS.FPS_COMPUTER_NAME AS COMPUTER_NAME, FPS.FPS_COMPUTER_USERNAME AS COMPUTER_USERNAME, FPS.FPS_WEEKS AS WEEKS, FPS.FPS_DATE_CREATION AS DATE_CREATION, FPS.FPS_DATE_EXPIRATION AS DATE_EXPIRATION, FPS.FPS_MAIL AS MAIL, FPS.FPS_GENERATOR_CVOLSN AS GENERATOR_CVOLSN, FPS.FPS_LAST_VERSION_ALLOWED, FPS.FPS_CONTACT, FPS.FPS_PHONE_NUMBERS, FPS.FPS_ORDER_ID, FPS.FPS_REQUEST_CODE, FPS.FPS_AUTHORIZATION_CODE, FPS.FPS_ADESK_REQUEST_CODE, FPS.FPS_ADESK_ACTIVATION_CODE, ( SELECT PRO1.PRO_NAME FROM HSB_PRODUCT AS PRO1 WHERE PRO1.PRO_ID = FPS.PRO_ID ) AS PRO_NAME FROM HSB_FPS AS FPS, HSB_USER AS USE, HSB_LICENSE AS LIC WHERE USE.USE_ID = LIC.USE_ID AND LIC.LIC_ID = FPS.LIC_ID AND USE.USE_NAME = '" + EscapeSqlText(customer.Name) + "' AND LIC.LIC_ID = " + iLicenseId + " ORDER BY FPS.FPS_ID DESC";
-            return HSBUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
+            return GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSql, false);
         }
         
         //#### Methods to compare Fingerprints to test their variation grade ####
@@ -756,7 +756,7 @@ namespace zenraVio.Licensing
                 strReturnMsg = "The Sql Sentence To Update the Fingerprint Information could not be generated.";
                 return false;
             }
-            if (!HSBUserFPWeb.Instance.ExecuteQuery(strSql, false))
+            if (!GALVATECUserFPWeb.Instance.ExecuteQuery(strSql, false))
             {
                 strReturnMsg = string.Format("The '{0}' Sql Sentence To Update the Fingerprint Information failed.", strSql);
                 return false;

@@ -682,7 +682,7 @@ namespace zenraVio.Licensing
             // loaded from the database. For example, with ids 5, 7, -1 and -3 present, the minimum
             // is -3 and the new id is -4. With no negative ids present, the first new id is -1.
             int iId = GetMinorOfficePackageId() - 1;
-            OfficePackage officePackage = new OfficePackage(iId, office, package, ObjectState.New);
+            OfficePackage officePackage = new OfficePackage(iId, office, package, ObjectState.Created);
             if (m_dicOfficePackages == null)
                 m_dicOfficePackages = new Dictionary<int, OfficePackage>();
             // If the id or the office-package pair is already present, the call returns silently
@@ -758,7 +758,7 @@ namespace zenraVio.Licensing
             if (module == null)
                 return;
             int iId = GetMinorPackageModuleId() - 1;
-            PackageModule packageModule = new PackageModule(iId, package, module, ObjectState.New);
+            PackageModule packageModule = new PackageModule(iId, package, module, ObjectState.Created);
             if (m_dicPackageModules == null)
                 m_dicPackageModules = new Dictionary<int, PackageModule>();
             // If the id or the package-module pair is already present, the call returns silently
@@ -951,7 +951,7 @@ namespace zenraVio.Licensing
             // would clash.
             string strName = "Set the name (" + iId.ToString() + ")";
             Package package = new Package(iId, strName, DateTime.Now, 
-                                          DateTime.Now, false, "", ObjectState.New);
+                                          DateTime.Now, false, "", ObjectState.Created);
             if (m_dicPackages == null)
                 m_dicPackages = new Dictionary<string, Package>();
             // Null is returned, and nothing is added, when a package already uses this placeholder
@@ -1007,7 +1007,7 @@ namespace zenraVio.Licensing
                 return false;
             // A package that was never saved only lives in memory. Dropping it from the dictionary
             // is enough, and no DELETE is ever generated for it.
-            if (package.CurrentObjectState == ObjectState.New)
+            if (package.CurrentObjectState == ObjectState.Created)
             {
                 m_dicPackages.Remove(package.Name);
                 return true;
@@ -1091,7 +1091,7 @@ namespace zenraVio.Licensing
                 if (packageModified != null)
                 {
                     strQuery = "";
-                    if (packageModified.CurrentObjectState == ObjectState.New)
+                    if (packageModified.CurrentObjectState == ObjectState.Created)
                     {
                         // The outer FROM over a single MAX aggregate always yields exactly one
                         // row, so the SELECT inserts exactly one package. Each INSERT reads
@@ -1164,7 +1164,7 @@ namespace zenraVio.Licensing
                 if (officePackageModified != null)
                 {
                     strQuery = "";
-                    if (officePackageModified.CurrentObjectState == ObjectState.New)
+                    if (officePackageModified.CurrentObjectState == ObjectState.Created)
                     {
                         strQuery = " INSERT INTO GALVATEC_OFFICE_PACKAGE (OPA_ID, " +
                                    "                                OFF_ID, " +
@@ -1218,7 +1218,7 @@ namespace zenraVio.Licensing
                 if (packageModuleModified != null)
                 {
                     strQuery = "";
-                    if (packageModuleModified.CurrentObjectState == ObjectState.New)
+                    if (packageModuleModified.CurrentObjectState == ObjectState.Created)
                     {
                         strQuery = " INSERT INTO GALVATEC_PACKAGE_MODULE (PAM_ID, " +
                                    "                                 PAC_ID, " +

@@ -54,8 +54,8 @@ namespace zenraVio.Reports
             if (!(licenseRegistrationsFilters.AreAllOfficesChecked))
             {
                 string sOffIds = 
-                    HsbOfficeWrapper.GetHsbOfficeIdsSeparatedByComma(
-                        licenseRegistrationsFilters.HsbOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
+                    GalvatecOfficeWrapper.GetGalvatecOfficeIdsSeparatedByComma(
+                        licenseRegistrationsFilters.GalvatecOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
 
                 if (!(string.IsNullOrEmpty(sOffIds)))
                 {
@@ -77,25 +77,25 @@ namespace zenraVio.Reports
             }
 
             // None, and any value other than Activated or Deactivated, adds no condition.
-            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.None)
+            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.All)
             {
-                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Activated)
+                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Active)
                 {
                     strQuery += " AND LIC0.LIC_INACTIVE = False ";
                 }
-                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Deactivated)
+                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Inactive)
                 {
                     strQuery += " AND LIC0.LIC_INACTIVE = True ";
                 }
             }
 
-            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.None)
+            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.All)
             {
-                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Allowed)
+                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Enabled)
                 {
                     strQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = True ";
                 }
-                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Restricted)
+                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Disabled)
                 {
                     strQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = False ";
                 }
@@ -139,7 +139,7 @@ namespace zenraVio.Reports
                 return null;
             }
 
-            return HSBUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
+            return GALVATECUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
         }
 
         public List<FPSRegistration> GetFPSRegistrationsWithActivationCode(
@@ -239,8 +239,8 @@ namespace zenraVio.Reports
             if (!(licenseRegistrationsFilters.AreAllOfficesChecked))
             {
                 string sOffIds =
-                    HsbOfficeWrapper.GetHsbOfficeIdsSeparatedByComma(
-                        licenseRegistrationsFilters.HsbOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
+                    GalvatecOfficeWrapper.GetGalvatecOfficeIdsSeparatedByComma(
+                        licenseRegistrationsFilters.GalvatecOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
 
                 if (!(string.IsNullOrEmpty(sOffIds)))
                 {
@@ -258,25 +258,25 @@ namespace zenraVio.Reports
                 sSqlQuery += " AND LIC0.LIC_ID = " +  licenseRegistrationsFilters.LicenseId.ToString() + " ";
             }
 
-            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.None)
+            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.All)
             {
-                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Activated)
+                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Active)
                 {
                     sSqlQuery += " AND LIC0.LIC_INACTIVE = False ";
                 }
-                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Deactivated)
+                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Inactive)
                 {
                     sSqlQuery += " AND LIC0.LIC_INACTIVE = True ";
                 }
             }
 
-            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.None)
+            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.All)
             {
-                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Allowed)
+                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Enabled)
                 {
                     sSqlQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = True ";
                 }
-                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Restricted)
+                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Disabled)
                 {
                     sSqlQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = False ";
                 }
@@ -314,7 +314,7 @@ namespace zenraVio.Reports
                 return null;
             }
 
-            return HSBUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
+            return GALVATECUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace zenraVio.Reports
             int licId = -1;
             int fpsId = -1;
             bool bAllowFixedGuidUse;
-            RegistrationType registrationType = RegistrationType.Undefined;
+            RegistrationType registrationType = RegistrationType.Unknown;
             DateTime dtDateCreation = new DateTime();
             foreach (DataRow recordMainDR in ds.Tables[0].Rows)
             {
@@ -369,12 +369,12 @@ namespace zenraVio.Reports
                     sUseName = recordMainDR["USE_NAME"].ToString();
                 }
 
-                HsbOffice licenseHsbOffice = null;
+                GalvatecOffice licenseGalvatecOffice = null;
                 if(recordMainDR["OFF_NAME"] != null)
                 {
                     // The office is looked up by its name, so the office object depends on names
-                    // being unique in HsbOffice.
-                    licenseHsbOffice = HsbOffice.GetOfficeByName(recordMainDR["OFF_NAME"].ToString());
+                    // being unique in GalvatecOffice.
+                    licenseGalvatecOffice = GalvatecOffice.GetOfficeByName(recordMainDR["OFF_NAME"].ToString());
                 }
 
                 if (recordMainDR["LIC_ID"] != null)
@@ -420,7 +420,7 @@ namespace zenraVio.Reports
 
                 if (fpsRegistration != null && fpsRegistration.ActivationCodeExists)
                 {
-                    registrationType = RegistrationType.Full;
+                    registrationType = RegistrationType.Activation;
                 }
                 else
                 {
@@ -432,9 +432,9 @@ namespace zenraVio.Reports
                 // before the remaining columns are read.
                 if (licenseRegistrationsFilters.RegistrationTypeFilterAssociated != RegistrationTypeFilter.All)
                 {
-                    if (licenseRegistrationsFilters.RegistrationTypeFilterAssociated == RegistrationTypeFilter.Full)
+                    if (licenseRegistrationsFilters.RegistrationTypeFilterAssociated == RegistrationTypeFilter.Activation)
                     {
-                        if (registrationType != RegistrationType.Full)
+                        if (registrationType != RegistrationType.Activation)
                         {
                             continue;
                         }
@@ -483,7 +483,7 @@ namespace zenraVio.Reports
                 }
 
                 LicenseRegistrationTrace licenseRegistrationTrace = new LicenseRegistrationTrace(
-                    sUseName, licenseHsbOffice, licId, "", registrationType,
+                    sUseName, licenseGalvatecOffice, licId, "", registrationType,
                     hsbVersion, dtDateCreation, compName, compUsername, cvol);
 
                 lstLicenseRegistrationTraces.Add(licenseRegistrationTrace);
@@ -511,8 +511,8 @@ namespace zenraVio.Reports
             if (!(licenseRegistrationsFilters.AreAllOfficesChecked))
             {
                 string sOffIds =
-                    HsbOfficeWrapper.GetHsbOfficeIdsSeparatedByComma(
-                        licenseRegistrationsFilters.HsbOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
+                    GalvatecOfficeWrapper.GetGalvatecOfficeIdsSeparatedByComma(
+                        licenseRegistrationsFilters.GalvatecOfficeWrappers, zenraVio.Selection.SelectionOption.Selected);
 
                 if (!(string.IsNullOrEmpty(sOffIds)))
                 {
@@ -530,25 +530,25 @@ namespace zenraVio.Reports
                 sSqlQuery += " AND LIC0.LIC_ID = " + licenseRegistrationsFilters.LicenseId.ToString() + " ";
             }
 
-            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.None)
+            if (licenseRegistrationsFilters.LicenseActivationFilterAssociated != LicenseActivationFilter.All)
             {
-                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Activated)
+                if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Active)
                 {
                     sSqlQuery += " AND LIC0.LIC_INACTIVE = False ";
                 }
-                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Deactivated)
+                else if (licenseRegistrationsFilters.LicenseActivationFilterAssociated == LicenseActivationFilter.Inactive)
                 {
                     sSqlQuery += " AND LIC0.LIC_INACTIVE = True ";
                 }
             }
 
-            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.None)
+            if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated != AllowFixedGuidUseFilter.All)
             {
-                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Allowed)
+                if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Enabled)
                 {
                     sSqlQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = True ";
                 }
-                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Restricted)
+                else if (licenseRegistrationsFilters.AllowFixedGuidUseFilterAssociated == AllowFixedGuidUseFilter.Disabled)
                 {
                     sSqlQuery += " AND LIC0.LIC_ALLOW_FIXED_GUID_USE = False ";
                 }
@@ -586,7 +586,7 @@ namespace zenraVio.Reports
                 return null;
             }
 
-            return HSBUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
+            return GALVATECUserFPWeb.Instance.ExecuteQueryDS(sSqlQuery, true);
         }
 
         public List<LicenseRegistrationsByFilters> GetLicenseRegistrationsByFiltersList(LicenseRegistrationsFilters licenseRegistrationsFilters, 
@@ -627,10 +627,10 @@ namespace zenraVio.Reports
                     userName = recordMainDR["USE_NAME"].ToString();
                 }
 
-                HsbOffice licenseHsbOffice = null;
+                GalvatecOffice licenseGalvatecOffice = null;
                 if (recordMainDR["OFF_NAME"] != null)
                 {
-                    licenseHsbOffice = HsbOffice.GetOfficeByName(recordMainDR["OFF_NAME"].ToString());
+                    licenseGalvatecOffice = GalvatecOffice.GetOfficeByName(recordMainDR["OFF_NAME"].ToString());
                 }
 
                 if (recordMainDR["LIC_ID"] != null)
@@ -674,7 +674,7 @@ namespace zenraVio.Reports
                 {
                     iNumOfRegistrations = iNumOfRegistrationsFromDb;
                 }
-                else if (licenseRegistrationsFilters.RegistrationTypeFilterAssociated == RegistrationTypeFilter.Full)
+                else if (licenseRegistrationsFilters.RegistrationTypeFilterAssociated == RegistrationTypeFilter.Activation)
                 {
                     iNumOfRegistrations = 
                         FPSRegistration.GetNumOfFPSRegistrationsByFilters(lstFPSRegistrationsWithActivationCode, 
@@ -693,7 +693,7 @@ namespace zenraVio.Reports
                 if (iNumOfRegistrations != 0)
                 {
                     LicenseRegistrationsByFilters licenseRegistrationsByFilters =
-                        new LicenseRegistrationsByFilters(userName, licenseHsbOffice, licId, "", compName, compUsername, 
+                        new LicenseRegistrationsByFilters(userName, licenseGalvatecOffice, licId, "", compName, compUsername, 
                             iNumOfRegistrations);
 
                     lstLicenseRegistrationsByFilters.Add(licenseRegistrationsByFilters);

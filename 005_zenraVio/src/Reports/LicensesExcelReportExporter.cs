@@ -550,7 +550,7 @@ namespace zenraVio.Reports
             catch (Exception e)
             {
                 string strMessage = "The report could not be generated in Excel because: \n\n" + Utilities.GetExceptionMsg(e);
-                MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, messageType.Exc, strMessage);
+                MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, messageType.Error, strMessage);
                 return false;
             }
             finally

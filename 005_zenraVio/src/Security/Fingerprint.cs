@@ -79,8 +79,8 @@ namespace zenraVio.Security
         /// Tracks expiry-date edits separately from the overall state below; both start as CURRENT
         /// and only move to WAS_MODIFIED.
         /// </summary>
-        private ObjectState m_ExpirationDateObjectState = ObjectState.CURRENT;
-        private ObjectState m_ObjectState = ObjectState.CURRENT;
+        private ObjectState m_ExpirationDateObjectState = ObjectState.Unchanged;
+        private ObjectState m_ObjectState = ObjectState.Unchanged;
 
         [ReadOnly(true)]
         [Category("FingerPrint")]
@@ -692,10 +692,10 @@ namespace zenraVio.Security
 
             // The comparison is case-insensitive, so the "ExpirationDate" name raised by the
             // setter matches the stored "EXPIRATIONDATE".
-            if (e.PropertyName.ToUpper() == ExpirationDatePropertyName.ToUpper()) m_ExpirationDateObjectState = ObjectState.WAS_MODIFIED;
+            if (e.PropertyName.ToUpper() == ExpirationDatePropertyName.ToUpper()) m_ExpirationDateObjectState = ObjectState.Modified;
             // Every raised change marks the whole record as modified, including an expiry change,
             // which also sets its own flag above.
-            m_ObjectState = ObjectState.WAS_MODIFIED;
+            m_ObjectState = ObjectState.Modified;
         }
         
         public string GetAllowedModulesAsAStringOfOneLinePerModule()

@@ -7,7 +7,7 @@ namespace lordaLio.Applications.Localisation
 	class FrmSecurity : System.Windows.Forms.Form
 	{
 		private lordaLio.Application.Security.FingerprintLicensingOld m_licencing;
-		[zenraVio.Persistence.hsbDefault("")]
+		[zenraVio.Persistence.galvatecDefault("")]
 		private string m_strFileName;
 		private string m_strAppName="";
 		private string m_strVersion="";

@@ -69,7 +69,7 @@ namespace meldaVex
                     // An empty link means the primary address was tried, so retry with the
                     // fallback link. That call gets a non-empty link, so it cannot return here a
                     // second time and goes on to the proxy step instead.
-                    return this.InitializeCYBEVANSecurityService(meldaVex.Settings.ConnectionSettingsManager.Instance.GalvatecSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
+                    return this.InitializeCYBEVANSecurityService(meldaVex.Settings.ConnectionSettingsManager.Instance.HsbSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
                 }
                 else
                 {

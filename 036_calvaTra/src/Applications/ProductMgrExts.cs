@@ -603,7 +603,7 @@ namespace calvaTra.Applications
             if (webSiteDownLoc == null)
                 return null;
 
-            string strCurVersion = zenraVio.HsbIO.GetProductVersionFromRegistry(pr.Name);
+            string strCurVersion = zenraVio.GalvatecIO.GetProductVersionFromRegistry(pr.Name);
             // Nothing in the registry means not installed, so the newest download is returned with
             // the flag false.
             if (string.IsNullOrEmpty(strCurVersion))

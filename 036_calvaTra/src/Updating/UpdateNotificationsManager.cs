@@ -2,7 +2,7 @@ using garviNix.cysaRel;
 using cysaRel.GalvatecProductsLicensing;
 using calvaTra.Updating.UI;
 using calvaTra.Updating.ViewModels;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio.Updating;
 using System;
 using System.Windows;

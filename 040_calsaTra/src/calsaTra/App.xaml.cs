@@ -135,7 +135,7 @@ namespace calsaTra
             catch(Exception ex)
             {
                 Console.WriteLine(
-                    Localisation.Translate("|The arguments to run the " + 
+                    garviNix.Localisation.Localisation.Translate("|The arguments to run the " + 
                     System.Windows.Forms.Application.ProductName + 
                     " application are not valid.|\n\n" + 
                     ex.ToString()));

@@ -20,7 +20,6 @@ namespace talneNex.Installation
     using zenraVio;
     using zenraVio.Applications;
     using zenraVio.Collections;
-    using zenraVio.Configuration;
     using zenraVio.DataBase;
     using zenraVio.Diagnostics;
     using zenraVio.Updating;
@@ -131,14 +130,14 @@ namespace talneNex.Installation
                 {
                     try
                     {
-                        Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.SetNormalAttribute);
+                        Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
                         bDeleted = true;
                     }
                     catch (Exception)
                     {
                         strMsg = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strTempDir, "\n\n");
-                        showMsgDel(Application.ProductName, messageType.information, strMsg);
+                        showMsgDel(Application.ProductName, messageType.Information, strMsg);
                     }
                 }
                 while (!bDeleted);
@@ -159,7 +158,7 @@ namespace talneNex.Installation
             catch (Exception ex)
             {
                 strMsg = Utilities.GetExceptionMsg(ex);
-                showMsgDel(Application.ProductName, messageType.error, strMsg);
+                showMsgDel(Application.ProductName, messageType.Error, strMsg);
             }
 
             if (!Directory.Exists(cpsv.InstallPath))
@@ -175,7 +174,7 @@ namespace talneNex.Installation
             if (!Utilities.CopyDirectory2(dirInfoTempDir, dirInfoInstallPath, ref strCopyMsg))
             {
                 strMsg = Translator.TM("|talneNex failed to be installed.|\n\n") + strCopyMsg;
-                showMsgDel(Application.ProductName, messageType.exclamation, strMsg);
+                showMsgDel(Application.ProductName, messageType.Warning, strMsg);
 
                 // When the copy fails, the method reports failure even if the unzip itself
                 // succeeded.
@@ -189,14 +188,14 @@ namespace talneNex.Installation
             {
                 try
                 {
-                    Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.SetNormalAttribute);
+                    Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
                     bDeleted = true;
                 }
                 catch (Exception)
                 {
                     strMsg = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strTempDir, "\n\n");
-                    showMsgDel(Application.ProductName, messageType.information, strMsg);
+                    showMsgDel(Application.ProductName, messageType.Information, strMsg);
                 }
             }
             while (!bDeleted);
@@ -346,14 +345,14 @@ namespace talneNex.Installation
                                         // can be closed before the folder is deleted.
                                         if(ZipFileManager.IsHelpZipFile(fi.Name))
                                         {
-                                            Utilities.DeleteFilesInFirstLevelOfDir(strModulePath, DeleteFileMode.SetNormalAttribute, false);
+                                            Utilities.DeleteFilesInFirstLevelOfDir(strModulePath, DeleteFileMode.ForceToDeleteFileInAnyCase, false);
                                         } else if (ZipFileManager.IsNetACZipFile(fi.Name))
                                         {
-                                            Utilities.DeleteDirectoryWithNotifications(strModulePath, DeleteFileMode.SetNormalAttribute, ProcessDataToCloseAssociated);
+                                            Utilities.DeleteDirectoryWithNotifications(strModulePath, DeleteFileMode.ForceToDeleteFileInAnyCase, ProcessDataToCloseAssociated);
                                         }
                                         else
                                         {
-                                            Utilities.DeleteDirectoryWithNotifications(strModulePath, DeleteFileMode.SetNormalAttribute);
+                                            Utilities.DeleteDirectoryWithNotifications(strModulePath, DeleteFileMode.ForceToDeleteFileInAnyCase);
                                         }
 
                                         bDeleted = true;
@@ -361,7 +360,7 @@ namespace talneNex.Installation
                                     catch (Exception)
                                     {
                                         strMsg = string.Format(Translator.TM("|Please close all of the files below this folder: {0} in order to update.{1}Click Ok after you close the files.|"), strModulePath, "\n\n");
-                                        zfid.ShowMsgDel(Application.ProductName, messageType.information, strMsg);
+                                        zfid.ShowMsgDel(Application.ProductName, messageType.Information, strMsg);
                                     }
                                 }
                                 while (!bDeleted);
@@ -573,7 +572,7 @@ namespace talneNex.Installation
                     catch (Exception ex)
                     {
                         string exeMsg = Utilities.GetExceptionMsg(ex);
-                        MessageManager.ShowMessage(Application.ProductName, messageType.error, exeMsg);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Error, exeMsg);
                         bResult = false;
                     }
 
@@ -768,7 +767,7 @@ namespace talneNex.Installation
 
             // Unlike the other unzip method, here a failure to delete the temp folder throws. The
             // user is not prompted.
-            Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.SetNormalAttribute);
+            Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
             Directory.CreateDirectory(strTempDir);
 
@@ -821,7 +820,7 @@ namespace talneNex.Installation
             }
             finally
             {
-                Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.SetNormalAttribute);
+                Utilities.DeleteDirectoryWithNotifications(strTempDir, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
                 if (File.Exists(ProductManager.Instance.AlroLixExeFilePath))
                 {
@@ -935,7 +934,7 @@ namespace talneNex.Installation
                                     // The product folder's own directory name is passed as the one
                                     // to keep, so a module that is installed above it does not
                                     // wipe the updater.
-                                    Utilities.DeleteDirectoryContent(strModulePath, false, DeleteFileMode.SetNormalAttribute, lstDirectoryNamesToNotDelete, null);
+                                    Utilities.DeleteDirectoryContent(strModulePath, false, DeleteFileMode.ForceToDeleteFileInAnyCase, lstDirectoryNamesToNotDelete, null);
                                 }
                             }
                             else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.EPlan)
@@ -950,7 +949,7 @@ namespace talneNex.Installation
                                     DirectoryInfo parentDir = di.Parent;
                                     if (string.Compare(parentDir.Name, ZipFileManager.GetZipTypeFilePrefixNameFromZipTypeFolder(ZipTypeFolder.Eplan), true) == 0)
                                     {
-                                        Utilities.DeleteDirectoryContent(parentDir.FullName, false, DeleteFileMode.SetNormalAttribute, new List<string>(), null);
+                                        Utilities.DeleteDirectoryContent(parentDir.FullName, false, DeleteFileMode.ForceToDeleteFileInAnyCase, new List<string>(), null);
                                     }
                                 }
                             }

@@ -258,7 +258,7 @@ namespace talneNex.LocalServer
             // modal dialog rather than letting the user correct the path.
             if (!this.m_ServerUI.ServerInformation.IsServerPathValid(this.txtLocalServerPath.Text, m_eDlgType, ref strException))
             {
-                MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, messageType.ERROR, strException);
+                MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, messageType.Error, strException);
                 this.DialogResult = false;
                 return;
             }

@@ -26,7 +26,7 @@ namespace elleFen.Updating
                 
                 // Failures of the check are reported here with a translated heading and the full
                 // exception text, so they do not reach the warning box in App.
-                MessageBox.Show(lordaLio.Applications.Localisation.Localisation.Translate("|There was an error to check updates.|") + "\n\n" + str, ProductManager.Instance.ElleFenAppName, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(garviNix.Localisation.Localisation.Translate("|There was an error to check updates.|") + "\n\n" + str, ProductManager.Instance.ElleFenAppName, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using zenraVio.TCPMessage;
 using System.Globalization;
 
 namespace zenraVio.Applications

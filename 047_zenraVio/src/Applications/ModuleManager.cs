@@ -118,7 +118,7 @@ namespace zenraVio.Applications
 
             m_htModules = new Hashtable();
 
-            DataSet dsModules = HSBUserFPWeb.Instance.GetModulesOrderByName();
+            DataSet dsModules = GALVATECUserFPWeb.Instance.GetModulesOrderByName();
             if (dsModules == null || dsModules.Tables.Count == 0)
             {
                 return m_htModules;
@@ -137,7 +137,7 @@ namespace zenraVio.Applications
         {
             m_htModules = new Hashtable();
 
-            DataSet dsModules = HSBUserFPWeb.Instance.GetModulesOrderByName();
+            DataSet dsModules = GALVATECUserFPWeb.Instance.GetModulesOrderByName();
             if (dsModules == null || dsModules.Tables.Count == 0)
             {
                 return m_htModules;
@@ -219,7 +219,7 @@ namespace zenraVio.Applications
                 return;
             }
 
-            DataSet dsDependences = HSBUserFPWeb.Instance.GetModulesWithGeneralDependences();
+            DataSet dsDependences = GALVATECUserFPWeb.Instance.GetModulesWithGeneralDependences();
             if (dsDependences == null || dsDependences.Tables.Count == 0)
             {
                 return;
@@ -229,7 +229,7 @@ namespace zenraVio.Applications
             string strModuleDescription = "";
             int intModuleId = 0;
             int intDependenceId = 0;
-            DataSet dsZipFilesWithModuleInfo = HSBUserFPWeb.Instance.GetZipFilesWithModuleInfo();
+            DataSet dsZipFilesWithModuleInfo = GALVATECUserFPWeb.Instance.GetZipFilesWithModuleInfo();
             // All archive rows are fetched once, outside the loop. Each module then takes its own
             // archives from that single DataSet.
             foreach (DataRow drToTest in dsModules.Tables[0].Rows)
@@ -309,7 +309,7 @@ namespace zenraVio.Applications
 
             m_htModules = new Hashtable();
 
-            DataSet dsModules = HSBUserFPWeb.Instance.GetModulesOrderByName();
+            DataSet dsModules = GALVATECUserFPWeb.Instance.GetModulesOrderByName();
             if (dsModules == null || dsModules.Tables.Count == 0)
             {
                 return m_htModules;

@@ -9,13 +9,9 @@ using System.Globalization;
 using Microsoft.Win32;
 using System.Security.Cryptography;
 
-using zenraVio.AcadApp;
 using zenraVio.Security;
-using zenraVio.Forms;
 using zenraVio.DataBase;
 using zenraVio.Applications;
-using zenraVio.Forms.GeniusForms2.AppInfo;
-using zenraVio.Forms.AppInfo;
 
 using zenraVio.Files;
 

@@ -16,10 +16,10 @@ using zenraVio.DataBase;
 using zenraVio.Results;
 using zenraVio.Shorcuts;
 using zenraVio.Hardware;
-using zenraVio.hsbRegistry;
 using System.Globalization;
 using System.Windows.Forms;
 using zenraVio.Licensing;
+using zenraVio.galvatecRegistry;
 
 namespace zenraVio.Applications
 {
@@ -682,7 +682,7 @@ namespace zenraVio.Applications
                 return lstRequirements;
             }
 
-            DataSet dsRequirements = HSBUserFPWeb.Instance.GetRequirementFilesInfoByProduct(p.Name);
+            DataSet dsRequirements = GALVATECUserFPWeb.Instance.GetRequirementFilesInfoByProduct(p.Name);
 
             if (dsRequirements == null || dsRequirements.Tables.Count == 0)
             {
@@ -1696,7 +1696,7 @@ namespace zenraVio.Applications
                 return m_htModulesOnlyAddedToUnrestrictedProductsByLicense;
             }
 
-            DataSet dsAuxModulesOnlyAddedToUnrestrictedProductsByLicense = HSBUserFPWeb.Instance.GetModulesOnlyAddedToUnrestrictedProductsByLicense(iLicenseId, bRememberPreviousQuery);
+            DataSet dsAuxModulesOnlyAddedToUnrestrictedProductsByLicense = GALVATECUserFPWeb.Instance.GetModulesOnlyAddedToUnrestrictedProductsByLicense(iLicenseId, bRememberPreviousQuery);
             
             if (dsAuxModulesOnlyAddedToUnrestrictedProductsByLicense == null || dsAuxModulesOnlyAddedToUnrestrictedProductsByLicense.Tables.Count == 0 || 
                dsAuxModulesOnlyAddedToUnrestrictedProductsByLicense.Tables[0].Rows.Count == 0)
@@ -1745,7 +1745,7 @@ namespace zenraVio.Applications
                 return m_htWebProducts;
             }
             
-            DataSet dsWebProducts = HSBUserFPWeb.Instance.GetWebProducts();
+            DataSet dsWebProducts = GALVATECUserFPWeb.Instance.GetWebProducts();
 
             if (dsWebProducts == null)
             {
@@ -1783,7 +1783,7 @@ namespace zenraVio.Applications
                 }
             }
 
-            DataSet dsWebProducts = HSBUserFPWeb.Instance.GetWebProductsByCustomer(strCustomer, bRefresh);
+            DataSet dsWebProducts = GALVATECUserFPWeb.Instance.GetWebProductsByCustomer(strCustomer, bRefresh);
 
             if (dsWebProducts != null)
             {
@@ -1965,7 +1965,7 @@ namespace zenraVio.Applications
                 return dicProducts;
             }
 
-            DataSet dsProducts = HSBUserFPWeb.Instance.GetCommonProductsByCustomerIdsList(lstCustomerIds, bRefresh);
+            DataSet dsProducts = GALVATECUserFPWeb.Instance.GetCommonProductsByCustomerIdsList(lstCustomerIds, bRefresh);
 
             FillCommonProductsByCustomersIdList(dsProducts, ref dicProducts);
             return dicProducts;
@@ -2068,7 +2068,7 @@ namespace zenraVio.Applications
                             {
                                 if (eModulesToGet == ModulesToGet.ByCustomer)
                                 {
-                                    dsModulesClone = HSBUserFPWeb.Instance.GetWebProductModulesByCustomer(strProductName, strCustomer);
+                                    dsModulesClone = GALVATECUserFPWeb.Instance.GetWebProductModulesByCustomer(strProductName, strCustomer);
                                 }
                                 else if (eModulesToGet == ModulesToGet.ByLicense)
                                 {
@@ -2077,12 +2077,12 @@ namespace zenraVio.Applications
                                     // for all rows.
                                     if (dsModulesClone == null)
                                     {
-                                        dsModulesClone = HSBUserFPWeb.Instance.GetWebProductModulesByProductIdsAndLicenseIds(lstProductLicenseReferences, bRefreshModules, ref dsError);
+                                        dsModulesClone = GALVATECUserFPWeb.Instance.GetWebProductModulesByProductIdsAndLicenseIds(lstProductLicenseReferences, bRefreshModules, ref dsError);
                                     }
                                 }
                                 else
                                 {
-                                    dsModulesClone = HSBUserFPWeb.Instance.GetWebProductModules(strProductName);
+                                    dsModulesClone = GALVATECUserFPWeb.Instance.GetWebProductModules(strProductName);
                                 }
 
                                 if (dsModulesClone != null)
@@ -2305,7 +2305,7 @@ namespace zenraVio.Applications
                 }
             }
             strReturnMsg = "";
-            DataSet dsWebProducts = HSBUserFPWeb.Instance.GetWebProductsByProductIdsAndLicenseIds(lstProductLicenseReferences, bRefresh, ref strReturnMsg);
+            DataSet dsWebProducts = GALVATECUserFPWeb.Instance.GetWebProductsByProductIdsAndLicenseIds(lstProductLicenseReferences, bRefresh, ref strReturnMsg);
 
             if (dsWebProducts != null)
             {
@@ -2771,7 +2771,7 @@ namespace zenraVio.Applications
         public bool FixTalneNexShorcutLinksFromOldToNewTalneNexLocalPath()
         {
             //removes old Hsb Updater StartMenu folder
-            string strTalneNexDirInStartMenu = HsbIO.GetAllUsersStartMenu(true) + "\\Programs\\lordaLio\\" + TalneNexProductName;
+            string strTalneNexDirInStartMenu = GalvatecIO.GetAllUsersStartMenu(true) + "\\Programs\\lordaLio\\" + TalneNexProductName;
             // The old lordaLio start menu folder for the updater is deleted before the new ITW
             // folder is created.
             if (Directory.Exists(strTalneNexDirInStartMenu))
@@ -2779,13 +2779,13 @@ namespace zenraVio.Applications
                 Utilities.DeleteDirectoryWithoutNotifications(strTalneNexDirInStartMenu);
             }
 
-            string strItwUpdaterDirInStartMenu = HsbIO.GetAllUsersStartMenu(true) + "\\Programs\\ITW\\" + ITWUpdaterDirectoryName;
+            string strItwUpdaterDirInStartMenu = GalvatecIO.GetAllUsersStartMenu(true) + "\\Programs\\ITW\\" + ITWUpdaterDirectoryName;
             if (!Directory.Exists(strItwUpdaterDirInStartMenu))
             {
                 Directory.CreateDirectory(strItwUpdaterDirInStartMenu);
             }
 
-            string strDesktopDirPath = HsbIO.GetAllUsersDesktop(true);
+            string strDesktopDirPath = GalvatecIO.GetAllUsersDesktop(true);
 
             string strNewTalneNexExePath = UpdaterProductLocalPath + "\\Updater\\talneNex.exe";
             // Without the new executable no shortcut is touched beyond the start menu folder
@@ -3744,7 +3744,7 @@ namespace zenraVio.Applications
             }
 
             //Get Dependences
-            DataSet dsModulesWithDependences = HSBUserFPWeb.Instance.GetModulesWithDependences();
+            DataSet dsModulesWithDependences = GALVATECUserFPWeb.Instance.GetModulesWithDependences();
 
             if (dsModulesWithDependences == null || dsModulesWithDependences.Tables.Count == 0)
             {
@@ -3756,7 +3756,7 @@ namespace zenraVio.Applications
             int iModuleId = 0;
             int iModuleDependenceId = 0;
 
-            DataSet dsZipFilesWithModuleInfo = HSBUserFPWeb.Instance.GetZipFilesWithModuleInfo();
+            DataSet dsZipFilesWithModuleInfo = GALVATECUserFPWeb.Instance.GetZipFilesWithModuleInfo();
 
             foreach (DataRow drModuleAux in dsModules.Tables[0].Rows)
             {
@@ -3843,7 +3843,7 @@ namespace zenraVio.Applications
 
             // Zip information here comes from the local source, while the dependence variant above
             // uses the web source.
-            DataTable dtZipFilesWithModuleInfo = HSBUserFPLocal.Instance.GetZipFilesWithModuleInfo();
+            DataTable dtZipFilesWithModuleInfo = GALVATECUserFPLocal.Instance.GetZipFilesWithModuleInfo();
             
             string strModuleDescription = "";
             int iModuleId = 0;
@@ -3966,7 +3966,7 @@ namespace zenraVio.Applications
 
         public string GetModulesIdAndNameForLicense(Product pr, int iLicenseId, string strCustomerPassword, ref string strModuleNames)
         {
-            string strResult = HSBUserFPWeb.Instance.GetModulesIdAndNameForLicense(pr, iLicenseId, strCustomerPassword, ref strModuleNames);
+            string strResult = GALVATECUserFPWeb.Instance.GetModulesIdAndNameForLicense(pr, iLicenseId, strCustomerPassword, ref strModuleNames);
                         
             return strResult;
         }
@@ -4393,7 +4393,7 @@ namespace zenraVio.Applications
             bool bBeta = false;
             bool bDevelopment = false;
 
-            HSBUserFPWeb.Instance.GetSoftwarePermissionsByProductAndLicenseId(pr.Name, iLicenseId,
+            GALVATECUserFPWeb.Instance.GetSoftwarePermissionsByProductAndLicenseId(pr.Name, iLicenseId,
                 ref bUntestedServiceRelease, ref bBeta, ref bDevelopment);
 
             return new SoftwarePermission(bUntestedServiceRelease, bBeta, bDevelopment);

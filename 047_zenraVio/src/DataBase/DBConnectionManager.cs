@@ -237,7 +237,7 @@ namespace zenraVio.DataBase
 					Client.Proxy = Proxy.GetProxy();
 				}
 				Client.Credentials = new NetworkCredential(Build.getName(), Build.getBuild());
-				string strUrl = ConnectionSettingsManager.Instance.GalvatecDataConnectionSettings.HttpPath + "/wait.txt";
+				string strUrl = ConnectionSettingsManager.Instance.HsbDataConnectionSettings.HttpPath + "/wait.txt";
 				string strTempPath = Path.GetTempPath()  + "\\wait.txt";
 				Client.DownloadFile(strUrl, strTempPath);
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using gartaNixControls2;
 using zenraVio;
 using System.Drawing;
 using zenraVio.Controls;

@@ -1,6 +1,4 @@
-using zenraVio.Configuration;
 using zenraVio.Diagnostics;
-using zenraVio.Tools;
 using zenraVio.WebServices;
 
 namespace zenraVio.Diagnostics

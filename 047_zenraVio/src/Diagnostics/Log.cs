@@ -1,5 +1,3 @@
-using zenraVio.DataTypes;
-using zenraVio.InternetConnectivity;
 using zenraVio.Serialization;
 using System;
 using System.Data;

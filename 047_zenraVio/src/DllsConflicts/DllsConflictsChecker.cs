@@ -1,5 +1,4 @@
 using zenraVio.Applications;
-using zenraVio.Configuration;
 using zenraVio.Diagnostics;
 using System;
 using System.Linq;
@@ -60,7 +59,7 @@ namespace zenraVio.DllsConflicts
 
             System.IO.DirectoryInfo diActual = new System.IO.DirectoryInfo(strDirPathToCheck);
 
-            string strFirstNetACDirPath = zenraVio.Tools.Utilities.GetFirstDirPathOfADirNameFromParentDirectoryLevels(strDirPathToCheck, ProductManager.Instance.NetACDirectoryName);
+            string strFirstNetACDirPath = zenraVio.Utilities.GetFirstDirPathOfADirNameFromParentDirectoryLevels(strDirPathToCheck, ProductManager.Instance.NetACDirectoryName);
 
             m_str_LastDirPathToCheck_For_NetACParentDir = strDirPathToCheck;
 
@@ -94,7 +93,7 @@ namespace zenraVio.DllsConflicts
 
             System.IO.DirectoryInfo diActual = new System.IO.DirectoryInfo(strDirPathToCheck);
 
-            string strPathToReturn = zenraVio.Tools.Utilities.GetFirstDirPathOfADirNameFromParentDirectoryLevels(strDirPathToCheck, ApplicationsManager.Instance.AutodeskApplicationPluginsDirName);
+            string strPathToReturn = zenraVio.Utilities.GetFirstDirPathOfADirNameFromParentDirectoryLevels(strDirPathToCheck, ApplicationsManager.Instance.AutodeskApplicationPluginsDirName);
 
             m_str_LastDirPathToCheck_For_AppPluginsParentDir = strDirPathToCheck;
 
@@ -208,7 +207,7 @@ namespace zenraVio.DllsConflicts
 
             // The exclusion list is a comma-separated set of DLL file names compared
             // case-insensitively.
-            System.Collections.Generic.List<string> lstAddinLoadersToNotCheck = zenraVio.Tools.Utilities.GetListFromStringTokensSplittedBySeparator(strAddinLoaderDllsToNotCheck, ',');
+            System.Collections.Generic.List<string> lstAddinLoadersToNotCheck = zenraVio.Utilities.GetListFromStringTokensSplittedBySeparator(strAddinLoaderDllsToNotCheck, ',');
 
             if (lstAddinLoadersToNotCheck == null)
                 lstAddinLoadersToNotCheck = new System.Collections.Generic.List<string>();

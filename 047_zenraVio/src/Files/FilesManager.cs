@@ -445,7 +445,7 @@ namespace zenraVio.Files
                 return "";
             if (fileRefSettings == null || fileRefSettings.WebProductAssociated == null || fileRefSettings.FileTypeAssociated == null)
                 return "";
-            string strURL = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/" + fileRefSettings.WebProductAssociated.Name + "/" + FilesFolderName + "/" + fileRefSettings.FileTypeAssociated.FilesFolderName;
+            string strURL = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/" + fileRefSettings.WebProductAssociated.Name + "/" + FilesFolderName + "/" + fileRefSettings.FileTypeAssociated.FilesFolderName;
             if (!string.IsNullOrEmpty(fileRefSettings.DowLocName))
                 strURL += ("/" + fileRefSettings.DowLocName);
             strURL += ("/" + strFileName);
@@ -466,7 +466,7 @@ namespace zenraVio.Files
                 return "";
             if (fileRefSettings.FileTypeAssociated == null)
                 return "";
-            string strURL = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath + "/" 
+            string strURL = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/" 
                             + fileRefSettings.WebProductAssociated.Name + "/" + FilesFolderName + "/" + fileRefSettings.FileTypeAssociated.FilesFolderName;
             if (!string.IsNullOrEmpty(fileRefSettings.DowLocName))
                 strURL += ("/" + fileRefSettings.DowLocName);
@@ -487,7 +487,7 @@ namespace zenraVio.Files
                 return "";
             if (fileRefSettings.WebProductAssociated == null || fileRefSettings.FileTypeAssociated == null)
                 return "";
-            string strURL = ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.FTPPath + "/" + fileRefSettings.WebProductAssociated.Name + "/" + FilesFolderName + "/" + fileRefSettings.FileTypeAssociated.FilesFolderName;
+            string strURL = ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.FTPPath + "/" + fileRefSettings.WebProductAssociated.Name + "/" + FilesFolderName + "/" + fileRefSettings.FileTypeAssociated.FilesFolderName;
             if (!string.IsNullOrEmpty(fileRefSettings.DowLocName))
                 strURL += ("/" + fileRefSettings.DowLocName);
             strURL += ("/" + strFileName);

@@ -37,7 +37,7 @@ namespace zenraVio.Files
 				{
 					// Created lazily from the configured download path, wrapped in slashes; later
 					// per-file calls may replace it with another folder.
-					m_FTPManager = new FTPManager("/" + ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalFTPPath + "/");
+					m_FTPManager = new FTPManager("/" + ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalFTPPath + "/");
 				}
 				return m_FTPManager;
 			}
@@ -322,7 +322,7 @@ namespace zenraVio.Files
 								  (fileRefTrack.FileRefWrapperAssociated.CurrentObjectState == ObjectState.Unchanged) ||
 								  (fileRefTrack.FileRefWrapperAssociated.CurrentObjectState == ObjectState.Unknown)))
 							{
-								if (fileRefTrack.FileRefWrapperAssociated.CurrentObjectState == ObjectState.New)
+								if (fileRefTrack.FileRefWrapperAssociated.CurrentObjectState == ObjectState.Created)
 								{
 									bResult = UploadFile(fileRefTrack.FileRefWrapperAssociated.FileRefAssociated,
 															ref uftSuscriptor,

@@ -1,6 +1,7 @@
 using zenraVio.Applications;
 using zenraVio.Locations;
 using zenraVio.Property;
+using zenraVio.Localization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

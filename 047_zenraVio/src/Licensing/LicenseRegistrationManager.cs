@@ -60,7 +60,7 @@ namespace zenraVio.Licensing
         {
             // Both this path and the ones built from it are recomputed on every read, so a change
             // in the product directory names takes effect at once.
-            get { return HsbIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.GarviNixDirectoryName; }
+            get { return GalvatecIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.GarviNixDirectoryName; }
         }
 
         private string GarviNixLicenseRegistratorDirPath
@@ -90,7 +90,7 @@ namespace zenraVio.Licensing
 
         private string CYNEZADirPathInAllUsersStartMenu
         {
-            get { return HsbIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.CYNEZADirectoryName; }
+            get { return GalvatecIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.ITWDirectoryName; }
         }
 
         private string CYNEZAProductLicenseRegistratorDirPath
@@ -105,7 +105,7 @@ namespace zenraVio.Licensing
 
         private string CYNEZALordaLioDirPathInAllUsersStartMenu
         {
-            get { return HsbIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.LordaLioDirectoryName; }
+            get { return GalvatecIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.LordaLioDirectoryName; }
         }
 
         private string CYNEZALordaLioProductLicenseRegistratorDirPath
@@ -332,7 +332,7 @@ namespace zenraVio.Licensing
             }
 
             //If there is only one product installed, do not create license registrator shortcut in lordaLio
-            if (ProductManager.Instance.IsThereOnlyOneProductInstalledDependentOnMeldetoLicenseManager())
+            if (ProductManager.Instance.IsThereOnlyOneProductInstalledDependentOnAmericadLicenseManager())
                 return true;
 
 
@@ -396,7 +396,7 @@ namespace zenraVio.Licensing
         {
             // Only the given version is looked up; with no installed product of that version the
             // answer is false.
-            Hashtable hashMajorsProductsInstalled = HsbIO.GetAcadProducts(new ArrayList() { iAcadVersion });
+            Hashtable hashMajorsProductsInstalled = GalvatecIO.GetAcadProducts(new ArrayList() { iAcadVersion });
             if (hashMajorsProductsInstalled == null || hashMajorsProductsInstalled.Count == 0)
                 return false;
 
@@ -611,7 +611,7 @@ namespace zenraVio.Licensing
             if (string.IsNullOrEmpty(strSqlSentencesToGetModulesData))
                 return hashModules;
 
-            DataSet dsModulesV1 = HSBUserFPWeb.Instance.ExecuteQueryDS(strSqlSentencesToGetModulesData, true);
+            DataSet dsModulesV1 = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSqlSentencesToGetModulesData, true);
             if (dsModulesV1 == null)
                 return hashModules;
 
@@ -644,7 +644,7 @@ namespace zenraVio.Licensing
             if (string.IsNullOrEmpty(strSqlSentencesToGetLicenseId))
                 return -1;
 
-            DataSet dsLicense = HSBUserFPWeb.Instance.ExecuteQueryDS(strSqlSentencesToGetLicenseId, true);
+            DataSet dsLicense = GALVATECUserFPWeb.Instance.ExecuteQueryDS(strSqlSentencesToGetLicenseId, true);
             if (dsLicense == null)
                 return -1;
 

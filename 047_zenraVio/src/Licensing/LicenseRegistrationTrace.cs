@@ -12,7 +12,7 @@ namespace zenraVio.Licensing
     {
         public string CustomerName { get; set; }
 
-        public HsbOffice HsbOfficeAssociated { get; set; }
+        public GalvatecOffice GalvatecOfficeAssociated { get; set; }
 
         public int LicenseId { get; set; }
 
@@ -59,10 +59,10 @@ namespace zenraVio.Licensing
         /// <summary>
         /// Stores every argument as given, with no checks or defaults.
         /// </summary>
-        public LicenseRegistrationTrace(string strCustomerName, HsbOffice hsbOffice, int iLicenseId, string strProductName, RegistrationType registrationType, string strHsbVersion, DateTime registrationDate, string strComputerName, string strComputerUserName, string strUserGenerator)
+        public LicenseRegistrationTrace(string strCustomerName, GalvatecOffice hsbOffice, int iLicenseId, string strProductName, RegistrationType registrationType, string strHsbVersion, DateTime registrationDate, string strComputerName, string strComputerUserName, string strUserGenerator)
         {
             this.CustomerName = strCustomerName;
-            this.HsbOfficeAssociated = hsbOffice;
+            this.GalvatecOfficeAssociated = hsbOffice;
             this.LicenseId = iLicenseId;
             this.ProductName = strProductName;
             this.RegistrationTypeAssociated = registrationType;

@@ -10,7 +10,7 @@ namespace zenraVio.Licensing
     {
         public string CustomerName { get; set; }
 
-        public HsbOffice HsbOfficeAssociated { get; set; }
+        public GalvatecOffice GalvatecOfficeAssociated { get; set; }
 
         public int LicenseId { get; set; }
 
@@ -43,10 +43,10 @@ namespace zenraVio.Licensing
         /// Plain member-wise setup; no value is checked, so null strings and any number are kept as
         /// given.
         /// </summary>
-        public LicenseRegistrationsByFilters(string strCustomerName, HsbOffice hsbOffice, int iLicenseId,  string strProductName, string strComputerName, string strComputerUserName, int iNumberOfRegistrations)
+        public LicenseRegistrationsByFilters(string strCustomerName, GalvatecOffice hsbOffice, int iLicenseId,  string strProductName, string strComputerName, string strComputerUserName, int iNumberOfRegistrations)
         {
             this.CustomerName = strCustomerName;
-            this.HsbOfficeAssociated = hsbOffice;
+            this.GalvatecOfficeAssociated = hsbOffice;
             this.LicenseId = iLicenseId;
             this.ProductName = strProductName;
             this.ComputerName = strComputerName;

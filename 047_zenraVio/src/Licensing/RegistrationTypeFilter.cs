@@ -11,6 +11,7 @@ namespace zenraVio.Licensing
       /// </summary>
       All = 0,
       Activation = 1,
-      Renewall = 2
+      Renewall = 2,
+      FFS = 3
    }
 }

@@ -467,7 +467,7 @@ namespace zenraVio.Notification
             string strProductName;
             strProductName = Utilities.GetStringTokensSeparatedByCommaFromStringList<string>(pvses.SpecificProductNamesToCheck);
             Hashtable hshCustomerProductsFound;
-            hshCustomerProductsFound = ProductManager.Instance.GetCustomerProductsBasedOnGalvatecWebSiteAndLocalProductLicenseReferencesFilteredByProductNames(pvses.SpecificProductNamesToCheck, false, false);
+            hshCustomerProductsFound = ProductManager.Instance.GetCustomerProductsBasedOnHsbWebSiteAndLocalProductLicenseReferencesFilteredByProductNames(pvses.SpecificProductNamesToCheck, false, false);
             if (hshCustomerProductsFound == null)
             {
                 strReturnMsg = string.Format(Translator.TM("|There are no Products Installed related to the '{0}' Products queried.|"),
@@ -509,7 +509,7 @@ namespace zenraVio.Notification
                 return false;
             }
             Dictionary<CustomerProduct, List<CPSubVersion>> dicCPSubVersionsByCP;
-            dicCPSubVersionsByCP = ProductManager.Instance.GetCPSubVersionsByCPBasedOnGalvatecWebSiteAndLocalProductLicenseReferences(false);
+            dicCPSubVersionsByCP = ProductManager.Instance.GetCPSubVersionsByCPBasedOnHsbWebSiteAndLocalProductLicenseReferences(false);
             //------------------------------------------------------------
             return NotifyCPSubVersionsExpiredFromCPs(dicCPSubVersionsByCP,
                                                      pvses,

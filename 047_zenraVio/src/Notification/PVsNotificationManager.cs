@@ -24,7 +24,7 @@ namespace zenraVio.Notification
         /// </summary>
         private string CYNEZAProductsNotifierLinkFileName
         {
-            get { return zenraVio.Applications.ProductManager.Instance.CYNEZAProductsNotifierProductName + ".lnk"; }
+            get { return zenraVio.Applications.ProductManager.Instance.ITWProductsNotifierProductName + ".lnk"; }
         }
         private string AlroLixLinkFileName
         {

@@ -570,7 +570,7 @@ namespace zenraVio.OldFiles
 		/// Read once for each instance during construction, so the URL is fixed for the singleton's
 		/// lifetime.
 		/// </summary>
-		private string m_strHTTPFolderPathForUserFiles = zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + @"/galvatecCustomer/Files";
+		private string m_strHTTPFolderPathForUserFiles = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + @"/galvatecCustomer/Files";
 		private string m_strCopyFilesOperationName = "CopyFiles";
 		private string m_strMoveFilesOperationName = "MoveFiles";
 		private string m_strDeleteFilesOperationName = "DeleteFiles";

@@ -451,7 +451,7 @@ namespace zenraVio.Packing
                 return false;
             }
 
-            string strZipFileName = zenraVio.DataBase.HSBUserFPLocal.Instance.GetZipFileNameFromZipFileDirectoryName(strDirToZip);
+            string strZipFileName = zenraVio.DataBase.GALVATECUserFPLocal.Instance.GetZipFileNameFromZipFileDirectoryName(strDirToZip);
 
             return this.ZipDirectoryTrigger(strTempDirToZip
                                           , strZipFileName

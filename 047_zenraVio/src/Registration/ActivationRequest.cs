@@ -1,5 +1,3 @@
-using zenraVio.Communications;
-using zenraVio.Groups;
 using zenraVio.Locations;
 using zenraVio.Property;
 using zenraVio.Applications;

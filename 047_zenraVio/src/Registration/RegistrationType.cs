@@ -11,6 +11,7 @@ namespace zenraVio.Registration
      /// </summary>
      Unknown = 0,
      Activation = 1,
-     Renewal = 2
+     Renewal = 2,
+     RegistrationCodeRequest = 3
    }
 }

@@ -357,7 +357,7 @@ namespace zenraVio.Settings
             object objResult = DeserializeObject(byteData, typeof(ConnectionSettingsManager), ref strReturnMsg);
             if(!(objResult is ConnectionSettingsManager))
             {
-                strReturnMsg = String.Format(Hsb_Translater.TM("|The Connection Settings data could not be gotten from '{0}'.|"), m_strDefPrincipalConnectionSettingsManagerHttpJsonFilePath);
+                strReturnMsg = String.Format(Galvatec_Translater.TM("|The Connection Settings data could not be gotten from '{0}'.|"), m_strDefPrincipalConnectionSettingsManagerHttpJsonFilePath);
                 return null;
             }
             return objResult as ConnectionSettingsManager;
@@ -367,14 +367,14 @@ namespace zenraVio.Settings
             strReturnMsg = "";
             if (!File.Exists(strJsonFilePath))
             {
-                strReturnMsg = String.Format(Hsb_Translater.TM("|The '{0}' json file is not found.|"), strJsonFilePath);
+                strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file is not found.|"), strJsonFilePath);
                 return null;
             }
             string strContent = File.ReadAllText(strJsonFilePath);
             // An empty file is reported separately from a missing one. Both return null.
             if (string.IsNullOrEmpty(strContent))
             {
-                strReturnMsg = String.Format(Hsb_Translater.TM("|The '{0}' json file does not have content.|"), strJsonFilePath);
+                strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file does not have content.|"), strJsonFilePath);
                 return null;
             }
             // Malformed JSON throws here instead of returning null. The throw reaches the static
@@ -382,7 +382,7 @@ namespace zenraVio.Settings
             ConnectionSettingsManager cs = JsonSerializer.Deserialize<ConnectionSettingsManager>(strContent);
             if (cs == null)
             {
-                strReturnMsg = String.Format(Hsb_Translater.TM("|The '{0}' json file has invalid content.|"), strJsonFilePath);
+                strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file has invalid content.|"), strJsonFilePath);
                 return null;
             }
             return cs;
@@ -434,7 +434,7 @@ namespace zenraVio.Settings
                 Directory.CreateDirectory(GarvinixConnectionSettingsDirPath);
             if (string.IsNullOrEmpty(GarvinixConnectionSettingsJsonFilePath))
             {
-                strReturnMsg = String.Format(Hsb_Translater.TM("|The '{0}' json file path is invalid.|"), GarvinixConnectionSettingsJsonFilePath);
+                strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file path is invalid.|"), GarvinixConnectionSettingsJsonFilePath);
                 return false;
             }
             // This writes the static Instance, so Instance must be assigned before any call.
@@ -453,7 +453,7 @@ namespace zenraVio.Settings
             }
             catch(Exception ex)
             {
-                Console.WriteLine(Hsb_Translater.TM("|There was an issue to save connection settings.|\n\n") + ex.ToString());
+                Console.WriteLine(Galvatec_Translater.TM("|There was an issue to save connection settings.|\n\n") + ex.ToString());
             }
             return false;
         }

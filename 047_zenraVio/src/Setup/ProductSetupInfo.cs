@@ -37,8 +37,8 @@ namespace zenraVio.Setup
                 // result ends in the Resources folder path with a trailing backslash.
                 if (InstallComponents) strIconFileName += ProductManager.Instance.CalsaTraCOMIconFileName;
                 else if (ProductManager.Instance.IsGarviNixProduct(ProductName)) strIconFileName += ProductManager.Instance.CalsaTraACAIconFileName;
-                else if (ProductManager.Instance.IsGalvatecOnRevitProduct(ProductName)) strIconFileName += ProductManager.Instance.CalsaTraRVTIconFileName;
-                else if (ProductManager.Instance.IsGalvatecProductionControllerProduct(ProductName)) strIconFileName += ProductManager.Instance.CalsaTraMAKIconFileName;
+                else if (ProductManager.Instance.IsHsbOnRevitProduct(ProductName)) strIconFileName += ProductManager.Instance.CalsaTraRVTIconFileName;
+                else if (ProductManager.Instance.IsHsbProductionControllerProduct(ProductName)) strIconFileName += ProductManager.Instance.CalsaTraMAKIconFileName;
                 return strIconFileName;
             }
         }

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 using zenraVio.Applications;
 using zenraVio.Users;
-using zenraVio.NetControls;
 using zenraVio.Serialization;
-using zenraVio.ControlExtenders;
 using System.Collections;
 
 namespace zenraVio.Setup

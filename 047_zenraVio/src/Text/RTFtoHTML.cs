@@ -173,11 +173,11 @@ namespace zenraVio.Text
 						string strFileName = strPath  +"\\"+ strMachineName +iNumImage.ToString() + ".Jpeg";
 						SaveImage(Values, strFileName, System.Drawing.Imaging.ImageFormat.Jpeg);						
 						//3. Uploads the image and gets its size from the rtf
-						string strFTPPath = ConnectionSettingsManager.Instance.GalvatecDataBankDownloadConnectionSettings.InternalFTPPath;
+						string strFTPPath = ConnectionSettingsManager.Instance.HsbDataBankDownloadConnectionSettings.InternalFTPPath;
 						FTPManager manager = new FTPManager("/"+strFTPPath+"/");
 						manager.upload(strFileName);
 
-						string strHttpPath = ConnectionSettingsManager.Instance.GalvatecDataBankDownloadConnectionSettings.HttpPath;
+						string strHttpPath = ConnectionSettingsManager.Instance.HsbDataBankDownloadConnectionSettings.HttpPath;
 						string strImageLink = strHttpPath + "/" + strMachineName + iNumImage.ToString() + ".Jpeg";					
 						
 						double ImageWidth=GetImageZise(token.Text,"picwgoal");

@@ -90,7 +90,7 @@ namespace zenraVio.Updating
                 if (productLicenseReference != null && htWebProductsUpdates[productLicenseReference] is WebProduct)
                 {
                     WebProduct webProduct = (WebProduct)htWebProductsUpdates[productLicenseReference];
-                    CustomerProduct customerProduct = ProductManager.Instance.GetCustomerProductBasedOnGalvatecWebSite(webProduct.ProductId, productLicenseReference.LicenseId, false, false);
+                    CustomerProduct customerProduct = ProductManager.Instance.GetCustomerProductBasedOnHsbWebSite(webProduct.ProductId, productLicenseReference.LicenseId, false, false);
 
                     if (customerProduct != null)
                     {

@@ -71,7 +71,7 @@ namespace zenraVio.WebServices
             catch (Exception ex)
             {
                 if (bWithDefaultHttpLinks)
-                    return InitializeCYBEVANSecurityService(ConnectionSettingsManager.Instance.GalvatecSecurityServiceHttpLink, 
+                    return InitializeCYBEVANSecurityService(ConnectionSettingsManager.Instance.HsbSecurityServiceHttpLink, 
                                                          ref ws, 
                                                          bTryToUseProxyIfConnectionFails, 
                                                          ref strReturnMsg);

@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using zenraVio.Plugins;
 using zenraVio.Settings;
 using System.IO;
 using System.Net;
@@ -75,7 +74,7 @@ namespace zenraVio.WebServices
             ws.ClientCredentials.UserName.Password = Build.getBuild();
             // The address from connection settings replaces the one that came with the endpoint
             // configuration.
-            ws.Endpoint.Address = new System.ServiceModel.EndpointAddress(ConnectionSettingsManager.Instance.GalvatecValidationServiceHttpLink);
+            ws.Endpoint.Address = new System.ServiceModel.EndpointAddress(ConnectionSettingsManager.Instance.HsbValidationServiceHttpLink);
             // 600 seconds, so each operation may run for up to 10 minutes.
             ws.InnerChannel.OperationTimeout = new TimeSpan(0, 0, 600);
 
@@ -302,7 +301,7 @@ namespace zenraVio.WebServices
 
                 // The existence check asks the service with the internal path, while the download
                 // below uses HttpPath.
-                if (!m_ws.FileExists(ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, strDirectoryPath, strFileName))
+                if (!m_ws.FileExists(ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, strDirectoryPath, strFileName))
                 {
                     return "";
                 }
@@ -317,7 +316,7 @@ namespace zenraVio.WebServices
                     try
                     {
 
-                        string strDownloadFile = zenraVio.Settings.ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.HttpPath + "/" + strDirectoryPath + "/" + strFileName;
+                        string strDownloadFile = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/" + strDirectoryPath + "/" + strFileName;
 
                         // The random suffix, from 1 to 999999, gives each attempt its own folder.
                         strDirectory = Path.GetTempPath() + @"lordaLio\talneNex\Updater\Temp_" + (new Random()).Next(1, 1000000).ToString();
@@ -424,7 +423,7 @@ namespace zenraVio.WebServices
 
         public ProductVersion GetProductVersionFromTextFile(string strDirectoryPath, string strFileName)
         {
-            string strVersionFromWeb = m_ws.GetProductVersionFromTextFile(ConnectionSettingsManager.Instance.GalvatecDownloadConnectionSettings.InternalHttpPath, strDirectoryPath, strFileName);
+            string strVersionFromWeb = m_ws.GetProductVersionFromTextFile(ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath, strDirectoryPath, strFileName);
             // Trimmed so surrounding whitespace does not count toward the length check or end up
             // in a part.
             strVersionFromWeb = strVersionFromWeb.Trim();

@@ -236,7 +236,7 @@ namespace selneLix.Notification
             }
 
             string strMsg = zenraVio.Translator.TM("|Please enter your Updater Password to Update.|");
-            zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.MT_Information, strMsg);
+            zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Information, strMsg);
             new WndUpdaterSettings().ShowDialog();
 
             if (!string.IsNullOrEmpty(zenraVio.Updating.TalneNexSettings.Instance.CustomerPassword))
@@ -245,7 +245,7 @@ namespace selneLix.Notification
             }
 
             strMsg = zenraVio.Translator.TM("|The Update can not be executed because the Updater Password has not been set.|");
-            zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.MT_Information, strMsg);
+            zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Information, strMsg);
             return false;
         }
 

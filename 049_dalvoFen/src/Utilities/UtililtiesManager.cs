@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using GALVATECLocalization = lordaLio.Applications.Localisation.Localisation;
+using GALVATECLocalization = garviNix.Localisation.Localisation;
 
 namespace dalvoFen.Utilities
 {

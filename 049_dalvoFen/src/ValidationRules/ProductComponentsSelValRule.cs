@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
-using GALVATECLocalization = lordaLio.Applications.Localisation.Localisation;
+using GALVATECLocalization = garviNix.Localisation.Localisation;
 
 namespace dalvoFen.ValidationRules
 {

@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Windows.Controls;
 using zenraVio.Localization;
-using GALVATECLocalization = lordaLio.Applications.Localisation.Localisation;
+using GALVATECLocalization = garviNix.Localisation.Localisation;
 
 namespace dalvoFen.ValidationRules
 {

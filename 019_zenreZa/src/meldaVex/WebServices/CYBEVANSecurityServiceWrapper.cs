@@ -53,7 +53,7 @@ namespace meldaVex.WebServices
             {
                 if (bTryGalvatecSecurityServiceHttpLink)
                 {
-                    return InitializeCYBEVANSecurityService(Settings.ConnectionSettingsManager.Instance.GalvatecSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
+                    return InitializeCYBEVANSecurityService(Settings.ConnectionSettingsManager.Instance.HsbSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
                 }
                 else
                 {

@@ -74,7 +74,7 @@ namespace meldaVex.WebServices
 			ws = new zenreZa.ValidationServiceSoapClient(zenreZa.ValidationServiceSoapClient.EndpointConfiguration.ValidationServiceSoap);
 			ws.ClientCredentials.UserName.UserName = meldaVex.Builds.Build.GetName();
 			ws.ClientCredentials.UserName.Password = meldaVex.Builds.Build.GetBuild();
-			ws.Endpoint.Address = new EndpointAddress(meldaVex.Settings.ConnectionSettingsManager.Instance.GalvatecValidationServiceHttpLink);
+			ws.Endpoint.Address = new EndpointAddress(meldaVex.Settings.ConnectionSettingsManager.Instance.HsbValidationServiceHttpLink);
 			ws.InnerChannel.OperationTimeout = new TimeSpan(0, 10, 0); //10 minutes to wait for a reply on the Service for each operation
 
 			try

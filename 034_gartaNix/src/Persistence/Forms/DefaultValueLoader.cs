@@ -19,10 +19,10 @@ namespace gartaNix.Persistence.Forms
                     object[] attributes = members[i].GetCustomAttributes(true);
                     for (int j = 0; j < attributes.Length; j++)
                     {
-                        //Loos for the hsbDefaultAttribute in the fields to asigned the default values for each
-                        if ((attributes.Length > 0) && (attributes[j] is hsbDefaultAttribute))
+                        //Loos for the galvatecDefaultAttribute in the fields to asigned the default values for each
+                        if ((attributes.Length > 0) && (attributes[j] is galvatecDefaultAttribute))
                         {
-                            hsbDefaultAttribute defaultField = attributes[j] as hsbDefaultAttribute;
+                            galvatecDefaultAttribute defaultField = attributes[j] as galvatecDefaultAttribute;
                             FieldInfo fieldInfoObj = ((Object)members[i]) as FieldInfo;
 							// In case if the attribute has a default value, it will be assigned that value
 							if(defaultField.DefaultValue != null)
@@ -97,9 +97,9 @@ namespace gartaNix.Persistence.Forms
                                 for (int j = 0; j < attributes.Length; j++)
 								{
                                     //Checks if the field is Default convertible
-                                    if (attributes[j] is hsbDefaultAttribute)
+                                    if (attributes[j] is galvatecDefaultAttribute)
                                     {
-                                        hsbDefaultAttribute defaultField = attributes[j] as hsbDefaultAttribute;
+                                        galvatecDefaultAttribute defaultField = attributes[j] as galvatecDefaultAttribute;
                                         Type tp = fieldInfoObj.FieldType;
                                         //if the field has an attribute or a default in another unit, the object is set with the previous value
                                         if (defaultField.DefaultValue != null)

@@ -1,7 +1,7 @@
 using garviNix.cysaRel;
 using calvaTra.Applications;
 using calvaTra.Updating.ViewModels;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using zenraVio.Applications;
 using System;

@@ -3,7 +3,7 @@ using calvaTra.Updating.Notifications;
 using zenraVio.Applications;
 using System.Windows.Input;
 using FrameWind = System.Windows.Forms;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using System;
 
 namespace calvaTra.Updating.Commands

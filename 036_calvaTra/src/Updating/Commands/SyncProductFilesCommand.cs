@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using garviNix.cysaRel;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using zenraVio.Applications;
 using zenraVio.Updating;
@@ -82,7 +82,7 @@ namespace calvaTra.Updating.Commands
                 prodVer = ProductVersion.GetProdVerFromTextFile(strProductVersionFilePath);
             }
             var cpSubVersion = new CPSubVersion( syncData.TargetDirPath, prodVer, softVersionType.other, strAppName);
-            HsbIO.SetProductVersionInWinCurrVerUninstallOfRegistry(strAppName, cpSubVersion);
+            GalvatecIO.SetProductVersionInWinCurrVerUninstallOfRegistry(strAppName, cpSubVersion);
         }
 
         /// <summary>

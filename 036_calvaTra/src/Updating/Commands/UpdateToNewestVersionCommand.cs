@@ -3,7 +3,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using garviNix.cysaRel;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio.Updating;
 using MessageBox = System.Windows.MessageBox;
 

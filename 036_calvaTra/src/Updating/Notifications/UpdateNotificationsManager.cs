@@ -4,7 +4,7 @@ using calvaTra.Licensing;
 using calvaTra.Updating.UI;
 using calvaTra.Updating.ViewModels;
 using calvaTra.Utils.Registry;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using zenraVio.Applications;
 using zenraVio.Diagnostics;

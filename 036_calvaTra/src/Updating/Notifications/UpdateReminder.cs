@@ -1,5 +1,5 @@
 using calvaTra.Settings;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using System;
 using System.Xml.Serialization;

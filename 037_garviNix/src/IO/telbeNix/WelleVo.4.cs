@@ -220,13 +220,13 @@ namespace garviNix.IO.telbeNix
                 {
                     // This throw is caught by the catch below, which throws a new exception with
                     // the same text, so the caller always gets that message.
-                    throw new Exception(lordaLio.Applications.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
+                    throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
                 }
 
             }
             catch (Exception eX)
             {
-                throw new Exception(lordaLio.Applications.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
+                throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
             }
 
             return true;

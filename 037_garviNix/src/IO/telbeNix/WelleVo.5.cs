@@ -76,14 +76,14 @@ namespace garviNix.IO.telbeNix
                 IRestResponse responseModel = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNodeDB(this.Credentials.Token, shareProject.ProjectID, jsonData));
                 if (responseModel.StatusCode != System.Net.HttpStatusCode.OK)
                 {
-                    throw new Exception(lordaLio.Applications.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
+                    throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
                 }
             }
             catch (Exception)
             {
                 // Every exception in the block, including a failed node creation, comes out as the
                 // same translated message, and the original exception is dropped.
-                throw new Exception(lordaLio.Applications.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
+                throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
             }
 
             return true;

@@ -11,7 +11,6 @@ using garviNix.telbeNixTranslator;
 using RestSharpEx;
 using System.IO;
 using RestSharp;
-using lordaLio.Applications.Localisation;
 
 namespace garviNix.IO.telbeNix
 {
@@ -151,7 +150,7 @@ namespace garviNix.IO.telbeNix
                 }
                 else
                 {
-                    throw new Exception(Localisation.Translate("Error creating Model in telbeNix | "));
+                    throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
                 }
             }
 
@@ -168,7 +167,7 @@ namespace garviNix.IO.telbeNix
             // complete when it is sent.
             if ((await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNodeDB(Credentials.Token, telbeNixProject.ProjectID, modelnodedata))).StatusCode != HttpStatusCode.OK)
             {
-                throw new Exception(Localisation.Translate("Error creating Model in telbeNix | "));
+                throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
             }
 
             // Get the updated project

@@ -2,7 +2,6 @@ using System.IO;
 using garviNix.cysaRel;
 using garviNix.telbeNixRequests;
 using garviNix.telbeNixTranslator;
-using lordaLio.Applications.Localisation;
 using Newtonsoft.Json;
 using RestSharp;
 using RestSharpEx;
@@ -58,7 +57,7 @@ namespace garviNix.IO.telbeNix
                 }
                 else
                 {
-                    throw new Exception(Localisation.Translate("Error creating Model in telbeNix | "));
+                    throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
                 }
             }
 

@@ -1,6 +1,6 @@
 using calvaTra.Licensing.Commands;
 using calvaTra.Support.ViewModels;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using calsaTra.Resources;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -6,7 +6,7 @@ using System.IO;
 namespace zenraVio.Persistence.Forms
 {
     /// <summary>
-    /// Fills the fields marked with hsbDefaultAttribute from their declared defaults or from a
+    /// Fills the fields marked with galvatecDefaultAttribute from their declared defaults or from a
     /// per-type file under ExtractInfo.GetDefaultPath. It can also write that file back.
     /// </summary>
     [CreatedBy("John Smith", "01/06/06", Url = "http://www.vendor.example", Contact = "john.smith@vendor.example")]
@@ -28,9 +28,9 @@ namespace zenraVio.Persistence.Forms
                 {
                     Object[] attributes = mInfo[i].GetCustomAttributes(true);
                     for (Int32 j = 0; j < attributes.Length; j++)
-                        if (attributes[j] is hsbDefaultAttribute)
+                        if (attributes[j] is galvatecDefaultAttribute)
                         {
-                            hsbDefaultAttribute hsbDA = attributes[j] as hsbDefaultAttribute;
+                            galvatecDefaultAttribute hsbDA = attributes[j] as galvatecDefaultAttribute;
                             FieldInfo fi = mInfo[i] as FieldInfo;
                             // A null default leaves the field with its current value.
                             if (hsbDA.DefaultValue != null)
@@ -83,9 +83,9 @@ namespace zenraVio.Persistence.Forms
                                 // hay que buscar si el campo es o no persistido
                                 Object[] attributes = mInfo[i].GetCustomAttributes(true);
                                 for (Int32 j = 0; j < attributes.Length; j++)
-                                    if (attributes[j] is hsbDefaultAttribute)
+                                    if (attributes[j] is galvatecDefaultAttribute)
                                     {
-                                        hsbDefaultAttribute hsbDA = attributes[j] as hsbDefaultAttribute;
+                                        galvatecDefaultAttribute hsbDA = attributes[j] as galvatecDefaultAttribute;
                                         FieldInfo fi = mInfo[i] as FieldInfo;
                                         Type tFi = fi.FieldType;
                                         // Only Double, String, Int32 and Boolean fields are
@@ -100,7 +100,7 @@ namespace zenraVio.Persistence.Forms
                                                 fi.SetValue(objectResult, Convert.ToInt32(dataFromFile[u + 1]));
                                             else if (tFi == typeof(Boolean))
                                                 fi.SetValue(objectResult, Convert.ToBoolean(dataFromFile[u + 1]));
-                                        // Only the first hsbDefaultAttribute on a field is used.
+                                        // Only the first galvatecDefaultAttribute on a field is used.
                                         break;
                                     }
                             }

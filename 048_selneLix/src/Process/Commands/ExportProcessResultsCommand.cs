@@ -1,4 +1,4 @@
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using System;
 using System.IO;
 using System.Windows.Documents;

@@ -16,7 +16,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Localisation = lordaLio.Applications.Localisation;
+using Localisation = garviNix.Localisation;
 
 namespace selneLix.Process.ViewModels
 {

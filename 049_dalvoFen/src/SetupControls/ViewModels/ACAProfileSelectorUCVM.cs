@@ -1,4 +1,4 @@
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using zenraVio.Applications;
 using zenraVio.Localization;

@@ -1,4 +1,4 @@
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using zenraVio.Companies;
 using dalvoFen.SetupControls.Commands;
@@ -33,7 +33,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-        return lordaLio.Applications.Localisation.Localisation.Translate("|galvatecCompany Directory Path|:");
+        return garviNix.Localisation.Localisation.Translate("|galvatecCompany Directory Path|:");
       }
     }
 
@@ -44,7 +44,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-        return lordaLio.Applications.Localisation.Localisation.Translate("|Install galvatecCompany Folder|");
+        return garviNix.Localisation.Localisation.Translate("|Install galvatecCompany Folder|");
       }
     }
 
@@ -55,7 +55,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
         get
         {
-            return lordaLio.Applications.Localisation.Localisation.Translate("|The Company folder can be installed only if the selected folder is empty. It prevents overwritting existing Company folders or other folders.|");
+            return garviNix.Localisation.Localisation.Translate("|The Company folder can be installed only if the selected folder is empty. It prevents overwritting existing Company folders or other folders.|");
         }
     }
 

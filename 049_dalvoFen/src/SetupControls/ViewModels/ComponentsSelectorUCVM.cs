@@ -1,4 +1,4 @@
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio.Applications;
 using zenraVio.Collections;
 using dalvoFen.SetupControls.Commands;
@@ -45,7 +45,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|galvatecComponents to install|:");
+          return garviNix.Localisation.Localisation.Translate("|galvatecComponents to install|:");
       }
     }
 
@@ -56,7 +56,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Check all|");
+          return garviNix.Localisation.Localisation.Translate("|Check all|");
       }
     }
 
@@ -67,7 +67,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Uncheck all|");
+          return garviNix.Localisation.Localisation.Translate("|Uncheck all|");
       }
     }
 
@@ -91,7 +91,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Select any galvatecComponents to install|");
+          return garviNix.Localisation.Localisation.Translate("|Select any galvatecComponents to install|");
       }
     }
 

@@ -1,7 +1,7 @@
 using zenraVio.Setup;
 using System.ComponentModel;
 using System.Windows;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 
 namespace dalvoFen.SetupControls.ViewModels
 {
@@ -26,7 +26,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Installation Mode|:");
+          return garviNix.Localisation.Localisation.Translate("|Installation Mode|:");
       }
     }
 
@@ -37,7 +37,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Office|");
+          return garviNix.Localisation.Localisation.Translate("|Office|");
       }
     }
 
@@ -48,7 +48,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Server|");
+          return garviNix.Localisation.Localisation.Translate("|Server|");
       }
     }
 

@@ -1,4 +1,4 @@
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio;
 using dalvoFen.SetupControls.Commands;
 using System.ComponentModel;
@@ -26,7 +26,7 @@ namespace dalvoFen.SetupControls.ViewModels
     {
       get
       {
-          return lordaLio.Applications.Localisation.Localisation.Translate("|Installation Directory Path|:");
+          return garviNix.Localisation.Localisation.Translate("|Installation Directory Path|:");
       }
     }
 
