@@ -11,7 +11,7 @@ namespace zenreZa {
         public bool GetLastModifyDateAndCheksumFromFilesResult;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=1)]
-        public GetLastModifyDateAndCheksumFromFilesResponseDtFilesInfo dtFilesInfo;
+        public System.Data.DataTable dtFilesInfo;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.garvinix.com/", Order=2)]
         public string strReturnMsg;
@@ -19,7 +19,7 @@ namespace zenreZa {
         public GetLastModifyDateAndCheksumFromFilesResponse() {
         }
         
-        public GetLastModifyDateAndCheksumFromFilesResponse(bool GetLastModifyDateAndCheksumFromFilesResult, GetLastModifyDateAndCheksumFromFilesResponseDtFilesInfo dtFilesInfo, string strReturnMsg) {
+        public GetLastModifyDateAndCheksumFromFilesResponse(bool GetLastModifyDateAndCheksumFromFilesResult, System.Data.DataTable dtFilesInfo, string strReturnMsg) {
             this.GetLastModifyDateAndCheksumFromFilesResult = GetLastModifyDateAndCheksumFromFilesResult;
             this.dtFilesInfo = dtFilesInfo;
             this.strReturnMsg = strReturnMsg;

@@ -5,6 +5,7 @@ namespace zenreZa {
     using System.Xml.Linq;
     using System.IO;
     using System.Xml.Schema;
+    using eldaLix;
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]

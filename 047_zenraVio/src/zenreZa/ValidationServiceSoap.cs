@@ -55,31 +55,31 @@ namespace zenreZa {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbWebFileDSFromHsbWebFolderDS", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetHsbWebFileDSFromHsbWebFolderDSResponse GetHsbWebFileDSFromHsbWebFolderDS(GetHsbWebFileDSFromHsbWebFolderDSRequest request);
+        GetGalvatecWebFileDSFromGalvatecWebFolderDSResponse GetGalvatecWebFileDSFromGalvatecWebFolderDS(GetGalvatecWebFileDSFromGalvatecWebFolderDSRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbWebFileDSFromHsbWebFolderDS", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetHsbWebFileDSFromHsbWebFolderDSResponse> GetHsbWebFileDSFromHsbWebFolderDSAsync(GetHsbWebFileDSFromHsbWebFolderDSRequest request);
+        System.Threading.Tasks.Task<GetGalvatecWebFileDSFromGalvatecWebFolderDSResponse> GetGalvatecWebFileDSFromGalvatecWebFolderDSAsync(GetGalvatecWebFileDSFromGalvatecWebFolderDSRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefs", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetHsbCustomerFileRefsResponse GetHsbCustomerFileRefs(GetHsbCustomerFileRefsRequest request);
+        GetGalvatecCustomerFileRefsResponse GetGalvatecCustomerFileRefs(GetGalvatecCustomerFileRefsRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefs", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetHsbCustomerFileRefsResponse> GetHsbCustomerFileRefsAsync(GetHsbCustomerFileRefsRequest request);
+        System.Threading.Tasks.Task<GetGalvatecCustomerFileRefsResponse> GetGalvatecCustomerFileRefsAsync(GetGalvatecCustomerFileRefsRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefsX", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetHsbCustomerFileRefsXResponse GetHsbCustomerFileRefsX(GetHsbCustomerFileRefsXRequest request);
+        GetGalvatecCustomerFileRefsXResponse GetGalvatecCustomerFileRefsX(GetGalvatecCustomerFileRefsXRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefsX", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetHsbCustomerFileRefsXResponse> GetHsbCustomerFileRefsXAsync(GetHsbCustomerFileRefsXRequest request);
+        System.Threading.Tasks.Task<GetGalvatecCustomerFileRefsXResponse> GetGalvatecCustomerFileRefsXAsync(GetGalvatecCustomerFileRefsXRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefsByLicId", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetHsbCustomerFileRefsByLicIdResponse GetHsbCustomerFileRefsByLicId(GetHsbCustomerFileRefsByLicIdRequest request);
+        GetGalvatecCustomerFileRefsByLicIdResponse GetGalvatecCustomerFileRefsByLicId(GetGalvatecCustomerFileRefsByLicIdRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFileRefsByLicId", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetHsbCustomerFileRefsByLicIdResponse> GetHsbCustomerFileRefsByLicIdAsync(GetHsbCustomerFileRefsByLicIdRequest request);
+        System.Threading.Tasks.Task<GetGalvatecCustomerFileRefsByLicIdResponse> GetGalvatecCustomerFileRefsByLicIdAsync(GetGalvatecCustomerFileRefsByLicIdRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetPCodeFromText", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
@@ -97,10 +97,10 @@ namespace zenreZa {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbValidationServicePhysicalPath", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        string GetHsbValidationServicePhysicalPath();
+        string GetGalvatecValidationServicePhysicalPath();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbValidationServicePhysicalPath", ReplyAction="*")]
-        System.Threading.Tasks.Task<string> GetHsbValidationServicePhysicalPathAsync();
+        System.Threading.Tasks.Task<string> GetGalvatecValidationServicePhysicalPathAsync();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/getModulesForLicense", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
@@ -273,13 +273,6 @@ namespace zenreZa {
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetLastModifyDateAndCheksumFromFiles", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
         GetLastModifyDateAndCheksumFromFilesResponse GetLastModifyDateAndCheksumFromFiles(GetLastModifyDateAndCheksumFromFilesRequest request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetLastModifyDateAndCheksumFromFilesInJson", ReplyAction="*")]
-        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetLastModifyDateAndCheksumFromFilesInJsonResponse GetLastModifyDateAndCheksumFromFilesInJson(GetLastModifyDateAndCheksumFromFilesInJsonRequest request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetLastModifyDateAndCheksumFromFilesInJson", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetLastModifyDateAndCheksumFromFilesInJsonResponse> GetLastModifyDateAndCheksumFromFilesInJsonAsync(GetLastModifyDateAndCheksumFromFilesInJsonRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetLastModifyDateAndCheksumFromFiles", ReplyAction="*")]
         System.Threading.Tasks.Task<GetLastModifyDateAndCheksumFromFilesResponse> GetLastModifyDateAndCheksumFromFilesAsync(GetLastModifyDateAndCheksumFromFilesRequest request);
@@ -482,10 +475,10 @@ namespace zenreZa {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFilesInfoToDownload", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        System.Data.DataSet GetHsbCustomerFilesInfoToDownload(string strRootFolder, string strInternalDirectoryPath, string strCustomerFileKey, string strCustomerOffice, string strSearchPattern);
+        System.Data.DataSet GetGalvatecCustomerFilesInfoToDownload(string strRootFolder, string strInternalDirectoryPath, string strCustomerFileKey, string strCustomerOffice, string strSearchPattern);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetHsbCustomerFilesInfoToDownload", ReplyAction="*")]
-        System.Threading.Tasks.Task<System.Data.DataSet> GetHsbCustomerFilesInfoToDownloadAsync(string strRootFolder, string strInternalDirectoryPath, string strCustomerFileKey, string strCustomerOffice, string strSearchPattern);
+        System.Threading.Tasks.Task<System.Data.DataSet> GetGalvatecCustomerFilesInfoToDownloadAsync(string strRootFolder, string strInternalDirectoryPath, string strCustomerFileKey, string strCustomerOffice, string strSearchPattern);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetCustomerOfficeByLicenseId", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
@@ -608,10 +601,10 @@ namespace zenreZa {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetNewestHsbOnRevitWebSetupHttpPath", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        GetNewestHsbOnRevitWebSetupHttpPathResponse GetNewestHsbOnRevitWebSetupHttpPath(GetNewestHsbOnRevitWebSetupHttpPathRequest request);
+        GetNewestGalvatecOnRevitWebSetupHttpPathResponse GetNewestGalvatecOnRevitWebSetupHttpPath(GetNewestGalvatecOnRevitWebSetupHttpPathRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetNewestHsbOnRevitWebSetupHttpPath", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetNewestHsbOnRevitWebSetupHttpPathResponse> GetNewestHsbOnRevitWebSetupHttpPathAsync(GetNewestHsbOnRevitWebSetupHttpPathRequest request);
+        System.Threading.Tasks.Task<GetNewestGalvatecOnRevitWebSetupHttpPathResponse> GetNewestGalvatecOnRevitWebSetupHttpPathAsync(GetNewestGalvatecOnRevitWebSetupHttpPathRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://www.garvinix.com/GetWebSetupsListInJSONFormat", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
