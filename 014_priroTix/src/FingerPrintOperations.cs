@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using meldaVex.Hardware;
+using zenraVio.Hardware;
 using lordaLio.galvatecFPWrapper;
 
 
@@ -307,14 +307,14 @@ namespace priroTix
             // The native encoder is chosen to match the bitness of the current process. An
             // unrecognised platform gives an empty string rather than an exception.
             OSPlatform ePlatform = ProcessPlatform.GetOSPlatformForCurrentProcess();
-            if (ePlatform == OSPlatform.BIT64)
+            if (ePlatform == OSPlatform.x64)
             {
                 if (!FingerPrintAtl64.myLoadBmpFileAndEncodeIntoString(strRequestFPFilePath, aStrFP, aiSizeStr))
                 {
                     return "";
                 }
             }
-            else if (ePlatform == OSPlatform.BIT32)
+            else if (ePlatform == OSPlatform.Win32)
             {
                 if (!FingerPrintAtl32.myLoadBmpFileAndEncodeIntoString(strRequestFPFilePath, aStrFP, aiSizeStr))
                 {

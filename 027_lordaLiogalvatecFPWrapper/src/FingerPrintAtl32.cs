@@ -15,6 +15,8 @@ namespace lordaLio.galvatecFPWrapper
         /// </summary>
         private const string FingerPrintAtlDll = "Galvatec_FingerPrintAtl91.dll";
 
+        public const string FingerPrintDllName = FingerPrintAtlDll;
+
         /// <summary>
         /// Entry points are bound by export ordinal ("#105"), not by name. The ordinal must match
         /// the native export table; a mismatch calls a different function with the wrong argument

@@ -7,7 +7,7 @@ namespace lordaLio.Applications.Localisation
 	class FrmSecurity : System.Windows.Forms.Form
 	{
 		private lordaLio.Application.Security.FingerprintLicensingOld m_licencing;
-		[zenraVio.Persistence.hsbDefault("")]
+		[zenraVio.Persistence.galvatecDefault("")]
 		private string m_strFileName;
 		private string m_strAppName="";
 		private string m_strVersion="";
@@ -117,7 +117,7 @@ namespace lordaLio.Applications.Localisation
 		private void ResetSecuritySystem(string strFileName)
 		{		
 			bool bUserMachineHost=true;
-			lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.Initialize(strFileName, m_strSecurity, bUserMachineHost);				
+			lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.Initialize(strFileName, m_strSecurity, bUserMachineHost);				
 			updateDialogWithInfo();
 			// A start remark from the previous file no longer applies after a reset.
 			eStartedRemark.Text="";
@@ -128,18 +128,18 @@ namespace lordaLio.Applications.Localisation
 		/// </summary>
 		private void updateDialogWithInfo()
 		{
-			eFingerPrintRemark.Text=lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.InternalStatusRemark();
-			eCannotStartReason.Text=lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.CannotStartReason();
-			lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus status=lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatus();
+			eFingerPrintRemark.Text=lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.InternalStatusRemark();
+			eCannotStartReason.Text=lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.CannotStartReason();
+			lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus status=lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatus();
 			// Wrapping the status name in bars makes the translator treat it like the other
 			// translatable texts.
 			eLicenseState.Text=zenraVio.Translator.TM("|"+status.ToString()+"|");
 			// Days left and module state are only written for the two ok statuses; otherwise the
 			// module box keeps its earlier text.
-			if (status==lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus.ok_dayslimit ||
-				status==lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus.ok_unlimited)
+			if (status==lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus.ok_dayslimit ||
+				status==lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus.ok_unlimited)
 			{
-				int daysLeft =lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.GetIntToken("DaysLeft");
+				int daysLeft =lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.GetIntToken("DaysLeft");
 				eLicenseState.Text+=String.Format(zenraVio.Translator.TM("|, {0} days left|"), daysLeft);
 
 				// An empty module name means there is no module to check.
@@ -147,7 +147,7 @@ namespace lordaLio.Applications.Localisation
 				{
 					eModuleState.Text=zenraVio.Translator.TM("|Module not specified.|");
 				}
-				else if (lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.GetModules(true).Contains(m_strFPModule))
+				else if (lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.GetModules(true).Contains(m_strFPModule))
 				{
 					eModuleState.Text=String.Format(zenraVio.Translator.TM("|Module {0} allowed.|"), m_strFPModule);
 				}
@@ -156,7 +156,7 @@ namespace lordaLio.Applications.Localisation
 					eModuleState.Text=String.Format(zenraVio.Translator.TM("|Module {0} not allowed.|"), m_strFPModule);
 				}
 			}
-			eLicenseRemark.Text=lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatusMeaning();
+			eLicenseRemark.Text=lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatusMeaning();
 		}	
 			
 		/// <summary>
@@ -164,13 +164,13 @@ namespace lordaLio.Applications.Localisation
 		/// </summary>
 		private void StartApp(bool bAllowUnregistered)
 		{
-			lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus status=lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatus();
+			lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus status=lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.LicenceStatus();
 			// A registered start needs ok_unlimited; an unregistered start also accepts
 			// ok_dayslimit.
-			if (status==lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus.ok_unlimited ||
-				(bAllowUnregistered && status==lordaLio.hsbFPWrapper.FPSingletonWrapper.FPStatus.ok_dayslimit))
+			if (status==lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus.ok_unlimited ||
+				(bAllowUnregistered && status==lordaLio.galvatecFPWrapper.FPSingletonWrapper.FPStatus.ok_dayslimit))
 			{
-				if (lordaLio.hsbFPWrapper.FPSingletonWrapper.TheOnly.StartApplication())
+				if (lordaLio.galvatecFPWrapper.FPSingletonWrapper.TheOnly.StartApplication())
 				{
 					eStartedRemark.Text = zenraVio.Translator.TM("|Application started fine.|");
 				}

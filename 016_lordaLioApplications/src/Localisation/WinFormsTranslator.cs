@@ -72,7 +72,7 @@ namespace lordaLio.Applications.Localisation
             {
                 // Tree nodes go through Localisation.Translate rather than the TM call used for
                 // other controls.
-                node.Text = Localisation.Translate(node.Text);
+                node.Text = garviNix.Localisation.Localisation.Translate(node.Text);
                 TranslateTreeNodes(node.Nodes);
             }
         }

@@ -1,6 +1,5 @@
 using lordaLio.Applications.Localisation;
 using lordaLio.galvatecFPWrapper;
-using lordaLio.Cad.Utilities;
 using System;
 using System.IO;
 using System.Reflection;
