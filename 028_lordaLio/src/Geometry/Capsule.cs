@@ -249,7 +249,7 @@ namespace lordaLio.Geometry
 			// the radii.
 			Point3d ptCl = SegAxis.ClosestPointTo(cpslOther.SegAxis);
 			Point3d ptClOther = cpslOther.SegAxis.ClosestPointTo(ptCl);
-			double length = (ptCl - ptClOther).LengthSquared();
+			double length = ((Vector3d)(ptCl - ptClOther)).LengthSquared();
 			// Squared distance is compared with the squared sum of radii, so no square root is
 			// needed. For radii 1 and 2, rr is 9, and axes 3 apart give length 9.
 			double rr = ((Radius + cpslOther.Radius)* (Radius + cpslOther.Radius));

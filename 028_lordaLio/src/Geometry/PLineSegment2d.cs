@@ -8,7 +8,7 @@ namespace lordaLio.Geometry
 	/// A two dimensional line segment used in polylines
 	/// </summary>
 	[Serializable]
-	[lordaLio.Diagnostics.Versioning("Diabolo", "2.0.0.1", Tested=true, LastModified="30nov2012", Url="www.vendor.example", Contact="")]
+	[Versioning("Diabolo", "2.0.0.1", Tested=true, LastModified="30nov2012", Url="www.vendor.example", Contact="")]
 	public class PLineSegment2d : ICloneable
 	{
 		/// <summary>

@@ -7,7 +7,7 @@ namespace lordaLio.Geometry
 	/// Two dimensional geometric point.
 	/// </summary>
 	[Serializable]
-	[lordaLio.Diagnostics.Versioning("Diabolo", "1.0.0.2", Tested=true, LastModified="22/11/06", Url="www.vendor.example", Contact="")]
+	[Versioning("Diabolo", "1.0.0.2", Tested=true, LastModified="22/11/06", Url="www.vendor.example", Contact="")]
 	public struct Point2d : ICloneable
 	{
 		/// <summary>

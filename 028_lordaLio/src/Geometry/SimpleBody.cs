@@ -80,8 +80,8 @@ namespace lordaLio.Geometry
 		/// </summary>
 		private void SetToCylinder(LineSeg segAxis, double dRadius, int nNumCircleSegments)
 		{
-			var vecCyl = segAxis.PtEnd - segAxis.PtStart as Vector3d;
-			if (nNumCircleSegments < 3 || vecCyl.IsZeroLength() || dRadius.IsValueZero()) {
+			var vecCyl = (Vector3d)(segAxis.PtEnd - segAxis.PtStart);
+			if (nNumCircleSegments < 3 || vecCyl.IsZeroLength() || Tolerance.IsValueZero(dRadius)) {
 				return;
 			}
 			Point3dCollection pntsCircle = new Point3dCollection(nNumCircleSegments);
@@ -108,8 +108,8 @@ namespace lordaLio.Geometry
 				return;
 			}
 
-			var vecCyl = segAxis.PtEnd - segAxis.PtStart as Vector3d;
-			if (nNumCircleSegments < 3 || vecCyl.IsZeroLength() || dRadius.IsValueZero()) {
+			var vecCyl = (Vector3d)(segAxis.PtEnd - segAxis.PtStart);
+			if (nNumCircleSegments < 3 || vecCyl.IsZeroLength() || Tolerance.IsValueZero(dRadius)) {
 				return;
 			}
 
@@ -423,7 +423,7 @@ namespace lordaLio.Geometry
 		}
 
 		public SimpleBody(Quader quader, double radius)
-		      : this(new PLine(RoundedBoxHelper.RoundedBoxVerticesXY(quader, radius)), quader.Height * quader.VecZ, quader.CoordSys)
+		      : this(new PLine(RoundedBoxHelper.RoundedBoxVerticesXY(quader, radius, -1)), quader.Height * quader.VecZ, quader.CoordSys)
 		{
 		}
 

@@ -170,7 +170,7 @@ namespace lordaLio.Geometry.SimpleBodyTools
 
                 //the dot point might be zero if coplanar, but finaly vector must me opposite so < 0
                 if (facePlane.Normal.DotProduct((Vector3d)(existingbody.CoordSys.PtOrg - facePlane.PtOrg)) > 0.0)
-                    ptsOfFace = new Point3dCollection(newFace.ToArray().Reverse());
+                    ptsOfFace = new Point3dCollection(Enumerable.Reverse(newFace.ToArray()));
 
 
                 // Indices for this face begin after all points added by earlier faces, so no index

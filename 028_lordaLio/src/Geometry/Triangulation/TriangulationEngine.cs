@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using dralaLor;
-using dralaLor.Geometry.Triangulation;
 
 namespace lordaLio.Geometry.Triangulation
 {
@@ -468,11 +467,6 @@ namespace lordaLio.Geometry.Triangulation
                         poligonCount=polygon.Count;
                     }
                 }
-            }
-            if(polygon.Count>3)
-            {
-                vertices2d.ToPoint3dCollection();
-                polygon.ToPLine(vertices2d);
             }
             // A remaining triangle is kept only if it passes the same winding and containment
             // tests as the ears cut in the loop.
