@@ -174,7 +174,7 @@ namespace CymeNex
             }
 
             // Maps take the whole remaining path, not just the first segment.
-            var map = source as GalvatecMap;
+            var map = source as HsbMap;
             
             if (map != null && TryGetMapValue(variable, map, out value))
             {
@@ -188,7 +188,7 @@ namespace CymeNex
         /// Walks to the map that owns the last path segment. A double is returned with its stored
         /// unit type; other values are returned as stored.
         /// </summary>
-        private static bool TryGetMapValue(string variable, GalvatecMap map, out object value)
+        private static bool TryGetMapValue(string variable, HsbMap map, out object value)
         {
             value = null;
             if (map == null || string.IsNullOrEmpty(variable))
@@ -203,7 +203,7 @@ namespace CymeNex
             if (lastDotIndex >= 0)
             {
                 var pathToWorkingMap = variable.Substring(0, lastDotIndex);
-                workingMap = map.GetValueAtPath(pathToWorkingMap) as GalvatecMap;
+                workingMap = map.GetValueAtPath(pathToWorkingMap) as HsbMap;
 
                 workingVariableName = variable.Substring(lastDotIndex + 1);
             }

@@ -16,7 +16,7 @@ namespace briraZo
 		/// True when the map's own key names one of the three body kinds, compared without regard
 		/// to case.
 		/// </summary>
-		internal static bool KeyIdentifiesBody(GalvatecMap map)
+		internal static bool KeyIdentifiesBody(HsbMap map)
 		{
 			if (string.Compare(map.Key, GeoLibBodyExt.SimpleBodyMapKey, StringComparison.OrdinalIgnoreCase) == 0
 				|| string.Compare(map.Key, GeoLibBodyExt.QuaderBodyMapKey, StringComparison.OrdinalIgnoreCase) == 0
@@ -30,7 +30,7 @@ namespace briraZo
 		/// <summary>
 		/// Bodies of any other IBody type are skipped and nothing is added to the map.
 		/// </summary>
-		internal static void AddToMap(GalvatecMap map, string strName, IBody body, TransformationType tt)
+		internal static void AddToMap(HsbMap map, string strName, IBody body, TransformationType tt)
 		{
 			if (body is SimpleBody)
 			{
@@ -50,11 +50,11 @@ namespace briraZo
 		/// An empty or null name takes the first map stored under the key, so unnamed lookups work
 		/// on maps written without a name.
 		/// </summary>
-		internal static GalvatecMap GetNamedMapOrDefault(GalvatecMap map, string strKey, string strName)
+		internal static HsbMap GetNamedMapOrDefault(HsbMap map, string strKey, string strName)
 		{
 			if (string.IsNullOrEmpty(strName))
 			{
-				return map.Get<GalvatecMap>(strKey);
+				return map.Get<HsbMap>(strKey);
 			}
 			return map.GetNamedMap(strKey, strName);
 		}
@@ -65,7 +65,7 @@ namespace briraZo
 		/// Reads the body that this map itself describes, picked by the map's own key; iBody stays
 		/// null when the key is unknown or reading fails.
 		/// </summary>
-		internal static bool GetBodyFromMe(GalvatecMap map, out IBody iBody)
+		internal static bool GetBodyFromMe(HsbMap map, out IBody iBody)
 		{
             iBody = null;
             if (string.Compare(map.Key, GeoLibBodyExt.SimpleBodyMapKey, StringComparison.OrdinalIgnoreCase) == 0)
@@ -105,10 +105,10 @@ namespace briraZo
 		/// Tries simple, then quader, then extruded polygon; the first kind whose sub-map exists
 		/// decides the result, even when its content fails to read.
 		/// </summary>
-		internal static bool GetBody(GalvatecMap map, string strName, out IBody iBody)
+		internal static bool GetBody(HsbMap map, string strName, out IBody iBody)
 		{
             iBody = null;
-            GalvatecMap subMap = GetNamedMapOrDefault(map, GeoLibBodyExt.SimpleBodyMapKey, strName);
+            HsbMap subMap = GetNamedMapOrDefault(map, GeoLibBodyExt.SimpleBodyMapKey, strName);
             if (subMap != null)
             {
                 SimpleBody simpleBody;

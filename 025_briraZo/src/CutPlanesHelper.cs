@@ -11,19 +11,19 @@ namespace briraZo
 		/// Null or empty cut planes write nothing, so readers must treat a missing "cutPlane[]" as
 		/// no planes.
 		/// </summary>
-		internal static void AddCutPlanesBodyContent(GalvatecMap map, CutPlanes cpls)
+		internal static void AddCutPlanesBodyContent(HsbMap map, CutPlanes cpls)
 		{
             if (cpls == null || cpls.Planes == null || cpls.Planes.Count == 0)
             {
                 return;
             }
             // cutPlane[]
-            GalvatecMap cutPlanesMap = new GalvatecMap("cutPlane[]");
+            HsbMap cutPlanesMap = new HsbMap("cutPlane[]");
             map.Add(cutPlanesMap);
             foreach (Plane pln in cpls.Planes)
             {
                 // cutPlane
-                GalvatecMap cutPlaneMap = new GalvatecMap("cutPlane");
+                HsbMap cutPlaneMap = new HsbMap("cutPlane");
                 cutPlanesMap.Add(cutPlaneMap);
                 cutPlaneMap.Add("ptOrg", pln.PtOrg, TransformationType.kRelativeCoordSys);
 				// The normal is stored as a second point so that a relative-coordinate
@@ -36,15 +36,15 @@ namespace briraZo
 		/// Always clears the target first, so a map without cut planes leaves it empty rather than
 		/// keeping old planes.
 		/// </summary>
-		public static void TryGetCutPlanes(GalvatecMap mapSB, CutPlanes cpls)
+		public static void TryGetCutPlanes(HsbMap mapSB, CutPlanes cpls)
 		{
             cpls.Planes.Clear();
-            GalvatecMap cutPlanesMap = mapSB.GetMap("cutPlane[]");
+            HsbMap cutPlanesMap = mapSB.GetMap("cutPlane[]");
             if (cutPlanesMap == null)
             {
                 return;
             }
-            foreach (GalvatecMap cutPlaneMap in cutPlanesMap.GetEntries<GalvatecMap>("cutPlane"))
+            foreach (HsbMap cutPlaneMap in cutPlanesMap.GetEntries<HsbMap>("cutPlane"))
             {
                 Point3d ptOrg = Point3d.Invalid;
                 Point3d ptNoml = Point3d.Invalid;

@@ -36,7 +36,7 @@ namespace briraZo
 		#endregion
 
 		#region internal (complicated) methods
-		internal static void AddExtrudedPolygonBodyContent(GalvatecMap map, ExtrudedPolygonBody body, TransformationType tt)
+		internal static void AddExtrudedPolygonBodyContent(HsbMap map, ExtrudedPolygonBody body, TransformationType tt)
 		{
 			// Written without units, so a "dOneUnit" of 1.0 is stored and the coordinate system is
 			// read back unscaled.
@@ -46,7 +46,7 @@ namespace briraZo
             CutPlanesHelper.AddCutPlanesBodyContent(map, body.CutPlanes);
 		}
 
-		internal static bool TryGetExtrudedPolygonBodyContent(GalvatecMap mapSB, out ExtrudedPolygonBody body)
+		internal static bool TryGetExtrudedPolygonBodyContent(HsbMap mapSB, out ExtrudedPolygonBody body)
 		{
 			// A missing thickness reads as 0.0 and does not fail the read.
 			double thickness = mapSB.Get<double>("Thickness", 0.0);

@@ -18,7 +18,7 @@ namespace briraZo
 		public const string ExtrudedPolygonBodyMapKey = "ExtrudedPolygonBody";
 
 		#region simple body & quader body & extruded polygon body
-		public static void AddBody(this GalvatecMap mapParent, string strName, IBody body, TransformationType tt = default(TransformationType))
+		public static void AddBody(this HsbMap mapParent, string strName, IBody body, TransformationType tt = default(TransformationType))
 		{
 			BodyHelper.AddToMap(mapParent, strName, body, tt);
 		}
@@ -26,7 +26,7 @@ namespace briraZo
 		/// <summary>
 		/// Returns the first body of any kind, or null.
 		/// </summary>
-		public static IBody GetBody(this GalvatecMap mapParent)
+		public static IBody GetBody(this HsbMap mapParent)
 		{
 			return GetBody(mapParent, "");
 		}
@@ -34,19 +34,19 @@ namespace briraZo
 		/// <summary>
 		/// Null when no matching sub-map exists or its content cannot be read.
 		/// </summary>
-		public static IBody GetBody(this GalvatecMap mapParent, string strName)
+		public static IBody GetBody(this HsbMap mapParent, string strName)
 		{
 			IBody iBody;
 			BodyHelper.GetBody(mapParent, strName, out iBody);
 			return iBody;
 		}
 
-		public static bool MyKeyIdentifiesBody(this GalvatecMap map)
+		public static bool MyKeyIdentifiesBody(this HsbMap map)
 		{
 			return BodyHelper.KeyIdentifiesBody(map);
 		}
 
-		public static IBody GetBodyFromMe(this GalvatecMap mapThis)
+		public static IBody GetBodyFromMe(this HsbMap mapThis)
 		{
 			IBody iBody;
 			BodyHelper.GetBodyFromMe(mapThis, out iBody);
@@ -58,22 +58,22 @@ namespace briraZo
 		/// <summary>
 		/// Content is added before naming and before the sub-map is attached to the parent.
 		/// </summary>
-		public static void AddSimpleBody(this GalvatecMap map, string strName, SimpleBody simpleBody, TransformationType tt = default(TransformationType))
+		public static void AddSimpleBody(this HsbMap map, string strName, SimpleBody simpleBody, TransformationType tt = default(TransformationType))
 		{
-			GalvatecMap mapSBody = new GalvatecMap(SimpleBodyMapKey);
+			HsbMap mapSBody = new HsbMap(SimpleBodyMapKey);
 			SimpleBodyHelper.AddSimpleBodyContent(mapSBody, simpleBody, tt);
 			mapSBody.SetMapName(strName);
 			map.Add(mapSBody);
 		}
 
-		public static SimpleBody GetSimpleBody(this GalvatecMap map)
+		public static SimpleBody GetSimpleBody(this HsbMap map)
 		{
 			return GetSimpleBody(map, "");
 		}
 
-		public static SimpleBody GetSimpleBody(this GalvatecMap map, string strName)
+		public static SimpleBody GetSimpleBody(this HsbMap map, string strName)
 		{
-			GalvatecMap sbMap = BodyHelper.GetNamedMapOrDefault(map, SimpleBodyMapKey, strName);
+			HsbMap sbMap = BodyHelper.GetNamedMapOrDefault(map, SimpleBodyMapKey, strName);
 			if (sbMap == null)
 			{
 				return null;
@@ -88,22 +88,22 @@ namespace briraZo
 		/// <summary>
 		/// Unlike AddSimpleBody, tt has no default here.
 		/// </summary>
-		public static void AddQuaderBody(this GalvatecMap map, string strName, QuaderBody quaderBody, TransformationType tt)
+		public static void AddQuaderBody(this HsbMap map, string strName, QuaderBody quaderBody, TransformationType tt)
 		{
-			GalvatecMap quaderMap = new GalvatecMap(QuaderBodyMapKey);
+			HsbMap quaderMap = new HsbMap(QuaderBodyMapKey);
 			QuaderBodyHelper.AddQuaderBodyContent(quaderMap, quaderBody, tt);
 			quaderMap.SetMapName(strName);
 			map.Add(quaderMap);
 		}
 
-		public static QuaderBody GetQuaderBody(this GalvatecMap map)
+		public static QuaderBody GetQuaderBody(this HsbMap map)
 		{
 			return GetQuaderBody(map, "");
 		}
 
-		public static QuaderBody GetQuaderBody(this GalvatecMap map, string strName)
+		public static QuaderBody GetQuaderBody(this HsbMap map, string strName)
 		{
-			GalvatecMap sbMap = BodyHelper.GetNamedMapOrDefault(map, QuaderBodyMapKey, strName);
+			HsbMap sbMap = BodyHelper.GetNamedMapOrDefault(map, QuaderBodyMapKey, strName);
 			if (sbMap == null)
 			{
 				return null;
@@ -115,22 +115,22 @@ namespace briraZo
         #endregion
 
         #region extruded polygon body
-		public static void AddExtrudedPolygonBody(this GalvatecMap map, string strName, ExtrudedPolygonBody epBody, TransformationType tt)
+		public static void AddExtrudedPolygonBody(this HsbMap map, string strName, ExtrudedPolygonBody epBody, TransformationType tt)
 		{
-			GalvatecMap epMap = new GalvatecMap(ExtrudedPolygonBodyMapKey);
+			HsbMap epMap = new HsbMap(ExtrudedPolygonBodyMapKey);
 			ExtrudedPolygonBodyHelper.AddExtrudedPolygonBodyContent(epMap, epBody, tt);
 			epMap.SetMapName(strName);
 			map.Add(epMap);
 		}
 
-		public static ExtrudedPolygonBody GetExtrudedPolygonBody(this GalvatecMap map)
+		public static ExtrudedPolygonBody GetExtrudedPolygonBody(this HsbMap map)
 		{
 			return GetExtrudedPolygonBody(map, "");
 		}
 
-		public static ExtrudedPolygonBody GetExtrudedPolygonBody(this GalvatecMap map, string strName)
+		public static ExtrudedPolygonBody GetExtrudedPolygonBody(this HsbMap map, string strName)
 		{
-			GalvatecMap epMap = BodyHelper.GetNamedMapOrDefault(map, ExtrudedPolygonBodyMapKey, strName);
+			HsbMap epMap = BodyHelper.GetNamedMapOrDefault(map, ExtrudedPolygonBodyMapKey, strName);
 			if (epMap == null)
 			{
 				return null;

@@ -6,7 +6,7 @@ namespace briraZo
 	public static class GeoLibExt
 	{
 		#region coordsys
-		public static void AddCoordSys(this GalvatecMap map, CoordSys cs)
+		public static void AddCoordSys(this HsbMap map, CoordSys cs)
 		{
 			map.SetAddPoint3d("ptOrg", cs.PtOrg);
 			map.SetAddVector3d("vecX", cs.VecX);
@@ -18,7 +18,7 @@ namespace briraZo
 		/// In relative mode the axes are stored as points (origin plus axis) so a transformation
 		/// moves them like positions; otherwise they are stored as vectors.
 		/// </summary>
-		public static void AddQuaderCoordSys(this GalvatecMap map, CoordSys cs, TransformationType tt = default(TransformationType), bool bWithUnits = true)
+		public static void AddQuaderCoordSys(this HsbMap map, CoordSys cs, TransformationType tt = default(TransformationType), bool bWithUnits = true)
 		{
 			if (tt == TransformationType.kRelativeCoordSys)
 			{
@@ -45,7 +45,7 @@ namespace briraZo
 		/// Accepts the absolute form ("ptOrg" with vectors) first, then the relative form
 		/// ("ptRelOrg" with axis end points).
 		/// </summary>
-		public static bool TryGetCoordSys(this GalvatecMap map, out CoordSys coordSys)
+		public static bool TryGetCoordSys(this HsbMap map, out CoordSys coordSys)
 		{
 			// standard cs
 			Point3d ptO = Point3d.Invalid;
@@ -93,19 +93,19 @@ namespace briraZo
 			return bSuccess;
 		}
 
-		public static void AddRelativeCoordSys(this GalvatecMap map, CoordSys cs)
+		public static void AddRelativeCoordSys(this HsbMap map, CoordSys cs)
 		{
 			map.AddQuaderCoordSys(cs, TransformationType.kRelativeCoordSys);
 		}
 
-		public static bool TryGetRelativeCoordSys(this GalvatecMap map, out CoordSys coordSys)
+		public static bool TryGetRelativeCoordSys(this HsbMap map, out CoordSys coordSys)
 		{
 			return map.TryGetCoordSys(out coordSys);
 		}
 		#endregion
 
 		#region plane
-		public static void AddPlane(this GalvatecMap map, Plane plane, TransformationType tt)
+		public static void AddPlane(this HsbMap map, Plane plane, TransformationType tt)
 		{
 			map.SetAddPoint3d("ptOrg", plane.PtOrg, tt);
 			if (tt == TransformationType.kRelativeCoordSys)
@@ -122,7 +122,7 @@ namespace briraZo
 		/// A stored "vecN" takes priority; "ptVecN" is used only when "vecN" is absent, and the
 		/// normal is its difference from the origin.
 		/// </summary>
-		public static bool TryGetPlane(this GalvatecMap map, out Plane plane)
+		public static bool TryGetPlane(this HsbMap map, out Plane plane)
 		{
 			Point3d ptO = Point3d.Invalid;
 			Vector3d vn = Vector3d.Invalid;
@@ -150,14 +150,14 @@ namespace briraZo
 		#endregion
 
 		#region capsule
-		public static void AddCapsule(this GalvatecMap map, Capsule capsule, TransformationType tt)
+		public static void AddCapsule(this HsbMap map, Capsule capsule, TransformationType tt)
 		{
 			map.SetAddPoint3d("ptStart", capsule.SegAxis.PtStart, tt);
 			map.SetAddPoint3d("ptEnd", capsule.SegAxis.PtEnd, tt);
 			map.SetAddDouble("dRadius", capsule.Radius);
 		}
 
-		public static bool TryGetCapsule(this GalvatecMap map, out Capsule capsule)
+		public static bool TryGetCapsule(this HsbMap map, out Capsule capsule)
 		{
 			Point3d ptS = Point3d.Invalid;
 			Point3d ptE = Point3d.Invalid;
@@ -180,14 +180,14 @@ namespace briraZo
 		/// <summary>
 		/// A normalized copy is written so the caller's quader is left unchanged.
 		/// </summary>
-		public static void AddQuader(this GalvatecMap map, Quader qdr, TransformationType tt = default(TransformationType), bool bWithUnits = true)
+		public static void AddQuader(this HsbMap map, Quader qdr, TransformationType tt = default(TransformationType), bool bWithUnits = true)
 		{
 			Quader qdrC = qdr.Clone() as Quader;
 			qdrC.NormalizeDimensions();
 			map.AddQuaderCoordSys(qdrC.CoordSys, tt, bWithUnits);
 		}
 
-		public static bool TryGetQuader(this GalvatecMap map, out Quader qdr)
+		public static bool TryGetQuader(this HsbMap map, out Quader qdr)
 		{
 			qdr = null;
 			CoordSys cs;

@@ -7,7 +7,7 @@ namespace briraZo
     internal static class QuaderBodyHelper
     {
 		#region internal (complicated) methods
-		internal static void AddQuaderBodyContent(GalvatecMap map, QuaderBody body, TransformationType tt)		
+		internal static void AddQuaderBodyContent(HsbMap map, QuaderBody body, TransformationType tt)		
 		{
 			// Dimensions are stored separately from the coordinate system, so it is written
 			// without units.
@@ -18,7 +18,7 @@ namespace briraZo
 			CutPlanesHelper.AddCutPlanesBodyContent(map, body.CutPlanes);
 		}
 
-		internal static bool TryGetQuaderBodyContent(GalvatecMap mapSB, out QuaderBody body)
+		internal static bool TryGetQuaderBodyContent(HsbMap mapSB, out QuaderBody body)
 		{
 			// Missing dimensions read as 0.0 and do not fail the read.
 			double dx = mapSB.Get<double>("dX", 0.0);

@@ -13,11 +13,11 @@ namespace briraZo
     {
         public const string SimpleBody3DMapKey = "3D";
 		#region deprecated stuff
-        private GalvatecMap MapParent { get; set; }
-        private GalvatecMap MapThis { get; set; }
-        public SimpleBodyAs3D(GalvatecMapEntry MapEntry, GalvatecMap MapParent)
+        private HsbMap MapParent { get; set; }
+        private HsbMap MapThis { get; set; }
+        public SimpleBodyAs3D(HsbMapEntry MapEntry, HsbMap MapParent)
         {
-            this.MapThis = MapEntry as GalvatecMap;
+            this.MapThis = MapEntry as HsbMap;
             this.MapParent = MapParent;
         }
         public bool HasGeo()
@@ -45,7 +45,7 @@ namespace briraZo
         /// Any missing value or conversion failure gives null, and the body's coordinate system is
         /// then left as it is.
         /// </summary>
-        private static CoordSys GetCoordSysFromMap(GalvatecMap parentMap)
+        private static CoordSys GetCoordSysFromMap(HsbMap parentMap)
         {
             try
             {
@@ -82,7 +82,7 @@ namespace briraZo
             return retInt;
         }
 
-        public static SimpleBody NewSimpleBodyFromMap3D(GalvatecMap map3D)
+        public static SimpleBody NewSimpleBodyFromMap3D(HsbMap map3D)
         {
             Point3dCollection pnts = new Point3dCollection();
             Indices lines = new Indices();
@@ -90,7 +90,7 @@ namespace briraZo
             List<int> bridgePnts = new List<int>();
             for (int i = 0; i < map3D.Count; i++)
             {
-                GalvatecMapEntry mapEntry = map3D.GetMapEntry(i);
+                HsbMapEntry mapEntry = map3D.GetMapEntry(i);
                 switch (mapEntry.Key.ToUpper())
                 {
                     case "U":

@@ -7,7 +7,7 @@ namespace briraZo
     public class SimpleBodyCollectorFromMap
     {
 		#region deprecated stuff
-		public static IEnumerable<SimpleBody> GetAll(GalvatecMap map)
+		public static IEnumerable<SimpleBody> GetAll(HsbMap map)
 		{
 			return GetSimpleBodies(map);
 		}
@@ -16,13 +16,13 @@ namespace briraZo
 		/// Walks the map depth-first; keys of any other kind are searched recursively, and
 		/// "SimpleBody" and "3D" maps are not searched further.
 		/// </summary>
-		private static IEnumerable<SimpleBody> GetSimpleBodies(GalvatecMap map)
+		private static IEnumerable<SimpleBody> GetSimpleBodies(HsbMap map)
 		{
 			if (map == null)
 				yield break;
-			foreach (GalvatecMapEntry mapEntry in map)
+			foreach (HsbMapEntry mapEntry in map)
 			{
-				GalvatecMap mapEntryGalvatecMap = mapEntry as GalvatecMap;
+				HsbMap mapEntryGalvatecMap = mapEntry as HsbMap;
 				if (mapEntryGalvatecMap == null)
 					continue;
 				// This key is compared with case, unlike the checks in BodyHelper.

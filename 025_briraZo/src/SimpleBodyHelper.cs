@@ -35,12 +35,12 @@ namespace briraZo
 		/// Writes coordinate system, vertices, edges, faces, optional bridging points and optional
 		/// face flags as sub-maps. TryGetSimpleBodyContent reads this same layout back.
 		/// </summary>
-		public static void AddSimpleBodyContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.SimpleBody simpleBody, lordaLio.Collections.TransformationType tt)
+		public static void AddSimpleBodyContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.SimpleBody simpleBody, lordaLio.Collections.TransformationType tt)
 		{
 			GeoLibExt.AddQuaderCoordSys(map, simpleBody.CoordSys, tt);
 			lordaLio.Geometry.Point3dCollection vertexList = simpleBody.PointsInternal;
 
-			var itemPoints = new lordaLio.Collections.GalvatecMap("vertexList"); // make a copy of vertex list in this map
+			var itemPoints = new lordaLio.Collections.HsbMap("vertexList"); // make a copy of vertex list in this map
 			map.Add(itemPoints);
 			foreach (lordaLio.Geometry.Point3d pt in vertexList)
 			{
@@ -51,7 +51,7 @@ namespace briraZo
 
 			lordaLio.Geometry.Indices edgeListInternal = simpleBody.EdgeIndexList;
 
-			var itemEdges = new lordaLio.Collections.GalvatecMap("edgeList"); // make a copy of edge list in this map
+			var itemEdges = new lordaLio.Collections.HsbMap("edgeList"); // make a copy of edge list in this map
 			map.Add(itemEdges);
 			foreach (System.Collections.Generic.List<int> indexes in edgeListInternal)
 			{
@@ -60,7 +60,7 @@ namespace briraZo
 
 			lordaLio.Geometry.Indices faceListInternal = simpleBody.FaceIndexList;
 
-			var itemFaces = new lordaLio.Collections.GalvatecMap("faceList"); // make a copy of face list in this map
+			var itemFaces = new lordaLio.Collections.HsbMap("faceList"); // make a copy of face list in this map
 			map.Add(itemFaces);
 			foreach (System.Collections.Generic.List<int> indexes in faceListInternal)
 			{
@@ -80,7 +80,7 @@ namespace briraZo
 				bool hasSomeFlags = faceFlags.Any(f => f != 0);
 				if (hasSomeFlags)
 				{
-					var itemFlags = new lordaLio.Collections.GalvatecMap("faceFlags"); // make a copy of face flag list in this map
+					var itemFlags = new lordaLio.Collections.HsbMap("faceFlags"); // make a copy of face flag list in this map
 					map.Add(itemFlags);
 					foreach (long faceFlag in faceFlags)
 					{
@@ -130,10 +130,10 @@ namespace briraZo
 		/// Returns false only when the vertex or face map is missing. A missing edge list becomes
 		/// an empty list. Entries with the wrong key or length are skipped without error.
 		/// </summary>
-		internal static bool TryGetSimpleBodyContent(lordaLio.Collections.GalvatecMap mapSB, out lordaLio.Geometry.SimpleBody simpleBody)
+		internal static bool TryGetSimpleBodyContent(lordaLio.Collections.HsbMap mapSB, out lordaLio.Geometry.SimpleBody simpleBody)
 		{
 			lordaLio.Geometry.Point3dCollection vertexList = null;
-			lordaLio.Collections.GalvatecMap itemPoints = mapSB.GetMap("vertexList");
+			lordaLio.Collections.HsbMap itemPoints = mapSB.GetMap("vertexList");
 
 			if (itemPoints != null)
 			{
@@ -153,7 +153,7 @@ namespace briraZo
 				}
 			}
 			lordaLio.Geometry.Indices edgeListInternal = null;
-			lordaLio.Collections.GalvatecMap itemEdges = mapSB.GetMap("edgeList");
+			lordaLio.Collections.HsbMap itemEdges = mapSB.GetMap("edgeList");
 
 			if (itemEdges != null)
 			{
@@ -161,7 +161,7 @@ namespace briraZo
 				edgeListInternal = new lordaLio.Geometry.Indices(ed.Count);
 				for (int i = 0; i < ed.Count; i++)
 				{
-					lordaLio.Collections.GalvatecMapEntry me = ed.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = ed.GetMapEntry(i);
 
 					if (me.Key.ToLower() != "e")
 						continue;
@@ -175,7 +175,7 @@ namespace briraZo
 				}
 			}
 			lordaLio.Geometry.Indices faceListInternal = null;
-			lordaLio.Collections.GalvatecMap itemFaces = mapSB.GetMap("faceList");
+			lordaLio.Collections.HsbMap itemFaces = mapSB.GetMap("faceList");
 
 			if (itemFaces != null)
 			{
@@ -183,7 +183,7 @@ namespace briraZo
 				faceListInternal = new lordaLio.Geometry.Indices(fd.Count);
 				for (int i = 0; i < fd.Count; i++)
 				{
-					lordaLio.Collections.GalvatecMapEntry me = fd.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = fd.GetMapEntry(i);
 
 					if (me.Key.ToLower() != "f")
 						continue;
@@ -242,7 +242,7 @@ namespace briraZo
 				var fm = mapFlags;
 				for (int i = 0; i < fm.Count; i++)
 				{
-					lordaLio.Collections.GalvatecMapEntry me = fm.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = fm.GetMapEntry(i);
 					if (me.Key.ToLower() != "f")
 						continue;
 					long value = System.Convert.ToInt64(me.Value.ToString());

@@ -276,45 +276,45 @@ namespace gartaNix
             return false;
         }
 
-        public virtual bool callMapIO(object pMgdObjAcadDatabase, string strTslName, string strExecuteKey, GalvatecMap map)
+        public virtual bool callMapIO(object pMgdObjAcadDatabase, string strTslName, string strExecuteKey, HsbMap map)
         {
             return false;
         }
 
         [Obsolete("Use dbComposeModelX instead")]
-        public virtual GalvatecMap dbComposeModelMap(object pMgdObjAcadDatabase, ModelMapComposeSettings composeSettings, List<IntPtr> entities)
+        public virtual HsbMap dbComposeModelMap(object pMgdObjAcadDatabase, ModelMapComposeSettings composeSettings, List<IntPtr> entities)
         {
             return null;
         }
 
         [Obsolete("Use dbInterpretModelX instead")]
-        public virtual List<IntPtr> dbInterpretModelMap(object pMgdObjAcadDatabase, ModelMapInterpretSettings interpretSettings, GalvatecMap inputMap)
+        public virtual List<IntPtr> dbInterpretModelMap(object pMgdObjAcadDatabase, ModelMapInterpretSettings interpretSettings, HsbMap inputMap)
         {
             return null;
         }
 
         [Obsolete("Use dbInterpretModelX instead")]
-        public virtual List<IntPtr> dbInterpretModelMap(object pMgdObjAcadDatabase, ModelMapInterpretSettings interpretSettings, GalvatecMap inputMap, GalvatecMap originalToNewHandleLookupMap)
+        public virtual List<IntPtr> dbInterpretModelMap(object pMgdObjAcadDatabase, ModelMapInterpretSettings interpretSettings, HsbMap inputMap, HsbMap originalToNewHandleLookupMap)
         {
             return null;
         }
 
-        public virtual GalvatecMap dbComposeModelX(object pMgdObjAcadDatabase, CadModelComposeSettings composeSettings, List<IntPtr> entities)
+        public virtual HsbMap dbComposeModelX(object pMgdObjAcadDatabase, CadModelComposeSettings composeSettings, List<IntPtr> entities)
         {
             return null;
         }
 
-        public virtual List<IntPtr> dbInterpretModelX(object pMgdObjAcadDatabase, CadModelInterpretSettings interpretSettings, GalvatecMap inputMap)
+        public virtual List<IntPtr> dbInterpretModelX(object pMgdObjAcadDatabase, CadModelInterpretSettings interpretSettings, HsbMap inputMap)
         {
             return null;
         }
 
-        public virtual List<IntPtr> dbInterpretModelX(object pMgdObjAcadDatabase, CadModelInterpretSettings interpretSettings, GalvatecMap inputMap, GalvatecMap originalToNewHandleLookupMap)
+        public virtual List<IntPtr> dbInterpretModelX(object pMgdObjAcadDatabase, CadModelInterpretSettings interpretSettings, HsbMap inputMap, HsbMap originalToNewHandleLookupMap)
         {
             return null;
         }
 
-        public virtual bool importModel(GalvatecMap inputMap)
+        public virtual bool importModel(HsbMap inputMap)
         {
             return false;
         }

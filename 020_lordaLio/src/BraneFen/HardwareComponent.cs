@@ -284,7 +284,7 @@ namespace lordaLio.BraneFen
 		/// Length becomes ScaleX and Diameter becomes ScaleY. ScaleZ is forced to 1, unlike the 0
 		/// default used by the newer loaders.
 		/// </summary>
-		internal void LoadLegacyHardwareFromMap(GalvatecMap map){
+		internal void LoadLegacyHardwareFromMap(HsbMap map){
 			this.RepType = RepType.User;
 			this.name = map.Get<string>("Type", string.Empty);
             this.Visualise = map.Get<int>("bVisualize", 1) == 1;
@@ -317,7 +317,7 @@ namespace lordaLio.BraneFen
 		/// version uses the current key set, like LoadFromMap, but takes nested components from
 		/// "hardwrcomp" child maps (matched case-insensitively) instead of a "HardWrComp[]" list.
 		/// </summary>
-		internal void LoadCatalogHardwareFromMap(GalvatecMap map, Project parentProject) {
+		internal void LoadCatalogHardwareFromMap(HsbMap map, Project parentProject) {
 			bool containsKey = false;
 			int version = map.Contains("MAV", ValidTypes.Int, out containsKey);
 			if(!containsKey) {
@@ -398,10 +398,10 @@ namespace lordaLio.BraneFen
 				AngleG = map.Get<double>("dAngleG", 0);
 
 				HardwareCatalogEntry newComponents = new HardwareCatalogEntry();
-				foreach(GalvatecMapEntry entry in map) {
+				foreach(HsbMapEntry entry in map) {
 					if(entry.GetMapPrimitiveType == ValidTypes.Map && string.Compare(entry.Key, "hardwrcomp", true) == 0) {
 						HardwareComponent comp = new HardwareComponent();
-						comp.LoadCatalogHardwareFromMap(entry as GalvatecMap, parentProject);
+						comp.LoadCatalogHardwareFromMap(entry as HsbMap, parentProject);
 						newComponents.Add(comp);
 					}
 				}
@@ -419,7 +419,7 @@ namespace lordaLio.BraneFen
 		/// Reads the map written by SaveToMap. Missing keys give empty strings, zeros, Quantity 1,
 		/// Visualise on and RepType User.
 		/// </summary>
-		internal void LoadFromMap(GalvatecMap map, Project parentProject){
+		internal void LoadFromMap(HsbMap map, Project parentProject){
 			RepType = StringToRepType(map.Get<string>("RepType", string.Empty));
 			name = map.Get<string>("Name", string.Empty);
 			if(RepType == RepType.BuildIn) {
@@ -469,8 +469,8 @@ namespace lordaLio.BraneFen
 		/// Writes the "HardWrComp" map that LoadFromMap reads. A built-in item stores its
 		/// "_kBIT..." key under "Name" so it can be rebuilt as the right enum value.
 		/// </summary>
-		internal GalvatecMap SaveToMap(){
-			GalvatecMap map = new GalvatecMap("HardWrComp");
+		internal HsbMap SaveToMap(){
+			HsbMap map = new HsbMap("HardWrComp");
 			map.Add("Mav", (int)2);
 			map.Add("Mav", (int)2);
 			map.Add("RepType", RepTypeToString(RepType));
@@ -561,7 +561,7 @@ namespace lordaLio.BraneFen
         public void TransformBy(Vector3d vector) {
             mapxContainer.TransformBy(vector);
 		}
-		internal void SetMapXData(GalvatecMap map) { 
+		internal void SetMapXData(HsbMap map) { 
 			mapxContainer.FromMap(map); 
 		}
 		public string[] SubMapXKeys() { 
@@ -570,10 +570,10 @@ namespace lordaLio.BraneFen
 		public bool ContainsMapX(string key) { 
 			return mapxContainer.ContainsMapX(key); 
 		}
-		public GalvatecMap SubMapX(string key) { 
+		public HsbMap SubMapX(string key) { 
 			return mapxContainer.SubMapX(key); 
 		}
-		public void SetSubMapX(string key, GalvatecMap subMap) { 
+		public void SetSubMapX(string key, HsbMap subMap) { 
 			mapxContainer.SetSubMapX(key, subMap); 
 		}
 		public bool RemoveSubMapX(string key) { 

@@ -30,8 +30,8 @@ namespace lordaLio.BraneFen
             this.parentToolEntity = parentToolEntity;
         }
 
-        internal GalvatecMap SaveToMap() {
-			GalvatecMap map = new GalvatecMap("HardWrComp[]");
+        internal HsbMap SaveToMap() {
+			HsbMap map = new HsbMap("HardWrComp[]");
             foreach(var hComp in this)
             {
                 map.Add(hComp.SaveToMap());
@@ -42,16 +42,16 @@ namespace lordaLio.BraneFen
         /// Replaces the current contents. Current "HardWrComp" entries are loaded first and old
         /// "Hardware" entries are appended after them.
         /// </summary>
-        internal void LoadFromMap(GalvatecMap map, Project parentProject)
+        internal void LoadFromMap(HsbMap map, Project parentProject)
         {
 			Clear();
-			foreach (var compMap in map.GetEntries<GalvatecMap>("HardWrComp"))
+			foreach (var compMap in map.GetEntries<HsbMap>("HardWrComp"))
             {
 				HardwareComponent comp = new HardwareComponent();
 				comp.LoadFromMap(compMap, parentProject);
                 Add(comp);
 			}
-			foreach(var legacyMap in map.GetEntries<GalvatecMap>("Hardware")) {
+			foreach(var legacyMap in map.GetEntries<HsbMap>("Hardware")) {
 				HardwareComponent alternateComp = new HardwareComponent();
 				alternateComp.LoadLegacyHardwareFromMap(legacyMap);
 				Add(alternateComp);

@@ -23,7 +23,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		/// <param name="sawLineMap">Map holding the saw line values</param>
 		/// <param name="parentProject">Project the saw line belongs to</param>
-		public SawLine( GalvatecMap sawLineMap, Project parentProject ) : base( sawLineMap, parentProject )
+		public SawLine( HsbMap sawLineMap, Project parentProject ) : base( sawLineMap, parentProject )
 		{
 		}
 
@@ -31,7 +31,7 @@ namespace lordaLio.BraneFen
 		/// The base values come from the nested "ToolEnt" sub-map, while the saw line's own values
 		/// are read from the top-level map.
 		/// </summary>
-		protected override void FromMap( GalvatecMap map )
+		protected override void FromMap( HsbMap map )
 		{
 			// Load ToolEnt map
 			base.FromMap( map.GetMap( "ToolEnt" ) );
@@ -45,7 +45,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		/// <param name="sawLineMap"> sawLineMap to get values from</param>
 		/// <param name="sawLine"> sawLine to set values on</param>
-		private static void LoadSawLineFromMap(GalvatecMap sawLineMap, SawLine sawLine)
+		private static void LoadSawLineFromMap(HsbMap sawLineMap, SawLine sawLine)
 		{
 			sawLine.ToolZoneIndex = sawLineMap.GetInt( "ZONEINDEX" );
 			sawLine.ToolIndex = sawLineMap.GetInt( "TOOLINDEX" );
@@ -172,9 +172,9 @@ namespace lordaLio.BraneFen
 		/// Writes the saw line to a map. MAV=1
 		/// </summary>
 		/// <returns>The map holding the saw line values</returns>
-		public override GalvatecMap ToMap()
+		public override HsbMap ToMap()
 		{
-			GalvatecMap map = new GalvatecMap(MapType.MapOrIntMap);
+			HsbMap map = new HsbMap(MapType.MapOrIntMap);
 			map.UnitSystem = this.UnitSystem;
 			map.Add("MAV", 1);
 			map.Add("ToolIndex", ToolIndex); 

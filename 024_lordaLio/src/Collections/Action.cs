@@ -14,5 +14,6 @@ namespace lordaLio.Collections
     Cleared,
     Transformed,
     UnitConverted,
+    Unknown,
   }
 }

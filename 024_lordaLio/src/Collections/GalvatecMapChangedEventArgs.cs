@@ -4,12 +4,12 @@ using lordaLio.Geometry;
 namespace lordaLio.Collections
 {
     /// <summary>
-    /// This class contains the information about objects (<see cref="GalvatecMapEntry"/>)
-    /// changed in a <see cref="GalvatecMap"/>. Instances of this class will be passed by
-    /// the GalvatecMap object to all assigned event handlers as second argument and
-    /// contains objects and informations relevant by the change of the GalvatecMap object.
+    /// This class contains the information about objects (<see cref="HsbMapEntry"/>)
+    /// changed in a <see cref="HsbMap"/>. Instances of this class will be passed by
+    /// the HsbMap object to all assigned event handlers as second argument and
+    /// contains objects and informations relevant by the change of the HsbMap object.
     /// </summary>
-    public class GalvatecMapChangedEventArgs : EventArgs
+    public class HsbMapChangedEventArgs : EventArgs
 	{
 		#region Ctor's
 
@@ -17,7 +17,7 @@ namespace lordaLio.Collections
 		/// Constructor.
 		/// </summary>
 		/// <param name="action">The performed action.</param>
-		public GalvatecMapChangedEventArgs(Action action)
+		public HsbMapChangedEventArgs(Action action)
 			: this(action, null, -1, -1)
 		{
 
@@ -30,7 +30,7 @@ namespace lordaLio.Collections
 		/// <param name="changedData">The changed object.</param>
 		/// <param name="oldPosition">The old position of the random access list.</param>
 		/// <param name="newPosition">The new position of the random access list.</param>
-		public GalvatecMapChangedEventArgs(Action action, GalvatecMapEntry changedData, int oldPosition, int newPosition)
+		public HsbMapChangedEventArgs(Action action, HsbMapEntry changedData, int oldPosition, int newPosition)
 			: this(action, changedData, null, -1, -1, -1, null)
 		{
 		}
@@ -41,7 +41,7 @@ namespace lordaLio.Collections
 		/// <param name="oldData">Old entry</param>
 		/// <param name="newMapEntry">new entry</param>
 		/// <param name="replacedIndex">index where replaced</param>
-		public GalvatecMapChangedEventArgs(GalvatecMapEntry oldData, GalvatecMapEntry newMapEntry, int replacedIndex)
+		public HsbMapChangedEventArgs(HsbMapEntry oldData, HsbMapEntry newMapEntry, int replacedIndex)
 			: this(Action.Replaced, oldData, newMapEntry, -1, -1, replacedIndex, null)
 		{
 
@@ -53,7 +53,7 @@ namespace lordaLio.Collections
 		/// <param name="beforeTransformationByMapEntry">The changed object.</param>
 		/// <param name="transformedByMapEntry">The transformed object.</param>
 		/// <param name="transformation">The performed transformation.</param>
-		public GalvatecMapChangedEventArgs(GalvatecMapEntry beforeTransformationByMapEntry, GalvatecMapEntry transformedByMapEntry, CoordSys transformation)
+		public HsbMapChangedEventArgs(HsbMapEntry beforeTransformationByMapEntry, HsbMapEntry transformedByMapEntry, CoordSys transformation)
 			: this(Action.Transformed, beforeTransformationByMapEntry, transformedByMapEntry, -1, -1, -1, transformation)
 		{
 		}
@@ -62,7 +62,7 @@ namespace lordaLio.Collections
 		/// Unit conversions record the unit system separately instead of a coordinate system, so
 		/// Transformation stays null and all indices stay -1.
 		/// </summary>
-		public GalvatecMapChangedEventArgs(GalvatecMapEntry beforeConversionByMapEntry, GalvatecMapEntry convertedByMapEntry, UnitSystem unitSystemUsedForConvertion)
+		public HsbMapChangedEventArgs(HsbMapEntry beforeConversionByMapEntry, HsbMapEntry convertedByMapEntry, UnitSystem unitSystemUsedForConvertion)
 			: this(Action.UnitConverted, beforeConversionByMapEntry, convertedByMapEntry, -1, -1, -1, null)
 		{
 			// Set after the shared constructor runs, because that constructor has no parameter for
@@ -74,10 +74,10 @@ namespace lordaLio.Collections
 		/// All public constructors funnel here; -1 marks an index or position that does not apply
 		/// to the action, and null marks an absent entry or transformation.
 		/// </summary>
-		private GalvatecMapChangedEventArgs(
+		private HsbMapChangedEventArgs(
 			Action action, 
-			GalvatecMapEntry changedData, 
-			GalvatecMapEntry replacedMapEntry, 
+			HsbMapEntry changedData, 
+			HsbMapEntry replacedMapEntry, 
 			int oldPosition, 
 			int newPosition, 
 			int replacedIndex, 
@@ -105,8 +105,8 @@ namespace lordaLio.Collections
 		/// was given.
 		/// </summary>
 		private Action action = Action.Unknown;
-		private GalvatecMapEntry changedData;
-		private GalvatecMapEntry replacedMapEntry;
+		private HsbMapEntry changedData;
+		private HsbMapEntry replacedMapEntry;
 		private int replacedIndex = -1;
 		private int oldPosition = -1;
 		private int newPosition = -1;
@@ -132,7 +132,7 @@ namespace lordaLio.Collections
 		/// <summary>
 		/// Gets or sets the map entry changed on the current map (if one).
 		/// </summary>
-		public GalvatecMapEntry ChangedData
+		public HsbMapEntry ChangedData
 		{
 			get { return this.changedData; }
 			set { this.changedData = value; }
@@ -141,7 +141,7 @@ namespace lordaLio.Collections
 		/// <summary>
 		/// Gets or sets the map entry replaced with by the changed map entry on the current map (if one).
 		/// </summary>
-		public GalvatecMapEntry ReplacedMapEntry
+		public HsbMapEntry ReplacedMapEntry
 		{
 			get { return this.replacedMapEntry; }
 			set { this.replacedMapEntry = value; }

@@ -14,55 +14,55 @@ namespace lordaLio.Collections
         /// The type is matched by its short Name, so typeof(T) and the ValidTypes member must spell
         /// the same name for the supported-type check to succeed.
         /// </summary>
-        internal static Object GetCorrectValue<T>(this GalvatecMap map, int index)
+        internal static Object GetCorrectValue<T>(this HsbMap map, int index)
         {
             return GetCorrectValue(map, typeof(T), index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, ValidTypes type, int index)
+        internal static Object GetCorrectValue(this HsbMap map, ValidTypes type, int index)
         {
             // Relies on the ValidTypes member names matching the CLR short type names such as
             // Boolean or Byte[].
             return GetCorrectValue(map, type.ToString(), index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, Type type, int index)
+        internal static Object GetCorrectValue(this HsbMap map, Type type, int index)
         {
             if (type == null)
                 return null;
             return GetCorrectValue(map, type.Name, index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, string typeName, int index)
+        internal static Object GetCorrectValue(this HsbMap map, string typeName, int index)
         {
             if (typeName == null)
                 return null;
             // Returns null, not an exception, when the index is absent or the requested type is
             // not supported for the entry's stored primitive type, so callers cannot tell a
             // missing entry from a mismatched type.
-            if (!map.Contains(index) || !GalvatecMapEntryValidator.IsTypeSupported(typeName, map.GetMapEntry(index).GetMapPrimitiveType))
+            if (!map.Contains(index) || !HsbMapEntryValidator.IsTypeSupported(typeName, map.GetMapEntry(index).GetMapPrimitiveType))
                 return null;
 
             var returnValue = map[index];
 
             return GetConvertedValue(map, typeName, returnValue);
         }
-        internal static Object GetConvertedValue<T>(this GalvatecMap map, Object value)
+        internal static Object GetConvertedValue<T>(this HsbMap map, Object value)
         {
             if (value == null)
                 return null;
             return GetConvertedValue(map, typeof(T), value);
         }
-        internal static Object GetConvertedValue(this GalvatecMap map, ValidTypes mapPrimitiveType, Object value)
+        internal static Object GetConvertedValue(this HsbMap map, ValidTypes mapPrimitiveType, Object value)
         {
             if (value == null)
                 return null;
             return GetConvertedValue(map, mapPrimitiveType.ToString(), value);
         }
-        internal static Object GetConvertedValue(this GalvatecMap map, Type type, Object value)
+        internal static Object GetConvertedValue(this HsbMap map, Type type, Object value)
         {
             if (type == null || value == null)
                 return null;
             return GetConvertedValue(map, type.Name, value);
         }
-        internal static Object GetConvertedValue(this GalvatecMap map, string typeName, Object value)
+        internal static Object GetConvertedValue(this HsbMap map, string typeName, Object value)
         {
             if (typeName == null || value == null)
                 return null;
@@ -77,21 +77,21 @@ namespace lordaLio.Collections
                 return ((string)value).ToByteArray();
             return value;
         }
-        internal static Object GetCorrectValue<T>(this GalvatecMap map, string key)
+        internal static Object GetCorrectValue<T>(this HsbMap map, string key)
         {
             int index;
             return GetCorrectValue<T>(map, key, out index);
         }
-        internal static Object GetCorrectValue<T>(this GalvatecMap map, string key, out int index)
+        internal static Object GetCorrectValue<T>(this HsbMap map, string key, out int index)
         {
             return GetCorrectValue(map, typeof(T), key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, ValidTypes mapPrimitiveType, string key)
+        internal static Object GetCorrectValue(this HsbMap map, ValidTypes mapPrimitiveType, string key)
         {
             int index = -1;
             return GetCorrectValue(map, mapPrimitiveType, key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, ValidTypes mapPrimitiveType, string key, out int index)
+        internal static Object GetCorrectValue(this HsbMap map, ValidTypes mapPrimitiveType, string key, out int index)
         {
             // The out index is set first so it reads -1 on every early null return.
             index = -1;
@@ -100,24 +100,24 @@ namespace lordaLio.Collections
 
             return GetCorrectValue(map, mapPrimitiveType.ToString(), key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, Type type, string key)
+        internal static Object GetCorrectValue(this HsbMap map, Type type, string key)
         {
             int index = -1;
             return GetCorrectValue(map, type, key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, Type type, string key, out int index)
+        internal static Object GetCorrectValue(this HsbMap map, Type type, string key, out int index)
         {
             index = -1;
             if (type == null || key == null)
                 return null;
             return GetCorrectValue(map, type.Name, key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, string typeName, string key)
+        internal static Object GetCorrectValue(this HsbMap map, string typeName, string key)
         {
             int index;
             return GetCorrectValue(map, typeName, key, out index);
         }
-        internal static Object GetCorrectValue(this GalvatecMap map, string typeName, string key, out int index)
+        internal static Object GetCorrectValue(this HsbMap map, string typeName, string key, out int index)
         {
             // A negative index means the key is absent, and the out index stays negative in that
             // case.

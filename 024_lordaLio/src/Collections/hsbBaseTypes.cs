@@ -15,7 +15,7 @@ namespace lordaLio.Collections {
 
   public enum LengthUnit { Millimeter, Centimeter, Meter, Inch, Foot, Unknown };
   public enum MapType { List, Object, Tool };
-  public enum ScaleType { FixedSize, Scalable };
+  public enum ScaleType { FixedSize, Scalable, ScaleNotApplicable };
   public enum TransformationType { Transformable, Fixed };
   public enum UnitType { Length, NoUnit, Area, Volume, Angle };
   /// <summary>
@@ -41,6 +41,8 @@ namespace lordaLio.Collections {
     , Point3dCollection
     , Unit
     , PlaneProfile
+    , Null
+    , HsbMapNullParameter
   }; 
 
   public enum SpaceType {Point2d, Point3d}

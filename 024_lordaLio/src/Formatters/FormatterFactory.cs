@@ -198,7 +198,7 @@ namespace lordaLio.Formatters
             }
         }
 
-        public static IFileFormatterEngine CreateFileWriteFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string fileName)
+        public static IFileFormatterEngine CreateFileWriteFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string fileName)
         {
             // The read encoding is taken from the BOM of any file already at the target path.
             return CreateFileWriteFormatterEngine(map, formatterEngineType, fileName,
@@ -206,13 +206,13 @@ namespace lordaLio.Formatters
                                                   GetReadEncoding(fileName, formatterEngineType));
         }
 
-        public static IFileFormatterEngine CreateFileWriteFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string fileName, Encoding writeEncoding)
+        public static IFileFormatterEngine CreateFileWriteFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string fileName, Encoding writeEncoding)
         {
             return CreateFileWriteFormatterEngine(map, formatterEngineType, fileName, writeEncoding,
                                                   GetReadEncoding(fileName, formatterEngineType));
         }
 
-        public static IFileFormatterEngine CreateFileWriteFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string fileName, Encoding writeEncoding, Encoding readEncoding)
+        public static IFileFormatterEngine CreateFileWriteFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string fileName, Encoding writeEncoding, Encoding readEncoding)
         {
             formatterEngineType = GetFormatterEngineTypeFromFileName(formatterEngineType, fileName);
             switch (formatterEngineType)
@@ -263,7 +263,7 @@ namespace lordaLio.Formatters
             }
         }
 
-        public static IStringFormatterEngine CreateStringWriteFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType)
+        public static IStringFormatterEngine CreateStringWriteFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType)
         {
             formatterEngineType = GetDefaultFormatterEngineTypeForString(formatterEngineType);
             switch (formatterEngineType)
@@ -321,7 +321,7 @@ namespace lordaLio.Formatters
             }
         }
 
-        public static IStringFormatterEngine CreateStringWriteFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string separator,
+        public static IStringFormatterEngine CreateStringWriteFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string separator,
                                                                               string escape)
         {
             formatterEngineType = GetDefaultFormatterEngineTypeForString(formatterEngineType);
@@ -352,7 +352,7 @@ namespace lordaLio.Formatters
             return new MmxFormatterEngine(null, inputString, FormatterEngine.FormatterEngine.IOType.StringBuilder, password);
         }
 
-        public static IStringFormatterEngine CreateMMXStringWriteFormatterEngine(GalvatecMap map, string password)
+        public static IStringFormatterEngine CreateMMXStringWriteFormatterEngine(HsbMap map, string password)
         {
             return new MmxFormatterEngine(map, string.Empty, FormatterEngine.FormatterEngine.IOType.StringBuilder, password);
         }
@@ -371,7 +371,7 @@ namespace lordaLio.Formatters
         /// Only Dxx has type formatters here. Hmm, like any other type or any unlisted ValidTypes
         /// value, falls through to the exception.
         /// </summary>
-        public static ITypeFormatter CreateTypeFormatter(GalvatecMap map, IFormatterEngine engine, FormatterEngineType formatterEngineType, ValidTypes type)
+        public static ITypeFormatter CreateTypeFormatter(HsbMap map, IFormatterEngine engine, FormatterEngineType formatterEngineType, ValidTypes type)
         {
             switch (formatterEngineType)
             {
@@ -380,8 +380,8 @@ namespace lordaLio.Formatters
                     {
                         case ValidTypes.String:
                             return new TypeFormatters.Dxx.DxxStringTypeFormatter(map, engine);
-                        case ValidTypes.GalvatecMap:
-                            return new TypeFormatters.Dxx.DxxGalvatecMapTypeFormatter(map, engine);
+                        case ValidTypes.HsbMap:
+                            return new TypeFormatters.Dxx.DxxHsbMapTypeFormatter(map, engine);
                         case ValidTypes.Int32:
                             return new TypeFormatters.Dxx.DxxInt32TypeFormatter(map, engine);
                         case ValidTypes.Double:
@@ -415,7 +415,7 @@ namespace lordaLio.Formatters
         /// XmlFormatterEngine. A call with IFormatterEngine goes to the Dxx-only overload.
         /// </summary>
         [UsedImplicitly]
-        public static ITypeFormatter CreateTypeFormatter(GalvatecMap map, Formatters.FormatterEngine.XmlFormatterEngine engine, FormatterEngineType formatterEngineType, ValidTypes type)
+        public static ITypeFormatter CreateTypeFormatter(HsbMap map, Formatters.FormatterEngine.XmlFormatterEngine engine, FormatterEngineType formatterEngineType, ValidTypes type)
         {
             if (formatterEngineType == FormatterEngineType.Xml)
             {
@@ -423,8 +423,8 @@ namespace lordaLio.Formatters
                 {
                     case ValidTypes.String:
                         return new TypeFormatters.Xml.XmlStringTypeFormatter(map, engine);
-                    case ValidTypes.GalvatecMap:
-                        return new TypeFormatters.Xml.XmlGalvatecMapTypeFormatter(map, engine);
+                    case ValidTypes.HsbMap:
+                        return new TypeFormatters.Xml.XmlHsbMapTypeFormatter(map, engine);
                     case ValidTypes.Int32:
                         return new TypeFormatters.Xml.XmlInt32TypeFormatter(map, engine);
                     case ValidTypes.Double:
@@ -455,7 +455,7 @@ namespace lordaLio.Formatters
         /// must also be JSON, or it throws.
         /// </summary>
         [UsedImplicitly]
-        public static ITypeFormatter CreateTypeFormatter(GalvatecMap map, Formatters.FormatterEngine.JSONMapFormat engine, FormatterEngineType formatterEngineType, ValidTypes type)
+        public static ITypeFormatter CreateTypeFormatter(HsbMap map, Formatters.FormatterEngine.JSONMapFormat engine, FormatterEngineType formatterEngineType, ValidTypes type)
         {
             if (formatterEngineType == FormatterEngineType.JSON)
             {
@@ -463,8 +463,8 @@ namespace lordaLio.Formatters
                 {
                     case ValidTypes.String:
                         return new TypeFormatters.JSON.JSONStringTypeFormatter(map, engine);
-                    case ValidTypes.GalvatecMap:
-                        return new TypeFormatters.JSON.JSONGalvatecMapTypeFormatter(map, engine);
+                    case ValidTypes.HsbMap:
+                        return new TypeFormatters.JSON.JSONHsbMapTypeFormatter(map, engine);
                     case ValidTypes.Int32:
                         return new TypeFormatters.JSON.JSONInt32TypeFormatter(map, engine);
                     case ValidTypes.Double:

@@ -6,7 +6,7 @@ namespace lordaLio.Formatters
     /// <summary>
     /// Definitions for the <code>ForwardStringReader</code> legacy type.
     /// </summary>
-    [Versioning.VersioningAttribute(":)", "1.0.0.0", Tested = true,
+    [Versioning(":)", "1.0.0.0", Tested = true,
      LastModified = "29/08/2013",
        Contact = "dev@vendor.example",
      Url = "http://www.vendor.example")]

@@ -7,7 +7,7 @@ namespace lordaLio.Formatters
     /// <summary>
     /// Definitions for the <code>ForwardStringWriter</code> serialized stream type.
     /// </summary>
-    [Versioning.VersioningAttribute("Diabolo", "1.0.0.0", Tested = true,
+    [Versioning("Diabolo", "1.0.0.0", Tested = true,
      LastModified = "30/08/2013",
      Contact = "dev@vendor.example",
      Url = "http://www.vendor.example")]

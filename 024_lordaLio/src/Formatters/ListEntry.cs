@@ -19,7 +19,7 @@ namespace lordaLio.Formatters
     /// This typeof operation is used to initalize a TypeFormatter from serialized stream, and to initialize
     /// serialized stream from the map of the indexed types.
     /// </summary>
-    [Versioning.VersioningAttribute("Diabolo", "1.0.0.0", Tested = true,
+    [Versioning("Diabolo", "1.0.0.0", Tested = true,
      LastModified = "10/11/06",
      Contact = "dev@vendor.example",
      Url = "http://www.vendor.example",

@@ -1,4 +1,3 @@
-using lordaLio.Logging.Helpers;
 using System;
 using System.Threading;
 

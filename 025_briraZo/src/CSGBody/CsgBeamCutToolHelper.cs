@@ -6,7 +6,7 @@ namespace briraZo.CSGBody
 		/// <summary>
 		/// Stores the box as coordinate system plus dX/dY/dZ = length, width, height.
 		/// </summary>
-		internal static void AddCsgBeamCutToolContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgBeamCutTool tool, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgBeamCutToolContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgBeamCutTool tool, lordaLio.Collections.TransformationType tt)
 		{
 
 			GeoLibExt.AddQuaderCoordSys(map, tool.Quader.CoordSys, tt);
@@ -19,7 +19,7 @@ namespace briraZo.CSGBody
 		/// All three sizes and a non-null coordinate system are required, otherwise the result is
 		/// false and tool is null.
 		/// </summary>
-		internal static bool TryGetCsgBeamCutToolContent(lordaLio.Collections.GalvatecMap map, out lordaLio.Geometry.CSGBody.CsgBeamCutTool tool)
+		internal static bool TryGetCsgBeamCutToolContent(lordaLio.Collections.HsbMap map, out lordaLio.Geometry.CSGBody.CsgBeamCutTool tool)
 		{
 			tool = null;
 

@@ -7,7 +7,7 @@ namespace briraZo.CSGBody
 		/// The main part and the "tools" map are each written only when present. Tools are added in
 		/// order under empty keys.
 		/// </summary>
-		internal static void AddCsgBodyContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgBody part, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgBodyContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgBody part, lordaLio.Collections.TransformationType tt)
 		{
 			if (part.MainPart != null)
 			{
@@ -16,7 +16,7 @@ namespace briraZo.CSGBody
 
 			if (part.Tools.Count > 0)
 			{
-				var tools = new lordaLio.Collections.GalvatecMap("tools");
+				var tools = new lordaLio.Collections.HsbMap("tools");
 				map.Add(tools);
 
 				foreach (lordaLio.Geometry.CSGBody.ICsgTool t in part.Tools)
@@ -30,7 +30,7 @@ namespace briraZo.CSGBody
 		/// Always returns true. A missing main part gives a body with a null main part, and tools
 		/// that cannot be read are skipped.
 		/// </summary>
-		internal static bool TryGetCsgBodyContent(lordaLio.Collections.GalvatecMap map, out lordaLio.Geometry.CSGBody.CsgBody part)
+		internal static bool TryGetCsgBodyContent(lordaLio.Collections.HsbMap map, out lordaLio.Geometry.CSGBody.CsgBody part)
 		{
 			lordaLio.Geometry.CSGBody.ICsgPart main = CsgPartExt.GetCgsPart(map, "mainPart");
 

@@ -6,7 +6,7 @@ namespace briraZo.CSGBody
 		/// <summary>
 		/// The operation is stored as its integer enum value.
 		/// </summary>
-		internal static void AddCsgBooleanToolContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgBooleanTool tool, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgBooleanToolContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgBooleanTool tool, lordaLio.Collections.TransformationType tt)
 		{
 
 			if (tool.SecondOperand != null)
@@ -21,7 +21,7 @@ namespace briraZo.CSGBody
 		/// Always succeeds. A missing operand stays null, and a missing "operation" becomes enum
 		/// value 0.
 		/// </summary>
-		internal static bool TryGetCsgBooleanToolContent(lordaLio.Collections.GalvatecMap map, out lordaLio.Geometry.CSGBody.CsgBooleanTool tool)
+		internal static bool TryGetCsgBooleanToolContent(lordaLio.Collections.HsbMap map, out lordaLio.Geometry.CSGBody.CsgBooleanTool tool)
 		{
 			lordaLio.Geometry.CSGBody.ICsgPart secondOp = CsgPartExt.GetCgsPart(map, "secondOperand");
 

@@ -5,13 +5,13 @@ namespace briraZo.CSGBody
 	static class CsgBrepHelper
 	{
 		#region csgBrep
-		internal static void AddCsgBrepContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgBrep body, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgBrepContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgBrep body, lordaLio.Collections.TransformationType tt)
 		{
 			// The brep is stored as a nested simple body under "brep".
 			GeoLibBodyExt.AddSimpleBody(map, "brep", body.AsSimpleBody(), tt);
 		}
 
-		internal static bool TryGetCsgBrepContent(lordaLio.Collections.GalvatecMap mapSB, out lordaLio.Geometry.CSGBody.CsgBrep body)
+		internal static bool TryGetCsgBrepContent(lordaLio.Collections.HsbMap mapSB, out lordaLio.Geometry.CSGBody.CsgBrep body)
 		{
 			// A brep is stored as a simple body under the key "brep". A missing or unreadable
 			// entry gives false.
@@ -33,12 +33,12 @@ namespace briraZo.CSGBody
 		/// The older flat layout: coordinate system, vertices and faces without edges.
 		/// TryGetCsgBrepContentOld reads it.
 		/// </summary>
-		internal static void AddCsgBrepContentOld(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgBrep body, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgBrepContentOld(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgBrep body, lordaLio.Collections.TransformationType tt)
 		{
 			GeoLibExt.AddQuaderCoordSys(map, body.CoordSys, tt);
 			lordaLio.Geometry.Point3dCollection pointList = body.Points;
 
-			var itemPoints = new lordaLio.Collections.GalvatecMap("vertexList"); // make a copy of vertex list in this map
+			var itemPoints = new lordaLio.Collections.HsbMap("vertexList"); // make a copy of vertex list in this map
 			map.Add(itemPoints);
 			foreach (lordaLio.Geometry.Point3d pt in pointList)
 			{
@@ -47,7 +47,7 @@ namespace briraZo.CSGBody
 
 			lordaLio.Geometry.Indices faceListInternal = body.FaceIndexList;
 
-			var itemFaces = new lordaLio.Collections.GalvatecMap("faceList"); // make a copy of face list in this map
+			var itemFaces = new lordaLio.Collections.HsbMap("faceList"); // make a copy of face list in this map
 			map.Add(itemFaces);
 			foreach (System.Collections.Generic.List<int> indexes in faceListInternal)
 			{
@@ -59,7 +59,7 @@ namespace briraZo.CSGBody
 		/// Requires a non-null coordinate system first, then vertex and face maps. The parsing
 		/// rules are the same as for simple bodies.
 		/// </summary>
-		internal static bool TryGetCsgBrepContentOld(lordaLio.Collections.GalvatecMap mapSB, out lordaLio.Geometry.CSGBody.CsgBrep body)
+		internal static bool TryGetCsgBrepContentOld(lordaLio.Collections.HsbMap mapSB, out lordaLio.Geometry.CSGBody.CsgBrep body)
 		{
 			if (!GeoLibExt.TryGetCoordSys(mapSB, out lordaLio.Geometry.CoordSys cs) || cs == null)
 			{
@@ -68,7 +68,7 @@ namespace briraZo.CSGBody
 			}
 
 			lordaLio.Geometry.Point3dCollection vertexList = null;
-			lordaLio.Collections.GalvatecMap itemPoints = mapSB.GetMap("vertexList");
+			lordaLio.Collections.HsbMap itemPoints = mapSB.GetMap("vertexList");
 
 			if (itemPoints != null)
 			{
@@ -87,7 +87,7 @@ namespace briraZo.CSGBody
 				}
 			}
 			lordaLio.Geometry.Indices faceListInternal = null;
-			lordaLio.Collections.GalvatecMap itemFaces = mapSB.GetMap("faceList");
+			lordaLio.Collections.HsbMap itemFaces = mapSB.GetMap("faceList");
 
 			if (itemFaces != null)
 			{
@@ -95,7 +95,7 @@ namespace briraZo.CSGBody
 				faceListInternal = new lordaLio.Geometry.Indices(fd.Count);
 				for (int i = 0; i < fd.Count; i++)
 				{
-					lordaLio.Collections.GalvatecMapEntry me = fd.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = fd.GetMapEntry(i);
 
 					if (me.Key.ToLower() != "f")
 						continue;

@@ -3,13 +3,13 @@ namespace briraZo.CSGBody
 	static class CsgConeToolHelper
 	{
 		#region CsgConeTool
-		internal static void AddCsgConeToolContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgConeTool tool, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgConeToolContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgConeTool tool, lordaLio.Collections.TransformationType tt)
 		{
 			// The cone is written as a capsule.
 			GeoLibExt.AddCapsule(map, tool.Cone, tt);
 		}
 
-		internal static bool TryGetCsgConeToolContent(lordaLio.Collections.GalvatecMap map, out lordaLio.Geometry.CSGBody.CsgConeTool tool)
+		internal static bool TryGetCsgConeToolContent(lordaLio.Collections.HsbMap map, out lordaLio.Geometry.CSGBody.CsgConeTool tool)
 		{
 			// A null capsule counts as failure, just like a missing one.
 			if (!GeoLibExt.TryGetCapsule(map, out lordaLio.Geometry.Capsule cps) || cps == null)

@@ -3,7 +3,7 @@ namespace briraZo.CSGBody
 	static class CsgCylinderHelper
 	{
 		#region CsgCylinder
-		internal static void AddCsgCylinderContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgCylinder body, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgCylinderContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgCylinder body, lordaLio.Collections.TransformationType tt)
 		{
 			// The axis end points take the transformation; the radius is written unchanged.
 			map.SetAddPoint3d("Pt1", body.Capsule.SegAxis.PtStart, tt);
@@ -14,7 +14,7 @@ namespace briraZo.CSGBody
 		/// <summary>
 		/// Pt1, Pt2 and dRadius are all required. The radius is not range-checked.
 		/// </summary>
-		internal static bool TryGetCsgCylinderContent(lordaLio.Collections.GalvatecMap mapSB, out lordaLio.Geometry.CSGBody.CsgCylinder body)
+		internal static bool TryGetCsgCylinderContent(lordaLio.Collections.HsbMap mapSB, out lordaLio.Geometry.CSGBody.CsgCylinder body)
 		{
 			body = null;
 

@@ -3,7 +3,7 @@ namespace briraZo.CSGBody
 	static class CsgDoveTailToolHelper
 	{
 		#region CsgDoveTailTool
-		internal static void AddCsgDoveTailToolContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgDoveTailTool tool, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgDoveTailToolContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgDoveTailTool tool, lordaLio.Collections.TransformationType tt)
 		{
 			// The origin and axis vectors are packed into a coordinate system so the common
 			// coordinate-system writer can apply the transformation.
@@ -28,7 +28,7 @@ namespace briraZo.CSGBody
 		/// Sizes and the coordinate system are required. The remaining values default to 0 or false
 		/// when missing.
 		/// </summary>
-		internal static bool TryGetCsgDoveTailToolContent(lordaLio.Collections.GalvatecMap map, out lordaLio.Geometry.CSGBody.CsgDoveTailTool tool)
+		internal static bool TryGetCsgDoveTailToolContent(lordaLio.Collections.HsbMap map, out lordaLio.Geometry.CSGBody.CsgDoveTailTool tool)
 		{
 			tool = null;
 

@@ -28,13 +28,13 @@ namespace briraZo.CSGBody
 		/// The outline is stored through the 3D point-collection writer, with no transformation
 		/// applied to it.
 		/// </summary>
-		internal static void AddCsgExtrudedPolygonContent(lordaLio.Collections.GalvatecMap map, lordaLio.Geometry.CSGBody.CsgExtrudedPolygon part, lordaLio.Collections.TransformationType tt)
+		internal static void AddCsgExtrudedPolygonContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.CSGBody.CsgExtrudedPolygon part, lordaLio.Collections.TransformationType tt)
 		{
 			GeoLibExt.AddQuaderCoordSys(map, part.CoordSys, tt);
 			map.SetAddPoint3dCollection("Points2d", asPoint3dCollection(part.Points2d));
 			map.Add("ScaleZ", part.ScaleZ);
 		}
-		internal static bool TryGetCsgExtrudedPolygonContent(lordaLio.Collections.GalvatecMap mapSB, out lordaLio.Geometry.CSGBody.CsgExtrudedPolygon body)
+		internal static bool TryGetCsgExtrudedPolygonContent(lordaLio.Collections.HsbMap mapSB, out lordaLio.Geometry.CSGBody.CsgExtrudedPolygon body)
 		{
 			body = null;
 

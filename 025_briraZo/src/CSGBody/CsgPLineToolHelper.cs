@@ -7,7 +7,7 @@ namespace briraZo.CSGBody
 {
 	static class CsgPLineToolHelper
 	{
-		internal static void AddCsgPLineToolContent(GalvatecMap map, CsgPLineTool tool, TransformationType tt)
+		internal static void AddCsgPLineToolContent(HsbMap map, CsgPLineTool tool, TransformationType tt)
 		{
 			// Both vectors are stored as end points relative to ptRef, so they go through the
 			// transformation like points do. On read, subtracting ptRef gives the vectors back.
@@ -22,7 +22,7 @@ namespace briraZo.CSGBody
             map.Add("IsMale", tool.IsMale);
         }
 
-        internal static bool TryGetCsgPLineToolContent(GalvatecMap map, out CsgPLineTool tool)
+        internal static bool TryGetCsgPLineToolContent(HsbMap map, out CsgPLineTool tool)
         {
             tool = null;
 

@@ -25,9 +25,9 @@ namespace briraZo.CSGBody
         /// Every part is added with an empty name, so reading them back by name is not possible.
         /// Parts of a type that AddToMap does not handle are skipped without any error.
         /// </summary>
-        public static GalvatecMap ToMap(this IEnumerable<ICsgPart> parts, string strKey, TransformationType tt)
+        public static HsbMap ToMap(this IEnumerable<ICsgPart> parts, string strKey, TransformationType tt)
 		{
-			GalvatecMap map = new GalvatecMap(strKey);
+			HsbMap map = new HsbMap(strKey);
 
 			foreach (var stb in parts)
 				AddCsgPart(map, "", stb, tt);
@@ -39,7 +39,7 @@ namespace briraZo.CSGBody
         /// Reads each child map by its index, not by name. A child whose key is not a part key, or
         /// whose content cannot be read, is skipped, so the result can have fewer items than Count.
         /// </summary>
-        public static IEnumerable<ICsgPart> CsgPartsFromMap(this GalvatecMap sourceMap)
+        public static IEnumerable<ICsgPart> CsgPartsFromMap(this HsbMap sourceMap)
 		{
             ICsgPart iPart;
             for (int i = 0; i < sourceMap.Count; i++)
@@ -49,7 +49,7 @@ namespace briraZo.CSGBody
             }
 		}
 
-        public static void AddCsgPart(this GalvatecMap mapParent, string strName, ICsgPart part, TransformationType tt)
+        public static void AddCsgPart(this HsbMap mapParent, string strName, ICsgPart part, TransformationType tt)
         {
             CsgPartFactory.AddToMap(mapParent, strName, part, tt);
         }
@@ -58,7 +58,7 @@ namespace briraZo.CSGBody
         /// An empty name returns the first child found for each part key in turn, not a specific
         /// named one.
         /// </summary>
-        public static ICsgPart GetCgsPart(this GalvatecMap mapParent)
+        public static ICsgPart GetCgsPart(this HsbMap mapParent)
         {
             return GetCgsPart(mapParent, "");
         }
@@ -67,14 +67,14 @@ namespace briraZo.CSGBody
         /// Part keys are tried in a fixed order: body, quader, cylinder, extruded polygon, brep.
         /// The first key that has a map wins, even if that map's content then fails to read.
         /// </summary>
-        public static ICsgPart GetCgsPart(this GalvatecMap mapParent, string strName)
+        public static ICsgPart GetCgsPart(this HsbMap mapParent, string strName)
         {
             ICsgPart iPart;
             CsgPartFactory.GetCgsPart(mapParent, strName, out iPart);
             return iPart;
         }
 
-        public static bool MyKeyIdentifiesCsgPart(this GalvatecMap map)
+        public static bool MyKeyIdentifiesCsgPart(this HsbMap map)
         {
             return CsgPartFactory.KeyIdentifiesCsgPart(map);
         }
@@ -83,7 +83,7 @@ namespace briraZo.CSGBody
         /// Reads this map itself as a part, chosen by its own key. Returns null if the key is not a
         /// part key or the content cannot be read.
         /// </summary>
-        public static ICsgPart GetCgsPartFromMe(this GalvatecMap mapThis)
+        public static ICsgPart GetCgsPartFromMe(this HsbMap mapThis)
         {
             ICsgPart iPart;
             CsgPartFactory.GetCgsPartFromMe(mapThis, out iPart);
@@ -91,26 +91,26 @@ namespace briraZo.CSGBody
         }
 
         // CsgBody 
-        public static void AddCsgBody(this GalvatecMap map, string strName, CsgBody part, TransformationType tt)
+        public static void AddCsgBody(this HsbMap map, string strName, CsgBody part, TransformationType tt)
 		{
 			// The content is written before the name is set and the map is added to the parent.
 			// The parent only ever receives a map that is already complete.
-			GalvatecMap mapCsgBody = new GalvatecMap(CsgBodyMapKey);
+			HsbMap mapCsgBody = new HsbMap(CsgBodyMapKey);
 			CsgBodyHelper.AddCsgBodyContent(mapCsgBody, part, tt);
 			mapCsgBody.SetMapName(strName);
 			map.Add(mapCsgBody);
 		}
 
-		public static CsgBody GetCsgBody(this GalvatecMap map)
+		public static CsgBody GetCsgBody(this HsbMap map)
 		{
 			return GetCsgBody(map, "");
 		}
 
-		public static CsgBody GetCsgBody(this GalvatecMap map, string strName)
+		public static CsgBody GetCsgBody(this HsbMap map, string strName)
 		{
 			// Returns null when no child is found. When a child is found but its content cannot be
 			// read, the Try method's out value is returned instead.
-			GalvatecMap mapCsgBody = CsgPartFactory.GetNamedMapOrDefault(map, CsgBodyMapKey, strName);
+			HsbMap mapCsgBody = CsgPartFactory.GetNamedMapOrDefault(map, CsgBodyMapKey, strName);
 			if (mapCsgBody == null)
 				return null;
 
@@ -120,22 +120,22 @@ namespace briraZo.CSGBody
         }
 
 		// CsgQuader 
-		public static void AddCsgQuader(this GalvatecMap map, string strName, CsgQuader part, TransformationType tt)
+		public static void AddCsgQuader(this HsbMap map, string strName, CsgQuader part, TransformationType tt)
 		{
-			GalvatecMap mapCsgQuader = new GalvatecMap(CsgQuaderMapKey);
+			HsbMap mapCsgQuader = new HsbMap(CsgQuaderMapKey);
 			CsgQuaderHelper.AddCsgQuaderContent(mapCsgQuader, part, tt);
 			mapCsgQuader.SetMapName(strName);
 			map.Add(mapCsgQuader);
 		}
 
-		public static CsgQuader GetCsgQuader(this GalvatecMap map)
+		public static CsgQuader GetCsgQuader(this HsbMap map)
 		{
 			return GetCsgQuader(map, "");
 		}
 
-		public static CsgQuader GetCsgQuader(this GalvatecMap map, string strName)
+		public static CsgQuader GetCsgQuader(this HsbMap map, string strName)
 		{
-			GalvatecMap mapCsgQuader = CsgPartFactory.GetNamedMapOrDefault(map, CsgQuaderMapKey, strName);
+			HsbMap mapCsgQuader = CsgPartFactory.GetNamedMapOrDefault(map, CsgQuaderMapKey, strName);
 			if (mapCsgQuader == null)
 				return null;
 			CsgQuader body;
@@ -144,22 +144,22 @@ namespace briraZo.CSGBody
 		}
 
 		// CsgExtrudedPolygon 
-		public static void AddCsgExtrudedPolygon(this GalvatecMap map, string strName, CsgExtrudedPolygon part, TransformationType tt)
+		public static void AddCsgExtrudedPolygon(this HsbMap map, string strName, CsgExtrudedPolygon part, TransformationType tt)
 		{
-			GalvatecMap mapCsgExtrudedPolygon = new GalvatecMap(CsgExtrudedPolygonMapKey);
+			HsbMap mapCsgExtrudedPolygon = new HsbMap(CsgExtrudedPolygonMapKey);
 			CsgExtrudedPolygonHelper.AddCsgExtrudedPolygonContent(mapCsgExtrudedPolygon, part, tt);
 			mapCsgExtrudedPolygon.SetMapName(strName);
 			map.Add(mapCsgExtrudedPolygon);
 		}
 
-		public static CsgExtrudedPolygon GetCsgExtrudedPolygon(this GalvatecMap map)
+		public static CsgExtrudedPolygon GetCsgExtrudedPolygon(this HsbMap map)
 		{
 			return GetCsgExtrudedPolygon(map, "");
 		}
 
-		public static CsgExtrudedPolygon GetCsgExtrudedPolygon(this GalvatecMap map, string strName)
+		public static CsgExtrudedPolygon GetCsgExtrudedPolygon(this HsbMap map, string strName)
 		{
-			GalvatecMap mapCsgExtrudedPolygon = CsgPartFactory.GetNamedMapOrDefault(map, CsgExtrudedPolygonMapKey, strName);
+			HsbMap mapCsgExtrudedPolygon = CsgPartFactory.GetNamedMapOrDefault(map, CsgExtrudedPolygonMapKey, strName);
 			if (mapCsgExtrudedPolygon == null)
 				return null;
 			CsgExtrudedPolygon body;
@@ -168,22 +168,22 @@ namespace briraZo.CSGBody
 		}
 
 		// CsgBrep 
-		public static void AddCsgBrep(this GalvatecMap map, string strName, CsgBrep part, TransformationType tt)
+		public static void AddCsgBrep(this HsbMap map, string strName, CsgBrep part, TransformationType tt)
 		{
-			GalvatecMap mapCsgBrep = new GalvatecMap(CsgBrepMapKey);
+			HsbMap mapCsgBrep = new HsbMap(CsgBrepMapKey);
 			CsgBrepHelper.AddCsgBrepContent(mapCsgBrep, part, tt);
 			mapCsgBrep.SetMapName(strName);
 			map.Add(mapCsgBrep);
 		}
 
-		public static CsgBrep GetCsgBrep(this GalvatecMap map)
+		public static CsgBrep GetCsgBrep(this HsbMap map)
 		{
 			return GetCsgBrep(map, "");
 		}
 
-		public static CsgBrep GetCsgBrep(this GalvatecMap map, string strName)
+		public static CsgBrep GetCsgBrep(this HsbMap map, string strName)
 		{
-			GalvatecMap mapCsgBrep = CsgPartFactory.GetNamedMapOrDefault(map, CsgBrepMapKey, strName);
+			HsbMap mapCsgBrep = CsgPartFactory.GetNamedMapOrDefault(map, CsgBrepMapKey, strName);
 			if (mapCsgBrep == null)
 				return null;
 			CsgBrep body;
@@ -192,22 +192,22 @@ namespace briraZo.CSGBody
 		}
 
         // CsgCylinder 
-        public static void AddCsgCylinder(this GalvatecMap map, string strName, CsgCylinder part, TransformationType tt)
+        public static void AddCsgCylinder(this HsbMap map, string strName, CsgCylinder part, TransformationType tt)
         {
-            GalvatecMap mapCsgCylinder = new GalvatecMap(CsgCylinderMapKey);
+            HsbMap mapCsgCylinder = new HsbMap(CsgCylinderMapKey);
             CsgCylinderHelper.AddCsgCylinderContent(mapCsgCylinder, part, tt);
             mapCsgCylinder.SetMapName(strName);
             map.Add(mapCsgCylinder);
         }
 
-        public static CsgCylinder GetCsgCylinder(this GalvatecMap map)
+        public static CsgCylinder GetCsgCylinder(this HsbMap map)
         {
             return GetCsgCylinder(map, "");
         }
 
-        public static CsgCylinder GetCsgCylinder(this GalvatecMap map, string strName)
+        public static CsgCylinder GetCsgCylinder(this HsbMap map, string strName)
         {
-            GalvatecMap mapCsgCylinder = CsgPartFactory.GetNamedMapOrDefault(map, CsgCylinderMapKey, strName);
+            HsbMap mapCsgCylinder = CsgPartFactory.GetNamedMapOrDefault(map, CsgCylinderMapKey, strName);
             if (mapCsgCylinder == null)
                 return null;
             CsgCylinder body;

@@ -13,7 +13,7 @@ namespace briraZo.CSGBody
     /// </summary>
     static class CsgPartFactory
     {
-        internal static bool KeyIdentifiesCsgPart(GalvatecMap map)
+        internal static bool KeyIdentifiesCsgPart(HsbMap map)
         {
             // The key comparison ignores case, so "csgbody" read from a file also counts as a part
             // key.
@@ -31,7 +31,7 @@ namespace briraZo.CSGBody
         /// Dispatch is by runtime type. A null part, or a type not listed here, adds nothing to the
         /// map.
         /// </summary>
-        internal static void AddToMap(GalvatecMap map, string strName, ICsgPart part, TransformationType tt)
+        internal static void AddToMap(HsbMap map, string strName, ICsgPart part, TransformationType tt)
         {
             if (part is CsgBody)
             {
@@ -60,10 +60,10 @@ namespace briraZo.CSGBody
         /// With a null or empty name, the first child under the key is returned. Otherwise both the
         /// key and the name have to match.
         /// </summary>
-        internal static GalvatecMap GetNamedMapOrDefault(GalvatecMap map, string strKey, string strName)
+        internal static HsbMap GetNamedMapOrDefault(HsbMap map, string strKey, string strName)
         {
             if (string.IsNullOrEmpty(strName))
-                return map.Get<GalvatecMap>(strKey);
+                return map.Get<HsbMap>(strKey);
             else
                 return map.GetNamedMap(strKey, strName);
         }
@@ -72,7 +72,7 @@ namespace briraZo.CSGBody
         /// The key checks here must stay the same as in KeyIdentifiesCsgPart. Otherwise
         /// CsgPartsFromMap would pass over a key that this method can actually read.
         /// </summary>
-        internal static bool GetCgsPartFromMe(GalvatecMap map, out ICsgPart iBody)
+        internal static bool GetCgsPartFromMe(HsbMap map, out ICsgPart iBody)
         {
             iBody = null;
             if (string.Compare(map.Key, CsgPartExt.CsgBodyMapKey, StringComparison.OrdinalIgnoreCase) == 0)
@@ -124,10 +124,10 @@ namespace briraZo.CSGBody
         /// This returns as soon as the first key present is found. A failed read of that part does
         /// not fall through to try the other keys.
         /// </summary>
-        internal static bool GetCgsPart(GalvatecMap map, string strName, out ICsgPart iBody)
+        internal static bool GetCgsPart(HsbMap map, string strName, out ICsgPart iBody)
         {
             iBody = null;
-            GalvatecMap mapPart = GetNamedMapOrDefault(map, CsgPartExt.CsgBodyMapKey, strName);
+            HsbMap mapPart = GetNamedMapOrDefault(map, CsgPartExt.CsgBodyMapKey, strName);
             if (mapPart != null)
             {
                 CsgBody body;

@@ -7,13 +7,13 @@ namespace briraZo.CSGBody
 {
 	static class CsgPlanarCutToolHelper
 	{
-		internal static void AddCsgPlanarCutToolContent(GalvatecMap map, CsgPlanarCutTool tool, TransformationType tt)
+		internal static void AddCsgPlanarCutToolContent(HsbMap map, CsgPlanarCutTool tool, TransformationType tt)
 		{
 			// Only the plane is stored. The transformation type controls how it is written.
 			map.AddPlane(tool.Plane, tt);
 		}
 
-		internal static bool TryGetCsgPlanarCutToolContent(GalvatecMap map, out CsgPlanarCutTool tool)
+		internal static bool TryGetCsgPlanarCutToolContent(HsbMap map, out CsgPlanarCutTool tool)
 		{
 			Plane plane;
 			// A stored plane that reads back as null is treated the same as a missing one.

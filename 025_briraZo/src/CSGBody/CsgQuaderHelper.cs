@@ -7,7 +7,7 @@ namespace briraZo.CSGBody
 {
 	static class CsgQuaderHelper
 	{
-		internal static void AddCsgQuaderContent(GalvatecMap map, CsgQuader body, TransformationType tt)
+		internal static void AddCsgQuaderContent(HsbMap map, CsgQuader body, TransformationType tt)
 		{
 			// The dX, dY and dZ values are written with the length unit type, so the map can apply
 			// unit handling to them.
@@ -17,7 +17,7 @@ namespace briraZo.CSGBody
 			map.Add("dZ", body.Quader.Height, UnitType.length);
 		}
 
-		internal static bool TryGetCsgQuaderContent(GalvatecMap mapSB, out CsgQuader body)
+		internal static bool TryGetCsgQuaderContent(HsbMap mapSB, out CsgQuader body)
 		{
 			body = null;
 			// All three sizes and the coordinate system are required. If any one is missing, body

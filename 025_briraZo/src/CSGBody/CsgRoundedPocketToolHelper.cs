@@ -7,7 +7,7 @@ namespace briraZo.CSGBody
 {
 	static class CsgRoundedPocketToolHelper
 	{
-		internal static void AddCsgRoundedPocketToolContent(GalvatecMap map, CsgRoundedPocketTool tool, TransformationType tt)
+		internal static void AddCsgRoundedPocketToolContent(HsbMap map, CsgRoundedPocketTool tool, TransformationType tt)
 		{
 			// This uses the same layout as CsgQuader, plus radius and isMale. Note that isMale
 			// here is lower-case, while the PLine tool stores it as "IsMale".
@@ -19,7 +19,7 @@ namespace briraZo.CSGBody
             map.Add("isMale", tool.IsMale);
         }
 
-        internal static bool TryGetCsgRoundedPocketToolContent(GalvatecMap map, out CsgRoundedPocketTool tool)
+        internal static bool TryGetCsgRoundedPocketToolContent(HsbMap map, out CsgRoundedPocketTool tool)
         {
             tool = null;
             // The sizes and the coordinate system are required. The radius defaults to 0 and

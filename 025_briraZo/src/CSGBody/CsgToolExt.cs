@@ -27,9 +27,9 @@ namespace briraZo.CSGBody
     /// branch in CsgToolFactory.AddToMap are skipped without notice, so the map can hold fewer
     /// children than the sequence had items.
     /// </summary>
-    public static GalvatecMap ToMap(this IEnumerable<ICsgTool> tools, string strKey, TransformationType tt)
+    public static HsbMap ToMap(this IEnumerable<ICsgTool> tools, string strKey, TransformationType tt)
     {
-      GalvatecMap map = new GalvatecMap(strKey);
+      HsbMap map = new HsbMap(strKey);
       foreach (ICsgTool body in tools)
       {
         // The empty name means a later read by name cannot tell these children apart;
@@ -43,7 +43,7 @@ namespace briraZo.CSGBody
     /// Lazy sequence: nothing is read until it is enumerated, and the map is read at that moment,
     /// not when this is called.
     /// </summary>
-    public static IEnumerable<ICsgTool> CsgToolsFromMap(this GalvatecMap sourceMap)
+    public static IEnumerable<ICsgTool> CsgToolsFromMap(this HsbMap sourceMap)
     {
       // Goes by index so that two children with the same key, as ToMap writes them, each give back
       // their own tool.
@@ -64,7 +64,7 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Chooses the child map key from the runtime type of part.
     /// </summary>
-    public static void AddCsgTool(this GalvatecMap mapParent, string strName, ICsgTool part, TransformationType tt)
+    public static void AddCsgTool(this HsbMap mapParent, string strName, ICsgTool part, TransformationType tt)
     {
       CsgToolFactory.AddToMap(mapParent, strName, part, tt);
     }
@@ -73,7 +73,7 @@ namespace briraZo.CSGBody
     /// <summary>
     /// An empty name means the first child whose key matches is taken, whatever name it has.
     /// </summary>
-    public static ICsgTool GetCgsTool(this GalvatecMap mapParent)
+    public static ICsgTool GetCgsTool(this HsbMap mapParent)
     {
       return GetCgsTool(mapParent, "");
     }
@@ -82,7 +82,7 @@ namespace briraZo.CSGBody
     /// A failed read of that child gives null at once, even when a child of a later type would
     /// match.
     /// </summary>
-    public static ICsgTool GetCgsTool(this GalvatecMap mapParent, string strName)
+    public static ICsgTool GetCgsTool(this HsbMap mapParent, string strName)
     {
       ICsgTool iTool;
       CsgToolFactory.GetCgsTool(mapParent, strName, out iTool);
@@ -92,7 +92,7 @@ namespace briraZo.CSGBody
     /// True when this map's own key, not a child's, is one of the tool keys, compared ignoring
     /// case.
     /// </summary>
-    public static bool MyKeyIdentifiesCsgTool(this GalvatecMap map)
+    public static bool MyKeyIdentifiesCsgTool(this HsbMap map)
     {
       return CsgToolFactory.KeyIdentifiesCsgTool(map);
     }
@@ -100,7 +100,7 @@ namespace briraZo.CSGBody
     /// Reads this map itself as a tool, going by its own key. Gives null when the key names no tool
     /// type or the content cannot be read.
     /// </summary>
-    public static ICsgTool GetCgsToolFromMe(this GalvatecMap mapThis)
+    public static ICsgTool GetCgsToolFromMe(this HsbMap mapThis)
     {
       ICsgTool iTool;
       CsgToolFactory.GetCgsToolFromMe(mapThis, out iTool);
@@ -114,9 +114,9 @@ namespace briraZo.CSGBody
     /// The tool content goes into a fresh child map keyed by the type constant and is then named; a
     /// child that already has the same key and name is not replaced by this method.
     /// </summary>
-    public static void AddCsgPlanarCutTool(this GalvatecMap map, string strName, CsgPlanarCutTool tool, TransformationType tt)
+    public static void AddCsgPlanarCutTool(this HsbMap map, string strName, CsgPlanarCutTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgPlanarCutToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgPlanarCutToolMapKey);
       CsgPlanarCutToolHelper.AddCsgPlanarCutToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
@@ -125,7 +125,7 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Without a name this reads the first planar cut child, named or not.
     /// </summary>
-    public static CsgPlanarCutTool GetCsgPlanarCutTool(this GalvatecMap map)
+    public static CsgPlanarCutTool GetCsgPlanarCutTool(this HsbMap map)
     {
       return GetCsgPlanarCutTool(map, "");
     }
@@ -133,9 +133,9 @@ namespace briraZo.CSGBody
     /// Null when no matching child exists. When one exists but its content cannot be read, the
     /// result is whatever the helper leaves in its out value.
     /// </summary>
-    public static CsgPlanarCutTool GetCsgPlanarCutTool(this GalvatecMap map, string strName)
+    public static CsgPlanarCutTool GetCsgPlanarCutTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgPlanarCutToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgPlanarCutToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -152,24 +152,24 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the planar cut writer: a child keyed CsgDrillTool that carries strName.
     /// </summary>
-    public static void AddCsgDrillTool(this GalvatecMap map, string strName, CsgDrillTool tool, TransformationType tt)
+    public static void AddCsgDrillTool(this HsbMap map, string strName, CsgDrillTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgDrillToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgDrillToolMapKey);
       CsgDrillToolHelper.AddCsgDrillToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
 
-    public static CsgDrillTool GetCsgDrillTool(this GalvatecMap map)
+    public static CsgDrillTool GetCsgDrillTool(this HsbMap map)
     {
       return GetCsgDrillTool(map, "");
     }
     /// <summary>
     /// Null when no matching child exists; an empty name takes the first drill child.
     /// </summary>
-    public static CsgDrillTool GetCsgDrillTool(this GalvatecMap map, string strName)
+    public static CsgDrillTool GetCsgDrillTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgDrillToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgDrillToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -186,20 +186,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the other writers, keyed CsgBeamCutTool.
     /// </summary>
-    public static void AddCsgBeamCutTool(this GalvatecMap map, string strName, CsgBeamCutTool tool, TransformationType tt)
+    public static void AddCsgBeamCutTool(this HsbMap map, string strName, CsgBeamCutTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgBeamCutToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgBeamCutToolMapKey);
       CsgBeamCutToolHelper.AddCsgBeamCutToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgBeamCutTool GetCsgBeamCutTool(this GalvatecMap map)
+    public static CsgBeamCutTool GetCsgBeamCutTool(this HsbMap map)
     {
       return GetCsgBeamCutTool(map, "");
     }
-    public static CsgBeamCutTool GetCsgBeamCutTool(this GalvatecMap map, string strName)
+    public static CsgBeamCutTool GetCsgBeamCutTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgBeamCutToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgBeamCutToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -216,20 +216,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// A boolean tool goes through the same per-type pattern keyed CsgBooleanTool.
     /// </summary>
-    public static void AddCsgBooleanTool(this GalvatecMap map, string strName, CsgBooleanTool tool, TransformationType tt)
+    public static void AddCsgBooleanTool(this HsbMap map, string strName, CsgBooleanTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgBooleanToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgBooleanToolMapKey);
       CsgBooleanToolHelper.AddCsgBooleanToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgBooleanTool GetCsgBooleanTool(this GalvatecMap map)
+    public static CsgBooleanTool GetCsgBooleanTool(this HsbMap map)
     {
       return GetCsgBooleanTool(map, "");
     }
-    public static CsgBooleanTool GetCsgBooleanTool(this GalvatecMap map, string strName)
+    public static CsgBooleanTool GetCsgBooleanTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgBooleanToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgBooleanToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -246,20 +246,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the other writers, keyed CsgRoundedPocketTool.
     /// </summary>
-    public static void AddCsgRoundedPocketTool(this GalvatecMap map, string strName, CsgRoundedPocketTool tool, TransformationType tt)
+    public static void AddCsgRoundedPocketTool(this HsbMap map, string strName, CsgRoundedPocketTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgRoundedPocketToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgRoundedPocketToolMapKey);
       CsgRoundedPocketToolHelper.AddCsgRoundedPocketToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgRoundedPocketTool GetCsgRoundedPocketTool(this GalvatecMap map)
+    public static CsgRoundedPocketTool GetCsgRoundedPocketTool(this HsbMap map)
     {
       return GetCsgRoundedPocketTool(map, "");
     }
-    public static CsgRoundedPocketTool GetCsgRoundedPocketTool(this GalvatecMap map, string strName)
+    public static CsgRoundedPocketTool GetCsgRoundedPocketTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgRoundedPocketToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgRoundedPocketToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -276,20 +276,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the other writers, keyed CsgConeTool.
     /// </summary>
-    public static void AddCsgConeTool(this GalvatecMap map, string strName, CsgConeTool tool, TransformationType tt)
+    public static void AddCsgConeTool(this HsbMap map, string strName, CsgConeTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgConeToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgConeToolMapKey);
       CsgConeToolHelper.AddCsgConeToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgConeTool GetCsgConeTool(this GalvatecMap map)
+    public static CsgConeTool GetCsgConeTool(this HsbMap map)
     {
       return GetCsgConeTool(map, "");
     }
-    public static CsgConeTool GetCsgConeTool(this GalvatecMap map, string strName)
+    public static CsgConeTool GetCsgConeTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgConeToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgConeToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -306,20 +306,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the other writers, keyed CsgDoveTailTool.
     /// </summary>
-    public static void AddCsgDoveTailTool(this GalvatecMap map, string strName, CsgDoveTailTool tool, TransformationType tt)
+    public static void AddCsgDoveTailTool(this HsbMap map, string strName, CsgDoveTailTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgDoveTailToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgDoveTailToolMapKey);
       CsgDoveTailToolHelper.AddCsgDoveTailToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgDoveTailTool GetCsgDoveTailTool(this GalvatecMap map)
+    public static CsgDoveTailTool GetCsgDoveTailTool(this HsbMap map)
     {
       return GetCsgDoveTailTool(map, "");
     }
-    public static CsgDoveTailTool GetCsgDoveTailTool(this GalvatecMap map, string strName)
+    public static CsgDoveTailTool GetCsgDoveTailTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgDoveTailToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgDoveTailToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;
@@ -336,20 +336,20 @@ namespace briraZo.CSGBody
     /// <summary>
     /// Same layout as the other writers, keyed CsgPLineTool.
     /// </summary>
-    public static void AddCsgPLineTool(this GalvatecMap map, string strName, CsgPLineTool tool, TransformationType tt)
+    public static void AddCsgPLineTool(this HsbMap map, string strName, CsgPLineTool tool, TransformationType tt)
     {
-      GalvatecMap galvatecMap = new GalvatecMap(CsgPLineToolMapKey);
+      HsbMap galvatecMap = new HsbMap(CsgPLineToolMapKey);
       CsgPLineToolHelper.AddCsgPLineToolContent(galvatecMap, tool, tt);
       galvatecMap.SetMapName(strName);
       map.Add(galvatecMap);
     }
-    public static CsgPLineTool GetCsgPLineTool(this GalvatecMap map)
+    public static CsgPLineTool GetCsgPLineTool(this HsbMap map)
     {
       return GetCsgPLineTool(map, "");
     }
-    public static CsgPLineTool GetCsgPLineTool(this GalvatecMap map, string strName)
+    public static CsgPLineTool GetCsgPLineTool(this HsbMap map, string strName)
     {
-      GalvatecMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgPLineToolMapKey, strName);
+      HsbMap galvatecMap = CsgToolFactory.GetNamedMapOrDefault(map, CsgPLineToolMapKey, strName);
       if (galvatecMap == null)
       {
         return null;

@@ -14,7 +14,7 @@ namespace briraZo.CSGBody
     /// Takes no notice of the contents: a map with the right key but bad content still counts as a
     /// tool here.
     /// </summary>
-    internal static bool KeyIdentifiesCsgTool(GalvatecMap map)
+    internal static bool KeyIdentifiesCsgTool(HsbMap map)
     {
       if (String.Compare(map.Key, CsgToolExt.CsgPlanarCutToolMapKey, StringComparison.OrdinalIgnoreCase) == 0
         || String.Compare(map.Key, CsgToolExt.CsgDrillToolMapKey, StringComparison.OrdinalIgnoreCase) == 0
@@ -34,7 +34,7 @@ namespace briraZo.CSGBody
     /// The is-checks run in a fixed order, so a type that derives from an earlier one is written as
     /// the earlier type. A null tool or a type with no branch writes nothing and raises no error.
     /// </summary>
-    internal static void AddToMap(GalvatecMap map, string strName, ICsgTool tool, TransformationType tt)
+    internal static void AddToMap(HsbMap map, string strName, ICsgTool tool, TransformationType tt)
     {
       if (tool is CsgPlanarCutTool)
       {
@@ -74,11 +74,11 @@ namespace briraZo.CSGBody
     /// A null or empty name gives the first child with that key whatever its name. Any other name
     /// needs both key and name to match.
     /// </summary>
-    internal static GalvatecMap GetNamedMapOrDefault(GalvatecMap map, string strKey, string strName)
+    internal static HsbMap GetNamedMapOrDefault(HsbMap map, string strKey, string strName)
     {
       if (String.IsNullOrEmpty(strName))
       {
-        return map.Get<GalvatecMap>(strKey);
+        return map.Get<HsbMap>(strKey);
       }
 
       return map.GetNamedMap(strKey, strName);
@@ -88,7 +88,7 @@ namespace briraZo.CSGBody
     /// The key alone picks the helper. The out value is set only when that helper reports success,
     /// so a failed read returns false with null.
     /// </summary>
-    internal static bool GetCgsToolFromMe(GalvatecMap map, out ICsgTool iTool)
+    internal static bool GetCgsToolFromMe(HsbMap map, out ICsgTool iTool)
     {
       iTool = null;
       // Compared ignoring case, so maps written with other casing of the key still match.
@@ -165,10 +165,10 @@ namespace briraZo.CSGBody
     /// the search, so the order of these blocks decides which tool is returned when children of
     /// several types share a name.
     /// </summary>
-    internal static bool GetCgsTool(GalvatecMap map, string strName, out ICsgTool iTool)
+    internal static bool GetCgsTool(HsbMap map, string strName, out ICsgTool iTool)
     {
       iTool = null;
-      GalvatecMap mapNamed = GetNamedMapOrDefault(map, CsgToolExt.CsgPlanarCutToolMapKey, strName);
+      HsbMap mapNamed = GetNamedMapOrDefault(map, CsgToolExt.CsgPlanarCutToolMapKey, strName);
       // Returns here even when the content read fails; later types are not tried.
       if (mapNamed != null)
       {

@@ -12,7 +12,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry holding a double together with the UnitType that decides how Convert rescales it.
     /// </summary>
     [Serializable]
-    internal class GalvatecDoubleMapEntry : GalvatecMapEntry, IUnitConverter
+    internal class HsbDoubleMapEntry : HsbMapEntry, IUnitConverter
     {
         private double value;
         private UnitType unitType;
@@ -69,11 +69,11 @@ namespace lordaLio.Collections.MapPrimitives
 
         #region Constructors
 
-        protected internal GalvatecDoubleMapEntry() : base("")
+        protected internal HsbDoubleMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecDoubleMapEntry(string key, double value, UnitType unitType)
+        protected internal HsbDoubleMapEntry(string key, double value, UnitType unitType)
             : base(key)
         {
             this.unitType = unitType;
@@ -86,7 +86,7 @@ namespace lordaLio.Collections.MapPrimitives
         {
             // Copies the key, the number and the unit type; a double has no shared state, so the
             // clone is independent.
-            return new GalvatecDoubleMapEntry(Key, GetDouble(), UnitType);
+            return new HsbDoubleMapEntry(Key, GetDouble(), UnitType);
         }
 
         public override bool Equals(object obj)
@@ -96,7 +96,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecDoubleMapEntry entry = obj as GalvatecDoubleMapEntry;
+            HsbDoubleMapEntry entry = obj as HsbDoubleMapEntry;
 
             if (entry == null)
             {

@@ -6,7 +6,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry holding a 32-bit integer; booleans are stored here as integers.
     /// </summary>
     [Serializable]
-    internal class GalvatecInt32MapEntry : GalvatecMapEntry
+    internal class HsbInt32MapEntry : HsbMapEntry
     {
         private int value;
 
@@ -58,7 +58,7 @@ namespace lordaLio.Collections.MapPrimitives
         #endregion Interface Implementations
         #region Constructors
 
-        protected internal GalvatecInt32MapEntry() : base("")
+        protected internal HsbInt32MapEntry() : base("")
         {
         }
 
@@ -66,12 +66,12 @@ namespace lordaLio.Collections.MapPrimitives
         /// The boolean is stored in its integer form, so reading it back yields an int and not a
         /// bool.
         /// </summary>
-        protected internal GalvatecInt32MapEntry(string key, bool value)
+        protected internal HsbInt32MapEntry(string key, bool value)
             : this(key, value.ToInt())
         {
         }
 
-        protected internal GalvatecInt32MapEntry(string key, int value)
+        protected internal HsbInt32MapEntry(string key, int value)
             : base(key)
         {
             SetValue(value);
@@ -83,7 +83,7 @@ namespace lordaLio.Collections.MapPrimitives
 
         public override object Clone()
         {
-            return new GalvatecInt32MapEntry(Key, GetInt());
+            return new HsbInt32MapEntry(Key, GetInt());
         }
 
         public override bool Equals(object obj)
@@ -93,7 +93,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecInt32MapEntry entry = obj as GalvatecInt32MapEntry;
+            HsbInt32MapEntry entry = obj as HsbInt32MapEntry;
 
             if (entry == null)
             {

@@ -6,7 +6,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry whose only content is its key; the key also serves as its value.
     /// </summary>
     [Serializable]
-    internal class GalvatecKeyMapEntry : GalvatecMapEntry
+    internal class HsbKeyMapEntry : HsbMapEntry
     {
         #region Public Rules Methods
 
@@ -50,11 +50,11 @@ namespace lordaLio.Collections.MapPrimitives
         #endregion Interface Implementations
         #region Constructors
 
-        protected internal GalvatecKeyMapEntry() : base("")
+        protected internal HsbKeyMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecKeyMapEntry(string key)
+        protected internal HsbKeyMapEntry(string key)
             : base(key)
         {
         }
@@ -83,7 +83,7 @@ namespace lordaLio.Collections.MapPrimitives
 
         public override object Clone()
         {
-            return new GalvatecKeyMapEntry(Key);
+            return new HsbKeyMapEntry(Key);
         }
 
         public override bool Equals(object obj)
@@ -93,7 +93,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecKeyMapEntry entry = obj as GalvatecKeyMapEntry;
+            HsbKeyMapEntry entry = obj as HsbKeyMapEntry;
 
             if (entry == null)
             {

@@ -9,7 +9,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry holding a polyline; TransformationType decides whether transformations move it.
     /// </summary>
     [Serializable]
-    internal class GalvatecPLineMapEntry : GalvatecMapEntry, ITransformable, IUnitConverter
+    internal class HsbPLineMapEntry : HsbMapEntry, ITransformable, IUnitConverter
     {
         private PLine value;
         private TransformationType transformationType;
@@ -62,17 +62,17 @@ namespace lordaLio.Collections.MapPrimitives
 
         #region Constructors
 
-        protected internal GalvatecPLineMapEntry() : base("")
+        protected internal HsbPLineMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecPLineMapEntry(string key, PLine value)
+        protected internal HsbPLineMapEntry(string key, PLine value)
             : base(key)
         {
             SetValue(value);
         }
 
-        protected internal GalvatecPLineMapEntry(string key, PLine value, TransformationType transformationType)
+        protected internal HsbPLineMapEntry(string key, PLine value, TransformationType transformationType)
             : this(key, value)
         {
             TransformationType = transformationType;
@@ -96,7 +96,7 @@ namespace lordaLio.Collections.MapPrimitives
         public override object Clone()
         {
             PLine c = GetPLine();
-            return new GalvatecPLineMapEntry(Key, c.Clone() as PLine, TransformationType);
+            return new HsbPLineMapEntry(Key, c.Clone() as PLine, TransformationType);
         }
 
         public override bool Equals(object obj)
@@ -106,7 +106,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecPLineMapEntry entry = obj as GalvatecPLineMapEntry;
+            HsbPLineMapEntry entry = obj as HsbPLineMapEntry;
 
             if (entry == null)
             {
@@ -202,7 +202,7 @@ namespace lordaLio.Collections.MapPrimitives
         /// </summary>
         public void TransformBy(CoordSys transformationMatrix)
         {
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 PLine c = GetPLine();
                 c.TransformBy(transformationMatrix);
@@ -212,7 +212,7 @@ namespace lordaLio.Collections.MapPrimitives
 
         public void TransformBy(Vector3d translate)
         {
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 PLine c = GetPLine();
                 c.TransformBy(translate);

@@ -10,7 +10,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// it.
     /// </summary>
     [Serializable]
-    internal class GalvatecPlaneProfileMapEntry : GalvatecMapEntry, ITransformable, IUnitConverter
+    internal class HsbPlaneProfileMapEntry : HsbMapEntry, ITransformable, IUnitConverter
     {
         private PlaneProfile value;
         private TransformationType transformationType;
@@ -63,17 +63,17 @@ namespace lordaLio.Collections.MapPrimitives
 
         #region Constructors
 
-        protected internal GalvatecPlaneProfileMapEntry() : base("")
+        protected internal HsbPlaneProfileMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecPlaneProfileMapEntry(string key, PlaneProfile value)
+        protected internal HsbPlaneProfileMapEntry(string key, PlaneProfile value)
             : base(key)
         {
             SetValue(value);
         }
 
-        protected internal GalvatecPlaneProfileMapEntry(string key, PlaneProfile value, TransformationType transformationType)
+        protected internal HsbPlaneProfileMapEntry(string key, PlaneProfile value, TransformationType transformationType)
             : this(key, value)
         {
             TransformationType = transformationType;
@@ -99,7 +99,7 @@ namespace lordaLio.Collections.MapPrimitives
         public override object Clone()
         {
             PlaneProfile p = GetPlaneProfile();
-            return new GalvatecPlaneProfileMapEntry(Key, p.Clone() as PlaneProfile, TransformationType);
+            return new HsbPlaneProfileMapEntry(Key, p.Clone() as PlaneProfile, TransformationType);
         }
 
         public override bool Equals(object obj)
@@ -109,7 +109,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecPlaneProfileMapEntry entry = obj as GalvatecPlaneProfileMapEntry;
+            HsbPlaneProfileMapEntry entry = obj as HsbPlaneProfileMapEntry;
 
             if (entry == null)
             {
@@ -170,7 +170,7 @@ namespace lordaLio.Collections.MapPrimitives
         /// </summary>
         public void TransformBy(CoordSys transformationMatrix)
         {
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 PlaneProfile p = GetPlaneProfile();
                 p.TransformBy(transformationMatrix);
@@ -180,7 +180,7 @@ namespace lordaLio.Collections.MapPrimitives
 
         public void TransformBy(Vector3d translate)
         {
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 PlaneProfile p = GetPlaneProfile();
                 p.TransformBy(translate);

@@ -10,7 +10,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// 3D or as 2D in X and Y.
     /// </summary>
     [Serializable]
-    internal class GalvatecPoint3dCollectionMapEntry : GalvatecMapEntry, ITransformable, IUnitConverter
+    internal class HsbPoint3dCollectionMapEntry : HsbMapEntry, ITransformable, IUnitConverter
     {
         private Point3dCollection value;
         private DoubleCollection bulges;
@@ -70,11 +70,11 @@ namespace lordaLio.Collections.MapPrimitives
 
         #region Constructors
 
-        protected internal GalvatecPoint3dCollectionMapEntry() : base("")
+        protected internal HsbPoint3dCollectionMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecPoint3dCollectionMapEntry(string key, Point3dCollection value, SpaceType spaceType)
+        protected internal HsbPoint3dCollectionMapEntry(string key, Point3dCollection value, SpaceType spaceType)
             : base(key)
         {
             SetValue(value);
@@ -84,7 +84,7 @@ namespace lordaLio.Collections.MapPrimitives
             Bulges = new DoubleCollection();
         }
 
-        protected internal GalvatecPoint3dCollectionMapEntry(string key, Point3dCollection points, SpaceType spaceType,
+        protected internal HsbPoint3dCollectionMapEntry(string key, Point3dCollection points, SpaceType spaceType,
             DoubleCollection bulges)
             : this(key, points, spaceType)
         {
@@ -121,7 +121,7 @@ namespace lordaLio.Collections.MapPrimitives
                 }
             }
 
-            return new GalvatecPoint3dCollectionMapEntry(Key, ps, SpaceType, dc);
+            return new HsbPoint3dCollectionMapEntry(Key, ps, SpaceType, dc);
         }
 
         public override bool Equals(object obj)
@@ -131,7 +131,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecPoint3dCollectionMapEntry entry = obj as GalvatecPoint3dCollectionMapEntry;
+            HsbPoint3dCollectionMapEntry entry = obj as HsbPoint3dCollectionMapEntry;
 
             if (entry == null)
             {

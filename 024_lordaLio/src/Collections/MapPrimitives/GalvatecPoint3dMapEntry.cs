@@ -8,7 +8,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry holding one point; TransformationType decides whether transformations move it.
     /// </summary>
     [Serializable]
-    internal class GalvatecPoint3dMapEntry : GalvatecMapEntry, ITransformable, IUnitConverter
+    internal class HsbPoint3dMapEntry : HsbMapEntry, ITransformable, IUnitConverter
     {
         private Point3d value;
         private TransformationType transformationType;
@@ -60,17 +60,17 @@ namespace lordaLio.Collections.MapPrimitives
 
         #region Constructors
 
-        protected internal GalvatecPoint3dMapEntry() : base("")
+        protected internal HsbPoint3dMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecPoint3dMapEntry(string key, Point3d value)
+        protected internal HsbPoint3dMapEntry(string key, Point3d value)
             : base(key)
         {
             SetValue(value);
         }
 
-        protected internal GalvatecPoint3dMapEntry(string key, Point3d value, TransformationType transformationType)
+        protected internal HsbPoint3dMapEntry(string key, Point3d value, TransformationType transformationType)
             : this(key, value)
         {
             TransformationType = transformationType;
@@ -85,7 +85,7 @@ namespace lordaLio.Collections.MapPrimitives
         /// </summary>
         public override object Clone()
         {
-            return new GalvatecPoint3dMapEntry(Key, GetPoint3d())
+            return new HsbPoint3dMapEntry(Key, GetPoint3d())
             {
                 TransformationType = TransformationType
             };
@@ -98,7 +98,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecPoint3dMapEntry entry = obj as GalvatecPoint3dMapEntry;
+            HsbPoint3dMapEntry entry = obj as HsbPoint3dMapEntry;
 
             if (entry == null)
             {
@@ -140,7 +140,7 @@ namespace lordaLio.Collections.MapPrimitives
         public void TransformBy(CoordSys transformationMatrix)
         {
             Point3d p = GetPoint3d();
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 p.TransformBy(transformationMatrix);
                 SetValue(p);
@@ -150,7 +150,7 @@ namespace lordaLio.Collections.MapPrimitives
         public void TransformBy(Vector3d translate)
         {
             Point3d p = GetPoint3d();
-            if (TransformationType == TransformationType.Entire)
+            if (TransformationType == TransformationType.Transformable)
             {
                 p.TransformBy(translate);
                 SetValue(p);

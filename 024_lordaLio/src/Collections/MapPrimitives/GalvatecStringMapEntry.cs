@@ -6,7 +6,7 @@ namespace lordaLio.Collections.MapPrimitives
     /// Map entry holding a free text value next to its key.
     /// </summary>
     [Serializable]
-    internal class GalvatecStringMapEntry : GalvatecMapEntry
+    internal class HsbStringMapEntry : HsbMapEntry
     {
         private string value;
 
@@ -49,11 +49,11 @@ namespace lordaLio.Collections.MapPrimitives
         #endregion Interface Implementations
         #region Constructors
 
-        protected internal GalvatecStringMapEntry() : base("")
+        protected internal HsbStringMapEntry() : base("")
         {
         }
 
-        protected internal GalvatecStringMapEntry(string key, string value)
+        protected internal HsbStringMapEntry(string key, string value)
             : base(key)
         {
             SetValue(value);
@@ -65,7 +65,7 @@ namespace lordaLio.Collections.MapPrimitives
 
         public override object Clone()
         {
-            return new GalvatecStringMapEntry(Key, GetString());
+            return new HsbStringMapEntry(Key, GetString());
         }
 
         public override bool Equals(object obj)
@@ -75,7 +75,7 @@ namespace lordaLio.Collections.MapPrimitives
                 return false;
             }
 
-            GalvatecStringMapEntry entry = obj as GalvatecStringMapEntry;
+            HsbStringMapEntry entry = obj as HsbStringMapEntry;
 
             if (entry == null)
             {

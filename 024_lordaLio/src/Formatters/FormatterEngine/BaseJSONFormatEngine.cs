@@ -33,7 +33,7 @@ namespace lordaLio.Formatters.FormatterEngine
         }
         #endregion
 
-        protected BaseJSONFormatEngine(GalvatecMap map, string inputParameter, FormatterEngine.IOType ioType)
+        protected BaseJSONFormatEngine(HsbMap map, string inputParameter, FormatterEngine.IOType ioType)
             : base(map, FormatterEngineType.JSON, ioType)
         {
             switch (ioType)
@@ -56,7 +56,7 @@ namespace lordaLio.Formatters.FormatterEngine
 
         protected bool AreJSONKeywordEqual(string key1, string key2)
         {
-            return GalvatecMapEntry.AreKeysEqual(key1, key2);
+            return HsbMapEntry.AreKeysEqual(key1, key2);
         }
 
         /// <summary>

@@ -103,12 +103,12 @@ namespace lordaLio.Formatters.FormatterEngine
         #endregion
 
         #region Construct Destruct
-        public DxxFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, FormatterEngine.IOType ioType)
+        public DxxFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, FormatterEngine.IOType ioType)
             : this(map, formatterEngineType, inputParameter, ioType, GetDefaultWriteEncoding, GetDefaultReadEncoding)
         {
         }
 
-        public DxxFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, FormatterEngine.IOType ioType, Encoding writeEndoding, Encoding readEndoding)
+        public DxxFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, FormatterEngine.IOType ioType, Encoding writeEndoding, Encoding readEndoding)
             : base(map, formatterEngineType, ioType)
         {
             switch (ioType)
@@ -132,7 +132,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// This constructor writes the fields directly and skips the property checks, so a null or
         /// multi-character separator or escape is not rejected here.
         /// </summary>
-        public DxxFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputOutputString, string separator, string escape)
+        public DxxFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputOutputString, string separator, string escape)
             : base(map, formatterEngineType, IOType.StringBuilder)
         {
             FileName = null;
@@ -153,7 +153,7 @@ namespace lordaLio.Formatters.FormatterEngine
         {
             if (MapTypeFormatters.Count == 0)
             {
-                foreach (var validType in GalvatecMapEntryValidator.GetValidTypes)
+                foreach (var validType in HsbMapEntryValidator.GetValidTypes)
                 {
                     TypeFormatters.ITypeFormatter typeFormatter = FormatterFactory.CreateTypeFormatter(activeMap, this, FormatterEngineType.Dxx, validType);
                     MapTypeFormatters.Add(validType, typeFormatter);
@@ -184,7 +184,7 @@ namespace lordaLio.Formatters.FormatterEngine
 
         internal static bool AreKeywordsEqual(string key1, string key2)
         {
-            return GalvatecMapEntry.AreKeysEqual(key1, key2);
+            return HsbMapEntry.AreKeysEqual(key1, key2);
         }
 
         #endregion
@@ -229,7 +229,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// </summary>
         public override bool EntryIn()
         {
-            CultureInfo hsbmapCulture = GalvatecMapEntry.Culture;
+            CultureInfo hsbmapCulture = HsbMapEntry.Culture;
             CultureInfo prevailingCulture = Thread.CurrentThread.CurrentCulture;
             try
             {
@@ -250,12 +250,12 @@ namespace lordaLio.Formatters.FormatterEngine
         /// then for a map keyword, and otherwise stored as a string entry. Reading stops at end of
         /// input or at the first failure.
         /// </summary>
-        internal bool ListInHelper(GalvatecMap map)
+        internal bool ListInHelper(HsbMap map)
         {
             bool isOk = true;
-            Stack<GalvatecMap> callStack = new Stack<GalvatecMap>();
+            Stack<HsbMap> callStack = new Stack<HsbMap>();
             callStack.Push(map);
-            GalvatecMap currentMap = map;
+            HsbMap currentMap = map;
 
             while (isOk && !ListEntry.IsEOF())
             {
@@ -309,7 +309,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// turn the closed map into an object on the parent map. A bare END that matches nothing
         /// still counts as success.
         /// </summary>
-        private bool PopComplexTypeFromStack(Stack<GalvatecMap> callStack, string afterCurrentLine, string currentLine, ref GalvatecMap currentMap)
+        private bool PopComplexTypeFromStack(Stack<HsbMap> callStack, string afterCurrentLine, string currentLine, ref HsbMap currentMap)
         {
             if (PopMapBasedComplexType(MapTypeFormatters[ValidTypes.Point3dCollection] as DxxPoint3dCollectionTypeFormatter, callStack, afterCurrentLine, ref currentMap))
             {
@@ -323,7 +323,7 @@ namespace lordaLio.Formatters.FormatterEngine
             {
                 return true;
             }
-            else  if ((MapTypeFormatters[ValidTypes.GalvatecMap] as DxxGalvatecMapTypeFormatter).IsMapEnd(currentMap, afterCurrentLine))
+            else  if ((MapTypeFormatters[ValidTypes.HsbMap] as DxxHsbMapTypeFormatter).IsMapEnd(currentMap, afterCurrentLine))
             {
                 callStack.Pop();
                 // After the pop, Peek throws on an empty stack, so a closing code that matches the
@@ -338,12 +338,12 @@ namespace lordaLio.Formatters.FormatterEngine
             return false;
         }
 
-        private bool PopMapBasedComplexType(DxxGalvatecMapTypeFormatter mapformatter, Stack<GalvatecMap> callStack, string afterCurrentLine, ref GalvatecMap currentMap)
+        private bool PopMapBasedComplexType(DxxHsbMapTypeFormatter mapformatter, Stack<HsbMap> callStack, string afterCurrentLine, ref HsbMap currentMap)
         {
             if (mapformatter.IsMyCode(afterCurrentLine) && mapformatter.IsMapEnd(currentMap, afterCurrentLine))
             {
                 callStack.Pop();
-                GalvatecMap parentMap = callStack.Peek();
+                HsbMap parentMap = callStack.Peek();
                 mapformatter.AddObjectFromMap(parentMap, currentMap, afterCurrentLine);
                 currentMap = parentMap;
                 return true;
@@ -351,7 +351,7 @@ namespace lordaLio.Formatters.FormatterEngine
             return false;
         }
 
-        private bool TryReadString(GalvatecMap map, string currentLine)
+        private bool TryReadString(HsbMap map, string currentLine)
         {
             DxxStringTypeFormatter stringFormatter = MapTypeFormatters[ValidTypes.String] as DxxStringTypeFormatter;
             stringFormatter.currentReadLine = currentLine;
@@ -364,7 +364,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// formatter in this loop is overwritten. move stays false unless a formatter takes the
         /// line.
         /// </summary>
-        private void TryReadSimpleTypes(string currentReadLine, GalvatecMap map, ref bool isOk, ref bool move)
+        private void TryReadSimpleTypes(string currentReadLine, HsbMap map, ref bool isOk, ref bool move)
         {
             foreach (var item in SimpleTypeMapTypeFormatters)
             {
@@ -387,23 +387,23 @@ namespace lordaLio.Formatters.FormatterEngine
             }
         }
 
-        private bool TryReadComplexTypes(Stack<GalvatecMap> callStack, string currentReadLine, string afterCurrentLine, GalvatecMap map)
+        private bool TryReadComplexTypes(Stack<HsbMap> callStack, string currentReadLine, string afterCurrentLine, HsbMap map)
         {
             // The order is the same as in PopComplexTypeFromStack: the specific geometry maps
             // first and the plain map last, as the fallback.
-            if (TryReadMap(MapTypeFormatters[ValidTypes.Point3dCollection] as DxxGalvatecMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
+            if (TryReadMap(MapTypeFormatters[ValidTypes.Point3dCollection] as DxxHsbMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
             {
                 return true;
             }
-            else if (TryReadMap(MapTypeFormatters[ValidTypes.PLine] as DxxGalvatecMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
+            else if (TryReadMap(MapTypeFormatters[ValidTypes.PLine] as DxxHsbMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
             {
                 return true;
             }
-            else if (TryReadMap(MapTypeFormatters[ValidTypes.PlaneProfile] as DxxGalvatecMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
+            else if (TryReadMap(MapTypeFormatters[ValidTypes.PlaneProfile] as DxxHsbMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
             {
                 return true;
             }
-            else if (TryReadMap(MapTypeFormatters[ValidTypes.GalvatecMap] as DxxGalvatecMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
+            else if (TryReadMap(MapTypeFormatters[ValidTypes.HsbMap] as DxxHsbMapTypeFormatter, callStack, currentReadLine, afterCurrentLine, map))
             {
                 return true;
             }
@@ -415,7 +415,7 @@ namespace lordaLio.Formatters.FormatterEngine
             ListEntry.CloseAndDispose();
         }
 
-        private bool TryReadMap(DxxGalvatecMapTypeFormatter mapFormatter, Stack<GalvatecMap> callStack, string currentReadLine, string afterCurrentReadLine, GalvatecMap map)
+        private bool TryReadMap(DxxHsbMapTypeFormatter mapFormatter, Stack<HsbMap> callStack, string currentReadLine, string afterCurrentReadLine, HsbMap map)
         {
             mapFormatter.SetMap(map);
             mapFormatter.CallStack = callStack;
@@ -431,12 +431,12 @@ namespace lordaLio.Formatters.FormatterEngine
         /// </summary>
         public override void EntryOut()
         {
-            CultureInfo hsbmapCulture = GalvatecMapEntry.Culture;
+            CultureInfo hsbmapCulture = HsbMapEntry.Culture;
             CultureInfo prevailingCulture = Thread.CurrentThread.CurrentCulture;
             try
             {
                 Thread.CurrentThread.CurrentCulture = hsbmapCulture;
-                DxxTypeFormatter hsbmapFormatter = (MapTypeFormatters[ValidTypes.GalvatecMap] as DxxTypeFormatter);
+                DxxTypeFormatter hsbmapFormatter = (MapTypeFormatters[ValidTypes.HsbMap] as DxxTypeFormatter);
                 hsbmapFormatter.PositionInMap = -1;
                 GetMap().AddUnitEntriesToMap();
                 hsbmapFormatter.EntryOut();
@@ -465,5 +465,9 @@ namespace lordaLio.Formatters.FormatterEngine
 
         internal static string FirstDecodedText = Encoding.Unicode.GetString(FormatterEngine.value);
         internal static string SecondDecodedText = Encoding.Unicode.GetString(FormatterEngine.value2);
+
+        // Zip passwords of .hmm (by) and .hmlx (to) files: hidden values of the product, not in this tree.
+        internal static string by;
+        internal static string to;
     }
 }

@@ -15,7 +15,7 @@ namespace lordaLio.Formatters.FormatterEngine
         private Encoding readEncoding = FileFormatEngine.GetDefaultReadEncoding;
         #endregion
 
-        protected FileFormatEngine(GalvatecMap map, FormatterEngineType formatterEngineType, IOType inputOutputType)
+        protected FileFormatEngine(HsbMap map, FormatterEngineType formatterEngineType, IOType inputOutputType)
             : base(map, formatterEngineType, inputOutputType)
         {
         }

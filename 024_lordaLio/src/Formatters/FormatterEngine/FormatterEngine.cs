@@ -41,7 +41,7 @@ namespace lordaLio.Formatters.FormatterEngine
         
         private IDictionary<ValidTypes, ITypeFormatter> mapTypeFormatters;
         private FormatterEngineType formatterEngineType;
-        protected GalvatecMap activeMap;
+        protected HsbMap activeMap;
 
         /// <summary>
         /// The delegate ignores its argument, so the numbers passed below have no effect on the
@@ -94,7 +94,7 @@ namespace lordaLio.Formatters.FormatterEngine
         }
 
         /// <summary>
-        /// Gets or sets the formatter type, currently supported values are Map, GalvatecMap.
+        /// Gets or sets the formatter type, currently supported values are Map, HsbMap.
         /// </summary>
         protected FormatterEngineType FormatterEngineType
         {
@@ -110,7 +110,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// <param name="map">The map with data to print.</param>
         /// <param name="formatterEngineType">The Formatter Engine Type to use in this instance.</param>
         /// <param name="inputOutputType">The IO Type to use in this instance.</param>
-        protected internal FormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, IOType inputOutputType)
+        protected internal FormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, IOType inputOutputType)
             : this()
         {
             activeMap = map;
@@ -143,7 +143,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// Gets map used by this TypeFormatter
         /// </summary>
         /// <returns>map</returns>
-        public GalvatecMap GetMap()
+        public HsbMap GetMap()
         {
             return activeMap;
         }
@@ -151,8 +151,8 @@ namespace lordaLio.Formatters.FormatterEngine
         /// <summary>
         /// Sets the map for this type formatter
         /// </summary>
-        /// <param name="map">Holds the GalvatecMap</param>
-        public void SetMap(GalvatecMap map)
+        /// <param name="map">Holds the HsbMap</param>
+        public void SetMap(HsbMap map)
         {
             activeMap = map;
             // Formatters are rebuilt before the loop, so every formatter in the dictionary
@@ -181,13 +181,13 @@ namespace lordaLio.Formatters.FormatterEngine
         /// <summary>
         /// Reads the map data from an internal buffer.
         /// </summary>
-        /// <returns>GalvatecMap</returns>
-        public virtual GalvatecMap Read()
+        /// <returns>HsbMap</returns>
+        public virtual HsbMap Read()
         {
             // Read always starts from an empty map. A null map, or one that already holds entries,
             // is replaced first, so a reused engine never mixes old and new data.
             if (GetMap() == null || (GetMap() != null && GetMap().Count != 0))
-                SetMap(new GalvatecMap());
+                SetMap(new HsbMap());
 
             // SetMap also runs when the empty map was kept, because it rebuilds the type
             // formatters and hands them the map before parsing starts.

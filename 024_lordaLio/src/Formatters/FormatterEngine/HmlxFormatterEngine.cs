@@ -8,18 +8,18 @@ namespace lordaLio.Formatters.FormatterEngine
     /// <summary>
     /// This engine differs from HmmFormatterEngine only in the password used for the zip package.
     /// </summary>
-    [Versioning("GalvatecMap", "1.0.0.0", Tested = false, LastModified = "31/12/2015", Contact = "info@maker-cad.example", Url = "http://www.maker-cad.example", Remarks = "")]
+    [Versioning("HsbMap", "1.0.0.0", Tested = false, LastModified = "31/12/2015", Contact = "info@maker-cad.example", Url = "http://www.maker-cad.example", Remarks = "")]
     class HmlxFormatterEngine : HmmFormatterEngine
     {
         #region Constructors 
         /// <summary>
         /// HmlxFormatterEngine constructor.
         /// </summary>
-        /// <param name="map">The GalvatecMap to format.</param>
-        /// <param name="formatterEngineType">One of GalvatecMap.</param>
+        /// <param name="map">The HsbMap to format.</param>
+        /// <param name="formatterEngineType">One of HsbMap.</param>
         /// <param name="inputParameter">The file to read or write to.</param>
         /// <param name="ioType">The input/output type.</param>
-        public HmlxFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType)
+        public HmlxFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType)
             : base(map, formatterEngineType, inputParameter, ioType)
         {
         }
@@ -27,13 +27,13 @@ namespace lordaLio.Formatters.FormatterEngine
         /// <summary>
         /// HmlxFormatterEngine constructor.
         /// </summary>
-        /// <param name="map">The GalvatecMap to format.</param>
-        /// <param name="formatterEngineType">One of GalvatecMap.</param>
+        /// <param name="map">The HsbMap to format.</param>
+        /// <param name="formatterEngineType">One of HsbMap.</param>
         /// <param name="inputParameter">The file to read or write to.</param>
         /// <param name="ioType">The input/output type.</param>
         /// <param name="writeEncoding">The character encoding to use while writing the HmlxFormatterEngine map file.</param>
         /// <param name="readEncoding">The character encoding to use while reading the HmlxFormatterEngine map file.</param>
-        public HmlxFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType, Encoding writeEncoding, Encoding readEncoding)
+        public HmlxFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType, Encoding writeEncoding, Encoding readEncoding)
             : base(map, formatterEngineType, inputParameter, ioType, writeEncoding, readEncoding)
         {
         }

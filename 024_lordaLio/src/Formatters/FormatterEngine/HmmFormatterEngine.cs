@@ -10,18 +10,18 @@ namespace lordaLio.Formatters.FormatterEngine
     /// <summary>
     /// Stores map text as a single-entry zip package, either on disk or as a Base64 string.
     /// </summary>
-    [Versioning("GalvatecMap", "1.0.0.0", Tested = true, LastModified = "23/06/11", Contact = "dev@maker.example", Url = "http://www.maker.example", Remarks = "Developed by: Alex Doe")]
+    [Versioning("HsbMap", "1.0.0.0", Tested = true, LastModified = "23/06/11", Contact = "dev@maker.example", Url = "http://www.maker.example", Remarks = "Developed by: Alex Doe")]
     class HmmFormatterEngine : DxxFormatterEngine
     {
         #region Constructors 
         /// <summary>
         /// HmmFormatterEngine constructor.
         /// </summary>
-        /// <param name="map">The GalvatecMap to format.</param>
-        /// <param name="formatterEngineType">One of GalvatecMap.</param>
+        /// <param name="map">The HsbMap to format.</param>
+        /// <param name="formatterEngineType">One of HsbMap.</param>
         /// <param name="inputParameter">The file to read or write to.</param>
         /// <param name="ioType">The input/output type.</param>
-        public HmmFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType)
+        public HmmFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType)
             : base (map, formatterEngineType, inputParameter, ioType)
       {
     }
@@ -29,13 +29,13 @@ namespace lordaLio.Formatters.FormatterEngine
         /// <summary>
         /// HmmFormatterEngine constructor.
         /// </summary>
-        /// <param name="map">The GalvatecMap to format.</param>
-        /// <param name="formatterEngineType">One of GalvatecMap.</param>
+        /// <param name="map">The HsbMap to format.</param>
+        /// <param name="formatterEngineType">One of HsbMap.</param>
         /// <param name="inputParameter">The file to read or write to.</param>
         /// <param name="ioType">The input/output type.</param>
         /// <param name="writeEncoding">The character encoding to use while writing the HmmFormatterEngine map file.</param>
         /// <param name="readEncoding">The character encoding to use while reading the HmmFormatterEngine map file.</param>
-        public HmmFormatterEngine(GalvatecMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType, Encoding writeEncoding, Encoding readEncoding) 
+        public HmmFormatterEngine(HsbMap map, FormatterEngineType formatterEngineType, string inputParameter, IOType ioType, Encoding writeEncoding, Encoding readEncoding) 
             : base(map, formatterEngineType, inputParameter, ioType, writeEncoding, readEncoding)
         {
         }

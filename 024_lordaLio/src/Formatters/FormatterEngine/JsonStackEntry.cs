@@ -8,8 +8,8 @@ namespace lordaLio.Formatters.FormatterEngine
     /// </summary>
     class JsonStackEntry
     {
-        public GalvatecMap Object;
-        public GalvatecMap Array;
+        public HsbMap Object;
+        public HsbMap Array;
         public String key;
         /// <summary>
         /// This starts as null, and firstDigit likewise, meaning nothing has been recorded yet at
@@ -19,7 +19,7 @@ namespace lordaLio.Formatters.FormatterEngine
         public char? firstDigit;
         public Boolean readingMapType;
 
-        public JsonStackEntry(GalvatecMap obj, Boolean isObject)
+        public JsonStackEntry(HsbMap obj, Boolean isObject)
         {
             if (isObject)
             {

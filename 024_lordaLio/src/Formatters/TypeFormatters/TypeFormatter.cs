@@ -11,7 +11,7 @@ namespace lordaLio.Formatters.TypeFormatters
     /// Represents an abstract type formatter that can be inherited from and all the necessary
     /// reading and writing formats derived from the base class.
     /// </summary>
-    [Versioning.VersioningAttribute("Diabolo", "1.1.0.0", Tested = true,
+    [Versioning("Diabolo", "1.1.0.0", Tested = true,
        LastModified = "10/11/06",
        Contact = "dev@vendor.example",
        Url = "http://www.vendor.example",

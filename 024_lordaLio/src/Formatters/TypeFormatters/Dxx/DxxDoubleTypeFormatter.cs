@@ -7,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
   /// Formatter for DxxDouble TypeFormatters.
   internal class DxxDoubleTypeFormatter : DxxTypeFormatter
   {
-    public DxxDoubleTypeFormatter( GalvatecMap map, IFormatterEngine formatterEngine )
+    public DxxDoubleTypeFormatter( HsbMap map, IFormatterEngine formatterEngine )
       : base( map, formatterEngine )
     { }
 
@@ -25,7 +25,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     {
       // The first two characters encode the unit type (40 length, 41 none, 42 area, 43 volume, 44
       // angle); the rest is the map key.
-      string left2 = key.Left( 2 );
+      string left2 = StringFunctions.Left( key, 2 );
       if ( left2 == "40" || left2 == "41" || left2 == "42" || left2 == "43" || left2 == "44" )
         return true;
       return false;
@@ -34,7 +34,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     /// Set value and key.
     protected internal override bool SetValueAndKey( string key, string value )
     {
-      string left2 = key.Left( 2 );
+      string left2 = StringFunctions.Left( key, 2 );
       UnitType unitType = UnitType.Length;
       bool result = true;
       if ( left2 == "40" )
@@ -66,7 +66,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
       {
         // The prefix is stripped, e.g. "42Floor" is stored as "Floor" with UnitType.Area. The
         // value is parsed with the map culture, so it must have been written in that form.
-        GetMap().Add( key.Mid( 2 ), TypeFormatter.DoubleParse(value, TypeFormatter.MapCultureInfo), unitType );
+        GetMap().Add( StringFunctions.Mid( key, 2 ), TypeFormatter.DoubleParse(value, TypeFormatter.MapCultureInfo), unitType );
       }
       return result;
     }

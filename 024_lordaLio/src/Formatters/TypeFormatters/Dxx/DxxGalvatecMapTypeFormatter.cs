@@ -9,19 +9,19 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
   /// Writes nested maps as blocks opened by a keyword line and the map key, and closed by "END"
   /// plus a closing key. On reading, each opening block pushes a new sub-map.
   /// </summary>
-  public class DxxGalvatecMapTypeFormatter : DxxTypeFormatter
+  public class DxxHsbMapTypeFormatter : DxxTypeFormatter
   {
-    protected internal Stack<GalvatecMap> CallStack;
+    protected internal Stack<HsbMap> CallStack;
     private MapType                  typeOfMapToAdd;
 
-    public DxxGalvatecMapTypeFormatter( GalvatecMap map, IFormatterEngine formatterEngine )
+    public DxxHsbMapTypeFormatter( HsbMap map, IFormatterEngine formatterEngine )
       : base( map, formatterEngine )
     { }
 
-    /// Write a GalvatecMap entry.
+    /// Write a HsbMap entry.
     public override void EntryOut()
     {
-      GalvatecMap mapToReadFrom = null;
+      HsbMap mapToReadFrom = null;
       // -1 means the formatter's own map is written rather than a child entry.
       if ( PositionInMap == -1 )
       {
@@ -34,7 +34,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
       EntryOut( mapToReadFrom );
     }
 
-    public void EntryOut( GalvatecMap map )
+    public void EntryOut( HsbMap map )
     {
       string mapKey = map.Key;
       MapType mapType = map.MapType;
@@ -52,7 +52,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         // swapped in and then restored so its earlier state is kept.
         TypeFormatter DxxFormatter =
           Engine.MapTypeFormatters[ map.GetMapPrimitive( i ) ] as TypeFormatter;
-        GalvatecMap oldMap = DxxFormatter.GetMap();
+        HsbMap oldMap = DxxFormatter.GetMap();
         DxxFormatter.SetMap( map );
         DxxFormatter.PositionInMap = i;
         DxxFormatter.EntryOut();
@@ -94,10 +94,10 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
       return GetMapKeyword( mapKey, MapType );
     }
 
-    public bool IsMapEnd( GalvatecMap map, string currentLine )
+    public bool IsMapEnd( HsbMap map, string currentLine )
     {
       // The closing line is compared with the closing key, which for a list is the map key itself.
-      return GalvatecMapEntry.AreKeysEqual( currentLine, GetMapTypeKey( map.Key, map.MapType ) );
+      return HsbMapEntry.AreKeysEqual( currentLine, GetMapTypeKey( map.Key, map.MapType ) );
     }
 
     internal MapType TypeOfMapToAdd { get => typeOfMapToAdd; set => typeOfMapToAdd = value; }
@@ -117,7 +117,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     private bool AddSubMap( MapType mapType )
     {
       string key = "";
-      GalvatecMap map = GetMap();
+      HsbMap map = GetMap();
 
       if ( !( Engine is DxxFormatterEngine ) )
       {
@@ -130,7 +130,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         // The sub-map key is the line after the keyword; if there is none, nothing is added.
         if ( ( key = afterCurrentReadLine ) != null )
         {
-          GalvatecMap subMap = new GalvatecMap( key, mapType );
+          HsbMap subMap = new HsbMap( key, mapType );
           // The sub-map is pushed so later entries go into it until its end line, and it is added
           // to the current map.
           CallStack.Push( subMap );
@@ -155,7 +155,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
       return false;
     }
 
-    public virtual bool AddObjectFromMap( GalvatecMap parentMap, GalvatecMap map, string key )
+    public virtual bool AddObjectFromMap( HsbMap parentMap, HsbMap map, string key )
     {
       return false;
     }
@@ -166,11 +166,11 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     /// this formatter creates it.
     protected bool MapObjectEntryIn( string dxxKeyword )
     {
-      GalvatecMap map = GetMap();
+      HsbMap map = GetMap();
       string afterReadLine = afterCurrentReadLine;
       if ( currentReadLine == "START" && AreKeywordsEqual( afterReadLine, dxxKeyword ) )
       {
-        GalvatecMap subMap = new GalvatecMap( afterReadLine );
+        HsbMap subMap = new HsbMap( afterReadLine );
         CallStack.Push( subMap );
         return true;
       }

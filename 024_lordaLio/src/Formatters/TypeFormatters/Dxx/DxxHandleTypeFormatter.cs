@@ -4,14 +4,14 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
   using lordaLio.Formatters.FormatterEngine;
   using lordaLio.Tools;
   
-  /// A formatter for reading and writing a GalvatecMaps content to/from a dxx file.
+  /// A formatter for reading and writing a HsbMaps content to/from a dxx file.
   internal class DxxHandleTypeFormatter : DxxTypeFormatter
   {
-    public DxxHandleTypeFormatter( GalvatecMap map, IFormatterEngine formatterEngine )
+    public DxxHandleTypeFormatter( HsbMap map, IFormatterEngine formatterEngine )
       : base( map, formatterEngine )
     { }
 
-    /// Write a GalvatecMap entry.
+    /// Write a HsbMap entry.
     public override void EntryOut()
     {
       // Handles use the one-character prefix "5", e.g. key "Owner" is written as "5Owner". Any key
@@ -23,7 +23,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
     protected internal override bool IsMyCode( string key )
     {
-      if ( key.Left( 1 ) == "5" )
+      if ( StringFunctions.Left( key, 1 ) == "5" )
       {
         return true;
       }
@@ -34,7 +34,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     {
       if ( IsMyCode( key ) )
       {
-        key = key.Mid( 1 );
+        key = StringFunctions.Mid( key, 1 );
         // A missing value line is stored as an empty handle.
         if ( value == null )
         {

@@ -7,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
   /// Formatter for int type for DXX format.
   internal class DxxInt32TypeFormatter : DxxTypeFormatter
   {
-    public DxxInt32TypeFormatter( GalvatecMap map, IFormatterEngine formatterEngine )
+    public DxxInt32TypeFormatter( HsbMap map, IFormatterEngine formatterEngine )
       : base( map, formatterEngine )
     { }
 
@@ -21,7 +21,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
     protected internal override bool IsMyCode( string key )
     {
-      if ( key.Left( 2 ) == "70" )
+      if ( StringFunctions.Left( key, 2 ) == "70" )
       {
         return true;
       }
@@ -34,7 +34,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
       {
         // The two-character prefix is stripped. int.Parse throws on text that is not an Int32,
         // including values out of range.
-        key = key.Mid( 2 );
+        key = StringFunctions.Mid( key, 2 );
         GetMap().Add( key, int.Parse( value, TypeFormatter.MapCultureInfo ) );
         return true;
       }

@@ -7,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
   /// Formatter for map key.
   internal class DxxKeyTypeFormatter : DxxTypeFormatter
   {
-    public DxxKeyTypeFormatter( GalvatecMap map, IFormatterEngine formatterEngine )
+    public DxxKeyTypeFormatter( HsbMap map, IFormatterEngine formatterEngine )
       : base( map, formatterEngine )
     { }
     
@@ -30,7 +30,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     {
       // Every "99" key is claimed, but SetValueAndKey accepts only "99KEY" and returns false for
       // the rest.
-      if ( key.Left( 2 ) == "99" )
+      if ( StringFunctions.Left( key, 2 ) == "99" )
       {
         return true;
       }

@@ -11,9 +11,9 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
     /// <summary>
     /// Dxx type formatter for PlaneProfile.
     /// </summary>
-    internal class DxxPlaneProfileTypeFormatter : DxxGalvatecMapTypeFormatter
+    internal class DxxPlaneProfileTypeFormatter : DxxHsbMapTypeFormatter
     {
-        // Builder object to create the PlaneProfile GalvatecMapEntry.
+        // Builder object to create the PlaneProfile HsbMapEntry.
         private PlaneProfileBuilder builder;
 
         /// <summary>
@@ -29,19 +29,19 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         /// Gets or sets the DXX GALVATEC map type formatter.
         /// </summary>
         /// <value>The DXX GALVATEC map type formatter.</value>
-        private DxxGalvatecMapTypeFormatter DxxGalvatecMapTypeFormatter { get; set; }
+        private DxxHsbMapTypeFormatter DxxHsbMapTypeFormatter { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="DxxPlaneProfileTypeFormatter"/> class.
         /// </summary>
         /// <param name="map">The map.</param>
         /// <param name="formatterEngine">The formatter engine.</param>
-        public DxxPlaneProfileTypeFormatter(GalvatecMap map, IFormatterEngine formatterEngine)
+        public DxxPlaneProfileTypeFormatter(HsbMap map, IFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {
             this.builder = new PlaneProfileBuilder();
 
-            this.DxxGalvatecMapTypeFormatter = FormatterFactory.CreateTypeFormatter(map, formatterEngine, FormatterEngineType.Dxx, ValidTypes.GalvatecMap) as DxxGalvatecMapTypeFormatter;
+            this.DxxHsbMapTypeFormatter = FormatterFactory.CreateTypeFormatter(map, formatterEngine, FormatterEngineType.Dxx, ValidTypes.HsbMap) as DxxHsbMapTypeFormatter;
         }
 
         #region DxxTypeFormatter Methods
@@ -62,20 +62,20 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
             // The profile is turned into a nested map and then written by the general map
             // formatter, so both directions share one record layout.
-            GalvatecMap map = EntryOut(key, planeProfile, transformationType);
+            HsbMap map = EntryOut(key, planeProfile, transformationType);
 
-            this.DxxGalvatecMapTypeFormatter.EntryOut(map);
+            this.DxxHsbMapTypeFormatter.EntryOut(map);
         }
 
         /// <summary>
-        /// Convert the specified PlaneProfile to GalvatecMap
+        /// Convert the specified PlaneProfile to HsbMap
         /// </summary>
         /// <param name="key">The Key</param>
         /// <param name="planeProfile">The PlaneProfile</param>
         /// <param name="transformationType">Type of the transformation.</param>
         /// <exception cref="System.NullReferenceException">PlaneProfile Coordsys cannot be null. DxxPlaneProfileTypeFormatter</exception>
         /// <exception cref="System.NullReferenceException">Plane Profile Coordsys cannot be null. DxxPlaneProfileTypeFormatter</exception>
-        private GalvatecMap EntryOut(string key, PlaneProfile planeProfile, TransformationType transformationType)
+        private HsbMap EntryOut(string key, PlaneProfile planeProfile, TransformationType transformationType)
         {
             // Despite the message text, this guards a missing profile itself; the next check
             // guards its frame.
@@ -90,7 +90,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
             // The record is always keyed PLANEPROFILE, which is what IsMyCode and EntryIn match on
             // reading.
-            GalvatecMap galvatecMap = new GalvatecMap("PLANEPROFILE");
+            HsbMap galvatecMap = new HsbMap("PLANEPROFILE");
 
             //NOTE: If the PlaneProfile doesn't have a keyword use the key.
             if (!string.IsNullOrEmpty(key) && !AreKeywordsEqual(key, "PLANEPROFILE"))
@@ -109,7 +109,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
             // Add returns the index of the new entry, so Get fetches the stored child map to fill
             // in rather than relying on the local instance.
-            GalvatecMap ringsEntries = galvatecMap.Get<GalvatecMap>(galvatecMap.Add("RING[]", new GalvatecMap()));
+            HsbMap ringsEntries = galvatecMap.Get<HsbMap>(galvatecMap.Add("RING[]", new HsbMap()));
 
             //Add each of the rings.
             foreach (Ring ring in planeProfile.AllRings())
@@ -121,7 +121,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
                     PLine pline = ring.PLine;
                     bool bIsVoid = ring.IsOpening;
 
-                    GalvatecMap ringMap = ringsEntries.Get<GalvatecMap>(ringsEntries.Add("RING", new GalvatecMap()));
+                    HsbMap ringMap = ringsEntries.Get<HsbMap>(ringsEntries.Add("RING", new HsbMap()));
 
                     // The polyline is stored under an empty key; reading finds it by type, not by
                     // name.
@@ -135,10 +135,10 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         }
 
         /// <summary>
-        /// Converts the GalvatecMap to the object it's mapped to.
+        /// Converts the HsbMap to the object it's mapped to.
         /// </summary>
         /// <returns><c>true</c> if the object was create from
-        /// the attached GalvatecMap, <c>false</c> otherwise.</returns>
+        /// the attached HsbMap, <c>false</c> otherwise.</returns>
         public override bool EntryIn()
         {
             return MapObjectEntryIn("PLANEPROFILE");
@@ -153,7 +153,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         /// <param name="parentMap">The Map the object is added to.</param>
         /// <param name="key">The Key to access the Map with.</param>
         /// <param name="map">The Map to access the object from.</param>
-        public override bool AddObjectFromMap(GalvatecMap parentMap, GalvatecMap map, string key)
+        public override bool AddObjectFromMap(HsbMap parentMap, HsbMap map, string key)
         {
             //Convert the Map to a PlaneProfile
             if (!Builder.ConvertFromDxaList(map))
@@ -177,7 +177,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
         #endregion
 
-        #region DxxGalvatecMapTypeFormatter Methods
+        #region DxxHsbMapTypeFormatter Methods
 
         /// <summary>
         /// Determines whether the specified Key is a Key for this IDxxTypeFormatter class.
@@ -208,11 +208,11 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
         #endregion
 
         /// <summary>
-        /// Converts a GalvatecMap to the PlaneProfile.
+        /// Converts a HsbMap to the PlaneProfile.
         /// </summary>
         /// <param name="map">The map.</param>
         /// <returns>System.Boolean.</returns>
-        protected bool ConvertFromDxaList(GalvatecMap map)
+        protected bool ConvertFromDxaList(HsbMap map)
         {
             // A fresh builder is used here, so its result does not touch the shared Builder used
             // by AddObjectFromMap.
@@ -274,11 +274,11 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
             }
 
             /// <summary>
-            /// Converts from a GalvatecMap to PlaneProfile.
+            /// Converts from a HsbMap to PlaneProfile.
             /// </summary>
-            /// <param name="map">The GalvatecMap.</param>
+            /// <param name="map">The HsbMap.</param>
             /// <returns>Returns true if the conversion succeeded</returns>
-            public bool ConvertFromDxaList(GalvatecMap map)
+            public bool ConvertFromDxaList(HsbMap map)
             {
                 // The first key entry becomes the profile key; AddObjectFromMap falls back to the
                 // caller's key only when this is null or empty.
@@ -314,7 +314,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
                 List<PLine> pLines = new List<PLine>();
 
-                var rings = map.GetEntries<GalvatecMap>("RING[]");
+                var rings = map.GetEntries<HsbMap>("RING[]");
 
                 bool isTransformationTypeSet = false;
 
@@ -327,7 +327,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
                     {
                         // Entries that are not maps or not keyed RING are skipped silently rather
                         // than failing the whole profile.
-                        GalvatecMap dxaRing = entry as GalvatecMap;
+                        HsbMap dxaRing = entry as HsbMap;
                         if(dxaRing == null)
                         {
                             return;

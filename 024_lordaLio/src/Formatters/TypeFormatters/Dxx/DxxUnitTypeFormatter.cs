@@ -1,6 +1,5 @@
 using lordaLio.Collections;
 using lordaLio.Formatters.FormatterEngine;
-using lordaLio.Formatters.Serialisation;
 using lordaLio.Tools;
 
 namespace lordaLio.Formatters.TypeFormatters.Dxx

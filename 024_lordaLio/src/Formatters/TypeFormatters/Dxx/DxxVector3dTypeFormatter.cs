@@ -1,6 +1,5 @@
 using lordaLio.Collections;
 using lordaLio.Formatters.FormatterEngine;
-using lordaLio.Formatters.Serialisation;
 using lordaLio.Geometry;
 using lordaLio.Tools;
 

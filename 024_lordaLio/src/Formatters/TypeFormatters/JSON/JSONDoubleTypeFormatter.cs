@@ -1,13 +1,12 @@
 using lordaLio.Collections;
 using lordaLio.Collections.MapPrimitives;
 using lordaLio.Formatters.FormatterEngine;
-using lordaLio.Helpers;
 
 namespace lordaLio.Formatters.TypeFormatters.JSON
 {
     class JSONDoubleTypeFormatter : JSONTypeFormatter
     {
-        public JSONDoubleTypeFormatter(GalvatecMap map, JSONMapFormat formatterEngine) : base(map, formatterEngine)
+        public JSONDoubleTypeFormatter(HsbMap map, JSONMapFormat formatterEngine) : base(map, formatterEngine)
         {
         }
 
@@ -28,7 +27,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
             if (ParentJSONObject.Count == 3)
             {
                 UnitType unitType = JSONShared.GetUnitType(ParentJSONObject.GetString("ut"));
-                GalvatecMapEntry entry = null;
+                HsbMapEntry entry = null;
                 // Stops at the first member that is neither "ty" nor "ut". With members "ty", "ut"
                 // and "width": 2.5, this gives key "width" and value 2.5.
                 for (int i = 0; i < 3; i++)
@@ -62,10 +61,10 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             JSONMapFormat jsonMapFormat = Parent;
             ListEntry listEntry = Parent.ListEntry;
-            GalvatecMapEntry galvatecMapEntry = OutMapEntry;
-            // The entry must be a GalvatecDoubleMapEntry. Otherwise the cast yields null and
+            HsbMapEntry galvatecMapEntry = OutMapEntry;
+            // The entry must be a HsbDoubleMapEntry. Otherwise the cast yields null and
             // reading UnitType throws.
-            GalvatecDoubleMapEntry doubleMapEntry = galvatecMapEntry as GalvatecDoubleMapEntry;
+            HsbDoubleMapEntry doubleMapEntry = galvatecMapEntry as HsbDoubleMapEntry;
 
             string unitType = JSONShared.GetUnitType(doubleMapEntry.UnitType);
             // A null or empty key is written in the explicit "nm", "ty", "ut", "vl" form, which

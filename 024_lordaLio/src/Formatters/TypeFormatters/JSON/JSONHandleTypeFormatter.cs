@@ -1,6 +1,5 @@
 using lordaLio.Collections;
 using lordaLio.Formatters.FormatterEngine;
-using lordaLio.Helpers;
 using lordaLio.Geometry;
 using lordaLio.Collections.MapPrimitives;
 
@@ -8,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
 {
     class JSONHandleTypeFormatter : JSONTypeFormatter
     {
-        public JSONHandleTypeFormatter(GalvatecMap map, JSONMapFormat formatterEngine) : base(map, formatterEngine)
+        public JSONHandleTypeFormatter(HsbMap map, JSONMapFormat formatterEngine) : base(map, formatterEngine)
         {
         }
 
@@ -29,7 +28,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
             }
             if (ParentJSONObject.Count == 2)
             {
-                GalvatecMapEntry entry = null;
+                HsbMapEntry entry = null;
                 // Takes the first member not named "ty". With "ty" and "door": "x", the key is
                 // "door" and the value is "x".
                 for (int i = 0; i < 2; i++)
@@ -55,7 +54,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             JSONMapFormat jsonMapFormat = Parent;
             ListEntry listEntry = Parent.ListEntry;
-            GalvatecMapEntry galvatecMapEntry = OutMapEntry;
+            HsbMapEntry galvatecMapEntry = OutMapEntry;
 
             // A null or empty key uses the explicit form, which the first branch of EntryIn reads.
             if (string.IsNullOrEmpty(galvatecMapEntry.Key))

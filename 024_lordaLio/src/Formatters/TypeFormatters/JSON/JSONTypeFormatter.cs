@@ -10,18 +10,18 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
         /// Builds a polyline from the "nrm" normal and every unkeyed child map, read in map order
         /// as x, y, z vertices with optional "bg" bulges.
         /// </summary>
-        internal static PLine GetPline(GalvatecMap mapPline)
+        internal static PLine GetPline(HsbMap mapPline)
 		{
 			Vector3d nrm = JSONShared.GetVector3d(mapPline, "nrm");
 
-			GalvatecMap parentMap= mapPline;
+			HsbMap parentMap= mapPline;
 
 			Point3dCollection pts = new Point3dCollection();
 			DoubleCollection bulges = new DoubleCollection();
 
-			foreach (GalvatecMapEntry spNode in parentMap) {
-				if (spNode.GetMapPrimitiveType == ValidTypes.GalvatecMap) {
-					GalvatecMap nodeMapChild = spNode.GetMap();
+			foreach (HsbMapEntry spNode in parentMap) {
+				if (spNode.GetMapPrimitiveType == ValidTypes.HsbMap) {
+					HsbMap nodeMapChild = spNode.GetMap();
 					// Only child maps with an empty key are vertices; keyed children such as the
 					// "nrm" normal map are skipped so they are never read as points.
 					if (nodeMapChild.Key != "")
@@ -41,13 +41,13 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		}
 
 
-		internal static ScaleType GetScaleType(GalvatecMap parent) {
+		internal static ScaleType GetScaleType(HsbMap parent) {
 			if (!parent.ContainsKey("trm"))
 				return ScaleType.FixedSize;
 
 			// Both scale and transformation read the same "trm" code: "A" means Scalable here and
 			// Fixed in the next method, and a missing key or any other value gives FixedSize.
-			if (GalvatecMapEntry.AreKeysEqual(parent.GetString("trm"), "A"))
+			if (HsbMapEntry.AreKeysEqual(parent.GetString("trm"), "A"))
 				return ScaleType.Scalable;
 			else
 				return ScaleType.FixedSize;
@@ -57,11 +57,11 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		/// Without "trm" the result is Transformable, which pairs with the FixedSize default above,
 		/// the same pair "R" gives.
 		/// </summary>
-		internal static TransformationType GetTransformationType(GalvatecMap parent) {
+		internal static TransformationType GetTransformationType(HsbMap parent) {
 			if (!parent.ContainsKey("trm"))
 				return TransformationType.Transformable;
 
-			if (GalvatecMapEntry.AreKeysEqual(parent.GetString("trm"), "A"))
+			if (HsbMapEntry.AreKeysEqual(parent.GetString("trm"), "A"))
 				return TransformationType.Fixed;
 			else
 				return TransformationType.Transformable;
@@ -90,9 +90,9 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		/// 2D variant: z is always 0 and any stored "z" is ignored, so a point saved at z 5 reads
 		/// back at z 0.
 		/// </summary>
-		internal static Point3d GetPointBulge2d(GalvatecMap parent, string key, out double? bulge) {
+		internal static Point3d GetPointBulge2d(HsbMap parent, string key, out double? bulge) {
 			bulge = null;
-			GalvatecMap point = parent.GetMap(key);
+			HsbMap point = parent.GetMap(key);
 
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
@@ -102,7 +102,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 			return new Point3d(locX, locY, 0);
 		}
 
-		internal static Point3d GetPointBulge2d(GalvatecMap point, out double? bulge) {
+		internal static Point3d GetPointBulge2d(HsbMap point, out double? bulge) {
 			bulge = null;
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
@@ -117,7 +117,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		/// bulge stays null when "bg" is absent, so callers can tell a missing bulge from a stored
 		/// 0.
 		/// </summary>
-		internal static Point3d GetPointBulge(GalvatecMap point, out double? bulge) {
+		internal static Point3d GetPointBulge(HsbMap point, out double? bulge) {
 			bulge = null;
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
@@ -128,9 +128,9 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 			return new Point3d(locX, locY, locZ);
 		}
 
-		internal static Point3d GetPointBulge(GalvatecMap parent, string key, out double? bulge) {
+		internal static Point3d GetPointBulge(HsbMap parent, string key, out double? bulge) {
 			bulge = null;
-			GalvatecMap point = parent.GetMap(key);
+			HsbMap point = parent.GetMap(key);
 
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
@@ -142,7 +142,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		}
 
 
-		internal static Point3d GetPoint3d(GalvatecMap point) {			
+		internal static Point3d GetPoint3d(HsbMap point) {			
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
 			double locZ = point.GetDouble("z");
@@ -150,8 +150,8 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 			return new Point3d(locX, locY, locZ);
 		}
 
-		internal static Point3d GetPoint3d(GalvatecMap parent, string key) {			
-			GalvatecMap point=parent.GetMap(key);
+		internal static Point3d GetPoint3d(HsbMap parent, string key) {			
+			HsbMap point=parent.GetMap(key);
 
 			double locX = point.GetDouble("x");
 			double locY = point.GetDouble("y");
@@ -161,8 +161,8 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 		}
 
 
-		internal static Vector3d GetVector3d(GalvatecMap parent, string key) {
-			GalvatecMap vector = parent.GetMap(key);
+		internal static Vector3d GetVector3d(HsbMap parent, string key) {
+			HsbMap vector = parent.GetMap(key);
 
 			double locX = vector.GetDouble("x");
 			double locY = vector.GetDouble("y");
@@ -171,7 +171,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 			return new Vector3d(locX, locY, locZ);
 		}
 
-		internal static Vector3d GetVector3d(GalvatecMap vector) {
+		internal static Vector3d GetVector3d(HsbMap vector) {
 			double locX = vector.GetDouble("x");
 			double locY = vector.GetDouble("y");
 			double locZ = vector.GetDouble("z");
@@ -240,7 +240,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
     }
 
 	internal abstract class JSONTypeFormatter : TypeFormatter {
-        protected JSONTypeFormatter(GalvatecMap map, JSONMapFormat formatterEngine)
+        protected JSONTypeFormatter(HsbMap map, JSONMapFormat formatterEngine)
             : base(map, formatterEngine) {
             this.Parent = formatterEngine;
         }
@@ -265,17 +265,17 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
             return false;
         }
 
-        internal GalvatecMap ParentJSONObject { get; set; }
+        internal HsbMap ParentJSONObject { get; set; }
 
         public JSONMapFormat Parent { get; private set; }
 
-        protected internal GalvatecMapEntry OutMapEntry { get; set; }
+        protected internal HsbMapEntry OutMapEntry { get; set; }
 
         protected bool AreJSONKeywordsEqual(string key1, string key2) {
-            return GalvatecMapEntry.AreKeysEqual(key1, key2);
+            return HsbMapEntry.AreKeysEqual(key1, key2);
         }
 
-        protected internal virtual GalvatecMap ToObject(GalvatecMapEntry entry) {
+        protected internal virtual HsbMap ToObject(HsbMapEntry entry) {
             return null;
         }
 

@@ -7,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
   /// Formatter for JSON unit types.
   internal class JSONUnitTypeFormatter : JSONTypeFormatter
   {
-    public JSONUnitTypeFormatter( GalvatecMap map, JSONMapFormat formatterEngine )
+    public JSONUnitTypeFormatter( HsbMap map, JSONMapFormat formatterEngine )
       : base( map, formatterEngine )
     { }
     
@@ -174,9 +174,9 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
     {
       JSONMapFormat JSONEngine = Parent;
       ListEntry ListEntry = Parent.ListEntry;
-      // OutMapEntry must be a GalvatecUnitMapEntry; otherwise the as-cast gives null and the next
+      // OutMapEntry must be a HsbUnitMapEntry; otherwise the as-cast gives null and the next
       // line throws.
-      GalvatecUnitMapEntry unitEntry = OutMapEntry as GalvatecUnitMapEntry;
+      HsbUnitMapEntry unitEntry = OutMapEntry as HsbUnitMapEntry;
       UnitsOfMeasurement unitsOfMeasurement = unitEntry.GetUnitsOfMeasurement();
       string unitTypeCodeOut = GetUnitTypeCode( unitsOfMeasurement );
       string unitValueCodeOut = GetUnitValueCode( unitsOfMeasurement );

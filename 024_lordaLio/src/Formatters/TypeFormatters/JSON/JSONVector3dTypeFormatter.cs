@@ -8,7 +8,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
   /// Formatter for JSON vector3d type.
   internal class JSONVector3dTypeFormatter : JSONTypeFormatter
   {
-    public JSONVector3dTypeFormatter( GalvatecMap map, JSONMapFormat formatterEngine )
+    public JSONVector3dTypeFormatter( HsbMap map, JSONMapFormat formatterEngine )
       : base( map, formatterEngine )
     { }
 
@@ -31,7 +31,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
       // so the tag must come first.
       if ( ParentJSONObject.Count == 2 )
       {
-        GalvatecMapEntry mapEntry = ParentJSONObject.GetMapEntry( 1 );
+        HsbMapEntry mapEntry = ParentJSONObject.GetMapEntry( 1 );
         Vector3d vector3D = JSONShared.GetVector3d( ParentJSONObject.GetMap( mapEntry.Key ) );
         ScaleType scaleType = ScaleType.FixedSize;
         GetMap().Add( mapEntry.Key, vector3D, scaleType );
@@ -40,7 +40,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
       
       if ( ParentJSONObject.Count == 3 )
       {
-        GalvatecMapEntry mapEntry = null;
+        HsbMapEntry mapEntry = null;
         // Three members: the first key that is neither "ty" nor "trm" names the entry and holds
         // the vector.
         for (int i = 0; i < 3; i++)
@@ -69,8 +69,8 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
     {
       JSONMapFormat     JSONEngine    = Parent;
       ListEntry         ListEntry     = Parent.ListEntry;
-      GalvatecMapEntry       mapEntry      = OutMapEntry;
-      GalvatecVector3dMapEntry vector3dEntry = mapEntry as GalvatecVector3dMapEntry;
+      HsbMapEntry       mapEntry      = OutMapEntry;
+      HsbVector3dMapEntry vector3dEntry = mapEntry as HsbVector3dMapEntry;
       string              scaleType     = JSONShared.GetScaleType( vector3dEntry.ScaleType );
       Vector3d            vector3d      = vector3dEntry.GetVector3d();
 

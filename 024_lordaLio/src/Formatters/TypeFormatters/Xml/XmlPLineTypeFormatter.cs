@@ -45,7 +45,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         /// </summary>
         /// <param name="map">The database being written out.</param>
         /// <param name="formatterEngine">The formatter engine.</param>        
-        public XmlPLineTypeFormatter(GalvatecMap map, XmlFormatterEngine formatterEngine)
+        public XmlPLineTypeFormatter(HsbMap map, XmlFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {
             // The point collection formatter is created without the map; it is only used here for
@@ -65,10 +65,10 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         {
 
             TransformationType transformationType = TransformationType.Transformable;
-            // A key of "CURVE" (compared by GalvatecMapEntry.AreKeysEqual) is written as an empty
+            // A key of "CURVE" (compared by HsbMapEntry.AreKeysEqual) is written as an empty
             // key; on reading, CorrectKey turns an empty or missing key back into "Curve".
             string entryKey = GetMap().KeyAt(PositionInMap);
-            if (GalvatecMapEntry.AreKeysEqual(entryKey, "CURVE"))
+            if (HsbMapEntry.AreKeysEqual(entryKey, "CURVE"))
             {
                 entryKey = "";
             }
@@ -108,7 +108,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         }
 
         /// <summary>
-        /// Sets the value and key into an appropriate GalvatecMap record.
+        /// Sets the value and key into an appropriate HsbMap record.
         /// </summary>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>

@@ -30,7 +30,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         /// </summary>
         /// <param name="map">The database being written out.</param>
         /// <param name="formatterEngine">The formatter engine.</param>        
-        public XmlPoint3dCollectionTypeFormatter(GalvatecMap map, XmlFormatterEngine formatterEngine)
+        public XmlPoint3dCollectionTypeFormatter(HsbMap map, XmlFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {
             XmlPoint3dTypeFormatter = FormatterFactory.CreateTypeFormatter(map, formatterEngine, FormatterEngineType.Xml, ValidTypes.Point3d) as XmlPoint3dTypeFormatter;
@@ -112,7 +112,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         }
 
         /// <summary>
-        /// Sets the value and key into an appropriate GalvatecMap record.
+        /// Sets the value and key into an appropriate HsbMap record.
         /// </summary>
         /// <param name="key">The key.</param>
         /// <param name="value">The value.</param>

@@ -10,7 +10,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
     /// </summary>
     class XmlPoint3dTypeFormatter : XmlTypeFormatter
     {
-        public XmlPoint3dTypeFormatter(GalvatecMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine) : base(map, formatterEngine)
+        public XmlPoint3dTypeFormatter(HsbMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine) : base(map, formatterEngine)
         {
         }
 

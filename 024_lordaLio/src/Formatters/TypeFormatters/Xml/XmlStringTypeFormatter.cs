@@ -3,7 +3,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
 {
     class XmlStringTypeFormatter : XmlTypeFormatter
     {
-        public XmlStringTypeFormatter(GalvatecMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine) 
+        public XmlStringTypeFormatter(HsbMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine) 
             : base(map, formatterEngine)
         {
         }

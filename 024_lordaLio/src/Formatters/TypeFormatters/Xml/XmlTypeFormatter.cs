@@ -15,7 +15,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         /// </summary>
         /// <param name="map">The database being written out.</param>
         /// <param name="formatterEngine">The formatter engine.</param>
-        protected XmlTypeFormatter(GalvatecMap map, XmlFormatterEngine formatterEngine)
+        protected XmlTypeFormatter(HsbMap map, XmlFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {
             // Keeps the engine typed as XmlFormatterEngine so that subclasses can reach its XML
@@ -34,7 +34,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml {
         public override void EntryOut()
         {
             Parent.XmlTextWriter.WriteStartElement(GetXmlTypeFormatterXmlTag);
-            GalvatecMapEntry galvatecMapEntry = GetMap().GetMapEntry(PositionInMap);
+            HsbMapEntry galvatecMapEntry = GetMap().GetMapEntry(PositionInMap);
             Parent.XmlTextWriter.WriteAttributeString(GetKeyXmlTag, galvatecMapEntry.Key);
             // A null value is written as an empty string, so after a round trip it is not told
             // apart from an empty value.

@@ -7,7 +7,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
     /// </summary>
     public class XmlUnitTypeFormatter : XmlTypeFormatter
     {
-        public XmlUnitTypeFormatter(GalvatecMap map,
+        public XmlUnitTypeFormatter(HsbMap map,
             lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {

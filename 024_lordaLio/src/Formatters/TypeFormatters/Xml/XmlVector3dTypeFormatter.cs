@@ -9,7 +9,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
     /// </summary>
     class XmlVector3dTypeFormatter : XmlTypeFormatter
     {
-        public XmlVector3dTypeFormatter(GalvatecMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine)
+        public XmlVector3dTypeFormatter(HsbMap map, lordaLio.Formatters.FormatterEngine.XmlFormatterEngine formatterEngine)
             : base(map, formatterEngine)
         {
         }
