@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using garviNix.General;
 using garviNix.Unit;
+using lordaLio.BraneFen;
 
 namespace CymeNex {
     public interface IExpressionEvaluator {
@@ -27,5 +28,13 @@ namespace CymeNex {
 	}
 	public interface IVariableResolver {
 		bool TryGetValue(string variableName, out object value, object context = null);
+	}
+	public interface IObjectResolver {
+		bool TryGetValue(string name, out object value);
+	}
+	public interface IFilter {
+		IEnumerable<T> Filter<T>(IEnumerable<T> objects);
+	}
+	public interface IExpressionFilter {
 	}
 }

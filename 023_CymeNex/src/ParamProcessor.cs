@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using garviNix.Unit;
 using lordaLio.Collections;
+using UnitNotation = lordaLio.BraneFen.UnitNotation;
 
 namespace CymeNex
 {
@@ -251,7 +252,7 @@ namespace CymeNex
             {
                 double dval = (double)value;
                 var un2 = UnitNotation.Default;
-                return GalvatecConvert.ToUnitString(dval, un2, precision);
+                return HsbConvert.ToUnitString(dval, un2, precision);
             }
             
             if (value is UnitTypedDouble)
@@ -262,7 +263,7 @@ namespace CymeNex
                 {
                     udIsLength = un;
                 }
-                return GalvatecConvert.ToUnitString(val.Value, udIsLength, precision);
+                return HsbConvert.ToUnitString(val.Value, udIsLength, precision);
             }
 
             return value.ToString();
@@ -337,13 +338,13 @@ namespace CymeNex
                 if (umm != null)
                 {
                     dblVal = umm.Value;
-                    // The source code passed on is 2 for internal inches, 3 for internal
-                    // millimetres and 1 for anything else, plain numbers included.
-                    if (umm.UnitType == UnitType.InchesInternal)
+                    // The dimension passed on is 2 for an area, 3 for a volume and 1 for
+                    // anything else, plain numbers included.
+                    if (umm.UnitType == UnitType.Area)
                     {
                         sourceUnitType = 2;
                     }
-                    else if (umm.UnitType == UnitType.MilliMetresInternal)
+                    else if (umm.UnitType == UnitType.Volume)
                     {
                         sourceUnitType = 3;
                     }
@@ -369,7 +370,7 @@ namespace CymeNex
             var unitStr = "";
             var cmd = commandParms[1].Trim();
             // "mm" is tested before "m", since "mm" also starts with "m". An unknown unit leaves
-            // LengthUnit.Invalid for the conversion to deal with.
+            // LengthUnit.Unknown for the conversion to deal with.
             if (cmd.StartsWith("mm"))
             {
                 unitStr = "mm";
@@ -391,7 +392,7 @@ namespace CymeNex
                 unitStr = "ft";
             }
             
-            var ul = LengthUnit.Invalid;
+            var ul = LengthUnit.Unknown;
             if (unitStr == "mm")
             {
                 ul = LengthUnit.Millimeter;
@@ -413,7 +414,7 @@ namespace CymeNex
                 ul = LengthUnit.Foot;
             }
             
-            return GalvatecConvert.DoubleUnitConvert(env.CurrentUnitSystem.LengthUnit, dblVal, ul,
+            return HsbConvert.DoubleUnitConvert(env.CurrentUnitSystem.LengthUnit, dblVal, ul,
                                                 sourceUnitType);
         }
 

@@ -8,7 +8,7 @@ namespace CymeNex
     {
         public Double Value { get; set; }
         public UnitType UnitType { get; set; }
-        public UnitTypedDouble(Double dd = 0, UnitType ut = UnitType.Unknown)
+        public UnitTypedDouble(Double dd = 0, UnitType ut = UnitType.NoUnit)
         {
             Value = dd;
             UnitType = ut;

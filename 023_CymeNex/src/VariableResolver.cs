@@ -1,6 +1,4 @@
 using garviNix;
-using garviNix.Collections;
-using cymeNex;
 using lordaLio.Collections;
 using System;
 using System.Collections;

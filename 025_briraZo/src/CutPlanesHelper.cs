@@ -25,10 +25,10 @@ namespace briraZo
                 // cutPlane
                 HsbMap cutPlaneMap = new HsbMap("cutPlane");
                 cutPlanesMap.Add(cutPlaneMap);
-                cutPlaneMap.Add("ptOrg", pln.PtOrg, TransformationType.kRelativeCoordSys);
+                cutPlaneMap.Add("ptOrg", pln.PtOrg, TransformationType.Transformable);
 				// The normal is stored as a second point so that a relative-coordinate
 				// transformation moves it with the origin; the reader subtracts the origin again.
-				cutPlaneMap.Add("ptNormal", pln.PtOrg + pln.Normal, TransformationType.kRelativeCoordSys);
+				cutPlaneMap.Add("ptNormal", pln.PtOrg + pln.Normal, TransformationType.Transformable);
 			}
 		}
 

@@ -20,7 +20,7 @@ namespace briraZo
 		/// </summary>
 		public static void AddQuaderCoordSys(this HsbMap map, CoordSys cs, TransformationType tt = default(TransformationType), bool bWithUnits = true)
 		{
-			if (tt == TransformationType.kRelativeCoordSys)
+			if (tt == TransformationType.Transformable)
 			{
 				map.SetAddPoint3d("ptRelOrg", cs.PtOrg, tt);
 				map.SetAddPoint3d("ptVecX", cs.PtOrg + cs.VecX, tt);
@@ -30,9 +30,9 @@ namespace briraZo
 			else
 			{
 				map.SetAddPoint3d("ptOrg", cs.PtOrg);
-				map.SetAddVector3d("vecX", cs.VecX, ScaleType.kOriginalScale);
-				map.SetAddVector3d("vecY", cs.VecY, ScaleType.kOriginalScale);
-				map.SetAddVector3d("vecZ", cs.VecZ, ScaleType.kOriginalScale);
+				map.SetAddVector3d("vecX", cs.VecX, ScaleType.FixedSize);
+				map.SetAddVector3d("vecY", cs.VecY, ScaleType.FixedSize);
+				map.SetAddVector3d("vecZ", cs.VecZ, ScaleType.FixedSize);
 			}
 			// "dOneUnit" is written only when units are not wanted; readers divide the axes by it.
 			if (!bWithUnits)
@@ -95,7 +95,7 @@ namespace briraZo
 
 		public static void AddRelativeCoordSys(this HsbMap map, CoordSys cs)
 		{
-			map.AddQuaderCoordSys(cs, TransformationType.kRelativeCoordSys);
+			map.AddQuaderCoordSys(cs, TransformationType.Transformable);
 		}
 
 		public static bool TryGetRelativeCoordSys(this HsbMap map, out CoordSys coordSys)
@@ -108,7 +108,7 @@ namespace briraZo
 		public static void AddPlane(this HsbMap map, Plane plane, TransformationType tt)
 		{
 			map.SetAddPoint3d("ptOrg", plane.PtOrg, tt);
-			if (tt == TransformationType.kRelativeCoordSys)
+			if (tt == TransformationType.Transformable)
 			{
 				map.SetAddPoint3d("ptVecN", plane.PtOrg + plane.Normal, tt);
 			}

@@ -35,7 +35,7 @@ namespace briraZo
 		/// Writes coordinate system, vertices, edges, faces, optional bridging points and optional
 		/// face flags as sub-maps. TryGetSimpleBodyContent reads this same layout back.
 		/// </summary>
-		public static void AddSimpleBodyContent(lordaLio.Collections.HsbMap map, lordaLio.Geometry.SimpleBody simpleBody, lordaLio.Collections.TransformationType tt)
+		public static void AddSimpleBodyContent(this lordaLio.Collections.HsbMap map, lordaLio.Geometry.SimpleBody simpleBody, lordaLio.Collections.TransformationType tt)
 		{
 			GeoLibExt.AddQuaderCoordSys(map, simpleBody.CoordSys, tt);
 			lordaLio.Geometry.Point3dCollection vertexList = simpleBody.PointsInternal;
@@ -46,7 +46,7 @@ namespace briraZo
 			{
 				// Points are stored untransformed; only the coordinate system carries the
 				// transformation.
-				itemPoints.Add("p", pt, lordaLio.Collections.TransformationType.ignoreTransformation );
+				itemPoints.Add("p", pt, lordaLio.Collections.TransformationType.Fixed );
 			}
 
 			lordaLio.Geometry.Indices edgeListInternal = simpleBody.EdgeIndexList;
@@ -218,7 +218,7 @@ namespace briraZo
 				foreach (int index in arr)
 				{
 					// Indices are passed on unchecked against the vertex count.
-					simpleBody.SetIsBridgingPoint(index);
+					simpleBody.SetIsBridgingPoint(index, true);
 				}
 			}
 

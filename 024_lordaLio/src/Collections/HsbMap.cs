@@ -638,6 +638,11 @@ namespace lordaLio.Collections
 			return FireAddChangedEvent(mapentry);
 		}
 
+		public int Add(string key, double value)
+		{
+			return Add(key, value, UnitType.NoUnit);
+		}
+
 		public int Add(string key, HsbMap value)
 		{
 			CannotBeNull(value);

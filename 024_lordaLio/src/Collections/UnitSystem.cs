@@ -19,7 +19,7 @@ namespace lordaLio.Collections
      Remarks = "Developed by: Sam Porter, Design: Alex Morgan, Sam Porter, Chris Dale", // Remarks
 	 Url = "http://www.vendor.example", // home page
 	 Contact = "contact@vendor.example")]// contact email adress
-    public class UnitSystem
+    public class UnitSystem : garviNix.Unit.IUnitSystem
     {
         #region Angle
 

@@ -42,7 +42,7 @@ namespace briraZo.CSGBody
 			map.Add(itemPoints);
 			foreach (lordaLio.Geometry.Point3d pt in pointList)
 			{
-				itemPoints.Add("p", pt, lordaLio.Collections.TransformationType.ignoreTransformation);
+				itemPoints.Add("p", pt, lordaLio.Collections.TransformationType.Fixed);
 			}
 
 			lordaLio.Geometry.Indices faceListInternal = body.FaceIndexList;

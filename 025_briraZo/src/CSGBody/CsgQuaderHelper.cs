@@ -12,9 +12,9 @@ namespace briraZo.CSGBody
 			// The dX, dY and dZ values are written with the length unit type, so the map can apply
 			// unit handling to them.
 			map.AddQuaderCoordSys(body.Quader.CoordSys, tt);
-			map.Add("dX", body.Quader.Length, UnitType.length);
-			map.Add("dY", body.Quader.Width, UnitType.length);
-			map.Add("dZ", body.Quader.Height, UnitType.length);
+			map.Add("dX", body.Quader.Length, UnitType.Length);
+			map.Add("dY", body.Quader.Width, UnitType.Length);
+			map.Add("dZ", body.Quader.Height, UnitType.Length);
 		}
 
 		internal static bool TryGetCsgQuaderContent(HsbMap mapSB, out CsgQuader body)

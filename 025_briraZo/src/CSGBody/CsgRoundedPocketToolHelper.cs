@@ -12,10 +12,10 @@ namespace briraZo.CSGBody
 			// This uses the same layout as CsgQuader, plus radius and isMale. Note that isMale
 			// here is lower-case, while the PLine tool stores it as "IsMale".
 			map.AddQuaderCoordSys(tool.Quader.CoordSys, tt);
-			map.Add("dX", tool.Quader.Length, UnitType.length);
-			map.Add("dY", tool.Quader.Width, UnitType.length);
-			map.Add("dZ", tool.Quader.Height, UnitType.length);
-            map.Add("radius", tool.Radius, UnitType.length);
+			map.Add("dX", tool.Quader.Length, UnitType.Length);
+			map.Add("dY", tool.Quader.Width, UnitType.Length);
+			map.Add("dZ", tool.Quader.Height, UnitType.Length);
+            map.Add("radius", tool.Radius, UnitType.Length);
             map.Add("isMale", tool.IsMale);
         }
 

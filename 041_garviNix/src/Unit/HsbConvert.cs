@@ -3,6 +3,8 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using lordaLio.BraneFen;
+using lordaLio.Collections;
 
 namespace garviNix.Unit
 {

@@ -1,3 +1,5 @@
+using lordaLio.Collections;
+
 namespace garviNix.Unit
 {
     /// <summary>
