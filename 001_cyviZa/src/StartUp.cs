@@ -48,7 +48,7 @@ namespace cyviZa
                 else
                 {
                     strMsg = zenraVio.Translator.TM("|The cytaNo could not be trigger because:|") + "\n\n" + strMsg;
-                    zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Critical, strMsg);
+                    zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Error, strMsg);
                     return 1;
                 }
             }
@@ -58,7 +58,7 @@ namespace cyviZa
                 // as a reported failure.
                 strMsg = e.Message;
                 strMsg = zenraVio.Translator.TM("|The cytaNo could not be trigger because:|") + "\n\n" + strMsg;
-                zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Critical, strMsg);
+                zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Error, strMsg);
                 return 1;
             }
             finally

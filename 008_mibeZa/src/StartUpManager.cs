@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using zenraVio;
-using GalvatecLocal;
 using galvatecRegistry = zenraVio.galvatecRegistry;
 
 namespace mibeZa
@@ -36,8 +35,8 @@ namespace mibeZa
 
 
             // Each option demands a matching data type; a mismatch returns false without touching
-            // the registry. DELETE_KEY reuses RegistrySubKeyData like CREATE_SUBKEY.
-            if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.CREATE_SUBKEY)
+            // the registry. DeleteKeyFromLocalMachine reuses RegistrySubKeyData like CreateSubKeyInLocalMachine.
+            if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.CreateSubKeyInLocalMachine)
             {
                 if (!(regOperation.RegistryDataAssociated is galvatecRegistry.RegistrySubKeyData))
                 { 
@@ -46,7 +45,7 @@ namespace mibeZa
 
                 return galvatecRegistry.RegistryManager.Instance.CreateSubKeyInLocalMachine(regOperation.RegistryDataAssociated as galvatecRegistry.RegistrySubKeyData);                
             }
-            else if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.SET_VALUE)
+            else if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.SetValueToLocalMachine)
             {
                 if (!(regOperation.RegistryDataAssociated is galvatecRegistry.RegistryValueData))
                 {
@@ -55,7 +54,7 @@ namespace mibeZa
 
                 return galvatecRegistry.RegistryManager.Instance.SetValueToLocalMachine(regOperation.RegistryDataAssociated as  galvatecRegistry.RegistryValueData);
             }
-            else if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.DELETE_KEY)
+            else if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.DeleteKeyFromLocalMachine)
             {
                 if (!(regOperation.RegistryDataAssociated is galvatecRegistry.RegistrySubKeyData))
                 {

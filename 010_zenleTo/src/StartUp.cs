@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using zenraVio;
-using galvatecUpdatesManager.Updates;
+using hsbUpdatesManager.Updates;
 using System.Net;
 using System.Xml.Serialization;
 

@@ -135,7 +135,7 @@ namespace cytaNo
             {
                 try
                 {
-                    Utilities.DeleteDirectoryWithNotifications(strProductLocalPath, DeleteFileMode.NoConfirm);
+                    Utilities.DeleteDirectoryWithNotifications(strProductLocalPath, DeleteFileMode.ForceToDeleteFileInAnyCase);
                 }
                 catch (Exception exc)
                 {
@@ -151,7 +151,7 @@ namespace cytaNo
             {
                 try
                 {
-                    Utilities.DeleteDirectoryWithNotifications(strTalneNexInfoDirPath, DeleteFileMode.NoConfirm);
+                    Utilities.DeleteDirectoryWithNotifications(strTalneNexInfoDirPath, DeleteFileMode.ForceToDeleteFileInAnyCase);
                 }
                 catch (Exception exc)
                 {
@@ -183,7 +183,7 @@ namespace cytaNo
             }
 
             var productDirectory = new DirectoryInfo(strStartMenuProductDirPath);
-            Utilities.DeleteDirectoryWithNotifications(productDirectory.FullName, DeleteFileMode.NoConfirm);
+            Utilities.DeleteDirectoryWithNotifications(productDirectory.FullName, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
             if (!productDirectory.Parent.Exists)
             {
@@ -201,7 +201,7 @@ namespace cytaNo
             {
                 return true;
             }
-            Utilities.DeleteDirectoryWithNotifications(productDirectory.Parent.FullName, DeleteFileMode.YesToAll);
+            Utilities.DeleteDirectoryWithNotifications(productDirectory.Parent.FullName, DeleteFileMode.ForceToDeleteFileInAnyCase);
 
             return true;
         }
@@ -222,7 +222,7 @@ namespace cytaNo
                 bOk = false;
             }
 
-            strStartMenuProductDirPath = GalvatecIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.CYNEZADirectoryName +
+            strStartMenuProductDirPath = GalvatecIO.GetAllUsersStartMenu(true) + @"\Programs\" + ProductManager.Instance.ITWDirectoryName +
               @"\" + strProductDisplayName;
 
             if (!DeleteProductDirectoryFromStartMenu(strStartMenuProductDirPath))
@@ -367,15 +367,15 @@ namespace cytaNo
             strReturnMsg = "";
             // The 64-bit registry view is used when Is64Bit reports true, otherwise the 32-bit
             // view. This decides which Uninstall key the entry is deleted from.
-            var platform = RegistryPlatform._32Bit;
+            var platform = RegistryPlatform.Win32;
             if (ProcessPlatform.Is64Bit())
             {
-                platform = RegistryPlatform._64Bit;
+                platform = RegistryPlatform.x64;
             }
             var regKeyData = new RegistrySubKeyData(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\",
               strProductName, platform);
 
-            var regOperation = new RegistryOperation(RegistryOperationOption.RegistrySubKeyDelete, regKeyData);
+            var regOperation = new RegistryOperation(RegistryOperationOption.DeleteKeyFromLocalMachine, regKeyData);
 
             if (!RunRegistryOperation(regOperation))
             {
@@ -416,7 +416,7 @@ namespace cytaNo
 
             // 4 - delete talneNex start menu folder
             if (!DeleteTalneNexShortcuts(ProductManager.Instance.TalneNexProductName,
-              ProductManager.Instance.CYNEZAUpdaterDisplayName, ref strReturnMsg))
+              ProductManager.Instance.ITWUpdaterDisplayName, ref strReturnMsg))
             {
                 return false;
             }

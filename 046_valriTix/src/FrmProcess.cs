@@ -535,7 +535,7 @@ namespace valriTix
             string strMessage = Translator.TM("|Some updates are being installed.|") + "\n\n" + Translator.TM("|If you cancel it, some programs could not work properly.|") + "\n\n" +
                 Translator.TM("|Are you sure that you want to Cancel?|");
             // Only an explicit Yes allows the close. Any other answer keeps the form open.
-            if (MessageManager.ShowMessage(Application.ProductName, messageType.YESNO, strMessage) == DialogResult.Yes)
+            if (MessageManager.ShowMessage(Application.ProductName, messageType.Question, strMessage) == DialogResult.Yes)
                 return true;
             return false;
         }

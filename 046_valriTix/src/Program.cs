@@ -85,13 +85,13 @@ namespace valriTix
                 if (UpdateManager.UpdateFiles == null)//Problems communicating with the galvatec Server and getting Update files
                 {
                     if (!UpdateManager.IsAppRunningFromCommandLine)
-                        MessageManager.ShowMessage(Application.ProductName, messageType.OK, strNoUpdatesAvailabe, true);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Information, strNoUpdatesAvailabe, true);
                     return 0;
                 }
                 if (UpdateManager.UpdateFiles.Count == 0)//No Update files available for this computer.
                 {
                     if (!UpdateManager.IsAppRunningFromCommandLine)
-                        MessageManager.ShowMessage(Application.ProductName, messageType.OK, strNoUpdatesAvailabe, true);
+                        MessageManager.ShowMessage(Application.ProductName, messageType.Information, strNoUpdatesAvailabe, true);
                     return 0;
                 }                             
                 Application.Run(new FrmProcess());
@@ -100,7 +100,7 @@ namespace valriTix
             {
                 // ex.ToString() includes the stack trace in the message shown.
                 string strMessage = Translator.TM("|The " + Application.ProductName + " Application failed to run.|") + "\n\n" + ex.ToString();
-                MessageManager.ShowMessage(Application.ProductName, messageType.ERROR, strMessage);
+                MessageManager.ShowMessage(Application.ProductName, messageType.Error, strMessage);
             }
             // The exit code is always 0, whether or not updates ran or an error was caught.
             return 0;

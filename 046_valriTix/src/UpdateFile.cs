@@ -339,7 +339,7 @@ namespace valriTix
                 return false;
             foreach (OSPlatform osValue in m_lstOSPlatforms)
             {
-                if (osValue != OSPlatform.None)
+                if (osValue != OSPlatform.Unknown)
                     return true;
             }
             return false;

@@ -247,15 +247,15 @@ namespace valriTix
                 if (strOSPlatformAsString.Trim().Length == 0)
                     continue;
 
-                OSPlatform o = OSPlatform.Undefined;
+                OSPlatform o = OSPlatform.Unknown;
 
                 if (strOSPlatformAsString.ToUpper(CultureInfo.InvariantCulture) == "X86")
-                    o = OSPlatform.PlatformX86;
+                    o = OSPlatform.Win32;
 
                 if (strOSPlatformAsString.ToUpper(CultureInfo.InvariantCulture) == "X64")
-                    o = OSPlatform.PlatformX64;
+                    o = OSPlatform.x64;
 
-                if (o == OSPlatform.Undefined)
+                if (o == OSPlatform.Unknown)
                     continue;
 
                 if (OSPlatformListContainsOSPlatform(lstOSPlatforms, o))
@@ -370,14 +370,14 @@ namespace valriTix
             if (!(updateFile.SupportAnyValidOSPlatform))
                 return false;
 
-            RegistryPlatform registryPlatform = RegistryPlatform.PlatformX86;
+            RegistryPlatform registryPlatform = RegistryPlatform.Win32;
 
             if (updateFile.SupportOnlyX64Platform)
             {
-                if (ProcessPlatform.GetOSPlatformForCurrentProcess() == OSPlatform.PlatformX86)
+                if (ProcessPlatform.GetOSPlatformForCurrentProcess() == OSPlatform.Win32)
                     return false;
 
-                registryPlatform = RegistryPlatform.PlatformX64;
+                registryPlatform = RegistryPlatform.x64;
             }
 
             if (GalvatecIO.IsMsiInstalledByDisplayNameAndVersion(updateFile.MsiDisplayName, updateFile.MsiDisplayVersion, registryPlatform, true))
