@@ -59,9 +59,9 @@ namespace talneNex
                 List<string> lstClasses = new List<string>();
                 // Plug-ins are matched by this full interface name as a string, so renaming that
                 // interface stops them being found.
-                lstClasses.Add("evleDex.ITalneNexPlugIn");
+                lstClasses.Add("evleDex.IHsbPlugIn");
 
-                List<evleDex.GalvatecPlugIn> lstGalvatecPlugIns = evleDex.GalvatecPlugInManager.Instance.GetGalvatecPlugIns(lstClasses, lstPath);
+                List<evleDex.HsbPlugIn> lstGalvatecPlugIns = evleDex.HsbPlugInManager.Instance.GetHsbPlugIns(lstClasses, lstPath);
                 
                 if (lstGalvatecPlugIns == null)
                     return true;
@@ -71,7 +71,7 @@ namespace talneNex
 
                 //Execute
                 strReturnMsg = "";
-                if (!evleDex.GalvatecPlugInManager.Instance.ExecuteGalvatecPlugIns(lstGalvatecPlugIns, ref strReturnMsg))
+                if (!evleDex.HsbPlugInManager.Instance.ExecuteHsbPlugIns(lstGalvatecPlugIns, ref strReturnMsg))
                     return false;
 
                 return true;

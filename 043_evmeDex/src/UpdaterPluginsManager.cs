@@ -27,16 +27,32 @@ namespace evmeDex
     /// </summary>
     public IhsbProductionControllerUpdaterPlugin CurrentProductionControllerUpdaterPlugin { get { return GetGalvatecProductionControllerUpdaterPlugin(); } }
     
+    /// <summary>
+    /// The types of the assembly that can be loaded; where some cannot (WPF types under Mono), the
+    /// others are still searched.
+    /// </summary>
+    private static Type[] LoadableTypes(Assembly assembly)
+    {
+      try
+      {
+        return assembly.GetTypes();
+      }
+      catch (ReflectionTypeLoadException e)
+      {
+        return e.Types.Where(type => type != null).ToArray();
+      }
+    }
+
     private List<Type> GetUpdaterPlugins()
     {
       List<Type> lstUpdaterPluginTypes = new List<Type>();
 
       Assembly currentAssembly = Assembly.GetExecutingAssembly();
-      if (currentAssembly == null || currentAssembly.GetTypes() == null || currentAssembly.GetTypes().Count() == 0)
+      if (currentAssembly == null || LoadableTypes(currentAssembly).Count() == 0)
         return lstUpdaterPluginTypes;
 
       // Both the interface and the attribute are needed; a class missing either is never picked.
-      var plugins = currentAssembly.GetTypes().Where(type => typeof(IUpdaterPlugin).IsAssignableFrom(type) && Attribute.GetCustomAttribute(type, typeof(UpdaterPluginDataAttribute)) != null);
+      var plugins = LoadableTypes(currentAssembly).Where(type => typeof(IUpdaterPlugin).IsAssignableFrom(type) && Attribute.GetCustomAttribute(type, typeof(UpdaterPluginDataAttribute)) != null);
       if (plugins == null || plugins.Count() == 0)
         return lstUpdaterPluginTypes;
 

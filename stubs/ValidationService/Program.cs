@@ -1,0 +1,204 @@
+// Stand-in for the vendor's Validation web service (zenreZa.ValidationServiceSoap, Service1.asmx),
+// which can't be had here. It answers, on https://127.0.0.1:<port>/, the SOAP operations that the
+// client code calls: the SQL the client sends runs on a SQLite database that the caller fills (the
+// real service runs it on its Access database), the product structure is read from that database's
+// PRODUCT, MODULE and ZIP tables (or views), and the file operations look into a local folder.
+// usage: ValidationServiceStandIn.exe <port> <database.db3> <files root>
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace StandIns
+{
+    static class ValidationServiceStandIn
+    {
+        static string s_db;
+        static string s_files;
+        static SoapHost s_host;
+
+        static int Main(string[] args)
+        {
+            if (args.Length < 3)
+            {
+                Console.Error.WriteLine("usage: ValidationServiceStandIn.exe <port> <database.db3> <files root>");
+                return 2;
+            }
+            s_db = args[1];
+            s_files = args[2];
+            SoapHost h = s_host = new SoapHost(int.Parse(args[0]), "http://www.garvinix.com/");
+
+            h.Add("TestConnection", r => h.Reply("TestConnectionResponse", h.Reply("TestConnectionResult", "true")));
+
+            // SQL sent by the client, run as it is.
+            h.Add("executeQueryDs", r => h.Reply("executeQueryDsResponse", DataSetElement("executeQueryDsResult", Query(h.Text(r, "myQuery")))));
+            h.Add("ExecuteQueryAndReturnAsDS", r => QueryWithMessage(r, "ExecuteQueryAndReturnAsDS", "myQuery", "strReturnMsg", false));
+            h.Add("ExecuteQueryAndReturnAsDataSet", r => QueryWithMessage(r, "ExecuteQueryAndReturnAsDataSet", "strSql", "strReturnMsg", false));
+            h.Add("ExecuteQueryAndReturnAsDataTable", r => QueryWithMessage(r, "ExecuteQueryAndReturnAsDataTable", "strSql", "strReturnMsg", false));
+            h.Add("ExecuteQueryDs", r => QueryWithMessage(r, "ExecuteQueryDs", "strSql", "strReturnMsg", true));
+            h.Add("ExecuteQueryDsFromBase64Sql", r =>
+            {
+                string sql = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(h.Text(r, "strBase64Sql")));
+                return QueryWithMessage(r, "ExecuteQueryDsFromBase64Sql", sql, true);
+            });
+            h.Add("ExecuteQueryWithUniqueResultAsString", r =>
+            {
+                DataSet ds = Query(h.Text(r, "strSqlQueryWithUniqueResult"));
+                string value = ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0 ? Convert.ToString(ds.Tables[0].Rows[0][0]) : "";
+                return h.Reply("ExecuteQueryWithUniqueResultAsStringResponse", h.Reply("ExecuteQueryWithUniqueResultAsStringResult", value));
+            });
+            h.Add("executeNonQuery", r => h.Reply("executeNonQueryResponse", h.Reply("executeNonQueryResult", NonQueryStatus(h.Text(r, "myExecuteQuery")))));
+            h.Add("executeQuery", r => h.Reply("executeQueryResponse", h.Reply("executeQueryResult", NonQueryStatus(h.Text(r, "myQuery")))));
+            h.Add("ExeNonQueriesInTransaction", r =>
+            {
+                string msg = "";
+                bool ok = true;
+                try { NonQueries(Strings(r, "arSqlSentences")); }
+                catch (Exception ex) { ok = false; msg = ex.Message; }
+                return h.Reply("ExeNonQueriesInTransactionResponse", h.Reply("ExeNonQueriesInTransactionResult", ok ? "true" : "false"), h.Reply("strMsg", msg));
+            });
+            h.Add("ExecuteSeveralDSQueries", r =>
+            {
+                DataSet all = new DataSet();
+                int i = 0;
+                foreach (string sql in Strings(r, "arSqlSentences"))
+                {
+                    DataTable t = Query(sql).Tables[0].Copy();
+                    t.TableName = "Table" + (i++ == 0 ? "" : i.ToString());
+                    all.Tables.Add(t);
+                }
+                return h.Reply("ExecuteSeveralDSQueriesResponse", DataSetElement("ExecuteSeveralDSQueriesResult", all), h.Reply("strMsg", ""));
+            });
+
+            // Product structure: the PRODUCT, MODULE and ZIP tables of the database.
+            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables("PRODUCT", "MODULE", "ZIP"))));
+
+            // Files of the service's folders, under the files root.
+            h.Add("FileExists", r => h.Reply("FileExistsResponse", h.Reply("FileExistsResult",
+                File.Exists(FilePath(h.Text(r, "strRootFolder"), h.Text(r, "strDirectory"), h.Text(r, "strFileToReview"))) ? "true" : "false")));
+            h.Add("GetLastModifyDate", r =>
+            {
+                string dir = h.Text(r, "strDirectory");
+                XElement result = h.Reply("GetLastModifyDateResult");
+                foreach (string name in (h.Text(r, "strZipFiles") ?? "").Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string path = FilePath("", dir, name.Trim());
+                    DateTime date = File.Exists(path) ? File.GetLastWriteTime(path) : DateTime.MinValue;
+                    result.Add(h.Reply("dateTime", XmlConvert.ToString(date, XmlDateTimeSerializationMode.RoundtripKind)));
+                }
+                return h.Reply("GetLastModifyDateResponse", result);
+            });
+
+            h.Run();
+            return 0;
+        }
+
+        static XElement QueryWithMessage(XElement r, string op, string sqlParam, string msgParam, bool withResult)
+        {
+            return QueryWithMessage(r, op, s_host.Text(r, sqlParam), withResult);
+        }
+
+        static XElement QueryWithMessage(XElement r, string op, string sql, bool withResult)
+        {
+            SoapHost h = s_host;
+            string msg = "";
+            DataSet ds = null;
+            try { ds = Query(sql); }
+            catch (Exception ex) { msg = ex.Message; }
+            XElement reply = h.Reply(op + "Response", ds == null ? h.Reply(op + "Result") : DataSetElement(op + "Result", ds));
+            if (withResult) reply.Add(h.Reply("iResult", ds == null ? "-1" : "0"));
+            reply.Add(h.Reply("strReturnMsg", msg));
+            return reply;
+        }
+
+        static IEnumerable<string> Strings(XElement r, string name)
+        {
+            XElement e = r.Element(s_host.Ns + name);
+            return e == null ? Enumerable.Empty<string>() : e.Elements().Select(x => x.Value).ToList();
+        }
+
+        static SQLiteConnection Open()
+        {
+            SQLiteConnection c = new SQLiteConnection("Data Source=" + s_db + ";Version=3;");
+            c.Open();
+            return c;
+        }
+
+        static DataSet Query(string sql)
+        {
+            DataSet ds = new DataSet("NewDataSet");
+            using (SQLiteConnection c = Open())
+            using (SQLiteDataAdapter a = new SQLiteDataAdapter(sql, c))
+                a.Fill(ds);
+            return ds;
+        }
+
+        static DataSet Tables(params string[] names)
+        {
+            DataSet ds = new DataSet("NewDataSet");
+            using (SQLiteConnection c = Open())
+                foreach (string name in names)
+                {
+                    using (SQLiteCommand exists = new SQLiteCommand("SELECT COUNT(*) FROM sqlite_master WHERE name = @name", c))
+                    {
+                        exists.Parameters.AddWithValue("@name", name);
+                        if (Convert.ToInt32(exists.ExecuteScalar()) == 0) continue;
+                    }
+                    using (SQLiteDataAdapter a = new SQLiteDataAdapter("SELECT * FROM [" + name + "]", c))
+                        a.Fill(ds, name);
+                }
+            return ds;
+        }
+
+        static string NonQueryStatus(string sql)
+        {
+            try
+            {
+                NonQueries(new[] { sql });
+                return "Status: success";
+            }
+            catch (Exception ex)
+            {
+                return "Status: " + ex.Message;
+            }
+        }
+
+        static void NonQueries(IEnumerable<string> sqls)
+        {
+            using (SQLiteConnection c = Open())
+            using (SQLiteTransaction t = c.BeginTransaction())
+            {
+                foreach (string sql in sqls)
+                    using (SQLiteCommand cmd = new SQLiteCommand(sql, c, t))
+                        cmd.ExecuteNonQuery();
+                t.Commit();
+            }
+        }
+
+        static string FilePath(string root, string dir, string name)
+        {
+            string path = s_files;
+            foreach (string part in new[] { root, dir, name })
+                if (!string.IsNullOrEmpty(part))
+                    path = Path.Combine(path, part.Replace('\\', '/').Trim('/'));
+            return path;
+        }
+
+        /// <summary>A DataSet as the .asmx service writes it: its schema followed by its diffgram.</summary>
+        static XElement DataSetElement(string name, DataSet ds)
+        {
+            XElement e = s_host.Reply(name);
+            StringWriter schema = new StringWriter();
+            ds.WriteXmlSchema(schema);
+            e.Add(XElement.Parse(schema.ToString()));
+            StringWriter data = new StringWriter();
+            ds.WriteXml(data, XmlWriteMode.DiffGram);
+            e.Add(XElement.Parse(data.ToString()));
+            return e;
+        }
+    }
+}
