@@ -23,28 +23,28 @@ namespace talneNex
         /// Kept as an int so the parser can fill it; RunModeAssociated casts it to RunMode without
         /// checking that the number is a defined member.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = (int)RunMode.Unknown,
             HelpText = "Option to know if the application was run by the user or by another application. It is represented by a number. (0: Unknown / 1: Run By WebSetup / 2: Run By ExternalApp)",
             LongName = "runMode",
             ShortName = "runMod")]
         public int runMode;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = true,
             HelpText = "Option to check or no the license.",
             LongName = "checkLicense",
             ShortName = "chkLic")]
         public bool checkLicense;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to autoupdate or no the talneNex.",
             LongName = "autoUpdate",
             ShortName = "autUpd")]
         public bool autoUpdate;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "The product name to update.",
             LongName = "productName",
@@ -55,7 +55,7 @@ namespace talneNex
         /// Stored as an int and cast in SoftwareVersionTypeAssociated; an out-of-range number
         /// becomes an undefined softVersionType value rather than an error.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = (int)softVersionType.Unknown,
             HelpText = "The software version type to update represented by a number. (0: Unknown / 1: Release / 2: Beta / 3: Development / 4: ServiceRelease",
             LongName = "softwareVersionType",
@@ -66,7 +66,7 @@ namespace talneNex
         /// "All" (any letter case) and an empty or blank value both make GetModulesList return an
         /// empty list, so callers must treat an empty list as every module.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "All",
             HelpText = "The list of modules to update. (All: It is used to update all the modules / List of module names separated by comma: It is used to update specific modules.)",
             LongName = "moduleNamesList",
@@ -77,28 +77,28 @@ namespace talneNex
         /// Follows the same rules as moduleNamesList: "All" or blank gives an empty list from
         /// GetZipsList, meaning every zip file.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "All",
             HelpText = "The list of zip file names to update. (All: It is used to update all the zip files / List of zip file names separated by comma: It is used to update specific zip files.)",
             LongName = "zipNamesList",
             ShortName = "zipsList")]
         public string zipNamesList;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "The product installation path.",
             LongName = "installationPath",
             ShortName = "instPath")]
         public string installationPath;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = 0,
             HelpText = "The license id",
             LongName = "licenseId",
             ShortName = "licId")]
         public int licenseId;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "The user password.",
             LongName = "userPassword",
@@ -109,42 +109,42 @@ namespace talneNex
         /// Cast to UpdateMode by UpdateModeAssociated; the default is UpdateOnlyNewInformation, so
         /// UpdateAll must be asked for explicitly.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = (int)UpdateMode.UpdateOnlyNewInformation,
             HelpText = "The update mode (1: UpdateOnlyNewInformation / 2: UpdateAll)",
             LongName = "updateMode",
             ShortName = "updMod")]
         public int updateMode;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to show or no messages.",
             LongName = "showMessages",
             ShortName= "shwMsgs")]
         public bool showMessages;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to restart or no the alroLix.",
             LongName = "restartAlroLix",
             ShortName = "restProdNotif")]
         public bool restartAlroLix;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to run or no the alroLix to check updates.",
             LongName = "runAlroLixToCheckUpdates",
             ShortName = "runProdNotifToChkUpd")]
         public bool runAlroLixToCheckUpdates;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to notify or no the update finished.",
             LongName = "notifyUpdateFinished",
             ShortName = "notifUpdFin")]
         public bool notifyUpdateFinished;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to show or no the log file at the end if the result is success. It is false by default.",
             LongName = "showLogOnSuccess",
@@ -155,56 +155,56 @@ namespace talneNex
         /// Empty means no specific version; otherwise it is parsed by
         /// ProductVersion.GetProdVerFromStringVer each time ProductVersionToUpdate is read.
         /// </summary>
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "A specific version to update.",
             LongName = "versionToUpdate",
             ShortName = "verToUpdate")]
         public string versionToUpdate;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = true,
             HelpText = "Option to start only if another talneNex process is not running.",
             LongName = "startOnlyIfUpdaterIsNotRunning",
             ShortName = "startIfUpdIsNotRun")]
         public bool startOnlyIfUpdaterIsNotRunning;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "The auto download from information (RT: TO DO - Include an example of the format).",
             LongName = "autoDownloadFromInfo",
             ShortName = "autoDowFromInfo")]
         public string autoDownloadFromInfo;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = "",
             HelpText = "The download local path (RT: TO DO - Include an example of the format).",
             LongName = "downloadLocalPath",
             ShortName = "downLocPath")]
         public string downloadLocalPath;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to know if the talneNex needs to download requirements. Use when galvatecWebSetup calls it.",
             LongName = "downloadRequirements",
             ShortName = "downRequirements")]
         public bool downloadRequirements;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to know if the talneNex needs to download images used by the norraNia. Use when galvatecWebSetup calls it.",
             LongName = "downloadImagesUsedByNorraNia",
             ShortName = "downImgsUsedByNorraNia")]
         public bool downloadImagesUsedByNorraNia;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to know if the talneNex needs to download customized dlls used by the norraNia. Use when galvatecWebSetup calls it.",
             LongName = "downloadCustomizedDllsUsedByNorraNia",
             ShortName = "downCustomDllsUsedByNorraNia")]
         public bool downloadCustomizedDllsUsedByNorraNia;
 
-        [ArgumentAttribute(ArgumentType.Optional,
+        [ArgumentAttribute(ArgumentType.AtMostOnce,
             DefaultValue = false,
             HelpText = "Option to review or no the previous updating information to download files.",
             LongName = "reviewPreviousUpdatingInformationToDownloadFiles",

@@ -17,18 +17,14 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Shapes;
 using selneLix.Resources;
-using cysaRelClient;
 using zenraVio;
 using zenraVio.Diagnostics;
 using zenraVio.Applications;
-using zenraVio.Forms;
 using zenraVio.Licensing;
-using zenraVio.Structures;
 using calvaTra.Applications;
 using zenraVio.DataBase;
 using zenraVio.Files;
 using zenraVio.Updating;
-using evleDex.Applications;
 using garviNix.cysaRel;
 
 

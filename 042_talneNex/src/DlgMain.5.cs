@@ -6,15 +6,9 @@ using System.Windows.Forms;
 
 using Newtonsoft.Json;
 
-using galvatecDownloadManager;
-using galvatecInstallersManager;
-using cysaRelClient;
 using galvatecLocalServer;
 using gartaNix;
 using evleDex;
-using talneNex.Forms;
-using talneNex.Classes;
-using galvatecUpdatesManager;
 using zenraVio;
 using zenraVio.Applications;
 

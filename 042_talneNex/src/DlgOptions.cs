@@ -4,15 +4,9 @@ using System.IO;
 using System.Windows.Forms;
 
 using zenraVio;
-using galvatecUpdatesManager;
 using zenraVio.Acad;
 using zenraVio.Updating;
 using selneLix.Fingerprint;
-using cysaRelClient.Authorization;
-using cysaRelClient.Configuration;
-using cysaRelClient.SecurityPortal;
-using cysaRelClient.KeyManager;
-using cysaRelClient.Authorization.Licences;
 using calvaTra.Applications;
 
 

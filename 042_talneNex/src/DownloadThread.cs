@@ -5,7 +5,6 @@ using System;
 using System.Threading;
 using System.Collections.Generic;
 using zenraVio.Files;
-using gartaNixControls;
 
 namespace talneNex
 {

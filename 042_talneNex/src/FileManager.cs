@@ -4,7 +4,6 @@ using System.Collections;
 
 //Others
 using zenraVio;
-using gartaNixControls;
 
 namespace talneNex
 {

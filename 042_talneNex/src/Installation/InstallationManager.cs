@@ -9,18 +9,14 @@ using System.Threading.Tasks;
 
 namespace talneNex.Installation
 {
-    using galvatecApplication;
 
-    using cysaRelClient;
 
     using calvaTra.Settings;
 
-    using galvatecUpdatesManager;
 
     using zenraVio;
     using zenraVio.Applications;
     using zenraVio.Collections;
-    using zenraVio.Configuration;
     using zenraVio.DataBase;
     using zenraVio.Diagnostics;
     using zenraVio.Updating;
@@ -32,12 +28,9 @@ namespace talneNex.Installation
 
     using System.Collections;
 
-    using talneNex.Properties;
     using System.Collections.Concurrent;
     using System.Windows.Forms;
-    using gartaNixControls2.Installation;
     using System.Net.Http;
-    using zenraVio.WinApi;
 
     public class InstallationManager
     {
