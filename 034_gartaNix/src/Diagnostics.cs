@@ -91,16 +91,16 @@ namespace gartaNix
                 // x64
                 // x64 dll should go to 'system32' folder
                 // x86 dll should go to 'SysWOW64' folder
-                if (osPlatformOcx == OSPlatform.OSPlatform_64_bit)
+                if (osPlatformOcx == OSPlatform.x64)
                     strSystemPath = PlatformEnvironment.GetSystem32DirectoryPath();
-                else if (osPlatformOcx == OSPlatform.OSPlatform_32_bit)
+                else if (osPlatformOcx == OSPlatform.Win32)
                     strSystemPath = PlatformEnvironment.GetSystemX86DirectoryPath();
             }
             else
             {
 
                 // x86
-                if (osPlatformOcx != OSPlatform.OSPlatform_32_bit)
+                if (osPlatformOcx != OSPlatform.Win32)
                 {
                     strMsg = String.Format(Translator.TM("|The '{0}' File is not compatible with the current Operating System platform.|"), strSourceOcxFilePath);
                     return false;
@@ -209,15 +209,15 @@ namespace gartaNix
                 // x64
                 // x64 dll should go to 'system32' folder
                 // x86 dll should go to 'SysWOW64' folder
-                if (osPlatformDll == OSPlatform.OSPlatform_64_bit)
+                if (osPlatformDll == OSPlatform.x64)
                     strSystemPath = PlatformEnvironment.GetSystem32DirectoryPath();
-                else if (osPlatformDll == OSPlatform.OSPlatform_32_bit)
+                else if (osPlatformDll == OSPlatform.Win32)
                     strSystemPath = PlatformEnvironment.GetSystemX86DirectoryPath();
             }
             else
             {
                 // x86
-                if (osPlatformDll != OSPlatform.OSPlatform_32_bit)
+                if (osPlatformDll != OSPlatform.Win32)
                 {
                     strMsg = String.Format(Translator.TM("|The '{0}' File is not compatible with the current Operating System platform.|"), strSourceDllFilePath);
                     return false;
@@ -337,17 +337,17 @@ namespace gartaNix
             // Check for new versions of 'VB' and 'SlideActiveX' Dlls and OCXs
             ArrayList arReturn = new ArrayList();
             // 32 bits Section
-            RegisterDllsAndOCXs(strGarviNixLocation + "\\system\\VB", OSPlatform.OSPlatform_32_bit, ref arReturn);
+            RegisterDllsAndOCXs(strGarviNixLocation + "\\system\\VB", OSPlatform.Win32, ref arReturn);
             // 32-bit files are processed on every platform. In a 64-bit process they go to the x86
             // system folder.
-            RegisterDllsAndOCXs(strGarviNixLocation + "\\system\\SlideActiveX", OSPlatform.OSPlatform_32_bit, ref arReturn);
+            RegisterDllsAndOCXs(strGarviNixLocation + "\\system\\SlideActiveX", OSPlatform.Win32, ref arReturn);
             // 64 bits Section
             if (ProcessPlatform.Is64Bit())
             {
                 // The 64-bit folders are processed only in a 64-bit process, where their files go
                 // to System32.
-                RegisterDllsAndOCXs(strGarviNixLocation + "\\systemx64\\VB", OSPlatform.OSPlatform_64_bit, ref arReturn);
-                RegisterDllsAndOCXs(strGarviNixLocation + "\\systemx64\\SlideActiveX", OSPlatform.OSPlatform_64_bit, ref arReturn);
+                RegisterDllsAndOCXs(strGarviNixLocation + "\\systemx64\\VB", OSPlatform.x64, ref arReturn);
+                RegisterDllsAndOCXs(strGarviNixLocation + "\\systemx64\\SlideActiveX", OSPlatform.x64, ref arReturn);
             }
 
 

@@ -85,10 +85,10 @@ namespace talneNex
 
             // Online, products come from the product manager. Offline, each top-level directory
             // under the products root is read as a product.
-            if (Utilities.IsInternetAvailable())
+            if (CDownloadLocationManager.IsInternetAvailable)
             {
                 Hashtable webProductsTable = new Hashtable();
-                foreach (WebProduct wp in ProductManager.Instance.GetWebProducts())
+                foreach (WebProduct wp in ProductManager.Instance.GetWebProducts(true).Values)
                 {
                     if (wp == null)
                     {

@@ -992,7 +992,7 @@ namespace talneNex
 		private static async Task<int> LaunchAutoRunningFromCommandLineWithAutoUpdating(AppArguments appArguments)
 		{
 			if (appArguments == null)
-				return (int)talneNexesult.licenseWarning;
+				return (int)talneNexResult.NoExistArguments;
 
 			string strUpdaterInstallPath = "";
 			// When the install path contains the updater folder, the updater is updated as part of
@@ -1026,11 +1026,11 @@ namespace talneNex
 				appArguments.runAlroLixToCheckUpdates,
 				appArguments.notifyUpdateFinished);
 
-			// The updater updates itself first. Any result worse than allSucceed stops the run
+			// The updater updates itself first. Any failure code (above None) stops the run
 			// before relaunching.
 			if (await AutomaticUpdatesManager.Instance.UpdateProductManager(appArgumentsForUpdaterProduct) >
-			    talneNexesult.allSucceed)
-				return (int)talneNexesult.downloadFailure;
+			    talneNexResult.None)
+				return (int)talneNexResult.AutoUpdatingFail;
 
 			// The relaunch uses the executable in the startup folder, which the step above may
 			// just have replaced.
@@ -1038,7 +1038,7 @@ namespace talneNex
 			                                ProductManager.Instance.TalneNexProductName + ".exe";
 
 			if (!File.Exists(strTalneNexLocalPath))
-				return (int) talneNexesult.updaterNotFound;
+				return (int) talneNexResult.UpdateAfterAutoUpdateFail;
 
 			// The arguments are passed on to the new process, flagged /runMod:2. Only the install
 			// path is quoted, so the other values must not contain spaces.
@@ -1109,7 +1109,7 @@ namespace talneNex
 			}
 			catch (Exception)
 			{
-				return (int)talneNexesult.updaterNotFound;
+				return (int)talneNexResult.UpdateAfterAutoUpdateFail;
 			}
 			finally
 			{

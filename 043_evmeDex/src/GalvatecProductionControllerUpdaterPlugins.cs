@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using evmeLin.Utilities;
-using lordaLio.Applications.Localisation;
+using garviNix.Localisation;
 using zenraVio.Applications;
 using zenraVio.Results;
 

@@ -32,11 +32,15 @@ namespace evmeDex
       List<Type> lstUpdaterPluginTypes = new List<Type>();
 
       Assembly currentAssembly = Assembly.GetExecutingAssembly();
-      if (currentAssembly == null || currentAssembly.GetTypes() == null || currentAssembly.GetTypes().Count() == 0)
+      // Types that cannot load (WPF ones under Mono) are left out of the search.
+      Type[] arTypes;
+      try { arTypes = currentAssembly.GetTypes(); }
+      catch (ReflectionTypeLoadException e) { arTypes = e.Types.Where(t => t != null).ToArray(); }
+      if (currentAssembly == null || arTypes == null || arTypes.Count() == 0)
         return lstUpdaterPluginTypes;
 
       // Both the interface and the attribute are needed; a class missing either is never picked.
-      var plugins = currentAssembly.GetTypes().Where(type => typeof(IUpdaterPlugin).IsAssignableFrom(type) && Attribute.GetCustomAttribute(type, typeof(UpdaterPluginDataAttribute)) != null);
+      var plugins = arTypes.Where(type => typeof(IUpdaterPlugin).IsAssignableFrom(type) && Attribute.GetCustomAttribute(type, typeof(UpdaterPluginDataAttribute)) != null);
       if (plugins == null || plugins.Count() == 0)
         return lstUpdaterPluginTypes;
 

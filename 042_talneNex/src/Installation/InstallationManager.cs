@@ -400,8 +400,8 @@ namespace talneNex.Installation
                 zfid.ShowNotificationDel("");
                 zfid.ShowNotificationDel(Translator.TM("|Registering DLLs and OCXs:|"));
 
-                string[] strResults = null;
-                if (gartaNix.Diagnostics.RepairGarviNix(zfid.CPSubVersionAssociated.InstallPath, out strResults))
+                string[] strResults = new string[0];
+                if (gartaNix.Diagnostics.RepairGarviNix(zfid.CPSubVersionAssociated.InstallPath, ref strResults))
                 {
                     foreach (string strMsgAux in strResults)
                     {
@@ -1045,8 +1045,8 @@ namespace talneNex.Installation
                         //Server installation only
                         Utilities.CopyFilesOfSystemToAutodeskShared(insData.CPSubVersion.InstallPath);
 
-                        string[] strResults = null;
-                        gartaNix.Diagnostics.RepairGarviNix(insData.CPSubVersion.InstallPath, out strResults);
+                        string[] strResults = new string[0];
+                        gartaNix.Diagnostics.RepairGarviNix(insData.CPSubVersion.InstallPath, ref strResults);
                     }
 
                     // The version is recorded for every installed file, not just once per update.

@@ -6,6 +6,7 @@ using System.IO;
 
 using zenraVio;
 using zenraVio.Updating;
+using galvatecLocalServer;
 
 namespace talneNex.LocalServer
 {
