@@ -135,7 +135,7 @@ namespace cytaNo
             {
                 try
                 {
-                    Utilities.DeleteDirectoryWithNotifications(strProductLocalPath, DeleteFileMode.ForceToDeleteFileInAnyCase);
+                    Utilities.DeleteDirectoryWithNotifications(strProductLocalPath, DeleteFileMode.DeleteFileIfItIsPossible);
                 }
                 catch (Exception exc)
                 {
@@ -151,7 +151,7 @@ namespace cytaNo
             {
                 try
                 {
-                    Utilities.DeleteDirectoryWithNotifications(strTalneNexInfoDirPath, DeleteFileMode.ForceToDeleteFileInAnyCase);
+                    Utilities.DeleteDirectoryWithNotifications(strTalneNexInfoDirPath, DeleteFileMode.DeleteFileIfItIsPossible);
                 }
                 catch (Exception exc)
                 {
@@ -183,7 +183,7 @@ namespace cytaNo
             }
 
             var productDirectory = new DirectoryInfo(strStartMenuProductDirPath);
-            Utilities.DeleteDirectoryWithNotifications(productDirectory.FullName, DeleteFileMode.ForceToDeleteFileInAnyCase);
+            Utilities.DeleteDirectoryWithNotifications(productDirectory.FullName, DeleteFileMode.DeleteFileIfItIsPossible);
 
             if (!productDirectory.Parent.Exists)
             {
@@ -201,7 +201,7 @@ namespace cytaNo
             {
                 return true;
             }
-            Utilities.DeleteDirectoryWithNotifications(productDirectory.Parent.FullName, DeleteFileMode.ForceToDeleteFileInAnyCase);
+            Utilities.DeleteDirectoryWithNotifications(productDirectory.Parent.FullName, DeleteFileMode.DeleteFileIfItIsPossible);
 
             return true;
         }
