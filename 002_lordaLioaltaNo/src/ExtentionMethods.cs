@@ -44,7 +44,7 @@ namespace lordaLio.altaNo
             long handle;
             // A handle is returned only when the key exists with handle type and its text parses
             // as a 64-bit integer; otherwise the result is null.
-            if (map.ContainsKey(handleKey, ValidTypes.HsbMapHandle, ref exists) && exists)
+            if (map.ContainsKey(handleKey, ValidTypes.Handle, out exists) && exists)
                 if (Int64.TryParse(map.GetHandle(handleKey), out handle))
                 return handle;
 
@@ -64,7 +64,7 @@ namespace lordaLio.altaNo
 
             // The entry counts as null only when its type is the null parameter and its value
             // prints as the text "null".
-            return (((mapEntry.GetMapPrimitiveType == ValidTypes.HsbMapNullParameter) && (mapEntry.Value != null) && (mapEntry.Value.ToString() == "null")));
+            return (((mapEntry.GetMapPrimitiveType == ValidTypes.Handle) && (mapEntry.Value != null) && (mapEntry.Value.ToString() == "null")));
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace lordaLio.altaNo
                 {
                     // The extension picks the format, compared case-insensitively: "Settings.XML"
                     // is read as Xml, anything else with the HsbSerializer.
-                    map = new HsbMap(mapSettingsFile, (readXml ? FormatterEngineType.Xml : FormatterEngineType.HsbSerializer));
+                    map = new HsbMap(mapSettingsFile, (readXml ? FormatterEngineType.Xml : FormatterEngineType.Dxx));
                 }
                 catch (Exception e)
                 {
@@ -151,7 +151,7 @@ namespace lordaLio.altaNo
             {
                 // Write errors are logged and reported as false; the exception never reaches the
                 // caller.
-                map.WriteToFile(mapSettingsFile, readXml ? FormatterEngineType.Xml : FormatterEngineType.HsbSerializer);
+                map.WriteToFile(mapSettingsFile, readXml ? FormatterEngineType.Xml : FormatterEngineType.Dxx);
             }
             catch (Exception e)
             {

@@ -91,7 +91,7 @@ namespace lordaLio.altaNo
                     var mapEntry = mapEnumerator.Current;
                     if (mapEntry.GetMapPrimitiveType == ValidTypes.Null)
                         continue;
-                    if (mapEntry.GetMapPrimitiveType == ValidTypes.HsbMapHandle && mapEntry.Key == "&ObjectId")
+                    if (mapEntry.GetMapPrimitiveType == ValidTypes.Handle && mapEntry.Key == "&ObjectId")
                         continue;
                     string mapKey;
                     string valueType;
@@ -355,7 +355,7 @@ Map key:" + (map != null ? map.Key : " null map."));
                 if (value == null)
                 {
                     var notFoundConstant = "/|%^@*(&!~`[(notfound";
-                    string prop = map.Get<string>(mapKey, notFoundConstant, ref keyIndex);
+                    string prop = map.Get<string>(mapKey, notFoundConstant, out keyIndex);
                     if (prop == notFoundConstant)
                     {
                         var hsbMap = map.GetNamedMap(valueType.FullName, mapKey);

@@ -1,3 +1,4 @@
+using lordaLio.Collections;
 using lordaLio.Formatters;
 using System;
 using System.Collections.Generic;
@@ -113,7 +114,7 @@ namespace lordaLio.altaNo
             {
                 // The map is written as JSON and embedded raw as the value of mapContent, not as a
                 // quoted string.
-                string jsonMap = map.WriteToString(FormatterEngineType.Json);
+                string jsonMap = map.WriteToString(FormatterEngineType.JSON);
                 WebSocket.SendAsync(EncodeJSONSend(session, mapName, mapCategory, jsonMap), null);
             }
         }
@@ -122,7 +123,7 @@ namespace lordaLio.altaNo
         {
             if (WebSocket != null)
             {
-                string jsonMap = map.WriteToString(FormatterEngineType.Json);
+                string jsonMap = map.WriteToString(FormatterEngineType.JSON);
                 WebSocket.Send(EncodeJSONSend(session, mapName, mapCategory, jsonMap));
             }
         }
@@ -454,7 +455,7 @@ namespace lordaLio.altaNo
 
                     HsbMap map = null;
 
-                    map = HsbMap.CreateFromString(data, FormatterEngineType.Json);                     
+                    map = HsbMap.CreateFromString(data, FormatterEngineType.JSON);                     
                     if (map != null)
                     {
                         this.Protocol.DidGetMap(mapName, mapCategory, map);

@@ -52,7 +52,7 @@ namespace lordaLio.altaNo
             var parentMap = new HsbMap() {OutputUnits = false};
 
             // Create child map
-            var classMap = new HsbMap() {MapType = MapType.SquareBracket};
+            var classMap = new HsbMap() {MapType = MapType.List};
 
             // Add class name type to parent map.
             parentMap.Add(instance.GetType().FullName, classMap);
@@ -205,7 +205,7 @@ namespace lordaLio.altaNo
             // that inner map is kept and the outer type wrapper is dropped.
             if (spaceMap == null || 
                 spaceMap.Count != 1 || 
-                spaceMap.GetMapEntry(0).GetMapPrimitiveType != ValidTypes.SquareBracket|| 
+                spaceMap.GetMapEntry(0).GetMapPrimitiveType != ValidTypes.HsbMap|| 
                 spaceMap.GetMap(0).Count == 0)
             {
                 return false;
@@ -233,7 +233,7 @@ namespace lordaLio.altaNo
                 return false;
             }
 
-            var collectionMap = new HsbMap() { MapType = MapType.SquareBracket };
+            var collectionMap = new HsbMap() { MapType = MapType.List };
             IEnumerable collection = null;
             if (isIndexer)
             {
@@ -381,10 +381,10 @@ namespace lordaLio.altaNo
             }
 
             // We are calling a class
-            parentMap.MapType = MapType.SquareBracket;
+            parentMap.MapType = MapType.List;
             parentMap.Add(propertyType.FullName , subMap);
 
-            subMap.MapType = MapType.SquareBracket;
+            subMap.MapType = MapType.List;
 
             // We add the name of the property at index 0 of the classMap
             subMap.Insert(0, propertyName);
@@ -465,13 +465,13 @@ namespace lordaLio.altaNo
 
                     if (spaceMap == null || 
                         spaceMap.Count != 1 || 
-                        spaceMap.GetMapEntry(0).GetMapPrimitiveType != ValidTypes.SquareBracket ||
+                        spaceMap.GetMapEntry(0).GetMapPrimitiveType != ValidTypes.HsbMap ||
                         spaceMap.GetMap(0).Count == 0)
                     {
                         return false;
                     }
 
-                    spaceMap.GetMap(0).MapType = MapType.SquareBracket;
+                    spaceMap.GetMap(0).MapType = MapType.List;
 
                     // We add the name of the property at index 0 of the classMap
                     spaceMap.GetMap(0).Insert(0, fieldName);

@@ -42,7 +42,6 @@ namespace lordaLio.Collections {
     , Unit
     , PlaneProfile
     , Null
-    , HsbMapNullParameter
   }; 
 
   public enum SpaceType {Point2d, Point3d}

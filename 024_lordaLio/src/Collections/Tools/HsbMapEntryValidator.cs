@@ -64,8 +64,10 @@ namespace lordaLio.Collections.Tools
             namesOfTheValidTypes = sb.ToString().TrimEnd(typeSeparator.ToCharArray()).Split(typeSeparator.ToCharArray());//Used for XMLMaps
 
             validTypes = new List<ValidTypes>();
+            // Null marks no value: it has no entry kind and no type formatter.
             foreach (ValidTypes item in Enum.GetValues(typeof(ValidTypes)))
-                validTypes.Add(item);
+                if (item != ValidTypes.Null)
+                    validTypes.Add(item);
             #endregion
         }
 

@@ -73,7 +73,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
 			if (Parent.XmlTextReader.LineNumber == 0) Parent.XmlTextReader.ReadStartElement(GetRootMapXmlTag);
 			string Key = "";
 			MapType type;
-			if (Parent.XmlTextReader.HasAttributes && IsMyCode(Parent.XmlTextReader.Name, out type))
+			if (IsMyCode(Parent.XmlTextReader.Name, out type))
 			{
 				Key = Parent.XmlTextReader.GetAttribute("nm");
 				// A self-closing element adds an empty child map under the key as read, which may
