@@ -13,13 +13,13 @@ namespace Galvatec.Tests
     /// </summary>
     sealed class ModalCloser : IDisposable
     {
-        readonly Timer m_timer;
+        readonly System.Threading.Timer m_timer;
         readonly HashSet<Form> m_seen = new HashSet<Form>();
         public List<string> Texts { get; } = new List<string>();
 
         public ModalCloser(int delayMs = 500)
         {
-            m_timer = new Timer(_ => CloseAll(), null, delayMs, delayMs);
+            m_timer = new System.Threading.Timer(_ => CloseAll(), null, delayMs, delayMs);
         }
 
         static IEnumerable<string> TextsOf(Control c) =>
