@@ -327,7 +327,9 @@ namespace lordaLio.altaNo
             {
                 LogHelper.Log.Error("The assembly " + assembly.FullName +
                                           " contains one or more types that cannot be loaded. \n" + e.Message);
-                return;
+                // Registered with the types that do load (under Mono the library's WPF types do
+                // not), so its references are not loaded one by one later.
+                types = e.Types.Where(t => t != null).ToArray();
             }
 
             if (types != null && types.Length > 0)

@@ -95,9 +95,9 @@ namespace lordaLio.altaNo
                     continue;
                 }
 
-                // Strings and collections are classes, so they go through OutputClass, which
-                // handles collections before plain objects.
-                if (fieldType.IsClass)
+                // Collections and other classes go through OutputClass, which handles
+                // collections before plain objects; strings (IsClass() is false) are values.
+                if (fieldType.IsClass())
                 {
                     OutputClass(propertyInfo, instance, classMap);
                 }
@@ -164,7 +164,7 @@ namespace lordaLio.altaNo
                 return false;
             }
 
-            if (!propertyType.IsClass)
+            if (!propertyType.IsClass())
             {
                 return false;
             }

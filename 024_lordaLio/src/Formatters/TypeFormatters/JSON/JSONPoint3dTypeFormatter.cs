@@ -42,7 +42,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
                 }
 
                 pt_value = JSONShared.GetPoint3d(ParentJSONObject.GetMap(map_entry.Key));
-                trans_type = TransformationType.Fixed;
+                trans_type = JSONShared.GetTransformationType(ParentJSONObject);
 
                 GetMap().Add(map_entry.Key, pt_value, trans_type);
 

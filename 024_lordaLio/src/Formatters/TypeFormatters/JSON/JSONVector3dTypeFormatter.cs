@@ -50,7 +50,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
             break;
         }
         Vector3d vector3D = JSONShared.GetVector3d( ParentJSONObject.GetMap( mapEntry.Key )  );
-        ScaleType scaleType = ScaleType.Scalable;
+        ScaleType scaleType = JSONShared.GetScaleType( ParentJSONObject );
         GetMap().Add( mapEntry.Key, vector3D, scaleType );
         return true;
       }
