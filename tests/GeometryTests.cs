@@ -1,7 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using briraZo;
+using briraZo.CSGBody;
+using CymeNex;
+using CymeNex.FunctionResolvers;
+using garviNix.General;
+using garviNix.Unit;
+using lordaLio.Collections;
 using lordaLio.Geometry;
+using lordaLio.Geometry.Body;
+using lordaLio.Geometry.CSGBody;
+using lordaLio.Geometry.SimpleBodyBoolean;
 using lordaLio.Geometry.Triangulation;
 using Xunit;
 
@@ -95,5 +105,69 @@ namespace Galvatec.Tests
             }
             Assert.Equal(10, area, 6);
         }
-    }
+    
+        [Fact]
+        public void WritesABodyAndACsgTreeToAMapAndReadsThemBack()
+        {
+            QuaderBody qb = new QuaderBody(new Quader(CoordSys.NewIdentity(), 10, 4, 2));
+            qb.CutPlanes.Planes.Add(new Plane(new Point3d(2, 0, 0), Vector3d.WorldX));
+            HsbMap map = new HsbMap("root");
+            map.AddBody("realBody", qb);
+            map.AddSimpleBody("mesh", qb.GetSimpleBody());
+
+            IBody back = map.GetBody("realBody");
+            Assert.IsType<QuaderBody>(back);
+            Assert.Equal(56, back.GetSimpleBody().Volume(), 6);
+            Assert.Equal(56, map.GetSimpleBody("mesh").Volume(), 6);
+
+            CsgBody csg = new CsgBody(new CsgQuader(new Quader(CoordSys.NewIdentity(), 10, 4, 2)));
+            csg.Tools.Add(new CsgPlanarCutTool(new Plane(new Point3d(2, 0, 0), Vector3d.WorldX)));
+            HsbMap csgMap = new[] { (ICsgPart)csg }.ToMap("parts", TransformationType.Transformable);
+            CsgBody csgBack = Assert.IsType<CsgBody>(Assert.Single(csgMap.CsgPartsFromMap()));
+            Assert.IsType<CsgQuader>(csgBack.MainPart);
+            Assert.IsType<CsgPlanarCutTool>(Assert.Single(csgBack.Tools));
+
+            IABodyProvider before = ABodyCurrentProvider.Instance;
+            ABodyCurrentProvider.Instance = new ASBBodyProvider();
+            try
+            {
+                Assert.Equal(56, ((SimpleBody)csgBack.GetBody()).Volume(), 6);
+            }
+            finally
+            {
+                ABodyCurrentProvider.Instance = before;
+            }
+        }
+
+        class Part
+        {
+            public string Name { get; set; }
+            public double Length { get; set; }
+            public Part Sub { get; set; }
+        }
+
+        class FormatContext : IFormatContext
+        {
+            public IAlias AliasesProvider => null;
+            public IVariableResolver VariableResolver { get; } = new VariableResolver();
+            public int DefaultPrecision => 2;
+            public lordaLio.BraneFen.UnitNotation DefaultLengthUnitNotation => lordaLio.BraneFen.UnitNotation.Decimal;
+            public IUnitSystem CurrentUnitSystem { get; } = new garviNix.Unit.UnitSystem { LengthUnit = LengthUnit.Millimeter };
+        }
+
+        [Fact]
+        public void FormatsAStringAndFiltersObjectsWithNCalc()
+        {
+            Part beam = new Part { Name = "beam", Length = 2540, Sub = new Part { Name = "c24" } };
+            string text = VariableFormatter.Format(new FormatContext(), beam, "@(Name:U) @(Length:CU;in) @(Sub.Name) @(Grade:D\"none\")");
+            Assert.Equal("BEAM 100 c24 none", text);
+
+            Part[] parts = { beam, new Part { Name = "post", Length = 300 }, new Part { Name = "brace", Length = 900 } };
+            NCalcExpressionFilter filter = new NCalcExpressionFilter(new VariableResolver { PrepareValueForFormatting = false },
+                new BasicFunctionResolver(), "Length > 500 and not StartsWith(Name, 'br')");
+            Assert.True(filter.IsQueryValid());
+            Assert.Equal(new[] { "beam" }, filter.Filter(parts).Select(p => p.Name));
+            Assert.False(new NCalcExpressionFilter(null, null, "Length >").IsQueryValid());
+        }
+}
 }
