@@ -84,6 +84,8 @@ namespace Galvatec.Tests
             Assert.Equal(80, box.Volume(), 6);
             SimpleBody cut = box.CutConvexBody(new Plane(new Point3d(2, 0, 0), Vector3d.WorldX));
             Assert.Equal(56, cut.Volume(), 6);
+            // Mesh booleans need the provider the library's caller hands in.
+            Assert.Throws<NullReferenceException>(() => box.Union(cut));
         }
 
         [Fact]
