@@ -171,5 +171,24 @@ namespace Galvatec.Tests
             Assert.Equal(new[] { "beam" }, filter.Filter(parts).Select(p => p.Name));
             Assert.False(new NCalcExpressionFilter(null, null, "Length >").IsQueryValid());
         }
+
+        [Fact]
+        public void KeepsAliasSetsInFilesAndMovesOldOnesIntoTheAliasFolder()
+        {
+            string company = TestFolder.Make();
+            FileBasedAlias aliases = new FileBasedAlias(company);
+            AliasSet wall = aliases.Add("Wall");
+            wall.Aliases.Add(new Alias { Expression = "ext*", Text = "External" });
+            aliases.Save(wall);
+            Assert.Equal("External", new FileBasedAlias(company).GetAlias("Wall", "Ext-1"));
+            Assert.Null(aliases.GetAlias("Wall", "int"));
+
+            string inAliases = System.IO.Path.Combine(company, "Aliases", "WallAliases.dat");
+            string old = System.IO.Path.Combine(company, "WallAliases.dat");
+            System.IO.File.Move(inAliases, old);
+            Assert.Equal("External", aliases.GetAlias("Wall", "EXT"));
+            Assert.True(System.IO.File.Exists(inAliases));
+            Assert.False(System.IO.File.Exists(old));
+        }
 }
 }
