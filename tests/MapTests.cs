@@ -8,7 +8,7 @@ namespace Galvatec.Tests
 {
     public class MapTests
     {
-        static HsbMap MapWithEveryKind()
+        internal static HsbMap MapWithEveryKind()
         {
             var map = new HsbMap();
             map.UnitSystem.LengthUnit = LengthUnit.Meter;

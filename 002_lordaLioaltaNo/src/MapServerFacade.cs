@@ -153,7 +153,7 @@ namespace lordaLio.altaNo
             var gotResult = ServerPolling.Start(() => error != null || mapStore.ContainsKey(key), timeout);
 
             HsbMap result = null;
-            if (gotResult)
+            if (gotResult && mapStore.ContainsKey(key))
             {
                 result = mapStore[key];
                 mapStore.Remove(key);
