@@ -82,12 +82,6 @@ namespace ClipperLib
 			hi = value < 0 ? -1 : 0;
 		}
 
-		public Int128(long hi, ulong lo)
-		{
-			this.hi = hi;
-			this.lo = lo;
-		}
-
 		public static explicit operator double(Int128 val)
 		{
 			const double shift64 = 18446744073709551616.0; // 2^64
@@ -110,16 +104,13 @@ namespace ClipperLib
 
 		public List<IntPoint> Contour { get; } = new List<IntPoint>();
 		public List<PolyNode> Childs => childs;
-		public int ChildCount => childs.Count;
-		public PolyNode Parent { get; private set; }
-		public bool IsHole { get; private set; }
 
 		internal void Fill(PolyPath64 node)
 		{
 			for (int i = 0; i < node.Count; i++)
 			{
 				PolyPath64 child = node.Child(i);
-				PolyNode pn = new PolyNode { Parent = this, IsHole = child.IsHole };
+				PolyNode pn = new PolyNode();
 				if (child.Polygon != null)
 					pn.Contour.AddRange(child.Polygon.Select(IntPoint.From64));
 				pn.Fill(child);
@@ -227,11 +218,6 @@ namespace ClipperLib
 		public static bool Orientation(List<IntPoint> poly)
 		{
 			return Clipper2Lib.Clipper.IsPositive(ToPath(poly));
-		}
-
-		public static double Area(List<IntPoint> poly)
-		{
-			return Clipper2Lib.Clipper.Area(ToPath(poly));
 		}
 
 		/// <summary>
