@@ -8,6 +8,11 @@ using Xunit;
 
 namespace Galvatec.Tests
 {
+    // Runs alone: starting a process under Mono while other tests load assemblies can hang the fork.
+    [CollectionDefinition("MapServer", DisableParallelization = true)]
+    public class MapServerCollection { }
+
+    [Collection("MapServer")]
     public class MapServerTests
     {
         // Starts the map-server stand-in (stubs/MapServer) on 127.0.0.1 and returns its ws:// address.
