@@ -74,7 +74,7 @@ namespace lordaLio.altaNo
                 try
                 {
                     // The extension picks the format, compared case-insensitively: "Settings.XML"
-                    // is read as Xml, anything else with the HsbSerializer.
+                    // is read as Xml, anything else as Dxx.
                     map = new HsbMap(mapSettingsFile, (readXml ? FormatterEngineType.Xml : FormatterEngineType.Dxx));
                 }
                 catch (Exception e)
