@@ -62,8 +62,8 @@ namespace lordaLio.altaNo
             if (mapEntry == null)
                 return false;
 
-            // The entry counts as null only when its type is the null parameter and its value
-            // prints as the text "null".
+            // The entry counts as null only when it is a handle and its value
+            // prints as the text "null", as ObjectToMap writes a null value.
             return (((mapEntry.GetMapPrimitiveType == ValidTypes.Handle) && (mapEntry.Value != null) && (mapEntry.Value.ToString() == "null")));
         }
 
