@@ -301,7 +301,7 @@ namespace lordaLio.BraneFen
             }
 
             string file = Path.Combine(aliasPath, $"{Name}Aliases.dat");
-            map.WriteToFile(file, FormatterEngineType.DxmTextFormatter);
+            map.WriteToFile(file, FormatterEngineType.Dxx);
             AliasSetSource = file;
         }
 
@@ -325,7 +325,7 @@ namespace lordaLio.BraneFen
 
         private void LoadAliasFile(string aliasSetFilePath)
         {
-            HsbMap map = new HsbMap(aliasSetFilePath, FormatterEngineType.DxmTextFormatter);
+            HsbMap map = new HsbMap(aliasSetFilePath, FormatterEngineType.Dxx);
             foreach (HsbMap m in map.GetEntries<HsbMap>("Alias"))
             {
                 Alias a = new Alias();

@@ -169,7 +169,7 @@ namespace lordaLio.BraneFen
                 // The angles describe the arc's frame relative to the face frame. Classification
                 // and the Angle/Bevel/Twist properties depend on this order of reference systems.
                 CoordSys.GetEulerAngles(csSide, csThis, 
-                    CoordSys.EulerAngleRestriction.dz, out m_dAlfa, out m_dBeta, out m_dGamma);
+                    CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out m_dGamma);
 
                 return true;
             }
@@ -356,12 +356,12 @@ namespace lordaLio.BraneFen
         /// and forces a new analysis.
         /// </summary>
         QuaderSide[] toolSides = new QuaderSide[] {
-            QuaderSide.xpypzp,
-            QuaderSide.xnypzp,
-            QuaderSide.xpynzp,
-            QuaderSide.xnynzp,
-            QuaderSide.xpypzn,
-            QuaderSide.xnypzn }; 
+            QuaderSide.PositiveZ,
+            QuaderSide.NegativeX,
+            QuaderSide.NegativeY,
+            QuaderSide.PositiveY,
+            QuaderSide.NegativeZ,
+            QuaderSide.PositiveX }; 
 
 
         Vector3d toolSideVector;

@@ -20,12 +20,12 @@ namespace lordaLio.BraneFen
         /// wins a tie in the sort.
         /// </summary>
         QuaderSide[] toolSides = new QuaderSide[] {
-            QuaderSide.Top,       // Gegenst
-            QuaderSide.Bottom,    // Gegenst
-            QuaderSide.Back,      // Gegenst
-            QuaderSide.Front,     // Gegenst
-            QuaderSide.Left,      // Beam q
-            QuaderSide.Right      // Beam q
+            QuaderSide.PositiveZ,       // Gegenst
+            QuaderSide.NegativeZ,    // Gegenst
+            QuaderSide.PositiveY,      // Gegenst
+            QuaderSide.NegativeY,     // Gegenst
+            QuaderSide.NegativeX,      // Beam q
+            QuaderSide.PositiveX      // Beam q
         };
 
         double m_dZDepth;
@@ -114,7 +114,7 @@ namespace lordaLio.BraneFen
                 QuaderSide eSide = arSides[i];
 
                 // We only allow Top, Bottom, Front, Back but no Left, Right
-                if (eSide == QuaderSide.Right || eSide == QuaderSide.Left)
+                if (eSide == QuaderSide.PositiveX || eSide == QuaderSide.NegativeX)
                     continue; 
 
                 BeamQuader.GetFaceVectors(eSide, out Point3d ptFaceCenter, out Vector3d vecU, out Vector3d vecV, out Vector3d vecPerp);
@@ -160,7 +160,7 @@ namespace lordaLio.BraneFen
             }
         }
         //-------------------------------------------------
-        [Collections.UnitType(Collections.UnitType.Angle)]
+        [UnitType(Collections.UnitType.Angle)]
         public double Angle
         {
             // The first read of any analysed getter runs the analysis. That can replace the
@@ -168,13 +168,13 @@ namespace lordaLio.BraneFen
             get { if (!analysed) Analyse(); return classification.Alfa; }
         }
         //-------------------------------------------------
-        [Collections.UnitType(Collections.UnitType.Angle)]
+        [UnitType(Collections.UnitType.Angle)]
         public double Bevel
         {
             get { if (!analysed) Analyse(); return classification.Beta; }
         }
         //-------------------------------------------------
-        [Collections.UnitType(Collections.UnitType.Angle)]
+        [UnitType(Collections.UnitType.Angle)]
         public double Twist
         {
             get { if (!analysed) Analyse(); return classification.Gamma; }
@@ -216,7 +216,7 @@ namespace lordaLio.BraneFen
         /// Diese Funktion liefert die Breite des Schwanzes<br></br>
         /// Diese Funktion liefert die Breite des Schwalbenschwanzes
         /// </summary>
-        [Collections.UnitType(Collections.UnitType.Length)]
+        [UnitType(Collections.UnitType.Length)]
         public double TopXWidth
         {
             get { return m_dTopXWidth; }
@@ -226,7 +226,7 @@ namespace lordaLio.BraneFen
         /// Diese Funktion liefert den oeffnungswinkel an der Schwanzflanke<br></br>
         /// Diese Funktion liefert den oeffnungswinkel an der Schwalbenschwanzflanke
         /// </summary>
-        [Collections.UnitType(Collections.UnitType.Angle)]
+        [UnitType(Collections.UnitType.Angle)]
         public double FlankAngle
         {
             get { return m_dFlankAngle; }
@@ -235,7 +235,7 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Diese Funktion liefert die Hoehe des Schwanzes
 		/// </summary>
-		[Collections.UnitType(Collections.UnitType.Length)]
+		[UnitType(Collections.UnitType.Length)]
         public double YHeight
         {
             get { return m_dYHeight; }
@@ -244,7 +244,7 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Diese Funktion liefert die Tiefe des Schwanzes
 		/// </summary>
-		[Collections.UnitType(Collections.UnitType.Length)]
+		[UnitType(Collections.UnitType.Length)]
         public double ZDepth
         {
             get { return m_dZDepth; }
@@ -253,7 +253,7 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Diese Funktion liefert den Keilwinkel
 		/// </summary>
-		[Collections.UnitType(Collections.UnitType.Angle)]
+		[UnitType(Collections.UnitType.Angle)]
         public double AriAngle
         {
             get { return m_dAriAngle; }
@@ -262,7 +262,7 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Diese Funktion liefert den Abrundungsradius des Schwanzes
 		/// </summary>
-		[Collections.UnitType(Collections.UnitType.Length)]
+		[UnitType(Collections.UnitType.Length)]
         public double TopRadius
         {
             get { return m_dTopRadius; }
@@ -271,7 +271,7 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Diese Funktion liefert den Abrundungsradius des Sachwanzes am Formstueck
 		/// </summary>
-		[Collections.UnitType(Collections.UnitType.Length)]
+		[UnitType(Collections.UnitType.Length)]
         public double BottomRadius
         {
             get { return m_dBottomRadius; }
@@ -320,15 +320,15 @@ namespace lordaLio.BraneFen
         {
             // The map is fixed-type. The keys written here are the ones the constructor reads
             // back.
-            Collections.HsbMap map = new Collections.HsbMap("AnalysedAri", Collections.MapType.Fixed);
+            Collections.HsbMap map = new Collections.HsbMap("AnalysedAri", Collections.MapType.Object);
 
             map.Add("MAV", 1);
             map.Add(base.ConvertToMap());
             map.Add("NEndType", classification.ToolType);
-            map.Add("ptOrg", classification.Location, Collections.TransformationType.TransformBy);
-            map.Add("vecX", classification.VecX, Collections.ScaleType.ScaleBy);
-            map.Add("vecY", classification.VecY, Collections.ScaleType.ScaleBy);
-            map.Add("vecZ", classification.VecZ, Collections.ScaleType.ScaleBy);
+            map.Add("ptOrg", classification.Location, Collections.TransformationType.Transformable);
+            map.Add("vecX", classification.VecX, Collections.ScaleType.Scalable);
+            map.Add("vecY", classification.VecY, Collections.ScaleType.Scalable);
+            map.Add("vecZ", classification.VecZ, Collections.ScaleType.Scalable);
             map.Add("dZDepth", this.ZDepth, Collections.UnitType.Length);
             map.Add("dTopXWidth", this.TopXWidth, Collections.UnitType.Length);
             map.Add("dYHeight", this.YHeight, Collections.UnitType.Length);
@@ -473,13 +473,13 @@ namespace lordaLio.BraneFen
                     CoordSys csTool = new CoordSys(m_ptOrg, m_vecX, m_vecY, m_vecZ);
                     // These are the Euler angles of the tool frame relative to the face frame, in
                     // radians. Classify and the engine's sort both read them.
-                    CoordSys.GetEulerAngles(csSide, csTool, CoordSys.EulerAngleRestriction.Default, out m_dAlfa, out m_dBeta, out m_dGamma);
+                    CoordSys.GetEulerAngles(csSide, csTool, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out m_dGamma);
                 }
                 else
                 {
                     m_ptOnSurface = m_ptOrg;
                     CoordSys csTool = new CoordSys(m_ptOrg, m_vecX, m_vecY, m_vecZ);
-                    CoordSys.GetEulerAngles(csSide, csTool, CoordSys.EulerAngleRestriction.Default, out m_dAlfa, out m_dBeta, out m_dGamma);
+                    CoordSys.GetEulerAngles(csSide, csTool, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out m_dGamma);
                 }
             }
             //------------------

@@ -21,9 +21,9 @@ namespace lordaLio.BraneFen
 
     private QuaderSide[] toolSides = 
 		{
-			QuaderSide.YPXP, QuaderSide.YPXN,
-			QuaderSide.YNXP, QuaderSide.YNXN,
-			QuaderSide.XPYP, QuaderSide.XPYN
+			QuaderSide.PositiveZ, QuaderSide.NegativeY,
+			QuaderSide.NegativeZ, QuaderSide.PositiveY,
+			QuaderSide.PositiveX, QuaderSide.NegativeX
 		};
 
     private ClassificationEngineBeamCut m_engine = new ClassificationEngineBeamCut();
@@ -295,7 +295,7 @@ namespace lordaLio.BraneFen
       }
     }
 
-    [UnitType(UnitType.Distance)]
+    [UnitType(UnitType.Length)]
     public double Depth
     {
       get
@@ -331,17 +331,17 @@ namespace lordaLio.BraneFen
     /// </summary>
     public override HsbMap ConvertToMap()
     {
-      HsbMap result = new HsbMap(MapType.Map)
+      HsbMap result = new HsbMap(MapType.Object)
       {
         { "MAV", 1 },
         base.ConvertToMap(),
-        { "PTORG", CoordSys.PtOrg, TransformationType.Point},
-        { "VECX",  CoordSys.VecX,  ScaleType.Vector },
-        { "VECY",  CoordSys.VecY,  ScaleType.Vector },
-        { "VECZ",  CoordSys.VecZ,  ScaleType.Vector},
-        { "DX",    Quader.Length,  UnitType.Distance },
-        { "DY",    Quader.Width,   UnitType.Distance },
-        { "DZ",    Quader.Height,  UnitType.Distance },
+        { "PTORG", CoordSys.PtOrg, TransformationType.Transformable},
+        { "VECX",  CoordSys.VecX,  ScaleType.FixedSize },
+        { "VECY",  CoordSys.VecY,  ScaleType.FixedSize },
+        { "VECZ",  CoordSys.VecZ,  ScaleType.FixedSize},
+        { "DX",    Quader.Length,  UnitType.Length },
+        { "DY",    Quader.Width,   UnitType.Length },
+        { "DZ",    Quader.Height,  UnitType.Length },
         { "BISFREEXP", Quader.FreeXP  },
         { "BISFREEXN", Quader.FreeXN  },
         { "BISFREEYP", Quader.FreeYP  },
@@ -589,7 +589,7 @@ namespace lordaLio.BraneFen
 
           CoordSys csCut = qdrRotated.CoordSys;
 
-          CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.AngleZeroOrGreater, out double dAlfa, out double dBeta, out double dGamma);
+          CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.Bevel12, out double dAlfa, out double dBeta, out double dGamma);
           // The test is written as a negation so that a NaN beta still passes the filter.
           if (!(dBeta > dMaxBevel))
           {
@@ -613,7 +613,7 @@ namespace lordaLio.BraneFen
             // by all four because it does not depend on the rotation.
             qdrRotated = qdrRotated.Rotate();
             csCut = qdrRotated.CoordSys;
-            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.AngleZeroOrGreater, out dAlfa, out dBeta, out dGamma);
+            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.Bevel12, out dAlfa, out dBeta, out dGamma);
             ClassificationBeamCut b = new ClassificationBeamCut()
             {
               FreeZ = qdrRotated.GetZFree(),
@@ -630,7 +630,7 @@ namespace lordaLio.BraneFen
 
             qdrRotated = qdrRotated.Rotate();
             csCut = qdrRotated.CoordSys;
-            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.AngleZeroOrGreater, out dAlfa, out dBeta, out dGamma);
+            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.Bevel12, out dAlfa, out dBeta, out dGamma);
             ClassificationBeamCut c = new ClassificationBeamCut()
             {
               FreeZ = qdrRotated.GetZFree(),
@@ -647,7 +647,7 @@ namespace lordaLio.BraneFen
 
             qdrRotated = qdrRotated.Rotate();
             csCut = qdrRotated.CoordSys;
-            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.AngleZeroOrGreater, out dAlfa, out dBeta, out dGamma);
+            CoordSys.GetEulerAngles(csBeamFace, csCut, CoordSys.EulerAngleRestriction.Bevel12, out dAlfa, out dBeta, out dGamma);
             ClassificationBeamCut d = new ClassificationBeamCut()
             {
               FreeZ = qdrRotated.GetZFree(),

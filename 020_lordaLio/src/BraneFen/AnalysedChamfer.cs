@@ -17,7 +17,7 @@ namespace lordaLio.BraneFen
 	{
 		// sides to be calculated 
 		private QuaderSide[] toolSides =
-			new QuaderSide[] { QuaderSide.Right, QuaderSide.Left, QuaderSide.Top, QuaderSide.Bottom };
+			new QuaderSide[] { QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.PositiveZ, QuaderSide.NegativeZ };
 
 		#region Private Fields
 

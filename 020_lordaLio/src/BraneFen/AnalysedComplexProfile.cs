@@ -13,7 +13,7 @@ namespace lordaLio.BraneFen
 	{
 		// sides to be calculated 
 		private QuaderSide[] toolSides =
-			new[] { QuaderSide.Right, QuaderSide.Left, QuaderSide.Top, QuaderSide.Bottom, QuaderSide.Begin, QuaderSide.End };
+			new[] { QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.PositiveZ, QuaderSide.NegativeZ, QuaderSide.NegativeX, QuaderSide.PositiveX };
 
 		#region Private Fields
 

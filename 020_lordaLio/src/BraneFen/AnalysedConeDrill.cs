@@ -21,7 +21,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         bool analysed;
         ClassificationConeDrill classification;
-        Vector3d toolSideVector = null;
+        Vector3d toolSideVector = Vector3d.Invalid;
 
         /// <summary>
         /// Tool direction -&gt; the opposite one along the normal of side.
@@ -55,7 +55,7 @@ namespace lordaLio.BraneFen
         /// By default all six beam faces are candidates. The engine keeps the best face among those
         /// given here.
         /// </summary>
-        QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.kSideTop, QuaderSide.kSideFront, QuaderSide.kSideBottom, QuaderSide.kSideBack, QuaderSide.kSideLeft, QuaderSide.kSideRight };
+        QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.PositiveZ, QuaderSide.NegativeY, QuaderSide.NegativeZ, QuaderSide.PositiveY, QuaderSide.NegativeX, QuaderSide.PositiveX };
         
         /// <summary>
         /// Result of testing one candidate face: start point, Euler angles, depth and the type
@@ -117,7 +117,7 @@ namespace lordaLio.BraneFen
                 Center = Point3d.WorldOrigin;
                 ptStart = Point3d.WorldOrigin;
                 Direction = Vector3d.WorldX;
-                side = QuaderSide.kSideFront;
+                side = QuaderSide.NegativeY;
             }
 
             public ClassificationConeDrill(Point3d center, Vector3d dir, double radius, double coneAngle, QuaderSide side)
@@ -199,7 +199,7 @@ namespace lordaLio.BraneFen
                 // about that axis, is discarded.
                 Vector3d vecY = vecToolSide.CrossProduct(vecX);
                 CoordSys csCyl = new CoordSys(Center, vecX, vecY, vecToolSide);
-                CoordSys.GetEulerAngles(csFace, csCyl, CoordSys.EulerAngleRestriction.None, out m_dAlfa, out m_dBeta, out _);
+                CoordSys.GetEulerAngles(csFace, csCyl, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out _);
 
                 // With a bevel this close to zero the first Euler angle is not well defined. It is
                 // zeroed so that a near-perpendicular drill classifies as Perpendicular. The limit
@@ -334,7 +334,7 @@ namespace lordaLio.BraneFen
 
 					        if (Tolerance.AreValuesEqual(k1, k2))
 					        {
-						        double dVal1 = (m_array[i].Side == QuaderSide.kSideRight || m_array[i].Side == QuaderSide.kSideLeft)
+						        double dVal1 = (m_array[i].Side == QuaderSide.PositiveX || m_array[i].Side == QuaderSide.NegativeX)
 										        ? dCriteria : 0.0;
 
 						        if (m_array[i].Depth + dVal1 > m_array[i+1].Depth + dVal1 + 0.001)
@@ -414,7 +414,7 @@ namespace lordaLio.BraneFen
         /// Gets the angle of rotion (cardanic angle) around the tool axis after having rotated the tool to its final position.
         /// </summary><ToSeeAlso>
         /// AnalysedTool</ToSeeAlso>
-        [UnitType(UnitType.RadianOrNone)]
+        [UnitType(UnitType.Angle)]
         public double Angle
         {
             get
@@ -455,7 +455,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Gets the rotion of the tool (parallel to beam X-Axis) around the local Y-Axis
         /// </summary><ToSeeAlso>AnalysedTool</ToSeeAlso>
-        [UnitType(UnitType.RadianOrNone)]
+        [UnitType(UnitType.Angle)]
         public double Bevel
         {
             get 
@@ -469,7 +469,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Gets the distance of the start of the tool to the surface 
         /// </summary><ToSeeAlso>AnalysedTool</ToSeeAlso>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double Depth
         {
             get 
@@ -496,13 +496,13 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Current Hole Radius
         /// </summary>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double Radius { get; set; }
 
         /// <summary>
         /// Cone Angle of the hole in radians. Cartesian angles (multiples of PI/2) do not add a conical entry to the depth.
         /// </summary>
-        [UnitType(UnitType.RadianOrNone)]
+        [UnitType(UnitType.Angle)]
         public double ConeAngle { get; set; }
 
         /// <summary>
@@ -556,13 +556,13 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public override HsbMap ConvertToMap()
 		{
-			HsbMap map = new HsbMap(MapType.MapClass) { 
+			HsbMap map = new HsbMap(MapType.Object) { 
 				{ "MAV", 1 },
 				base.ConvertToMap(),
 				{ "ptCenter", Center },
 				{ "vecDir", Direction },
-				{ "dRadius", Radius, UnitType.Distance },
-				{ "dConeAngle", ConeAngle, UnitType.RadianOrNone }
+				{ "dRadius", Radius, UnitType.Length },
+				{ "dConeAngle", ConeAngle, UnitType.Angle }
 			};
 			map.Key = "AnalysedConeDrill";
 
@@ -616,7 +616,7 @@ namespace lordaLio.BraneFen
 			// Reuses the existing classification when there is one. If no face qualifies, it still
 			// carries the current geometry and is returned with type None.
 			if (this.classification == null)
-				classification = new ClassificationConeDrill(Center, Direction, Radius, ConeAngle, QuaderSide.kSideFront);
+				classification = new ClassificationConeDrill(Center, Direction, Radius, ConeAngle, QuaderSide.NegativeY);
 			else
 				classification.Set(Center, Direction, Radius, ConeAngle);
 

@@ -18,7 +18,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         CoordSys coordSys;
 		bool analysed;
-		Vector3d toolSideVector = null;
+		Vector3d toolSideVector = Vector3d.Invalid;
 
 		/// <summary>
 		/// Gets the core coordinate system of the tool.
@@ -31,13 +31,13 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Radius of the Tooling (must be identically to the radius of milling cutter)
         /// </summary>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double Radius { get; set; }
 
         /// <summary>
         /// Thickness of the backcut zone.
         /// </summary>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double Backcut { get; set; }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         private ClassificationConvexConcaveProfile m_classification = new ClassificationConvexConcaveProfile();		// the classification container
 
-		private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.kSideTop, QuaderSide.kSideFront, QuaderSide.kSideBottom, QuaderSide.kSideBack, QuaderSide.kSideLeft, QuaderSide.kSideRight };
+		private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.PositiveZ, QuaderSide.NegativeY, QuaderSide.NegativeZ, QuaderSide.PositiveY, QuaderSide.NegativeX, QuaderSide.PositiveX };
 	
         /// <summary>
 	    /// Initializes a new instance of the AnalysedConvexConcaveProfile class by setting all attributes to default values.
@@ -92,13 +92,13 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public override HsbMap ConvertToMap()
 		{
-			HsbMap map = new HsbMap("AnalysedConvexConcaveProfile", MapType.MapClass) { 
+			HsbMap map = new HsbMap("AnalysedConvexConcaveProfile", MapType.Object) { 
 					{ "MAV", 1 },
 					base.ConvertToMap()
 				};
 			GarviNix.AddCoordSys(map, coordSys);
-			map.Add("dRadius", Radius, UnitType.Distance);
-			map.Add("dBackcut", Backcut, UnitType.Distance);
+			map.Add("dRadius", Radius, UnitType.Length);
+			map.Add("dBackcut", Backcut, UnitType.Length);
 			map.Add("nProfileType", IsConvex);
 			map.Add("isEndTool", IsEndTool);
 			return map;

@@ -23,7 +23,7 @@ namespace lordaLio.BraneFen
 		private Point3d[] bodyPointsInPlaneCache;
 		private Point3dCollection bodyPointsInPlane = new Point3dCollection();
 		private ClassificationCut classification = new ClassificationCut();
-		private QuaderSide[] toolSides = new[] { QuaderSide.Top, QuaderSide.Front, QuaderSide.Bottom, QuaderSide.Back, QuaderSide.Left, QuaderSide.Right };
+		private QuaderSide[] toolSides = new[] { QuaderSide.PositiveZ, QuaderSide.NegativeY, QuaderSide.NegativeZ, QuaderSide.PositiveY, QuaderSide.NegativeX, QuaderSide.PositiveX };
 
 		internal AnalysedCut()
 		{
@@ -274,11 +274,11 @@ namespace lordaLio.BraneFen
 		/// <returns></returns>
 		public override HsbMap ConvertToMap()
 		{
-			HsbMap map = new HsbMap(MapType.Void)
+			HsbMap map = new HsbMap(MapType.Object)
 			{
 				{"MAV", 1}, base.ConvertToMap(),
-				{"ptOrg", origin, TransformationType.Position},
-				{"Normal", normal, ScaleType.None},
+				{"ptOrg", origin, TransformationType.Transformable},
+				{"Normal", normal, ScaleType.FixedSize},
 				{"MustCut", mustCut ? 1 : 0},
 				{"TouchesBody", touchesBody ? 1 : 0}
 			};
@@ -290,7 +290,7 @@ namespace lordaLio.BraneFen
 				// A clone is written, so transforming this cut later does not move the points
 				// already stored in the map.
 				var pts = bodyPointsInPlane.Clone() as Point3dCollection;
-				map.Add("BodyPointsInPlane", pts, SpaceType.Model);
+				map.Add("BodyPointsInPlane", pts, SpaceType.Point3d);
 			}
 
 			map.Key = "AnalysedCut";
@@ -368,7 +368,7 @@ namespace lordaLio.BraneFen
 				QuaderSide eSide = arSides[i];
 				// Left and Right, the end faces, are skipped, so they never compete for the
 				// classification even when they are listed in ToolSides.
-				if (eSide != QuaderSide.Left && eSide != QuaderSide.Right)
+				if (eSide != QuaderSide.NegativeX && eSide != QuaderSide.PositiveX)
 				{
 					ClassificationCut classCut = new ClassificationCut(classification.PtOrg, classification.Vec, eSide);
 					classCut.CalculateAngles(BeamQuader);

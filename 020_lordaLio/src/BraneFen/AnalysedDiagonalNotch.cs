@@ -12,7 +12,7 @@ namespace lordaLio.BraneFen
 		private CoordSys coordSys;
 		private bool analysed;
 		private Vector3d toolSideVector;
-		private QuaderSide[] toolSides = new[] { QuaderSide.Top, QuaderSide.Front, QuaderSide.Bottom, QuaderSide.Back, QuaderSide.Left, QuaderSide.Right };
+		private QuaderSide[] toolSides = new[] { QuaderSide.PositiveZ, QuaderSide.NegativeY, QuaderSide.NegativeZ, QuaderSide.PositiveY, QuaderSide.NegativeX, QuaderSide.PositiveX };
 
         /// <summary>
         /// A AnalysedDiagonalNotch needs a CoordSys with its maximum properties.
@@ -121,19 +121,19 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// The extent in x direction of the diagonal notch.
 		/// </summary>
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double DX { get; set; }
 
         /// <summary>
         /// The extent in y direction of the diagonal notch.
         /// </summary>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double DY { get; set; }
         
         /// <summary>
         /// The extent in z direction of the diagonal notch.
         /// </summary>
-        [UnitType(UnitType.Distance)]
+        [UnitType(UnitType.Length)]
         public double DZ { get; set; }
         
         /// <summary>

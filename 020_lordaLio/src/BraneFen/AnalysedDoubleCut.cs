@@ -194,12 +194,12 @@ namespace lordaLio.BraneFen
         /// Default search order. Front and Back are listed but always skipped during analysis.
         /// </summary>
         private QuaderSide[] toolSides = new QuaderSide[] {
-                                                       QuaderSide.Bottom,
-                                                       QuaderSide.Left,
-                                                       QuaderSide.Top,
-                                                       QuaderSide.Right,    
-                                                       QuaderSide.Front, 
-                                                       QuaderSide.Back
+                                                       QuaderSide.NegativeZ,
+                                                       QuaderSide.PositiveY,
+                                                       QuaderSide.PositiveZ,
+                                                       QuaderSide.NegativeY,    
+                                                       QuaderSide.NegativeX, 
+                                                       QuaderSide.PositiveX
                                                           };
         public QuaderSide[] ToolSides
         {
@@ -237,7 +237,7 @@ namespace lordaLio.BraneFen
             {
                 QuaderSide eSide = arSides[i];
                 // Front and Back faces are never candidates, even when listed in arSides.
-                if (eSide == QuaderSide.Back || eSide == QuaderSide.Front)
+                if (eSide == QuaderSide.PositiveX || eSide == QuaderSide.NegativeX)
                     continue;
 
                 // Each candidate starts as a copy of the stored normals and line points with its
@@ -349,17 +349,17 @@ namespace lordaLio.BraneFen
         {
             switch (eSide)
             {
-                case QuaderSide.Bottom:
+                case QuaderSide.NegativeZ:
                     return quader.Width;
-                case QuaderSide.Left:
+                case QuaderSide.PositiveY:
                     return quader.Height;
-                case QuaderSide.Top:
+                case QuaderSide.PositiveZ:
                     return quader.Width;
-                case QuaderSide.Right:
+                case QuaderSide.NegativeY:
                     return quader.Height;
-                case QuaderSide.Front:
+                case QuaderSide.NegativeX:
                     return quader.Height;
-                case QuaderSide.Back:
+                case QuaderSide.PositiveX:
                     return quader.Height;
             }
             return 0;

@@ -1,4 +1,3 @@
-using lordaLio.Cad.Geometry.Conversion;
 using lordaLio.Collections;
 using lordaLio.Geometry;
 using System;
@@ -262,7 +261,7 @@ namespace lordaLio.BraneFen
 
             // The angles come out in radians. IsIt converts them to degrees before comparing them
             // with the Angles lists.
-            CoordSys.GetEulerAngles(csqBeam, csNoBeamCoord, CoordSys.EulerAngleRestriction.NONE, out m_dAlfa,
+            CoordSys.GetEulerAngles(csqBeam, csNoBeamCoord, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa,
                out m_dBeta, out m_dGamma);
          }
 
@@ -664,7 +663,7 @@ namespace lordaLio.BraneFen
             QuaderSide eSide = arSides[i];
             // The front and back sides are always skipped here, even though the default toolSides
             // list contains them.
-            if (eSide != QuaderSide.nBack && eSide != QuaderSide.nFront)
+            if (eSide != QuaderSide.PositiveX && eSide != QuaderSide.NegativeX)
             {
                Point3d ptOrg = new Point3d();
                Vector3d vecX = new Vector3d(),
@@ -724,8 +723,8 @@ namespace lordaLio.BraneFen
 
       private QuaderSide[] toolSides =
       {
-         QuaderSide.nTop, QuaderSide.nBottom, QuaderSide.nRight, QuaderSide.nLeft, QuaderSide.nFront,
-         QuaderSide.nBack
+         QuaderSide.PositiveZ, QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.NegativeX,
+         QuaderSide.PositiveX
       };
 
       /// <summary>
@@ -944,16 +943,16 @@ namespace lordaLio.BraneFen
 
       public override HsbMap ConvertToMap()
       {
-         HsbMap m = new HsbMap("AnalysedDove", MapType.MT_GenBeamTool);
+         HsbMap m = new HsbMap("AnalysedDove", MapType.Tool);
          m.Add("MAV", 1);
          // The base tool's entries are merged in before the dove-specific keys.
          m.Add(base.ConvertToMap());
 
          m.Add("NEndType", classification.ToolType);
-         m.Add("ptOrg", classification.Location, TransformationType.None);
-         m.Add("vecX", classification.VecX, ScaleType.None);
-         m.Add("vecY", classification.VecY, ScaleType.None);
-         m.Add("vecZ", classification.VecZ, ScaleType.None);
+         m.Add("ptOrg", classification.Location, TransformationType.Fixed);
+         m.Add("vecX", classification.VecX, ScaleType.FixedSize);
+         m.Add("vecY", classification.VecY, ScaleType.FixedSize);
+         m.Add("vecZ", classification.VecZ, ScaleType.FixedSize);
          m.Add("dZDepth", ZDepth, UnitType.Length);
          m.Add("dXWidth", XWidth, UnitType.Length);
          m.Add("dYHeight", YHeight, UnitType.Length);

@@ -19,7 +19,7 @@ namespace lordaLio.BraneFen
         /// Default candidate faces. The X0 and X1 end faces are listed but always skipped by
         /// AnalyzeForAllSides.
         /// </summary>
-        QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.Bottom, QuaderSide.Top, QuaderSide.Y1, QuaderSide.Y0, QuaderSide.X0, QuaderSide.X1 };
+        QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.NegativeZ, QuaderSide.PositiveZ, QuaderSide.PositiveY, QuaderSide.NegativeY, QuaderSide.NegativeX, QuaderSide.PositiveX };
 
         /// <summary>
         /// Reads the tool frame and dimensions from the map. Only the flank angle has a default: 15
@@ -92,7 +92,7 @@ namespace lordaLio.BraneFen
             foreach (QuaderSide side in arSides)
             {
                 // End faces are never candidates for this joint.
-                if (side != QuaderSide.X1 && side != QuaderSide.X0)
+                if (side != QuaderSide.PositiveX && side != QuaderSide.NegativeX)
                 {
                     Point3d ptOrgSide;
                     Vector3d vecXSide;

@@ -37,7 +37,7 @@ namespace lordaLio.BraneFen
 
         private Vector3d toolSideVector;
 
-        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.Bottom, QuaderSide.Top, QuaderSide.Y1, QuaderSide.Y0, QuaderSide.X0, QuaderSide.X1 };
+        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.NegativeZ, QuaderSide.PositiveZ, QuaderSide.PositiveY, QuaderSide.NegativeY, QuaderSide.NegativeX, QuaderSide.PositiveX };
 
         public Vector3d ToolSide
         {
@@ -336,7 +336,7 @@ namespace lordaLio.BraneFen
             messages = new string[] { };
             if (classification == null)
             {
-                classification = new ClassificationDrill(freeZP, freeZN, startPointReadFromMap, endPointReadFromMap, QuaderSide.Top);
+                classification = new ClassificationDrill(freeZP, freeZN, startPointReadFromMap, endPointReadFromMap, QuaderSide.PositiveZ);
             }
             else
             {
@@ -464,7 +464,7 @@ namespace lordaLio.BraneFen
                 freeZN = false;
                 startExtreme = Point3d.WorldOrigin;
                 endExtreme = Point3d.WorldOrigin;
-                side = QuaderSide.Top; // this should not be important
+                side = QuaderSide.PositiveZ; // this should not be important
                 bIsReachableFromSide = false;
             }
 
@@ -538,7 +538,7 @@ namespace lordaLio.BraneFen
                 vecY = vecFree.CrossProduct(vecX);
                 var eulerAngleSystem = new CoordSys(startExtreme, vecX, vecY, vecFree);
                 Double dBeta;
-                CoordSys.GetEulerAngles(toolSide, eulerAngleSystem, CoordSys.EulerAngleRestriction.Default, out m_dAlfa, out m_dBeta, out dBeta);
+                CoordSys.GetEulerAngles(toolSide, eulerAngleSystem, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out dBeta);
                 // When the tilt is under 0.001 rad, the rotation about the face normal has no
                 // meaning, so it is set to zero to let the candidate match Perpendicular.
                 if (Math.Abs(m_dBeta) < 0.001)
@@ -698,7 +698,7 @@ namespace lordaLio.BraneFen
                         // more than 0.001 shallower.
                         if (Tolerance.AreValuesEqual(position1, position2))
                         {
-                            Double dTol = (m_array[i].Side == QuaderSide.X0 || m_array[i].Side == QuaderSide.X1) ? dCriteria : 0.0;
+                            Double dTol = (m_array[i].Side == QuaderSide.NegativeX || m_array[i].Side == QuaderSide.PositiveX) ? dCriteria : 0.0;
                             if ((m_array[i].Depth + dTol) > (m_array[i + 1].Depth + dTol) + 0.001)
                             {
                                 Swap(m_array, i, i + 1);

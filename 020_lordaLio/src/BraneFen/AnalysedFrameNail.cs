@@ -149,7 +149,7 @@ namespace lordaLio.BraneFen
 				freeZN = false;
 				startExtreme = Point3d.WorldOrigin;
 				endExtreme = Point3d.WorldOrigin;
-				side = QuaderSide.ZP;
+				side = QuaderSide.PositiveZ;
 				bIsReachableFromSide = false;
 			}
 
@@ -207,7 +207,7 @@ namespace lordaLio.BraneFen
 				// Frame with the nail direction as its Z axis. The Euler angles between it and the
 				// face frame give the angle (alfa) and the bevel (beta).
 				CoordSys coordSy = new CoordSys(startExtreme, ii, vector3d3, vecFree);
-				CoordSys.GetEulerAngles(faceCoordSys, coordSy, CoordSys.EulerAngleRestriction.None, out m_dAlfa, out m_dBeta, out num2);
+				CoordSys.GetEulerAngles(faceCoordSys, coordSy, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out num2);
 				// With a bevel below 0.001 rad the angle is not meaningful. It is forced to zero
 				// so a nail square to the face matches Perpendicular, which needs an angle of 0.
 				if (Math.Abs(m_dBeta) < 0.0010)
@@ -355,7 +355,7 @@ namespace lordaLio.BraneFen
 						}
 						else if (Tolerance.AreValuesEqual(num, num1))
 						{
-							var num2 = (m_array[counter].Side == QuaderSide.XN || m_array[counter].Side == QuaderSide.XP
+							var num2 = (m_array[counter].Side == QuaderSide.NegativeX || m_array[counter].Side == QuaderSide.PositiveX
 								? dCriteria
 								: 0);
 							if ((m_array[counter].Depth + num2) > (m_array[counter + 1].Depth + num2 + 0.0010))
@@ -487,7 +487,7 @@ namespace lordaLio.BraneFen
 		
 		private QuaderSide[] toolSides = new QuaderSide[]
 		{
-			QuaderSide.YP, QuaderSide.ZP, QuaderSide.YN, QuaderSide.ZN, QuaderSide.XP, QuaderSide.XN
+			QuaderSide.PositiveY, QuaderSide.PositiveZ, QuaderSide.NegativeY, QuaderSide.NegativeZ, QuaderSide.PositiveX, QuaderSide.NegativeX
 		};
 		public QuaderSide[] ToolSides
 		{
@@ -676,7 +676,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public override HsbMap ConvertToMap()
 		{
-			var hsbMap = new HsbMap(MapType.VoidMap)
+			var hsbMap = new HsbMap(MapType.Object)
 			{
 				{
 					"MAV",
@@ -686,12 +686,12 @@ namespace lordaLio.BraneFen
 				{
 					"ptStart",
 					StartPointExtreme,
-					TransformationType.World
+					TransformationType.Transformable
 				},
 				{
 					"ptEnd",
 					EndPointExtreme,
-					TransformationType.World
+					TransformationType.Transformable
 				},
 				{
 					"bZNFree",
@@ -746,7 +746,7 @@ namespace lordaLio.BraneFen
 			if (classification == null)
 			{
 				classification = new ClassificationFrameNail(freeZP, freeZN, startPointReadFromMap,
-					endPointReadFromMap, QuaderSide.ZP);
+					endPointReadFromMap, QuaderSide.PositiveZ);
 			}
 			else
 			{

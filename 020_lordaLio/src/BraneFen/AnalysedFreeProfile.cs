@@ -134,7 +134,7 @@ namespace lordaLio.BraneFen {
         }
         public override HsbMap ConvertToMap() {
             string name = "AnalysedFreeProfile";
-            HsbMap map = new HsbMap(name, MapType.StandAloneValue);
+            HsbMap map = new HsbMap(name, MapType.Object);
             map.Add("MAV", Version.Major);
             map.Add("MIV", Version.Minor);
             map.Add(base.ConvertToMap());
@@ -163,15 +163,15 @@ namespace lordaLio.BraneFen {
             // ptClose[] is written only when points exist. plCut[] is always written, even when it
             // is empty.
             if (ClosePoints.Count > 0) {
-                HsbMap ptMap = new HsbMap(MapType.StandAloneValue);
+                HsbMap ptMap = new HsbMap(MapType.Object);
                 for (int j = 0; j < ClosePoints.Count; j++) {
-                    ptMap.Add("ptClose", ClosePoints[j], TransformationType.StandAloneValue);
+                    ptMap.Add("ptClose", ClosePoints[j], TransformationType.Fixed);
                 }
                 map.Add("ptClose[]", ptMap);
             }
-            HsbMap plMap = new HsbMap(MapType.StandAloneValue);
+            HsbMap plMap = new HsbMap(MapType.Object);
             for (int i = 0; i < plCuts.Count; i++) {
-                plMap.Add("plCut", plCuts[i]?.Clone() as PLine, TransformationType.StandAloneValue);
+                plMap.Add("plCut", plCuts[i]?.Clone() as PLine, TransformationType.Fixed);
             }
             map.Add("plCut[]", plMap);
             return map;
@@ -193,7 +193,7 @@ namespace lordaLio.BraneFen {
         /// <summary>
         /// This is the default set of beam faces tested against the cut direction.
         /// </summary>
-        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.Front, QuaderSide.Right, QuaderSide.Back, QuaderSide.Left, QuaderSide.Bottom, QuaderSide.Top };
+        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.NegativeY, QuaderSide.PositiveX, QuaderSide.PositiveY, QuaderSide.NegativeX, QuaderSide.NegativeZ, QuaderSide.PositiveZ };
 
         private Vector3d toolSideVector = Vector3d.WorldZ;
         public Vector3d ToolSide {
@@ -373,7 +373,7 @@ namespace lordaLio.BraneFen {
             // A mirroring transform (negative determinant) reverses the path's orientation, so the
             // mill side is negated. This relies on the enum's opposite sides having opposite signs
             // and None being handled separately.
-            if (millSide != AnalysedFreeProfileSide.None && coordSys.Determinant() < 0) {
+            if (millSide != AnalysedFreeProfileSide.Centre && coordSys.Determinant() < 0) {
                 int nMode = (int)millSide;
                 millSide = (AnalysedFreeProfileSide)(-nMode);
             }

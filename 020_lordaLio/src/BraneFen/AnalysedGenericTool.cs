@@ -21,7 +21,7 @@ namespace lordaLio.BraneFen {
         }
         public override HsbMap ConvertToMap() {
             string name = "AnalysedGenericTool";
-            HsbMap map = new HsbMap(name, MapType.StandAloneValue);
+            HsbMap map = new HsbMap(name, MapType.Object);
             // The major version is fixed at 1 and no minor version is written.
             map.Add("MAV", 1);
             map.Add(base.ConvertToMap());

@@ -287,7 +287,7 @@ namespace lordaLio.BraneFen {
 					CoordSys cs = new CoordSys(m_ptOrg, m_vecY.CrossProduct(m_vecZ), m_vecY, m_vecZ);
 					// The angles are stored in radians and are relative to the face frame, not to
 					// the beam frame.
-					CoordSys.GetEulerAngles(csSide, cs, CoordSys.EulerAngleRestriction.XContinuous360YZ180z180, out m_dAlfa, out m_dBeta, out m_dGamma);
+					CoordSys.GetEulerAngles(csSide, cs, CoordSys.EulerAngleRestriction.Angle12, out m_dAlfa, out m_dBeta, out m_dGamma);
 
 					return true;
 				}
@@ -527,7 +527,7 @@ namespace lordaLio.BraneFen {
 			/// <summary>
 			/// By default all six faces are allowed, and the engine picks among them.
 			/// </summary>
-			private QuaderSide[] toolSides = { QuaderSide.East, QuaderSide.West, QuaderSide.North, QuaderSide.South, QuaderSide.Top, QuaderSide.Bottom };
+			private QuaderSide[] toolSides = { QuaderSide.PositiveX, QuaderSide.NegativeX, QuaderSide.PositiveY, QuaderSide.NegativeY, QuaderSide.PositiveZ, QuaderSide.NegativeZ };
 			private bool analysed = false;
 
 		#endregion
@@ -739,7 +739,7 @@ namespace lordaLio.BraneFen {
 		/// </summary>
 		/// <returns>The value of lordaLio.BraneFen.AnalysedHalfCut.ConvertToMap is a lordaLio.Collections.HsbMap instance.</returns>
 		public override HsbMap ConvertToMap() {
-			HsbMap res = new HsbMap("AnalysedHalfCut", MapType.MapObject);
+			HsbMap res = new HsbMap("AnalysedHalfCut", MapType.Object);
 			// A fixed version entry is written ahead of the base data.
 			res.Add("MAV", 1);
 			res.Add(base.ConvertToMap());

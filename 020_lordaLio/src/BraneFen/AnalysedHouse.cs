@@ -51,7 +51,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ConvertToMap()
         {
-            HsbMap map = new HsbMap("AnalysedHouse", MapType.Empty);
+            HsbMap map = new HsbMap("AnalysedHouse", MapType.Object);
             map.Add("MAV", 1);
             map.Add(base.ConvertToMap());
             map.Add("NEndType", m_classification.ToolType);
@@ -498,8 +498,8 @@ namespace lordaLio.BraneFen
                 lordaLio.Geometry.QuaderSide side = arSides[i];
                 // End faces of the beam are never candidates, even though the default toolSides
                 // list contains them.
-                if(side == lordaLio.Geometry.QuaderSide.XNeg ||
-                   side == lordaLio.Geometry.QuaderSide.XPos)
+                if(side == lordaLio.Geometry.QuaderSide.NegativeX ||
+                   side == lordaLio.Geometry.QuaderSide.PositiveX)
                 {
                     continue;
                 }
@@ -609,12 +609,12 @@ namespace lordaLio.BraneFen
         /// analysis.
         /// </summary>
         private lordaLio.Geometry.QuaderSide[] toolSides = {
-                        lordaLio.Geometry.QuaderSide.ZNeg,
-                        lordaLio.Geometry.QuaderSide.YPos,
-                        lordaLio.Geometry.QuaderSide.ZPos,
-                        lordaLio.Geometry.QuaderSide.YNeg,
-                        lordaLio.Geometry.QuaderSide.XNeg,
-                        lordaLio.Geometry.QuaderSide.XPos };
+                        lordaLio.Geometry.QuaderSide.NegativeZ,
+                        lordaLio.Geometry.QuaderSide.PositiveY,
+                        lordaLio.Geometry.QuaderSide.PositiveZ,
+                        lordaLio.Geometry.QuaderSide.NegativeY,
+                        lordaLio.Geometry.QuaderSide.NegativeX,
+                        lordaLio.Geometry.QuaderSide.PositiveX };
         private lordaLio.Geometry.Vector3d toolSideVector;
         private bool analysed = false;
         private RoundType roundtype;
@@ -710,7 +710,7 @@ namespace lordaLio.BraneFen
                     csTool = new CoordSys(Quader.PtOrg, Quader.VecX, Quader.VecY, Quader.VecZ);
                 }
                 double alpha; double beta; double gamma;
-                CoordSys.GetEulerAngles(csRefface, csTool, CoordSys.EulerAngleRestriction.None, out alpha, out beta, out gamma);
+                CoordSys.GetEulerAngles(csRefface, csTool, CoordSys.EulerAngleRestriction.NoRestriction, out alpha, out beta, out gamma);
                 Gamma = gamma;
                 Beta = beta;
                 Alpha = alpha;

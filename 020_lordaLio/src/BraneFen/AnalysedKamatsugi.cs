@@ -270,8 +270,8 @@ namespace lordaLio.BraneFen
             {
                 QuaderSide side = arSides[i];
                 // LEFT and RIGHT are skipped even when the caller lists them.
-                if (side == QuaderSide.LEFT ||
-                    side == QuaderSide.RIGHT)
+                if (side == QuaderSide.NegativeX ||
+                    side == QuaderSide.PositiveX)
                     continue;
 
                 Point3d ptOrg;
@@ -308,7 +308,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ConvertToMap()
         {
-            return new HsbMap("AnalysedKamatsugi", MapType.None)
+            return new HsbMap("AnalysedKamatsugi", MapType.Object)
             {
                 { "MAV", Version.Major },
                 { "MIV", Version.Minor },
@@ -422,7 +422,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// All six sides by default. LEFT and RIGHT are still filtered out during analysis.
         /// </summary>
-        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.UP, QuaderSide.DOWN, QuaderSide.FRONT, QuaderSide.BACK, QuaderSide.RIGHT, QuaderSide.LEFT };
+        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.PositiveZ, QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.PositiveX, QuaderSide.NegativeX };
 
         /// <summary>
         /// Runs the analysis lazily on first read. Results are cached until ToolSides is set again.

@@ -240,8 +240,8 @@ namespace lordaLio.BraneFen
             {
                 QuaderSide side = arSides[i];
                 // End faces are skipped even when the caller lists them.
-                if (side == QuaderSide.LEFT ||
-                    side == QuaderSide.RIGHT)
+                if (side == QuaderSide.NegativeX ||
+                    side == QuaderSide.PositiveX)
                     continue;
 
                 Point3d ptOrg;
@@ -261,7 +261,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ConvertToMap()
         {
-            return new HsbMap("AnalysedKlingschrot", MapType.None)
+            return new HsbMap("AnalysedKlingschrot", MapType.Object)
             {
                 { "MAV", Version.Major },
                 { "MIV", Version.Minor },
@@ -336,7 +336,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// All six sides by default. LEFT and RIGHT are dropped during analysis.
         /// </summary>
-        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.UP, QuaderSide.DOWN, QuaderSide.FRONT, QuaderSide.BACK, QuaderSide.RIGHT, QuaderSide.LEFT };
+        private QuaderSide[] toolSides = new QuaderSide[] { QuaderSide.PositiveZ, QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.PositiveX, QuaderSide.NegativeX };
 
         /// <summary>
         /// Analyses lazily on first read and caches the result until ToolSides changes.

@@ -41,12 +41,12 @@ namespace lordaLio.BraneFen
         /// </summary>
         private QuaderSide[] toolSides = new QuaderSide[]
            {
-              QuaderSide.ZPos,
-              QuaderSide.ZNeg,
-              QuaderSide.YPos,
-              QuaderSide.YNeg,
-              QuaderSide.XNeg,
-              QuaderSide.XPos
+              QuaderSide.PositiveZ,
+              QuaderSide.NegativeZ,
+              QuaderSide.PositiveY,
+              QuaderSide.NegativeY,
+              QuaderSide.NegativeX,
+              QuaderSide.PositiveX
            };
         /// <summary>
         /// Normal of the winning face, filled only by the lazy Analyse.
@@ -67,7 +67,7 @@ namespace lordaLio.BraneFen
         /// The width of the beam bading against the notch (y'-direction).
         /// (see key dWidthBeam, [dDepthBeam])
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double YWidthBeam {
             get {
                 return yWidthBeam;
@@ -81,7 +81,7 @@ namespace lordaLio.BraneFen
         /// The height of the beam bading against the notch (z-direction).
         /// (see key dHeightBeam, [dWidthBeam])
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double ZHeightBeam {
             get {
                 return zHeightBeam;
@@ -95,7 +95,7 @@ namespace lordaLio.BraneFen
         /// The depth of the notch to butt against the log.
         /// (see key dDepthHead, [dWidthLog])
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double YDepthHouse {
             get {
                 return yDepthHouse;
@@ -109,7 +109,7 @@ namespace lordaLio.BraneFen
         /// The width of the notch sidewards. equal values will result in symmetry
         /// (see key dWidthSide, [dDepthSide])
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double XWidthSide {
             get {
                 return xWidthSide;
@@ -123,7 +123,7 @@ namespace lordaLio.BraneFen
         /// More precisely: the depth along the log of the notch (inside TenonSide) 
         /// (see key dHeadPenetration, [dPenetrationLog])
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double XWidthInterior {
             get {
                 return xWidthInterior;
@@ -136,7 +136,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// See dDepthTop
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double ZDepthBottom
         {
             get
@@ -152,7 +152,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// See dDepthBottom.
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double ZDepthTop
         {
             get
@@ -170,7 +170,7 @@ namespace lordaLio.BraneFen
 		/// While orthogonal beam joints butt against each other by definition, this value can overrule the y-axis positioning. But handle with care for structural integrity.
 		/// (see key dXAxisOffSetOtherBeam)
         /// </summary>
-        [UnitTypeAttribute(lordaLio.Collections.UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(lordaLio.Collections.UnitType.Length)]
         public double XAxisOffSetOtherBeam
         {
             get
@@ -244,7 +244,7 @@ namespace lordaLio.BraneFen
         public override HsbMap ConvertToMap()
         {
             // The base map is nested as one entry of this map, next to the version entry MAV.
-            HsbMap map = new lordaLio.Collections.HsbMap("AnalysedLogNotch", lordaLio.Collections.MapType.StringVector) 
+            HsbMap map = new lordaLio.Collections.HsbMap("AnalysedLogNotch", lordaLio.Collections.MapType.List) 
         {
                 { "MAV", 1 },
                 (HsbMapEntry)base.ConvertToMap()};
@@ -467,7 +467,7 @@ namespace lordaLio.BraneFen
             double dMax = dWidthBeam - 2.0 * dDepthHouse;
 
             /// All squared
-            if (eShoulderType == AnalysedLogNotchShoulderType.None)
+            if (eShoulderType == AnalysedLogNotchShoulderType.Centred)
             {
                 // Only this branch shifts the origin by the offset; the shoulder branch applies it
                 // inside the Y formulas instead.

@@ -37,12 +37,12 @@ namespace lordaLio.BraneFen
         /// </summary>
         private QuaderSide[] toolSides = new QuaderSide[]
          {
-            QuaderSide.ZPos,
-            QuaderSide.ZNeg,
-            QuaderSide.YPos,
-            QuaderSide.YNeg,
-            QuaderSide.XNeg,
-            QuaderSide.XPos
+            QuaderSide.PositiveZ,
+            QuaderSide.NegativeZ,
+            QuaderSide.PositiveY,
+            QuaderSide.NegativeY,
+            QuaderSide.NegativeX,
+            QuaderSide.PositiveX
          };
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        [UnitTypeAttribute(UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double DX
         {
             get
@@ -245,7 +245,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        [UnitTypeAttribute(UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double DY
         {
             get
@@ -258,7 +258,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        [UnitTypeAttribute(UnitType.LengthOrDistance)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double TextHeight
         {
             get
@@ -320,21 +320,21 @@ namespace lordaLio.BraneFen
         {
             // The entries carry transformation and unit types, so a transform applied to the map
             // changes points and directions in different ways.
-            HsbMap markerMap = new lordaLio.Collections.HsbMap(lordaLio.Collections.MapType.StringVector) 
+            HsbMap markerMap = new lordaLio.Collections.HsbMap(lordaLio.Collections.MapType.List) 
 			{ 
 				{ "MAV", 1 },
 				(HsbMapEntry)base.ConvertToMap(),
-				{ "ptOrg", this.CoordSys.PtOrg, TransformationType.point },
-				{ "vecZ", this.CoordSys.VecZ, ScaleType.direction },
-				{ "vecX", this.CoordSys.VecX, ScaleType.direction },
-				{ "vecY", this.CoordSys.VecY, ScaleType.direction },
-				{ "dX", this.dX, UnitType.LengthOrDistance },
-				{ "dY", this.dY, UnitType.LengthOrDistance },
+				{ "ptOrg", this.CoordSys.PtOrg, TransformationType.Transformable },
+				{ "vecZ", this.CoordSys.VecZ, ScaleType.FixedSize },
+				{ "vecX", this.CoordSys.VecX, ScaleType.FixedSize },
+				{ "vecY", this.CoordSys.VecY, ScaleType.FixedSize },
+				{ "dX", this.dX, UnitType.Length },
+				{ "dY", this.dY, UnitType.Length },
 				{ "iXPosText", (int)xPosText },
 				{ "iYPosText", (int)yPosText },
 				{ "TextOrientation", (int)textOrientation },
 				{ "bTextLiesDown", bTextLiesDown?1:0 },
-				{ "dTextHeight", this.textHeight, UnitType.LengthOrDistance },
+				{ "dTextHeight", this.textHeight, UnitType.Length },
 				{ "strText", this.strText, false },
 				{ "iLinesToShow", this.linesToShow },
 			};

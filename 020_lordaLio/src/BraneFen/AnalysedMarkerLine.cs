@@ -130,14 +130,14 @@ namespace lordaLio.BraneFen
         /// <returns>A HsbMap containing marker line information.</returns>
         public override HsbMap ConvertToMap()
         {
-            HsbMap map = new HsbMap("AnalysedMarkerLine", lordaLio.Collections.MapType.StringVector);
+            HsbMap map = new HsbMap("AnalysedMarkerLine", lordaLio.Collections.MapType.List);
             map.Add("Mav", 1);
             map.Add((HsbMapEntry)base.ConvertToMap());
             // Points are flagged as points, so transforming the map translates them.
-            map.Add("Pt0", point1, TransformationType.point);
-            map.Add("Pt1", point2, TransformationType.point);
+            map.Add("Pt0", point1, TransformationType.Transformable);
+            map.Add("Pt1", point2, TransformationType.Transformable);
             // Flagged as a direction, so transforming the map does not translate it.
-            map.Add("VecMarkerSide", markerSide, ScaleType.direction);
+            map.Add("VecMarkerSide", markerSide, ScaleType.FixedSize);
             if (ExportAsMarker.HasValue)
             {
                 map.Add("exportAsMarker", ExportAsMarker.Value);

@@ -41,7 +41,7 @@ namespace lordaLio.BraneFen
 		private ClassficationMortise baseClassification;
 		private bool analysed;
 		private Vector3d toolSideVector;
-		private QuaderSide[] toolSides = { QuaderSide.ZPos, QuaderSide.YPos, QuaderSide.ZNeg, QuaderSide.YNeg, QuaderSide.XPos, QuaderSide.XNeg };
+		private QuaderSide[] toolSides = { QuaderSide.PositiveZ, QuaderSide.PositiveY, QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.PositiveX, QuaderSide.NegativeX };
 		private ClassificationEngineMortise engine = new ClassificationEngineMortise();
 
 		#endregion
@@ -636,7 +636,7 @@ namespace lordaLio.BraneFen
 			result.Add("BIsFreeZP", baseClassification.Quader.FreeZP);
 			result.Add("BIsFreeZN", baseClassification.Quader.FreeZN);
 
-			result.Add("PtOrgAdj", baseClassification.PtOrgAdjusted, TransformationType.General);
+			result.Add("PtOrgAdj", baseClassification.PtOrgAdjusted, TransformationType.Transformable);
 			result.Add("DxAdj", baseClassification.DxAdjusted, UnitType.Length);
 			result.Add("DyAdj", baseClassification.DyAdjusted, UnitType.Length);
 			result.Add("DzAdj", baseClassification.DzAdjusted, UnitType.Length);
@@ -720,7 +720,7 @@ namespace lordaLio.BraneFen
 			foreach (var side in sides)
 			{
 				// The X faces are never classification candidates, whatever ToolSides contains.
-				if (side == QuaderSide.XNeg || side == QuaderSide.XPos)
+				if (side == QuaderSide.NegativeX || side == QuaderSide.PositiveX)
 				{
 					continue;
 				}
@@ -752,6 +752,15 @@ namespace lordaLio.BraneFen
 			// Computes the angles and type of every candidate, then sorts so index 0 is the
 			// preferred one.
 			engine.Analyse(BeamQuader, typeOrder.ToList());
+		}
+
+		public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
+		{
+			messages = new string[0];
+			classification = new ClassficationMortise(baseClassification, default(QuaderSide));
+			Analyse((IEnumerable<QuaderSide>)sides);
+			analysed = true;
+			toolSideVector = BeamQuader.SideToVector(classification.Side);
 		}
 
 		private void Analyse(IEnumerable<QuaderSide> sides)
@@ -892,7 +901,7 @@ namespace lordaLio.BraneFen
 
 				// The angles are relative to the face coordinate system, so the same mortise gives
 				// different angles per side.
-				CoordSys.GetEulerAngles(csBeam, cs, CoordSys.EulerAngleRestriction.Xx90, out var newAlpha, out var newBeta, out var newGamma);
+				CoordSys.GetEulerAngles(csBeam, cs, CoordSys.EulerAngleRestriction.Twist14, out var newAlpha, out var newBeta, out var newGamma);
 				Alpha = newAlpha;
 				Beta = newBeta;
 				Gamma = newGamma;

@@ -105,8 +105,8 @@ namespace lordaLio.BraneFen
 			{
 				{ "Mav", 1 },
 				base.ConvertToMap(),
-				{ "pt1", Point1, TransformationType.General },
-				{ "pt2", Point2, TransformationType.General }
+				{ "pt1", Point1, TransformationType.Transformable },
+				{ "pt2", Point2, TransformationType.Transformable }
 			};
 
 
@@ -178,6 +178,11 @@ namespace lordaLio.BraneFen
 			base.TransformBy(vector);
 			Point1 += vector;
 			Point2 += vector;
+		}
+
+		public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
+		{
+			messages = new string[0];
 		}
 
 		public override bool IsEqualTo(AnalysedTool tool)

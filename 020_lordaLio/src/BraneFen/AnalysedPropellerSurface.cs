@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using lordaLio.Collections;
 using lordaLio.Geometry;
-using lordaLio.ObjectModel;
 
 namespace lordaLio.BraneFen
 {
@@ -205,12 +204,12 @@ namespace lordaLio.BraneFen
         /// The order matters: the sort keeps equal entries in place, so on a tie the side listed
         /// first here wins.
         /// </summary>
-        private QuaderSide[] toolSides = {QuaderSide.Front
-                                          , QuaderSide.Right
-                                          , QuaderSide.Back
-                                          , QuaderSide.Left
-                                          , QuaderSide.Top
-                                          , QuaderSide.Bottom};
+        private QuaderSide[] toolSides = {QuaderSide.NegativeY
+                                          , QuaderSide.PositiveX
+                                          , QuaderSide.PositiveY
+                                          , QuaderSide.NegativeX
+                                          , QuaderSide.PositiveZ
+                                          , QuaderSide.NegativeZ};
 
         private void Analyse()
         {

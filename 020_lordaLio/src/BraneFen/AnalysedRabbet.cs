@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using lordaLio.Collections;
 using lordaLio.Geometry;
-using lordaLio.ObjectModel;
 
 namespace lordaLio.BraneFen
 {
@@ -95,12 +94,12 @@ namespace lordaLio.BraneFen
         /// Ties in the stable sort are resolved by this order, so Front wins when several sides
         /// rank the same.
         /// </summary>
-        private QuaderSide[] toolSides = { QuaderSide.Front
-                                          , QuaderSide.Right
-                                          , QuaderSide.Back
-                                          , QuaderSide.Left
-                                          , QuaderSide.Top
-                                          , QuaderSide.Bottom};
+        private QuaderSide[] toolSides = { QuaderSide.NegativeY
+                                          , QuaderSide.PositiveX
+                                          , QuaderSide.PositiveY
+                                          , QuaderSide.NegativeX
+                                          , QuaderSide.PositiveZ
+                                          , QuaderSide.NegativeZ};
 
         /// <summary>
         /// Get/set DX
@@ -187,7 +186,7 @@ namespace lordaLio.BraneFen
             public ClassificationRabbet()
             {
                 Type = AnalysedRabbetType.None;
-                Side = QuaderSide.Unknown;
+                Side = QuaderSide.None;
             }
 
             /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using lordaLio.Collections;
 using lordaLio.Geometry;
-using lordaLio.ObjectModel;
 
 namespace lordaLio.BraneFen
 {
@@ -139,12 +138,12 @@ namespace lordaLio.BraneFen
         /// On a tie, the side listed earliest wins because the sort keeps the relative order of
         /// equal entries.
         /// </summary>
-        private QuaderSide[] toolSides = {QuaderSide.Front
-                                          , QuaderSide.Right
-                                          , QuaderSide.Back
-                                          , QuaderSide.Left
-                                          , QuaderSide.Top
-                                          , QuaderSide.Bottom};
+        private QuaderSide[] toolSides = {QuaderSide.NegativeY
+                                          , QuaderSide.PositiveX
+                                          , QuaderSide.PositiveY
+                                          , QuaderSide.NegativeX
+                                          , QuaderSide.PositiveZ
+                                          , QuaderSide.NegativeZ};
 
         /// <summary>
         /// Get tool side.

@@ -38,7 +38,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public override HsbMap ConvertToMap()
 		{
-			HsbMap map = new HsbMap("AnalysedShoulderTenon", MapType.Internal)
+			HsbMap map = new HsbMap("AnalysedShoulderTenon", MapType.Object)
 			{
 				{ "MAV", 1 },
 				base.ConvertToMap(),
@@ -46,10 +46,10 @@ namespace lordaLio.BraneFen
 			};
 			GarviNix.AddCoordSys(map, m_classification.CoordSys);
 			map.Add("dBraceAngle", this.BraceAngle, UnitType.Angle);
-			map.Add("dBraceHeight", this.BraceHeight, UnitType.Distance);
-			map.Add("dGap", this.Gap, UnitType.Distance);
-			map.Add("dOuterDepth", this.OuterDepth, UnitType.Distance);
-			map.Add("dInnerDepth", this.InnerDepth, UnitType.Distance);
+			map.Add("dBraceHeight", this.BraceHeight, UnitType.Length);
+			map.Add("dGap", this.Gap, UnitType.Length);
+			map.Add("dOuterDepth", this.OuterDepth, UnitType.Length);
+			map.Add("dInnerDepth", this.InnerDepth, UnitType.Length);
 			return map;
 
 		}
@@ -67,12 +67,12 @@ namespace lordaLio.BraneFen
 		}
 
 		private QuaderSide[] toolSides = new QuaderSide[]{
-			QuaderSide.FRONT,
-			QuaderSide.RIGHT,
-			QuaderSide.BACK,
-			QuaderSide.LEFT,
-			QuaderSide.TOP,
-			QuaderSide.BOT
+			QuaderSide.NegativeY,
+			QuaderSide.PositiveX,
+			QuaderSide.PositiveY,
+			QuaderSide.NegativeX,
+			QuaderSide.PositiveZ,
+			QuaderSide.NegativeZ
 		};
 		public QuaderSide[] ToolSides
 		{
@@ -90,13 +90,13 @@ namespace lordaLio.BraneFen
 
 		[UnitType(UnitType.Angle)]
 		public double BraceAngle { get; set; }
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double BraceHeight { get; set; }
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double Gap { get; set; }
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double OuterDepth { get; set; }
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double InnerDepth { get; set; }
 
 		public CoordSys CoordSys
@@ -245,7 +245,7 @@ namespace lordaLio.BraneFen
 				QuaderSide side = arSides[i];
 
 				// remove parallel sides
-				if (side == QuaderSide.TOP || side == QuaderSide.BOT)
+				if (side == QuaderSide.PositiveZ || side == QuaderSide.NegativeZ)
 					continue;
 
 
@@ -351,7 +351,7 @@ namespace lordaLio.BraneFen
 				double d1, d2, d3;
 				// Gives the Euler angles from the face frame to the tool frame, in radians. Alpha,
 				// Beta and Gamma receive the first, second and third angle.
-				CoordSys.GetEulerAngles(coordSysFace, CoordSys, CoordSys.EulerAngleRestriction.RZBeta, out d1, out d2, out d3);
+				CoordSys.GetEulerAngles(coordSysFace, CoordSys, CoordSys.EulerAngleRestriction.Twist12, out d1, out d2, out d3);
 				Gamma = d3;
 				Beta = d2;
 				Alpha = d1;

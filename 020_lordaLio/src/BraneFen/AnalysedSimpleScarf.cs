@@ -17,7 +17,7 @@ namespace lordaLio.BraneFen
 		}
 		private double dX;
 
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double DX
 		{
 			get
@@ -30,7 +30,7 @@ namespace lordaLio.BraneFen
 			}
 		}
 		private double dZ;
-		[UnitType(UnitType.Distance)]
+		[UnitType(UnitType.Length)]
 		public double DZ
 		{
 			get
@@ -44,12 +44,12 @@ namespace lordaLio.BraneFen
 		}
 		private ClassificationSimpleScarf m_classification = new ClassificationSimpleScarf();
 		private QuaderSide[] toolSides = new QuaderSide[]{
-			QuaderSide.FRONT,
-			QuaderSide.RIGHT,
-			QuaderSide.BACK,
-			QuaderSide.LEFT,
-			QuaderSide.TOP,
-			QuaderSide.BOT
+			QuaderSide.NegativeY,
+			QuaderSide.PositiveX,
+			QuaderSide.PositiveY,
+			QuaderSide.NegativeX,
+			QuaderSide.PositiveZ,
+			QuaderSide.NegativeZ
 		};
 		/// <summary>
 		/// Built directly from a coordinate system. The lengths stay 0 until they are set.
@@ -74,7 +74,7 @@ namespace lordaLio.BraneFen
 		}
 		public override HsbMap ConvertToMap()
 		{
-			HsbMap map = new HsbMap("AnalysedSimpleScarf", MapType.Internal)
+			HsbMap map = new HsbMap("AnalysedSimpleScarf", MapType.Object)
 			{
 				{"MAV",1},
 				base.ConvertToMap()
@@ -82,8 +82,8 @@ namespace lordaLio.BraneFen
 			// The map constructor reads the frame back as ptOrg, vecX, vecY and vecZ, so these
 			// names must match what AddCoordSys writes.
 			GarviNix.AddCoordSys(map, this.CoordSys);
-			map.SetAddDouble("dXLength", dX, UnitType.Distance);
-			map.SetAddDouble("dZHeight", dZ, UnitType.Distance);
+			map.SetAddDouble("dXLength", dX, UnitType.Length);
+			map.SetAddDouble("dZHeight", dZ, UnitType.Length);
 			return map;
 
 		}

@@ -20,8 +20,8 @@ namespace lordaLio.BraneFen
         /// </summary>
         QuaderSide[] toolSides = 
 		[
-			Vector3d.SideFre, Vector3d.SideBac, Vector3d.SideTop, 
-			Vector3d.SideBot, Vector3d.SideLef, Vector3d.SideRig
+			QuaderSide.NegativeY, QuaderSide.PositiveY, QuaderSide.PositiveZ, 
+			QuaderSide.NegativeZ, QuaderSide.NegativeX, QuaderSide.PositiveX
 		];
 
 
@@ -150,7 +150,7 @@ namespace lordaLio.BraneFen
 				return classification.Quader.VecZ;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double Length
 		{
 			get
@@ -162,7 +162,7 @@ namespace lordaLio.BraneFen
 				return classification.Quader.Length;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double Width
 		{
 			get
@@ -174,7 +174,7 @@ namespace lordaLio.BraneFen
 				return classification.Quader.Width;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double Height
 		{
 			get
@@ -186,7 +186,7 @@ namespace lordaLio.BraneFen
 				return classification.Quader.Height;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double ExplicitRoundRadius
 		{
 			get
@@ -205,7 +205,7 @@ namespace lordaLio.BraneFen
 				return classification.PtOrgAdjusted;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double XAdjusted
 		{
 			get
@@ -217,7 +217,7 @@ namespace lordaLio.BraneFen
 				return classification.DxAdjusted;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double YAdjusted
 		{
 			get
@@ -229,7 +229,7 @@ namespace lordaLio.BraneFen
 				return classification.DyAdjusted;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double ZAdjusted
 		{
 			get
@@ -241,7 +241,7 @@ namespace lordaLio.BraneFen
 				return classification.DzAdjusted;
 			}
 		}
-		[UnitType(UnitType.Degree)]
+		[UnitType(UnitType.Angle)]
 		public double Bevel
 		{
 			get
@@ -253,7 +253,7 @@ namespace lordaLio.BraneFen
 				return classification.Beta;
 			}
 		}
-		[UnitType(UnitType.Degree)]
+		[UnitType(UnitType.Angle)]
 		public double Angle
 		{
 			get
@@ -265,7 +265,7 @@ namespace lordaLio.BraneFen
 				return classification.Alpha;
 			}
 		}
-		[UnitType(UnitType.Degree)]
+		[UnitType(UnitType.Angle)]
 		public double Twist
 		{
 			get
@@ -277,7 +277,7 @@ namespace lordaLio.BraneFen
 				return classification.Gamma;
 			}
 		}
-		[UnitType(UnitType.Millimeter)]
+		[UnitType(UnitType.Length)]
 		public double Depth
 		{
 			get
@@ -321,9 +321,9 @@ namespace lordaLio.BraneFen
 				base.ConvertToMap()
 			};
 			GarviNix.AddCoordSys(hsbMap, baseClassification.Quader.CoordSys);
-			hsbMap.Add("dX", baseClassification.Quader.Length, UnitType.Millimeter);
-			hsbMap.Add("dY", baseClassification.Quader.Width, UnitType.Millimeter);
-			hsbMap.Add("dZ", baseClassification.Quader.Height, UnitType.Millimeter);
+			hsbMap.Add("dX", baseClassification.Quader.Length, UnitType.Length);
+			hsbMap.Add("dY", baseClassification.Quader.Width, UnitType.Length);
+			hsbMap.Add("dZ", baseClassification.Quader.Height, UnitType.Length);
 			hsbMap.Add("bIsFreeXP", baseClassification.Quader.FreeXP);
 			hsbMap.Add("bIsFreeXN", baseClassification.Quader.FreeXN);
 			hsbMap.Add("bIsFreeYP", baseClassification.Quader.FreeYP);
@@ -332,9 +332,9 @@ namespace lordaLio.BraneFen
 			hsbMap.Add("bIsFreeZN", baseClassification.Quader.FreeZN);
 
 			hsbMap.Add("ptOrgAdj", baseClassification.PtOrgAdjusted);
-			hsbMap.Add("dxAdj", baseClassification.DxAdjusted, UnitType.Millimeter);
-			hsbMap.Add("dyAdj", baseClassification.DyAdjusted, UnitType.Millimeter);
-			hsbMap.Add("dzAdj", baseClassification.DzAdjusted, UnitType.Millimeter);
+			hsbMap.Add("dxAdj", baseClassification.DxAdjusted, UnitType.Length);
+			hsbMap.Add("dyAdj", baseClassification.DyAdjusted, UnitType.Length);
+			hsbMap.Add("dzAdj", baseClassification.DzAdjusted, UnitType.Length);
 			hsbMap.Key = "AnalysedSlot";
 
 			return hsbMap;
@@ -563,7 +563,7 @@ namespace lordaLio.BraneFen
 				CoordSys.GetEulerAngles(
 					csShapeSide, 
 					currentShape, 
-					CoordSys.EulerAngleRestriction.Default, 
+					CoordSys.EulerAngleRestriction.NoRestriction, 
 					out double dAlpha, 
 					out double dBeta, 
 					out double dGamma);

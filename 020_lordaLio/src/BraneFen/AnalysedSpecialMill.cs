@@ -33,7 +33,7 @@ namespace lordaLio.BraneFen
         {
             // The base map is nested after MAV so that the constructor's base(map) call can read
             // it back. Clone depends on this round trip.
-            HsbMap retValue = new HsbMap("AnalysedSpecialMill", MapType.Standard)
+            HsbMap retValue = new HsbMap("AnalysedSpecialMill", MapType.Object)
             {
                 { "MAV", 1 },
                 base.ConvertToMap(),
@@ -277,7 +277,7 @@ namespace lordaLio.BraneFen
                     csRot = new CoordSys(CoordSys.PtOrg, CoordSys.VecX, CoordSys.VecY, CoordSys.VecZ);
                 }
 
-                CoordSys.GetEulerAngles(csBeamFace, csRot, CoordSys.EulerAngleRestriction.None, out var dAlpha, out var dBeta, out var dGamma);
+                CoordSys.GetEulerAngles(csBeamFace, csRot, CoordSys.EulerAngleRestriction.NoRestriction, out var dAlpha, out var dBeta, out var dGamma);
                 Gamma = dGamma;
                 Beta = dBeta;
                 Alpha = dAlpha;
@@ -409,7 +409,7 @@ namespace lordaLio.BraneFen
 
         private ClassificationSpecialMill m_classification = new ClassificationSpecialMill();
         private QuaderSide[] toolSides = {
-            QuaderSide.Below, QuaderSide.Front, QuaderSide.Left, QuaderSide.Back, QuaderSide.Right, QuaderSide.Above
+            QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.NegativeX, QuaderSide.PositiveY, QuaderSide.PositiveX, QuaderSide.PositiveZ
         };
 
         class ClassificationEngineSpecialMill

@@ -68,7 +68,7 @@ namespace lordaLio.BraneFen
             {
                 QuaderSide eSide = arSides[i];
                 // Above and Right are never candidates, even when listed in ToolSides.
-                if (eSide == QuaderSide.Above || eSide == QuaderSide.Right)
+                if (eSide == QuaderSide.PositiveZ || eSide == QuaderSide.PositiveX)
                     continue;
 
                 // vecN is fetched but not used.
@@ -85,15 +85,15 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ConvertToMap()
         {
-            return new HsbMap("AnalysedTirolerSchloss", MapType.Standard)
+            return new HsbMap("AnalysedTirolerSchloss", MapType.Object)
             {
                 { "MAV", Version.Major },
                 { "MIV", Version.Minor },
                 base.ConvertToMap(),
-                { "ptOrg", classification.Location, TransformationType.Point },
-                { "vecX", classification.VecX, ScaleType.None },
-                { "vecY", classification.VecY, ScaleType.None },
-                { "vecZ", classification.VecZ, ScaleType.None },
+                { "ptOrg", classification.Location, TransformationType.Transformable },
+                { "vecX", classification.VecX, ScaleType.FixedSize },
+                { "vecY", classification.VecY, ScaleType.FixedSize },
+                { "vecZ", classification.VecZ, ScaleType.FixedSize },
                 { "dMyBeamHeight", MyBeamHeight, UnitType.Length },
                 { "dMyBeamWidth", MyBeamWidth, UnitType.Length },
                 { "dAngle", Angle, UnitType.Angle },
@@ -312,7 +312,7 @@ namespace lordaLio.BraneFen
         /// By default every face is offered, but Above and Right are filtered out during analysis.
         /// </summary>
         private QuaderSide[] toolSides = {
-            QuaderSide.Below, QuaderSide.Front, QuaderSide.Left, QuaderSide.Back, QuaderSide.Right, QuaderSide.Above
+            QuaderSide.NegativeZ, QuaderSide.NegativeY, QuaderSide.NegativeX, QuaderSide.PositiveY, QuaderSide.PositiveX, QuaderSide.PositiveZ
         };
     }
 }

@@ -215,12 +215,12 @@ namespace lordaLio.BraneFen
 			// Top is listed twice, so Analyse receives six entries covering five distinct sides.
 			QuaderSide[] sides =
 			{
-				QuaderSide.North,
-				QuaderSide.East,
-				QuaderSide.Top,
-				QuaderSide.Top,
-				QuaderSide.South,
-				QuaderSide.West
+				QuaderSide.PositiveY,
+				QuaderSide.PositiveX,
+				QuaderSide.PositiveZ,
+				QuaderSide.PositiveZ,
+				QuaderSide.NegativeY,
+				QuaderSide.NegativeX
 			};
 			Analyse(BeamQuader, sides, out messages);
 		}

@@ -19,7 +19,7 @@ namespace lordaLio.BraneFen
 				// assumed.
 				if (unitSystem == null)
 				{
-					unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.DegreeMinuteSecond);
+					unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 				}
 
 				return unitSystem;

@@ -1,4 +1,3 @@
-using garviNix.Collections;
 using lordaLio.Collections;
 using lordaLio.Geometry;
 using System;

@@ -270,7 +270,7 @@ namespace lordaLio.BraneFen {
 
             // An empty field 2 stays empty only for None; any other value, including a stored
             // field with None, is written as its number.
-            if(rawCodeData[2] == String.Empty && StraightCut == BeamLengthCorrection.None) {
+            if(rawCodeData[2] == String.Empty && StraightCut == BeamLengthCorrection.Normal) {
                 rawCodeData[2] = String.Empty;
             }
             else {

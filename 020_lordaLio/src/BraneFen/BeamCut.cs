@@ -104,7 +104,7 @@ namespace lordaLio.BraneFen {
             HsbMap mapToReturn = base.ToMap();
             // Only the origin is marked for point transformation; the axes are stored as plain
             // vectors.
-            mapToReturn.Add("ORG", _Coordsys.PtOrg, TransformationType.PointAndVector);
+            mapToReturn.Add("ORG", _Coordsys.PtOrg, TransformationType.Transformable);
             mapToReturn.Add("XAS", _Coordsys.VecX); 
             mapToReturn.Add("YAS", _Coordsys.VecY);
             mapToReturn.Add("ZAS", _Coordsys.VecZ);

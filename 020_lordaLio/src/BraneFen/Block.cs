@@ -130,7 +130,7 @@ namespace lordaLio.BraneFen
             // stored in the map.
             if (!IsExternal && entities.Count > 0)
             {
-                HsbMap entMap = new HsbMap("EntitySet", MapType.Map) { UnitSystem = this.UnitSystem };
+                HsbMap entMap = new HsbMap("EntitySet", MapType.Object) { UnitSystem = this.UnitSystem };
                 entities.ForEach(e => entMap.Add(e.ToMap()));
                 map.Add(entMap);
             }

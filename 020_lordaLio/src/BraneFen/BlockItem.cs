@@ -103,13 +103,13 @@ namespace lordaLio.BraneFen
         /// <returns>the map.</returns>
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap("BlockReference", MapType.Map);
+            HsbMap map = new HsbMap("BlockReference", MapType.Object);
             map.UnitSystem = UnitSystem;
             map.Add(base.ToMap());
             HsbMap item_map = item.ToMap();
             // Tags the item map with this block's unit system without applying a conversion to its
             // values.
-            item_map.SetUnitSystem(UnitSystem, ApplyUnitSystem.No);
+            item_map.SetUnitSystem(UnitSystem, ApplyUnitSystem.OnlyToCurrentMap);
             map.Add(item_map);
             map.Add("MAV", 1);
             // A missing or null handle is not written, so loading leaves blockRef unset.

@@ -1,5 +1,3 @@
-using lordaLio.Cad.Graphics;
-using lordaLio.BraneFen.Element.GeometryAdapters;
 using lordaLio.Geometry;
 using lordaLio.Collections;
 using System;
@@ -122,7 +120,7 @@ namespace lordaLio.BraneFen
         }
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap("BlockReference", MapType.KeyValueMap)
+            HsbMap map = new HsbMap("BlockReference", MapType.Object)
             {
                 UnitSystem = this.UnitSystem
             };

@@ -142,8 +142,8 @@ namespace lordaLio.BraneFen
             // The offsets are written as "DYEl" and "DZEl" while the constructor reads "dYEl" and
             // "dZEl", so keys differ between writing and reading.
             HsbMap m = GarviNix.WithKey(base.ToMap(), "BlockingRun");
-            m.Add("Pt1", pt1, TransformationType.PointAndVector);
-            m.Add("Pt2", pt2, TransformationType.PointAndVector);
+            m.Add("Pt1", pt1, TransformationType.Transformable);
+            m.Add("Pt2", pt2, TransformationType.Transformable);
             m.Add("nAmount", Amount);
             m.Add("DYEl", DYEl, UnitType.Length);
             m.Add("DZEl", DZEl, UnitType.Length);

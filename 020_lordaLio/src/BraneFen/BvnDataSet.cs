@@ -1,4 +1,3 @@
-using lordaLio.Cad.Graphics;
 using lordaLio.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -20,7 +20,7 @@ namespace lordaLio.BraneFen
         private string catalogueFile = null;
         private string entryKey = null;
         private string nameKey = null;
-        private FormatterEngineType formatType = FormatterEngineType.File;
+        private FormatterEngineType formatType = FormatterEngineType.Auto;
         private bool defaultEncoding = false;
         private IMapFileConverter converter = null;
         private string catalogueName = null;
@@ -143,7 +143,7 @@ namespace lordaLio.BraneFen
             // path that already exists.
             if (System.IO.File.Exists(catalogueFile) == false)
             {
-                catMap = new HsbMap(MapType.ListMap);
+                catMap = new HsbMap(MapType.List);
                 if (converter == null)
                 {
                     // Save uses the same encoding choice, so files round-trip.
@@ -236,7 +236,7 @@ namespace lordaLio.BraneFen
         }
         public void Save()
         {
-            HsbMap map = new HsbMap(MapType.ListMap);
+            HsbMap map = new HsbMap(MapType.List);
             foreach (CatalogueEntry entry in entries)
             {
                 // Entries without a map, such as a fresh "_LastUsed", are not written.

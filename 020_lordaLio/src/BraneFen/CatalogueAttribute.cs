@@ -5,7 +5,7 @@ namespace lordaLio.BraneFen
 {
     public class CatalogueAttribute:Attribute
     {   
-        public FormatterEngineType FormatType { get; set; } = FormatterEngineType.File;
+        public FormatterEngineType FormatType { get; set; } = FormatterEngineType.Auto;
         public Type FileConverter { get; set; }
         public bool DefaultEncoding { get; set; } = false;
         public string Name { get; set; }

@@ -92,7 +92,7 @@ namespace lordaLio.BraneFen
 				// Faces at the beam ends (XP, XN) reject the types listed here, because these
 				// types only make sense on the side faces. The remaining types use the same
 				// patterns as on the side faces.
-				if (Side == XP || Side == XN)
+				if (Side == PositiveX || Side == NegativeX)
 				{
 					switch (eType)
 					{

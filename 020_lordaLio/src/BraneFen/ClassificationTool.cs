@@ -1,5 +1,4 @@
 using System;
-using lordaLio.BraneFen.Element;
 using lordaLio.Geometry;
 namespace lordaLio.BraneFen
 {

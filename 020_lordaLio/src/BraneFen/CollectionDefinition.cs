@@ -50,7 +50,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.KeyValueMap).WithKey("CollectionDefinition");
+            HsbMap map = new HsbMap(MapType.Object).WithKey("CollectionDefinition");
             map.UnitSystem = this.UnitSystem;
             map.Add("MAV", 1);
                 map.Add("DictObject", base.ToMap());

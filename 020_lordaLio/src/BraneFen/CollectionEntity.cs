@@ -151,13 +151,13 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap collectionEntityMap = new HsbMap(MapType.MapTagUsingCharsAfter).WithKey("CollectionEntity");
+            HsbMap collectionEntityMap = new HsbMap(MapType.Object).WithKey("CollectionEntity");
             collectionEntityMap.UnitSystem = UnitSystem;
             collectionEntityMap.Add("MAV", 1);
             collectionEntityMap.Add(base.ToMap());
             // With no resolvable definition an empty reference is written; loading then leaves the
             // handle unresolved.
-            collectionEntityMap.Add("DefinitionRef", Definition == null ? string.Empty : Definition.Handle.Id, deflate: true);
+            collectionEntityMap.Add("DefinitionRef", Definition == null ? string.Empty : Definition.Handle.Id);
             GarviNix.AddCoordSys(collectionEntityMap, coordSys);
             return collectionEntityMap;
         }

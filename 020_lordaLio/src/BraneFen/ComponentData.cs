@@ -16,7 +16,7 @@ namespace lordaLio.BraneFen
                 // Defaults lazily to millimetres and degrees when no unit system was set.
                 if (unitSystem == null)
                 {
-                    unitSystem = new UnitSystem(LengthUnit.Millimetres, AngleUnit.Degrees);
+                    unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
                 }
                 return unitSystem;
             }
@@ -111,7 +111,7 @@ namespace lordaLio.BraneFen
                 return;
             }
             HsbMap componentDataMap = ToMap();
-            componentDataMap.SetUnitSystem(UnitSystem, ApplyUnitSystem.Convert);
+            componentDataMap.SetUnitSystem(UnitSystem, ApplyUnitSystem.ToAllMapsAndConvertContents);
             componentDataMap.Convert(convertTo);
             FromMap(componentDataMap);
         }

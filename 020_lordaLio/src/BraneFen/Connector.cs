@@ -111,7 +111,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap connectorMap = new HsbMap(MapType.MapTagUsingCharsAfter);
+            HsbMap connectorMap = new HsbMap(MapType.Object);
             connectorMap.Add("MAV", 1);
 
             HsbMap entities = this.entities.ToHandleMap();
@@ -122,18 +122,18 @@ namespace lordaLio.BraneFen
                 connectorMap.Add("Handle[]", entities);
             }
             connectorMap.UnitSystem = UnitSystem;
-            connectorMap.Add("ptOrg", CoordSys.PtOrg, TransformationType.Standard);
+            connectorMap.Add("ptOrg", CoordSys.PtOrg, TransformationType.Transformable);
             // Axis vectors are added with unsigned scaling and the origin with a standard
             // transformation, so unit conversion treats them differently.
-            connectorMap.Add("vecX", CoordSys.VecX, ScaleType.Unsigned);
-            connectorMap.Add("vecY", CoordSys.VecY, ScaleType.Unsigned);
-            connectorMap.Add("vecZ", CoordSys.VecZ, ScaleType.Unsigned);
+            connectorMap.Add("vecX", CoordSys.VecX, ScaleType.FixedSize);
+            connectorMap.Add("vecY", CoordSys.VecY, ScaleType.FixedSize);
+            connectorMap.Add("vecZ", CoordSys.VecZ, ScaleType.FixedSize);
 
             // Stored as a clone so later edits to the saved map do not alter this connector.
             if (Map != null) connectorMap.Add("Map", (Map as ICloneable).Clone() as HsbMap);
 
-            connectorMap.Add("Description", Description, deflate: false);
-            connectorMap.Add("Notes", Notes, deflate: false);
+            connectorMap.Add("Description", Description);
+            connectorMap.Add("Notes", Notes);
             connectorMap.Add("Originator", Originator);
             connectorMap.Add("Material", Material);
             connectorMap.Add("Model", Model);

@@ -50,7 +50,7 @@ namespace lordaLio.BraneFen
         public static ConstructionDetail FromMapFormat(string detailText)
         {
             // Entries are separated by ';' and nested maps are marked with '\'.
-            return FromMap((FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.MapFormatter, detailText, @";", @"\") as IFormatterEngine).Read());
+            return FromMap((FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.Dxx, detailText, @";", @"\") as IFormatterEngine).Read());
         }
 
         public static ConstructionDetail FromDxiFormat(string detailText)
@@ -95,7 +95,7 @@ namespace lordaLio.BraneFen
 
         internal HsbMap ToMap()
         {
-            HsbMap detailMap = new HsbMap(MapType.Standard);
+            HsbMap detailMap = new HsbMap(MapType.Object);
             detailMap.Add("CODE", Code, false);
             detailMap.Add("DESCRIPTION", Description, false);
 
@@ -112,7 +112,7 @@ namespace lordaLio.BraneFen
             {
                 // A null detail still writes an empty map under the same key, so readers always
                 // find the entry.
-                return new HsbMap(MapType.Standard).WithKey("CONSTRDETAILINST");
+                return new HsbMap(MapType.Object).WithKey("CONSTRDETAILINST");
             }
             return detail.ToMap();
         }

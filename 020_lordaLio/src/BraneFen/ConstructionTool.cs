@@ -65,7 +65,7 @@ namespace lordaLio.BraneFen
 
         public virtual HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.MapTagUsingCharsBefore);
+            HsbMap map = new HsbMap(MapType.Object);
             map.Add("Version", Version);
             // The handle is written from the field, so a proxy that was never resolved keeps its
             // handle.

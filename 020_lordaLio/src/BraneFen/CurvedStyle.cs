@@ -289,7 +289,7 @@ namespace lordaLio.BraneFen
         {
             // Version keys MAV/MIV go first; the derived measures are written for the host's use
             // and are not read back by the loader.
-            var DictObject = GarviNix.WithKey(new HsbMap(MapType.Map), "CurvedStyle");
+            var DictObject = GarviNix.WithKey(new HsbMap(MapType.Object), "CurvedStyle");
 
             DictObject.UnitSystem = this.UnitSystem;
 
@@ -308,7 +308,7 @@ namespace lordaLio.BraneFen
             DictObject.Add("BoundingCrossY", this.BoundingCrossY, UnitType.Length);
             DictObject.Add("AxisLength", this.AxisLength, UnitType.Length);
             DictObject.Add("LamContactSurface", this.LamContactSurface, UnitType.Area);
-            DictObject.Add("GlueDensity", this.GlueDensity, UnitType.CoatPerSurface);
+            DictObject.Add("GlueDensity", this.GlueDensity, UnitType.NoUnit);
             DictObject.Add("LamStackHeight", this.LamStackHeight);
             DictObject.Add("LamGrading", this.LamGrading);
             DictObject.Add("LamStaticHeight", this.LamStaticHeight, UnitType.Length);
@@ -345,42 +345,42 @@ namespace lordaLio.BraneFen
             // Geometry
             if (BaseCurve != null)
             {
-                DictObject.Add("baseCurve", BaseCurve, TransformationType.VectorMap);
+                DictObject.Add("baseCurve", BaseCurve, TransformationType.Transformable);
             }
 
             if (BaseCurveExtended != null)
             {
-                DictObject.Add("baseCurveExtended", BaseCurveExtended, TransformationType.VectorMap);
+                DictObject.Add("baseCurveExtended", BaseCurveExtended, TransformationType.Transformable);
             }
 
             if (MidCurve != null)
             {
-                DictObject.Add("midCurve", MidCurve, TransformationType.VectorMap);
+                DictObject.Add("midCurve", MidCurve, TransformationType.Transformable);
             }
 
             if (MidCurveExtended != null)
             {
-                DictObject.Add("midCurveExtended", MidCurveExtended, TransformationType.VectorMap);
+                DictObject.Add("midCurveExtended", MidCurveExtended, TransformationType.Transformable);
             }
 
             if (ClosedCurve != null)
             {
-                DictObject.Add("closedCurve", ClosedCurve, TransformationType.VectorMap);
+                DictObject.Add("closedCurve", ClosedCurve, TransformationType.Transformable);
             }
 
             if (ClosedCurveStructural != null)
             {
-                DictObject.Add("closedCurveStructural", ClosedCurveStructural, TransformationType.VectorMap);
+                DictObject.Add("closedCurveStructural", ClosedCurveStructural, TransformationType.Transformable);
             }
 
             if (BaseCurveDeformed != null)
             {
-                DictObject.Add("baseCurveDeformed", BaseCurveDeformed, TransformationType.VectorMap);
+                DictObject.Add("baseCurveDeformed", BaseCurveDeformed, TransformationType.Transformable);
             }
 
             if (ClosedCurveDeformed != null)
             {
-                DictObject.Add("closedCurveDeformed", ClosedCurveDeformed, TransformationType.VectorMap);
+                DictObject.Add("closedCurveDeformed", ClosedCurveDeformed, TransformationType.Transformable);
             }
 
             return DictObject;

@@ -159,7 +159,7 @@ namespace lordaLio.BraneFen
         public override HsbMap ToMap()
         {
             // The saved map carries this object's unit system so it can be converted later.
-            HsbMap map = new HsbMap(MapType.MapObject) {UnitSystem = this.UnitSystem};
+            HsbMap map = new HsbMap(MapType.Object) {UnitSystem = this.UnitSystem};
             map.Add("MAV", 1);
             map.Add("MIV", 2);
             map.Add("Handle", Handle.HandlePath, true);
@@ -171,7 +171,7 @@ namespace lordaLio.BraneFen
             map.Add("bIsInUse", IsInUse);
             if (propertySets.Count > 0)
             {
-                HsbMap propertySetsMap = new HsbMap("PropSet[]", MapType.None) { UnitSystem = this.UnitSystem };
+                HsbMap propertySetsMap = new HsbMap("PropSet[]", MapType.List) { UnitSystem = this.UnitSystem };
                 foreach (KeyValuePair<string, HsbMap> pair in propertySets)
                 {
                     // Clones are written so that later edits to the returned map never reach the
@@ -182,7 +182,7 @@ namespace lordaLio.BraneFen
             }
             if (applicationMaps.Count > 0)
             {
-                HsbMap appMaps = new HsbMap("MapX[]", MapType.None) { UnitSystem = this.UnitSystem };
+                HsbMap appMaps = new HsbMap("MapX[]", MapType.List) { UnitSystem = this.UnitSystem };
                 foreach (KeyValuePair<string, HsbMap> pair in applicationMaps)
                 {
                     appMaps.Add("MapX", pair.Value.Clone() as HsbMap);

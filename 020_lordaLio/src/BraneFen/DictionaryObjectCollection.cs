@@ -5,7 +5,6 @@ using System.Text;
 using UnitSystem=lordaLio.Collections.UnitSystem;
 using lordaLio.Collections;
 using lordaLio.Geometry;
-using lordaLio.Cad.Utils;
 
 namespace lordaLio.BraneFen
 {
@@ -108,7 +107,7 @@ namespace lordaLio.BraneFen
 	  	
 	  	public HsbMap ToMap()
 	  	{
-			HsbMap map = new HsbMap(MapType.None);
+			HsbMap map = new HsbMap(MapType.Object);
 			foreach(T t in this)
 				map.Add(t.ToMap());
 			// The collection key is the first item's key plus "[]". With an empty collection

@@ -68,7 +68,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.MapObject) {UnitSystem = UnitSystem}.WithKey("DoorStyle");
+            HsbMap map = new HsbMap(MapType.Object) {UnitSystem = UnitSystem}.WithKey("DoorStyle");
             map.Add("MAV", 1);
             map.Add("MIV", 1);
             // The base fields are nested under "DictObject", mirroring the constructor.
@@ -79,7 +79,7 @@ namespace lordaLio.BraneFen
             if (StandarSizeCollection.Count > 0) map.Add("StdSize[]", StandarSizeCollection.ToMap(UnitSystem));
             if (Shape != null)
             {
-                map.Add("ProfShape", Shape.Clone() as PlaneProfile, TransformationType.Translation);
+                map.Add("ProfShape", Shape.Clone() as PlaneProfile, TransformationType.Transformable);
 
                 if (!string.IsNullOrEmpty(ShapeName))
                 {

@@ -31,7 +31,7 @@ namespace lordaLio.BraneFen
 			// The base entries come first, then the body as affine data, and the key is set last
 			// to "DrawBody".
 			HsbMap map = base.ToMap();
-			map.AddBody("SimpleBody", Body, TransformationType.Affine);
+			map.AddBody("SimpleBody", Body, TransformationType.Transformable);
 			map.Key = "DrawBody";
 
 			return map;

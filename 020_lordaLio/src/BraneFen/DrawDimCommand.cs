@@ -48,7 +48,7 @@ namespace lordaLio.BraneFen
 			HsbMap map = new HsbMap();
 			map.Add(DeltaKey, this.DeltaText ?? string.Empty);
 			map.Add(CumKey, this.CumulativeText ?? string.Empty);
-			map.Add(PointKey, this.Point, Collections.TransformationType.Affine);
+			map.Add(PointKey, this.Point, Collections.TransformationType.Transformable);
 			map.Add(IsReferenceKey, this.IsReference);
 			return map;
 		}
@@ -151,19 +151,19 @@ namespace lordaLio.BraneFen
 			// The base entries for colour, layer and linetype come first, then the dimension keys.
 			// The key is set last so that it overrides any key the base gave the map.
 			HsbMap map = base.ToMap();
-			map.Add(LineKey, this.LinePoint, Collections.TransformationType.Affine);
+			map.Add(LineKey, this.LinePoint, Collections.TransformationType.Transformable);
 			// Vectors are written with an independent scale type and the point with an affine
 			// type, so a transform of the map moves the point and does not translate the
 			// directions.
-			map.Add(VecXLineKey, this.LineVecX, ScaleType.Independent);
-			map.Add(VecYLineKey, this.LineVecY, ScaleType.Independent);
-			map.Add(VecReadKey, this.ReadVector, ScaleType.Independent);
+			map.Add(VecXLineKey, this.LineVecX, ScaleType.FixedSize);
+			map.Add(VecYLineKey, this.LineVecY, ScaleType.FixedSize);
+			map.Add(VecReadKey, this.ReadVector, ScaleType.FixedSize);
 			map.Add(DisplayDeltaKey, (int)this.DeltaOrientation);
 			map.Add(DisplayCumulativeKey, (int)this.CumulativeOrientation);
 			map.Add(DeltaOnTopKey, this.DeltaOnTop);
 			map.Add(ChainDimKey, this.ChainDim);
-			map.Add(TextHeightKey, this.TextHeight, UnitType.Unknown);
-			map.Add(LinearScaleKey, this.LinearScale, UnitType.Unknown);
+			map.Add(TextHeightKey, this.TextHeight, UnitType.NoUnit);
+			map.Add(LinearScaleKey, this.LinearScale, UnitType.NoUnit);
 			map.Add(DimStyleKey, this.DimStyle);
 
 			HsbMap nodeMap = new HsbMap();

@@ -24,8 +24,8 @@ namespace lordaLio.BraneFen
 		public override HsbMap ToMap()
 		{
 			HsbMap map = base.ToMap();
-			map.Add("pt1", LineSeg.PtStart, TransformationType.Affine);
-			map.Add("pt2", LineSeg.PtEnd, TransformationType.Affine);
+			map.Add("pt1", LineSeg.PtStart, TransformationType.Transformable);
+			map.Add("pt2", LineSeg.PtEnd, TransformationType.Transformable);
 			map.Key = "DrawLineSeg";
 
 			return map;

@@ -27,7 +27,7 @@ namespace lordaLio.BraneFen
 			// The map keeps the colour, layer and linetype entries of the base, then adds the
 			// curve with an affine transformation type.
 			HsbMap map = base.ToMap();
-			map.Add("Curve", PLine, TransformationType.Affine);
+			map.Add("Curve", PLine, TransformationType.Transformable);
 			map.Key = "DrawPLine";
 
 			return map;

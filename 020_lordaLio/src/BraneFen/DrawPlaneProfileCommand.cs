@@ -41,7 +41,7 @@ namespace lordaLio.BraneFen
 			// Both transparency keys end up in the map: "TransparentPct" from the base and
 			// "TransparentPercent" from here.
 			HsbMap map = base.ToMap();
-			map.Add("PlaneProfile", PlaneProfile, TransformationType.Affine);
+			map.Add("PlaneProfile", PlaneProfile, TransformationType.Transformable);
 			map.Add("TransparentPercent", TransparentPercent);
 			map.Add("DrawMode", (int)DrawMode);
 			map.Key = "DrawPlaneProfile";

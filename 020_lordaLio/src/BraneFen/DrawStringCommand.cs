@@ -55,13 +55,13 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Gets or sets the X Size of the display command.
 		/// </summary>
-		[UnitType(UnitType.Unknown)]
+		[UnitType(UnitType.NoUnit)]
 		public double SizeX { get; set; }
 
 		/// <summary>
 		/// Gets or sets the Y size of the display command.
 		/// </summary>
-		[UnitType(UnitType.Unknown)]
+		[UnitType(UnitType.NoUnit)]
 		public double SizeY { get; set; }
 
 		/// <summary>
@@ -87,13 +87,13 @@ namespace lordaLio.BraneFen
 			// The centre is written as an affine point and the axes with independent scale,
 			// matching the reading in the constructor.
 			HsbMap map = base.ToMap();
-			map.Add("ptCenter", centrePoint , TransformationType.Affine);
-			map.Add("vecX", vecX, ScaleType.Independent);
-			map.Add("vecY", vecY, ScaleType.Independent);
+			map.Add("ptCenter", centrePoint , TransformationType.Transformable);
+			map.Add("vecX", vecX, ScaleType.FixedSize);
+			map.Add("vecY", vecY, ScaleType.FixedSize);
 			// A null Text is written as empty, so a clone always has a non-null string.
 			map.Add("Text", Text ?? string.Empty);
-			map.Add("dSizeX", SizeX, UnitType.Unknown);
-			map.Add("dSizeY", SizeY, UnitType.Unknown);
+			map.Add("dSizeX", SizeX, UnitType.NoUnit);
+			map.Add("dSizeY", SizeY, UnitType.NoUnit);
 			map.Add("TextOrientation", (int)TextOrientation);
 			map.Key = "DrawString";
 

@@ -1,6 +1,4 @@
 using System;
-using lordaLio.Cad.Utils;
-using lordaLio.BraneFen.Tools;
 using lordaLio.Collections;
 using lordaLio.Geometry;
 

@@ -155,14 +155,14 @@ namespace lordaLio.BraneFen
             return null;
         }
         public override HsbMap ToMap() {
-            HsbMap map = new HsbMap(MapType.ByPass);
+            HsbMap map = new HsbMap(MapType.Object);
             map.UnitSystem = this.UnitSystem;
             map.Add("MAV", 2);
             // Reading Area here triggers the calculation when no area is stored.
             map.Add("Area", Area, UnitType.Area);
             map.Add("RoofNumber", roofNumber, false);
             map.Add("Code", code, false);
-            map.Add("plEnvelope", envelope, TransformationType.None);
+            map.Add("plEnvelope", envelope, TransformationType.Fixed);
             GarviNix.AddCoordSys(map, CoordSys);
             if (Type == PlaneType.Foor) {
                 map.Add("PlaneType", "_kRPTFloor");

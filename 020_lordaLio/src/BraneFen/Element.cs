@@ -949,7 +949,7 @@ namespace lordaLio.BraneFen
         /// </returns>
         public override HsbMap ToMap()
         {
-            var map = new HsbMap("Element", MapType.Map);
+            var map = new HsbMap("Element", MapType.Object);
             var entityMap = base.ToMap();
 
             if (GetGroups().Count() > 0)
@@ -997,10 +997,10 @@ namespace lordaLio.BraneFen
                 map.Add("dBeamHeight", BeamHeight, UnitType.Length);
                 map.Add("dBeamWidth", BeamWidth, UnitType.Length);
             }
-            map.Add("ptOrg", CoordSys.PtOrg, TransformationType.Translation);
-            map.Add("vecX", CoordSys.VecX, ScaleType.Invariant);
-            map.Add("vecY", CoordSys.VecY, ScaleType.Invariant);
-            map.Add("vecZ", CoordSys.VecZ, ScaleType.Invariant);
+            map.Add("ptOrg", CoordSys.PtOrg, TransformationType.Transformable);
+            map.Add("vecX", CoordSys.VecX, ScaleType.FixedSize);
+            map.Add("vecY", CoordSys.VecY, ScaleType.FixedSize);
+            map.Add("vecZ", CoordSys.VecZ, ScaleType.FixedSize);
             map.Add("SubType", SubType, false);
             map.Add("Information", Information, false);
             map.Add("ProfNettoArea", AreaNett, UnitType.Area);
@@ -1028,8 +1028,8 @@ namespace lordaLio.BraneFen
             {
                 maxPoint = Point3d.Zero;
             }
-            map.Add("ptMinBeams", minPoint, TransformationType.Translation);
-            map.Add("ptMaxBeams", maxPoint, TransformationType.Translation);
+            map.Add("ptMinBeams", minPoint, TransformationType.Transformable);
+            map.Add("ptMaxBeams", maxPoint, TransformationType.Transformable);
 
             ElementToolFactory.AddToolsListToMap(tools, map, "ElemTools");
 
@@ -1052,7 +1052,7 @@ namespace lordaLio.BraneFen
 
             if (texts.Count > 0)
             {
-                var textsMap = new HsbMap(MapType.MapArray);
+                var textsMap = new HsbMap(MapType.List);
                 textsMap.UnitSystem = UnitSystem;
                 foreach (ElementText elementText in texts)
                 {
@@ -1066,7 +1066,7 @@ namespace lordaLio.BraneFen
 
             if (zoneProfiles.Count > 0)
             {
-                var zoneProfilesMap = new HsbMap(MapType.MapArray);
+                var zoneProfilesMap = new HsbMap(MapType.List);
                 zoneProfilesMap.UnitSystem = UnitSystem;
                 foreach (ZoneProfile zoneProfile in zoneProfiles.OrderBy(p => p.ZoneIndex))
                 {
@@ -1083,7 +1083,7 @@ namespace lordaLio.BraneFen
                 }
             }
 
-            var elemZoneMap = new HsbMap(MapType.MapArray);
+            var elemZoneMap = new HsbMap(MapType.List);
             elemZoneMap.UnitSystem = UnitSystem;
             // Only indices -5..5 are written, and only zones with non-zero thickness. Zones
             // outside this range are not saved. Because GetZone is used, this loop also adds empty

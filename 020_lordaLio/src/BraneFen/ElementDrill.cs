@@ -125,8 +125,8 @@ namespace lordaLio.BraneFen {
             hash.Add("Depth", Depth, UnitType.Length);
             hash.Add("Diameter", Diameter, UnitType.Length);
             hash.Add("ToolIndex", ToolIndex);
-            hash.Add("PT", location, TransformationType.Position);
-            hash.Add("VEC", direction, ScaleType.Direction);
+            hash.Add("PT", location, TransformationType.Transformable);
+            hash.Add("VEC", direction, ScaleType.FixedSize);
             // Stored as 1 or 0 to match the integer read in LoadToolFromMap.
             hash.Add("Vacuum", Vacuum ? 1 : 0);
             return hash;

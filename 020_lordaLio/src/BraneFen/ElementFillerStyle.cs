@@ -94,7 +94,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap("ElementFillerStyle", MapType.DxModelMap)
+            HsbMap map = new HsbMap("ElementFillerStyle", MapType.Object)
             {
                 UnitSystem = UnitSystem
             };

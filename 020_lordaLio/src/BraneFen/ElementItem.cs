@@ -72,7 +72,7 @@ namespace lordaLio.BraneFen {
             : base(null) {
             // Keeps every entry not promoted to a property, so unknown data survives a round trip.
             // "TOOLENT" is left out here as well.
-            HsbMap map = new HsbMap(MapType.HsbMap);
+            HsbMap map = new HsbMap(MapType.Object);
             ZoneIndex = itemMap.Get<Int32>("ZoneIndex", 0);
             Name = itemMap.Get<String>("ItemName", string.Empty);
             Location = itemMap.Get<Point3d>("PT", Point3d.Invalid);
@@ -144,7 +144,7 @@ namespace lordaLio.BraneFen {
             // values there.
             tool.Location = toolMap.Get<Point3d>("pt", Point3d.WorldOrigin);
             tool.Direction = toolMap.Get<Vector3d>("vec", Vector3d.WorldZ);
-            HsbMap map = new HsbMap(MapType.HsbMap);
+            HsbMap map = new HsbMap(MapType.Object);
             foreach (HsbMapEntry hme in toolMap) {
                 string key = hme.Key.ToUpper();
                 switch (key) {
@@ -205,10 +205,10 @@ namespace lordaLio.BraneFen {
         public override HsbMap ToMap() {
             HsbMap retVal = base.ToMap();
             retVal.Add("ItemName", Name);
-            retVal.Add("PT", location, TransformationType.Position);
+            retVal.Add("PT", location, TransformationType.Transformable);
             // Extra entries are appended after the fixed keys. An extra entry whose key equals a
             // fixed key would then appear twice.
-            retVal.Add("Vec", direction, ScaleType.Direction);
+            retVal.Add("Vec", direction, ScaleType.FixedSize);
             if (Map != null) {
                 foreach (HsbMapEntry hme in Map) {
                     retVal.Add(hme.Clone() as HsbMapEntry);

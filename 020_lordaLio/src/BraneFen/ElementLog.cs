@@ -1,7 +1,5 @@
 using lordaLio.Collections;
-using lordaLio.Exceptions;
 using System;
-using lordaLio.Cad.Enums;
 
 namespace lordaLio.BraneFen
 {
@@ -25,7 +23,7 @@ namespace lordaLio.BraneFen
     protected override void SetDefaultFromWallType(string code, ProjectInfo info) { }
     public override HsbMap ToMap()
     {
-      HsbMap elementLogMap = new HsbMap(MapType.MapEntry);
+      HsbMap elementLogMap = new HsbMap(MapType.Object);
       elementLogMap.UnitSystem = this.UnitSystem;
       elementLogMap.Add("MAV", 1);
       elementLogMap.Add(base.ToMap());

@@ -58,7 +58,7 @@ namespace lordaLio.BraneFen {
             HsbMap map = base.ToMap();
             map.Add("ToolIndex", ToolIndex);
             // Path is written even when it is null.
-            map.Add("plPath", Path, TransformationType.Position);
+            map.Add("plPath", Path, TransformationType.Transformable);
             ((HsbMapEntry)map).Key = "ElementMarker";
             return map;
         }

@@ -99,7 +99,7 @@ namespace lordaLio.BraneFen {
             map.Add("TurningDirectionWith", Direction == TurningDirection.AgainstCourse ? 0 : 1);
             map.Add("OverShoot", OverShoot ? 1 : 0);
             map.Add("Vacuum", Vacuum ? 1 : 0);
-            map.Add("plPath", Path, TransformationType.Position);
+            map.Add("plPath", Path, TransformationType.Transformable);
             ((HsbMapEntry)map).Key = "ElementMill";
             return map;
         }

@@ -483,7 +483,7 @@ namespace lordaLio.BraneFen
 
     public override HsbMap ToMap()
     {
-      var map = new HsbMap(MapType.None);
+      var map = new HsbMap(MapType.Object);
       map.Add(base.ToMap());
 
       // Marks the export when this type's content is excluded by the project settings.
@@ -493,7 +493,7 @@ namespace lordaLio.BraneFen
       // Format version marker for this map.
       map.Add("MAV", 1);
 
-      var singleElementMap = new HsbMap(MapType.Entity);
+      var singleElementMap = new HsbMap(MapType.Object);
       foreach (var single in singleElements)
       {
         var singleMap = single.ToMap();

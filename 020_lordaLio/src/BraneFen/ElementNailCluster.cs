@@ -66,7 +66,7 @@ namespace lordaLio.BraneFen
       var map = base.ToMap();
       map.Add("ToolIndex", ToolIndex);
       // Written as "COORD3" while loading looks for "Coord3"; key matching depends on the map.
-      map.Add("COORD3", this.Locations, SpaceType.World);
+      map.Add("COORD3", this.Locations, SpaceType.Point3d);
 
       map.Key = "ElementNailCluster";
       return map;

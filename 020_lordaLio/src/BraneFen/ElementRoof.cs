@@ -1,4 +1,3 @@
-using lordaLio.Algorithms;
 using lordaLio.Collections;
 using lordaLio.Geometry;
 using System;
@@ -46,7 +45,7 @@ namespace lordaLio.BraneFen
         {
             this.Number = number;
 
-            var points = profile.VertexPoints();
+            var points = profile.VertexPoints(false);
 
             // The index i counts the skipped sequence, so points[i] is the vertex just before p.
             var lineSegments = points.Skip(1).Select((p, i) => new LineSeg(points[i], p)).ToList();

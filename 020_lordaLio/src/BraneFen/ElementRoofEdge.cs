@@ -70,10 +70,10 @@ namespace lordaLio.BraneFen
         internal HsbMap ToMap()
         {
             var elementRoofEdgeMap = new HsbMap().WithKey("ELEMROOFEDGE");
-            elementRoofEdgeMap.Add("PTNODE", nodePoint, TransformationType.Point);
-            elementRoofEdgeMap.Add("PTNODEOTHER", nodePointOther, TransformationType.Point);
+            elementRoofEdgeMap.Add("PTNODE", nodePoint, TransformationType.Transformable);
+            elementRoofEdgeMap.Add("PTNODEOTHER", nodePointOther, TransformationType.Transformable);
             elementRoofEdgeMap.Add("BISDEFAULT", isDefault ? 1 : 0);
-            elementRoofEdgeMap.Add("VECDIR", direction, ScaleType.None);
+            elementRoofEdgeMap.Add("VECDIR", direction, ScaleType.FixedSize);
             elementRoofEdgeMap.Add(ConstructionDetail.ToMap(constructionDetail).WithName("constrDetailInst"));
             
             return elementRoofEdgeMap;

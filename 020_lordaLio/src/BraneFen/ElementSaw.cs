@@ -115,7 +115,7 @@ namespace lordaLio.BraneFen {
 		/// <summary>
 		/// Depth of the cut. Usually this must be the entire width of the wall plus 0,1 cm. (The 0,1 cm is used for no vacuum)
 		/// </summary>
-		[UnitType(UnitType.Linear)]
+		[UnitType(UnitType.Length)]
 		public double Depth { get; set; }
 
 		/// <summary>
@@ -170,8 +170,8 @@ namespace lordaLio.BraneFen {
 		public override HsbMap ToMap()
 		{
 			HsbMap map = base.ToMap();
-			map.Add("Depth", Depth, UnitType.Linear);
-			map.Add("Angle", Angle, UnitType.Radian);
+			map.Add("Depth", Depth, UnitType.Length);
+			map.Add("Angle", Angle, UnitType.Angle);
 			map.Add("ToolIndex", ToolIndex);
 			// No "SideRight" is written for None, so a reloaded saw keeps its default side.
 			if( Side == ToolSide.Left )
@@ -191,7 +191,7 @@ namespace lordaLio.BraneFen {
 			map.Add("TurningDirectionWith", Direction == TurningDirection.AgainstCourse ? 0 : 1 );
 			map.Add("OverShoot", OverShoot ? 1 : 0);
 			map.Add("Vacuum", Vacuum ? 1 : 0);
-			map.Add("plPath", Path, TransformationType.Origin);
+			map.Add("plPath", Path, TransformationType.Transformable);
 			// The key is set last, replacing the one the base method set, so the factory
 			// recognizes this map as "ELEMENTSAW".
 			map.Key = "ElementSaw";

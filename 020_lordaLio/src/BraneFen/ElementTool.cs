@@ -128,7 +128,7 @@ namespace lordaLio.BraneFen {
 
 		public virtual HsbMap ToMap()
 		{
-			HsbMap toolMap = new HsbMap(MapType.Array);
+			HsbMap toolMap = new HsbMap(MapType.List);
 			toolMap.Add("ZONEINDEX", ZoneIndex);
 			string key = string.Empty;
 			if (ToolEntity != null)

@@ -42,7 +42,7 @@ namespace lordaLio.BraneFen {
 				return;
 			}
 
-			HsbMap toolsListMap = new HsbMap(MapType.String) {
+			HsbMap toolsListMap = new HsbMap(MapType.List) {
 				                                                 UnitSystem = map.UnitSystem
 			                                                 };
 			foreach (ElementTool tool in tools)

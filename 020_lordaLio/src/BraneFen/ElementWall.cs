@@ -307,7 +307,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         private void UpdateWallPoints()
         {          
-            var wallVector = wall.EndPoint - wall.StartPoint;
+            var wallVector = (Vector3d)(wall.EndPoint - wall.StartPoint);
             double length = wallVector.Length();
             wallVector.Normalize();
 
@@ -409,14 +409,14 @@ namespace lordaLio.BraneFen
             }
         }
 
-        [UnitTypeAttribute(UnitType.Dimension)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double MaximumHeight { get; set; }
 
         public ElementCuttingType CuttingType { get; set; }
 
 		public string RoofCode { get; set; }
 
-        [UnitTypeAttribute(UnitType.Dimension)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double BaseHeight { get; set; }
 
         public PLine WallEnvelope()
@@ -564,7 +564,7 @@ namespace lordaLio.BraneFen
                 var pline = WallEnvelope();
                 profile.Add(pline);
                 profile.CoordSys.PtOrg = pline.MyCoordSys().PtOrg;
-                map.Add("wallEnvelope", profile, TransformationType.Coordsys);
+                map.Add("wallEnvelope", profile, TransformationType.Transformable);
             }
             map.Add("CuttingType", (int)CuttingType);
             map.Add("RoofCode", RoofCode, false);
@@ -573,13 +573,13 @@ namespace lordaLio.BraneFen
             {
                 map.Add("SetWallRoofLine", 1);
             }
-            map.Add("Pt1", point1, TransformationType.Coordsys);
-            map.Add("Pt2", point2, TransformationType.Coordsys);
-            map.Add("Pt3", point3, TransformationType.Coordsys);
-            map.Add("Pt4", point4, TransformationType.Coordsys);
-            map.Add("PtArrow", arrowPoint, TransformationType.Coordsys);
-            map.Add("BaseHeight", BaseHeight, UnitType.Dimension);
-            map.Add("dMaximumHeight", MaximumHeight, UnitType.Dimension);
+            map.Add("Pt1", point1, TransformationType.Transformable);
+            map.Add("Pt2", point2, TransformationType.Transformable);
+            map.Add("Pt3", point3, TransformationType.Transformable);
+            map.Add("Pt4", point4, TransformationType.Transformable);
+            map.Add("PtArrow", arrowPoint, TransformationType.Transformable);
+            map.Add("BaseHeight", BaseHeight, UnitType.Length);
+            map.Add("dMaximumHeight", MaximumHeight, UnitType.Length);
             map.Add("bExposed", Exposed ? 1 : 0);
             var elementMap = map.GetMap("Element");
             // export old style map for older versions of TSL's
@@ -660,7 +660,7 @@ namespace lordaLio.BraneFen
 
         #region wall members
 
-        [UnitTypeAttribute(UnitType.Dimension)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double InstanceWidth
         {
             get { return wall.InstanceWidth; }

@@ -125,7 +125,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.Map);
+            HsbMap map = new HsbMap(MapType.Object);
             map.UnitSystem = UnitSystem;
             map.Add((HsbMapEntry)base.ToMap());
             ((HsbMapEntry)map).Key = "ElementWallSip";

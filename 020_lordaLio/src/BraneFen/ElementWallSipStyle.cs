@@ -1,5 +1,4 @@
 using System.Linq;
-using lordaLio.Cad.Collections;
 using lordaLio.Collections;
 
 namespace lordaLio.BraneFen
@@ -112,7 +111,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public override HsbMap ToMap()
 		{
-			HsbMap map = new HsbMap("ElementWallSipStyle", MapType.HsbMap);
+			HsbMap map = new HsbMap("ElementWallSipStyle", MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			// Version markers written with every save.
 			map.Add("MAV", (int)1);

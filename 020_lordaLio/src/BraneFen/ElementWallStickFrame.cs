@@ -246,7 +246,7 @@ namespace lordaLio.BraneFen
         /// Distances marked UT_DISTANCE are held in the project length unit, which is the unit
         /// SetDefaultFromWallType converts into.
         /// </summary>
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double SpacingBeam
         {
             get { return spacingBeam; }
@@ -272,14 +272,14 @@ namespace lordaLio.BraneFen
         }
 
         #region Blocking properties
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double BlockingHeight1
         {
             get { return nogging1H; }
             set { nogging1H = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double BlockingHeight2
         {
             get { return nogging2H; }
@@ -298,7 +298,7 @@ namespace lordaLio.BraneFen
             set { nogging2S = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double BlockingGap
         {
             get { return noggingGap; }
@@ -307,21 +307,21 @@ namespace lordaLio.BraneFen
 
         // Blocking 1 Properties
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking1HeightPos
         {
             get { return nogHeightPos1; }
             set { nogHeightPos1 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking1Height
         {
             get { return nogHeight1; }
             set { nogHeight1 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking1Width
         {
             get { return nogWidth1; }
@@ -342,21 +342,21 @@ namespace lordaLio.BraneFen
 
         // Blocking 2 Properties
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking2HeightPos
         {
             get { return nogHeightPos2; }
             set { nogHeightPos2 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking2Height
         {
             get { return nogHeight2; }
             set { nogHeight2 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking2Width
         {
             get { return nogWidth2; }
@@ -377,21 +377,21 @@ namespace lordaLio.BraneFen
 
         // Blocking 3 Properties
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking3HeightPos
         {
             get { return nogHeightPos3; }
             set { nogHeightPos3 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking3Height
         {
             get { return nogHeight3; }
             set { nogHeight3 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking3Width
         {
             get { return nogWidth3; }
@@ -412,21 +412,21 @@ namespace lordaLio.BraneFen
 
         // Blocking 4 Properties
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking4HeightPos
         {
             get { return nogHeightPos4; }
             set { nogHeightPos4 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking4Height
         {
             get { return nogHeight4; }
             set { nogHeight4 = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Blocking4Width
         {
             get { return nogWidth4; }
@@ -442,7 +442,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Despite this distance attribute, the value is an enum position, not a length.
         /// </summary>
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public BlockingPositionType Blocking4Pos
         {
             get { return nogFrontBackPos4; }
@@ -538,7 +538,7 @@ namespace lordaLio.BraneFen
                 return;
             }
 
-            HsbMap wallMap = new HsbMap(dir, FormatterEngineType.SYSTEMSFXML);
+            HsbMap wallMap = new HsbMap(dir, FormatterEngineType.Dxx);
 
             //  Find WallType.
             HsbMap mainMap = wallMap.GetMap("WANDTYP");
@@ -552,7 +552,7 @@ namespace lordaLio.BraneFen
             // unit.
             string sNo = mainMap.Get("mo", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-            spacingBeam = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit, double.Parse(sNo, numberFormat));
+            spacingBeam = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit, double.Parse(sNo, numberFormat));
 
             sNo = mainMap.Get("p0", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
@@ -569,16 +569,16 @@ namespace lordaLio.BraneFen
             // Settings for where to find the zones
             sNo = mainMap.Get("bd", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-            double beamWidth = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit, double.Parse(sNo, numberFormat));
+            double beamWidth = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit, double.Parse(sNo, numberFormat));
             this.BeamWidth = beamWidth;
 
             sNo = mainMap.Get("pov", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-            double posZOutlineFront = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit,
+            double posZOutlineFront = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit,
                 double.Parse(sNo, numberFormat));
             sNo = mainMap.Get("poa", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-            double posZOutlineBack = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit,
+            double posZOutlineBack = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit,
                 double.Parse(sNo, numberFormat));
 
             // The back outline lies behind the beam, so its position is negative. For example, bd
@@ -588,7 +588,7 @@ namespace lordaLio.BraneFen
 
             sNo = mainMap.Get("bb1", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-            BeamHeight = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit, double.Parse(sNo, numberFormat));
+            BeamHeight = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit, double.Parse(sNo, numberFormat));
             sNo = mainMap.Get("p2", "");
             sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
             // Unlike the length entries, this value is taken as a plain number with no unit
@@ -616,7 +616,7 @@ namespace lordaLio.BraneFen
 
                     sNo = map.Get("DIKTE", "");
                     sNo = String.IsNullOrEmpty(sNo) ? "0" : sNo;
-                    double thickness = UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit, double.Parse(sNo, numberFormat));
+                    double thickness = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit, double.Parse(sNo, numberFormat));
 
                     // A zone with zero thickness is skipped, as is one without a CODE. Neither
                     // changes the existing zone.
@@ -659,7 +659,7 @@ namespace lordaLio.BraneFen
                                         {
                                             valueAsString = "0";
                                         }
-                                        zone.SetDoubleVar(varIndex - 1, UnitSystem.ConvertLengthUnit(LengthUnit.LU_MILLIMETRE, lengthUnit, double.Parse(valueAsString, numberFormat)));
+                                        zone.SetDoubleVar(varIndex - 1, UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, lengthUnit, double.Parse(valueAsString, numberFormat)));
                                     }
                                     else
                                     {
@@ -684,7 +684,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            HsbMap entityMap = new HsbMap("ElementWallSF", MapType.SystemDxe);
+            HsbMap entityMap = new HsbMap("ElementWallSF", MapType.Object);
 
             entityMap.UnitSystem = this.UnitSystem;
             entityMap.Add(base.ToMap());
@@ -696,7 +696,7 @@ namespace lordaLio.BraneFen
                 entityMap.Add("IgnoreContent", true);
             }
 
-            entityMap.Add("SpacingBeam", this.spacingBeam, UnitType.UT_DISTANCE);
+            entityMap.Add("SpacingBeam", this.spacingBeam, UnitType.Length);
             entityMap.Add("DistributionType", this.distributionType);
             entityMap.Add("DistributionZone", this.distributionZone);
 
@@ -704,33 +704,33 @@ namespace lordaLio.BraneFen
             entityMap.Add("ForceLevelDetail", ForceLevelDetail);
             entityMap.Add("CuttingPlaneSheeting", this.cuttingPlaneSheeting, false);
 
-            entityMap.Add("Nogging1H", this.nogging1H, UnitType.UT_DISTANCE);
-            entityMap.Add("nogging2H", this.nogging2H, UnitType.UT_DISTANCE);
+            entityMap.Add("Nogging1H", this.nogging1H, UnitType.Length);
+            entityMap.Add("nogging2H", this.nogging2H, UnitType.Length);
             entityMap.Add("nogging1S", this.nogging1S);
             entityMap.Add("nogging2S", this.nogging2S);
-            entityMap.Add("noggingGap", this.noggingGap, UnitType.UT_DISTANCE);
+            entityMap.Add("noggingGap", this.noggingGap, UnitType.Length);
 
-            entityMap.Add("nogHeightPos1", this.nogHeightPos1, UnitType.UT_DISTANCE);
-            entityMap.Add("nogHeight1", this.nogHeight1, UnitType.UT_DISTANCE);
-            entityMap.Add("nogWidth1", this.nogWidth1, UnitType.UT_DISTANCE);
+            entityMap.Add("nogHeightPos1", this.nogHeightPos1, UnitType.Length);
+            entityMap.Add("nogHeight1", this.nogHeight1, UnitType.Length);
+            entityMap.Add("nogWidth1", this.nogWidth1, UnitType.Length);
             entityMap.Add("nogAmount1", this.nogAmount1);
             entityMap.Add("nogFrontBackPos1", (int)this.nogFrontBackPos1);
 
-            entityMap.Add("nogHeightPos2", this.nogHeightPos2, UnitType.UT_DISTANCE);
-            entityMap.Add("nogHeight2", this.nogHeight2, UnitType.UT_DISTANCE);
-            entityMap.Add("nogWidth2", this.nogWidth2, UnitType.UT_DISTANCE);
+            entityMap.Add("nogHeightPos2", this.nogHeightPos2, UnitType.Length);
+            entityMap.Add("nogHeight2", this.nogHeight2, UnitType.Length);
+            entityMap.Add("nogWidth2", this.nogWidth2, UnitType.Length);
             entityMap.Add("nogAmount2", this.nogAmount2);
             entityMap.Add("nogFrontBackPos2", (int)this.nogFrontBackPos2);
 
-            entityMap.Add("nogHeightPos3", this.nogHeightPos3, UnitType.UT_DISTANCE);
-            entityMap.Add("nogHeight3", this.nogHeight3, UnitType.UT_DISTANCE);
-            entityMap.Add("nogWidth3", this.nogWidth3, UnitType.UT_DISTANCE);
+            entityMap.Add("nogHeightPos3", this.nogHeightPos3, UnitType.Length);
+            entityMap.Add("nogHeight3", this.nogHeight3, UnitType.Length);
+            entityMap.Add("nogWidth3", this.nogWidth3, UnitType.Length);
             entityMap.Add("nogAmount3", this.nogAmount3);
             entityMap.Add("nogFrontBackPos3", (int)this.nogFrontBackPos3);
 
-            entityMap.Add("nogHeightPos4", this.nogHeightPos4, UnitType.UT_DISTANCE);
-            entityMap.Add("nogHeight4", this.nogHeight4, UnitType.UT_DISTANCE);
-            entityMap.Add("nogWidth4", this.nogWidth4, UnitType.UT_DISTANCE);
+            entityMap.Add("nogHeightPos4", this.nogHeightPos4, UnitType.Length);
+            entityMap.Add("nogHeight4", this.nogHeight4, UnitType.Length);
+            entityMap.Add("nogWidth4", this.nogWidth4, UnitType.Length);
             entityMap.Add("nogAmount4", this.nogAmount4);
             entityMap.Add("nogFrontBackPos4", (int)this.nogFrontBackPos4);
 

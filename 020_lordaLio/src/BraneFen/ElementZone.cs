@@ -30,7 +30,7 @@ namespace lordaLio.BraneFen
                 // "\n" alone.
                 string text = reader.ReadToEnd().Replace("\r\n", "\n");
                 // The "|" argument is passed as the separator within each line.
-                elemZoneTypes = Formatters.FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.SYSTEMSFXML, text, "\n", "|").Read().GetMap("ELEMZONETYPE[]");
+                elemZoneTypes = Formatters.FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.Dxx, text, "\n", "|").Read().GetMap("ELEMZONETYPE[]");
             }
         }
 
@@ -96,7 +96,7 @@ namespace lordaLio.BraneFen
             internal set { this.code = value; }
         }
 
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double PosZ
         {
             // An unset position reads as NaN rather than 0, so callers can tell it apart from a
@@ -127,7 +127,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Thickness of the zone
         /// </summary>
-        [UnitType(UnitType.UT_DISTANCE)]
+        [UnitType(UnitType.Length)]
         public double Thickness { get; set; }
 
         internal Collections.HsbMap ToMap()
@@ -137,7 +137,7 @@ namespace lordaLio.BraneFen
             map.Add("ZoneIndex", ZoneIndex);
             map.Add("Code", Code, false);
             // Thickness is saved under the key "dH".
-            map.Add("dH", this.Thickness, UnitType.UT_DISTANCE);
+            map.Add("dH", this.Thickness, UnitType.Length);
 
             AddVarListToMap(map);
 

@@ -196,12 +196,12 @@ namespace lordaLio.BraneFen
 				/// <returns>A map of type <c>ElementText</c> representing members of this class.</returns>
 				public HsbMap ToMap()
 				{
-					HsbMap map = new HsbMap(MapType.String) {
-                        { "PTORG",      Origin, TransformationType.Origin },
-                        { "PT1",        Point1, TransformationType.Origin },
-                        { "PT2",        Point2, TransformationType.Origin },
-						{ "VECDIR",     Direction, ScaleType.None },
-						{ "DH",         Height, UnitType.Linear },
+					HsbMap map = new HsbMap(MapType.Object) {
+                        { "PTORG",      Origin, TransformationType.Transformable },
+                        { "PT1",        Point1, TransformationType.Transformable },
+                        { "PT2",        Point2, TransformationType.Transformable },
+						{ "VECDIR",     Direction, ScaleType.FixedSize },
+						{ "DH",         Height, UnitType.Length },
 						{ "TEXT",       Text, false },
 						{ "CODE",       Code, false },
 						{ "SUBCODE",    SubCode, false },

@@ -67,7 +67,7 @@ namespace lordaLio.BraneFen
 
     public override HsbMap ToMap()
     {
-      HsbMap map = new HsbMap("ElementsConnectionData", MapType.DxModelMap);
+      HsbMap map = new HsbMap("ElementsConnectionData", MapType.Object);
       map.UnitSystem = UnitSystem;
       map.Add("MAV", 1); //Minimum Application Version
       map.Add("MIV", 1); //Minimum Interface Version

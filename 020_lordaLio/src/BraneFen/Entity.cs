@@ -683,7 +683,7 @@ namespace lordaLio.BraneFen
     public virtual bool ContainsSubMap(string key)
     {
       // Returns true only when the key exists and holds a map.
-      return this.Map.ContainsKey(key) && (this.Map.GetMapPrimitive(key) == ValidTypes.Map);
+      return this.Map.ContainsKey(key) && (this.Map.GetMapPrimitive(key) == ValidTypes.HsbMap);
     }
 
     /// <summary>
@@ -753,7 +753,7 @@ namespace lordaLio.BraneFen
         IsNewEntity = false;
         return ToMap();
       }
-      var map = new HsbMap(MapType.MapObject);
+      var map = new HsbMap(MapType.Object);
       map.Add("MAV", 1);
       map.Add("Handle", Handle.Id, true);
       if (PropertyHasChanged("ZoneIndex"))
@@ -792,7 +792,7 @@ namespace lordaLio.BraneFen
     /// <returns></returns>
     public override HsbMap ToMap()
     {
-      var map = new HsbMap(MapType.MapObject);
+      var map = new HsbMap(MapType.Object);
       map.UnitSystem = UnitSystem;
       // fill the data...
       map.Add("MAV", 1);
@@ -823,7 +823,7 @@ namespace lordaLio.BraneFen
 
       if (propertySets.Count > 0)
       {
-        var propSetsMap = new HsbMap("PropSet[]", MapType.MapArray);
+        var propSetsMap = new HsbMap("PropSet[]", MapType.List);
         propSetsMap.UnitSystem = UnitSystem;
         foreach (var item in propertySets)
         {
@@ -845,7 +845,7 @@ namespace lordaLio.BraneFen
         && !this.bodyComesFromGetBody
         && RealBody != null && !RealBody.IsInvalid())
       {
-        map.AddBody("realBody", RealBody, TransformationType.UnitConversionOnly);
+        map.AddBody("realBody", RealBody, TransformationType.Fixed);
       }
 
       map.Add("typeName", this.externalTypeName ?? string.Empty);

@@ -141,11 +141,11 @@ namespace lordaLio.BraneFen
 
         public HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.Root);
+            HsbMap map = new HsbMap(MapType.Object);
             foreach (var entry in this.mappingEntries)
             {
-                HsbMap propertyMaps = new HsbMap(MapType.Map);
-                HsbMap entryMap = new HsbMap(MapType.Root);
+                HsbMap propertyMaps = new HsbMap(MapType.Object);
+                HsbMap entryMap = new HsbMap(MapType.Object);
                 foreach (var propertyValue in entry)
                 {
                     entryMap.Add(propertyValue.Key, propertyValue.Value, false);

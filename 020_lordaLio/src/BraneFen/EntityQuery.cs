@@ -245,6 +245,39 @@ namespace lordaLio.BraneFen
             }
         }
 
+        private bool Query(T entity)
+        {
+            if (QueryType == EntityQueryType.Dictionary)
+                ConvertSimpleListToCriteriaEntries();
+            Func<EntityQueryEntry, bool> isMatch = entry =>
+            {
+                var field = fieldNames.First(f => f.Name == entry.Field);
+                if (field.Name == "Tags")
+                    return entity.Tags().Any(tag => Compare(entry.Comparison, field.QueryType, tag, entry.Value));
+                var value = GetFieldValue(entity, field.Name);
+                return value != null && Compare(entry.Comparison, field.QueryType, value, entry.Value);
+            };
+            return LogicOperation == QueryLogic.All ? queryEntries.All(isMatch) : queryEntries.Any(isMatch);
+        }
+
+        private object GetFieldValue(T entity, string name)
+        {
+            switch (name)
+            {
+                case "IsLoose": return entity.GetElement() == null;
+                case "Section": return new Section((entity as Beam).Width, (entity as Beam).Height, Tolerance);
+                case "IsProfiled": return (entity as Beam).IsProfiled();
+                case "IsSquared": return (entity as Sheet).IsSquared();
+            }
+            object owner = entity;
+            if (name.StartsWith("FloorGroup."))
+                owner = (entity as Element)?.FloorGroup ?? entity.GetElement()?.FloorGroup;
+            else if (name.StartsWith("Element."))
+                owner = entity.GetElement();
+            var property = entityProperties[name];
+            return owner == null || property == null ? null : property.GetValue(owner, null);
+        }
+
         private void ConvertSimpleListToCriteriaEntries()
         {
             queryEntries.Clear();

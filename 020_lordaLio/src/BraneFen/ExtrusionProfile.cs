@@ -150,19 +150,19 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			var result = new HsbMap(MapType.Map).WithKey("ExtrProfile");
+			var result = new HsbMap(MapType.Object).WithKey("ExtrProfile");
 			result.Add("MAV", 1);
 			result.Add("DictObject", base.ToMap());
 			// Timber data is saved only when a shape exists, so a proxy profile round-trips with
 			// default timber values.
 			if (Shape != null)
 			{
-				result.Add("TongueHeight", TongueHeight, lordaLio.Collections.UnitType.HsbLength);
+				result.Add("TongueHeight", TongueHeight, lordaLio.Collections.UnitType.Length);
 				result.Add("TimberName", TimberName);
 				result.Add("TimberGrade", TimberGrade);
 				result.Add("TimberMaterial", TimberMaterial);
 				result.Add("bIsScalable", IsScalable ? 1 : 0);
-				result.Add("profShape", Shape.Clone() as PlaneProfile, lordaLio.Collections.TransformationType.HsbCoordSys);
+				result.Add("profShape", Shape.Clone() as PlaneProfile, lordaLio.Collections.TransformationType.Transformable);
 			}
 			result.UnitSystem = UnitSystem;
 			return result;

@@ -105,7 +105,7 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			var result = new HsbMap(MapType.Map).WithKey("FastenerAssemblyDef");
+			var result = new HsbMap(MapType.Object).WithKey("FastenerAssemblyDef");
 			result.UnitSystem = this.UnitSystem;
 			result.Add("MAV", 1);
 			result.Add("DictObject", base.ToMap());

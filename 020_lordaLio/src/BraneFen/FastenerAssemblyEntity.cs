@@ -134,7 +134,7 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			var result = new HsbMap("FastenerAssemblyEnt", MapType.Map);
+			var result = new HsbMap("FastenerAssemblyEnt", MapType.Object);
 			result.UnitSystem = this.UnitSystem;
 			result.Add("MAV", 1);
 			result.Add(base.ToMap());
@@ -143,7 +143,7 @@ namespace lordaLio.BraneFen
 			result.Add("Description", Description);
 			result.Add("ArticleNumber", ArticleNumber);
 			result.Add("LengthSelectionIsAutomatic", LengthSelectionIsAutomatic);
-			result.Add("HoldingDistance", HoldingDistance, lordaLio.Collections.UnitType.HsbLength);
+			result.Add("HoldingDistance", HoldingDistance, lordaLio.Collections.UnitType.Length);
 			result.Add("DefinitionName", DefinitionName);
 
 			GarviNix.AddCoordSys(result, coordSys);

@@ -126,8 +126,8 @@ namespace lordaLio.BraneFen
 		{
 			var result = base.ToMap();
 			// Points are written in coordinate-system form so map transforms move them.
-			result.Add(StartPointKey, StartPoint, TransformationType.HsbCoordSys);
-			result.Add(EndPointKey, EndPoint, TransformationType.HsbCoordSys);
+			result.Add(StartPointKey, StartPoint, TransformationType.Transformable);
+			result.Add(EndPointKey, EndPoint, TransformationType.Transformable);
 			result.Add(ToolIndexKey, ToolIndex);
 			result.Add(NailDescriptionKey, NailDescription);
 			return result;

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 
 using lordaLio.BraneFen.Dxx;
-using lordaLio.BraneFen.ModelX;
 using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
@@ -18,7 +17,7 @@ using NLog;
 
 namespace lordaLio.BraneFen
 {
-    public static class GarviNix
+    public static partial class GarviNix
     {
         private static Logger logger = LogManager.GetLogger("lordaLio.BraneFen.GarviNix");
 
@@ -204,7 +203,7 @@ namespace lordaLio.BraneFen
             // This moves p along the normal onto the polyline plane, so the angle sum below
             // measures angles within that plane.
             p.TransformBy(plineNormal * plineNormal.DotProduct(pline.MyCoordSys().PtOrg - p));
-            Point3dCollection plinepoints = pline.VertexPoints(bConvertArcToPoints: false);
+            Point3dCollection plinepoints = pline.VertexPoints(false);
             double angleSum = 0;
             // The vertex list is treated as closed: the last segment must return to the first
             // point for the winding sum to reach a full turn.
@@ -229,14 +228,14 @@ namespace lordaLio.BraneFen
             // attributes it has.
             if (propertyInfo.PropertyType != typeof(double))
             {
-                return lordaLio.Collections.UnitType.None;
+                return lordaLio.Collections.UnitType.NoUnit;
             }
 
             var attrs = propertyInfo.GetCustomAttributes(typeof(UnitTypeAttribute), false);
 
             if (attrs.Length == 0)
             {
-                return lordaLio.Collections.UnitType.None;
+                return lordaLio.Collections.UnitType.NoUnit;
             }
 
             return (attrs[0] as UnitTypeAttribute).UnitType;
@@ -1063,7 +1062,7 @@ namespace lordaLio.BraneFen
 
             // Take the profile stored in the database, or the wall envelope if there is none
 
-            var rings = wall.GetProfBrutto().AllRings();
+            var rings = wall.GetProfBrutto(0).AllRings();
 
             if (rings.Count() > 0)
             {
@@ -1422,10 +1421,10 @@ namespace lordaLio.BraneFen
         {
             // The origin and axes are stored with transformation and scaling ignored, so
             // transforming the containing map does not change the stored reference system.
-            map.SetAddPoint3d("PTORG", coordSys.PtOrg, TransformationType.Ignore);
-            map.SetAddVector3d("VECX", coordSys.VecX, ScaleType.Ignore);
-            map.SetAddVector3d("VECY", coordSys.VecY, ScaleType.Ignore);
-            map.SetAddVector3d("VECZ", coordSys.VecZ, ScaleType.Ignore);
+            map.SetAddPoint3d("PTORG", coordSys.PtOrg, TransformationType.Fixed);
+            map.SetAddVector3d("VECX", coordSys.VecX, ScaleType.FixedSize);
+            map.SetAddVector3d("VECY", coordSys.VecY, ScaleType.FixedSize);
+            map.SetAddVector3d("VECZ", coordSys.VecZ, ScaleType.FixedSize);
         }
 
         /// <summary>
@@ -1612,7 +1611,7 @@ namespace lordaLio.BraneFen
 
             if (ContainsCadModel(map))
             {
-                var project = new ModelXProject();
+                var project = new ModelMap.ModelMapProject();
                 project.SetCustomTypesFrom(assemblies);
                 project.Load(map, unitSystem);
 

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace lordaLio.BraneFen
 {
-    public static class GarviNix
+    public static partial class GarviNix
     {
         private static string companyPath = string.Empty;
         private static string language = string.Empty;
@@ -20,7 +20,7 @@ namespace lordaLio.BraneFen
 
         private static string installPath = string.Empty;
 
-        private static LengthUnit lengthUnit = LengthUnit.Mm;
+        private static LengthUnit lengthUnit = LengthUnit.Millimeter;
 
         private static string explicitCompanyPath = null;
 
@@ -28,7 +28,7 @@ namespace lordaLio.BraneFen
 
         private static string explicitRoofDetailPath = null;
 
-        private static LengthUnit explicitLengthUnit = LengthUnit.Undefined;
+        private static LengthUnit explicitLengthUnit = LengthUnit.Unknown;
 
 
         public static event EventHandler CompanyPathChanged;
@@ -84,7 +84,7 @@ namespace lordaLio.BraneFen
             {
                 // Undefined means no explicit unit was set, so the registry is read again on every
                 // get and later registry changes show up.
-                if (explicitLengthUnit == LengthUnit.Undefined)
+                if (explicitLengthUnit == LengthUnit.Unknown)
                 {
                     ReadGarviNix();
 
@@ -145,16 +145,16 @@ namespace lordaLio.BraneFen
                             switch (BitConverter.ToInt32((byte[])unitObj, 0))
                             {
                                 case 25:
-                                    lengthUnit = LengthUnit.Mm;
+                                    lengthUnit = LengthUnit.Millimeter;
                                     break;
                                 case 24:
                                     lengthUnit = LengthUnit.Inch;
                                     break;
                                 case 2:
-                                    lengthUnit = LengthUnit.Feet;
+                                    lengthUnit = LengthUnit.Foot;
                                     break;
                                 case 31:
-                                    lengthUnit = LengthUnit.Meters;
+                                    lengthUnit = LengthUnit.Meter;
                                     break;
                                 default:
                                     break;
@@ -162,9 +162,9 @@ namespace lordaLio.BraneFen
 
                             // Keeps the unit from ever staying Undefined, which the getter uses to
                             // mean no explicit unit.
-                            if (lengthUnit == LengthUnit.Undefined)
+                            if (lengthUnit == LengthUnit.Unknown)
                             {
-                                lengthUnit = LengthUnit.Mm;
+                                lengthUnit = LengthUnit.Millimeter;
                             }
                         }
                     }
@@ -220,7 +220,7 @@ namespace lordaLio.BraneFen
                     return Path.Combine(InstallPath, "Content" + Path.DirectorySeparatorChar + "Japan");
                 case GarviNixFolder.ContentLatinAmerica:
                     return Path.Combine(InstallPath, "Content" + Path.DirectorySeparatorChar + "LatinAmerica");
-                case GarviNixFolder.ContentGalvatecMake:
+                case GarviNixFolder.ContentHsbMake:
                     // This folder name differs from the one yielded by GetGarviNixContentPaths.
                     return Path.Combine(InstallPath, "Content" + Path.DirectorySeparatorChar + "hsbmake");
                 case GarviNixFolder.Custom:

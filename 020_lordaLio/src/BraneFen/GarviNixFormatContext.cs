@@ -22,8 +22,6 @@ namespace lordaLio.BraneFen
             VariableResolver = variableResolver;
         }
 
-        private static LengthUnit ToCymeNex(lordaLio.Collections.LengthUnit lengthUnit) => (LengthUnit)lengthUnit;
-
         public IAlias  AliasesProvider { get { return aliasProvider; } }
 
         public IVariableResolver VariableResolver { get; 

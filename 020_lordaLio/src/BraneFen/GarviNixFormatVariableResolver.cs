@@ -96,7 +96,7 @@ namespace lordaLio.BraneFen
                     u);
             }
             else if (allowHandle && targetMap.ContainsKey<string>(entryName, out var isString) && isString && targetMap.GetMapEntry(entryName).GetMapPrimitiveType ==
-                     ValidTypes.HANDLE)
+                     ValidTypes.Handle)
             {
                 var handle = targetMap.GetHandle(entryName);
                 var h = new Handle(handle);
@@ -124,7 +124,7 @@ namespace lordaLio.BraneFen
                 {
                     if (propertyValue is TslDoubleProperty tdp)
                     {
-                        value = new UnitTypedDouble(tdp.Value, tdp.UnitType);
+                        value = new UnitTypedDouble(System.Convert.ToDouble(tdp.Value), tdp.UnitType);
                     }
                     else
                     {

@@ -945,7 +945,7 @@ namespace lordaLio.BraneFen
             if (IsNewEntity)
                 return ToMap();
 
-            HsbMap map = new HsbMap("GenBeam", MapType.LocalMap);
+            HsbMap map = new HsbMap("GenBeam", MapType.Object);
             map.Add("MAV", 1);
             map.Add(base.ToUpdateMap());
 
@@ -954,9 +954,9 @@ namespace lordaLio.BraneFen
                 // The frame is written as its origin under "ptCen" with three unscaled axis
                 // vectors; unit scaling applies only to the point.
                 map.Add("ptCen", CoordSys.PtOrg);
-                map.Add("vecX", CoordSys.VecX, ScaleType.None);
-                map.Add("vecY", CoordSys.VecY, ScaleType.None);
-                map.Add("vecZ", CoordSys.VecZ, ScaleType.None);
+                map.Add("vecX", CoordSys.VecX, ScaleType.FixedSize);
+                map.Add("vecY", CoordSys.VecY, ScaleType.FixedSize);
+                map.Add("vecZ", CoordSys.VecZ, ScaleType.FixedSize);
             }
             if (this.PropertyHasChanged(nameof(SolidLength)))
                 map.Add("SolidLength", this.SolidLength, UnitType.Length);
@@ -1026,7 +1026,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            var map = new HsbMap(MapType.LocalMap) { UnitSystem = this.UnitSystem };
+            var map = new HsbMap(MapType.Object) { UnitSystem = this.UnitSystem };
             map.Add("MAV", 1);
             map.Add("MIV", 3);
 
@@ -1040,9 +1040,9 @@ namespace lordaLio.BraneFen
             }
 
             map.Add("ptCen", CoordSys.PtOrg);
-            map.Add("vecX", CoordSys.VecX, ScaleType.None);
-            map.Add("vecY", CoordSys.VecY, ScaleType.None);
-            map.Add("vecZ", CoordSys.VecZ, ScaleType.None);
+            map.Add("vecX", CoordSys.VecX, ScaleType.FixedSize);
+            map.Add("vecY", CoordSys.VecY, ScaleType.FixedSize);
+            map.Add("vecZ", CoordSys.VecZ, ScaleType.FixedSize);
             map.Add("dL", Length, UnitType.Length);
             map.Add("dW", Width, UnitType.Length);
             map.Add("dH", Height, UnitType.Length);
@@ -1072,7 +1072,7 @@ namespace lordaLio.BraneFen
             map.Add("MaxLength", this.MaxLength, UnitType.Length);
             map.Add("Volume", Volume, UnitType.Volume);
 
-            var toolsMap = new HsbMap(MapType.RawMap) { UnitSystem = this.UnitSystem };
+            var toolsMap = new HsbMap(MapType.List) { UnitSystem = this.UnitSystem };
             foreach (Tool tool in tools)
             {
                 var toolMap = tool.ToMap();

@@ -128,7 +128,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.Map);
+            HsbMap map = new HsbMap(MapType.Object);
             map.UnitSystem = this.UnitSystem;
             map.Add("MAV", 1);
             map.Add("PtOrg", CoordSys.PtOrg);

@@ -31,8 +31,7 @@ namespace lordaLio.BraneFen
             map.UnitSystem = unitSystem;
             map.Add("MAV", 1);
             map.Add("DOFFSET", OffSet, UnitType.Length);
-            // An empty label passes allowEmptyValue false to the map.
-            map.Add("COORDINATE", Coordinate, allowEmptyValue: false);
+            map.Add("COORDINATE", Coordinate);
             map.Key = "GRIDLINE";
             return map;
         }
@@ -49,7 +48,7 @@ namespace lordaLio.BraneFen
         }
         public HsbMap ToMap(UnitSystem unitSystem)
         {
-            var map = new HsbMap(MapType.Array);
+            var map = new HsbMap(MapType.List);
             map.UnitSystem = unitSystem;
             map.Key = "GRIDLINE[]";
             foreach (var item in this)

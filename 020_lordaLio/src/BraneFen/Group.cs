@@ -314,11 +314,11 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap("Group", MapType.Map);
+            HsbMap map = new HsbMap("Group", MapType.Object);
             map.UnitSystem = this.UnitSystem;
             map.Add("MAV", 1);
             map.Add("Handle", Handle.HandlePath, true);
-            map.Add("Name", Name, allowEmptyValue: false);
+            map.Add("Name", Name);
 
             if (this.internalLevel == 2)
             {
@@ -445,7 +445,7 @@ namespace lordaLio.BraneFen
 
         public HsbMap ToMap()
         {
-            var vecMap = new HsbMap(MapType.Array);
+            var vecMap = new HsbMap(MapType.List);
             foreach (var item in this)
             {
                 vecMap.Add(item.ToMap());

@@ -248,7 +248,7 @@ namespace lordaLio.BraneFen
                 }
 
                 // Written in the native format that OpenHardwareCatalog reads back.
-                hardwareCatalogMap.WriteToFile(fileName, HsbFormatters.FormatterEngineType.Native);
+                hardwareCatalogMap.WriteToFile(fileName, HsbFormatters.FormatterEngineType.Dxx);
                 return true;
             }
             catch (Exception e)
@@ -276,7 +276,7 @@ namespace lordaLio.BraneFen
 
             try
             {
-                var map = new HsbMap(filename, HsbFormatters .FormatterEngineType.Native);
+                var map = new HsbMap(filename, HsbFormatters .FormatterEngineType.Dxx);
                 var hardwareCatalog = new HardwareCatalog() {ParentProject = parentProject };
                 hardwareCatalog.HardwareCatalogFilePath = filename;
                 hardwareCatalog.LoadFromMap(map);
@@ -377,7 +377,7 @@ namespace lordaLio.BraneFen
 
         internal HsbMap ToMap()
         {
-            var hardwareCatalogMap = new HsbMap(MapType.Native);
+            var hardwareCatalogMap = new HsbMap(MapType.Object);
 
             foreach (var item in this.Entries)
             {
@@ -386,7 +386,7 @@ namespace lordaLio.BraneFen
             }
 
             // The unit system is applied to the map only if the map holds no units of its own.
-            hardwareCatalogMap.SetUnitSystem(this.UnitSystem, ApplyUnitSystem.OnlyIfCountEqualsZero);
+            hardwareCatalogMap.SetUnitSystem(this.UnitSystem, ApplyUnitSystem.OnlyToCurrentMap);
             return hardwareCatalogMap;
         }
 

@@ -95,7 +95,7 @@ namespace lordaLio.BraneFen
             var havehardwrcomp = false;
             foreach (var mapEntry in map)
             {
-                if (mapEntry.GetMapPrimitiveType == HsbCollections.ValidTypes.Map &&
+                if (mapEntry.GetMapPrimitiveType == HsbCollections.ValidTypes.HsbMap &&
                     string.Compare(mapEntry.Key, "hardwrcomp", true) == 0)
                 {
                     var componentMap = mapEntry as HsbCollections.HsbMap;

@@ -319,7 +319,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		internal void LoadCatalogHardwareFromMap(GalvatecMap map, Project parentProject) {
 			bool containsKey = false;
-			int version = map.Contains("MAV", ValidTypes.Int, out containsKey);
+			int version = map.Contains("MAV", ValidTypes.Int32, out containsKey);
 			if(!containsKey) {
 				name = map.Get<string>("_STYPE", "");
 				// The type name doubles as the RepType key. A plain name that is not one of the
@@ -399,7 +399,7 @@ namespace lordaLio.BraneFen
 
 				HardwareCatalogEntry newComponents = new HardwareCatalogEntry();
 				foreach(GalvatecMapEntry entry in map) {
-					if(entry.GetMapPrimitiveType == ValidTypes.Map && string.Compare(entry.Key, "hardwrcomp", true) == 0) {
+					if(entry.GetMapPrimitiveType == ValidTypes.HsbMap && string.Compare(entry.Key, "hardwrcomp", true) == 0) {
 						HardwareComponent comp = new HardwareComponent();
 						comp.LoadCatalogHardwareFromMap(entry as GalvatecMap, parentProject);
 						newComponents.Add(comp);

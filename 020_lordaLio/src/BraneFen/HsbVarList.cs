@@ -21,7 +21,7 @@ namespace lordaLio.BraneFen
 
         public HsbVarList()
         {
-            UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree);
+            UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
         }
 
         public IEnumerable<String> GetVarNames()
@@ -348,7 +348,7 @@ namespace lordaLio.BraneFen
                 case UnitType.Volume:
                     value = UnitSystem.ConvertLengthUnitVolume(fromUnitSystem.LengthUnit, toUnitSystem.LengthUnit, value);
                     break;
-                case UnitType.Unknown:
+                case UnitType.NoUnit:
                 default:
                     break;
             }
@@ -485,13 +485,13 @@ namespace lordaLio.BraneFen
                 var index = int.Parse(e.Key.Substring(e.Key.ToUpper().IndexOf("VAR", StringComparison.OrdinalIgnoreCase) + 3));
                 switch (e.GetMapPrimitiveType)
                 {
-                    case ValidTypes.StringType:
+                    case ValidTypes.String:
                         SetStringVar(index, e.Value.ToString());
                         break;
-                    case ValidTypes.DoubleType:
+                    case ValidTypes.Double:
                         SetDoubleVar(index, (double)e.Value);
                         break;
-                    case ValidTypes.IntType:
+                    case ValidTypes.Int32:
                         // An integer under a BVAR key is a boolean stored as 1 or 0; any other
                         // value becomes false.
                         if (e.Key.StartsWith("B", StringComparison.OrdinalIgnoreCase))
@@ -565,7 +565,7 @@ namespace lordaLio.BraneFen
                     case UnitType.Volume:
                         convertedValue = UnitSystem.ConvertLengthUnitVolume(this.UnitSystem.LengthUnit, toUnitSystem.LengthUnit, value);
                         break;
-                    case UnitType.Unknown:
+                    case UnitType.NoUnit:
                     default:
                         continue;
                 }

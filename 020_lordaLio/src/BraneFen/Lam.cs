@@ -145,15 +145,15 @@ namespace lordaLio.BraneFen
             {
                 // TransformationType.None stores the curve as it is, without applying a coordinate
                 // transformation.
-                ret.Add("crvBottom", this.CurveBottom, TransformationType.None);
+                ret.Add("crvBottom", this.CurveBottom, TransformationType.Fixed);
             }
             if (CurveAxis != null)
             {
-                ret.Add("crvAxis", this.CurveAxis, TransformationType.None);
+                ret.Add("crvAxis", this.CurveAxis, TransformationType.Fixed);
             }
             if (CurveTop != null)
             {
-                ret.Add("crvTop", this.CurveTop, TransformationType.None);
+                ret.Add("crvTop", this.CurveTop, TransformationType.Fixed);
             }
             return ret;
         }

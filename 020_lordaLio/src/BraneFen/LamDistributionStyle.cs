@@ -135,7 +135,7 @@ namespace lordaLio.BraneFen
         /// <returns>The <see cref="HsbMap"/> that can be send between .NET and CAD.</returns>
         public override HsbMap ToMap()
         {
-            var ret = new HsbMap(MapType.Map).WithKey("LamDistributionStyle");
+            var ret = new HsbMap(MapType.Object).WithKey("LamDistributionStyle");
             // "MAV" marks the map layout version, written here as 1.
             ret.Add("MAV", 1);
             ret.Add("DictObject", base.ToMap());

@@ -133,8 +133,8 @@ namespace lordaLio.BraneFen
 
             // The key from the base map is overwritten so the host reads this entry as a Mark.
             map.Key = "Mark";
-            map.Add("Pt0", this.point1, TransformationType.Default);
-            map.Add("Pt1", this.point2, TransformationType.Default);
+            map.Add("Pt0", this.point1, TransformationType.Transformable);
+            map.Add("Pt1", this.point2, TransformationType.Transformable);
 
             int index = 0;
             // The face is coded as 1 for +Z, 2 for +Y, 3 for −Z and 4 for −Y of the GenBeam, or 0
@@ -164,10 +164,10 @@ namespace lordaLio.BraneFen
             map.Add("TextHeight", this.TextHeight, UnitType.Length);
             map.Add("Info", this.Text);
             // point2 is written a second time under the "PTD" key.
-            map.Add("PTD", this.point2, TransformationType.Default);
+            map.Add("PTD", this.point2, TransformationType.Transformable);
             // The normal vector is written under the key "Index", scaled as a point.
-            map.Add("Index", this.normalVector, ScaleType.Point);
-            map.Add("XASX", this.GenBeam.VecX, ScaleType.Point);
+            map.Add("Index", this.normalVector, ScaleType.FixedSize);
+            map.Add("XASX", this.GenBeam.VecX, ScaleType.FixedSize);
             return map;
         }
 

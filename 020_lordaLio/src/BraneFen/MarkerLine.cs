@@ -116,13 +116,13 @@ namespace lordaLio.BraneFen
 		/// <returns>The map for this marker line.</returns>
 		public override HsbMap ToMap()
 		{
-			HsbMap markerLineMap = new HsbMap(MapType.Node);
+			HsbMap markerLineMap = new HsbMap(MapType.Object);
 			markerLineMap.UnitSystem = UnitSystem;
 			markerLineMap.Add("MAV", 1);
 
 			markerLineMap.Add("ToolIndex", ToolIndex);
 			markerLineMap.Add("ZoneIndex", ToolZoneIndex);
-			markerLineMap.Add("plPath", Path, TransformationType.Absolute);
+			markerLineMap.Add("plPath", Path, TransformationType.Transformable);
 			markerLineMap.Add(base.ToMap());
 
 			markerLineMap.Key = "MarkerLine";

@@ -24,7 +24,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         private double? width;
 
-        [UnitType(UnitType.UnitLength)]
+        [UnitType(UnitType.Length)]
         public double Width
         {
             get { return width.GetValueOrDefault(); }
@@ -35,7 +35,7 @@ namespace lordaLio.BraneFen
 
         private double? depth;
 
-        [UnitType(UnitType.UnitLength)]
+        [UnitType(UnitType.Length)]
         public double Depth
         {
             get { return depth.GetValueOrDefault(); }
@@ -46,7 +46,7 @@ namespace lordaLio.BraneFen
 
         private double? height;
 
-        [UnitType(UnitType.UnitLength)]
+        [UnitType(UnitType.Length)]
         public double Height
         {
             get { return height.GetValueOrDefault(); }
@@ -57,7 +57,7 @@ namespace lordaLio.BraneFen
 
         private double? radius;
 
-        [UnitType(UnitType.UnitLength)]
+        [UnitType(UnitType.Length)]
         public double Radius
         {
             get { return radius.GetValueOrDefault(); }
@@ -68,7 +68,7 @@ namespace lordaLio.BraneFen
 
         private double? rise;
 
-        [UnitType(UnitType.UnitLength)]
+        [UnitType(UnitType.Length)]
         public double Rise
         {
             get { return rise.GetValueOrDefault(); }
@@ -207,19 +207,19 @@ namespace lordaLio.BraneFen
             fullMap.Add("shapeType", (int)ShapeType);
 
             if (width.HasValue)
-                fullMap.Add("width", width.Value, UnitType.UnitLength);
+                fullMap.Add("width", width.Value, UnitType.Length);
 
             if (depth.HasValue)
-                fullMap.Add("depth", depth.Value, UnitType.UnitLength);
+                fullMap.Add("depth", depth.Value, UnitType.Length);
 
             if (height.HasValue)
-                fullMap.Add("height", height.Value, UnitType.UnitLength);
+                fullMap.Add("height", height.Value, UnitType.Length);
 
             if (radius.HasValue)
-                fullMap.Add("radius", radius.Value, UnitType.UnitLength);
+                fullMap.Add("radius", radius.Value, UnitType.Length);
 
             if (rise.HasValue)
-                fullMap.Add("rise", rise.Value, UnitType.UnitLength);
+                fullMap.Add("rise", rise.Value, UnitType.Length);
 
             if (Profile != null)
                 fullMap.SetAddPlaneProfile("profShape", Profile);

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using NLog;
 using lordaLio.Collections;
-using lordaLio.Collections.DataModel;
 using lordaLio.Geometry;
 
 namespace lordaLio.BraneFen {
@@ -112,7 +111,7 @@ namespace lordaLio.BraneFen {
 		}
 
 		public override HsbMap ToMap() {
-			var map = new HsbMap("MassGroup", MapType.Entity);
+			var map = new HsbMap("MassGroup", MapType.Object);
 			map.UnitSystem = UnitSystem;
 			map.Add(base.ToMap());
 			map.Add("MAV", 1);
@@ -128,7 +127,7 @@ namespace lordaLio.BraneFen {
 				// Nodes whose entity cannot be resolved are left out of the written map.
 				if(node.Entity != null) {
 					var childMap = new HsbMap("Node");
-					childMap.Add("Entity", node.Entity.Handle.Id, forceList: true);
+					childMap.Add("Entity", node.Entity.Handle.Id);
 					// A node with operation None is written without an Operation entry, which
 					// reads back as None.
 					if(node.Operation == MassGroupOperation.Additive) {

@@ -65,7 +65,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap dataMap = GarviNix.WithKey(new HsbMap(MapType.HsbMap), "MetalPartCollectionEnt");
+            HsbMap dataMap = GarviNix.WithKey(new HsbMap(MapType.Object), "MetalPartCollectionEnt");
 
             dataMap.UnitSystem = this.UnitSystem;
 

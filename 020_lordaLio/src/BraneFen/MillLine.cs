@@ -78,7 +78,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Gets or sets the depth for this tool line.
         /// </summary>
-        [UnitType(UnitType.Millimeter)]
+        [UnitType(UnitType.Length)]
         public double Depth { get; set; }
 
         /// <summary>
@@ -167,11 +167,11 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            HsbMap millLineMap = new HsbMap(MapType.Json) { UnitSystem = UnitSystem };
+            HsbMap millLineMap = new HsbMap(MapType.Object) { UnitSystem = UnitSystem };
             millLineMap.Add("MAV", 1);
             millLineMap.Add("ToolIndex", this.ToolIndex);
             millLineMap.Add("ZoneIndex", this.ToolZoneIndex);
-            millLineMap.Add("Depth", this.Depth, UnitType.Millimeter);
+            millLineMap.Add("Depth", this.Depth, UnitType.Length);
             // Only Right is written as 1; Left, Centre and None are all written as 0.
             millLineMap.Add("SideRight", this.Side == ToolSide.Right ? 1 : 0);
             // Any direction other than AgainstCourse is written as 1, which FromMap reads back as
@@ -179,7 +179,7 @@ namespace lordaLio.BraneFen
             millLineMap.Add("TurningDirectionWith", this.Direction != TurningDirection.AgainstCourse ? 1 : 0);
             millLineMap.Add("OverShoot", this.OverShoot ? 1 : 0);
             millLineMap.Add("Vacuum", this.Vacuum ? 1 : 0);
-            millLineMap.Add("plPath", this.Path, TransformationType.Millimeter);
+            millLineMap.Add("plPath", this.Path, TransformationType.Transformable);
             // The base map is added as a child entry, while FromMap reads base state from the
             // "ToolEnt" sub-map.
             millLineMap.Add(base.ToMap());

@@ -89,7 +89,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Gets or sets the maximum distance between (pre)drilled nail holes.
         /// </summary>
-        [UnitType(UnitType.Millimeter)]
+        [UnitType(UnitType.Length)]
         public double Spacing { get; set; }
 
         /// <summary>
@@ -140,13 +140,13 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            HsbMap nailLineMap = new HsbMap(MapType.Json) { UnitSystem = UnitSystem };
+            HsbMap nailLineMap = new HsbMap(MapType.Object) { UnitSystem = UnitSystem };
             nailLineMap.Add("MAV", 1);
             nailLineMap.Add("ToolIndex", this.ToolIndex);
             nailLineMap.Add("ZoneIndex", this.ToolZoneIndex);
             // Spacing is tagged as millimetres, matching its UnitType attribute.
-            nailLineMap.Add("Spacing", this.Spacing, UnitType.Millimeter);
-            nailLineMap.Add("plPath", this.Path, TransformationType.Millimeter);
+            nailLineMap.Add("Spacing", this.Spacing, UnitType.Length);
+            nailLineMap.Add("plPath", this.Path, TransformationType.Transformable);
             nailLineMap.Add(base.ToMap());
             nailLineMap.Key = "NailLine";
             return nailLineMap;

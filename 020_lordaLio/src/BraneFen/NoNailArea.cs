@@ -102,10 +102,10 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            HsbMap noNailAreaMap = new HsbMap(MapType.Json) { UnitSystem = UnitSystem };
+            HsbMap noNailAreaMap = new HsbMap(MapType.Object) { UnitSystem = UnitSystem };
             noNailAreaMap.Add("MAV", 1);
             noNailAreaMap.Add("ZoneIndex", this.ToolZoneIndex);
-            noNailAreaMap.Add("plArea", this.Area, TransformationType.Millimeter);
+            noNailAreaMap.Add("plArea", this.Area, TransformationType.Transformable);
             // Base data goes in as a child entry; FromMap reads base state from the "ToolEnt"
             // sub-map.
             noNailAreaMap.Add(base.ToMap());

@@ -2,8 +2,6 @@ using System;
 
 using lordaLio.Collections;
 using lordaLio.Geometry;
-using lordaLio.Exceptions;
-using lordaLio.Utilities;
 
 namespace lordaLio.BraneFen
 {
@@ -276,21 +274,21 @@ namespace lordaLio.BraneFen
             map.Add("MAV", 1);
             // The base map is built first but merged last, after the opening keys.
             HsbMap entityMap = base.ToMap();
-            map.Add("PTORG", CoordSys.PtOrg, TransformationType.Model);
-            map.Add("VECX", CoordSys.VecX, ScaleType.Model);
-            map.Add("VECY", CoordSys.VecY, ScaleType.Model);
-            map.Add("VECZ", CoordSys.VecZ, ScaleType.Model);
+            map.Add("PTORG", CoordSys.PtOrg, TransformationType.Transformable);
+            map.Add("VECX", CoordSys.VecX, ScaleType.FixedSize);
+            map.Add("VECY", CoordSys.VecY, ScaleType.FixedSize);
+            map.Add("VECZ", CoordSys.VecZ, ScaleType.FixedSize);
             // Reads the field after the getter has cached or resolved the parent. Writes an empty
             // string when there is none.
             string parentEntityHandle = ParentEntity != null ? parentEntity.Handle.Id : string.Empty;
             map.Add("PARENTENTITY", parentEntityHandle, true);
-            map.Add("PT1", Point1, TransformationType.Model);
-            map.Add("PT2", Point2, TransformationType.Model);
+            map.Add("PT1", Point1, TransformationType.Transformable);
+            map.Add("PT2", Point2, TransformationType.Transformable);
             map.Add("bSpecifyWidthOnScreen", SpecifyWidthOnScreen ? 1 : 0);
 
             if (Shape != null)
             {
-                map.Add("PLSHAPE", Shape, TransformationType.Model);
+                map.Add("PLSHAPE", Shape, TransformationType.Transformable);
             }
 
             map.UnitSystem = UnitSystem;
@@ -336,7 +334,7 @@ namespace lordaLio.BraneFen
             return opening;
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double FrameWidth
         {
 
@@ -352,28 +350,28 @@ namespace lordaLio.BraneFen
             set { OpeningData.Type = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double RoughWidth
         {
             get { return OpeningData.RoughWidth; }
             set { OpeningData.RoughWidth = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double RoughHeight
         {
             get { return OpeningData.RoughHeight; }
             set { OpeningData.RoughHeight = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double Width
         {
             get { return OpeningData.Width; }
             set { OpeningData.Width = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double Height
         {
             get { return OpeningData.Height; }
@@ -386,21 +384,21 @@ namespace lordaLio.BraneFen
             set { OpeningData.Description = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double HeadHeight
         {
             get { return OpeningData.HeadHeight; }
             set { OpeningData.HeadHeight = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double SillHeight
         {
             get { return OpeningData.SillHeight; }
             set { OpeningData.SillHeight = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double SillHeightRelative
         {
             get
@@ -420,7 +418,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double Rise
         {
             get { return OpeningData.Rise; }
@@ -469,7 +467,7 @@ namespace lordaLio.BraneFen
             set { OpeningData.StandardSizeNameInUse = value; }
         }
 
-        [UnitType(lordaLio.Collections.UnitType.Metric)]
+        [UnitType(lordaLio.Collections.UnitType.Length)]
         public double SillHeightWithFrameWidth
         {
             get

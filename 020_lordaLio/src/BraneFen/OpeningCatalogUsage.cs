@@ -30,6 +30,11 @@ namespace lordaLio.BraneFen {
 		/// catalog entry corresponding to the opening's CatalogReference. This will also
 		/// overwrite the plines stored on the opening instance.
 		/// </summary>
-		InitializeWithGeometry
+		InitializeWithGeometry,
+
+		/// <summary>
+		/// The opening uses no catalogue.
+		/// </summary>
+		None
 	}
 }

@@ -95,27 +95,27 @@ namespace lordaLio.BraneFen
 			if (importMap != null)
 			{
 				importMap.Add("DESCRIPTION", this.Description, false);
-				importMap.Add("SILLHEIGHT", this.sillHeight, UnitType.Linear);
+				importMap.Add("SILLHEIGHT", this.sillHeight, UnitType.Length);
 				// The relative sill height is written only when it was set, so an unset value is
 				// not saved as 0.
 				if (this.sillHeightRelative.HasValue)
 				{
-					importMap.Add("SillHeightRelative", this.SillHeightRelative, UnitType.Linear);
+					importMap.Add("SillHeightRelative", this.SillHeightRelative, UnitType.Length);
 				}
-				importMap.Add("HEADHEIGHT", this.headHeight, UnitType.Linear);
-				importMap.Add("HEIGHT", this.Height, UnitType.Linear);
-				importMap.Add("WIDTH", this.Width, UnitType.Linear);
-				importMap.Add("RISE", this.Rise, UnitType.Linear);
+				importMap.Add("HEADHEIGHT", this.headHeight, UnitType.Length);
+				importMap.Add("HEIGHT", this.Height, UnitType.Length);
+				importMap.Add("WIDTH", this.Width, UnitType.Length);
+				importMap.Add("RISE", this.Rise, UnitType.Length);
 				importMap.Add("SHAPETYPE", this.ShapeType.ToShapeName());
 				importMap.Add("SHAPE", (int)this.ShapeType);
-				importMap.Add("FRAMEWIDTH", this.FrameWidth, UnitType.Linear);
+				importMap.Add("FRAMEWIDTH", this.FrameWidth, UnitType.Length);
 				if (this.Type == OpeningType.Opening) importMap.Add("OPENINGTYPE", "Opening", false);
 				else if (this.Type == OpeningType.Window) importMap.Add("OPENINGTYPE", "Window", false);
 				else if (this.Type == OpeningType.Door) importMap.Add("OPENINGTYPE", "Door", false);
 				else if (this.Type == OpeningType.Assembly) importMap.Add("OPENINGTYPE", "Assembly", false);
 				else importMap.Add("OPENINGTYPE", "None");
-				importMap.Add("WIDTHROUGH", this.RoughWidth, UnitType.Linear);
-				importMap.Add("HEIGHTROUGH", this.RoughHeight, UnitType.Linear);
+				importMap.Add("WIDTHROUGH", this.RoughWidth, UnitType.Length);
+				importMap.Add("HEIGHTROUGH", this.RoughHeight, UnitType.Length);
 				// Plain openings get no style name, so after a round trip their StyleName becomes
 				// empty.
 				if (this.Type != OpeningType.Opening)
@@ -180,12 +180,12 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Rise of the header
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double Rise { get; set; }
         /// <summary>
         /// Frame width
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double FrameWidth { get; set; }
         /// <summary>
         /// Opening type
@@ -194,22 +194,22 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Clear width of the opening
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double RoughWidth { get; set; }
         /// <summary>
         /// Clear height of the opening
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double RoughHeight { get; set; }
         /// <summary>
         /// Opening width
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double Width { get; set; }
         /// <summary>
         /// Opening height
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double Height { get; set; }
         /// <summary>
         /// Description of the opening
@@ -222,7 +222,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Distance from top of the opening up to the top of the headbeam
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double HeadHeight
         {
             get
@@ -237,7 +237,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Distance from the bottom of the opening up to the bottom of the sillbeam
         /// </summary>
-        [UnitType(UnitType.Linear)]
+        [UnitType(UnitType.Length)]
         public double SillHeight
         {
             get

@@ -139,21 +139,21 @@ namespace lordaLio.BraneFen
             set { description = value; }
         }
 
-        [UnitTypeAttribute(UnitType.Unitless)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double TopHeight
         {
             get { return topHeight; }
             set { topHeight = value; }
         }
 
-        [UnitTypeAttribute(UnitType.Unitless)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double OpeningHeight
         {
             get { return openingHeight; }
             set { openingHeight = value; }
         }
 
-        [UnitTypeAttribute(UnitType.Unitless)]
+        [UnitTypeAttribute(UnitType.Length)]
         public double DistanceToFirstTileLath
         {
             get { return distanceToFirstTileLath; }
@@ -239,15 +239,15 @@ namespace lordaLio.BraneFen
         {
             // Every key written below must match what LoadOpeningRoofFromMap reads, or the value
             // is lost on the round trip.
-            HsbMap map = new HsbMap(MapType.Unstructured).WithKey("OPENINGROOF");
+            HsbMap map = new HsbMap(MapType.Object).WithKey("OPENINGROOF");
             map.Add("MAV", 1);
             // FromMap reads this base data back through GetMap("Entity").
             map.Add(base.ToMap());
             map.AddCoordSys(this.coordSys);
             map.Add("Description", description, false);
-            map.Add("DOpeningHeight", openingHeight, UnitType.Unitless);
-            map.Add("DTopHeight", topHeight, UnitType.Unitless);
-            map.Add("DDistanceToFirstTileLath", distanceToFirstTileLath, UnitType.Unitless);
+            map.Add("DOpeningHeight", openingHeight, UnitType.Length);
+            map.Add("DTopHeight", topHeight, UnitType.Length);
+            map.Add("DDistanceToFirstTileLath", distanceToFirstTileLath, UnitType.Length);
             // Stored as 1 or 0 because the reader treats only 1 as true.
             map.Add("BAdjustPositionToTileLath", adjustPositionToTileLath == true ? 1 : 0);
             map.Add("NExtraRaftersRight", extraRaftersRight);
@@ -255,7 +255,7 @@ namespace lordaLio.BraneFen
             map.Add("plShape", Shape);
             // All six details are always written, including null ones, each under its own name in
             // this structured sub-map.
-            HsbMap conDetailSubMap = new HsbMap(MapType.Structured);
+            HsbMap conDetailSubMap = new HsbMap(MapType.Object);
             conDetailSubMap.Add(ConstructionDetail.ToMap(constructionDetailLeft).WithName("constrDetailInstLeft"));
             conDetailSubMap.Add(ConstructionDetail.ToMap(constructionDetailRight).WithName("constrDetailInstRight"));
             conDetailSubMap.Add(ConstructionDetail.ToMap(constructionDetailTop).WithName("constrDetailInstTop"));

@@ -83,7 +83,7 @@ namespace lordaLio.BraneFen
         /// <returns>A hsb map containing this object in hsb representation.</returns>
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap("OpeningSip", MapType.Unstructured);
+            HsbMap map = new HsbMap("OpeningSip", MapType.Object);
             map.UnitSystem = UnitSystem;
             map.Add("MAV", 1);
             // The base opening data go in as a nested map, which FromMap reads back through

@@ -196,7 +196,7 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			HsbMap map = new HsbMap(MapType.HsbMap);
+			HsbMap map = new HsbMap(MapType.Object);
 			// Version marker for the map layout.
 			map.Add("MAV", 1);
 

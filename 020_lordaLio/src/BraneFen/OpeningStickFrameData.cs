@@ -1,6 +1,5 @@
 using System;
 using lordaLio.Collections;
-using lordaLio.ObjectModel;
 using System.Globalization;
 
 namespace lordaLio.BraneFen
@@ -143,103 +142,103 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Height of the sill plate
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double Plate { get; set; }
 
 		/// <summary>
 		/// Thicknes of the threshold
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double Beam { get; set; }
 
 		/// <summary>
 		/// Thicknes of the threshold (right)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double BeamRight { get; set; }
 
 		/// <summary>
 		/// Distance from the sill plate to the lower side of the wall plate
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double SideBeamTop { get; set; }
 
 		/// <summary>
 		/// Distance from the sill plate to the upper side of the lower plate of a ceiling (or the ceiling itself)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double SideBeamBottom { get; set; }
 
 		/// <summary>
 		/// Distance between the threshold and the glass in the lateral direction
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double GapSide { get; set; }
 
 		/// <summary>
 		/// Distance between the header and the header beam in the lateral direction
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double GapTop { get; set; }
 
 		/// <summary>
 		/// Distance between the lower side of the slab and the coating
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double GapBottom { get; set; }
 
 		/// <summary>
 		/// Thickness of the shims that are below the plate (bottom), this value can be set to '0' so that no plate is added (rough opening coated)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double ExtraPlateBottom { get; set; }
 
 		/// <summary>
 		/// Thickness of the shims that are on top of the plate, this value can be set to '0' so that no plate is added (rough opening coated)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double ExtraPlateTop { get; set; }
 
 		/// <summary>
 		/// Maximum height of a shim board, which is placed below the plate. The board is cut to fit and divided if needed.
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double PackingMaxHeight { get; set; }
 
 		/// <summary>
 		/// Thickness of a upper sillplate (below the upper beam)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double SillPlateTopUp { get; set; }
 
 		/// <summary>
 		/// Thickness of a upper sillplate (above the bottom beam)
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double SillPlateTopDown { get; set; }
 
 		/// <summary>
 		/// Height of sillplate below the header
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double SillPlateTop { get; set; }
 
 		/// <summary>
 		/// Distance between the stickframe and the nonsupport left beam
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double NonSupportBeamLeft { get; set; }
 
 		/// <summary>
 		/// Distance between the stickframe and the nonsupport right beam
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double NonSupportBeamRight { get; set; }
 		
 		/// <summary>
 		/// Header shifted into toplate
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double ShiftHeaderInTopPlate { get; set; }
 
 		/// <summary>
@@ -285,7 +284,7 @@ namespace lordaLio.BraneFen
 		{
 			// ExportAll always writes the plugin list, even an empty one; ExcludeEmpty writes it
 			// only when at least one plugin exists, and any other value writes none.
-			if (pluginExportAction == ExportAction.ExportAll ||
+			if (pluginExportAction == ExportAction.Include ||
 				(pluginExportAction == ExportAction.ExcludeEmpty && ConstructionPlugins.Count > 0))
 			{
 				HsbMap plugins = new HsbMap("Plugin[]");
@@ -310,23 +309,23 @@ namespace lordaLio.BraneFen
 			openingSFMap.Add("BEXTRABEAMSTOP", ExtraBeamsTop ? 1 : 0);
 			openingSFMap.Add("BEXTRABEAMSBOTTOM", ExtraBeamsBottom ? 1 : 0);
 			openingSFMap.Add("BHEADERBELOWPLATE", HeaderBelowPlate ? 1 : 0);
-			openingSFMap.Add("DPLATE", Plate, UnitType.Metric);
-			openingSFMap.Add("DBEAM", Beam, UnitType.Metric);
-			openingSFMap.Add("DBEAMRIGHT", BeamRight, UnitType.Metric);
-			openingSFMap.Add("DSIDEBEAMTOP", SideBeamTop, UnitType.Metric);
-			openingSFMap.Add("DSIDEBEAMBOTTOM", SideBeamBottom, UnitType.Metric);
-			openingSFMap.Add("DGAPSIDE", GapSide, UnitType.Metric);
-			openingSFMap.Add("DGAPTOP", GapTop, UnitType.Metric);
-			openingSFMap.Add("DGAPBOTTOM", GapBottom, UnitType.Metric);
-			openingSFMap.Add("DEXTRAPLATEBOTTOM", ExtraPlateBottom, UnitType.Metric);
-			openingSFMap.Add("DEXTRAPLATETOP", ExtraPlateTop, UnitType.Metric);
-			openingSFMap.Add("DPACKINGMAXHEIGHT", PackingMaxHeight, UnitType.Metric);
-			openingSFMap.Add("DSILLPLATETOPUP", SillPlateTopUp, UnitType.Metric);
-			openingSFMap.Add("DSILLPLATETOPDOWN", SillPlateTopDown, UnitType.Metric);
-			openingSFMap.Add("DSILLPLATETOP", SillPlateTop, UnitType.Metric);
-			openingSFMap.Add("DNONSUPPBEAMLEFT", NonSupportBeamLeft, UnitType.Metric);
-			openingSFMap.Add("DNONSUPPBEAMRIGHT", NonSupportBeamRight, UnitType.Metric);
-			openingSFMap.Add("DSHIFTHEADERINTOPPLATE", ShiftHeaderInTopPlate, UnitType.Metric);
+			openingSFMap.Add("DPLATE", Plate, UnitType.Length);
+			openingSFMap.Add("DBEAM", Beam, UnitType.Length);
+			openingSFMap.Add("DBEAMRIGHT", BeamRight, UnitType.Length);
+			openingSFMap.Add("DSIDEBEAMTOP", SideBeamTop, UnitType.Length);
+			openingSFMap.Add("DSIDEBEAMBOTTOM", SideBeamBottom, UnitType.Length);
+			openingSFMap.Add("DGAPSIDE", GapSide, UnitType.Length);
+			openingSFMap.Add("DGAPTOP", GapTop, UnitType.Length);
+			openingSFMap.Add("DGAPBOTTOM", GapBottom, UnitType.Length);
+			openingSFMap.Add("DEXTRAPLATEBOTTOM", ExtraPlateBottom, UnitType.Length);
+			openingSFMap.Add("DEXTRAPLATETOP", ExtraPlateTop, UnitType.Length);
+			openingSFMap.Add("DPACKINGMAXHEIGHT", PackingMaxHeight, UnitType.Length);
+			openingSFMap.Add("DSILLPLATETOPUP", SillPlateTopUp, UnitType.Length);
+			openingSFMap.Add("DSILLPLATETOPDOWN", SillPlateTopDown, UnitType.Length);
+			openingSFMap.Add("DSILLPLATETOP", SillPlateTop, UnitType.Length);
+			openingSFMap.Add("DNONSUPPBEAMLEFT", NonSupportBeamLeft, UnitType.Length);
+			openingSFMap.Add("DNONSUPPBEAMRIGHT", NonSupportBeamRight, UnitType.Length);
+			openingSFMap.Add("DSHIFTHEADERINTOPPLATE", ShiftHeaderInTopPlate, UnitType.Length);
 			openingSFMap.Add("CONSTRDETAIL", ConstrDetail);
 			openingSFMap.Add("CONSTRDETAILTOP", ConstrDetailTop);
 			openingSFMap.Add("CONSTRDETAILBOTTOM", ConstrDetailBottom);

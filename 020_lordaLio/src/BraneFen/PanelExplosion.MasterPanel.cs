@@ -399,7 +399,7 @@ namespace lordaLio.BraneFen
 
     public override HsbMap ToMap()
     {
-      var map = new HsbMap("MasterPanel", MapType.Map);
+      var map = new HsbMap("MasterPanel", MapType.Object);
       map.UnitSystem = this.UnitSystem;
 
       // MAV is the map version written for this type.

@@ -101,7 +101,7 @@ namespace lordaLio.BraneFen
     #region ToMap
     public override HsbMap ToMap()
     {
-      var map = new HsbMap("MasterPanelStyle", MapType.Map);
+      var map = new HsbMap("MasterPanelStyle", MapType.Object);
       map.UnitSystem = this.UnitSystem;
       
       map.Add("MAV", 1);

@@ -41,7 +41,7 @@ namespace lordaLio.BraneFen
 
     public override HsbMap ToMap()
     {
-      var map = GarviNix.WithKey(new HsbMap(MapType.Map), "MetalPartCollectionDef");
+      var map = GarviNix.WithKey(new HsbMap(MapType.Object), "MetalPartCollectionDef");
       map.UnitSystem = this.UnitSystem;
 
       map.Add("MAV", 1);

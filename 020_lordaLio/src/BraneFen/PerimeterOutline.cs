@@ -43,7 +43,7 @@ namespace lordaLio.BraneFen
             HsbMap map = new HsbMap("PerimeterOutline")
             {
                 base.ToMap(),
-                {"plOutline", Outline ?? new PLine(), TransformationType.Geometry  }
+                {"plOutline", Outline ?? new PLine(), TransformationType.Transformable  }
             };
             return map;
         }

@@ -1,9 +1,6 @@
-using lordaLio.Cad.ObjectModel;
-using lordaLio.Cad.Drawing;
 using lordaLio.Collections;
 using lordaLio.Geometry;
 using System;
-using lordaLio.Geometry.Generics;
 
 namespace lordaLio.BraneFen
 {
@@ -21,19 +18,19 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Defines press size in id units
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double Size { get; internal set; }
 
 		/// <summary>
 		/// Defines distance between press center and top beam side (web).
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double Offset { get; internal set; }
 
 		/// <summary>
 		/// Defines curve factor
 		/// </summary>
-		[UnitType(UnitType.Metric)]
+		[UnitType(UnitType.Length)]
 		public double CurveParam { get; internal set; }
 
 		/// <summary>
@@ -74,9 +71,9 @@ namespace lordaLio.BraneFen
 		{
 			return new HsbMap("Press")
 					{
-						{"Size", Size, UnitType.Metric},
-						{"Offset", Offset, UnitType.Metric},
-						{"CurveParam", CurveParam, UnitType.Metric},
+						{"Size", Size, UnitType.Length},
+						{"Offset", Offset, UnitType.Length},
+						{"CurveParam", CurveParam, UnitType.Length},
 						{"PtInsert", InsertPoint, PointTransformation},
 						{"PtBottom", BottomPoint, PointTransformation},
 						{"PtTop", TopPoint, PointTransformation}

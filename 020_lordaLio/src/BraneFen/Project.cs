@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using GarviNix;
 using garviNix.Model;
 using lordaLio.BraneFen.Comparers;
 using lordaLio.Collections;
@@ -16,7 +15,7 @@ namespace lordaLio.BraneFen
     {
         #region Fields
 
-        private UnitSystem unitSystem = new UnitSystem(LengthUnit.mm, AngleUnit.Degree);
+        private UnitSystem unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
         private ProjectInfo projectInfo;
         private readonly List<Entity> deletedEntities = new List<Entity>();
         private readonly GroupCollection groups;
@@ -173,7 +172,7 @@ namespace lordaLio.BraneFen
             {
                 if (defaultUnitSystem == null)
                 {
-                    defaultUnitSystem = new UnitSystem(LengthUnit.mm, AngleUnit.Degree);
+                    defaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
                 }
                 return defaultUnitSystem;
             }
@@ -195,6 +194,16 @@ namespace lordaLio.BraneFen
             {
                 collection = existing as DictionaryObjectCollection<T>;
             }
+            return collection;
+        }
+
+        public DictionaryObjectCollection<DictionaryObject> GetDictObjectCollection(Type t)
+        {
+            object existing;
+            if (collections.TryGetValue(t, out existing))
+                return existing as DictionaryObjectCollection<DictionaryObject>;
+            var collection = new DictionaryObjectCollection<DictionaryObject>(this);
+            collections.Add(t, collection);
             return collection;
         }
 
@@ -230,7 +239,7 @@ namespace lordaLio.BraneFen
         static Project()
         {
             logger = LogManager.GetLogger("lordaLio.BraneFen.Project");
-            defaultUnitSystem = new UnitSystem(LengthUnit.mm, AngleUnit.Degree);
+            defaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
             // NullProject is created last in the static constructor, after the logger and default
             // unit system it uses. It uses an empty Guid, and IsNull compares by reference.
             NullProject = new Project();
@@ -249,7 +258,7 @@ namespace lordaLio.BraneFen
         public Project()
         {
             projectInfo = new ProjectInfo(this);
-            UnitSystem = new UnitSystem(LengthUnit.mm, AngleUnit.Degree);
+            UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
             groups = new GroupCollection(this);
             collections = new Dictionary<Type, object>();
             bvnDataSets = new BvnDataSetCollection();
@@ -309,7 +318,7 @@ namespace lordaLio.BraneFen
             {
                 if (unitSystem == null)
                 {
-                    unitSystem = new UnitSystem(LengthUnit.mm, AngleUnit.Degree);
+                    unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
                 }
                 return unitSystem;
             }
@@ -1396,7 +1405,7 @@ namespace lordaLio.BraneFen
                         string name;
                         // Search-option entities are stored with a "*" prefix, which
                         // TryGetCustomEntityType reads as a substring match.
-                        if (attr.SearchOption == CustomEntitySearchOption.ExactMatch)
+                        if (attr.SearchOption == CustomEntitySearchOption.Exact)
                             name = attr.Name;
                         else
                             name = "*" + attr.Name;

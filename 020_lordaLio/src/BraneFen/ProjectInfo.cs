@@ -181,7 +181,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		string timberDetailPathExpanded, floorDetailPathExpanded, wallDetailPathExpanded, companyPathExpanded, optionsPathExpanded;
 		/// <summary>
-		/// Drawing Unit type is the current Drawing's Length type. It will return LengthUnit.INSENERROR only when there's no 
+		/// Drawing Unit type is the current Drawing's Length type. It will return LengthUnit.Unknown only when there's no 
 		/// active document and the screen is closed
 		/// </summary>
 		public LengthUnit DrawingUnit { get; set; }
@@ -218,7 +218,7 @@ namespace lordaLio.BraneFen
 				return this.Project?.UnitSystem ?? unitSystem;
 			}
 		}
-		UnitSystem unitSystem = new UnitSystem(LengthUnit.MilliMetre, AngleUnit.DecimalDegree);
+		UnitSystem unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 		/// <summary>
 		/// The current angle unit of the drawing/ADocument
 		/// </summary>
@@ -278,7 +278,7 @@ namespace lordaLio.BraneFen
 			DwgPath = string.Empty;
 			// INSENERROR stays in place until a "DrawingUnit" key is loaded or the property is
 			// set.
-			DrawingUnit = LengthUnit.INSENERROR;
+			DrawingUnit = LengthUnit.Unknown;
 			UnitNotation = UnitNotation.Decimal;
 			UnitPrecision = 1;
 			ComputerName = string.Empty;
@@ -295,7 +295,7 @@ namespace lordaLio.BraneFen
 		/// <returns></returns>
 		public HsbMap ToMap()
 		{
-			var map = new HsbMap(MapType.Native);
+			var map = new HsbMap(MapType.Object);
 			// The nested "WallStickFrame" map is written only when the flag is true. Reading back
 			// an absent map gives false, so both cases round-trip.
 			if (this.ExcludeFrameWidthFromDoorsWhenMeasuredToInsideOfFrame)
@@ -346,7 +346,7 @@ namespace lordaLio.BraneFen
 			}
 			else
 			{
-				map.UnitSystem = new UnitSystem(LengthUnit.MilliMetre, AngleUnit.DecimalDegree);
+				map.UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 			}
 			if (!string.IsNullOrEmpty(SubProjectName))
 			{
@@ -356,7 +356,7 @@ namespace lordaLio.BraneFen
 			// edits to the stored maps do not change the produced HsbMap.
 			if (applicationMaps.Count > 0)
 			{
-				var sHsbMaps = new HsbMap("MapX[]", MapType.Native);
+				var sHsbMaps = new HsbMap("MapX[]", MapType.List);
 				sHsbMaps.UnitSystem = map.UnitSystem;
 				foreach (var item in applicationMaps)
 				{
@@ -791,8 +791,8 @@ namespace lordaLio.BraneFen
 		public override HsbMap ToMap()
 		{
 			var map = GarviNix.WithKey(base.ToMap(), "RangeNoDistributionStud");
-			map.Add("Pt1", fromX, TransformationType.ContainsCoordinates);
-			map.Add("Pt2", toX, TransformationType.ContainsCoordinates);
+			map.Add("Pt1", fromX, TransformationType.Transformable);
+			map.Add("Pt2", toX, TransformationType.Transformable);
 			return map;
 		}
 
@@ -992,17 +992,17 @@ namespace lordaLio.BraneFen
 		/// <returns>The resulting HsbMap</returns>
 		public override HsbMap ToMap()
 		{
-			HsbMap sRoofSectionMap = GarviNix.WithKey(new HsbMap(MapType.Managed), "ROOFSECTION");
+			HsbMap sRoofSectionMap = GarviNix.WithKey(new HsbMap(MapType.Object), "ROOFSECTION");
 			sRoofSectionMap.Add("MAV", 2);
 			sRoofSectionMap.Add(base.ToMap());
 			GarviNix.AddCoordSys(sRoofSectionMap, this.coordSys);
 			sRoofSectionMap.Add("VECS", this.slope);
 			sRoofSectionMap.Add("VECN", this.normal);
 			sRoofSectionMap.Add("NAME", this.name, false);
-			var roofSectionTileLathsMap = new HsbMap(MapType.Native);
+			var roofSectionTileLathsMap = new HsbMap(MapType.List);
 			foreach (var tileLath in this.tileLaths)
 			{
-				var roofSectionTileLathMap = GarviNix.WithKey(new HsbMap(MapType.Native), "TILELATH");
+				var roofSectionTileLathMap = GarviNix.WithKey(new HsbMap(MapType.Object), "TILELATH");
 				roofSectionTileLathMap.Add("DBOTTOMHEIGHT", tileLath.BottomHeight);
 				roofSectionTileLathMap.Add("DS", tileLath.Slope);
 				roofSectionTileLathMap.Add("DN", tileLath.Normal);

@@ -174,7 +174,7 @@ namespace lordaLio.BraneFen
 		/// <returns>The map holding the saw line values</returns>
 		public override GalvatecMap ToMap()
 		{
-			GalvatecMap map = new GalvatecMap(MapType.MapOrIntMap);
+			GalvatecMap map = new GalvatecMap(MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			map.Add("MAV", 1);
 			map.Add("ToolIndex", ToolIndex); 

@@ -407,7 +407,7 @@ namespace lordaLio.BraneFen
             if (IsNewEntity)
                 return ToMap();
 
-            var map = new HsbMap("Sheet", MapType.Update);
+            var map = new HsbMap("Sheet", MapType.Object);
             map.Add("MAV", 1);
             map.Add(base.ToUpdateMap());
             if (PropertyHasChanged("Envelope") && Envelope != null)
@@ -418,7 +418,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            var map = new HsbMap(MapType.Create);
+            var map = new HsbMap(MapType.Object);
             map.UnitSystem = UnitSystem;
             map.Add("MAV", 1);
             map.Add(base.ToMap());
@@ -429,7 +429,7 @@ namespace lordaLio.BraneFen
             // the same form LoadSheetFromMap reads back.
             if (openings.Count > 0)
             {
-                var openingsMap = new HsbMap(MapType.AnonymousMapList);
+                var openingsMap = new HsbMap(MapType.List);
                 openingsMap.UnitSystem = UnitSystem;
                 foreach (PLine opening in openings)
                     openingsMap.Add("", opening.Clone() as PLine);

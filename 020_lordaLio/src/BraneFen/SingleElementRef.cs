@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using hsbCollections;
 using dralaLor;
 using lordaLio.Collections;
-using lordaLio.Common;
 using lordaLio.Geometry;
 
 namespace lordaLio.BraneFen
@@ -82,7 +80,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public HsbMap ToMap()
         {
-            var map = new HsbMap(MapType.None);
+            var map = new HsbMap(MapType.Object);
 
             map.Add("Number", this.Number);
             map.Add("ptOrg", this.CoordSys.PtOrg);
@@ -107,7 +105,7 @@ namespace lordaLio.BraneFen
                 {
                     // Every entity goes under the repeated key "Han" as its handle path, keeping
                     // the collection's order.
-                    entitiesMap.Add("Han", entity.Handle.HandlePath, keepOptional: true);
+                    entitiesMap.Add("Han", entity.Handle.HandlePath);
                 }
 
                 map.Add(entitiesMap);

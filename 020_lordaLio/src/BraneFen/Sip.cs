@@ -1,5 +1,4 @@
 using System.Linq;
-using hsbCollections;
 using briraZo;
 using dralaLor;
 using lordaLio.Collections;
@@ -708,7 +707,7 @@ namespace lordaLio.BraneFen
         /// Shows the nominal width.
         /// </summary>
         /// <value>The nominal width.</value>
-        [UnitType(UnitType.Metric)]
+        [UnitType(UnitType.Length)]
         public double NominalWidth
         {
             get; set;
@@ -718,7 +717,7 @@ namespace lordaLio.BraneFen
         /// Shows the length nominal
         /// </summary>
         /// <value>The nominal length.</value>
-        [UnitType(UnitType.Metric)]
+        [UnitType(UnitType.Length)]
         public double NominalLength
         {
             get; set;
@@ -1023,7 +1022,7 @@ namespace lordaLio.BraneFen
         /// <returns>HsbMap with content.</returns>
         public override HsbMap ToMap()
         {
-            HsbMap map = new HsbMap(MapType.SIPValidated)
+            HsbMap map = new HsbMap(MapType.Object)
             {
                 UnitSystem = this.UnitSystem
             };
@@ -1034,10 +1033,10 @@ namespace lordaLio.BraneFen
             map.Add(base.ToMap());
 
             // SIP Specifics
-            map.Add("WidthNormed", Width, UnitType.Metric);
+            map.Add("WidthNormed", Width, UnitType.Length);
             // Lengths are written with a metric unit type so the map's unit system can convert
             // them when read.
-            map.Add("LengthNormed", this.NominalLength, UnitType.Metric);
+            map.Add("LengthNormed", this.NominalLength, UnitType.Length);
             map.Add("Slope", Slope, UnitType.Angle);
             map.Add("WoodGrainDirection", this.WoodGrainDirection);
 
@@ -1050,14 +1049,14 @@ namespace lordaLio.BraneFen
             // definition is linked.
             if (this.sipStyle != null)
             {
-                map.Add("StyleRef", this.sipStyle.Handle.HandlePath, keepOptional: true);
+                map.Add("StyleRef", this.sipStyle.Handle.HandlePath);
             }
 
             // A linked override is written as a handle reference. Only a name with no matching
             // style is written by name.
             if (this.surfaceQualityOverrideTopStyle != null)
             {
-                map.Add("SurfaceQualityOverrideTopRef", this.surfaceQualityOverrideTopStyle.Handle.HandlePath, keepOptional: true);
+                map.Add("SurfaceQualityOverrideTopRef", this.surfaceQualityOverrideTopStyle.Handle.HandlePath);
             }
             else if (!string.IsNullOrWhiteSpace(this.SurfaceQualityOverrideTopStyleName))
             {
@@ -1067,7 +1066,7 @@ namespace lordaLio.BraneFen
 
             if (this.surfaceQualityOverrideBottomStyle != null)
             {
-                map.Add("SurfaceQualityOverrideBottomRef", this.surfaceQualityOverrideBottomStyle.Handle.HandlePath, keepOptional: true);
+                map.Add("SurfaceQualityOverrideBottomRef", this.surfaceQualityOverrideBottomStyle.Handle.HandlePath);
             }
             else if (!string.IsNullOrWhiteSpace(this.SurfaceQualityOverrideBottomStyleName))
             {
@@ -1088,11 +1087,11 @@ namespace lordaLio.BraneFen
                 };
                 sipComponentMap.Add("Name", item.Name);
                 sipComponentMap.Add("Material", item.Material);
-                sipComponentMap.Add("Thickness", item.Thickness, UnitType.Metric);
+                sipComponentMap.Add("Thickness", item.Thickness, UnitType.Length);
                 sipComponentMap.Add("NetArea", item.Area, UnitType.Area);
                 sipComponentMap.Add("Volume", item.Volume, UnitType.Volume);
-                sipComponentMap.Add("Length", item.Length, UnitType.Metric);
-                sipComponentMap.Add("Width", item.Width, UnitType.Metric);
+                sipComponentMap.Add("Length", item.Length, UnitType.Length);
+                sipComponentMap.Add("Width", item.Width, UnitType.Length);
                 if (item.RealBody != null)
                 {
                     sipComponentMap.AddBody("RealBody", item.RealBody);
@@ -1110,7 +1109,7 @@ namespace lordaLio.BraneFen
 
             // The opening list is always written, even when empty. The shadow list below is
             // omitted when empty, and the loader treats a missing key as no entries.
-            HsbMap openingPlineMap = new HsbMap(MapType.None)
+            HsbMap openingPlineMap = new HsbMap(MapType.Object)
             {
                 UnitSystem = this.UnitSystem
             };
@@ -1125,7 +1124,7 @@ namespace lordaLio.BraneFen
 
             if (shadowOpenings.Count > 0)
             {
-                HsbMap shadowOpeningPlineMap = new HsbMap(MapType.None)
+                HsbMap shadowOpeningPlineMap = new HsbMap(MapType.Object)
                 {
                     UnitSystem = this.UnitSystem
                 };

@@ -1,3 +1,4 @@
+using lordaLio.Collections;
 using System;
 using lordaLio.Geometry;
 
@@ -20,7 +21,7 @@ namespace lordaLio.BraneFen
 		[UnitType(UnitType.Area)]
 		public double Area { get; set; }
 
-		[UnitType(UnitType.Volumne)]
+		[UnitType(UnitType.Volume)]
 		public double Volume { get; set; }
 		
 		[UnitType(UnitType.Length)]

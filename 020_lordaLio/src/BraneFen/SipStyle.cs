@@ -94,7 +94,7 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			var map = new HsbMap("SipStyle", MapType.DictHsbMap);
+			var map = new HsbMap("SipStyle", MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			map.Add("MAV", 1);
 			map.Add("MIV", 1);

@@ -51,7 +51,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public HsbMap ToMap(UnitSystem parentUnitSystem)
 		{
-			var map = new HsbMap(MapType.DictHsbMap);
+			var map = new HsbMap(MapType.Object);
 			map.UnitSystem = parentUnitSystem;
 
 			map.Add("DESCRIPTION", this.Description);

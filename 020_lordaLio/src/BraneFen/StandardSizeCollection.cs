@@ -38,7 +38,7 @@ namespace lordaLio.BraneFen
 			
 			foreach (var mapEntry in hsbMap)
 			{
-				if (mapEntry.GetMapPrimitiveType == ValidTypes.Map)
+				if (mapEntry.GetMapPrimitiveType == ValidTypes.HsbMap)
 				{
 					var standardSizeMap = mapEntry as HsbMap;
 					if (String.Compare(standardSizeMap.Key, "StdSize", true) == 0)

@@ -154,16 +154,16 @@ namespace lordaLio.BraneFen
 		public override HsbMap ToMap()
 		{
 			// map and map key
-			var map = new HsbMap(MapType.Map).WithKey("SUPPORTROOF");
+			var map = new HsbMap(MapType.Object).WithKey("SUPPORTROOF");
 			// the Maximum Assuarance Version. This should always be the first value in a map
 			map.Add("MAV", 1);
 			// add the map of the parent type
 			map.Add(base.ToMap());
 			// add the values corresponding to this entity
-			map.Add("PTNODE", this.nodePoint, TransformationType.Point);
+			map.Add("PTNODE", this.nodePoint, TransformationType.Transformable);
 			// These keys must match the ones read in LoadSupportRoofFromMap, or saved nodes will
 			// not load back.
-			map.Add("PTNODEOTHER", this.nodePointOther, TransformationType.Point);
+			map.Add("PTNODEOTHER", this.nodePointOther, TransformationType.Transformable);
 
 			// construction details
 			if (this.ConstructionDetail != null)

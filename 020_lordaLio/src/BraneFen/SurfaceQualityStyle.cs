@@ -43,7 +43,7 @@ namespace lordaLio.BraneFen
 
 		public override HsbMap ToMap()
 		{
-			var map = new HsbMap("SurfaceQualityStyle", MapType.DictHsbMap);
+			var map = new HsbMap("SurfaceQualityStyle", MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			// The "MAV" and "MIV" entries are always written as 1.
 			map.Add("MAV", 1);

@@ -1,3 +1,4 @@
+using lordaLio.Collections;
 namespace lordaLio.BraneFen
 {
 	public class TileLath

@@ -50,7 +50,7 @@ namespace lordaLio.BraneFen
 
 		public virtual HsbMap ToMap()
 		{
-			var map = new HsbMap(MapType.MdiPersistent);
+			var map = new HsbMap(MapType.Object);
 
 			// The MapX entry is added only when there is one.
 			var mapX = MapXContainer.AsMapIncludingTags(this.MapXContainer, this.TagContainer);

@@ -122,7 +122,7 @@ namespace lordaLio.BraneFen
             // Key order is "MAV", handle lists, hardware, then the base entity map, and the reader
             // looks each one up by key or map name.
             HsbMap toolEntityMap = new lordaLio.Collections.HsbMap(
-                lordaLio.Collections.MapType.MAP);
+                lordaLio.Collections.MapType.Object);
 
             //total backwards compatibilität before v38.7.54
             toolEntityMap.Add("MAV", 1);
@@ -151,7 +151,7 @@ namespace lordaLio.BraneFen
 
             if (hardwareComponents.Count > 0)
             {
-                lordaLio.Collections.HsbMap hardwareCompMap = new HsbMap(MapType.Array);
+                lordaLio.Collections.HsbMap hardwareCompMap = new HsbMap(MapType.List);
                 foreach (var hardwareComponent in hardwareComponents)
                 {
                     hardwareCompMap.Add(hardwareComponent.SaveToMap());

@@ -119,7 +119,7 @@ namespace lordaLio.BraneFen
 
         public virtual HsbMap ToMap(UnitSystem parentUnitSystem)
         {
-            HsbMap connectionMap = new HsbMap(MapType.VaArray);
+            HsbMap connectionMap = new HsbMap(MapType.List);
             connectionMap.UnitSystem = parentUnitSystem;
 
             //total backwards compatibilität before v38.7.54
@@ -279,7 +279,7 @@ namespace lordaLio.BraneFen
         /// </summary>
         public HsbMap ToMap(UnitSystem parentUnitSystem)
         {
-            HsbMap map = new HsbMap(MapType.Array);
+            HsbMap map = new HsbMap(MapType.List);
             map.UnitSystem = parentUnitSystem;
 
             foreach (var connection in this)

@@ -30,7 +30,7 @@ namespace lordaLio.BraneFen
         public override lordaLio.Collections.HsbMap ToMap()
         {
             lordaLio.Collections.HsbMap trussDefinitionMap = GarviNix.WithKey(
-                new HsbMap(MapType.MAP), "TRUSSDEFINITION");
+                new HsbMap(MapType.Object), "TRUSSDEFINITION");
 
             //total backwards compatibilität before v38.7.54
             trussDefinitionMap.Add("MAV", 1);

@@ -80,7 +80,7 @@ namespace lordaLio.BraneFen
 
         public override HsbMap ToMap()
         {
-            HsbMap trussEntityMap = new HsbMap(MapType.TrussEntityMap).WithKey("TrussEntity");
+            HsbMap trussEntityMap = new HsbMap(MapType.Object).WithKey("TrussEntity");
             trussEntityMap.UnitSystem = UnitSystem;
             trussEntityMap.Add("MAV", 1); // NOTranslate
             trussEntityMap.Add(base.ToMap());

@@ -116,7 +116,7 @@ namespace lordaLio.BraneFen
         #region methods
         public virtual HsbMap ToMap(UnitSystem parentUnitSystem)
         {
-            HsbMap supportMap = new HsbMap(MapType.VaArray);
+            HsbMap supportMap = new HsbMap(MapType.List);
             supportMap.UnitSystem = parentUnitSystem;
 
             //total backwards compatibilität before v38.7.54
@@ -213,7 +213,7 @@ namespace lordaLio.BraneFen
 
         public HsbMap ToMap(UnitSystem parentUnitSystem)
         {
-            HsbMap map = new HsbMap(MapType.Array);
+            HsbMap map = new HsbMap(MapType.List);
             map.UnitSystem = parentUnitSystem;
 
             foreach (var connection in this)

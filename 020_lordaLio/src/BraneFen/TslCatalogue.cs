@@ -593,7 +593,7 @@ namespace lordaLio.BraneFen
 				int enumIndex = -1;
 				int index = 0;
 				int lineNumber = 0;
-				UnitType unitType = UnitType.Distance;
+				UnitType unitType = UnitType.Length;
 				double value = 0;
 				do
 				{

@@ -158,22 +158,22 @@ namespace lordaLio.BraneFen
 			HsbMap map = new HsbMap();
 			// The map is declared as millimetres and radians, matching how angle values are held
 			// in memory after loading.
-			map.UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Radian);
-			HsbMap intMap = new HsbMap(MapType.Array);
+			map.UnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Radians);
+			HsbMap intMap = new HsbMap(MapType.List);
 			foreach(TslIntegerProperty prop in this.GetProperties<TslIntegerProperty>())
 			{
 				intMap.Add(prop.ToImportModelX());
 			}
 			if (intMap.Count > 0)
 				map.Add("PROPINT[]", intMap);
-			HsbMap doubleMap = new HsbMap(MapType.Array);
+			HsbMap doubleMap = new HsbMap(MapType.List);
 			foreach (TslDoubleProperty prop in this.GetProperties<TslDoubleProperty>())
 			{
 				doubleMap.Add(prop.ToImportModelX());
 			}
 			if (doubleMap.Count > 0)
 				map.Add("PROPDOUBLE[]", doubleMap);
-			HsbMap stringMap = new HsbMap(MapType.Array);
+			HsbMap stringMap = new HsbMap(MapType.List);
 			foreach (TslStringProperty prop in this.GetProperties<TslStringProperty>())
 			{
 				stringMap.Add(prop.ToImportModelX());

@@ -34,7 +34,7 @@ namespace lordaLio.BraneFen
 			: base (name, index, description)
 		{
 			Type = typeof(double);
-			UnitType = UnitType.Unknown;
+			UnitType = UnitType.NoUnit;
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace lordaLio.BraneFen
 
 			double additionalValue = value;
 			// Angles are written in degrees. For example, a value of π/2 becomes 90.
-			if (this.UnitType == UnitType.DecimalArcDegrees)
+			if (this.UnitType == UnitType.Angle)
 			{
 				additionalValue = additionalValue * 180 / Math.PI;
 			}
@@ -164,7 +164,7 @@ namespace lordaLio.BraneFen
 				HsbMap valueMap = new HsbMap();
 				foreach (double value in this.PropertyValues)
 				{
-					valueMap.Add("Value", value, UnitType.Millimetre);
+					valueMap.Add("Value", value, UnitType.Length);
 				}
 				propertyMap.SetAddMap("Values[]", valueMap);
 			}
@@ -181,13 +181,13 @@ namespace lordaLio.BraneFen
 		{
 			switch (this.UnitType)
 			{
-				case UnitType.DecimalArcDegrees:
+				case UnitType.Angle:
 					return 4;
 				case UnitType.Area:
 					return 2;
-				case UnitType.Unknown:
+				case UnitType.NoUnit:
 					return 0;
-				case UnitType.Millimetre:
+				case UnitType.Length:
 					return 1;
 				case UnitType.Volume:
 					return 3;

@@ -357,7 +357,7 @@ namespace lordaLio.BraneFen
 
         public string Notes { get; set; }
 
-        [UnitType(UnitType.volume)]
+        [UnitType(UnitType.Volume)]
         public double Volume { get; set; }
 
         public string SolidState { get; set; }
@@ -527,24 +527,24 @@ namespace lordaLio.BraneFen
         /// </summary>
         public override HsbMap ToMap()
         {
-            var resultMap = new HsbMap(MapType.Dictionary);
+            var resultMap = new HsbMap(MapType.Object);
             resultMap.UnitSystem = this.UnitSystem;
 
             // Every key in the instance map sits beside the base ToolEnt map added at line 507.
             // This means a user variable named like a built-in key would collide with it.
             resultMap.Add("MAV", 1);
             resultMap.Add("ScriptName", this.ScriptName, false);
-            resultMap.Add("ptOrg", this.Origin, TransformationType.Point);
+            resultMap.Add("ptOrg", this.Origin, TransformationType.Transformable);
 
-            resultMap.Add("ptOrgUcs", this.CoordSys.PtOrg, TransformationType.Point);
-            resultMap.Add("vecXUcs", this.CoordSys.VecX, ScaleType.None);
-            resultMap.Add("vecYUcs", this.CoordSys.VecY, ScaleType.None);
-            resultMap.Add("vecZUcs", this.CoordSys.VecZ, ScaleType.None);
+            resultMap.Add("ptOrgUcs", this.CoordSys.PtOrg, TransformationType.Transformable);
+            resultMap.Add("vecXUcs", this.CoordSys.VecX, ScaleType.FixedSize);
+            resultMap.Add("vecYUcs", this.CoordSys.VecY, ScaleType.FixedSize);
+            resultMap.Add("vecZUcs", this.CoordSys.VecZ, ScaleType.FixedSize);
 
-            resultMap.Add("ptOrgEcs", this.ECS.PtOrg, TransformationType.Point);
-            resultMap.Add("vecXEcs", this.ECS.VecX, ScaleType.None);
-            resultMap.Add("vecYEcs", this.ECS.VecY, ScaleType.None);
-            resultMap.Add("vecZEcs", this.ECS.VecZ, ScaleType.None);
+            resultMap.Add("ptOrgEcs", this.ECS.PtOrg, TransformationType.Transformable);
+            resultMap.Add("vecXEcs", this.ECS.VecX, ScaleType.FixedSize);
+            resultMap.Add("vecYEcs", this.ECS.VecY, ScaleType.FixedSize);
+            resultMap.Add("vecZEcs", this.ECS.VecZ, ScaleType.FixedSize);
 
             resultMap.Add("Description", this.Description, false);
             resultMap.Add("Notes", this.Notes, false);
@@ -552,7 +552,7 @@ namespace lordaLio.BraneFen
             resultMap.Add("PosNumText", this.PosNumText, false);
             resultMap.Add("bExportToDxi", this.ExportToDxi ? 1 : 0);
             resultMap.Add("ElementToExportWith", this.ElementToExportWith, true);
-            resultMap.Add("Volume", this.Volume, UnitType.volume);
+            resultMap.Add("Volume", this.Volume, UnitType.Volume);
             resultMap.Add("strSolidState", this.SolidState);
             resultMap.Add("Material", this.Material);
             resultMap.Add("Originator", this.Originator);
@@ -602,7 +602,7 @@ namespace lordaLio.BraneFen
                 gripPointsMap.SetMapName("gripPoints");
                 foreach (Point3d point in this.GripPoints)
                 {
-                    gripPointsMap.Add("PT", point, TransformationType.Point);
+                    gripPointsMap.Add("PT", point, TransformationType.Transformable);
                 }
                 resultMap.Add("Point3d[]", gripPointsMap);
             }
@@ -844,7 +844,7 @@ namespace lordaLio.BraneFen
             var resultMap = new HsbMap();
             // Property maps are always written in meters and degrees, whatever the owning
             // instance's unit system is.
-            resultMap.UnitSystem = new UnitSystem(LengthUnit.Meter, AngleUnit.Degree);
+            resultMap.UnitSystem = new UnitSystem(LengthUnit.Meter, AngleUnit.Degrees);
             resultMap.Add("MAV", 1);
             resultMap.Add("NINDEX", index);
             resultMap.Add("STRNAME", name, false);
@@ -936,7 +936,7 @@ namespace lordaLio.BraneFen
 
         public void AddWithValue(int index, string propertyName, double value)
         {
-            AddWithValue(index, propertyName, value, UnitType.metric, null);
+            AddWithValue(index, propertyName, value, UnitType.Length, null);
         }
 
 

@@ -105,7 +105,7 @@ namespace lordaLio.BraneFen {
         }
         #endregion
         public override HsbMap ToMap() {
-            HsbMap map = new HsbMap(MapType.MapWithRef).WithKey("TslScript");
+            HsbMap map = new HsbMap(MapType.Object).WithKey("TslScript");
             map.UnitSystem = this.UnitSystem;
 
             map.Add("MAV", 1);

@@ -1,5 +1,4 @@
 using lordaLio.Collections;
-using lordaLio.Model.Interface.Project;
 
 namespace lordaLio.BraneFen
 {

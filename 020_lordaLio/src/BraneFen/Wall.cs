@@ -235,7 +235,7 @@ namespace lordaLio.BraneFen {
 		}
 
 		public override HsbMap ToMap() {
-			HsbMap map = new HsbMap("Wall", MapType.MapWithRef);
+			HsbMap map = new HsbMap("Wall", MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 
 			map.Add(base.ToMap());

@@ -41,7 +41,7 @@ namespace lordaLio.BraneFen {
 		/// Writes the MAV and MIV version markers, then the base data nested under "DictObject".
 		/// </summary>
 		public override HsbMap ToMap() {
-			HsbMap map = new HsbMap(MapType.MapWithRef){UnitSystem = UnitSystem}.WithKey("WallStyle");
+			HsbMap map = new HsbMap(MapType.Object){UnitSystem = UnitSystem}.WithKey("WallStyle");
 
 			map.Add("MAV", 1);
 			map.Add("MIV", 1);

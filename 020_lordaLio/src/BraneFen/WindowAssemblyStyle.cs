@@ -32,7 +32,7 @@ namespace lordaLio.BraneFen {
 		public override HsbMap ToMap() {
 			// The unit system is set on the map before anything is added, so length values are
 			// written in the style's units.
-			HsbMap map = new HsbMap(MapType.MapWithRef){UnitSystem = UnitSystem}.WithKey("WindowAssemblyStyle");
+			HsbMap map = new HsbMap(MapType.Object){UnitSystem = UnitSystem}.WithKey("WindowAssemblyStyle");
 
 			map.Add("MAV", 1);
 			map.Add("MIV", 1);

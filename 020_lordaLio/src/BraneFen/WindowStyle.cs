@@ -58,7 +58,7 @@ namespace lordaLio.BraneFen {
 		}
 
 		public override HsbMap ToMap() {
-			HsbMap map = new HsbMap(MapType.MapWithRef){UnitSystem = UnitSystem}.WithKey("WindowStyle");
+			HsbMap map = new HsbMap(MapType.Object){UnitSystem = UnitSystem}.WithKey("WindowStyle");
 
 			map.Add("MAV", 1);
 			map.Add("MIV", 1);
@@ -75,7 +75,7 @@ namespace lordaLio.BraneFen {
 			if (Shape != null) {
 				// A clone is written, so the style's own shape is never the object stored in the
 				// map. The name is written only when a shape exists and the name is not empty.
-				map.Add("ProfShape", Shape.Clone() as PlaneProfile, TransformationType.ToSideOfEntityAccess);
+				map.Add("ProfShape", Shape.Clone() as PlaneProfile, TransformationType.Transformable);
 				if (!string.IsNullOrEmpty(ShapeName)) {
 					map.Add("ShapeName", ShapeName);
 				}

@@ -30,7 +30,7 @@ namespace lordaLio.BraneFen {
 
 
 		public HsbMap ToMap() {
-			HsbMap map=new HsbMap("ZoneProfile", MapType.MapWithoutRef);
+			HsbMap map=new HsbMap("ZoneProfile", MapType.Object);
 			map.Add("ZoneIndex", ZoneIndex);
 			map.Add("RingIsOpening", (int)RingType);
 			map.Add("Curve", Ring);
@@ -47,7 +47,7 @@ namespace lordaLio.BraneFen {
 
 		#region IsOpening
 
-		public bool IsOpening { get { return RingType != ZoneProfileRingType.Normal; } }
+		public bool IsOpening { get { return RingType != ZoneProfileRingType.Contour; } }
 		public ZoneProfileRingType RingType { get; private set; }
 
 		#endregion

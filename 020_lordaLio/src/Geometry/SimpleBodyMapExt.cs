@@ -32,7 +32,7 @@ namespace lordaLio.Geometry
 		}
 		
 
-        public static SimpleBody NewSimpleBodyFromMap(HsbMap map3D)
+        public static SimpleBody NewSimpleBodyFromMap(this HsbMap map3D)
         {
             Point3dCollection pntVtx = new Point3dCollection();
             Indices indices_Edge = new Indices();

@@ -632,6 +632,11 @@ namespace lordaLio.Collections
 			return FireAddChangedEvent(mapentry);
 		}
 
+		public int Add(string key, double value)
+		{
+			return Add(key, value, UnitType.NoUnit);
+		}
+
 		public int Add(string key, double value, UnitType unitType)
 		{
 			HsbMapEntry mapentry = HsbMapPrimitivesFactory.GetDataEntry(key, value, unitType);
@@ -686,6 +691,11 @@ namespace lordaLio.Collections
 		{
 			HsbMapEntry mapentry = HsbMapPrimitivesFactory.GetDataEntry(key, value, scaleType);
 			return FireAddChangedEvent(mapentry);
+		}
+
+		public int Add(string key, PLine value)
+		{
+			return Add(key, value, TransformationType.Transformable);
 		}
 
 		public int Add(string key, PLine value, TransformationType transformationType)
@@ -3162,6 +3172,11 @@ namespace lordaLio.Collections
 		/// ToAllMapsAndConvertContents also converts stored values from each map's own units to the
 		/// new ones.
 		/// </summary>
+		public void SetUnitSystem(UnitSystem unitSystemToSet)
+		{
+			SetUnitSystem(unitSystemToSet, ApplyUnitSystem.ToAllMaps);
+		}
+
 		public void SetUnitSystem(UnitSystem unitSystemToSet, ApplyUnitSystem setting)
 		{
 			switch (setting)

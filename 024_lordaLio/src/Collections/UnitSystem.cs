@@ -65,6 +65,8 @@ namespace lordaLio.Collections
 		/// <summary>
 		/// Constructor
 		/// </summary>
+		public UnitSystem(LengthUnit lengthUnit) : this(lengthUnit, AngleUnit.Degrees) {}
+
 		public UnitSystem(LengthUnit lengthUnit, AngleUnit angleUnit)
 		{
 			// The fields are written directly, so construction raises no change events.

@@ -279,6 +279,11 @@ namespace lordaLio.Geometry
 			/// <param name="dDistanceNormalToPlane">Distance to the plane to check with.</param>
 			/// <returns>The intersection point if existent otherwise the Point3d.Invalid.</returns>
 			/// <remarks>If the line does not intersect the plane Point3d.Invalid is returned.</remarks>
+			public Point3d Intersect(Plane plIntersect)
+			{
+				return Intersect(plIntersect, 0);
+			}
+
 			public Point3d Intersect(Plane plIntersect, double dDistanceNormalToPlane)
 			{
 				if (plIntersect.IsInvalid())

@@ -19,8 +19,8 @@ namespace lordaLio.BraneFen.Comparers
             var collectorB = new BeamVertexCollector().GetCollection(beamB);
 
             var comparer = new lordaLio.Geometry.Point3dCollectionComparer {
-                MainAxis = lordaLio.Geometry.Point3dCollectionComparer.MainAxisDirection.Automatic,
-                AllowedOrientations = lordaLio.Geometry.Point3dCollectionComparer.OrientationSet.Any,
+                MainAxis = lordaLio.Geometry.Point3dCollectionComparer.MainAxisDirection.LongX,
+                AllowedOrientations = lordaLio.Geometry.Point3dCollectionComparer.OrientationSet.RotateMain_RotateOthers90,
                 Tol = vertexTolerance
             };
 

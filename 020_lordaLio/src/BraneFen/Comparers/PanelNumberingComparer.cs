@@ -34,8 +34,8 @@ namespace lordaLio.BraneFen.Comparers
 
             var comparer = new Point3dCollectionComparer
                            {
-                               MainAxis = Point3dCollectionComparer.MainAxisDirection.Yaxis,
-                               AllowedOrientations = Point3dCollectionComparer.OrientationSet.Any,
+                               MainAxis = Point3dCollectionComparer.MainAxisDirection.FlatZ,
+                               AllowedOrientations = Point3dCollectionComparer.OrientationSet.RotateMain_RotateOthers90,
                                Tol = vertexTolerance
                            };
 

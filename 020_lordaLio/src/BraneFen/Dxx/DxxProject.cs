@@ -100,7 +100,7 @@ namespace lordaLio.BraneFen.Dxx
         {
             // An archive is a JSON map that may hold Dxa[] and Dxm[] arrays. Each entry's "Map" is
             // loaded as if it were a single file.
-            var archive = new HsbMap(archiveFile, FormatterEngineType.JSon);
+            var archive = new HsbMap(archiveFile, FormatterEngineType.JSON);
             this.LoadDxxArchive(archive);
         }
 
@@ -155,7 +155,7 @@ namespace lordaLio.BraneFen.Dxx
             logger.Trace("Loading DXM file");
             LoadCustomClasses();
             FindProjectInfo(filename);
-            HsbMap dxmMap = new HsbMap(filename, FormatterEngineType.JSon);
+            HsbMap dxmMap = new HsbMap(filename, FormatterEngineType.JSON);
             dxmMap.Add("FILE", filename, false);
             AddMultiElementToModel(dxmMap);
             logger.Trace("DXM file load complete.");
@@ -347,7 +347,7 @@ namespace lordaLio.BraneFen.Dxx
         void AddDxiToModel(string dxiFile)
         {
             var info = new FileInfo(dxiFile);
-            HsbMap dxiMap = new HsbMap(dxiFile, FormatterEngineType.JSon);
+            HsbMap dxiMap = new HsbMap(dxiFile, FormatterEngineType.JSON);
             // A DXI without GROUPNAME takes its group from its file name. For example
             // "Level_1.dxi" gives the group "Level\1".
             if (!dxiMap.ContainsKey("GROUPNAME"))
@@ -402,11 +402,11 @@ namespace lordaLio.BraneFen.Dxx
             else
             {
                 // Oude format
-                headerMap = new HsbMap(MapType.Array);
+                headerMap = new HsbMap(MapType.List);
                 string type = headerExtDataMap.Get<string>("Type", string.Empty);
                 string subType = headerExtDataMap.Get<string>("SubType", string.Empty);
 
-                headerExtDataMap = new HsbMap(MapType.Hash);
+                headerExtDataMap = new HsbMap(MapType.Object);
                 headerExtDataMap.Add("Type", type);
                 headerExtDataMap.Add("SubType", subType);
                 headerMap.Add("EXTDATA", headerExtDataMap);
@@ -725,8 +725,8 @@ namespace lordaLio.BraneFen.Dxx
             int zoneIndex = HsbConvert.ToModelZone(int.Parse(extDataMap.GetString("ZONE")));
             var plineHoleShape = new PLine(objectMap.GetPoint3dCollection("COORD2"));
             plineHoleShape.Close();
-            double zc1 = Convert.ToDouble(extDataMap.GetString("Z1"), formatInfo);
-            double zc2 = Convert.ToDouble(extDataMap.GetString("Z2"), formatInfo);
+            double zc1 = System.Convert.ToDouble(extDataMap.GetString("Z1"), formatInfo);
+            double zc2 = System.Convert.ToDouble(extDataMap.GetString("Z2"), formatInfo);
             double zMin = Math.Min(zc1, zc2);
 
             plineHoleShape.TransformBy(Vector3d.WorldZ * zMin);
@@ -903,7 +903,7 @@ namespace lordaLio.BraneFen.Dxx
         {
             var extDataMap = objectMap.GetMap("EXTDATA");
             var itemInfo = new ElementItem();
-            itemInfo.Map = new HsbMap(MapType.Hash);
+            itemInfo.Map = new HsbMap(MapType.Object);
             double x = 0.0;
             double y = 0.0;
 
@@ -1253,7 +1253,7 @@ namespace lordaLio.BraneFen.Dxx
 
         void AddDxaToModel(string dxaFilename, Group parent)
         {
-            HsbMap dxaMap = new HsbMap(dxaFilename, FormatterEngineType.JSon);
+            HsbMap dxaMap = new HsbMap(dxaFilename, FormatterEngineType.JSON);
             if (dxaMap.ContainsKey("OPENING") || dxaMap.ContainsKey("STEUN"))
             {
                 if (currentGroup != null)
@@ -1297,7 +1297,7 @@ namespace lordaLio.BraneFen.Dxx
         void AddDxaToModel(HsbMap dxaMap, Group parent)
         {
             // Every DXA resets the project's default unit system to millimetres and degrees.
-            Project.DefaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree);
+            Project.DefaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
             logger.Trace("Adding DXA map started.");
 
             HsbMap rootMap = dxaMap;
@@ -2043,9 +2043,9 @@ namespace lordaLio.BraneFen.Dxx
             };
 
             if (extDataMap.ContainsKey("FREESHOOGTE"))
-                element.Depth = Convert.ToDouble(extDataMap.GetString("FREESHOOGTE"), formatInfo);
+                element.Depth = System.Convert.ToDouble(extDataMap.GetString("FREESHOOGTE"), formatInfo);
             else if (extDataMap.ContainsKey("ZAAGHOOGTE"))
-                element.Depth = Convert.ToDouble(extDataMap.GetString("ZAAGHOOGTE"), formatInfo);
+                element.Depth = System.Convert.ToDouble(extDataMap.GetString("ZAAGHOOGTE"), formatInfo);
             switch (extDataMap.GetString("SEITE"))
             {
                 case "R":
@@ -2195,7 +2195,7 @@ namespace lordaLio.BraneFen.Dxx
             var handle = this.GetHandle(extDataMap.GetHandle("HANDLE"));
             NoNailArea noNailArea = new NoNailArea(handle);
             // The no-nail area keeps its target zone in ToolZoneIndex, but it is placed on zone 0.
-            noNailArea.ToolZoneIndex = HsbConvert.ToModelZone(Convert.ToInt32(extDataMap.GetString("ZONE")));
+            noNailArea.ToolZoneIndex = HsbConvert.ToModelZone(System.Convert.ToInt32(extDataMap.GetString("ZONE")));
             noNailArea.ZoneIndex = 0;
             var coord2 = noNailMap.GetPoint3dCollection("COORD2");
             noNailArea.Area = new PLine(coord2);
@@ -2323,7 +2323,7 @@ namespace lordaLio.BraneFen.Dxx
             var args = extDataMap.Get<string>("Argument", string.Empty);
             // The argument string uses ";" and "|" as separators. Only Diameter is read from it,
             // with 0 as the default.
-            var argMap = ((IFormatterEngine)FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.JSon, args, ";", "|")).Read();
+            var argMap = ((IFormatterEngine)FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.JSON, args, ";", "|")).Read();
 
             // create legacy property, this tsl does not have a context, and cannot be read by normal procedure
             var idProp = new TslDoubleProperty("Diameter", 0);// quick and dirty
@@ -2417,7 +2417,7 @@ namespace lordaLio.BraneFen.Dxx
             // not match a property are kept in the TSL map.
             if (args != string.Empty)
             {
-                var argMap = ((IFormatterEngine)FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.JSon, args, ";", "\\")).Read();
+                var argMap = ((IFormatterEngine)FormatterFactory.CreateStringReadFormatterEngine(FormatterEngineType.JSON, args, ";", "\\")).Read();
                 if (UnitSystem.LengthUnit != argMap.UnitSystem.LengthUnit || UnitSystem.AngleUnit != argMap.UnitSystem.AngleUnit)
                     argMap.Convert(UnitSystem);
                 HsbMap otherMap = tsl.SetPropertiesFromMap(argMap);
@@ -2466,21 +2466,21 @@ namespace lordaLio.BraneFen.Dxx
         {
             var extDataMap = sheetMap.GetMap("EXTDATA");
             Handle handle = this.GetHandle(extDataMap.GetHandle("HANDLE"));
-            double zc1 = Convert.ToDouble(extDataMap.GetString("Z1"), formatInfo);
-            double zc2 = Convert.ToDouble(extDataMap.GetString("Z2"), formatInfo);
+            double zc1 = System.Convert.ToDouble(extDataMap.GetString("Z1"), formatInfo);
+            double zc2 = System.Convert.ToDouble(extDataMap.GetString("Z2"), formatInfo);
 
             double length = 0.0;
             if (extDataMap.ContainsKey("LENGTH"))
-                length = Convert.ToDouble(extDataMap.GetString("LENGTH"), formatInfo);
+                length = System.Convert.ToDouble(extDataMap.GetString("LENGTH"), formatInfo);
 
             double width = 0.0;
             if (extDataMap.ContainsKey("WIDTH"))
-                width = Convert.ToDouble(extDataMap.GetString("WIDTH"), formatInfo);
+                width = System.Convert.ToDouble(extDataMap.GetString("WIDTH"), formatInfo);
 
             // An explicit THICKNESS wins over the Z span. For example Z1 = 0 and Z2 = 18 give 18.
             double thickness;
             if (extDataMap.ContainsKey("THICKNESS"))
-                thickness = Convert.ToDouble(extDataMap.GetString("THICKNESS"), formatInfo);
+                thickness = System.Convert.ToDouble(extDataMap.GetString("THICKNESS"), formatInfo);
             else
                 thickness = Math.Abs(zc1 - zc2);
 
@@ -2513,15 +2513,15 @@ namespace lordaLio.BraneFen.Dxx
                 // An empty COLOR keeps the sheet's default colour. A missing COLOR sets index 40.
                 if (strColorIndex != string.Empty)
                 {
-                    sheet.ColorIndex = Convert.ToInt32(strColorIndex);
+                    sheet.ColorIndex = System.Convert.ToInt32(strColorIndex);
                 }
             }
             else
             {
                 sheet.ColorIndex = 40;
             }
-            sheet.PosNum = Convert.ToInt32(extDataMap.Get<string>("POS", "-1"));
-            sheet.ZoneIndex = HsbConvert.ToModelZone(Convert.ToInt32(extDataMap.GetString("ZONE")));
+            sheet.PosNum = System.Convert.ToInt32(extDataMap.Get<string>("POS", "-1"));
+            sheet.ZoneIndex = HsbConvert.ToModelZone(System.Convert.ToInt32(extDataMap.GetString("ZONE")));
             sheet.Information = extDataMap.Get<string>("INFO", string.Empty);
             sheet.Label = extDataMap.Get<string>("LABEL", string.Empty);
             sheet.SubLabel = extDataMap.Get<string>("SUBLABEL", string.Empty);

@@ -392,7 +392,7 @@ namespace lordaLio.BraneFen.ModelMap
                 HsbMap entityContainersMap = modelMap.GetMap("Model");
                 LoadEntityContainers(entityContainersMap);
                 // 11.) Load Entities
-                LoadEntities(this, entityContainersMap);
+                LoadEntities(this, entityContainersMap, UnitSystem);
             }
 
             // 12.) Load any BvN data sets
@@ -406,7 +406,7 @@ namespace lordaLio.BraneFen.ModelMap
             // exists.
             if (modelMap.ContainsKey(MMCommandCollection.MMKey))
             {
-                MMCommandQueue.FromModelMap(modelMap.GetMap(MMCommandCollection.MMKey));
+                MMCommandQueue.FromMap(modelMap.GetMap(MMCommandCollection.MMKey));
             }
         }
 
@@ -631,7 +631,7 @@ namespace lordaLio.BraneFen.ModelMap
 
         private void LoadMMCommandQueue(HsbMap map)
         {
-            MMCommandQueue.FromModelMap(map);
+            MMCommandQueue.FromMap(map);
         }
     }
 }

@@ -92,10 +92,10 @@ namespace lordaLio.Cad.Details
                     "Type", Type.ToString(), false
                 },
                 {
-                    "Thickness", Thickness, UnitType.Millimeter
+                    "Thickness", Thickness, UnitType.Length
                 },
                 {
-                    "Width", Width, UnitType.Millimeter
+                    "Width", Width, UnitType.Length
                 }
             };
 

@@ -196,7 +196,7 @@ namespace lordaLio.Cad.Details
 		{
 			// The caller's zone index is mapped to the model index before comparing, so pass the
 			// index as the caller sees it, not the stored ZoneIndex.
-			int ModelZoneIndex = GalvatecDetails.ToModelZone (ZoneIndex);
+			int ModelZoneIndex = HsbDetails.ToModelZone (ZoneIndex);
 			return this.Sheets.Any (s => s.ZoneIndex == ModelZoneIndex);
 		}
 
@@ -207,7 +207,7 @@ namespace lordaLio.Cad.Details
 		/// <returns><c>null</c> if no sheet found; otherwise the first sheet of the zone.</returns>
 		public DetailSheet GetSheet (int ZoneIndex)
 		{
-			int ModelZoneIndex = GalvatecDetails.ToModelZone (ZoneIndex);
+			int ModelZoneIndex = HsbDetails.ToModelZone (ZoneIndex);
 			// Several sheets can share a zone; only the first in item order is returned.
 			return this.Sheets.Where (s => s.ZoneIndex == ModelZoneIndex).FirstOrDefault ();
 		}

@@ -7,7 +7,7 @@ namespace lordaLio.Cad.Details
 	[Obsolete("The detail API have been moved to hsbDetails.dll")]
 	public abstract class DetailItem : ICloneable, IMapObject
 	{
-        private UnitSystem unitSystem = new UnitSystem(LengthUnit.MetricMillimeter, AngleUnit.Degree);
+        private UnitSystem unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 
         /// <summary>
         /// A parameterless item takes the unit system of the most recently constructed

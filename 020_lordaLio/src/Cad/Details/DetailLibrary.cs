@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using lordaLio.Exceptions;
 using lordaLio.Collections;
 
 namespace lordaLio.Cad.Details
@@ -17,7 +16,7 @@ namespace lordaLio.Cad.Details
         /// </summary>
         static DetailLibrary()
         {
-            DetailLibrary.DefaultUnitSystem = new UnitSystem(LengthUnit.MetricMillimeter, AngleUnit.Degree);
+            DetailLibrary.DefaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
         }
 
         /// <summary>
@@ -30,7 +29,7 @@ namespace lordaLio.Cad.Details
             DetailLibrary.DefaultUnitSystem = unitSystem;
         }
 
-        public DetailLibrary() : this(new UnitSystem(LengthUnit.MetricMillimeter, AngleUnit.Degree)) { }
+        public DetailLibrary() : this(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees)) { }
 
         #endregion
 
@@ -64,7 +63,7 @@ namespace lordaLio.Cad.Details
                 // Setting the default to null does not stick; the next read restores millimetres
                 // and degrees.
                 if (defaultUnitSystem == null) {
-                    defaultUnitSystem = new UnitSystem(LengthUnit.MetricMillimeter, AngleUnit.Degree);
+                    defaultUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
                 }
                 return defaultUnitSystem;
             }

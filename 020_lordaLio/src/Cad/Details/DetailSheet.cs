@@ -55,7 +55,7 @@ namespace lordaLio.Cad.Details
         /// <summary>
         /// Gets a value indicating whether this <see cref="DetailSheet"/> is dynamic.
         /// </summary>
-        public bool IsDynamic => this.Side != DetailSheetSide.Static;
+        public bool IsDynamic => this.Side != DetailSheetSide.None;
 
         /// <summary>
         /// Gets or sets the Side property.

@@ -292,7 +292,7 @@ namespace lordaLio.Cad.Details
             if (map == null)
                return false;
 
-            map.WriteToFile(fileName);
+            map.WriteToFile(fileName, FormatterEngineType.Auto);
             return true;
          }
          catch (Exception e)
@@ -433,7 +433,7 @@ namespace lordaLio.Cad.Details
       #region ToMap
       internal HsbMap ToMap()
       {
-         var hsbmap = new HsbMap(MapType.Map);
+         var hsbmap = new HsbMap(MapType.Object);
          foreach (OpeningCatalogueEntry item in Entries)
          {
             HsbMap catalogEntryMap = item.ToMap();
@@ -441,7 +441,7 @@ namespace lordaLio.Cad.Details
          }
          // The unit system is stamped on the map so that a later load or Convert knows which units
          // the values are in.
-         hsbmap.SetUnitSystem(UnitSystem, ApplyUnitSystem.Convert);
+         hsbmap.SetUnitSystem(UnitSystem, ApplyUnitSystem.ToAllMapsAndConvertContents);
          return hsbmap;
       }
       #endregion

@@ -121,7 +121,7 @@ namespace lordaLio.Cad.Details
 		private void SetCatalogName()
 		{
 			// NotUsed leaves the name as the bare style, e.g. "Std"; a count of 2 gives "Std;2".
-			if (NumberOfFloorsToCarry.ToInt() == Model.NumberOfFloorsToCarry.NotUsed.ToInt())
+			if (NumberOfFloorsToCarry.ToInt() == NumberOfFloorsToCarry.NotUsed.ToInt())
 			{
 				entryName = stickFrameStyleName;
 				return;
@@ -164,7 +164,7 @@ namespace lordaLio.Cad.Details
 		public OpeningCatalogueEntry()
 		{
 			// Goes through the property setter so the entry name is built from the start.
-			NumberOfFloorsToCarry = Model.NumberOfFloorsToCarry.NotUsed;
+			NumberOfFloorsToCarry = NumberOfFloorsToCarry.NotUsed;
 		}
 		
 		/// <summary>
@@ -275,12 +275,12 @@ namespace lordaLio.Cad.Details
 		public HsbMap ToMap()
 		{
 			HsbMap data = new HsbMap();
-			HsbMap openingSFMap = new HsbMap(MapType.HsbMap);
-			OpeningSFData.FillMap(openingSFMap, Model.ExportAction.Include);
+			HsbMap openingSFMap = new HsbMap(MapType.Object);
+			OpeningSFData.FillMap(openingSFMap, ExportAction.Include);
 			data.Add("OpeningSF", openingSFMap);
 			data.Add("EntryName", CatalogueName);
 			
-			HsbMap openingMap = new HsbMap(MapType.HsbMap);
+			HsbMap openingMap = new HsbMap(MapType.Object);
 			OpeningData.FillMap(openingMap);
 			
 			// Sill and head heights are removed so the stored entry carries no vertical position.

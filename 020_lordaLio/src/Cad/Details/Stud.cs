@@ -10,7 +10,7 @@ namespace lordaLio.Cad.Details
 		/// <summary>
 		/// Lengths start in millimetres and angles in degrees until another unit system is given.
 		/// </summary>
-		private UnitSystem unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree);
+		private UnitSystem unitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 
 		public Stud()
 		{

@@ -63,7 +63,7 @@ namespace lordaLio.Cad.Details
 		/// Fixed en-GB format so numbers read and write the same under any current culture.
 		/// </summary>
 		static readonly NumberFormatInfo numberFormat = CultureInfo.GetCultureInfo("en-GB").NumberFormat;
-		static readonly UnitSystem baseUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree);
+		static readonly UnitSystem baseUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 
 		public static NumberFormatInfo NumberFormat { get { return numberFormat;} }
 		public static UnitSystem BaseUnitSystem { get { return WallType.baseUnitSystem;} }

@@ -32,7 +32,7 @@ namespace garviNix.Model
             var itemsToNumberLookup = new HashSet<T>(itemsToNumber);
             // Only one holder is kept per number. In FromScratch mode the items being numbered are
             // left out, so their old numbers become free again, and -1 marks an unnumbered item.
-            var assignedNumbers = existingArray.Where(i => i.PosNum != -1 && (mode == NumberingMode.KeepExistingNumbers || !itemsToNumberLookup.Contains(i))).GroupBy(i => i.PosNum).ToDictionary(g => g.Key, g => g.First());
+            var assignedNumbers = existingArray.Where(i => i.PosNum != -1 && (mode == NumberingMode.KeepExisting || !itemsToNumberLookup.Contains(i))).GroupBy(i => i.PosNum).ToDictionary(g => g.Key, g => g.First());
             int currentTopNumber = assignedNumbers.Any() ? assignedNumbers.Max(i => i.Value.PosNum) : 0;
 
             Queue<int> reservedNumbers;
@@ -54,7 +54,7 @@ namespace garviNix.Model
 
             foreach(var item in itemsToNumber)
             {
-                if(mode == NumberingMode.KeepExistingNumbers && item.PosNum >= 0)
+                if(mode == NumberingMode.KeepExisting && item.PosNum >= 0)
                 {
                     // The item keeps its number when no other item holds it, or when the holder
                     // matches it. If a different item holds that number, the item is cleared and

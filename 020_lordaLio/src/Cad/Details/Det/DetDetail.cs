@@ -22,7 +22,7 @@ namespace lordaLio.Cad.Details.Det
         private static readonly Regex openingDetailNameExpression = new Regex(@"^(?<walltype>[A-Z0-9]{1,3})(?<detailtype>WB|WO|WZ)(?<name>.+)$", RegexOptions.Compiled | RegexOptions.IgnoreCase);
         private string[] detailTypesE = new string[] { "E0", "E1M", "E1P", "E2", "E3", "E4", "E5", "E6", "E7", "E8", "E9", "WB", "WO", "WZ", "B", "O", "S", "D" };
         private string[] detailTypesHT = new string[] { "Unknown", "H1", "H2", "H3", "H4", "T1", "T2" };
-        private static readonly UnitSystem baseUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree);
+        private static readonly UnitSystem baseUnitSystem = new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
 
         internal DetDetail(string name, HsbMap detailMap, UnitSystem unitSystem, DetailLibrary library)
             : base(library, name, unitSystem)
@@ -154,7 +154,7 @@ namespace lordaLio.Cad.Details.Det
             // The corner line is built axis-aligned around the beam centre, then rotated about
             // that centre by the beam angle converted to degrees. The stored X1/Y1/X2/Y2 are
             // therefore the rotated diagonal corners, in millimetres.
-            lineSeg.TransformBy(CoordSys.NewRotation(UnitSystem.ConvertAngleUnit(beam.AngleUnit, AngleUnit.Degree, beam.Angle), Vector3d.WorldZ, point3d));
+            lineSeg.TransformBy(CoordSys.NewRotation(UnitSystem.ConvertAngleUnit(beam.AngleUnit, AngleUnit.Degrees, beam.Angle), Vector3d.WorldZ, point3d));
             map.Add("X1", this.ConvertToBaseUnits(beam.LengthUnit, lineSeg.PtStart.X).ToString(NumberFormat));
             map.Add("Y1", this.ConvertToBaseUnits(beam.LengthUnit, lineSeg.PtStart.Y).ToString(NumberFormat));
             map.Add("X2", this.ConvertToBaseUnits(beam.LengthUnit, lineSeg.PtEnd.X).ToString(NumberFormat));
@@ -696,7 +696,7 @@ namespace lordaLio.Cad.Details.Det
         {
             // Stored values are millimetres and degrees. Convert at the end moves them into this
             // detail's units.
-            DetailBeam beam = new DetailBeam(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree));
+            DetailBeam beam = new DetailBeam(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees));
             DetailBeamCode code = new DetailBeamCode(beamMap.GetString("Balk"));
             beam.Code = code.Code;
             beam.Beam.Grade = code.Grade;
@@ -781,7 +781,7 @@ namespace lordaLio.Cad.Details.Det
 
         private DetailProfile GetDetailProfile(HsbMap profileMap)
         {
-            DetailProfile profile = new DetailProfile(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degree));
+            DetailProfile profile = new DetailProfile(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees));
             DetailBeamCode code = new DetailBeamCode(profileMap.GetString("Code"));
             profile.Code = code.Code;
             profile.LengthCorrection = code.StraightCut;

@@ -1,5 +1,4 @@
 using lordaLio.Collections;
-using lordaLio.Cad.Geometry;
 using lordaLio.Formatters;
 using System;
 using System.Collections.Generic;
@@ -129,7 +128,7 @@ namespace lordaLio.Cad.Details.Det
 				return null;
 
 			string name = Path.GetFileNameWithoutExtension(wallTypePath);
-			HsbMap map = new HsbMap(wallTypePath, FormatterEngineType.Standard);
+			HsbMap map = new HsbMap(wallTypePath, FormatterEngineType.Auto);
 			WallType wallType = new DetWallType(name, map, UnitSystem);
 			wallType.Library = this;
 			WallTypeCache[wallType.Name.ToUpper()] = wallType;
@@ -185,7 +184,7 @@ namespace lordaLio.Cad.Details.Det
 				return;
 			det.Library = this;
 			String path = Path.Combine(stickframePath, det.Name + ".det");
-			det.ToMap().WriteToFile(path, FormatterEngineType.Standard);
+			det.ToMap().WriteToFile(path, FormatterEngineType.Auto);
 			// Rewrites the file just written, so it must run after WriteToFile and before events
 			// are switched back on.
 			ConvertKeysToLower(path);
@@ -230,7 +229,7 @@ namespace lordaLio.Cad.Details.Det
 
 		private Detail LoadDetail(string path)
 		{
-			HsbMap str = new HsbMap(path, FormatterEngineType.Standard);
+			HsbMap str = new HsbMap(path, FormatterEngineType.Auto);
 			Detail detail = new DetDetail(Path.GetFileNameWithoutExtension(path), str, UnitSystem, this);
 			detail.Library = this;
 			DetailCache[detail.Name] = detail;
@@ -262,7 +261,7 @@ namespace lordaLio.Cad.Details.Det
 				return;
 			wallType.Library = this;
 			String path = Path.Combine(stickframePath, wallType.Name + ".wty");
-			det.ToMap().WriteToFile(path, FormatterEngineType.Standard);
+			det.ToMap().WriteToFile(path, FormatterEngineType.Auto);
 			WallTypeCache[wallType.Name.ToUpper()] = wallType;
 		}
 

@@ -86,7 +86,7 @@ namespace lordaLio.Cad.Details.Det
 			var prm0 = wallTypeMap.Get<String>("ProfileRotate", "0");
 			prm0 = (string.IsNullOrEmpty(prm0) ? "0" : prm0);
 			// Rotation is stored in radians and converted to the unit system's angle unit.
-			ProfileRotation = UnitSystem.ConvertAngleUnit(AngleUnit.Radian, UnitSystem.AngleUnit, double.Parse(prm0, NumberFormat));
+			ProfileRotation = UnitSystem.ConvertAngleUnit(AngleUnit.Radians, UnitSystem.AngleUnit, double.Parse(prm0, NumberFormat));
 
 			StudPrimary = GetStud(wallTypeMap, 1);
 			StudSecondary = GetStud(wallTypeMap, 2);
@@ -200,7 +200,7 @@ namespace lordaLio.Cad.Details.Det
 		internal HsbMap ToMap()
 		{
 			HsbMap map = new HsbMap();
-			HsbMap childMap = new HsbMap(MapType.ObjectMap);
+			HsbMap childMap = new HsbMap(MapType.Object);
 			childMap.Add("BE", Description);
 			childMap.Add("BD", ConvertToBaseUnits(StudComponentThickness).ToString(NumberFormat));
 			childMap.Add("MO", ConvertToBaseUnits(Spacing).ToString(NumberFormat));
@@ -249,7 +249,7 @@ namespace lordaLio.Cad.Details.Det
 
 			childMap.Add("ISOD", Insulation);
 			childMap.Add("Profile", Profile);
-			childMap.Add("ProfileRotate",  UnitSystem.ConvertAngleUnit( UnitSystem.AngleUnit, AngleUnit.Radian, ProfileRotation).ToString(NumberFormat));
+			childMap.Add("ProfileRotate",  UnitSystem.ConvertAngleUnit( UnitSystem.AngleUnit, AngleUnit.Radians, ProfileRotation).ToString(NumberFormat));
 
 			childMap.Add("LoadBearing", IsLoadBearing ? "1" : "0");
 			childMap.Add("Exposed", IsExposed ? "1" : "0");

@@ -128,7 +128,7 @@ namespace lordaLio.Cad.Details.Dynamic
 		{
 			if (detailBeam == null) { ResolveBeam(); }
 			
-			var map = new HsbMap("BeamAnchor", MapType.HsbMap);
+			var map = new HsbMap("BeamAnchor", MapType.Object);
 			// Falls back to the stored handle when the beam is unresolved, so the anchor still
 			// saves.
 			if (detailBeam == null && handle != null) { map.Add("Beam", handle, true); }

@@ -138,7 +138,7 @@ namespace lordaLio.Cad.Details.Dynamic
 
         private HsbMap SaveSheet(DetailSheet sheet)
         {
-            HsbMap sheetMap = new HsbMap("Sheet", MapType.HsbMap);
+            HsbMap sheetMap = new HsbMap("Sheet", MapType.Object);
             sheetMap.UnitSystem = this.UnitSystem;
             sheetMap.Add("ZoneIndex", sheet.ZoneIndex);
             sheetMap.Add("Thickness", sheet.Thickness);
@@ -154,7 +154,7 @@ namespace lordaLio.Cad.Details.Dynamic
 
         private HsbMap SaveBeam(DetailBeam beam)
         {
-            HsbMap beamMap = new HsbMap("Beam", MapType.HsbMap);
+            HsbMap beamMap = new HsbMap("Beam", MapType.Object);
             beamMap.UnitSystem = this.UnitSystem;
             DetailBeamCode detailBeamCode = new DetailBeamCode();
             detailBeamCode.Code = beam.Code;
@@ -437,8 +437,8 @@ namespace lordaLio.Cad.Details.Dynamic
             detailBeam.Beam.Label = beamMap.Get<string>("Label", "");
             detailBeam.Beam.SubLabel = beamMap.Get<string>("SubLabel", "");
             detailBeam.Beam.SubLabel2 = beamMap.Get<string>("SubLabel2", "");
-            // A missing Type defaults to BeamType.General.
-            detailBeam.Beam.Type = (BeamType)beamMap.Get<int>("Type", (int)BeamType.General);
+            // A missing Type defaults to BeamType.Beam.
+            detailBeam.Beam.Type = (BeamType)beamMap.Get<int>("Type", (int)BeamType.Beam);
 
             double startBeamX = beamMap.Get<double>("X1");
             double startBeamY = beamMap.Get<double>("Y1");
@@ -488,7 +488,7 @@ namespace lordaLio.Cad.Details.Dynamic
             }
 
             // The quadrant angle is computed in radians and stored in the detail's own angle unit.
-            detailBeam.Angle = UnitSystem.ConvertAngleUnit(AngleUnit.Radian, AngleUnit, angle);
+            detailBeam.Angle = UnitSystem.ConvertAngleUnit(AngleUnit.Radians, AngleUnit, angle);
 
             if (beamMap.ContainsKey("Anchors"))
             {

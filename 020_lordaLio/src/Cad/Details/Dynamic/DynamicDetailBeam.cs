@@ -156,7 +156,7 @@ namespace lordaLio.Cad.Details.Dynamic
         /// </returns>
         public override HsbMap ToMap()
         {
-            HsbMap beamMap = new HsbMap("Beam", MapType.Localizable);
+            HsbMap beamMap = new HsbMap("Beam", MapType.Object);
             beamMap.UnitSystem = this.UnitSystem;
 
             beamMap.Add("Handle", this.handle.ToString(), true);

@@ -28,7 +28,7 @@ namespace lordaLio.Cad.Details.Dynamic
 
         internal override HsbMap ToMap()
         {
-            HsbMap anchor = new HsbMap("GeometryAnchor", MapType.Localizable);
+            HsbMap anchor = new HsbMap("GeometryAnchor", MapType.Object);
             anchor.Add("PtOrg", this.plane.PtOrg);
             anchor.Add("Normal", this.plane.Normal);
             return anchor;

@@ -56,7 +56,7 @@ namespace lordaLio.Cad.Details.Dynamic
 
         internal override HsbMap ToMap()
         {
-            HsbMap transformMap = new HsbMap("TransformAnchor", MapType.Localizable);
+            HsbMap transformMap = new HsbMap("TransformAnchor", MapType.Object);
             transformMap.Add("PtOrg", this.Transform.PtOrg);
             transformMap.Add("vecX", this.Transform.VecX);
             transformMap.Add("vecY", this.Transform.VecY);

@@ -117,7 +117,7 @@ namespace lordaLio.Cad.Details.Dynamic
 
         internal override HsbMap ToMap()
         {
-            HsbMap anchor = new HsbMap("WallAnchor", MapType.Localizable);
+            HsbMap anchor = new HsbMap("WallAnchor", MapType.Object);
             anchor.Add("Type", (int)this.Type);
             anchor.Add("Wall", (int)this.Wall);
             return anchor;

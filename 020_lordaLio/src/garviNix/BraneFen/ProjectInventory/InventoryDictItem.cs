@@ -79,7 +79,7 @@ namespace garviNix.BraneFen.ProjectInventory
 		{
 			// The base object is nested under "DictObject" and the member map under "Map"; FromMap
 			// and the map constructor read the same keys.
-			HsbMap hsbMap = new HsbMap("InventoryDictItem", MapType.MtMap)
+			HsbMap hsbMap = new HsbMap("InventoryDictItem", MapType.Object)
 			{
 				UnitSystem = UnitSystem
 			};

@@ -1,5 +1,4 @@
 using CymeNex;
-using hsbCollections;
 using lordaLio.BraneFen;
 using lordaLio.Collections;
 using System;

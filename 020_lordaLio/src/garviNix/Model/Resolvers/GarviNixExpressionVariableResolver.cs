@@ -1,4 +1,3 @@
-using hsbCollections;
 using lordaLio.BraneFen;
 using lordaLio.Collections;
 using CymeNex;

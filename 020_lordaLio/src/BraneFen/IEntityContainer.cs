@@ -1,0 +1,7 @@
+namespace lordaLio.BraneFen {
+	/// <summary>
+	/// A container whose entities can be read and written.
+	/// </summary>
+	public interface IEntityContainer : IEntityReader, IEntityWriter {
+	}
+}
