@@ -632,11 +632,6 @@ namespace lordaLio.Collections
 			return FireAddChangedEvent(mapentry);
 		}
 
-		public int Add(string key, double value)
-		{
-			return Add(key, value, UnitType.NoUnit);
-		}
-
 		public int Add(string key, double value, UnitType unitType)
 		{
 			HsbMapEntry mapentry = HsbMapPrimitivesFactory.GetDataEntry(key, value, unitType);
