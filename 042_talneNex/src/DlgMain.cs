@@ -293,7 +293,7 @@ namespace talneNex
 					// An auto-download value with exactly three ';'-separated parts selects the
 					// local server as the source. Any other shape keeps the web site.
 					if (m_strAutoDownloadFrom.Split(';').Length == 3)
-						dsDownload = downloadSource.localServer;
+						dsDownload = downloadSource.LocalServer;
 
 					System.Diagnostics.Trace.WriteLine(Translator.TM("|Preparing files downloading|"), "Information");
 				}
@@ -310,7 +310,7 @@ namespace talneNex
 				{
 					m_rbGalvatecWebSite.Checked = true;
 				}
-				else if(dsDownload == downloadSource.localServer)
+				else if(dsDownload == downloadSource.LocalServer)
 				{
 					m_rbLocalServer.Checked = true;
 				}

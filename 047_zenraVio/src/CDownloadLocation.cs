@@ -246,7 +246,7 @@ namespace zenraVio
         {
             m_Version = version;
             //Take dynamically the version because this info could be found on WebService
-            if (eDownloadSource == downloadSource.Galvatec && CDownloadLocationManager.IsInternetAvailable)
+            if (eDownloadSource == downloadSource.hsbWebSite && CDownloadLocationManager.IsInternetAvailable)
             {
                 m_Version = ValidationService.Instance.GetProductVersionFromDownLocation(m_strDirectoryPath, ProductManager.Instance.ProductVersionFileName);
                 m_strDisplayName = "(build " + m_Version.FullVersion +")";

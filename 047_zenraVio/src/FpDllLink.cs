@@ -15,6 +15,7 @@ using zenraVio.galvatecRegistry;
 using zenraVio.Hardware;
 using zenraVio.Licensing;
 using zenraVio.OldFiles;
+using lordaLio.galvatecFPWrapper;
 
 namespace zenraVio
 {
@@ -636,7 +637,7 @@ namespace zenraVio
                 // length comes from the native call and must not exceed the 256-byte buffer.
                 if (iLen.Length == 1)
                 {
-                    strValue = Encoding.ASCII.GetString(cValue, 0, iLen[0]);
+                    strValue = System.Text.Encoding.ASCII.GetString(cValue, 0, iLen[0]);
                 }
 
                 return strValue;

@@ -250,7 +250,7 @@ namespace zenraVio
 		public static string ModulesKeyName								{ get {return "Modules";} }
 		
 		public static string GarviNixKeyName								{ get {return "GALVATEC-CAD";} }
-		public static string RequirementKeyName							{ get {return Applications.CDownloadLocationManager.Instance.RequirementDirectoryName;} }
+		public static string RequirementKeyName							{ get {return CDownloadLocationManager.Instance.RequirementDirectoryName;} }
 		
 		public static string CustomerFiles								{ get {return "Customer Files";} }
 		
@@ -3704,7 +3704,7 @@ namespace zenraVio
             }
 
             RegistryKey regHive = null;
-            if (regGroup == RegistryGroup.CurUser)
+            if (regGroup == RegistryGroup.CurrentUser)
             {
                 regHive = Registry.CurrentUser;
             }

@@ -228,7 +228,7 @@ namespace zenraVio
         public static StreamReader GetStreamReaderWithDefEncoding(string strPath)
         {
             // Encoding.Default on .NET 8 is UTF-8, not the system ANSI code page.
-            return new StreamReader(strPath, Encoding.Default);
+            return new StreamReader(strPath, System.Text.Encoding.Default);
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace zenraVio
         /// <returns>La instancia del StreamReader creado.</returns>
         public static StreamReader GetStreamReaderWithDefEncoding(Stream sr)
         {
-            return new StreamReader(sr, Encoding.Default);
+            return new StreamReader(sr, System.Text.Encoding.Default);
         }
 
         /// <summary>
@@ -249,7 +249,7 @@ namespace zenraVio
         /// <returns>La instancia del StreamWriter creado.</returns>
         public static StreamWriter GetStreamWriterWithDefEncoding(string strPath, bool bAppend)
         {
-            return new StreamWriter(strPath, bAppend, Encoding.Default);
+            return new StreamWriter(strPath, bAppend, System.Text.Encoding.Default);
         }
 
         /// <summary>

@@ -539,7 +539,7 @@ namespace norraNia
 					return "";
 				if(this.DownLocSelected == null)
 					return this.m_prSelected.Name;
-                if (this.DownLocSelected.SoftVersionType == softVersionType.Default)
+                if (this.DownLocSelected.SoftVersionType == softVersionType.Release)
 					return this.m_prSelected.Name;
 				return this.m_prSelected.Name + "_" + DownLocSelected.SoftVersionType.ToString();
 			}
@@ -553,7 +553,7 @@ namespace norraNia
 					return "";
 				if(this.DownLocSelected == null)
 					return this.m_prSelected.DisplayName;
-                if (this.DownLocSelected.SoftVersionType == softVersionType.Default)
+                if (this.DownLocSelected.SoftVersionType == softVersionType.Release)
 					return this.m_prSelected.DisplayName;
 				return this.m_prSelected.DisplayName + "_" + this.DownLocSelected.SoftVersionType.ToString();
 			}
@@ -567,7 +567,7 @@ namespace norraNia
 					return "";
 				if(this.DownLocSelected == null)
 					return this.m_prSelected.DisplayName;
-                if (this.DownLocSelected.SoftVersionType == softVersionType.Default)
+                if (this.DownLocSelected.SoftVersionType == softVersionType.Release)
 					return this.m_prSelected.DisplayName;
 
                 return this.m_prSelected.DisplayName + "_" + CDownloadLocation.GetDispayNameBySoftVersionType(this.DownLocSelected.SoftVersionType);
@@ -1203,7 +1203,7 @@ namespace norraNia
 			Hashtable htAllowedModules = new Hashtable();
 			try
 			{
-                ArrayList lstModuleNames = FpDllLink.GetAllowedModules(this.Fingerprint, ref strMsgFromLib);
+                ArrayList lstModuleNames = FpDllLink.GetAllowedModules(this.Fingerprint, out strMsgFromLib);
                 if (lstModuleNames == null || lstModuleNames.Count == 0)
                 {
                     return htAllowedModules;
@@ -1511,7 +1511,7 @@ namespace norraNia
                 }
                 if (bDownloadLicenseFile)
                 {
-                    if (Instance.DownLocSelected.DownloadSource == downloadSource.DownloadWithWSUserFPWebSite)
+                    if (Instance.DownLocSelected.DownloadSource == downloadSource.hsbWebSite)
                     {
                         if (!Instance.DownloadAndInstallAdditionalZipFileForProductFromWeb(CDownloadLocationManager.Instance.LangDirectoryName, CDownloadLocationManager.Instance.LangDirectoryName, true))
                         {
@@ -1519,7 +1519,7 @@ namespace norraNia
                             return "";
                         }
                     }
-                    else if (Instance.DownLocSelected.DownloadSource == downloadSource.ZipFilesInLocalServer)
+                    else if (Instance.DownLocSelected.DownloadSource == downloadSource.LocalServer)
                     {
                         Instance.InstallAdditionalZipFileForProductFromLocalServer(CDownloadLocationManager.Instance.LangDirectoryName, CDownloadLocationManager.Instance.LangDirectoryName);
                     }
@@ -2184,7 +2184,7 @@ namespace norraNia
                                                               diDownLocDir.Name,
                                                               strDisplayNameTemp,
                                                               CDownloadLocationManager.Instance.GetSoftVersionTypeFromName(diDownLocDir.Name),
-                                                              downloadSource.CreatedInThePC,
+                                                              downloadSource.LocalFiles,
                                                               prod, dtLastWritten);
                 htRet.Add(newDl.Name, newDl);
             }//end foreach

@@ -500,12 +500,12 @@ namespace zenraVio.Applications
 
     public static string RequireNewCPSVInstallPath(CPSubVersion cpsv)
     {
-      Microsoft.Win32.OpenFolderDialog dlg = new Microsoft.Win32.OpenFolderDialog();
+      System.Windows.Forms.FolderBrowserDialog dlg = new System.Windows.Forms.FolderBrowserDialog();
       string strTitle = Translator.TM("|Select carefully the root folder of| ") + cpsv.PropietaryProductName + " " + cpsv.DownLocDsiplayName + Translator.TM(" |in your computer.|");
-      dlg.Title = strTitle;
+      dlg.Description = strTitle;
       dlg.ShowDialog();
 
-      string strPath = dlg.FolderName;
+      string strPath = dlg.SelectedPath;
       if (!Directory.Exists(strPath))
       {
         string strMsg = Translator.TM("|The product version directory selected is not valid.|\n\n");

@@ -1170,7 +1170,7 @@ namespace zenraVio.Applications
 
                 // ALL accepts every module. Any other filter value not tested below also lets
                 // every module through.
-                if (companyDirFilter == CompanyDirectoryFilter.ALL)
+                if (companyDirFilter == CompanyDirectoryFilter.NONE)
                 {
                     dicFilteredModules.Add(moduleCurrent.ModuleId, moduleCurrent);
                     continue;

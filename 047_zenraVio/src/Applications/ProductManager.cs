@@ -2699,7 +2699,7 @@ namespace zenraVio.Applications
             // removed after it has been copied.
             Utilities.CopyDirectory(oldUpdaterDirInfo, newUpdaterDirInfo);
 
-            if (updaterPathFixMode == UpdaterPathFixMode.RemoveOldUpdaterFolder)
+            if (updaterPathFixMode == UpdaterPathFixMode.DeleteOldUpdaterFolder)
             {
                 if (oldUpdaterDirInfo.Exists)
                 {

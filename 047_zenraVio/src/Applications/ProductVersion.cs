@@ -486,7 +486,7 @@ namespace zenraVio.Applications
             }
 
             // upgradeVersion
-            if (vt == versionType.MAJOR)
+            if (vt == versionType.Version)
             {
                 // A major bump resets the lower parts, so 3.4.12 becomes 4.0.0.
                 pv.Version += 1;

@@ -752,7 +752,7 @@ namespace zenraVio.Files
 		private string m_strFileHttpPath = "";
 		private DateTime m_dtFileLastWrite = Convert.ToDateTime(null);
 		private long m_lFileSizeInBytes = 0;
-		private FreeFileType m_FreeFileType = null;
+		private FreeFileType m_FreeFileType;
 		#endregion
 		#region Properties
 		public Product ProductAssociated

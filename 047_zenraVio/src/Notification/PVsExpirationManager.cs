@@ -380,7 +380,7 @@ namespace zenraVio.Notification
                 // checks stay silent when nothing is found.
                 if (pvses.IsForcedToCheckExpirationInAnyCase())
                 {
-                    if (pvses.MessageDisplayTypeAssociated == MessageDisplayType.BubbleMessage)
+                    if (pvses.MessageDisplayTypeAssociated == MessageDisplayType.Bubble)
                     {
                         NotifyNoCPSubVersionsExpiredByBubbleMessage(notifyIcon);
                     }
@@ -424,7 +424,7 @@ namespace zenraVio.Notification
                     {
                         continue;
                     }
-                    if (pvses.MessageDisplayTypeAssociated == MessageDisplayType.BubbleMessage)
+                    if (pvses.MessageDisplayTypeAssociated == MessageDisplayType.Bubble)
                     {
                         NotifyCPSubVersionExpiredByBubbleMessage(cp, cpsv, notifyIcon);
                     }

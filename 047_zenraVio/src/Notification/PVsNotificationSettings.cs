@@ -55,7 +55,7 @@ namespace zenraVio.Notification
         {
             if (m_PVsUpdatingSettings != null)
             {
-                if (m_PVsUpdatingSettings.MessageDisplayTypeAssociated == MessageDisplayType.ShowDialogAtTrayIconNotification)
+                if (m_PVsUpdatingSettings.MessageDisplayTypeAssociated == MessageDisplayType.Bubble)
                 {
                     return true;
                 }
@@ -63,7 +63,7 @@ namespace zenraVio.Notification
 
             if (m_PVsExpirationSettings != null)
             {
-                if (m_PVsExpirationSettings.MessageDisplayTypeAssociated == MessageDisplayType.ShowDialogAtTrayIconNotification)
+                if (m_PVsExpirationSettings.MessageDisplayTypeAssociated == MessageDisplayType.Bubble)
                 {
                     return true;
                 }

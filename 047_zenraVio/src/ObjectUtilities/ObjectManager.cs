@@ -107,7 +107,7 @@ namespace zenraVio.ObjectUtilities
         {
             AssemblyName asmName = new AssemblyName();
             asmName.Name = "MyAssembly";
-            asmName.Version = new Version("1.0.0.0");
+            asmName.Version = new System.Version("1.0.0.0");
             AppDomain domain = Thread.GetDomain();
             // Each call defines a new assembly with AssemblyBuilderAccess.Run, which can be
             // neither saved nor unloaded. Repeated calls therefore add assemblies to the process.
@@ -153,7 +153,7 @@ namespace zenraVio.ObjectUtilities
                 FieldBuilder fieldBuilder = tb.DefineField("m_" + dataColumn.ColumnName, dataColumn.DataType, FieldAttributes.Private);
                 vFieldBuilder.Add(fieldBuilder);
                 
-                currentPropertyBuilder = tb.DefineProperty(dataColumn.ColumnName,PropertyAttributes.None,dataColumn.DataType,null);
+                currentPropertyBuilder = tb.DefineProperty(dataColumn.ColumnName,System.Reflection.PropertyAttributes.None,dataColumn.DataType,null);
 
                 // SpecialName and HideBySig are the attributes that the C# compiler gives to
                 // property accessors.

@@ -547,8 +547,21 @@ namespace zenraVio.Packing
                     return false;
                 }
 
-                // The final true overwrites files already present in the destination.
-                ZipFile.ExtractToDirectory(fiInstallationZipFile.FullName, strDestinationDirectoryPath, true);
+                // Entry by entry, so files already present in the destination are overwritten.
+                using (ZipArchive archive = ZipFile.OpenRead(fiInstallationZipFile.FullName))
+                {
+                    foreach (ZipArchiveEntry entry in archive.Entries)
+                    {
+                        string strEntryPath = Path.GetFullPath(Path.Combine(strDestinationDirectoryPath, entry.FullName));
+                        if (entry.FullName.EndsWith("/") || entry.FullName.EndsWith("\\"))
+                        {
+                            Directory.CreateDirectory(strEntryPath);
+                            continue;
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(strEntryPath));
+                        entry.ExtractToFile(strEntryPath, true);
+                    }
+                }
                 return true;
             }
 

@@ -436,7 +436,7 @@ namespace zenraVio.Serialization
             string strConfigurationLogJson = "";
             try
             {
-                strConfigurationLogJson = Encoding.UTF8.GetString(arBytesOfJson);
+                strConfigurationLogJson = System.Text.Encoding.UTF8.GetString(arBytesOfJson);
             }
             catch(Exception ex)
             {

@@ -266,7 +266,7 @@ namespace zenraVio.Updating
 				strReturnMsg=Translator.TM("|There is no Download Location information.|");
 				return "";
 			}
-			if(m_CDownloadLocation.SoftVersionType==SoftVersionType.Unknown)
+			if(m_CDownloadLocation.SoftVersionType==softVersionType.Unknown)
 			{
 				strReturnMsg=Translator.TM("|The Software Version Type is Unknown.|");
 				return "";

@@ -160,7 +160,7 @@ namespace zenraVio.Updating
         {
             get
             {
-                downloadSource dsource = downloadSource.galvatecWebSite;
+                downloadSource dsource = downloadSource.hsbWebSite;
                 string strGotDS = GalvatecIO.GetKeyValueFromProductPreferences(zenraVio.Applications.ProductManager.Instance.TalneNexProductName, "DOWNLOAD_SOURCE");
                 if (strGotDS.Length > 0)
                 {
