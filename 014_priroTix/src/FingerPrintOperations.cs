@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using meldaVex.Hardware;
+using zenraVio.Hardware;
 using lordaLio.galvatecFPWrapper;
 
 
