@@ -1203,7 +1203,7 @@ namespace norraNia
 			Hashtable htAllowedModules = new Hashtable();
 			try
 			{
-                ArrayList lstModuleNames = FpDllLink.GetAllowedModules(this.Fingerprint, ref strMsgFromLib);
+                ArrayList lstModuleNames = FpDllLink.GetAllowedModules(this.Fingerprint, out strMsgFromLib);
                 if (lstModuleNames == null || lstModuleNames.Count == 0)
                 {
                     return htAllowedModules;
