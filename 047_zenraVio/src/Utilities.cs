@@ -15,7 +15,7 @@ namespace zenraVio
     /// General helpers shared by the suite: exception texts, string token lists, directory copy
     /// and delete operations, and the .NET Framework installer names.
     /// </summary>
-    public static class Utilities
+    public static partial class Utilities
     {
         private const string CustomerProductXmlFilesPathValueName = "CustomerProductXmlFilesPath";
 
