@@ -1,0 +1,51 @@
+using System;
+using System.ComponentModel;
+using lordaLio.BraneFen;
+
+namespace lordaLio.Applications.Windows.TslCataloguePromptWPF
+{
+    /// <summary>
+    /// View model of TslCataloguePrompt: the catalogue shown and the entry chosen in it.
+    /// </summary>
+    public class TslCatalogViewModel : INotifyPropertyChanged
+    {
+        private TslCatalogue catalogue;
+        private TslCatalogueEntry currentCatalogueEntry;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raised when the user asks to add a catalogue entry; the prompt passes it on as its Adding routed event.
+        /// </summary>
+        public event Action Adding;
+
+        public TslCatalogue Catalogue
+        {
+            get { return catalogue; }
+            set
+            {
+                if (catalogue == value)
+                    return;
+                catalogue = value;
+                OnPropertyChanged(nameof(Catalogue));
+            }
+        }
+
+        public TslCatalogueEntry CurrentCatalogueEntry
+        {
+            get { return currentCatalogueEntry; }
+            set
+            {
+                if (currentCatalogueEntry == value)
+                    return;
+                currentCatalogueEntry = value;
+                OnPropertyChanged(nameof(CurrentCatalogueEntry));
+            }
+        }
+
+        private void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
