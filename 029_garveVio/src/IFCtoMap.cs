@@ -194,7 +194,7 @@ namespace garveVio
 
                 String path = Path.GetDirectoryName(_ifcfilename) +"\\" + ifcfilename + ".hmlx";
 
-                _hsbproject.ExportModelMap().WriteToFile(path, FormatterEngineType.FormatterEgfBinary);
+                _hsbproject.ExportModelX().WriteToFile(path, FormatterEngineType.FormatterEgfBinary);
             }
             catch (Exception e)
             {

@@ -1,6 +1,6 @@
 using garveVio;
-using lordaLio.Cad.Model;
-using lordaLio.Cad.Model.ModelMap;
+using lordaLio.BraneFen;
+using lordaLio.BraneFen.ModelMap;
 using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
@@ -367,7 +367,7 @@ namespace garviNix.telbeNixTranslator
             HsbMap map = null;
             try
             {
-                map = _hsbproject.ExportModelMap();
+                map = _hsbproject.ExportModelX();
             }
             catch (Exception ex)
             {

@@ -1,5 +1,5 @@
 using lordaLio.Applications.Windows.TslCataloguePromptWPF;
-using lordaLio.Cad.Model;
+using lordaLio.BraneFen;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using lordaLio.Applications.Windows.TslCataloguePromptWPF;
-using lordaLio.Cad.Model;
-using lordaLio.Utilities.Windows;
+using lordaLio.BraneFen;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -168,6 +168,6 @@ namespace garviNix.telbeNix
         public TruckLoadLayoutBody LoadBody { get; set; }
         public TruckLoadSpace LoadSpace { get; set; }
         public TruckLoadSpaceStackItem LoadPackage { get; set; }
-        public lordaLio.Cad.Model.Entity Entity { get; set; }
+        public lordaLio.BraneFen.Entity Entity { get; set; }
     }
 }

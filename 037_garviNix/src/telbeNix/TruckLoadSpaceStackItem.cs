@@ -3,7 +3,7 @@ using System.Dynamic;
 using System.Linq;
 using garviNix.Packaging;
 using garviNix.Runtime;
-using lordaLio.Cad.Model;
+using lordaLio.BraneFen;
 using lordaLio.Geometry;
 using lordaLio.Utility;
 using MongoDB.Bson;

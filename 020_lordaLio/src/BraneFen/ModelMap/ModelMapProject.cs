@@ -98,6 +98,9 @@ namespace lordaLio.BraneFen.ModelMap
                         this.NumberToElementLookup[element.Number] = element;
                     }
                 }
+
+                if (entityContainer != null)
+                    AddEntity(entityContainer);
             }
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using lordaLio.Cad.Geometry;
-using lordaLio.Cad.Model;
+using lordaLio.BraneFen;
 using garviNix;
 using RestSharp;
 using RestSharpEx;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using lordaLio.Cad.Model;
+using lordaLio.BraneFen;
 using telbeNixRequests;
 using garviNix.telbeNixTranslator;
 using RestSharpEx;
@@ -195,7 +195,7 @@ namespace garviNix.IO.telbeNix
         /// </summary>
         bool CreateThumbnail(ShareProject telbeNixProject)
         {
-            var exeShareDirectory = Path.Combine(lordaLio.Cad.Model.GarviNix.InstallPath, "telbeNix");
+            var exeShareDirectory = Path.Combine(lordaLio.BraneFen.GarviNix.InstallPath, "telbeNix");
             if (string.IsNullOrEmpty(exeShareDirectory))
                 return false;
 
