@@ -1,0 +1,189 @@
+using System.IO;
+using System.Linq;
+using lordaLio.BraneFen;
+using lordaLio.BraneFen.Dxx;
+using lordaLio.BraneFen.ModelMap;
+using lordaLio.Collections;
+using lordaLio.Formatters;
+using lordaLio.Geometry;
+using Xunit;
+
+namespace Galvatec.Tests
+{
+    public class ModelTests
+    {
+        // A 3 m wall "W1" with a bottom plate and two studs; beams run along world X (plates) or Z (studs).
+        static Project NewProject()
+        {
+            var project = new Project();
+            var wall = new ElementWallStickFrame("EXAMPLE", new Point3d(0, 0, 0), new Point3d(3000, 0, 0), 2400,
+                WallJustificationType.Left, project.ProjectInfo) { Number = "W1" };
+            project.AddEntity(wall);
+            wall.AddEntity(NewBeam("Plate", new Point3d(1500, 0, 22.5), Vector3d.WorldX, 3000));
+            wall.AddEntity(NewBeam("Stud", new Point3d(22.5, 0, 1200), Vector3d.WorldZ, 2310));
+            wall.AddEntity(NewBeam("Stud", new Point3d(2977.5, 0, 1200), Vector3d.WorldZ, 2310));
+            return project;
+        }
+
+        static Beam NewBeam(string name, Point3d centre, Vector3d vecX, double length)
+        {
+            return new Beam(centre, vecX, Vector3d.WorldY, vecX.CrossProduct(Vector3d.WorldY), length, 90, 45) { Name = name };
+        }
+
+        // A 1 m beam along world X, 90 wide (Y) and 45 high (Z), centred on the origin.
+        static Beam NewToolBeam()
+        {
+            return new Beam(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ, 1000, 90, 45);
+        }
+
+        [Fact]
+        public void ModelMapRoundTripThroughAFileKeepsElementAndBeams()
+        {
+            string file = Path.Combine(TestFolder.Make(), "model.dxx");
+            NewProject().ExportModelX().WriteToFile(file, FormatterEngineType.Dxx);
+
+            var loaded = new ModelMapProject();
+            loaded.Load(file, FormatterEngineType.Dxx);
+
+            var wall = Assert.Single(loaded.GetEntities<Element>());
+            Assert.Equal("W1", wall.Number);
+            Assert.Equal(new[] { "Plate", "Stud", "Stud" }, loaded.GetEntities<Beam>().Select(b => b.Name).OrderBy(n => n));
+            Assert.All(loaded.GetEntities<Beam>(), b => Assert.Same(wall, b.GetElement()));
+            Assert.Equal("Plate 90x45x3000", loaded.GetEntities<Beam>().First(b => b.Name == "Plate").Format("@(Name) @(Width)x@(Height)x@(Length)"));
+        }
+
+        [Fact]
+        public void DxxProjectLoadsTheGroupFilesOfAFolder()
+        {
+            string folder = TestFolder.Make();
+            var extData = new HsbMap("EXTDATA");
+            extData.SetAddHandle("HANDLE", "1A");
+            extData.Add("ORG", new Point3d(500, 0, 0));
+            extData.Add("XAS", Vector3d.WorldX);
+            extData.Add("YAS", Vector3d.WorldY);
+            extData.Add("ZAS", Vector3d.WorldZ);
+            extData.Add("L", 1000.0);
+            extData.Add("B", 90.0);
+            extData.Add("H", 45.0);
+            extData.Add("NAME", "Rafter");
+            var solid = new HsbMap("SOLID") { extData, new HsbMap("TOOLS") };
+            new HsbMap { solid }.WriteToFile(Path.Combine(folder, "Level_1.dxi"), FormatterEngineType.JSON);
+
+            var project = new DxxProject(folder);
+
+            var beam = Assert.Single(project.GetEntities<Beam>());
+            Assert.Equal("Rafter", beam.Name);
+            Assert.Equal(1000, beam.Length, 3);
+            Assert.Contains(project.Groups, g => g.Name == @"Level\1" && g.GetEntities<Beam>().Contains(beam));
+        }
+
+        [Fact]
+        public void EntityQueryMatchesOwnAndElementFields()
+        {
+            var beams = NewProject().GetEntities<Beam>().ToList();
+
+            var query = new EntityQuery<Beam>();
+            query.Criteria["Name"] = "st*";
+            query.Criteria["Element.Number"] = "W1";
+            Assert.Equal(2, query.Query(beams).Count());
+
+            var anyQuery = new EntityQuery<Beam> { QueryType = EntityQueryType.List, LogicOperation = QueryLogic.Any };
+            anyQuery.ParseAddQueryEntry("Length", ComparisonType.GT, "2500");
+            anyQuery.ParseAddQueryEntry("IsLoose", ComparisonType.EQ, "true");
+            Assert.Equal("Plate", Assert.Single(anyQuery.Query(beams)).Name);
+        }
+
+        [Fact]
+        public void ElementZonesTakeTheirVariablesFromTheEmbeddedZoneTypes()
+        {
+            Assert.True(new ElementZone("SHEET", 12).HasVar("MATERIAL"));
+            Assert.False(new ElementZone("NOSUCHZONE", 12).HasVar("MATERIAL"));
+        }
+
+        [Fact]
+        public void TslCatalogueAndAliasSetsAreReadBackFromTheCompanyFolder()
+        {
+            string company = TestFolder.Make();
+            GarviNix.CompanyPath = company;
+
+            var catalogue = TslCatalogue.CreateCatalogue("Stair", null);
+            var entry = catalogue.NewCatalogueEntry();
+            entry.Name = "Steep";
+            entry.Properties.AddWithValue(0, "Rise", 190.0);
+            catalogue.Entries.Add(entry);
+            catalogue.Save();
+            var reread = TslCatalogue.LoadCatalogue("Stair");
+            Assert.Equal(190.0, (double)reread.Entries["Steep"].GetDoubleProperty(0).Value);
+
+            var aliases = AliasSet.Add("Beam");
+            aliases.Aliases.Add(new Alias { Expression = "45*", Text = "Batten" });
+            aliases.Save();
+            // A set found only in the company folder is moved into the Aliases folder when read.
+            File.Move(aliases.AliasSetSource, Path.Combine(company, "BeamAliases.dat"));
+            Assert.Equal("Batten", new AliasSet("Beam").Match(45.5));
+            Assert.True(File.Exists(Path.Combine(company, "Aliases", "BeamAliases.dat")));
+            Assert.False(File.Exists(Path.Combine(company, "BeamAliases.dat")));
+        }
+
+        // Tool classification, one tool per naming of the quader sides in the Analysed* files.
+
+        [Fact]
+        public void EndCutLiesOnTheTopFaceNotOnAnEnd()
+        {
+            var beam = NewToolBeam();
+            var cut = new AnalysedCut(beam, new Point3d(500, 0, 0), Vector3d.WorldX);
+            Assert.Equal(Vector3d.WorldZ, cut.ToolSide);
+        }
+
+        [Fact]
+        public void DrillThroughTheWidthIsDrilledFromTheFrontFace()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedDrill(new HsbMap("AnalysedDrill")
+            {
+                { "dDiameter", 20.0 }, { "ptStart", new Point3d(100, -50, 0) }, { "ptEnd", new Point3d(100, 50, 0) },
+                { "bZPFree", 1 }, { "bZNFree", 1 }, { "bUseThisDirection", 0 }
+            }));
+            var drill = (AnalysedDrill)beam.AnalysedTools.Last();
+            Assert.Equal(AnalysedDrillType.Perpendicular, drill.SubType);
+            Assert.Equal(-Vector3d.WorldY, drill.ToolSide);
+        }
+
+        [Fact]
+        public void ChamferOnTheUpperFrontEdgeLiesOnTheFrontFace()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedChamfer(new HsbMap("AnalysedChamfer")
+            {
+                { "pt1", new Point3d(-500, -45, 22.5) }, { "pt2", new Point3d(500, -45, 22.5) }, { "vecEdge1", new Vector3d(0, -1, 1) }
+            }));
+            Assert.Equal(-Vector3d.WorldY, ((AnalysedChamfer)beam.AnalysedTools.Last()).ToolSide);
+        }
+
+        [Fact]
+        public void HalfCutFromAboveLiesOnTheTopFace()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedHalfCut(new HsbMap("AnalysedHalfCut")
+            {
+                { "ptOrg", new Point3d(0, 0, 22.5) }, { "vecY", Vector3d.WorldY }, { "vecZ", Vector3d.WorldZ },
+                { "isCentered", 0 }, { "isInfinite", 0 }, { "dX", 100.0 }
+            }));
+            Assert.Equal(Vector3d.WorldZ, ((AnalysedHalfCut)beam.AnalysedTools.Last()).ToolSide);
+        }
+
+        [Fact]
+        public void DoubleCutAtTheEndIsNeverClassifiedOnAnEndFace()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedDoubleCut(new HsbMap("AnalysedDoubleCut")
+            {
+                { "ptOrg", new Point3d(450, 0, 0) }, { "vecN1", new Vector3d(1, 0, 1) }, { "vecN2", new Vector3d(1, 0, -1) },
+                { "bHasSegOnLine", 0 }
+            }));
+            var doubleCut = (AnalysedDoubleCut)beam.AnalysedTools.Last();
+            Assert.NotEqual(AnalysedDoubleCutType.None, doubleCut.SubType);
+            Assert.Equal(0, doubleCut.ToolSide.DotProduct(Vector3d.WorldX), 6);
+        }
+    }
+}
