@@ -69,7 +69,7 @@ namespace syveZo
             }
             // Fingerprints are renamed to the ToProd form only while the application initializes.
             // The finally block renames them back to ToExe even if Initialize throws.
-            LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.ToProd);
+            LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.Rename);
             try
             {
                 lordaLio.galvatecApplication app = new lordaLio.galvatecApplication();
@@ -78,7 +78,7 @@ namespace syveZo
             }
             finally
             {
-                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.ToExe);
+                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.Reset);
             }
         }
 

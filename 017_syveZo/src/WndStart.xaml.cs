@@ -48,12 +48,12 @@ namespace syveZo
                     Translator.TM(H_Loc: "|In order to get the premium version, click on the ‘Manage License’ button.|");
             string strInfo2 = Translator.TM(H_Loc: "|In the License Registrator you can press F1 to get access to the online help to manage your license.|");
 
-            if (licenseStatus == LicenseStatus.LicenseOk)
+            if (licenseStatus == LicenseStatus.Authorized)
             {
                 strMsg += "\n\n" + Translator.TM(H_Loc:
                     "|You can click the 'Manage License' button to check your license.|");
             }
-            else if (licenseStatus == LicenseStatus.Free)
+            else if (licenseStatus == LicenseStatus.NotAuthorized)
             {
                 strMsg += "\n\n" + strInfo1;
             }
@@ -64,7 +64,7 @@ namespace syveZo
                     Translator.TM(H_Loc: "|In the License Registrator dialog, click the 'Autorenew current license' button.|") + "\n\n" +
                     Translator.TM(H_Loc: "|When your license is renewed, you can use the product with the features that you have acquired.|");
             }
-            else if (licenseStatus == LicenseStatus.Unknown || licenseStatus == LicenseStatus.NotInitialized)
+            else if (licenseStatus == LicenseStatus.Unknown || licenseStatus == LicenseStatus.Unknown)
             {
                 strMsg += "\n\n" + strInfo1;
             }

@@ -263,7 +263,7 @@ namespace syveZo
             try
             {
                 // Removing client name for creating the fingerprint
-                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.DirNamesRemovedFileNameRemoved);
+                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.Rename);
 
                 string strVersionFingerPrintFileFullName = "";
                 // Version FingerPrint File Path
@@ -296,7 +296,7 @@ namespace syveZo
             finally
             {
                 // Return the Fingerprint Folder and file name
-                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.FolfersAndFilesNamesRestored);
+                LicenseRegistrationManager.Instance.ModifyFingerprintNamesInParentFolderIfAppRunFromUpdaterFolder(FingerprintRenamedMode.Reset);
             }
 
             // Check Result
@@ -851,7 +851,7 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
             // expired, then active. A trial licence is reported as Trial even when its days have
             // run out.
             if (iLicenseId < 1)
-                return LicenseStatus.NewLicense;
+                return LicenseStatus.NotAuthorized;
 
             if (LicensesManager.Instance.IsUsingTrialLicense(iLicenseId, false))
                 return LicenseStatus.Trial;
@@ -860,7 +860,7 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
                 return LicenseStatus.Expired;
 
             else // License Licensed
-                return LicenseStatus.Active;
+                return LicenseStatus.Authorized;
         }
 
         public void CheckInternetConnectionAndExitAppIfThereIsNoConnection(bool bShowMessageIfNoInternetConnection)

@@ -10,7 +10,7 @@ namespace syleLio {
 
     private static void TriggerAlroLix(string[] arStrArgs) {
       string strProductName = "";
-      NotificationOption notificationOption = NotificationOption.CheckEnabledForAllProducts;
+      NotificationOption notificationOption = NotificationOption.All;
 
       if (arStrArgs != null) {
         // First argument is the product name; second, if given, must be a NotificationOption name,
@@ -20,7 +20,7 @@ namespace syleLio {
           try
           { notificationOption = (NotificationOption)Enum.Parse(typeof(NotificationOption), arStrArgs[1]); }
           catch (Exception)
-          { notificationOption = NotificationOption.CheckEnabledForAllProducts; }
+          { notificationOption = NotificationOption.All; }
         }
       }
 

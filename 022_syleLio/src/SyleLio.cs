@@ -97,8 +97,8 @@ namespace syleLio {
       System.Collections.Generic.List<string> products = new System.Collections.Generic.List<string>();
       // An empty product list is passed to both checks; both are enabled, with a 30 value in each,
       // as the product-specific path uses too.
-      zenraVio.Notification.PVsUpdatingSettings pvus = new zenraVio.Notification.PVsUpdatingSettings(true, 30, true, products, MessageDisplayType.AlertBox, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
-      zenraVio.Notification.PVsExpirationSettings pves = new zenraVio.Notification.PVsExpirationSettings(true, true, 30, 1, true, products, MessageDisplayType.BalloonTip, PVsSettings.DefaultMilisecondsToDisplayNotfication);
+      zenraVio.Notification.PVsUpdatingSettings pvus = new zenraVio.Notification.PVsUpdatingSettings(true, 30, true, products, MessageDisplayType.UpdateNotification, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
+      zenraVio.Notification.PVsExpirationSettings pves = new zenraVio.Notification.PVsExpirationSettings(true, true, 30, 1, true, products, MessageDisplayType.Bubble, PVsSettings.DefaultMilisecondsToDisplayNotfication);
       zenraVio.Notification.PVsNotificationSettings pvns = new zenraVio.Notification.PVsNotificationSettings(pvus, pves);
       return TriggerAlroLix(pvns, ref strReturnMsg);
     }
@@ -113,19 +113,19 @@ namespace syleLio {
       PVsUpdatingSettings pvus = null;
       // Update checking is enabled only for the all-products option or the update-specific option;
       // otherwise it is built disabled but still sent.
-      if ((notificationOption == NotificationOption.CheckEnabledForAllProducts) 
-        || (notificationOption == NotificationOption.UseCheckEnabledForSpecificProduct))
-        pvus = new PVsUpdatingSettings(true, 30, true, products, MessageDisplayType.AlertBox, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
+      if ((notificationOption == NotificationOption.All) 
+        || (notificationOption == NotificationOption.Updating))
+        pvus = new PVsUpdatingSettings(true, 30, true, products, MessageDisplayType.UpdateNotification, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
       else
-        pvus = new PVsUpdatingSettings(false, 30, false, products, MessageDisplayType.AlertBox, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
+        pvus = new PVsUpdatingSettings(false, 30, false, products, MessageDisplayType.UpdateNotification, PVsSettings.DefaultMilisecondsToDisplayNotfication, PVsUpdatingSettings.DefaulTimeInSecondsToShowUpdateNotifications);
 
       PVsExpirationSettings pves = null;
       // Expiration checking mirrors the rule above, using the expiration-specific option instead.
-      if ((notificationOption == NotificationOption.CheckEnabledForAllProducts) 
-        || (notificationOption == NotificationOption.UseExpirationCheckEnabledForSpecificProduct))
-        pves = new PVsExpirationSettings(true, true, 30, 1, true, products, MessageDisplayType.ToastMessage, PVsSettings.DefaultMilisecondsToDisplayNotfication);
+      if ((notificationOption == NotificationOption.All) 
+        || (notificationOption == NotificationOption.Expiration))
+        pves = new PVsExpirationSettings(true, true, 30, 1, true, products, MessageDisplayType.Bubble, PVsSettings.DefaultMilisecondsToDisplayNotfication);
       else
-        pves = new PVsExpirationSettings(false, true, 30, 1, false, products, MessageDisplayType.ToastMessage, PVsSettings.DefaultMilisecondsToDisplayNotfication);
+        pves = new PVsExpirationSettings(false, true, 30, 1, false, products, MessageDisplayType.Bubble, PVsSettings.DefaultMilisecondsToDisplayNotfication);
 
       PVsNotificationSettings pvns = new PVsNotificationSettings(pvus, pves);
 
@@ -135,7 +135,7 @@ namespace syleLio {
     //Trigger galvatec Products Notifier with product specified
     public bool TriggerAlroLixForProduct(string strProductName) {
         // Defaults to enabling both update and expiration checks.
-        return TriggerAlroLixForProduct(strProductName, NotificationOption.CheckEnabledForAllProducts);
+        return TriggerAlroLixForProduct(strProductName, NotificationOption.All);
     }
 
     #endregion

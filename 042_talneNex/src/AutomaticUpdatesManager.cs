@@ -1319,7 +1319,7 @@ namespace talneNex
 
         // Updating Modified Date.
         azfi.ModifiedDate = dtUpDateServer;
-        azfi.ZipTypeAssociated = ZipType.NA;
+        azfi.ZipTypeAssociated = ZipType.Unknown;
         azfi.FileSizeInKB = dSizeInKB;
 
         // Getting the allowed modules for the zip file.

@@ -29,8 +29,8 @@ namespace talneNex
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		private InstallMode m_eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
-		private ProductInfoShowOption m_eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+		private InstallMode m_eInstallMode = InstallMode.DeleteFolders;
+		private ProductInfoShowOption m_eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 		private WndFingerPrintInfo m_wndFingerPrintInfo = null;
 
 		// this is the fingerprint associated to the current Product. 
@@ -111,7 +111,7 @@ namespace talneNex
 			}
 		}
 
-		ListToDownload m_eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+		ListToDownload m_eListToDownload = ListToDownload.kUpdateModules;
 		/// <summary>
 		/// These properties read the radio buttons at call time, not the m_e fields, so they
 		/// reflect edits made after Initialize.
@@ -204,11 +204,11 @@ namespace talneNex
             m_eListToDownload = TalneNexSettings.Instance.ListToDownloadAssociated;
 			// A stored value matching neither option leaves the designer default checked, which is
 			// updated files only.
-			if(m_eListToDownload == ListToDownload.eDisplayAllFiles)
+			if(m_eListToDownload == ListToDownload.kAllModules)
 			{
 				rbAllModules.Checked = true;
 			}
-			else if(m_eListToDownload == ListToDownload.eDisplayUpdatedFilesOnly)
+			else if(m_eListToDownload == ListToDownload.kUpdateModules)
 			{
                 rbUpdateModules.Checked = true;
             }
@@ -216,11 +216,11 @@ namespace talneNex
             m_eInstallMode = TalneNexSettings.Instance.InstallModeAssociated;
             // A stored value matching neither option leaves the designer default checked, which is
             // overwrite.
-            if (m_eInstallMode == InstallMode.eOverwriteFoldersWhenInstall)
+            if (m_eInstallMode == InstallMode.OverwriteFolders)
 			{
 			   rbuOverwriteFoldersWhenInstall.Checked = true;
 			}
-			else if (m_eInstallMode == InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall)
+			else if (m_eInstallMode == InstallMode.DeleteFolders)
             {
                rbuDelFoldersBeforeInstall.Checked = true;
             }
@@ -228,11 +228,11 @@ namespace talneNex
 			m_eProductInfoShowOption = TalneNexSettings.Instance.ProductInfoShowOptionAssociated;
 			// A stored value matching neither option leaves the designer default checked, which is
 			// show always.
-			if(m_eProductInfoShowOption == ProductInfoShowOption.eShowAllways)
+			if(m_eProductInfoShowOption == ProductInfoShowOption.ShowAllways)
 			{
 				rbuShowAllwaysProductInfo.Checked = true;
 			}
-			else if(m_eProductInfoShowOption == ProductInfoShowOption.eShowOnlyWhenNewInfoExists)
+			else if(m_eProductInfoShowOption == ProductInfoShowOption.ShowOnlyNewInfo)
 			{
 				rbuShowOnlyNewProductInfo.Checked = true;
 			}
@@ -1358,14 +1358,14 @@ namespace talneNex
 		/// </summary>
 		private ListToDownload GetListToDownload()
 		{
-			ListToDownload eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+			ListToDownload eListToDownload = ListToDownload.kUpdateModules;
 			if(rbAllModules.Checked)
 			{
-				eListToDownload = ListToDownload.eDisplayAllFiles;
+				eListToDownload = ListToDownload.kAllModules;
 			}
 			else if(rbUpdateModules.Checked)
 			{
-				eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+				eListToDownload = ListToDownload.kUpdateModules;
 			}
 			return eListToDownload;
 		}
@@ -1375,14 +1375,14 @@ namespace talneNex
 		/// </summary>
 		private InstallMode GetInstallMode()
 		{
-			InstallMode eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
+			InstallMode eInstallMode = InstallMode.DeleteFolders;
 			if(rbuOverwriteFoldersWhenInstall.Checked)
 			{
-				eInstallMode = InstallMode.eOverwriteFoldersWhenInstall;
+				eInstallMode = InstallMode.OverwriteFolders;
 			}
 			else if(rbuDelFoldersBeforeInstall.Checked)
 			{
-				eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
+				eInstallMode = InstallMode.DeleteFolders;
 			}
 			return eInstallMode;
 		}
@@ -1392,14 +1392,14 @@ namespace talneNex
 		/// </summary>
 		private ProductInfoShowOption GetProductInfoShowOption()
 		{
-			ProductInfoShowOption eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+			ProductInfoShowOption eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 			if(rbuShowAllwaysProductInfo.Checked)
 			{
-				eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+				eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 			}
 			else if(rbuShowOnlyNewProductInfo.Checked)
 			{
-				eProductInfoShowOption = ProductInfoShowOption.eShowOnlyWhenNewInfoExists;
+				eProductInfoShowOption = ProductInfoShowOption.ShowOnlyNewInfo;
 			}
 			return eProductInfoShowOption;
 		}

@@ -1131,7 +1131,7 @@ namespace talneNex
                 }
 
             }
-            else if (zipFile.ZipTypeAssociated == ZipType.CompanyLevelZip)
+            else if (zipFile.ZipTypeAssociated == ZipType.CompanyFile)
             {
                 strDestinyDirectoryPath = GalvatecIO.GetCompanyPath();
             }
@@ -1217,7 +1217,7 @@ namespace talneNex
                 return false;
             }
 
-            if (zipType == ZipType.NotDefined)
+            if (zipType == ZipType.Unknown)
             {
                 return false;
             }
@@ -1233,7 +1233,7 @@ namespace talneNex
             // The zip type value is cast directly to the folder enum. Both enums must keep the
             // same numeric values, and the folder name is the enum member's name.
             ZipTypeFolder eZipTypeFolder = (ZipTypeFolder)zipType;
-            if (eZipTypeFolder == ZipTypeFolder.NotDefined)
+            if (eZipTypeFolder == ZipTypeFolder.None)
             {
                 return false;
             }
@@ -1762,10 +1762,10 @@ namespace talneNex
                     continue;
                 }
 
-                ZipType eZipType = ZipType.RequirementZip;
+                ZipType eZipType = ZipType.Requirement_x86;
                 if (osPlatform == OSPlatform.x64)
                 {
-                    eZipType = ZipType.RequirementZip64;
+                    eZipType = ZipType.Requirement_x64;
                 }
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
                 ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", eZipType, arLongs[i], zft, false, strModuleName);
@@ -1828,7 +1828,7 @@ namespace talneNex
                 }
 
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
-	            ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.ImageZip, arLongs[i], zft, false, strModuleName);
+	            ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.Image, arLongs[i], zft, false, strModuleName);
 	            lstZipFiles.Add(zf);
             }
             return lstZipFiles;
@@ -1881,7 +1881,7 @@ namespace talneNex
                     continue;
                 }
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
-                ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.CustomizedSetupDllsZip, arDoubles[i], false, strModuleName);
+                ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.CustomizedSetupDlls, arDoubles[i], false, strModuleName);
                 zf.ZipFileTypeAssociated = zft;
                 lstZipFiles.Add(zf);
             }
@@ -1930,7 +1930,7 @@ namespace talneNex
                     return lstCustomerZipFiles;
                 }
 
-                ZipType zipType = ZipType.NotDefined;
+                ZipType zipType = ZipType.Unknown;
                 ZipFileType zft = null;
                 if (ZipFileType.ZipFileTypes != null)
                 {
@@ -1949,7 +1949,7 @@ namespace talneNex
                     }
 
                     zipType = ZipFileManager.GetZipFileType(cf.FileRefAssociated.FileTypeAssociated.Id);
-                    if (zipType == ZipType.NotDefined)
+                    if (zipType == ZipType.Unknown)
                     {
                         continue;
                     }
@@ -2178,7 +2178,7 @@ namespace talneNex
         public static string GetDestinyPathForZipFile_Helper(CustomerProduct cp, CPSubVersion cpsv, FileInfo fiZip, ref ZipType eZipType)
         {
             //1 Review if the directory of the zip into Installed Folder exists.
-            eZipType = ZipType.NotDefined;
+            eZipType = ZipType.Unknown;
             if (!fiZip.Exists)
             {
                 return "";
@@ -2226,18 +2226,18 @@ namespace talneNex
             //Review if it is a Company type zip file.
             if (ZipFileManager.IsCompanyZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.CompanyLevelZip;
+                eZipType = ZipType.CompanyFile;
                 return TalneNexSettings.Instance.CompanyDirectoryPath;
             }
             //Review if it is a Image type zip file.
             if (ZipFileManager.IsImageZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.ImageZip;
+                eZipType = ZipType.Image;
                 return "";
             }
             if (ZipFileManager.IsCustomizedSetupDllsZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.CustomizedSetupDllsZip;
+                eZipType = ZipType.CustomizedSetupDlls;
                 return "";
             }
 
@@ -2532,11 +2532,11 @@ namespace talneNex
         {
             //Creation of Ghost Process to Test and Check Updates that require to have the application that is being updated in (Update) state.
             Update update = null;
-            if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.Web)
+            if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.hsbWebSite)
             {
                 update = new WebUpdate();
             }
-            else if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.Local)
+            else if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.LocalServer)
             {
                 update = new LocalUpdate(TalneNexSettings.Instance.DownloadLocalServerPath);
             }
@@ -2735,7 +2735,7 @@ namespace talneNex
                 {
                     // The file is shown either always, or when it changed on the server at or
                     // after the last time it was shown.
-                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowEveryTime ||
+                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowAllways ||
                         cpsv.LastProductInfoShowDate <= DateManager.GetDateFromString(dr["LastModifyDate"].ToString(), false).ToLocalTime())
                     {
                         return true;
@@ -2746,7 +2746,7 @@ namespace talneNex
                 // language folder still overrides it.
                 if (dr["InternalPath"].ToString().ToUpper(CultureInfo.InvariantCulture) == strPathDownloadFileName)
                 {
-                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowEveryTime ||
+                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowAllways ||
                         cpsv.LastProductInfoShowDate <= DateManager.GetDateFromString(dr["LastModifyDate"].ToString(), false).ToLocalTime())
                     {
                         bPathFileSearchedExists = true;

@@ -274,7 +274,7 @@ namespace talneNex.Installation
             zfid.ShowStatusMsgDel(Translator.TM("|Installing| ") + fi.Name);
 
             bool bIsInstalled = true;
-            ZipType zipType = ZipType.Undefined;
+            ZipType zipType = ZipType.Unknown;
             string destinyPath = "";
 
             // Converting null gives DateTime.MinValue, and that is the value kept when there is no
@@ -304,7 +304,7 @@ namespace talneNex.Installation
                 //otherwise the installation could not find the files to replace if something goes wrong
                 Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                 ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
-                                                ZipFileTypeList.Undefined, ref strTempDirPathToPrepareDirsToBackup, false);
+                                                ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
                 destinyPath = zfid.CPSubVersionAssociated.InstallPath;
                 bIsInstalled = UnzipUpdaterZipFile(fi.FullName, zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
@@ -323,12 +323,12 @@ namespace talneNex.Installation
                     {
                         Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                         ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
-                                                        ZipFileTypeList.Undefined, ref strTempDirPathToPrepareDirsToBackup, false);
+                                                        ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
                         // The old module content is removed first only in complete-files mode, or
                         // for packages that must be fully replaced. Otherwise the unzip only
                         // overwrites files and leaves extra ones behind.
-                        if ((TalneNexSettings.Instance.InstallModeAssociated == InstallMode.CompleteFiles) ||
+                        if ((TalneNexSettings.Instance.InstallModeAssociated == InstallMode.DeleteFolders) ||
                             (Utilities.IsNecessaryThatAllZipFileContentBeReplaced(fi.Name)))
                         {
                             string strModulePath = ProductUpdatesManager.Instance.GetPathOfLastFolderForGalvatecProductZipFile(zfid.CPSubVersionAssociated?.InstallPath, fi);
@@ -470,12 +470,12 @@ namespace talneNex.Installation
                     }
                 }
             }
-            else if (zipType == ZipType.Company)
+            else if (zipType == ZipType.CompanyFile)
             {
                 zfid.CustomerProductAssociated.SetCompanyZipFileDate(zfid.CPSubVersionAssociated,
                                                                 fi.Name, dtModifiedDate);
             }
-            else if (zipType == ZipType.Customer)
+            else if (zipType == ZipType.CustomerFile)
             {
                 if (!ProductManager.Instance.ExistCustomerProductsXmlFiles())
                 {
@@ -488,7 +488,7 @@ namespace talneNex.Installation
                                                         fi.Name, dtModifiedDate);
                 }
             }
-            else if (zipType == ZipType.TSL)
+            else if (zipType == ZipType.TslFile)
             {
                 zfid.CustomerProductAssociated.SetTslZipFileDate(zfid.CPSubVersionAssociated,
                                                         fi.Name, dtModifiedDate);
@@ -681,7 +681,7 @@ namespace talneNex.Installation
             {
                 return cpsv.InstallPath;
             }
-            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Company)
+            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CompanyFile)
             {
                 return GalvatecIO.GetCompanyPath();
             }
@@ -698,7 +698,7 @@ namespace talneNex.Installation
 
                 return strFolderPath;
             }
-            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TSL)
+            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TslFile)
             {
                 // The TSL folder is only placed under an existing company path. Otherwise "" is
                 // returned and the package is not installed.
@@ -709,7 +709,7 @@ namespace talneNex.Installation
 
                 string strFolderPath = GalvatecIO.GetCompanyPath() + @"\" +
                     ZipFileManager.
-                        GetZipTypeFilePrefixNameFromZipTypeFolder(ZipTypeFolder.TSL);
+                        GetZipTypeFilePrefixNameFromZipTypeFolder(ZipTypeFolder.Tsls);
 
                 if (!Directory.Exists(strFolderPath))
                 {
@@ -1086,17 +1086,17 @@ namespace talneNex.Installation
                             }
                         }
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Company)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CompanyFile)
                     {
                         insData.CustomerProduct.SetCompanyZipFileDate(insData.CPSubVersion,
                                                                         fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Customer)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CustomerFile)
                     {
                         insData.CustomerProduct.SetCustomerZipFileDate(insData.CPSubVersion,
                                                                         fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TSL)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TslFile)
                     {
                         insData.CustomerProduct.SetTslZipFileDate(insData.CPSubVersion,
                                                                     fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));

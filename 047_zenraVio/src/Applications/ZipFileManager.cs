@@ -122,10 +122,16 @@ namespace zenraVio.Applications
         /// </summary>
         public static ZipType GetZipFileType(int iFileTypeId)
         {
-            if (Enum.IsDefined(typeof(ZipType), iFileTypeId) && iFileTypeId > 0)
-                return (ZipType)iFileTypeId;
-
-            return ZipType.Unknown;
+            switch ((ZipType)iFileTypeId)
+            {
+                case ZipType.CustomerFile:
+                case ZipType.CustomFile:
+                case ZipType.TslFile:
+                case ZipType.CompanyFile:
+                    return (ZipType)iFileTypeId;
+                default:
+                    return ZipType.Unknown;
+            }
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ namespace zenraVio.Licensing
       NotAuthorized = 0,
       Trial = 1,
       Authorized = 2, 
-      Expired = 3
+      Expired = 3,
+      AutoRenewNotEnable = 4
    }
 }

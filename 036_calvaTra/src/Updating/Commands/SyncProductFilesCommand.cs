@@ -81,7 +81,7 @@ namespace calvaTra.Updating.Commands
             {
                 prodVer = ProductVersion.GetProdVerFromTextFile(strProductVersionFilePath);
             }
-            var cpSubVersion = new CPSubVersion( syncData.TargetDirPath, prodVer, softVersionType.other, strAppName);
+            var cpSubVersion = new CPSubVersion( syncData.TargetDirPath, prodVer, softVersionType.Unknown, strAppName);
             GalvatecIO.SetProductVersionInWinCurrVerUninstallOfRegistry(strAppName, cpSubVersion);
         }
 
