@@ -59,7 +59,7 @@ namespace syleLio {
       strPVsNotificationSettingsXmlSourceFilePath += m_strPVsNotificationSettingsXmlFileNameWithoutExt + "_" + Path.GetRandomFileName() + ".xml";
 
       //Serialize and save notification settings
-      if (!zenraVio.Serialization.SerializationBase.SerializeObject(pvsns, strPVsNotificationSettingsXmlSourceFilePath, false, ref strReturnMsg))
+      if (!zenraVio.Serialization.SerializationBase.SerializeObjectInXml(pvsns, strPVsNotificationSettingsXmlSourceFilePath, false, ref strReturnMsg))
         return false;
 
       //Check for serialized file
