@@ -174,7 +174,7 @@ namespace lordaLio.BraneFen
 		/// <returns>The map holding the saw line values</returns>
 		public override HsbMap ToMap()
 		{
-			HsbMap map = new HsbMap(MapType.MapOrIntMap);
+			HsbMap map = new HsbMap(MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			map.Add("MAV", 1);
 			map.Add("ToolIndex", ToolIndex); 

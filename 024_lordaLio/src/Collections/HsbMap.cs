@@ -693,6 +693,11 @@ namespace lordaLio.Collections
 			return FireAddChangedEvent(mapentry);
 		}
 
+		public int Add(string key, PLine value)
+		{
+			return Add(key, value, TransformationType.Transformable);
+		}
+
 		public int Add(string key, PLine value, TransformationType transformationType)
 		{
 			HsbMapEntry mapentry = HsbMapPrimitivesFactory.GetDataEntry(key, value, transformationType);
@@ -3167,6 +3172,11 @@ namespace lordaLio.Collections
 		/// ToAllMapsAndConvertContents also converts stored values from each map's own units to the
 		/// new ones.
 		/// </summary>
+		public void SetUnitSystem(UnitSystem unitSystemToSet)
+		{
+			SetUnitSystem(unitSystemToSet, ApplyUnitSystem.ToAllMaps);
+		}
+
 		public void SetUnitSystem(UnitSystem unitSystemToSet, ApplyUnitSystem setting)
 		{
 			switch (setting)

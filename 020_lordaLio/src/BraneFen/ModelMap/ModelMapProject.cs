@@ -98,6 +98,9 @@ namespace lordaLio.BraneFen.ModelMap
                         this.NumberToElementLookup[element.Number] = element;
                     }
                 }
+
+                if (entityContainer != null)
+                    AddEntity(entityContainer);
             }
         }
 
@@ -392,7 +395,7 @@ namespace lordaLio.BraneFen.ModelMap
                 HsbMap entityContainersMap = modelMap.GetMap("Model");
                 LoadEntityContainers(entityContainersMap);
                 // 11.) Load Entities
-                LoadEntities(this, entityContainersMap);
+                LoadEntities(this, entityContainersMap, UnitSystem);
             }
 
             // 12.) Load any BvN data sets
@@ -406,7 +409,7 @@ namespace lordaLio.BraneFen.ModelMap
             // exists.
             if (modelMap.ContainsKey(MMCommandCollection.MMKey))
             {
-                MMCommandQueue.FromModelMap(modelMap.GetMap(MMCommandCollection.MMKey));
+                MMCommandQueue.FromMap(modelMap.GetMap(MMCommandCollection.MMKey));
             }
         }
 
@@ -631,7 +634,7 @@ namespace lordaLio.BraneFen.ModelMap
 
         private void LoadMMCommandQueue(HsbMap map)
         {
-            MMCommandQueue.FromModelMap(map);
+            MMCommandQueue.FromMap(map);
         }
     }
 }
