@@ -147,12 +147,12 @@ namespace meldaVex
 
                 // Picks the decoder that matches the process bitness. On any platform other than
                 // x64 or Win32 no decoder runs, the flag stays false, and the method fails.
-                Hardware.OSPlatform theOSPlatform = Hardware.ProcessPlatform.GetOSPlatformForCurrentProcess();
-                if (theOSPlatform == Hardware.OSPlatform.x64)
+                zenraVio.Hardware.OSPlatform theOSPlatform = zenraVio.Hardware.ProcessPlatform.GetOSPlatformForCurrentProcess();
+                if (theOSPlatform == zenraVio.Hardware.OSPlatform.x64)
                 {
                     bSaveFileTempWhereAdmin = lordaLio.galvatecFPWrapper.FingerPrintAtl64.myDecodeStringAndSaveBmpFile(strStringFP, strTempFilePath);
                 }
-                else if (theOSPlatform == Hardware.OSPlatform.Win32)
+                else if (theOSPlatform == zenraVio.Hardware.OSPlatform.Win32)
                 {
                     bSaveFileTempWhereAdmin = lordaLio.galvatecFPWrapper.FingerPrintAtl32.myDecodeStringAndSaveBmpFile(strStringFP, strTempFilePath);
                 }
@@ -279,7 +279,7 @@ namespace meldaVex
 
 			// The service exchanges fingerprints as hex text in both directions, so the request is
 			// encoded here and the reply is decoded further down.
-			string strStringRequestFPHex = Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
+			string strStringRequestFPHex = zenraVio.Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
 			if (string.IsNullOrEmpty(strStringRequestFPHex))
 			{
 				strReturnMsg = "The Encoded Request String Fingerprint is empty or null";
@@ -326,7 +326,7 @@ namespace meldaVex
 				return false;
 			}
 
-			string strStringFP = Encoding.EncodingManager.Instance.ConvertHexadecimalTextToText(strStringFPHex);
+			string strStringFP = zenraVio.Encoding.EncodingManager.Instance.ConvertHexadecimalTextToText(strStringFPHex);
 			if (string.IsNullOrEmpty(strStringFP))
 			{
 				strReturnMsg = "The New String Fingerprint is empty or null";
@@ -501,7 +501,7 @@ namespace meldaVex
 
                 sbLog.AppendLine("4");
 
-                string strStringRequestFPHex = Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
+                string strStringRequestFPHex = zenraVio.Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
                 sbLog.AppendLine("5");
                 if (string.IsNullOrEmpty(strStringRequestFPHex))
                 {
@@ -551,7 +551,7 @@ namespace meldaVex
 
                 sbLog.AppendLine("12");
 
-                string strStringRequestFPNew = Encoding.EncodingManager.Instance.ConvertHexadecimalTextToText(strStringRequestFPNewHex);
+                string strStringRequestFPNew = zenraVio.Encoding.EncodingManager.Instance.ConvertHexadecimalTextToText(strStringRequestFPNewHex);
                 sbLog.AppendLine("13");
                 if (string.IsNullOrEmpty(strStringRequestFPNew))
                 {
@@ -712,7 +712,7 @@ namespace meldaVex
                 return false;
             }
 
-            string strStringRequestFPHex = Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
+            string strStringRequestFPHex = zenraVio.Encoding.EncodingManager.Instance.ConvertTextToHexadecimalText(strStringRequestFP);
 
             bool bResult = WebServices.CYBEVANSecurityServiceWrapper.Instance.SecurityService.KillCode(strStringRequestFPHex, ref iLicenseId, ref strReturnMsg);
             return bResult;

@@ -5,8 +5,6 @@ using System.Net;
 
 using meldaVex;
 using meldaVex.WebServices;
-using meldaVex.Serialization;
-using meldaVex.Network;
 
 namespace meldaVex.Utilities
 {

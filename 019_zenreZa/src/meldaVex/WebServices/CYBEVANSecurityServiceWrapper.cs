@@ -31,7 +31,7 @@ namespace meldaVex.WebServices
             bool bTryGalvatecSecurityServiceHttpLink = false;
             if (String.IsNullOrEmpty(strSecurityServiceHttpLink))
             {
-                strSecurityServiceHttpLink = Settings.ConnectionSettingsManager.Instance.BelmeVelHttpLink;
+                strSecurityServiceHttpLink = zenraVio.Settings.ConnectionSettingsManager.Instance.BelmeVelHttpLink;
                 bTryGalvatecSecurityServiceHttpLink = true;
             }
             // The endpoint address is replaced before credentials are set and before the channel
@@ -40,8 +40,8 @@ namespace meldaVex.WebServices
 
             // The service authenticates this client by user name and password built from the
             // build's name and build values.
-            ws.ClientCredentials.UserName.UserName = Builds.Build.GetName();
-            ws.ClientCredentials.UserName.Password = Builds.Build.GetBuild();
+            ws.ClientCredentials.UserName.UserName = Utilities.Build.getName();
+            ws.ClientCredentials.UserName.Password = Utilities.Build.getBuild();
             // OperationTimeout lives on the channel, and reading InnerChannel here creates it.
             ws.InnerChannel.OperationTimeout = new TimeSpan(0, 10, 0); //10 minutes to wait for a reply on the Service for each operation
 
@@ -53,7 +53,7 @@ namespace meldaVex.WebServices
             {
                 if (bTryGalvatecSecurityServiceHttpLink)
                 {
-                    return InitializeCYBEVANSecurityService(Settings.ConnectionSettingsManager.Instance.GalvatecSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
+                    return InitializeCYBEVANSecurityService(zenraVio.Settings.ConnectionSettingsManager.Instance.HsbSecurityServiceHttpLink, ref ws, bTryToUseProxyIfConnectionFails, ref strReturnMsg);
                 }
                 else
                 {
