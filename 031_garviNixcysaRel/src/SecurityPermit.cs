@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
-using cysaRelClient;
 
 namespace garviNix.cysaRel
 {
@@ -54,7 +53,7 @@ namespace garviNix.cysaRel
             AllowedModules = new ReadOnlyCollection<string>(new List<string>());
             UserInfo = new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
             ApplicationInfo = new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
-            IsInvalidReason = string.Format(MyTranslation.Translate("|Empty security permit.|"));
+            IsInvalidReason = string.Format(garviNix.Localisation.Localisation.Translate("|Empty security permit.|"));
             // The 1970 date marks a permit that never had a usable expiry, and it is always in the
             // past, so any ValidUntil < now test treats it as expired.
             ValidUntil = new DateTime(1970, 1, 1);
@@ -75,7 +74,7 @@ namespace garviNix.cysaRel
             // ============
             if (appinfo == null)
             {
-                IsInvalidReason = string.Format(MyTranslation.Translate("|Invalid application information.|"));
+                IsInvalidReason = string.Format(garviNix.Localisation.Localisation.Translate("|Invalid application information.|"));
                 ValidUntil = new DateTime(1970, 1, 1);
                 return;
             }
@@ -83,7 +82,7 @@ namespace garviNix.cysaRel
             // application information.
             if (passport == null)
             {
-                IsInvalidReason = string.Format(MyTranslation.Translate("|User not logged in or no security passport provided.|"));
+                IsInvalidReason = string.Format(garviNix.Localisation.Localisation.Translate("|User not logged in or no security passport provided.|"));
                 ValidUntil = new DateTime(1970, 1, 1);
                 return;
             }
@@ -106,12 +105,12 @@ namespace garviNix.cysaRel
             // passport reports the expiry reason, not the hardware one.
             if (!CheckHardware(passport, platfType))
             {
-                IsInvalidReason = string.Format(MyTranslation.Translate("|Not authorized to run {0}.|"), runningPlatformVersion);
+                IsInvalidReason = string.Format(garviNix.Localisation.Localisation.Translate("|Not authorized to run {0}.|"), runningPlatformVersion);
                 return;
             }
 
             IsValid = true;
-            IsInvalidReason = string.Format(MyTranslation.Translate("|Authorized to run.|"));
+            IsInvalidReason = string.Format(garviNix.Localisation.Localisation.Translate("|Authorized to run.|"));
             
             // MODULES
             // ============
@@ -206,7 +205,7 @@ namespace garviNix.cysaRel
         {
             try
             {
-                using ( var regkey = RegistryManager.GetLoggedInUserRegistryKey(strPath, false))
+                using ( var regkey = zenraVio.GalvatecIO.GetLoggedInUserRegistryKey(strPath, false))
                 {
                     object value = regkey?.GetValue(strKey);
                     if (value != null)
@@ -254,7 +253,7 @@ namespace garviNix.cysaRel
             // Existence of the client settings file is taken to mean a hosted web app, and the
             // hardware check is skipped here.
             if (platfType == PlatformType.WebApp &&
-                LicenseDataManager.Instance.ExistsGalvatecMakeClientSettingsFile())
+                LicenseDataManager.Instance.ExistsHsbMakeClientSettingsFile())
             {
                 // we are running in docker/webapp scenario
                 // we cannot control hardware within webapp
@@ -284,13 +283,13 @@ namespace garviNix.cysaRel
             // even if its version is also wrong.
             if (passport.ValidUntil < DateTime.Now)
             {
-                reason = MyTranslation.Translate("|Security passport (aka fingerprint) expired|");
+                reason = garviNix.Localisation.Localisation.Translate("|Security passport (aka fingerprint) expired|");
                 return passport.ValidUntil;
 
             }
             if (!passport.AllowsRunningVersion(runningPlatformVersion))
             {
-                reason = string.Format(MyTranslation.Translate("|Version is not allowed for {0}|"), runningPlatformVersion);
+                reason = string.Format(garviNix.Localisation.Localisation.Translate("|Version is not allowed for {0}|"), runningPlatformVersion);
                 return new DateTime(1970, 1, 1);
             }
 

@@ -15,6 +15,8 @@ namespace garviNix.cysaRel
         MWC,
         RVT,
         UPD,
-        VIE
+        VIE,
+        WebApp,
+        ADSK
     }
 }
