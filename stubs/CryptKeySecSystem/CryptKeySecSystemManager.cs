@@ -1,46 +1,44 @@
-// Stand-in for the CryptKey licence library that CryptKeySecSystemManager wraps (a native Windows
-// licensing library that is not in the tree). It reports no valid licence: no CryptKey licence,
-// no expiration date and no kill code. Only the recognition of CryptKey codes (the CKR:, CKA:
-// and CKK: prefixes the request fingerprints carry) is done here.
+// Stand-in for the CrypKey licence system (a Windows-only licensing library with its own licence
+// service). It reports that there is no valid CrypKey licence: no licence, no expiry date (the
+// date is the minimum date, so the product counts as expired) and no kill code. No key is made.
 using System;
 
 namespace zenraVio.Licensing
 {
     public class CryptKeySecSystemManager
     {
-        private const string NotAvailable = "The CryptKey licence system is not available: there is no CryptKey licence.";
-        private static readonly string[] m_arCodePrefixes = { "CKR:", "CKA:", "CKK:" };
+        private static readonly CryptKeySecSystemManager m_Instance = new CryptKeySecSystemManager();
 
-        public static CryptKeySecSystemManager Instance { get; } = new CryptKeySecSystemManager();
+        public static CryptKeySecSystemManager Instance { get { return m_Instance; } }
 
         private CryptKeySecSystemManager() { }
 
-        public bool IsCryptKeyCode(string strCode)
+        private const string NoLicenceMessage = "There is no CrypKey licence on this machine.";
+
+        /// <summary>
+        /// CrypKey site codes carry the "CKA" prefix.
+        /// </summary>
+        public bool IsCryptKeyCode(string strHardwareKey)
         {
-            if (string.IsNullOrEmpty(strCode))
-                return false;
-            foreach (string strPrefix in m_arCodePrefixes)
-                if (strCode.StartsWith(strPrefix, StringComparison.OrdinalIgnoreCase))
-                    return true;
-            return false;
+            return !string.IsNullOrEmpty(strHardwareKey) && strHardwareKey.StartsWith("CKA", StringComparison.OrdinalIgnoreCase);
         }
 
         public DateTime GetExpirationDate(ref string strError)
         {
-            strError = NotAvailable;
-            return Convert.ToDateTime(null);
+            strError = NoLicenceMessage;
+            return DateTime.MinValue;
         }
 
         public bool IsCryptKeyLicensed(string strSiteKey, ref string strError)
         {
-            strError = NotAvailable;
+            strError = NoLicenceMessage;
             return false;
         }
 
         public bool KillCode(ref string strKillCode, ref string strReturnMsg)
         {
             strKillCode = "";
-            strReturnMsg = NotAvailable;
+            strReturnMsg = NoLicenceMessage;
             return false;
         }
     }

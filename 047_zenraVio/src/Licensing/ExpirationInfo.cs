@@ -4,8 +4,7 @@ using lordaLio.galvatecFPWrapper;
 namespace zenraVio.Licensing
 {
     /// <summary>
-    /// Expiry of a product's licence: the expiration date and the fingerprint status it came with.
-    /// DaysToExpire is negative once the date has passed.
+    /// Expiry date and licence state of a product version; days are counted from today.
     /// </summary>
     public class ExpirationInfo
     {
@@ -15,12 +14,21 @@ namespace zenraVio.Licensing
             LicenseStatus = licenseStatus;
         }
 
-        public DateTime ExpirationDate { get; }
+        public DateTime ExpirationDate { get; private set; }
 
-        public FPSingletonWrapper.FPStatus LicenseStatus { get; }
+        public FPSingletonWrapper.FPStatus LicenseStatus { get; private set; }
 
-        public int DaysToExpire { get { return (ExpirationDate.Date - DateTime.Today).Days; } }
+        /// <summary>
+        /// Days from today to the expiry date; negative once it has passed.
+        /// </summary>
+        public int DaysToExpire
+        {
+            get { return (int)(ExpirationDate.Date - DateTime.Today).TotalDays; }
+        }
 
-        public bool IsProductExpired { get { return DaysToExpire < 0; } }
+        public bool IsProductExpired
+        {
+            get { return DaysToExpire < 0; }
+        }
     }
 }

@@ -1,5 +1,11 @@
-namespace belmeVel {
-    
+//------------------------------------------------------------------------------
+// Message contracts of the licence service client (I_CYBEVANServiceClient) for the operations
+// whose generated classes were missing; shaped like the ActivateLicense ones, fields as the
+// client sets and reads them.
+//------------------------------------------------------------------------------
+
+namespace belmeVel
+{
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Tools.ServiceModel.Svcutil", "2.2.0-preview1.23462.5")]
@@ -426,4 +432,5 @@ namespace belmeVel {
             this.strReturnMsg = strReturnMsg;
         }
     }
+    
 }
