@@ -1,0 +1,8 @@
+namespace zenraVio.Sqls
+{
+    public enum SqlDisplayType
+    {
+        File,
+        MessageBox
+    }
+}
