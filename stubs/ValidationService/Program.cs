@@ -75,7 +75,15 @@ namespace StandIns
             });
 
             // Product structure: the PRODUCT, MODULE and ZIP tables of the database.
-            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables("PRODUCT", "MODULE", "ZIP"))));
+            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables(null, null, "PRODUCT", "MODULE", "ZIP"))));
+            // By customer: the rows of those tables whose CUSTOMER column names the customer.
+            h.Add("GetProductStructureByCustomer", r => h.Reply("GetProductStructureByCustomerResponse",
+                DataSetElement("GetProductStructureByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomer"), "PRODUCT", "MODULE", "ZIP"))));
+            h.Add("GetLicensesAndPackagesDataByCustomer", r => h.Reply("GetLicensesAndPackagesDataByCustomerResponse",
+                DataSetElement("GetLicensesAndPackagesDataByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomerName"), "LICENSES_MODULES_BY_CUSTOMER"))));
+            h.Add("GetAllPackageModuleAndOfficeStructure", r => h.Reply("GetAllPackageModuleAndOfficeStructureResponse",
+                DataSetElement("GetAllPackageModuleAndOfficeStructureResult", Tables(null, null, "PACKAGE", "PACKAGE_MODULE", "OFFICE_PACKAGE", "OFFICE", "MODULE", "MODULE_DEPENDENCE")),
+                h.Reply("strMsg", "")));
 
             // Files of the service's folders, under the files root.
             h.Add("FileExists", r => h.Reply("FileExistsResponse", h.Reply("FileExistsResult",
@@ -109,7 +117,8 @@ namespace StandIns
             DataSet ds = null;
             try { ds = Query(sql); }
             catch (Exception ex) { msg = ex.Message; }
-            XElement reply = h.Reply(op + "Response", ds == null ? h.Reply(op + "Result") : DataSetElement(op + "Result", ds));
+            // A failed query leaves the result out (null), as the service does.
+            XElement reply = h.Reply(op + "Response", ds == null ? null : DataSetElement(op + "Result", ds));
             if (withResult) reply.Add(h.Reply("iResult", ds == null ? "-1" : "0"));
             reply.Add(h.Reply("strReturnMsg", msg));
             return reply;
@@ -137,7 +146,11 @@ namespace StandIns
             return ds;
         }
 
-        static DataSet Tables(params string[] names)
+        /// <summary>
+        /// The named tables (or views) that exist in the database; with a filter column, only the rows
+        /// whose column holds the value (tables without that column are given whole).
+        /// </summary>
+        static DataSet Tables(string filterColumn, string filterValue, params string[] names)
         {
             DataSet ds = new DataSet("NewDataSet");
             using (SQLiteConnection c = Open())
@@ -148,7 +161,22 @@ namespace StandIns
                         exists.Parameters.AddWithValue("@name", name);
                         if (Convert.ToInt32(exists.ExecuteScalar()) == 0) continue;
                     }
-                    using (SQLiteDataAdapter a = new SQLiteDataAdapter("SELECT * FROM [" + name + "]", c))
+                    SQLiteCommand select = new SQLiteCommand("SELECT * FROM [" + name + "]", c);
+                    if (filterColumn != null)
+                    {
+                        using (SQLiteCommand columns = new SQLiteCommand("SELECT COUNT(*) FROM pragma_table_info(@name) WHERE name = @column", c))
+                        {
+                            columns.Parameters.AddWithValue("@name", name);
+                            columns.Parameters.AddWithValue("@column", filterColumn);
+                            if (Convert.ToInt32(columns.ExecuteScalar()) > 0)
+                            {
+                                select.CommandText += " WHERE [" + filterColumn + "] = @value";
+                                select.Parameters.AddWithValue("@value", filterValue);
+                            }
+                        }
+                    }
+                    using (select)
+                    using (SQLiteDataAdapter a = new SQLiteDataAdapter(select))
                         a.Fill(ds, name);
                 }
             return ds;

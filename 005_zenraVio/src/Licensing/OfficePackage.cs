@@ -1,3 +1,4 @@
+using zenraVio.Applications;
 using zenraVio.Locations;
 
 namespace zenraVio.Licensing

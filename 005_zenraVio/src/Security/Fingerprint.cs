@@ -32,7 +32,7 @@ namespace zenraVio.Security
         private static string m_strExpirationDatePropertyName = "EXPIRATIONDATE";
         public static string ExpirationDatePropertyName { get => m_strExpirationDatePropertyName; }
 
-        private License m_License;
+        private zenraVio.Licensing.License m_License;
         private Product m_Product;
         private bool m_bIsLite;
         private bool m_bHasSiteLicense;
@@ -117,7 +117,7 @@ namespace zenraVio.Security
 
         [ReadOnly(true)]
         [Category("License")]
-        public License LicenseAssociated { get => m_License; }
+        public zenraVio.Licensing.License LicenseAssociated { get => m_License; }
 
         [ReadOnly(true)]
         [Category("License")]
@@ -558,7 +558,7 @@ namespace zenraVio.Security
         /// No UpdateLicenseInformation handler is attached in this path, so a later LicenseId
         /// change does not reload LicenseAssociated for records built this way.
         /// </summary>
-        public Fingerprint(License license, bool bIsLite, string strCustomerName, string strMailAddress, string strAutoCadSN, string strComputerName, 
+        public Fingerprint(zenraVio.Licensing.License license, bool bIsLite, string strCustomerName, string strMailAddress, string strAutoCadSN, string strComputerName, 
             string strComputerOS, string strUserName, DateTime dtExpirationDate, string strStatus, string strGeneratorCVolSN, DateTime dtGeneratorTime, 
             string strCVolumeSerialNumber, string strAutocadVersion, string strGalvatecVersion, int iWeeks, string strLastVersionAllowed, 
             List<string> lstAllowedModules, bool bHasSiteLicense, Customer customerAssociatedToCusNameOrLicId)
@@ -601,7 +601,7 @@ namespace zenraVio.Security
             SetAdditionalFingerprintData(iFPSId, lstHardwareKeys, strOrderId, strContact, strPhoneNumbers, strRequestCode, strAuthorizationCode, "", "", product);
         }
 
-        public Fingerprint(int iFPSId, License license, bool bIsLite, string strCustomerName, string strMailAddress, string strAutoCadSN, string strComputerName, 
+        public Fingerprint(int iFPSId, zenraVio.Licensing.License license, bool bIsLite, string strCustomerName, string strMailAddress, string strAutoCadSN, string strComputerName, 
             string strComputerOS, string strUserName, string strOrderId, string strContact, string strPhoneNumbers, DateTime dtExpirationDate, string strStatus, 
             string strGeneratorCVolSN, DateTime dtGeneratorTime, string strCVolumeSerialNumber, List<string> lstHardwareKeys, string strAutocadVersion, 
             string strGalvatecVersion, int iWeeks, string strLastVersionAllowed, List<string> lstAllowedModules, bool bHasSiteLicense, 

@@ -72,15 +72,9 @@ namespace meldaVex.WebServices
 		public bool InitializeValidationService(ref zenreZa.ValidationServiceSoapClient ws)
 		{
 			ws = new zenreZa.ValidationServiceSoapClient(zenreZa.ValidationServiceSoapClient.EndpointConfiguration.ValidationServiceSoap);
-<<<<<<< HEAD
 			ws.ClientCredentials.UserName.UserName = meldaVex.Utilities.Build.getName();
 			ws.ClientCredentials.UserName.Password = meldaVex.Utilities.Build.getBuild();
 			ws.Endpoint.Address = new EndpointAddress(zenraVio.Settings.ConnectionSettingsManager.Instance.HsbValidationServiceHttpLink);
-=======
-			ws.ClientCredentials.UserName.UserName = meldaVex.Builds.Build.GetName();
-			ws.ClientCredentials.UserName.Password = meldaVex.Builds.Build.GetBuild();
-			ws.Endpoint.Address = new EndpointAddress(meldaVex.Settings.ConnectionSettingsManager.Instance.HsbValidationServiceHttpLink);
->>>>>>> core
 			ws.InnerChannel.OperationTimeout = new TimeSpan(0, 10, 0); //10 minutes to wait for a reply on the Service for each operation
 
 			try
