@@ -1,8 +1,9 @@
 // Stand-in for the vendor's Validation web service (zenreZa.ValidationServiceSoap, Service1.asmx),
 // which can't be had here. It answers, on https://127.0.0.1:<port>/, the SOAP operations that the
 // client code calls: the SQL the client sends runs on a SQLite database that the caller fills (the
-// real service runs it on its Access database), the product structure is read from that database's
-// PRODUCT, MODULE and ZIP tables (or views), and the file operations look into a local folder.
+// real service runs it on its Access database; Access date literals are turned into SQLite's), the
+// product structure is read from that database's PRODUCT, MODULE and ZIP tables (or views), and the
+// file operations look into a local folder.
 // usage: ValidationServiceStandIn.exe <port> <database.db3> <files root>
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -137,11 +139,26 @@ namespace StandIns
             return c;
         }
 
+        /// <summary>
+        /// The client writes SQL for the service's Access database; its date literals #M/D/YYYY[ h:m[:s]]#
+        /// become the ISO text that SQLite compares.
+        /// </summary>
+        static string FromAccessSql(string sql)
+        {
+            return Regex.Replace(sql, @"#(\d{1,2})/(\d{1,2})/(\d{4})(?: (\d{1,2}):(\d{2})(?::(\d{2}))?)?#", m =>
+            {
+                string date = m.Groups[3].Value + "-" + m.Groups[1].Value.PadLeft(2, '0') + "-" + m.Groups[2].Value.PadLeft(2, '0');
+                if (m.Groups[4].Success)
+                    date += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+                return "'" + date + "'";
+            });
+        }
+
         static DataSet Query(string sql)
         {
             DataSet ds = new DataSet("NewDataSet");
             using (SQLiteConnection c = Open())
-            using (SQLiteDataAdapter a = new SQLiteDataAdapter(sql, c))
+            using (SQLiteDataAdapter a = new SQLiteDataAdapter(FromAccessSql(sql), c))
                 a.Fill(ds);
             return ds;
         }
@@ -201,7 +218,7 @@ namespace StandIns
             using (SQLiteTransaction t = c.BeginTransaction())
             {
                 foreach (string sql in sqls)
-                    using (SQLiteCommand cmd = new SQLiteCommand(sql, c, t))
+                    using (SQLiteCommand cmd = new SQLiteCommand(FromAccessSql(sql), c, t))
                         cmd.ExecuteNonQuery();
                 t.Commit();
             }
