@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using zenraVio;
-using GalvatecLocal;
 using galvatecRegistry = zenraVio.galvatecRegistry;
 
 namespace mibeZa
@@ -36,7 +35,7 @@ namespace mibeZa
 
 
             // Each option demands a matching data type; a mismatch returns false without touching
-            // the registry. DELETE_KEY reuses RegistrySubKeyData like CREATE_SUBKEY.
+            // the registry. DeleteKeyFromLocalMachine reuses RegistrySubKeyData like CreateSubKeyInLocalMachine.
             if (regOperation.RegistryOpeartionOptionAssociated == galvatecRegistry.RegistryOperationOption.CreateSubKeyInLocalMachine)
             {
                 if (!(regOperation.RegistryDataAssociated is galvatecRegistry.RegistrySubKeyData))
