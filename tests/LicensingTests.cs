@@ -1,4 +1,6 @@
+using System;
 using System.Drawing;
+using System.Reflection;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
@@ -13,7 +15,8 @@ namespace Galvatec.Tests
     {
         static string MakeFingerprintBmp()
         {
-            string path = Path.Combine(TestFolder.Make(), "fingerprint.bmp");
+            // Upper case: FpDllLink looks for "FINGERPRINT*.BMP", which only Windows matches case-blind.
+            string path = Path.Combine(TestFolder.Make(), "FINGERPRINT.BMP");
             using (Bitmap bmp = new Bitmap(16, 16))
                 bmp.Save(path, ImageFormat.Bmp);
             return path;
@@ -27,6 +30,36 @@ namespace Galvatec.Tests
             Assert.Equal(FPSingletonWrapper.FPStatus.Unregistered, FPSingletonWrapper.TheOnly.LicenceStatus());
             Assert.False(FPSingletonWrapper.TheOnly.StartApplication());
             Assert.Empty(FPSingletonWrapper.TheOnly.GetModules(true));
+
+            string msg = "";
+            FileInfo used = null;
+            Assert.Equal(-1, zenraVio.FpDllLink.GetLicenseID(new DirectoryInfo(Path.GetDirectoryName(fp)), ref used, ref msg));
+            Assert.Equal(fp, used.FullName);
+            Assert.Contains("does not contain a license number", msg);
+            Assert.Empty(zenraVio.FpDllLink.GetAllowedModules(fp, out msg));
+            int err = 0;
+            Assert.False(zenraVio.FpDllLink.LoadFingerPrintAtlDll(Path.GetDirectoryName(fp), ref err));
+        }
+
+        [Fact]
+        public void SecurityFormShowsNoLicenceAndRefusesToStart()
+        {
+            string fp = MakeFingerprintBmp();
+            Assembly library = typeof(FPSingletonWrapper).Assembly;
+            object licensing = Activator.CreateInstance(library.GetType("lordaLio.Application.Security.FingerprintLicensingOld"),
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { "Cad", fp }, null);
+            Type formType = library.GetType("lordaLio.Applications.Localisation.FrmSecurity");
+            using (Form form = (Form)Activator.CreateInstance(formType, new object[] { licensing, Path.GetDirectoryName(fp), "Cad", "1.0", "Wall" }))
+            {
+                Func<string, string> text = name => ((Control)formType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text;
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("Unregistered", text("eLicenseState").Trim('|'));
+                Assert.Contains("not a valid fingerprint", text("eFingerPrintRemark"));
+                formType.GetMethod("StartApp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { true });
+                Assert.Equal("License state prevents starting.", text("eStartedRemark").Trim('|'));
+                form.Close();
+            }
         }
 
         [Fact]
