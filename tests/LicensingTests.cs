@@ -126,5 +126,21 @@ namespace Galvatec.Tests
             Assert.False(executed);
             Assert.Equal("", result.ReturnMessage);
         }
+
+        [Fact]
+        public void LicenceClientPassportCheckReportsNoLicence()
+        {
+            var standIns = ServiceStandIns.Instance;
+            var client = new garviNix.cysaRel.LicenseClient(false, garviNix.cysaRel.PlatformType.ACA);
+            // The share-service address is fixed in ShareRequests; the client is pointed at the licence stand-in.
+            string licenceService = new Uri(zenraVio.Settings.ConnectionSettingsManager.Instance.BelmeVelHttpLink).GetLeftPart(UriPartial.Authority);
+            client.ShareRequests.SharerestClient = new RestSharp.RestClient(new RestSharp.RestClientOptions(licenceService)
+                { RemoteCertificateValidationCallback = System.Net.ServicePointManager.ServerCertificateValidationCallback });
+            garviNix.cysaRel.SecurityPermit permit = client.GetSecurityPermit(new garviNix.cysaRel.AppInfo { PlatformCode = "ACA", ProductName = "garviNix26" });
+            Assert.False(permit.IsValid);
+            Assert.Contains("no security passport", permit.IsInvalidReason);
+            Assert.Empty(permit.AllowedModules);
+            Assert.False(garviNix.cysaRel.SecurityPortal.IsPassportKeyCreated());
+        }
     }
 }

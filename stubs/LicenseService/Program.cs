@@ -1,8 +1,9 @@
 // Stand-in for the online licence service: the WCF service behind belmeVel.I_CYBEVANServiceClient
 // (SOAP 1.2 with WS-Addressing over HTTPS; credentials are accepted without being checked). It
 // listens on 127.0.0.1 only and refuses everything: every activation, extension, kill code,
-// authorisation decrease and base-code check answers false with a refusal message. Only the
-// connection test succeeds. TLS uses the stand-ins' test certificate (stubs/Shared/standin.pfx).
+// authorisation decrease and base-code check answers false with a refusal message, and every
+// security-passport request of the licence client (GET .../security/passport/...) answers 403.
+// Only the connection test succeeds. TLS uses the stand-ins' test certificate (stubs/Shared/standin.pfx).
 // Usage: LicenseServiceStandIn.exe [port or 0]; prints "listening on https://127.0.0.1:<port>/".
 using System;
 using System.IO;
@@ -96,7 +97,10 @@ namespace LicenseServiceStandIn
                 if (n <= 0) return false;
                 read += n;
             }
-            AnswerSoap(s, Encoding.UTF8.GetString(body));
+            if (requestLine.StartsWith("GET ", StringComparison.Ordinal))
+                Write(s, requestLine.Contains("/security/passport/") ? "403 Forbidden" : "404 Not Found", "application/json", "{\"message\":\"" + Refusal + "\"}", "");
+            else
+                AnswerSoap(s, Encoding.UTF8.GetString(body));
             return true;
         }
 

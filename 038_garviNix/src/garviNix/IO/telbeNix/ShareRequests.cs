@@ -1,7 +1,3 @@
-using garviNix.IO.License;
-using garviNix.IO.Platforms;
-using garviNix.Settings;
-using garviNix.telbeNix.Containers;
 using garviNix.telbeNix.Requests;
 using RestSharp;
 using System;
