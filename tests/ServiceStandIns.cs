@@ -6,9 +6,14 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using Xunit;
 
 namespace Galvatec.Tests
 {
+    /// <summary>Tests that use the service stand-ins run in this collection, which stops them at its end.</summary>
+    [CollectionDefinition("Services")]
+    public class ServicesCollection : ICollectionFixture<ServiceStandIns> { }
+
     /// <summary>
     /// The vendor's servers as stand-ins on 127.0.0.1 (stubs/: Validation and TslShare SOAP services over
     /// https, FTP server, web server), started once for the test process, and the connection-settings
@@ -17,19 +22,17 @@ namespace Galvatec.Tests
     /// Plain http goes through the web stand-in as proxy (any host name); https and ftp go straight
     /// to the stand-ins, whose test certificate (stubs/Shared/standin.pfx) the process trusts.
     /// </summary>
-    sealed class ServiceStandIns
+    public sealed class ServiceStandIns : IDisposable
     {
-        static readonly Lazy<ServiceStandIns> s_instance = new Lazy<ServiceStandIns>(() => new ServiceStandIns());
-        public static ServiceStandIns Instance { get { return s_instance.Value; } }
-
         readonly List<Process> m_processes = new List<Process>();
+        string m_settingsFile;
         public string Root { get; }
         public string DataBase { get; }
         public string WebRoot { get; }
         public string FtpRoot { get; }
         public string Outbox { get; }
 
-        ServiceStandIns()
+        public ServiceStandIns()
         {
             Root = TestFolder.Make();
             DataBase = Path.Combine(Root, "GalvatecUserFP.db3");
@@ -38,7 +41,6 @@ namespace Galvatec.Tests
             Outbox = Path.Combine(Root, "outbox");
             SQLiteConnection.CreateFile(DataBase);
             File.WriteAllText(Path.Combine(WebRoot, "index.html"), "<html></html>");
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { foreach (Process p in m_processes) try { p.Kill(); } catch (Exception) { } };
 
             string web = Start("WebServer.exe", WebRoot);
             string validation = Start("ValidationServiceStandIn.exe", "0", DataBase, Path.Combine(Root, "files"));
@@ -97,7 +99,8 @@ namespace Galvatec.Tests
                     e[0], e[1], e[2], e[3], e[4]);
             }
             json.Append("]}");
-            File.WriteAllText(Path.Combine(dir, "garvinixConnectionSettings.json"), json.ToString());
+            m_settingsFile = Path.Combine(dir, "garvinixConnectionSettings.json");
+            File.WriteAllText(m_settingsFile, json.ToString());
         }
 
         /// <summary>Runs SQL on the Validation stand-in's database (the test fills it this way).</summary>
@@ -110,6 +113,17 @@ namespace Galvatec.Tests
                     using (SQLiteCommand cmd = new SQLiteCommand(sql, c))
                         cmd.ExecuteNonQuery();
             }
+        }
+
+        public void Dispose()
+        {
+            foreach (Process p in m_processes)
+            {
+                try { p.Kill(); p.WaitForExit(5000); } catch (Exception) { }
+                p.Dispose();
+            }
+            if (m_settingsFile != null)
+                File.Delete(m_settingsFile);
         }
 
         /// <summary>Plain http through the web stand-in (any host name); https and ftp go direct.</summary>
