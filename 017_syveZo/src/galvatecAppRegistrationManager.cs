@@ -288,9 +288,9 @@ namespace syveZo
                                                                                           iPrevLicenseId,
                                                                                           licReg.AutodeskRequestCode,
                                                                                           licReg.ProductAssociated.Name,
-                                                                                          ref strStatusFile,
-                                                                                          ref strRequestFilePath,
-                                                                                          ref strRequestFileName);
+                                                                                          out strStatusFile,
+                                                                                          out strRequestFilePath,
+                                                                                          out strRequestFileName);
 
             }
             finally
@@ -382,7 +382,7 @@ namespace syveZo
                                                                                     -1, 
                                                                                     licReg.AutodeskRequestCode,
                                                                                     licReg.ProductAssociated.Name, 
-                                                                                    ref strStatusFile, ref strRequestFilePath, ref strRequestFileName))
+                                                                                    out strStatusFile, out strRequestFilePath, out strRequestFileName))
             {
                 strReturnMsg = Translator.TM("|The Request Fingerprint could not be composed|");
                 return false;
