@@ -43,13 +43,15 @@ namespace Galvatec.Tests
             File.WriteAllText(Path.Combine(WebRoot, "index.html"), "<html></html>");
 
             string web = Start("WebServer.exe", WebRoot);
-            string validation = Start("ValidationServiceStandIn.exe", "0", DataBase, Path.Combine(Root, "files"));
+            string validation = Start("ValidationServiceStandIn.exe", "0", DataBase, WebRoot);
             string ftp = Start("FtpServerStandIn.exe", "0", FtpRoot);
             string tslShare = Start("TslShareServiceStandIn.exe", "0", Outbox, Path.Combine(FtpRoot, "webroot"));
 
             X509Certificate2 cert = new X509Certificate2(Path.Combine(WebStandIn.OutDir, "standin.pfx"), "");
             ServicePointManager.ServerCertificateValidationCallback = (s, c, chain, errors) => c != null && c.GetCertHashString() == cert.Thumbprint;
             WebRequest.DefaultWebProxy = new HttpOnlyProxy(new Uri(web));
+            // HttpClient reads the proxy from the environment.
+            Environment.SetEnvironmentVariable("http_proxy", web);
 
             WriteConnectionSettings(HostOf(validation), HostOf(tslShare), HostOf(ftp));
         }

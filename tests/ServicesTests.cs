@@ -1,7 +1,13 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Xunit;
 using zenraVio;
+using zenraVio.Applications;
+using zenraVio.Files;
+using zenraVio.Updating;
 
 namespace Galvatec.Tests
 {
@@ -14,6 +20,39 @@ namespace Galvatec.Tests
         readonly ServiceStandIns s;
 
         public ServicesTests(ServiceStandIns standIns) { s = standIns; }
+
+        [Fact]
+        public void ListsWebProductsAndInstallsTheZipFilesOfACustomerProduct()
+        {
+            s.Sql("CREATE TABLE PRODUCT (ID INTEGER, PRODUCT TEXT, PRODUCT_DISPLAYNAME TEXT, RESTRICTED BOOLEAN, DESCRIPTION TEXT, RELEASED BOOLEAN)",
+                  "INSERT INTO PRODUCT VALUES (7, 'galvatecCad', 'galvatec CAD', 0, 'CAD tools', 1), (8, 'galvatecView', 'galvatec View', 1, 'Viewer', 0)",
+                  "CREATE TABLE GALVATEC_FILE_TYPE (FTY_ID INTEGER, FTY_TYPE TEXT, FTY_ALLOW_OVERWRITE BOOLEAN, FTY_FILES_FOLDER_NAME TEXT, FTY_DESCRIPTION TEXT)",
+                  "INSERT INTO GALVATEC_FILE_TYPE VALUES (2, 'Custom', 1, 'Customs', 'Custom files')",
+                  "CREATE TABLE GALVATEC_ZIP_FILE_TYPE (ZFT_ID INTEGER, ZFT_TYPE TEXT)",
+                  "INSERT INTO GALVATEC_ZIP_FILE_TYPE VALUES (1, 'Customer')",
+                  "CREATE TABLE CUSTOMER_FILE (FIL_ID INTEGER, FTY_ID INTEGER, PRO_ID INTEGER, FIL_NAME TEXT, FIL_HTTPPATH TEXT, FIL_ALLOW_OVERWRITE BOOLEAN, FIL_DESCRIPTION TEXT, DOW_LOC_NAME TEXT, PRODUCT TEXT, CUSTOMER TEXT)",
+                  "INSERT INTO CUSTOMER_FILE VALUES (31, 2, 7, 'custom_Maps.zip', 'http://www.vendor.example/hsbDOWNLOAD/galvatecCad/Files/Customs/custom_Maps.zip', 1, 'Maps', '', 'galvatecCad', 'ACME'),"
+                  + " (32, 2, 7, 'custom_Other.zip', 'http://www.vendor.example/hsbDOWNLOAD/galvatecCad/Files/Customs/custom_Other.zip', 1, 'Other customer', '', 'galvatecCad', 'Other Ltd')");
+            string webFolder = Directory.CreateDirectory(Path.Combine(s.WebRoot, "hsbDOWNLOAD", "galvatecCad", "Files", "Customs")).FullName;
+            using (ZipArchive zip = System.IO.Compression.ZipFile.Open(Path.Combine(webFolder, "custom_Maps.zip"), ZipArchiveMode.Create))
+                using (StreamWriter w = new StreamWriter(zip.CreateEntry("Maps/map.xml").Open()))
+                    w.Write("<map/>");
+
+            Hashtable webProducts = ProductManager.Instance.GetWebProducts(false, ModulesToGet.None);
+            Assert.Equal(new[] { "galvatecCad", "galvatecView" }, webProducts.Keys.Cast<string>().OrderBy(n => n));
+
+            Dictionary<int, CustomerFile> customerFiles = FilesManager.Instance.GetCustomerFilesByProduct("ACME", "galvatecCad", "");
+            Assert.Equal("custom_Maps.zip", customerFiles.Values.Single().FileRefAssociated.Name);
+
+            string installPath = Directory.CreateDirectory(Path.Combine(TestFolder.Make(), "galvatecCad")).FullName;
+            Dictionary<string, ZipWebFile> zipWebFiles = ProductUpdatesManager.Instance.GetGalvatecCustomerZipWebFilesToUpdate(installPath, customerFiles, UpdateMode.UpdateAll);
+            Dictionary<FileInfo, ZipWebFile> downloaded = null;
+            List<string> details = new List<string>();
+            Assert.True(ProductUpdatesManager.Instance.DownloadZipWebFiles(zipWebFiles, Path.Combine(TestFolder.Make(), "download"), null, null, details.Add, ref downloaded), string.Join("\n", details));
+            string temp = "";
+            Assert.True(ProductUpdatesManager.Instance.InstallFilesInParallel("galvatecCad", installPath, downloaded, ref temp));
+            Assert.Equal("<map/>", File.ReadAllText(Directory.GetFiles(installPath, "map.xml", SearchOption.AllDirectories).Single()));
+        }
 
         [Fact]
         public void SendsAnErrorReportMailWithItsAttachment()

@@ -77,17 +77,26 @@ namespace StandIns
             });
 
             // Product structure: the PRODUCT, MODULE and ZIP tables of the database.
-            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables(null, null, "PRODUCT", "MODULE", "ZIP"))));
+            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables(null, "PRODUCT", "MODULE", "ZIP"))));
             // By customer: the rows of those tables whose CUSTOMER column names the customer.
             h.Add("GetProductStructureByCustomer", r => h.Reply("GetProductStructureByCustomerResponse",
-                DataSetElement("GetProductStructureByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomer"), "PRODUCT", "MODULE", "ZIP"))));
+                DataSetElement("GetProductStructureByCustomerResult", Tables(Filter("CUSTOMER", h.Text(r, "strCustomer")), "PRODUCT", "MODULE", "ZIP"))));
             h.Add("GetLicensesAndPackagesDataByCustomer", r => h.Reply("GetLicensesAndPackagesDataByCustomerResponse",
-                DataSetElement("GetLicensesAndPackagesDataByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomerName"), "LICENSES_MODULES_BY_CUSTOMER"))));
+                DataSetElement("GetLicensesAndPackagesDataByCustomerResult", Tables(Filter("CUSTOMER", h.Text(r, "strCustomerName")), "LICENSES_MODULES_BY_CUSTOMER"))));
             h.Add("GetAllPackageModuleAndOfficeStructure", r => h.Reply("GetAllPackageModuleAndOfficeStructureResponse",
-                DataSetElement("GetAllPackageModuleAndOfficeStructureResult", Tables(null, null, "PACKAGE", "PACKAGE_MODULE", "OFFICE_PACKAGE", "OFFICE", "MODULE", "MODULE_DEPENDENCE")),
+                DataSetElement("GetAllPackageModuleAndOfficeStructureResult", Tables(null, "PACKAGE", "PACKAGE_MODULE", "OFFICE_PACKAGE", "OFFICE", "MODULE", "MODULE_DEPENDENCE")),
                 h.Reply("strMsg", "")));
 
+            // Files of a customer for a product (and download location): the rows of CUSTOMER_FILE.
+            h.Add("GetGalvatecCustomerFileRefsX", r => h.Reply("GetGalvatecCustomerFileRefsXResponse",
+                DataSetElement("GetGalvatecCustomerFileRefsXResult", Tables(Filter("PRODUCT", h.Text(r, "strProductName"), "DOW_LOC_NAME", h.Text(r, "strDowLocName"),
+                    "CUSTOMER", h.Text(r, "strCustomerOrAccountName")), "CUSTOMER_FILE")),
+                h.Reply("strReturnMsg", "")));
+
             // Files of the service's folders, under the files root.
+            h.Add("GetHttpFileInfoDSFromHttpFileWrapperDS", r => h.Reply("GetHttpFileInfoDSFromHttpFileWrapperDSResponse",
+                DataSetElement("GetHttpFileInfoDSFromHttpFileWrapperDSResult", HttpFileInfos(ReadDataSet(r.Element(h.Ns + "dsHttpFileWrappers")))),
+                h.Reply("strReturnMsg", "")));
             h.Add("FileExists", r => h.Reply("FileExistsResponse", h.Reply("FileExistsResult",
                 File.Exists(FilePath(h.Text(r, "strRootFolder"), h.Text(r, "strDirectory"), h.Text(r, "strFileToReview"))) ? "true" : "false")));
             h.Add("GetLastModifyDate", r =>
@@ -105,6 +114,54 @@ namespace StandIns
 
             h.Run();
             return 0;
+        }
+
+        static Dictionary<string, string> Filter(params string[] columnsAndValues)
+        {
+            Dictionary<string, string> filters = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < columnsAndValues.Length; i += 2)
+                if (!string.IsNullOrEmpty(columnsAndValues[i + 1]))
+                    filters[columnsAndValues[i]] = columnsAndValues[i + 1];
+            return filters;
+        }
+
+        /// <summary>A DataSet sent by the client: its schema and diffgram.</summary>
+        static DataSet ReadDataSet(XElement e)
+        {
+            DataSet ds = new DataSet();
+            if (e != null)
+                using (StringReader reader = new StringReader(new XElement("Root", e.Elements()).ToString()))
+                    ds.ReadXml(reader);
+            return ds;
+        }
+
+        /// <summary>
+        /// The size and date of each file named by the client's HttpFileWrapper rows, as the list of
+        /// HttpFileInfo (FileInfoWrapper + HttpFileWrapper) the client deserializes.
+        /// </summary>
+        static DataSet HttpFileInfos(DataSet wrappers)
+        {
+            XElement list = new XElement("ArrayOfHttpFileInfo");
+            if (wrappers.Tables.Contains("HttpFileWrapper"))
+                foreach (DataRow row in wrappers.Tables["HttpFileWrapper"].Rows)
+                {
+                    string name = Convert.ToString(row["HttpFileName"]);
+                    FileInfo fi = new FileInfo(FilePath("", Convert.ToString(row["HttpInternalFolderPath"]), name));
+                    if (!fi.Exists) continue;
+                    list.Add(new XElement("HttpFileInfo",
+                        new XElement("FileInfoWrapperAssociated",
+                            new XElement("Name", fi.Name),
+                            new XElement("LastWriteTimeUtc", XmlConvert.ToString(fi.LastWriteTimeUtc, XmlDateTimeSerializationMode.Utc)),
+                            new XElement("LengthInBytes", fi.Length)),
+                        new XElement("HttpFileWrapperAssociated",
+                            new XElement("HttpFileName", name),
+                            new XElement("HttpFilePath", Convert.ToString(row["HttpFilePath"])),
+                            new XElement("HttpInternalFolderPath", Convert.ToString(row["HttpInternalFolderPath"])))));
+                }
+            DataSet ds = new DataSet();
+            using (StringReader reader = new StringReader(list.ToString()))
+                ds.ReadXml(reader);
+            return ds;
         }
 
         static XElement QueryWithMessage(XElement r, string op, string sqlParam, string msgParam, bool withResult)
@@ -164,10 +221,10 @@ namespace StandIns
         }
 
         /// <summary>
-        /// The named tables (or views) that exist in the database; with a filter column, only the rows
-        /// whose column holds the value (tables without that column are given whole).
+        /// The named tables (or views) that exist in the database; with filters, only the rows whose
+        /// filter columns hold the values (a table without such a column is not filtered on it).
         /// </summary>
-        static DataSet Tables(string filterColumn, string filterValue, params string[] names)
+        static DataSet Tables(IDictionary<string, string> filters, params string[] names)
         {
             DataSet ds = new DataSet("NewDataSet");
             using (SQLiteConnection c = Open())
@@ -179,18 +236,19 @@ namespace StandIns
                         if (Convert.ToInt32(exists.ExecuteScalar()) == 0) continue;
                     }
                     SQLiteCommand select = new SQLiteCommand("SELECT * FROM [" + name + "]", c);
-                    if (filterColumn != null)
+                    string where = " WHERE ";
+                    int i = 0;
+                    foreach (KeyValuePair<string, string> filter in filters ?? new Dictionary<string, string>())
                     {
                         using (SQLiteCommand columns = new SQLiteCommand("SELECT COUNT(*) FROM pragma_table_info(@name) WHERE name = @column", c))
                         {
                             columns.Parameters.AddWithValue("@name", name);
-                            columns.Parameters.AddWithValue("@column", filterColumn);
-                            if (Convert.ToInt32(columns.ExecuteScalar()) > 0)
-                            {
-                                select.CommandText += " WHERE [" + filterColumn + "] = @value";
-                                select.Parameters.AddWithValue("@value", filterValue);
-                            }
+                            columns.Parameters.AddWithValue("@column", filter.Key);
+                            if (Convert.ToInt32(columns.ExecuteScalar()) == 0) continue;
                         }
+                        select.CommandText += where + "[" + filter.Key + "] = @value" + i;
+                        select.Parameters.AddWithValue("@value" + i++, filter.Value);
+                        where = " AND ";
                     }
                     using (select)
                     using (SQLiteDataAdapter a = new SQLiteDataAdapter(select))

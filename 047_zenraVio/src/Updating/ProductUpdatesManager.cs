@@ -507,6 +507,16 @@ namespace zenraVio.Updating
             return true;
         }
 
+        /// <summary>
+        /// The WPF message box stays in its own method, so the rest of GetTargetPathForCustomerZipFile
+        /// also runs where WPF cannot be loaded.
+        /// </summary>
+        private void ShowCustomerFileFolderMessage(string strZipFileName)
+        {
+            System.Windows.MessageBox.Show(Translator.TM("Please specify a folder in which to unzip the following file:\n\n") + strZipFileName + Translator.TM("\n\nCustomer specific file not recognized!"), Application.ProductName,
+                MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK, System.Windows.MessageBoxOptions.DefaultDesktopOnly);
+        }
+
         private string SelectDirectory()
         {
             var dlg = new FolderBrowserDialog();
@@ -535,8 +545,7 @@ namespace zenraVio.Updating
             if (zipType == ZipType.CustomerFile)
             {
                 // Zip con archivos especificos de clientes, usuario tiene qur especificar donde se descomprimen.
-                System.Windows.MessageBox.Show(Translator.TM("Please specify a folder in which to unzip the following file:\n\n") + strZipFileName + Translator.TM("\n\nCustomer specific file not recognized!"), Application.ProductName,
-                    MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK, System.Windows.MessageBoxOptions.DefaultDesktopOnly);
+                ShowCustomerFileFolderMessage(strZipFileName);
 
                 string strCustomerDirPath = SelectDirectory();
 
