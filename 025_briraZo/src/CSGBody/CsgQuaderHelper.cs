@@ -7,17 +7,17 @@ namespace briraZo.CSGBody
 {
 	static class CsgQuaderHelper
 	{
-		internal static void AddCsgQuaderContent(GalvatecMap map, CsgQuader body, TransformationType tt)
+		internal static void AddCsgQuaderContent(HsbMap map, CsgQuader body, TransformationType tt)
 		{
 			// The dX, dY and dZ values are written with the length unit type, so the map can apply
 			// unit handling to them.
 			map.AddQuaderCoordSys(body.Quader.CoordSys, tt);
-			map.Add("dX", body.Quader.Length, UnitType.length);
-			map.Add("dY", body.Quader.Width, UnitType.length);
-			map.Add("dZ", body.Quader.Height, UnitType.length);
+			map.Add("dX", body.Quader.Length, UnitType.Length);
+			map.Add("dY", body.Quader.Width, UnitType.Length);
+			map.Add("dZ", body.Quader.Height, UnitType.Length);
 		}
 
-		internal static bool TryGetCsgQuaderContent(GalvatecMap mapSB, out CsgQuader body)
+		internal static bool TryGetCsgQuaderContent(HsbMap mapSB, out CsgQuader body)
 		{
 			body = null;
 			// All three sizes and the coordinate system are required. If any one is missing, body
