@@ -28,7 +28,7 @@ namespace garveVio
         /// </summary>
         public static void SetUnitSytem(this UnitSystem extUnitsystem)
         {
-            if (extUnitsystem.LengthUnit == LengthUnit.meter)
+            if (extUnitsystem.LengthUnit == LengthUnit.Meter)
             {
                 MtoMM = 1000;
             }
@@ -769,7 +769,7 @@ namespace garveVio
             {
                 // The outer ring is the first profile whose origin lies inside no other profile.
                 // The other profiles are then joined into it as openings.
-                if (planeProfs.Where(e => e != planeProf && e.PointInProfile(planeProf.CoordSys.PtOrg) == PlaneProfile.PointInProfileType.kInsideProfile).FirstOrDefault() == null)
+                if (planeProfs.Where(e => e != planeProf && e.PointInProfile(planeProf.CoordSys.PtOrg) == PlaneProfile.PointInProfileType.InProfile).FirstOrDefault() == null)
                 {
                     firstProf = planeProf;
                     break;

@@ -8,9 +8,7 @@ using System.Windows.Forms;
 using lordaLio.BraneFen;
 using lordaLio.Collections;
 using briraZo;
-using dralaLorExt.BasicOperations;
 using lordaLio.Geometry;
-using HsbLocal.IfcBridgeLattice;
 using lordaLio.Operations;
 
 using Xbim.Ifc2x3;
@@ -25,7 +23,6 @@ using Xbim.Geometry.Engine.Interop;
 using System.Drawing;
 using lordaLio.Formatters;
 using Microsoft.Win32;
-using Microsoft.Extensions;
 
 namespace garveVio
 {
@@ -33,7 +30,7 @@ namespace garveVio
     {
         static IFCtoMap()
         {
-            lordaLio.HsbResolver.ResolveAssemblies();
+            lordaLio.GalvatecResolver.ResolveAssemblies();
         }
 
         #region Members
@@ -194,7 +191,7 @@ namespace garveVio
 
                 String path = Path.GetDirectoryName(_ifcfilename) +"\\" + ifcfilename + ".hmlx";
 
-                _hsbproject.ExportModelX().WriteToFile(path, FormatterEngineType.FormatterEgfBinary);
+                _hsbproject.ExportModelX().WriteToFile(path, FormatterEngineType.Hmlx);
             }
             catch (Exception e)
             {
@@ -379,8 +376,8 @@ namespace garveVio
                 // Each item pairs a corner with its neighbours, wrapping round the loop. For a
                 // face with points A,B,C,D this yields (A,B,C), (B,C,D), (C,D,A) and (D,A,B), so
                 // p2 is the corner being tested.
-                var faceExtension = pts.Zip(pts.Skip(1).Concat(pts.Take(1)), (p1, p2) => { return (p1, p2); })
-                    .Zip(pts.Skip(2).Concat(pts.Take(2)), (pair, p3) => { return (pair.p1, pair.p2, p3); });
+                var faceExtension = Enumerable.Zip(Enumerable.Zip(pts, pts.Skip(1).Concat(pts.Take(1)), (p1, p2) => { return (p1, p2); }),
+                    pts.Skip(2).Concat(pts.Take(2)), (pair, p3) => { return (pair.p1, pair.p2, p3); });
 
                 bool found = false;
                 foreach (var item in faceExtension)
@@ -1617,7 +1614,7 @@ namespace garveVio
 
 
                 mv1 = new HsbMap();
-                mv1.AddCoordSys(coordsys);
+                GarviNix.AddCoordSys(mv1, coordsys);
 
                 var hexColor = ColorTranslator.ToHtml(color);
 
@@ -1685,7 +1682,7 @@ namespace garveVio
                                 {
                                     placement = element.ObjectPlacement.ToMatrix3D().ToCoordsys();
                                 }
-                                datamap.AddCoordSys(placement);
+                                GarviNix.AddCoordSys(datamap, placement);
 
                             }
 

@@ -19,12 +19,12 @@ namespace garviNix.telbeNixTranslator
 
         static TransformationType GetTransformationTypeFromIBodyMap(HsbMap map)
         {
-            TransformationType rc = TransformationType.NONE;
+            TransformationType rc = TransformationType.Fixed;
             lordaLio.Geometry.Point3d ptRelOrg = lordaLio.Geometry.Point3d.Invalid;
             // Only the presence of ptRelOrg counts; its value is not used.
             if (map.TryGet<lordaLio.Geometry.Point3d>("ptRelOrg", out ptRelOrg))
             {
-                rc = TransformationType.HSBMATRIX3BY3;
+                rc = TransformationType.Transformable;
             }
 
             return rc;

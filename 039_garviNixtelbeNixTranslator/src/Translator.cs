@@ -5,7 +5,6 @@ using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
 using lordaLio.Geometry.Triangulation;
-using lordaLio.Geometry.TriangulationAddOns;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,7 +97,7 @@ namespace garviNix.telbeNixTranslator
             }
             else
             {
-                HsbMap map = new HsbMap(modelfilename, FormatterEngineType.XML);
+                HsbMap map = new HsbMap(modelfilename, FormatterEngineType.Xml);
                 _hsbproject = GarviNix.ToProject(map);
                 _isHsbMapSource = true;
                 return true;

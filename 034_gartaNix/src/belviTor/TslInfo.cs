@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using System.IO;
-using gartaNix.Base;
 using zenraVio;
 using Property = zenraVio.Property;
 
 namespace gartaNix.belviTor 
 {
-    public class TslInfo : Property.hsbCustomizeProperties 
+    public class TslInfo : Property.galvatecCustomizeProperties 
     {
         string m_strFileName = "";
         string m_strFullName = "";

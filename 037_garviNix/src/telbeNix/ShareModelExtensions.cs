@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using garviNix.IO.telbeNix;
-using garviNix.telbeNixRequests;
 using System.Linq;
 
 namespace garviNix.telbeNix
@@ -61,22 +60,22 @@ namespace garviNix.telbeNix
 				case ShareNodeData.NodeDataType.telbeNixImportSet:
 					type = "telbenix.importset";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeOrder:
+				case ShareNodeData.NodeDataType.hsbMakeOrder:
 					type = "hsbmake.order";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeOrderItem:
+				case ShareNodeData.NodeDataType.hsbMakeOrderItem:
 					type = "hsbmake.orderitem";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeBatch:
+				case ShareNodeData.NodeDataType.hsbMakeBatch:
 					type = "hsbmake.batch";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeBatchItem:
+				case ShareNodeData.NodeDataType.hsbMakeBatchItem:
 					type = "hsbmake.batchitem";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeFactory:
+				case ShareNodeData.NodeDataType.hsbMakeFactory:
 					type = "hsbmake.factory";
 					break;
-				case ShareNodeData.NodeDataType.galvatecMakeProductionDemand:
+				case ShareNodeData.NodeDataType.hsbMakeProductionDemand:
 					// The only key with an uppercase letter; it must match the case in
 					// SetNodeDataType exactly, because string switch matching is case-sensitive.
 					type = "hsbmake.productionDemand";
@@ -104,7 +103,7 @@ namespace garviNix.telbeNix
 		/// unknown, differently cased or null key returns notDefined. A kind added on one side
 		/// needs its matching case on the other to survive a round trip.
 		/// </summary>
-		public static ShareNodeData.NodeDataType SetNodeDataType(string nodeType)
+		public static ShareNodeData.NodeDataType SetNodeDataType(this string nodeType)
 		{
 			ShareNodeData.NodeDataType type = ShareNodeData.NodeDataType.notDefined;
 			switch (nodeType)
@@ -125,22 +124,22 @@ namespace garviNix.telbeNix
 					type = ShareNodeData.NodeDataType.telbeNixImportSet;
 					break;
 				case "hsbmake.order":
-					type = ShareNodeData.NodeDataType.galvatecMakeOrder;
+					type = ShareNodeData.NodeDataType.hsbMakeOrder;
 					break;
 				case "hsbmake.orderitem":
-					type = ShareNodeData.NodeDataType.galvatecMakeOrderItem;
+					type = ShareNodeData.NodeDataType.hsbMakeOrderItem;
 					break;
 				case "hsbmake.batch":
-					type = ShareNodeData.NodeDataType.galvatecMakeBatch;
+					type = ShareNodeData.NodeDataType.hsbMakeBatch;
 					break;
 				case "hsbmake.batchitem":
-					type = ShareNodeData.NodeDataType.galvatecMakeBatchItem;
+					type = ShareNodeData.NodeDataType.hsbMakeBatchItem;
 					break;
 				case "hsbmake.factory":
-					type = ShareNodeData.NodeDataType.galvatecMakeFactory;
+					type = ShareNodeData.NodeDataType.hsbMakeFactory;
 					break;
 				case "hsbmake.productionDemand":
-					type = ShareNodeData.NodeDataType.galvatecMakeProductionDemand;
+					type = ShareNodeData.NodeDataType.hsbMakeProductionDemand;
 					break;
 				case "telbenix.truck":
 					type = ShareNodeData.NodeDataType.telbeNixTruck;

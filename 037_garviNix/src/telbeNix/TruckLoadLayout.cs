@@ -1,7 +1,4 @@
-using HsbLib.HsbLog;
 using lordaLio.Geometry;
-using TelbeNix;
-using TelbeNix.Common;
 using System.Collections.Generic;
 using System.Linq;
 

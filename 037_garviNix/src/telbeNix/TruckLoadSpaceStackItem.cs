@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using garviNix.Packaging;
-using garviNix.Runtime;
 using lordaLio.BraneFen;
 using lordaLio.Geometry;
-using lordaLio.Utility;
 using MongoDB.Bson;
 using Newtonsoft.Json;
 namespace garviNix.telbeNix

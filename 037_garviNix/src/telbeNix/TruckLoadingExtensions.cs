@@ -100,7 +100,7 @@ namespace garviNix.telbeNix {
             return new { x = vec.X, y = vec.Y, z = vec.Z };
         }
 
-        public static string GetGeomRefPart(string geomRef, int part) {
+        public static string GetGeomRefPart(this string geomRef, int part) {
             // A negative part is not rejected here and makes the indexing below throw.
             if (part > 1)
                 return "";

@@ -277,8 +277,7 @@ namespace garviNix.IO.telbeNix
     }
 
     /// <summary>
-    /// A project with its model sets. It also declares its own nested StorageType enum, separate
-    /// from the namespace-level one, so the two are not interchangeable without a cast.
+    /// A project with its model sets.
     /// </summary>
     public class ShareProject
     {
@@ -377,12 +376,6 @@ namespace garviNix.IO.telbeNix
             set { _show = value; }
         }
 
-        public enum StorageType
-        {
-            Any,
-            EFS,
-            MongoDB
-        }
 
         string _name = string.Empty;
         List<ShareModelSet> _sets = new List<ShareModelSet>();
@@ -649,111 +642,5 @@ namespace garviNix.IO.telbeNix
             }
         }
 
-    }
-
-    public class Hardware
-    {
-
-        public string Id { get; set; }
-        public string Name { get; set; }
-
-        public string HardwareKey { get; set; }
-        public string CreatedAt { get; set; }
-        public string LastRegisteredAt { get; set; }
-
-        /// <summary>
-        /// Clears all fields to empty strings rather than null.
-        /// </summary>
-        public void Reset()
-        {
-            Id = string.Empty;
-            Name = string.Empty;
-            HardwareKey = string.Empty;
-            CreatedAt = string.Empty;
-            LastRegisteredAt = string.Empty;
-        }
-    }
-    public class AllocatedHardware
-    {
-        public bool MustDeallocate { get; set; }
-        public Hardware Allocated { get; set; }
-        public Hardware Candidate { get; set; }
-
-        public AllocatedHardware()
-        {
-            MustDeallocate = false;
-            Allocated = new Hardware();
-            Candidate = new Hardware();
-        }
-
-        /// <summary>
-        /// Only the allocated hardware is cleared; Candidate is kept, so a pending candidate
-        /// survives a reset.
-        /// </summary>
-        public void Reset()
-        {
-            MustDeallocate = false;
-            Allocated.Reset();
-        }
-    }
-    public class Credentials
-    {
-        public string Email { get; set; }
-        public string Token { get; set; }
-        public string RefreshToken { get; set; }
-        public string ActiveTeamName { get; set; }
-        public Team ActiveTeam { get; set; }
-        public string SecurityPassport { get; set; }
-        public string FingerPrintTimeStamp { get; set; }
-        public AllocatedHardware AllocatedHardware { get; set; }
-
-        /// <summary>
-        /// FingerPrintTimeStamp and ActiveTeam start out null.
-        /// </summary>
-        public Credentials() 
-        {
-            Email = string.Empty;
-            Token = string.Empty;
-            RefreshToken = string.Empty;
-            ActiveTeamName = string.Empty;
-            SecurityPassport = string.Empty;
-            AllocatedHardware = new AllocatedHardware();
-        }
-
-        /// <summary>
-        /// Sign-out style reset: Email and the active team are kept, and only tokens, passport,
-        /// fingerprint time and the allocation are cleared.
-        /// </summary>
-        public void Reset()
-        {
-            Token = string.Empty;
-            RefreshToken = string.Empty;
-            SecurityPassport = string.Empty;
-            FingerPrintTimeStamp = string.Empty;
-            AllocatedHardware.Reset();
-        }
-
-        public bool IsValid()
-        {
-            // Any single one of email, token or refresh token is enough; after Reset a stored
-            // email alone still counts as valid.
-            return (!string.IsNullOrEmpty(Email) || !string.IsNullOrEmpty(Token) || !string.IsNullOrEmpty(RefreshToken));
-        }
-
-        /// <summary>
-        /// True when a licence passport exists but its hardware is flagged for release.
-        /// </summary>
-        public bool IsaMustDeallocateLicense()
-        {
-            return (!string.IsNullOrEmpty(SecurityPassport) && AllocatedHardware.MustDeallocate);
-        }
-
-        /// <summary>
-        /// A passport is only usable while its hardware is not flagged for release.
-        /// </summary>
-        public bool IsValidLicense()
-        {
-            return (!string.IsNullOrEmpty(SecurityPassport) && !AllocatedHardware.MustDeallocate);
-        }
     }
 }

@@ -7,13 +7,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using static garviNix.telbeNix.ShareProject;
 
 namespace garviNix.IO.telbeNix
 {
-	public class WelleVo : LicenseClient
+	public partial class WelleVo : LicenseClient
 	{
-		public StorageType NodeStorageType { get; set; }
 
         public async Task<ShareNodeModel> LoadNodeModel(ShareProject shareProject, StorageType storageType = StorageType.Any)
         {
@@ -26,7 +24,7 @@ namespace garviNix.IO.telbeNix
 
 				if (storageType == StorageType.Any || storageType == StorageType.MongoDB)
 				{
-					IRestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareGetProjectNodeDataDB(Credentials.Token, projectId));
+					RestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareGetProjectNodeDataDB(Credentials.Token, projectId));
 					if (response.StatusCode == HttpStatusCode.OK)
 					{
 						// Read data from database
@@ -35,7 +33,7 @@ namespace garviNix.IO.telbeNix
 						{
 							// The storage type is recorded on the project only when the store
 							// returned at least one entry.
-							shareProject.NodeStorageType = ShareProject.StorageType.MongoDB;
+							shareProject.NodeStorageType = StorageType.MongoDB;
 							foreach (dynamic jobObj in json)
 							{
 								dynamic data = null;
@@ -66,7 +64,7 @@ namespace garviNix.IO.telbeNix
 							jArray = SimpleJson.DeserializeObject(response.Content);
 							if (jArray != null && jArray.Count > 0)
 							{
-								shareProject.NodeStorageType = ShareProject.StorageType.EFS;
+								shareProject.NodeStorageType = StorageType.EFS;
 								foreach (var j in jArray)
 								{
 									var shareNode = new ShareNode(j);
@@ -79,13 +77,13 @@ namespace garviNix.IO.telbeNix
 				else
 				{
 					// Any storage type other than Any or MongoDB reads only the file store.
-					IRestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareGetProjectNodeData(Credentials.Token, projectId));
+					RestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareGetProjectNodeData(Credentials.Token, projectId));
 					if (response.StatusCode == HttpStatusCode.OK)
 					{
 						jArray = SimpleJson.DeserializeObject(response.Content);
 						if (jArray != null && jArray.Count > 0)
 						{
-							shareProject.NodeStorageType = ShareProject.StorageType.EFS;
+							shareProject.NodeStorageType = StorageType.EFS;
 							foreach (var j in jArray)
 							{
 								var shareNode = new ShareNode(j);

@@ -10,7 +10,6 @@ using MongoDB.Bson;
 using MongoDB.Bson.IO;
 
 using garviNix.telbeNixTranslator;
-using garviNix.telbeNixRequests;
 using garviNix.cysaRel;
 
 namespace garviNix.IO.telbeNix

@@ -76,7 +76,7 @@ namespace garviNix.IO.telbeNix
         {
             // Only the MongoDB storage type takes the batch path; every other type is sent node by
             // node.
-            if (shareProject.NodeStorageType==ShareProject.StorageType.MongoDB)
+            if (shareProject.NodeStorageType==StorageType.MongoDB)
             {
                 return await AddShareNodesDB(shareProject, shareNodes);
             }
@@ -157,7 +157,7 @@ namespace garviNix.IO.telbeNix
 
         public async Task<bool> AddDocumentModelNode(ShareProject shareProject, string documentKey,string doclinkFormat, Dictionary<string, byte[]> files)
         {
-            if (shareProject.NodeStorageType == ShareProject.StorageType.MongoDB)
+            if (shareProject.NodeStorageType == StorageType.MongoDB)
             {
                 return await AddDocumentModelNodeDB(shareProject, documentKey, doclinkFormat, files);
             }

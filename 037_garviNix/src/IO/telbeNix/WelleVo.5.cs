@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using lordaLio.Cad.Geometry;
 using lordaLio.BraneFen;
 using garviNix;
 using RestSharp;
@@ -19,7 +18,7 @@ namespace garviNix.IO.telbeNix
         /// </summary>
         public async Task<bool> AddLinkedDocumentModelNode(ShareProject shareProject, string documentKey, Entity galvatecEntity, Dictionary<string, byte[]> files)
         {
-            if (shareProject.NodeStorageType == ShareProject.StorageType.MongoDB)
+            if (shareProject.NodeStorageType == StorageType.MongoDB)
             {
                 return await AddLinkedDocumentModelNodeDB(shareProject, documentKey, galvatecEntity, files);
             }
@@ -37,7 +36,7 @@ namespace garviNix.IO.telbeNix
 
             ShareNode refNode = shareProject.NodeModel.CreateGeomReferenceNode(shareProject.ProjectID, "referenceId", galvatecEntity.Handle.ToString(), shareProject.ModelId);
             
-            ShareNode node = new ShareNode(ShareNodeData.NodeDataType.telbeNixDocument, shareProject.ProjectID, ShareProject.StorageType.MongoDB);
+            ShareNode node = new ShareNode(ShareNodeData.NodeDataType.telbeNixDocument, shareProject.ProjectID, StorageType.MongoDB);
             node.Nodedata.properties.Add(new NodePropertyData("name", documentKey));
             // The document node points to the reference node by id, so both are sent together in
             // the same array.
@@ -48,7 +47,7 @@ namespace garviNix.IO.telbeNix
             {
                 foreach (var file in files)
                 {
-                    IRestResponse restResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareAddFile(this.Credentials.Token, shareProject.ProjectID, path, file.Key, file.Value));
+                    RestResponse restResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareAddFile(this.Credentials.Token, shareProject.ProjectID, path, file.Key, file.Value));
 
                     // Success needs both HTTP 200 and this exact reply text. Any other text counts
                     // as failure.
@@ -73,7 +72,7 @@ namespace garviNix.IO.telbeNix
                 data = arrNodes;
                 string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(data);
 
-                IRestResponse responseModel = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNodeDB(this.Credentials.Token, shareProject.ProjectID, jsonData));
+                RestResponse responseModel = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNodeDB(this.Credentials.Token, shareProject.ProjectID, jsonData));
                 if (responseModel.StatusCode != System.Net.HttpStatusCode.OK)
                 {
                     throw new Exception(garviNix.Localisation.Localisation.Translate("Error creating Model in telbeNix | "));
@@ -100,7 +99,7 @@ namespace garviNix.IO.telbeNix
                 return false;
 
             // The project id is left empty here and passed in the request instead.
-            ShareNode node = new ShareNode(ShareNodeData.NodeDataType.telbeNixDocument, "", ShareProject.StorageType.EFS);
+            ShareNode node = new ShareNode(ShareNodeData.NodeDataType.telbeNixDocument, "", StorageType.EFS);
             node.Nodedata.properties.Add(new NodePropertyData("name", documentKey));
 
             NodeReference pathReference = new NodeReference();
@@ -114,7 +113,7 @@ namespace garviNix.IO.telbeNix
             dynamic data = node.ToDynamic();
             string jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(data);           
 
-            IRestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNode(this.Credentials.Token, shareProject.ProjectID, jsonData));
+            RestResponse response = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareCreateModelNode(this.Credentials.Token, shareProject.ProjectID, jsonData));
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 string content = response.Content;
@@ -145,7 +144,7 @@ namespace garviNix.IO.telbeNix
                         path = path.Replace("\\", "/");
                         foreach (var file in files)
                         {
-                            IRestResponse restResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareAddFile(this.Credentials.Token, shareProject.ProjectID, path, file.Key, file.Value));
+                            RestResponse restResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareAddFile(this.Credentials.Token, shareProject.ProjectID, path, file.Key, file.Value));
 
                             if (restResponse.StatusCode != System.Net.HttpStatusCode.OK || restResponse.Content != "successfully wrote file data.")
                             {

@@ -93,7 +93,7 @@ namespace garviNix.IO.telbeNix
                             var obju = nodes.Where(e => e.path == urnNames).FirstOrDefault();
                             if (obju != null)
                             {
-                                modelSet.Models.Add(new ShareModel(urnname, urnNames, obju.Nodedata.modelId, "", modelSet, obju));
+                                modelSet.Models.Add(new ShareModel((string)urnname, urnNames, obju.Nodedata.modelId, "", modelSet, obju));
                             }
 
                         }

@@ -6,7 +6,6 @@ using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using lordaLio.BraneFen;
-using telbeNixRequests;
 using garviNix.telbeNixTranslator;
 using RestSharpEx;
 using System.IO;
@@ -68,7 +67,7 @@ namespace garviNix.IO.telbeNix
         {
             // An unset storage type (the enum default) is treated the same as MongoDB; every other
             // type goes through the EFS path.
-            if( telbeNixProject.NodeStorageType == ShareProject.StorageType.MongoDB || telbeNixProject.NodeStorageType == default(ShareProject.StorageType))
+            if( telbeNixProject.NodeStorageType == StorageType.MongoDB || telbeNixProject.NodeStorageType == default(StorageType))
                 return await AddModelProjectDB(hsbProject, telbeNixProject, newModelName, revision, modelId);
             return await AddModelProjectEFS(hsbProject, telbeNixProject, newModelName, revision, modelId);
         }
@@ -76,7 +75,7 @@ namespace garviNix.IO.telbeNix
         {
             // Same storage choice as the project overload: default or MongoDB uploads through the
             // DB path, anything else through EFS.
-            if (telbeNixProject.NodeStorageType == ShareProject.StorageType.MongoDB || telbeNixProject.NodeStorageType == default(ShareProject.StorageType))
+            if (telbeNixProject.NodeStorageType == StorageType.MongoDB || telbeNixProject.NodeStorageType == default(StorageType))
                 return await AddModelProjectDB(IFCFileName, telbeNixProject, newModelName, revision, modelId);
             return await AddModelProjectEFS(IFCFileName, telbeNixProject, newModelName, revision, modelId);
         }

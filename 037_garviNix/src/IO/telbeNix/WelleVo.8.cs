@@ -8,15 +8,9 @@ using System.IO.Compression;
 using System.Diagnostics;
 using System.Dynamic;
 
-using garviNix.Community.Translator;
-using garviNix.Community.MultiPage;
 using garviNix.cysaRel;
-using garviNix.telbeNixrequests;
-using garviNix.Addon.Share.Sharerequests;
 using garviNix.Model;
 
-using galvatecGeometry;
-using galvatecGeo;
 using garviNix;
 
 using RestSharpEx;

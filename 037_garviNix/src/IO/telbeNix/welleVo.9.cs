@@ -1,6 +1,5 @@
 using System.IO;
 using garviNix.cysaRel;
-using garviNix.telbeNixRequests;
 using garviNix.telbeNixTranslator;
 using Newtonsoft.Json;
 using RestSharp;
@@ -11,8 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using Common;
-using garviNix.hsbDB;
 
 namespace garviNix.IO.telbeNix
 {
@@ -135,7 +132,7 @@ namespace garviNix.IO.telbeNix
         {
             // EFS projects drop the whole modelnodes folder in one request; other projects delete
             // the nodes listed in their node model.
-            if (shareProject.NodeStorageType == ShareProject.StorageType.EFS)
+            if (shareProject.NodeStorageType == StorageType.EFS)
             {
                 var dir = "projects/" + shareProject.ProjectID + "/modelnodes";
                 var dirResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareRequestDeleteItem(Credentials.Token, dir));

@@ -3,13 +3,8 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using garviNix.Globals;
 using MongoDB.Bson;
 using RestSharpEx;
-using telbeNixRequests;
-using garviNix.IO.telbeNix.Model;
-using garviNix.IO.telbeNix.ShareSet;
-using telbeNixTranslator;
 
 namespace garviNix.IO.telbeNix
 {
