@@ -23,7 +23,11 @@ namespace Galvatec.Tests
         }
 
         static IEnumerable<string> TextsOf(Control c) =>
-            new[] { c.Text }.Concat(c.Controls.Cast<Control>().SelectMany(TextsOf));
+            new[] { c.Text, MessageText(c) }.Where(t => t != null).Concat(c.Controls.Cast<Control>().SelectMany(TextsOf));
+
+        // Mono's message box paints its text itself: it is kept in a field, not in a control.
+        static string MessageText(Control c) =>
+            c.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(c) as string;
 
         void CloseAll()
         {
