@@ -26,7 +26,7 @@ namespace alroLix
         {
             // Assembly resolution must be set up before any hsb type is touched, including App
             // construction.
-            HsbResolver.ResolveAssemblies();
+            GalvatecResolver.ResolveAssemblies();
 
             App app = new App();
             app.InitializeComponent();
@@ -59,7 +59,7 @@ namespace alroLix
                 strCultureIsoLangName = "en";
             }
 
-            hsbApplication hsbApp = new hsbApplication();
+            galvatecApplication hsbApp = new galvatecApplication();
 
             try
             {

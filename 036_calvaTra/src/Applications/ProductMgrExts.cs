@@ -400,11 +400,11 @@ namespace calvaTra.Applications
                         continue;
 
                     // Filter
-                    if ((productsFilter == ProductsFilter.OldReleased || productsFilter == ProductsFilter.Both) && prodPerm.productVersion.isOld)
+                    if ((productsFilter == ProductsFilter.AllExceptOld || productsFilter == ProductsFilter.NotOldAndNotUseBundle) && prodPerm.productVersion.isOld)
                         continue;
 
                     // Filter
-                    if ((productsFilter == ProductsFilter.HasBundle || productsFilter == ProductsFilter.Both) && prodPerm.productVersion.usesBundle)
+                    if ((productsFilter == ProductsFilter.NotUseBundle || productsFilter == ProductsFilter.NotOldAndNotUseBundle) && prodPerm.productVersion.usesBundle)
                         continue;
 
                     zenraVio.Applications.Product product = new zenraVio.Applications.Product(prodPerm.productVersion.GetId(), prodPerm.productVersion.name,
@@ -644,28 +644,28 @@ namespace calvaTra.Applications
         }
 
         /// <summary>
-        /// This method will return the PlatformType value from a given Product name. By default PlatformType.Other will be returned
+        /// This method will return the PlatformType value from a given Product name. By default PlatformType.ANY will be returned
         /// </summary>
         /// <param name="strProductName"></param>
         /// <returns></returns>
         public static garviNix.cysaRel.PlatformType GetPlatformType(string strProductName)
         {
             if (string.IsNullOrEmpty(strProductName))
-                return garviNix.cysaRel.PlatformType.Other;
+                return garviNix.cysaRel.PlatformType.ANY;
 
             if (zenraVio.Applications.ProductManager.Instance.IsGarviNixProduct(strProductName))
-                return garviNix.cysaRel.PlatformType.GarviNix;
+                return garviNix.cysaRel.PlatformType.ACA;
 
             if (zenraVio.Applications.ProductManager.Instance.IsHsbOnRevitProduct(strProductName))
-                return garviNix.cysaRel.PlatformType.HsbOnRevit;
+                return garviNix.cysaRel.PlatformType.RVT;
 
             if (zenraVio.Applications.ProductManager.Instance.IsHsbProductionControllerProduct(strProductName))
-                return garviNix.cysaRel.PlatformType.ProductionController;
+                return garviNix.cysaRel.PlatformType.MAK;
 
             if (zenraVio.Applications.ProductManager.Instance.IsHsbViewProduct(strProductName))
-                return garviNix.cysaRel.PlatformType.hsbView;
+                return garviNix.cysaRel.PlatformType.VIE;
 
-            return garviNix.cysaRel.PlatformType.Other;
+            return garviNix.cysaRel.PlatformType.ANY;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using cysaRelClient;
 using selneLix.Resources;
 
 namespace selneLix.Applications

@@ -76,6 +76,14 @@ namespace selneLix.Resources
             return GetBitmapFrame(m_strGarvinixIconName);
         }
 
+        /// <summary>
+        /// The icon of a platform ("ACA.ico", "RVT.ico", ...); null for a platform without one.
+        /// </summary>
+        public BitmapFrame GetPlatformIcon(garviNix.cysaRel.PlatformType platformType)
+        {
+            return GetBitmapFrame(platformType.ToString() + ".ico");
+        }
+
         #endregion Public Members
 
         #region Public Properties

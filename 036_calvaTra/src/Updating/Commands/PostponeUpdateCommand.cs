@@ -72,7 +72,7 @@ namespace calvaTra.Updating.Commands
             {
                 // A None reminder means turning notifications off, so the user confirms first.
                 // Answering No still raises Finished from the finally block.
-                if(postponeUpdateData.UpdateReminder.ReminderTime == UpdateReminder.eReminderTime.None)
+                if(postponeUpdateData.UpdateReminder.ReminderTime == calvaTra.Settings.ReminderTime.Never)
                 {
                     string strMessage = Localisation.Translate("|You are going to turn off the update notifications. Are you sure?|");
                     string strCaption = postponeUpdateData.AppInfo != null ? postponeUpdateData.AppInfo.ProductDisplayName :

@@ -149,22 +149,22 @@ namespace calvaTra.Updating.Commands
             string strMsg = string.Format( Localisation.Translate("|The '{0}' Application is synchronizing files. Please wait.|"), 
                 ProductManager.Instance.CalsaTraAppName);
             
-            PlatformType platformType = PlatformType.ArchitecturalDesktop;
+            PlatformType platformType = PlatformType.ACA;
             if(objProductName.ToString().ToUpper().StartsWith("GARVINIX"))
             {
-                platformType = PlatformType.ArchitecturalDesktop;
+                platformType = PlatformType.ACA;
             }
             else if (objProductName.ToString().ToUpper().StartsWith("HSBONREVIT"))
             {
-                platformType = PlatformType.Revit;
+                platformType = PlatformType.RVT;
             }
             else if (objProductName.ToString().ToUpper().StartsWith("HSBPRODUCTIONCONTROLLER"))
             {
-                platformType = PlatformType.BlockPublisher;
+                platformType = PlatformType.MAK;
             }
             else if (objProductName.ToString().ToUpper().StartsWith("HSBVIEW"))
             {
-                platformType = PlatformType.StandardAloneApp;
+                platformType = PlatformType.VIE;
             }
             
             ShowProcessRunning(platformType, strMsg);
@@ -357,7 +357,7 @@ namespace calvaTra.Updating.Commands
                 return;                
             }
 
-            if (syncData.SyncMode == SyncMode.Undefined)
+            if (syncData.SyncMode == SyncMode.Unknown)
             {
                 strMsgTranslation = Localisation.Translate("|The synchronization mode is unknown.|");                
                 ReportResult(false, strProcessFailedTranslation, strMsgTranslation);

@@ -64,7 +64,7 @@ namespace calvaTra.Updating.Commands
                 {
                     // The consent prompt appears only while the value is absent; after the answer
                     // is stored, later successful updates skip it.
-                    if (RegistryManager.GetLoggedInUserRegistryKey("Software\\garvinix", false).GetValue("hsbAnalyticsEnabled") == null)
+                    if (zenraVio.GalvatecIO.GetLoggedInUserRegistryKey("Software\\garvinix", false)?.GetValue("hsbAnalyticsEnabled") == null)
                     {
                         // DefaultDesktopOnly shows the box on the active desktop without an owner
                         // window, so it does not depend on this app's window state.
@@ -82,7 +82,7 @@ namespace calvaTra.Updating.Commands
                         );
                         // The choice is stored as a boolean, which makes the check above non-null
                         // from now on.
-                        RegistryManager.GetLoggedInUserRegistryKey("Software\\garvinix", false).SetValue("hsbAnalyticsEnabled", hsbAnalyticsEnabled == MessageBoxResult.Yes);
+                        zenraVio.GalvatecIO.GetLoggedInUserRegistryKey("Software\\garvinix", true).SetValue("hsbAnalyticsEnabled", hsbAnalyticsEnabled == MessageBoxResult.Yes);
                     }
 
                     return;

@@ -1,5 +1,4 @@
 using garviNix.cysaRel; 
-using cysaRel.GalvatecProductsLicensing; 
 using zenraVio.Updating;
 using System.Windows;
 using System.Windows.Input;

@@ -53,7 +53,7 @@ namespace calvaTra.Updating.Notifications
             }
 
             //get the products permissions for the user
-            ReadUserAppsPermsResult readUserAppsResult = await UpdatesManager.Instance.GetReadUserAppsPermissionsFromDriveOrTacticalCloud(appInfo);
+            ReadUserAppsPermsReply readUserAppsResult = await UpdatesManager.Instance.GetReadUserAppsPermissionsFromDriveOrTacticalCloud(appInfo);
             if (!readUserAppsResult.Result)
             {
                 updateNotificationRes.Message = readUserAppsResult.ReturnMsg;

@@ -62,7 +62,7 @@ namespace calvaTra.Updating.Synchronization
                 return false;
             }
 
-            // With SyncMode.None, or any other mode, the list stays empty and ROBOCOPY runs with
+            // With SyncMode.Unknown, or any other mode, the list stays empty and ROBOCOPY runs with
             // no source or target.
             List<string> arguments = new List<string>();
             if (syncData.SyncMode == SyncMode.LocalToRemote)
@@ -89,12 +89,9 @@ namespace calvaTra.Updating.Synchronization
                     FileName = "ROBOCOPY",
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
-                // ArgumentList quotes each entry separately, so paths that contain spaces reach
-                // ROBOCOPY intact.
-                foreach (string strArgument in arguments)
-                {
-                    psi.ArgumentList.Add(strArgument);
-                }
+                // Each entry is quoted separately, so paths that contain spaces reach ROBOCOPY
+                // intact.
+                psi.Arguments = string.Join(" ", arguments.ConvertAll(strArgument => "\"" + strArgument + "\""));
                 process.StartInfo = psi;
 
                 process.Start();
@@ -189,7 +186,7 @@ namespace calvaTra.Updating.Synchronization
         /// </summary>
         public string GetOrSelect_SharedFilesDirPath(SyncData syncData)
         {
-            if (syncData == null || syncData.SyncMode == SyncMode.None) { return ""; }
+            if (syncData == null || syncData.SyncMode == SyncMode.Unknown) { return ""; }
 
             ProductSettings productSettings = null;
 

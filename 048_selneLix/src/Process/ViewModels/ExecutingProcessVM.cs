@@ -1,8 +1,6 @@
-using lordaLio.GALVATEC.GenericFunctions;
 using selneLix.Process.Commands;
 using selneLix.Process.Utils;
 using selneLix.Process.Utils.NLog;
-using selneLix.Utils.PL.ViewModels;
 using NLog;
 using NLog.Config;
 using NLog.Targets;

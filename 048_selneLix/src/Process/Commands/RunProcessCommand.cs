@@ -1,0 +1,34 @@
+using selneLix.Process.ViewModels;
+using System;
+using System.Windows.Input;
+
+namespace selneLix.Process.Commands
+{
+    /// <summary>
+    /// Runs the job of the view model passed as the command parameter.
+    /// </summary>
+    public class RunProcessCommand : ICommand
+    {
+        public bool CanExecute(object parameter) { return true; }
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public void Execute(object parameter)
+        {
+            if (!(parameter is ExecutingProcessVM executingProcessVM)) return;
+
+            if (!ProcessCommandUtils.Instance.ConfirmOperation(executingProcessVM, CommandType.RunProcess)) return;
+
+            executingProcessVM.ResetDataToNextRun();
+            executingProcessVM.StartTimeTracking();
+            executingProcessVM.IsProcessRunning = true;
+            executingProcessVM.DispTimerToShowElapsedTime?.Start();
+            executingProcessVM.DispTimerForImages?.Start();
+            executingProcessVM.DispTimerForProcessProgress?.Start();
+        }
+    }
+}
