@@ -77,7 +77,7 @@ namespace syleLio {
       }
 
       //Create an instance of alroLix
-      new alroLix.App();
+      CreateAlroLixApp();
 
       // Clears any message left by the serialization call so a successful launch returns an empty
       // message.
@@ -92,6 +92,11 @@ namespace syleLio {
       return true;
     }
       
+    // In its own method: alroLix's App is a WPF Application, loaded only when this runs.
+    private static void CreateAlroLixApp() {
+      new alroLix.App();
+    }
+
     public bool TriggerAlroLixByDefault() {
       string strReturnMsg = "";
       System.Collections.Generic.List<string> products = new System.Collections.Generic.List<string>();

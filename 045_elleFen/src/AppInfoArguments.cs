@@ -107,6 +107,11 @@ namespace elleFen
                                 value += "\"";
                             }
                         }
+                        else
+                        {
+                            // JSON literals are lower case
+                            value = value.ToLowerInvariant();
+                        }
 
                         if (!string.IsNullOrEmpty(json))
                         {
