@@ -38,7 +38,7 @@ namespace zenraVio.Applications
         {
             get
             {
-                if (m_dicZipFileTypes == null || m_dicZipFileTypes.Count == 0)
+                if (m_dicZipFileTypes == null)
                     m_dicZipFileTypes = LoadZipFileTypes();
                 return m_dicZipFileTypes;
             }
