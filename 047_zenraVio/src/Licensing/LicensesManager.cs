@@ -44,6 +44,24 @@ namespace zenraVio.Licensing
                                GetBool(dr, "LIC_ALLOW_FIXED_GUID_USE"));
         }
 
+        /// <summary>
+        /// The names of the modules assigned to the licence (table GALVATEC_LICENSE_MODULE), or
+        /// null when they cannot be read.
+        /// </summary>
+        public List<string> GetAllowedModulesToLicenseId(int iLicenseId)
+        {
+            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT DISTINCT MODU0.MOD_MODULE FROM GALVATEC_MODULE AS MODU0, GALVATEC_LICENSE_MODULE AS LMOD0 WHERE MODU0.MOD_ID = LMOD0.MOD_ID AND LMOD0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
+            if (ds == null || ds.Tables.Count == 0)
+                return null;
+
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(dr => GetString(dr, "MOD_MODULE")).Where(strName => strName.Length > 0).ToList();
+        }
+
+        public zenraVio.Applications.SoftwarePermission GetSoftwarePermissionByLicenseId(int iLicenseId, zenraVio.Applications.Product product)
+        {
+            return zenraVio.Applications.ProductManager.Instance.GetSoftwarePermissionByProductAndLicenseId(product, iLicenseId);
+        }
+
         private static string GetString(DataRow dr, string strColumn)
         {
             if (!dr.Table.Columns.Contains(strColumn) || dr[strColumn] == DBNull.Value)
