@@ -165,6 +165,7 @@ namespace alroLix
         private int NotifyUpdates(PVsUpdatingSettings pvus)
         {
             int iShown = 0;
+            // The products and their licences come from this machine's fingerprints; 0 asks for all of them.
             List<WebProductUpdate> lstWebProductUpdates = ProductUpdatesManager.Instance.GetWebProductUpdates(pvus.SpecificProductNamesToCheck, 0, TalneNexSettings.Instance.CustomerPassword, true);
 
             foreach (WebProductUpdate webProductUpdate in lstWebProductUpdates)
