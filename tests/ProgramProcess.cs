@@ -41,7 +41,7 @@ namespace Galvatec.Tests
         public static string LinkOut(string dir)
         {
             Directory.CreateDirectory(dir);
-            Process.Start("bash", "-c 'cp -s \"$0\"/* \"$1\"/' \"" + WebStandIn.OutDir + "\" \"" + dir + "\"").WaitForExit();
+            Process.Start("bash", "-c 'cp -rs \"$0\"/* \"$1\"/' \"" + WebStandIn.OutDir + "\" \"" + dir + "\"").WaitForExit();
             return dir;
         }
     }

@@ -53,4 +53,204 @@ namespace Galvatec.Tests
                 Assert.Null(rk);
         }
     }
+
+    public class SyvoNiaTests
+    {
+        static int Run(params string[] args) =>
+            (int)typeof(syvoNia.FixerManager).Assembly.EntryPoint.Invoke(null, new object[] { args });
+
+        [Fact]
+        public void RebuildsUpdaterFolderFromBasicDataZip()
+        {
+            string root = TestFolder.Make(), product = "talneNex_" + Guid.NewGuid().ToString("N");
+            string old = Path.Combine(root, "old"), fpFrom = Path.Combine(root, "fpFrom"), fpTo = Path.Combine(root, "fpTo"), temp = Path.Combine(root, "temp");
+            foreach (string d in new[] { old, fpFrom, fpTo, Path.Combine(root, "zip", product) })
+                Directory.CreateDirectory(d);
+            File.WriteAllText(Path.Combine(old, "broken.txt"), "x");
+            File.WriteAllText(Path.Combine(root, "zip", product, "ProductInfo.txt"), "info");
+            string zip = Path.Combine(root, "OldTalneNexBasicData.zip");
+            System.IO.Compression.ZipFile.CreateFromDirectory(Path.Combine(root, "zip"), zip);
+            File.WriteAllText(Path.Combine(fpFrom, "fingerprint.fp"), "fp");
+            File.WriteAllText(Path.Combine(fpFrom, "other.txt"), "no");
+            string xml = Path.Combine(root, "UpdaterFixInfo.xml"), msg = "";
+            Assert.True(zenraVio.Fixing.UpdaterFixInfo.SerializeUpdateFixInfoInXmlFile(
+                new zenraVio.Fixing.UpdaterFixInfo(old, zip, fpFrom, fpTo, temp, true, 0), xml, ref msg), msg);
+
+            string rebuilt = Path.Combine(zenraVio.Applications.ProductManager.Instance.LordaLioProductsPath, product);
+            try
+            {
+                Assert.Equal(0, Run(xml));
+                Assert.False(Directory.Exists(old));
+                Assert.Equal("info", File.ReadAllText(Path.Combine(rebuilt, "ProductInfo.txt")));
+                Assert.True(File.Exists(Path.Combine(fpTo, "fingerprint.fp")));
+                Assert.False(File.Exists(Path.Combine(fpTo, "other.txt")));
+                Assert.False(Directory.Exists(temp));
+            }
+            finally { if (Directory.Exists(rebuilt)) Directory.Delete(rebuilt, true); }
+        }
+
+        [Fact]
+        public void ReportsBadInputByErrorCode()
+        {
+            string root = TestFolder.Make(), msg = "";
+            Assert.Equal(1, Run());
+            string txt = Path.Combine(root, "fix.txt");
+            File.WriteAllText(txt, "");
+            Assert.Equal(2, Run(txt));
+            string xml = Path.Combine(root, "fix.xml");
+            Assert.True(zenraVio.Fixing.UpdaterFixInfo.SerializeUpdateFixInfoInXmlFile(
+                new zenraVio.Fixing.UpdaterFixInfo(root, Path.Combine(root, "none.zip"), root, root, Path.Combine(root, "t"), false, 0), xml, ref msg));
+            Assert.Equal(4, Run(xml));
+            Assert.True(Directory.Exists(root));
+        }
+    }
+
+    public class ReleaseNotesDisplayerTests
+    {
+        static void Run(params string[] args) =>
+            System.Reflection.Assembly.Load("galvatecReleaseNotesDisplayer").EntryPoint.Invoke(null, new object[] { args });
+
+        [Fact]
+        public void ShowsTheNotesFile()
+        {
+            string file = Path.Combine(TestFolder.Make(), "notes.txt");
+            File.WriteAllText(file, "The updater now refreshes the support files.");
+            using (var closer = new ModalCloser())
+            {
+                Run("garvinix", "talneNex updated successfully", file, "True", "FixedDialog");
+                Assert.Contains("The updater now refreshes the support files.", closer.AllText);
+                Assert.Contains("talneNex updated successfully", closer.AllText);
+            }
+        }
+
+        [Fact]
+        public void EndsQuietlyOnBadInput()
+        {
+            string dir = TestFolder.Make(), pdf = Path.Combine(dir, "notes.pdf");
+            File.WriteAllText(pdf, "x");
+            using (var closer = new ModalCloser(100))
+            {
+                Run("garvinix", "subject");
+                Run("garvinix", "subject", Path.Combine(dir, "missing.rtf"));
+                Run("garvinix", "subject", pdf);
+                System.Threading.Thread.Sleep(300);
+                Assert.Empty(closer.Texts);
+            }
+        }
+    }
+
+    [Collection("Installed products")]
+    public class ZenleToTests
+    {
+        static void Zip(string file, params string[] entries)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var zip = System.IO.Compression.ZipFile.Open(file, System.IO.Compression.ZipArchiveMode.Create))
+                foreach (string e in entries)
+                    using (var w = new StreamWriter(zip.CreateEntry(e).Open()))
+                        w.Write("new " + e);
+        }
+
+        static int RunUpdate(string root, hsbUpdatesManager.Updates.Update update, string proxy)
+        {
+            string xml = Path.Combine(root, Guid.NewGuid().ToString("N") + ".xml"), msg = "";
+            Assert.True(hsbUpdatesManager.Updates.Update.SerializeUpdate(xml, update, ref msg), msg);
+            return ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", proxy);
+        }
+
+        [Fact]
+        public void RefreshesSupportFilesFromLocalFolderAndFromDownloadServer()
+        {
+            string root = TestFolder.Make(), product = "prod" + Guid.NewGuid().ToString("N").Substring(0, 8); // Mono's registry keeps key names in lower case
+            string isf = Path.Combine(root, "install", "InstallationSupportFiles");
+            Directory.CreateDirectory(Path.Combine(isf, "SystemSetup"));
+            File.WriteAllText(Path.Combine(isf, "Setup.exe"), "old");
+            File.WriteAllText(Path.Combine(isf, "SystemSetup", "SetupInfo.xml"), "<kept/>");
+            File.WriteAllText(Path.Combine(isf, "SystemSetup", "old.dll"), "old");
+            string server = Path.Combine(root, "server"), serverIsf = Path.Combine(server, product, "InstallationSupportFiles");
+            Directory.CreateDirectory(Path.Combine(serverIsf, "SystemSetup"));
+            Directory.CreateDirectory(Path.Combine(serverIsf, "Util"));
+            File.WriteAllText(Path.Combine(serverIsf, "Setup.exe"), "local");
+            File.WriteAllText(Path.Combine(serverIsf, "SystemSetup", "a.dll"), "local");
+            File.WriteAllText(Path.Combine(serverIsf, "Util", "u.exe"), "local");
+            string site = Path.Combine(root, "site");
+            Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
+            Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
+            ConnectionSettingsFile.Write();
+
+            string key = @"Software\GALVATEC-Soft\" + product;
+            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(key))
+            {
+                rk.SetValue("GALVATEC-INSTALL-PATH", Path.Combine(root, "install"));
+                rk.SetValue("GALVATEC-VERSION", "21.0.5");
+            }
+            try
+            {
+                using (var web = new WebStandIn(site))
+                {
+                    Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.LocalUpdate(server), web.Proxy));
+                    Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+                    Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Util", "u.exe")));
+                    Assert.True(File.Exists(Path.Combine(isf, "SystemSetup", "a.dll")));
+                    Assert.False(File.Exists(Path.Combine(isf, "SystemSetup", "old.dll")));
+                    Assert.Equal("<kept/>", File.ReadAllText(Path.Combine(isf, "SystemSetup", "SetupInfo.xml")));
+
+                    Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.WebUpdate(), web.Proxy));
+                    Assert.Equal("new Setup.exe", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+                    Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
+                }
+            }
+            finally { Registry.CurrentUser.DeleteSubKeyTree(key, false); }
+        }
+
+        [Fact]
+        public void RefusesWhatIsNoUpdate()
+        {
+            string notUpdate = Path.Combine(TestFolder.Make(), "Update.xml");
+            // a SOAP document of another type (Mono's SoapFormatter never ends on XML that is no SOAP envelope)
+            using (var fs = File.Create(notUpdate))
+                new System.Runtime.Serialization.Formatters.Soap.SoapFormatter().Serialize(fs, new System.Collections.ArrayList { "x" });
+            Assert.Equal(3, ProgramProcess.Run("zenleTo.exe", "\"" + notUpdate + "\""));
+            Assert.Equal(2, ProgramProcess.Run("zenleTo.exe", ""));
+        }
+    }
+
+    public class ValriTixTests
+    {
+        [Fact]
+        public void DownloadsMissingPrerequisiteAndRunsItThroughTheRunner()
+        {
+            string root = TestFolder.Make(), site = Path.Combine(root, "site"), marker = Path.Combine(root, "installed.txt");
+            Directory.CreateDirectory(Path.Combine(site, "prereq"));
+            // the prerequisite is a copy of the runner: run with "touch <marker>" it leaves the marker behind
+            File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
+            string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
+            File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
+                "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
+                "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/usr/bin/touch " + marker +
+                "</ArgumentsToInstall></File></UpdateFiles>");
+            using (var web = new WebStandIn(site))
+                Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "valriTix.exe"), "r", web.Proxy));
+            Assert.True(File.Exists(marker));
+            Assert.False(Directory.Exists(Path.Combine(app, "DownloadedUpdateFiles")));
+        }
+
+        [Fact]
+        public void SaysSoWhenNothingIsToBeInstalled()
+        {
+            // run in this process, whose startup folder has no UpdateFilesToSolve.xml
+            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            using (var web = new WebStandIn(TestFolder.Make()))
+            using (var closer = new ModalCloser())
+            {
+                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(web.Proxy);
+                try
+                {
+                    Assert.Equal(0, System.Reflection.Assembly.Load("valriTix").EntryPoint.Invoke(null, new object[] { new string[0] }));
+                }
+                finally { System.Net.WebRequest.DefaultWebProxy = proxy; }
+                Assert.Contains("No updates available.", closer.AllText);
+            }
+        }
+    }
 }

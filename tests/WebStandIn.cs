@@ -21,8 +21,7 @@ namespace Galvatec.Tests
             m_process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(OutDir, "WebServer.exe") + "\" \"" + root + "\"")
             { UseShellExecute = false, RedirectStandardOutput = true });
             string first = m_process.StandardOutput.ReadLine();
-            m_process.OutputDataReceived += (s, e) => { };
-            m_process.BeginOutputReadLine();
+            new System.Threading.Thread(() => m_process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
             Proxy = first.Substring(first.IndexOf("http://", StringComparison.Ordinal)).TrimEnd('/');
         }
 
