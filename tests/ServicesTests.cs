@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,10 @@ using System.Linq;
 using Xunit;
 using zenraVio;
 using zenraVio.Applications;
+using zenraVio.FPS;
 using zenraVio.Files;
+using zenraVio.Licensing;
+using zenraVio.Reports;
 using zenraVio.Updating;
 
 namespace Galvatec.Tests
@@ -52,6 +56,33 @@ namespace Galvatec.Tests
             string temp = "";
             Assert.True(ProductUpdatesManager.Instance.InstallFilesInParallel("galvatecCad", installPath, downloaded, ref temp));
             Assert.Equal("<map/>", File.ReadAllText(Directory.GetFiles(installPath, "map.xml", SearchOption.AllDirectories).Single()));
+        }
+
+        [Fact]
+        public void ReportsLicenseRegistrationsByType()
+        {
+            s.Sql("CREATE TABLE HSB_OFFICE (OFF_ID INTEGER, OFF_NAME TEXT)", "INSERT INTO HSB_OFFICE VALUES (1, 'North')",
+                  "CREATE TABLE HSB_USER (USE_ID INTEGER, OFF_ID INTEGER, USE_NAME TEXT)", "INSERT INTO HSB_USER VALUES (5, 1, 'ACME')",
+                  "CREATE TABLE HSB_LICENSE (LIC_ID INTEGER, USE_ID INTEGER, LIC_INACTIVE BOOLEAN, LIC_ALLOW_FIXED_GUID_USE BOOLEAN)",
+                  "INSERT INTO HSB_LICENSE VALUES (40, 5, 0, 0)",
+                  "CREATE TABLE HSB_FPS (FPS_ID INTEGER, LIC_ID INTEGER, FPS_ORDER_ID TEXT, FPS_COMPUTER_NAME TEXT, FPS_COMPUTER_USERNAME TEXT, FPS_DATE_CREATION TEXT)",
+                  // Three registrations of licence 40 on one computer, two of them under one order.
+                  "INSERT INTO HSB_FPS VALUES (100, 40, 'A-1', 'PC1', 'bob', '2024-02-01 10:00:00'), (101, 40, 'A-1', 'PC1', 'bob', '2024-03-01 10:00:00'),"
+                  + " (102, 40, 'A-2', 'PC1', 'bob', '2024-04-01 10:00:00'), (103, 40, 'A-3', 'PC1', 'bob', '2025-06-01 10:00:00')");
+            LicenseRegistrationsFilters filters = new LicenseRegistrationsFilters
+            {
+                RegistrationStartDate = new DateTime(2024, 1, 1),
+                RegistrationEndDate = new DateTime(2024, 12, 31),
+                RegistrationTypeFilterAssociated = RegistrationTypeFilter.Activation
+            };
+            string msg = "";
+            List<FPSRegistration> withActivationCode = LicenseRegistrationsManager.Instance.GetFPSRegistrationsWithActivationCode(filters, ref msg);
+            Assert.Equal(new[] { 100, 102 }, withActivationCode.Select(r => r.FPSId).OrderBy(i => i));
+
+            LicenseRegistrationsByFilters activations = LicenseRegistrationsManager.Instance.GetLicenseRegistrationsByFiltersList(filters, withActivationCode, ref msg).Single();
+            Assert.Equal(2, activations.NumberOfRegistrations);
+            filters.RegistrationTypeFilterAssociated = RegistrationTypeFilter.FFS;
+            Assert.Equal(1, LicenseRegistrationsManager.Instance.GetLicenseRegistrationsByFiltersList(filters, withActivationCode, ref msg).Single().NumberOfRegistrations);
         }
 
         [Fact]
