@@ -81,6 +81,20 @@ namespace StandIns
             // By customer: the rows of those tables whose CUSTOMER column names the customer.
             h.Add("GetProductStructureByCustomer", r => h.Reply("GetProductStructureByCustomerResponse",
                 DataSetElement("GetProductStructureByCustomerResult", Tables(Filter("CUSTOMER", h.Text(r, "strCustomer")), "PRODUCT", "MODULE", "ZIP"))));
+            // By product and licence references: the rows whose product (ID in PRODUCT, PRO_ID in the
+            // others) and LIC_ID columns match a reference the client sends.
+            h.Add("GetProductStructureByProductsAndLicenses", r =>
+            {
+                DataSet result = new DataSet("NewDataSet");
+                DataSet references = ReadDataSet(r.Element(h.Ns + "dsProductLicenseReferencesList"));
+                if (references.Tables.Contains("ProductLicenseReference"))
+                    foreach (DataRow reference in references.Tables["ProductLicenseReference"].Rows)
+                        foreach (string name in new[] { "PRODUCT", "MODULE", "ZIP" })
+                            result.Merge(Tables(Filter(name == "PRODUCT" ? "ID" : "PRO_ID", Convert.ToString(reference["ProductId"]),
+                                "LIC_ID", Convert.ToString(reference["LicenseId"])), name));
+                return h.Reply("GetProductStructureByProductsAndLicensesResponse",
+                    DataSetElement("GetProductStructureByProductsAndLicensesResult", result), h.Reply("strReturnMsg", ""));
+            });
             h.Add("GetLicensesAndPackagesDataByCustomer", r => h.Reply("GetLicensesAndPackagesDataByCustomerResponse",
                 DataSetElement("GetLicensesAndPackagesDataByCustomerResult", Tables(Filter("CUSTOMER", h.Text(r, "strCustomerName")), "LICENSES_MODULES_BY_CUSTOMER"))));
             h.Add("GetAllPackageModuleAndOfficeStructure", r => h.Reply("GetAllPackageModuleAndOfficeStructureResponse",
