@@ -28,19 +28,21 @@ namespace evmeDex
     public IhsbProductionControllerUpdaterPlugin CurrentProductionControllerUpdaterPlugin { get { return GetGalvatecProductionControllerUpdaterPlugin(); } }
     
     /// <summary>
-    /// The types of the assembly that can be loaded; where some cannot (WPF types under Mono), the
-    /// others are still searched.
+    /// The types of this part (evmeDex) in the assembly it is built into. That library also holds
+    /// WPF types, which cannot be loaded under Mono; only the loadable ones are searched.
     /// </summary>
     private static Type[] LoadableTypes(Assembly assembly)
     {
+      Type[] types;
       try
       {
-        return assembly.GetTypes();
+        types = assembly.GetTypes();
       }
       catch (ReflectionTypeLoadException e)
       {
-        return e.Types.Where(type => type != null).ToArray();
+        types = e.Types.Where(type => type != null).ToArray();
       }
+      return types.Where(type => type.Namespace == typeof(UpdaterPluginsManager).Namespace).ToArray();
     }
 
     private List<Type> GetUpdaterPlugins()
