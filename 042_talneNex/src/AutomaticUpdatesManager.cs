@@ -312,7 +312,7 @@ namespace talneNex
 
     private void RunNotifierDialog(object objPlatformType)
     {
-      PlatformType ptype = PlatformType.garviNix;
+      PlatformType ptype = PlatformType.ACA;
 
       if (objPlatformType is PlatformType)
       {
@@ -414,7 +414,7 @@ namespace talneNex
         m_bShowMessagesInDialog = appArguments.showMessages;
         proUpRet.WebProductAssociated = null;
         proUpRet.CPSubVersionAssociated = null;
-        PlatformType ptype = appArguments.productName.GetPlatformType();
+        PlatformType ptype = ProductMgrExts.GetPlatformType(appArguments.productName);
 
         try
         {

@@ -59,7 +59,7 @@ namespace talneNex
                 List<string> lstClasses = new List<string>();
                 // Plug-ins are matched by this full interface name as a string, so renaming that
                 // interface stops them being found.
-                lstClasses.Add("evleDex.ITalneNexPlugIn");
+                lstClasses.Add("evleDex.IHsbPlugIn");
 
                 List<evleDex.HsbPlugIn> lstGalvatecPlugIns = evleDex.HsbPlugInManager.Instance.GetHsbPlugIns(lstClasses, lstPath);
                 
