@@ -1,44 +1,21 @@
-// Stand-in for the elevated service-control helper of evmeLin (evmeLin.Utilities.UtilitiesManager),
-// which is not in the tree. It stops and starts the galvatecServerLicensing Windows service with
-// ServiceController; where there is no such service (here) it returns a non-zero code.
-using System;
-using System.ServiceProcess;
-
+// Stand-in for evmeLin.Utilities.UtilitiesManager, the outside helper that stops and starts the
+// galvatecServerLicensing Windows service with administrator rights (used by 043's updater plug-ins).
+// There is no Windows service control here and no such service: both calls answer the Windows
+// error code ERROR_SERVICE_DOES_NOT_EXIST (1060), so the plug-ins report that the service could not
+// be stopped or started.
 namespace evmeLin.Utilities
 {
     public class UtilitiesManager
     {
-        private const string ServiceName = "galvatecServerLicensing";
+        private const int ErrorServiceDoesNotExist = 1060;
+        private static readonly UtilitiesManager m_instance = new UtilitiesManager();
 
-        public static UtilitiesManager Instance { get; } = new UtilitiesManager();
+        public static UtilitiesManager Instance { get { return m_instance; } }
 
-        /// <summary>0 when the service was stopped, 1 otherwise.</summary>
-        public int StopGalvatecServerLicensingServiceAsAdmin()
-        {
-            return Control(sc => sc.Stop(), ServiceControllerStatus.Stopped);
-        }
+        private UtilitiesManager() { }
 
-        /// <summary>0 when the service was started, 1 otherwise.</summary>
-        public int StartGalvatecServerLicensingServiceAsAdmin()
-        {
-            return Control(sc => sc.Start(), ServiceControllerStatus.Running);
-        }
+        public int StopGalvatecServerLicensingServiceAsAdmin() { return ErrorServiceDoesNotExist; }
 
-        private static int Control(Action<ServiceController> action, ServiceControllerStatus status)
-        {
-            try
-            {
-                using (ServiceController sc = new ServiceController(ServiceName))
-                {
-                    action(sc);
-                    sc.WaitForStatus(status, TimeSpan.FromSeconds(30));
-                    return 0;
-                }
-            }
-            catch (Exception)
-            {
-                return 1;
-            }
-        }
+        public int StartGalvatecServerLicensingServiceAsAdmin() { return ErrorServiceDoesNotExist; }
     }
 }
