@@ -55,7 +55,7 @@ namespace talneNex
     private string m_strLogFileName = "talneNexLog.txt";
     private string m_strDownloadErrorFiles = "\n";
     private bool m_bShowMessagesInDialog;
-    private Log m_UpdateManagerLog;
+    private zenraVio.Diagnostics.Log m_UpdateManagerLog;
     private talneNex.Notification.ViewModels.UpdatingNotificationVM m_UpdatingNotificationVM;
     private bool m_bNotifierDialogStarted;
 
@@ -251,7 +251,7 @@ namespace talneNex
     /// </summary>
     private talneNexResult GetUpdaterResultBy(int iCode)
     {
-      GetDownloadLocsBySoftVerTypeResult gdlbsvtResult = GetDownloadLocsBySoftVerTypeResult.None;
+      GetDownloadLocsBySoftVerTypeResult gdlbsvtResult = GetDownloadLocsBySoftVerTypeResult.Success;
 
       try
       {
@@ -267,11 +267,11 @@ namespace talneNex
       {
         return talneNexResult.GetDownloadLocationsBySoftwareVersionFailed;
       }
-      else if (gdlbsvtResult == GetDownloadLocsBySoftVerTypeResult.NotAvailableDwnLoads)
+      else if (gdlbsvtResult == GetDownloadLocsBySoftVerTypeResult.NoDownloadLocationsAvailable)
       {
         return talneNexResult.NotDownloadLocationsAvailable;
       }
-      else if (gdlbsvtResult == GetDownloadLocsBySoftVerTypeResult.UserNotAssignedVersion)
+      else if (gdlbsvtResult == GetDownloadLocsBySoftVerTypeResult.NoSoftwarePermissionsAvailableForDownloadLocations)
       {
         return talneNexResult.UserProductVersionPermissionsNotAssigned;
       }
@@ -443,7 +443,7 @@ namespace talneNex
 
             if (strLogFile.IsValidFilePath())
             {
-              m_UpdateManagerLog = new Log(strLogFile);
+              m_UpdateManagerLog = new zenraVio.Diagnostics.Log(strLogFile);
               MessageProcessor.Instance.MessageProcessorEngine = m_UpdateManagerLog;
             }
 
@@ -1316,7 +1316,7 @@ namespace talneNex
 
         // Updating Modified Date.
         azfi.ModifiedDate = dtUpDateServer;
-        azfi.ZipTypeAssociated = ZipType.NA;
+        azfi.ZipTypeAssociated = ZipType.Unknown;
         azfi.FileSizeInKB = dSizeInKB;
 
         // Getting the allowed modules for the zip file.
@@ -1349,7 +1349,7 @@ namespace talneNex
         // Dates are compared only in full mode, or for the updater's own zip when a specific
         // version is requested. In any other mode every allowed zip that matches a module is
         // listed without a date check.
-        if (updateMode == UpdateMode.full || 
+        if (updateMode == UpdateMode.UpdateAll || 
           (string.Compare(Utilities.TalneNexZipFileName, azfi.Name, true) == 0 && bUpdateToSpecificVersion == true))
         {
           // Getting date from the last file update downloaded locally.

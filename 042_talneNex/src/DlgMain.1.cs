@@ -571,7 +571,7 @@ namespace talneNex
 			}
 
 			string strMsg = string.Format(Translator.TM("|Do you want to return '{0}' to the version {1}?|"), cp.DisplayName, pvBack.FullVersion);
-			if (MessageManager.ShowMessage(Application.ProductName, messageType.YesNo, strMsg) != DialogResult.Yes)
+			if (MessageManager.ShowMessage(Application.ProductName, messageType.Question, strMsg) != DialogResult.Yes)
 				return;
 
 			m_bReturningToPreviousVersion = true;

@@ -603,11 +603,11 @@ namespace talneNex
 								md.Name, zip.Name);
 						}
 					}
-					else if (zip.ZipTypeAssociated == ZipType.Company)
+					else if (zip.ZipTypeAssociated == ZipType.CompanyFile)
 					{
 						dateForZip = cliPr.GetDateForCompanyFile(cpsv, zip.Name);
 					}
-					else if (zip.ZipTypeAssociated == ZipType.Customer)
+					else if (zip.ZipTypeAssociated == ZipType.CustomerFile)
 					{
 						if (!ProductManager.Instance.ExistCustomerProductsXmlFiles())
 						{
@@ -618,11 +618,11 @@ namespace talneNex
 							dateForZip = cliPr.GetDateForCustomerFile(cpsv, zip.Name);
 						}
 					}
-					else if (zip.ZipTypeAssociated == ZipType.Tsl)
+					else if (zip.ZipTypeAssociated == ZipType.TslFile)
 					{
 						dateForZip = cliPr.GetDateForTslFile(cpsv, zip.Name);
 					}
-					else if (zip.ZipTypeAssociated == ZipType.Custom)
+					else if (zip.ZipTypeAssociated == ZipType.CustomFile)
 					{
 						dateForZip = cliPr.GetDateForCustomFile(cpsv, zip.Name);
 					}
@@ -708,7 +708,7 @@ namespace talneNex
 						else
 						{
 							if (TalneNexSettings.Instance.ListToDownloadAssociated ==
-							    ListToDownload.OnlyOutdatedFiles)
+							    ListToDownload.kUpdateModules)
 								bSelectedForDownload = false;
 							else
 								bInsert = false;
@@ -926,7 +926,7 @@ namespace talneNex
 			AppArguments appArguments = new AppArguments();
 
 			appArguments.productName = strProductName;
-			softVersionType svt = softVersionType.defaultMode;
+			softVersionType svt = softVersionType.Unknown;
 			// Fields whose strings do not parse keep the defaults of a new AppArguments, not the
 			// local defaults declared here.
 			if (Enum.TryParse(strSoftwareVersionType, out svt))
@@ -945,7 +945,7 @@ namespace talneNex
 			}
 
 			appArguments.userPassword = strUserPassword;
-			UpdateMode updateMode = UpdateMode.AllAutomatically;
+			UpdateMode updateMode = UpdateMode.UpdateAll;
 			if (Enum.TryParse(strUpdateMode, out updateMode))
 			{
 				appArguments.updateMode = (int) updateMode;

@@ -162,12 +162,12 @@ namespace talneNex
                                 if(zipFileObj.Name.Substring(0, zipFileObj.Name.Length - 4).ToUpper(CultureInfo.InvariantCulture) == CDownloadLocationManager.Instance.ImagesDirectoryName.ToUpper(CultureInfo.InvariantCulture))
                                 {
                                     strRelPath = webProduct.WebFolder.FolderName + "/" + CDownloadLocationManager.Instance.ImagesDirectoryName + "/" + zipFileObj.Name;   // for   example: GarviNix/Images/Images.zip
-                                    zipFileObj.ZipTypeAssociated = ZipType.PRODUCT_COMPLEMENTARY_IMAGES_FILE;
+                                    zipFileObj.ZipTypeAssociated = ZipType.Image;
                                 }
                                 if(zipFileObj.Name.Substring(0, zipFileObj.Name.Length - 4).ToUpper(CultureInfo.InvariantCulture) == "CUSTOMIZEDSETUPDLLS")
                                 {
                                     strRelPath = webProduct.WebFolder.FolderName + "/CustomizedSetupDlls/" + zipFileObj.Name;   // for   example: GarviNix/CustomizedSetupDlls/CustomizedSetupDlls.zip
-                                    zipFileObj.ZipTypeAssociated = ZipType.CUSTOMIZED_SETUP_DLLS_FILE;
+                                    zipFileObj.ZipTypeAssociated = ZipType.CustomizedSetupDlls;
                                 }
                             }                           
                     
@@ -191,7 +191,7 @@ namespace talneNex
                             }
 
                         }
-                        else if (zipFileObj.ZipTypeAssociated == ZipType.PRODUCT_COMPLEMENTARY_IMAGES_FILE)
+                        else if (zipFileObj.ZipTypeAssociated == ZipType.Image)
                         {
                             if (!m_htDownloadedFiles.Contains(m_strZipFileLocationToDownloadedFiles + "\\" 
                                                                 + CDownloadLocationManager.Instance.ImagesDirectoryName + "\\" + zipFileObj.Name))   // the file has not been previously downloaded
@@ -199,7 +199,7 @@ namespace talneNex
                                 DownloadWithThread(strUri, zipFileObj, iAttemptToDownload);
                             }
                         }
-                        else if (zipFileObj.ZipTypeAssociated == ZipType.CUSTOMIZED_SETUP_DLLS_FILE)
+                        else if (zipFileObj.ZipTypeAssociated == ZipType.CustomizedSetupDlls)
                         {
                             if (!m_htDownloadedFiles.Contains(m_strZipFileLocationToDownloadedFiles + "\\CustomizedSetupDlls\\" + zipFileObj.Name))   // the file has not been previously downloaded
                             {

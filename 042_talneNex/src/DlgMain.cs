@@ -289,7 +289,7 @@ namespace talneNex
 				downloadSource dsDownload = downloadSource.ftp;
 				if (bNeedLicenseToDownload == false)
 				{
-					dsDownload = downloadSource.galvatecWeb;
+					dsDownload = downloadSource.hsbWebSite;
 					// An auto-download value with exactly three ';'-separated parts selects the
 					// local server as the source. Any other shape keeps the web site.
 					if (m_strAutoDownloadFrom.Split(';').Length == 3)
@@ -306,7 +306,7 @@ namespace talneNex
 					dsDownload = TalneNexSettings.Instance.DownloadSourceAssociated;
 				}
 
-				if (dsDownload == downloadSource.galvatecWeb)
+				if (dsDownload == downloadSource.hsbWebSite)
 				{
 					m_rbGalvatecWebSite.Checked = true;
 				}
@@ -794,7 +794,7 @@ namespace talneNex
 						{
 							if(download.SoftVersionType != softVersionType.UntestedServiceRelease || (newDwl.SoftVersionType == softVersionType.Development || newDwl.SoftVersionType == softVersionType.Beta))
 							{
-								if(download.SoftVersionType != softVersionType.Normal || newDwl.SoftVersionType != softVersionType.Normal)
+								if(download.SoftVersionType != softVersionType.Release || newDwl.SoftVersionType != softVersionType.Release)
 									download = newDwl;
 							}
 						}

@@ -23,8 +23,8 @@ namespace talneNex
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		private InstallMode m_eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
-		private ProductInfoShowOption m_eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+		private InstallMode m_eInstallMode = InstallMode.DeleteFolders;
+		private ProductInfoShowOption m_eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 		private WndFingerPrintInfo m_wndFingerPrintInfo = null;
 
 		// this is the fingerprint associated to the current Product. 
@@ -105,7 +105,7 @@ namespace talneNex
 			}
 		}
 
-		ListToDownload m_eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+		ListToDownload m_eListToDownload = ListToDownload.kUpdateModules;
 		/// <summary>
 		/// These properties read the radio buttons at call time, not the m_e fields, so they
 		/// reflect edits made after Initialize.
@@ -154,14 +154,14 @@ namespace talneNex
         /// </summary>
         void ConfigureLicensingCtrls(LicensingSystem licSys)
         {
-            if (licSys == LicensingSystem.eSecPpt)
+            if (licSys == LicensingSystem.SecurityPassport)
             {
                 m_lblPassword.Text = Translator.TM("|The 'Security Passport' licensing system is enabled.|");
                 m_ebPassword.Visible = false;
                 m_bnViewFP.Visible = false;
             }
 
-            else if (licSys == LicensingSystem.eTraditionalPwd)
+            else if (licSys == LicensingSystem.Fingerprint)
             {
                 m_lblPassword.Text = Translator.TM("|Password|:");
                 m_ebPassword.Visible = true;
@@ -198,11 +198,11 @@ namespace talneNex
             m_eListToDownload = TalneNexSettings.Instance.ListToDownloadAssociated;
 			// A stored value matching neither option leaves the designer default checked, which is
 			// updated files only.
-			if(m_eListToDownload == ListToDownload.eDisplayAllFiles)
+			if(m_eListToDownload == ListToDownload.kAllModules)
 			{
 				rbAllModules.Checked = true;
 			}
-			else if(m_eListToDownload == ListToDownload.eDisplayUpdatedFilesOnly)
+			else if(m_eListToDownload == ListToDownload.kUpdateModules)
 			{
                 rbUpdateModules.Checked = true;
             }
@@ -210,11 +210,11 @@ namespace talneNex
             m_eInstallMode = TalneNexSettings.Instance.InstallModeAssociated;
             // A stored value matching neither option leaves the designer default checked, which is
             // overwrite.
-            if (m_eInstallMode == InstallMode.eOverwriteFoldersWhenInstall)
+            if (m_eInstallMode == InstallMode.OverwriteFolders)
 			{
 			   rbuOverwriteFoldersWhenInstall.Checked = true;
 			}
-			else if (m_eInstallMode == InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall)
+			else if (m_eInstallMode == InstallMode.DeleteFolders)
             {
                rbuDelFoldersBeforeInstall.Checked = true;
             }
@@ -222,11 +222,11 @@ namespace talneNex
 			m_eProductInfoShowOption = TalneNexSettings.Instance.ProductInfoShowOptionAssociated;
 			// A stored value matching neither option leaves the designer default checked, which is
 			// show always.
-			if(m_eProductInfoShowOption == ProductInfoShowOption.eShowAllways)
+			if(m_eProductInfoShowOption == ProductInfoShowOption.ShowAllways)
 			{
 				rbuShowAllwaysProductInfo.Checked = true;
 			}
-			else if(m_eProductInfoShowOption == ProductInfoShowOption.eShowOnlyWhenNewInfoExists)
+			else if(m_eProductInfoShowOption == ProductInfoShowOption.ShowOnlyNewInfo)
 			{
 				rbuShowOnlyNewProductInfo.Checked = true;
 			}
@@ -248,9 +248,9 @@ namespace talneNex
 			rbuAskForCompanyFolder.Checked = TalneNexSettings.Instance.AskForCompanyFolder;
 
             if (garviNix.cysaRel.SecurityPortal.IsPassportKeyCreated())
-                ConfigureLicensingCtrls(LicensingSystem.eSecPpt);
+                ConfigureLicensingCtrls(LicensingSystem.SecurityPassport);
             else
-                ConfigureLicensingCtrls(LicensingSystem.eTraditionalPwd);
+                ConfigureLicensingCtrls(LicensingSystem.Fingerprint);
         }
 		#endregion
 
@@ -1239,34 +1239,34 @@ namespace talneNex
         /// </summary>
         private void EnableInstalledAcadVersions()
         {
-            cbAcad2000.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2000);
-            cbAcad2004.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2004);
-            cbAcad2005.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2005);
-            cbAcad2006.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2006);
-            cbAcad2007.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2007);
-            cbAcad2008.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2008);
-            cbAcad2009x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2009);
-            cbAcad2009x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e200964);
-            cbAcad2010x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2010);
-            cbAcad2010x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201064);
-            cbAcad2011x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2011);
-            cbAcad2011x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201164);
-            cbAcad2012x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2012);
-            cbAcad2012x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201264);
-            cbAcad2013x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2013);
-            cbAcad2013x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201364);
-            cbAcad2014x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2014);
-            cbAcad2014x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201464);
-            cbAcad2015x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2015);
-            cbAcad2015x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201564);
-            cbAcad2016x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2016);
-            cbAcad2016x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201664);
-            cbAcad2017x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2017);
-            cbAcad2017x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201764);
-            cbAcad2018x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201864);
-            cbAcad2019x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201964);
-            cbAcad2020x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e202064);
-            cbAcad2021x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e202164);
+            cbAcad2000.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2000);
+            cbAcad2004.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2004);
+            cbAcad2005.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2005);
+            cbAcad2006.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2006);
+            cbAcad2007.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2007);
+            cbAcad2008.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2008);
+            cbAcad2009x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2009);
+            cbAcad2009x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2009_x64);
+            cbAcad2010x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2010);
+            cbAcad2010x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2010_x64);
+            cbAcad2011x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2011);
+            cbAcad2011x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2011_x64);
+            cbAcad2012x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2012);
+            cbAcad2012x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2012_x64);
+            cbAcad2013x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2013);
+            cbAcad2013x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2013_x64);
+            cbAcad2014x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2014);
+            cbAcad2014x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2014_x64);
+            cbAcad2015x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2015);
+            cbAcad2015x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2015_x64);
+            cbAcad2016x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2016);
+            cbAcad2016x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2016_x64);
+            cbAcad2017x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2017);
+            cbAcad2017x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2017_x64);
+            cbAcad2018x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2018_x64);
+            cbAcad2019x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2019_x64);
+            cbAcad2020x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2020_x64);
+            cbAcad2021x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2021_x64);
         }
 
         /// <summary>
@@ -1275,34 +1275,34 @@ namespace talneNex
         /// </summary>
         private void CheckSelectedToUpdateAcadVersions()
         {
-            cbAcad2000.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2000);
-            cbAcad2004.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2004);
-            cbAcad2005.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2005);
-            cbAcad2006.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2006);
-            cbAcad2007.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2007);
-            cbAcad2008.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2008);
-            cbAcad2009x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2009);
-            cbAcad2009x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e200964);
-            cbAcad2010x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2010);
-            cbAcad2010x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201064);
-            cbAcad2011x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2011);
-            cbAcad2011x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201164);
-            cbAcad2012x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2012);
-            cbAcad2012x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201264);
-            cbAcad2013x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2013);
-            cbAcad2013x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201364);
-            cbAcad2014x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2014);
-            cbAcad2014x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201464);
-            cbAcad2015x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2015);
-            cbAcad2015x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201564);
-            cbAcad2016x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2016);
-            cbAcad2016x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201664);
-            cbAcad2017x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2017);
-            cbAcad2017x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201764);
-            cbAcad2018x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201864);
-            cbAcad2019x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201964);
-            cbAcad2020x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e202064);
-            cbAcad2021x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e202164);
+            cbAcad2000.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2000);
+            cbAcad2004.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2004);
+            cbAcad2005.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2005);
+            cbAcad2006.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2006);
+            cbAcad2007.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2007);
+            cbAcad2008.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2008);
+            cbAcad2009x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2009);
+            cbAcad2009x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2009_x64);
+            cbAcad2010x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2010);
+            cbAcad2010x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2010_x64);
+            cbAcad2011x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2011);
+            cbAcad2011x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2011_x64);
+            cbAcad2012x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2012);
+            cbAcad2012x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2012_x64);
+            cbAcad2013x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2013);
+            cbAcad2013x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2013_x64);
+            cbAcad2014x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2014);
+            cbAcad2014x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2014_x64);
+            cbAcad2015x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2015);
+            cbAcad2015x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2015_x64);
+            cbAcad2016x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2016);
+            cbAcad2016x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2016_x64);
+            cbAcad2017x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2017);
+            cbAcad2017x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2017_x64);
+            cbAcad2018x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2018_x64);
+            cbAcad2019x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2019_x64);
+            cbAcad2020x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2020_x64);
+            cbAcad2021x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2021_x64);
         }
 
         private void ConfigureAcadVersions()
@@ -1317,34 +1317,34 @@ namespace talneNex
         /// </summary>
         private void SetAcadVersionsToUpdate()
         {
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2000, cbAcad2000.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2004, cbAcad2004.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2005, cbAcad2005.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2006, cbAcad2006.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2007, cbAcad2007.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2008, cbAcad2008.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2009, cbAcad2009x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e200964, cbAcad2009x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2010, cbAcad2010x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201064, cbAcad2010x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2011, cbAcad2011x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201164, cbAcad2011x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2012, cbAcad2012x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201264, cbAcad2012x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2013, cbAcad2013x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201364, cbAcad2013x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2014, cbAcad2014x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201464, cbAcad2014x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2015, cbAcad2015x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201564, cbAcad2015x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2016, cbAcad2016x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201664, cbAcad2016x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2017, cbAcad2017x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201764, cbAcad2017x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201864, cbAcad2018x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201964, cbAcad2019x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e202064, cbAcad2020x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e202164, cbAcad2021x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2000, cbAcad2000.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2004, cbAcad2004.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2005, cbAcad2005.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2006, cbAcad2006.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2007, cbAcad2007.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2008, cbAcad2008.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2009, cbAcad2009x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2009_x64, cbAcad2009x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2010, cbAcad2010x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2010_x64, cbAcad2010x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2011, cbAcad2011x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2011_x64, cbAcad2011x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2012, cbAcad2012x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2012_x64, cbAcad2012x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2013, cbAcad2013x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2013_x64, cbAcad2013x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2014, cbAcad2014x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2014_x64, cbAcad2014x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2015, cbAcad2015x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2015_x64, cbAcad2015x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2016, cbAcad2016x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2016_x64, cbAcad2016x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2017, cbAcad2017x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2017_x64, cbAcad2017x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2018_x64, cbAcad2018x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2019_x64, cbAcad2019x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2020_x64, cbAcad2020x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2021_x64, cbAcad2021x64.Checked);
         }
 
 		/// <summary>
@@ -1352,14 +1352,14 @@ namespace talneNex
 		/// </summary>
 		private ListToDownload GetListToDownload()
 		{
-			ListToDownload eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+			ListToDownload eListToDownload = ListToDownload.kUpdateModules;
 			if(rbAllModules.Checked)
 			{
-				eListToDownload = ListToDownload.eDisplayAllFiles;
+				eListToDownload = ListToDownload.kAllModules;
 			}
 			else if(rbUpdateModules.Checked)
 			{
-				eListToDownload = ListToDownload.eDisplayUpdatedFilesOnly;
+				eListToDownload = ListToDownload.kUpdateModules;
 			}
 			return eListToDownload;
 		}
@@ -1369,14 +1369,14 @@ namespace talneNex
 		/// </summary>
 		private InstallMode GetInstallMode()
 		{
-			InstallMode eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
+			InstallMode eInstallMode = InstallMode.DeleteFolders;
 			if(rbuOverwriteFoldersWhenInstall.Checked)
 			{
-				eInstallMode = InstallMode.eOverwriteFoldersWhenInstall;
+				eInstallMode = InstallMode.OverwriteFolders;
 			}
 			else if(rbuDelFoldersBeforeInstall.Checked)
 			{
-				eInstallMode = InstallMode.eDeleteFoldersAndSubFoldersBeforeInstall;
+				eInstallMode = InstallMode.DeleteFolders;
 			}
 			return eInstallMode;
 		}
@@ -1386,14 +1386,14 @@ namespace talneNex
 		/// </summary>
 		private ProductInfoShowOption GetProductInfoShowOption()
 		{
-			ProductInfoShowOption eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+			ProductInfoShowOption eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 			if(rbuShowAllwaysProductInfo.Checked)
 			{
-				eProductInfoShowOption = ProductInfoShowOption.eShowAllways;
+				eProductInfoShowOption = ProductInfoShowOption.ShowAllways;
 			}
 			else if(rbuShowOnlyNewProductInfo.Checked)
 			{
-				eProductInfoShowOption = ProductInfoShowOption.eShowOnlyWhenNewInfoExists;
+				eProductInfoShowOption = ProductInfoShowOption.ShowOnlyNewInfo;
 			}
 			return eProductInfoShowOption;
 		}

@@ -78,7 +78,7 @@ namespace talneNex
             }
             catch (Exception ex)
             {
-                strReturnMsg = Utilities.GetExceptionMsg(ex);
+                strReturnMsg = zenraVio.Utilities.GetExceptionMsg(ex);
                 return false;
             }
         }

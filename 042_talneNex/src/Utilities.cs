@@ -220,15 +220,15 @@ namespace talneNex
         /// </summary>
         /// <param name="lstAutocadVersions"></param>
         /// <returns></returns>
-        public static List<AcadVersion> GetAcadVersionsAsList(List<AutocadVersion> lstAutocadVersions)
+        public static List<zenraVio.Acad.AcadVersion> GetAcadVersionsAsList(List<AutocadVersion> lstAutocadVersions)
         {
-            List<AcadVersion> lstAutocadVersionRes = new List<AcadVersion>();
+            List<zenraVio.Acad.AcadVersion> lstAutocadVersionRes = new List<zenraVio.Acad.AcadVersion>();
             if (lstAutocadVersions == null || lstAutocadVersions.Count == 0)
             {
                 return lstAutocadVersionRes;
             }
 
-            IEnumerable<AcadVersion> keys = from autocadVersion in lstAutocadVersions
+            IEnumerable<zenraVio.Acad.AcadVersion> keys = from autocadVersion in lstAutocadVersions
                                             select autocadVersion.GetVersion();
             if (keys == null)
             {
@@ -1129,7 +1129,7 @@ namespace talneNex
                 }
 
             }
-            else if (zipFile.ZipTypeAssociated == ZipType.CompanyLevelZip)
+            else if (zipFile.ZipTypeAssociated == ZipType.CompanyFile)
             {
                 strDestinyDirectoryPath = GalvatecIO.GetCompanyPath();
             }
@@ -1215,7 +1215,7 @@ namespace talneNex
                 return false;
             }
 
-            if (zipType == ZipType.NotDefined)
+            if (zipType == ZipType.Unknown)
             {
                 return false;
             }
@@ -1231,7 +1231,7 @@ namespace talneNex
             // The zip type value is cast directly to the folder enum. Both enums must keep the
             // same numeric values, and the folder name is the enum member's name.
             ZipTypeFolder eZipTypeFolder = (ZipTypeFolder)zipType;
-            if (eZipTypeFolder == ZipTypeFolder.NotDefined)
+            if (eZipTypeFolder == ZipTypeFolder.None)
             {
                 return false;
             }
@@ -1760,10 +1760,10 @@ namespace talneNex
                     continue;
                 }
 
-                ZipType eZipType = ZipType.RequirementZip;
+                ZipType eZipType = ZipType.Requirement_x86;
                 if (osPlatform == OSPlatform.x64)
                 {
-                    eZipType = ZipType.RequirementZip64;
+                    eZipType = ZipType.Requirement_x64;
                 }
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
                 ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", eZipType, arLongs[i], zft, false, strModuleName);
@@ -1826,7 +1826,7 @@ namespace talneNex
                 }
 
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
-	            ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.ImageZip, arLongs[i], zft, false, strModuleName);
+	            ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.Image, arLongs[i], zft, false, strModuleName);
 	            lstZipFiles.Add(zf);
             }
             return lstZipFiles;
@@ -1879,7 +1879,7 @@ namespace talneNex
                     continue;
                 }
                 strModuleName = arZipFileNames[i].Replace(".zip", "");
-                ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.CustomizedSetupDllsZip, arDoubles[i], false, strModuleName);
+                ZipFile zf = new ZipFile(-1, arZipFileNames[i], arDates[i], "0", ZipType.CustomizedSetupDlls, arDoubles[i], false, strModuleName);
                 zf.ZipFileTypeAssociated = zft;
                 lstZipFiles.Add(zf);
             }
@@ -1928,7 +1928,7 @@ namespace talneNex
                     return lstCustomerZipFiles;
                 }
 
-                ZipType zipType = ZipType.NotDefined;
+                ZipType zipType = ZipType.Unknown;
                 ZipFileType zft = null;
                 if (ZipFileType.ZipFileTypes != null)
                 {
@@ -1947,7 +1947,7 @@ namespace talneNex
                     }
 
                     zipType = ZipFileManager.GetZipFileType(cf.FileRefAssociated.FileTypeAssociated.Id);
-                    if (zipType == ZipType.NotDefined)
+                    if (zipType == ZipType.Unknown)
                     {
                         continue;
                     }
@@ -2176,7 +2176,7 @@ namespace talneNex
         public static string GetDestinyPathForZipFile_Helper(CustomerProduct cp, CPSubVersion cpsv, FileInfo fiZip, ref ZipType eZipType)
         {
             //1 Review if the directory of the zip into Installed Folder exists.
-            eZipType = ZipType.NotDefined;
+            eZipType = ZipType.Unknown;
             if (!fiZip.Exists)
             {
                 return "";
@@ -2224,18 +2224,18 @@ namespace talneNex
             //Review if it is a Company type zip file.
             if (ZipFileManager.IsCompanyZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.CompanyLevelZip;
+                eZipType = ZipType.CompanyFile;
                 return TalneNexSettings.Instance.CompanyDirectoryPath;
             }
             //Review if it is a Image type zip file.
             if (ZipFileManager.IsImageZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.ImageZip;
+                eZipType = ZipType.Image;
                 return "";
             }
             if (ZipFileManager.IsCustomizedSetupDllsZipFileName(strCompanyFileName))
             {
-                eZipType = ZipType.CustomizedSetupDllsZip;
+                eZipType = ZipType.CustomizedSetupDlls;
                 return "";
             }
 
@@ -2530,11 +2530,11 @@ namespace talneNex
         {
             //Creation of Ghost Process to Test and Check Updates that require to have the application that is being updated in (Update) state.
             Update update = null;
-            if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.Web)
+            if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.hsbWebSite)
             {
                 update = new WebUpdate();
             }
-            else if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.Local)
+            else if (TalneNexSettings.Instance.DownloadSourceAssociated == downloadSource.LocalServer)
             {
                 update = new LocalUpdate(TalneNexSettings.Instance.DownloadLocalServerPath);
             }
@@ -2733,7 +2733,7 @@ namespace talneNex
                 {
                     // The file is shown either always, or when it changed on the server at or
                     // after the last time it was shown.
-                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowEveryTime ||
+                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowAllways ||
                         cpsv.LastProductInfoShowDate <= DateManager.GetDateFromString(dr["LastModifyDate"].ToString(), false).ToLocalTime())
                     {
                         return true;
@@ -2744,7 +2744,7 @@ namespace talneNex
                 // language folder still overrides it.
                 if (dr["InternalPath"].ToString().ToUpper(CultureInfo.InvariantCulture) == strPathDownloadFileName)
                 {
-                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowEveryTime ||
+                    if (TalneNexSettings.Instance.ProductInfoShowOptionAssociated == ProductInfoShowOption.ShowAllways ||
                         cpsv.LastProductInfoShowDate <= DateManager.GetDateFromString(dr["LastModifyDate"].ToString(), false).ToLocalTime())
                     {
                         bPathFileSearchedExists = true;

@@ -15,7 +15,7 @@ namespace zenraVio
     /// General helpers shared by the suite: exception texts, string token lists, directory copy
     /// and delete operations, and the .NET Framework installer names.
     /// </summary>
-    public static class Utilities
+    public static partial class Utilities
     {
         private const string CustomerProductXmlFilesPathValueName = "CustomerProductXmlFilesPath";
 
@@ -24,7 +24,7 @@ namespace zenraVio
         /// <summary>
         /// The message of the exception followed by the messages of its inner exceptions.
         /// </summary>
-        public static string GetExceptionMsg(Exception e)
+        public static string GetExceptionMsg(this Exception e)
         {
             if (e == null)
                 return "";
@@ -39,7 +39,7 @@ namespace zenraVio
             return strMsg;
         }
 
-        public static bool IsValidFilePath(string strFilePath)
+        public static bool IsValidFilePath(this string strFilePath)
         {
             if (string.IsNullOrWhiteSpace(strFilePath))
                 return false;

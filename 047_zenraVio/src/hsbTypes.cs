@@ -59,6 +59,7 @@ namespace zenraVio
 		, LocalServer
 		, LocalFiles
 		, Unknow
+		, ftp
 	}
 
 	//--------------------------------------------------
@@ -82,7 +83,9 @@ namespace zenraVio
         Release = 1,
         Beta = 2,
         Development = 3,
-        UntestedServiceRelease = 4
+        UntestedServiceRelease = 4,
+        Hotfix = 5,
+        RC = 6
     }
 
     //-----------------------------------------------------------

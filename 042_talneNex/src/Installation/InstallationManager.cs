@@ -108,7 +108,7 @@ namespace talneNex.Installation
 
             // The updater's current files are renamed with .del first so that the files of the
             // running process can be overwritten. If renaming fails, nothing is unzipped.
-            if (!Utilities.RenameTalneNexFilesWithDelExtension(cpsv)) return false;
+            if (!talneNex.Utilities.RenameTalneNexFilesWithDelExtension(cpsv)) return false;
 
             string strTempDir = Path.GetTempPath() + @"lordaLio\" + ProductManager.Instance.TalneNexProductName;
 
@@ -268,7 +268,7 @@ namespace talneNex.Installation
             zfid.ShowStatusMsgDel(Translator.TM("|Installing| ") + fi.Name);
 
             bool bIsInstalled = true;
-            ZipType zipType = ZipType.Undefined;
+            ZipType zipType = ZipType.Unknown;
             string destinyPath = "";
 
             // Converting null gives DateTime.MinValue, and that is the value kept when there is no
@@ -296,9 +296,9 @@ namespace talneNex.Installation
                 //IMPORTANT!!!
                 //It is necessary to back up certain folders of the product for certain zip files
                 //otherwise the installation could not find the files to replace if something goes wrong
-                Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
+                talneNex.Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                 ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
-                                                ZipFileTypeList.Undefined, ref strTempDirPathToPrepareDirsToBackup, false);
+                                                ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
                 destinyPath = zfid.CPSubVersionAssociated.InstallPath;
                 bIsInstalled = UnzipUpdaterZipFile(fi.FullName, zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
@@ -307,7 +307,7 @@ namespace talneNex.Installation
             }
             else
             {
-                destinyPath = Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, out zipType);
+                destinyPath = talneNex.Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, out zipType);
 
                 // An empty destination leaves bIsInstalled true, so the package is still marked
                 // installed and dated even though nothing was unzipped.
@@ -315,15 +315,15 @@ namespace talneNex.Installation
                 {
                     if (zipType == ZipType.Product)
                     {
-                        Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
+                        talneNex.Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                         ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
-                                                        ZipFileTypeList.Undefined, ref strTempDirPathToPrepareDirsToBackup, false);
+                                                        ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
                         // The old module content is removed first only in complete-files mode, or
                         // for packages that must be fully replaced. Otherwise the unzip only
                         // overwrites files and leaves extra ones behind.
-                        if ((TalneNexSettings.Instance.InstallModeAssociated == InstallMode.CompleteFiles) ||
-                            (Utilities.IsNecessaryThatAllZipFileContentBeReplaced(fi.Name)))
+                        if ((TalneNexSettings.Instance.InstallModeAssociated == InstallMode.DeleteFolders) ||
+                            (talneNex.Utilities.IsNecessaryThatAllZipFileContentBeReplaced(fi.Name)))
                         {
                             string strModulePath = ProductUpdatesManager.Instance.GetPathOfLastFolderForGalvatecProductZipFile(zfid.CPSubVersionAssociated?.InstallPath, fi);
                             if (Directory.Exists(strModulePath))
@@ -378,7 +378,7 @@ namespace talneNex.Installation
             {
                 string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                 strReturnMsg = "";
-                Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
 
                 if (strReturnMsg.Trim().Length > 0)
                 {
@@ -395,7 +395,7 @@ namespace talneNex.Installation
                 (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
             {
                 //Server installation only
-                Utilities.CopyFilesOfSystemToAutodeskShared(zfid.CPSubVersionAssociated.InstallPath);
+                talneNex.Utilities.CopyFilesOfSystemToAutodeskShared(zfid.CPSubVersionAssociated.InstallPath);
 
                 zfid.ShowNotificationDel("");
                 zfid.ShowNotificationDel(Translator.TM("|Registering DLLs and OCXs:|"));
@@ -464,12 +464,12 @@ namespace talneNex.Installation
                     }
                 }
             }
-            else if (zipType == ZipType.Company)
+            else if (zipType == ZipType.CompanyFile)
             {
                 zfid.CustomerProductAssociated.SetCompanyZipFileDate(zfid.CPSubVersionAssociated,
                                                                 fi.Name, dtModifiedDate);
             }
-            else if (zipType == ZipType.Customer)
+            else if (zipType == ZipType.CustomerFile)
             {
                 if (!ProductManager.Instance.ExistCustomerProductsXmlFiles())
                 {
@@ -482,7 +482,7 @@ namespace talneNex.Installation
                                                         fi.Name, dtModifiedDate);
                 }
             }
-            else if (zipType == ZipType.TSL)
+            else if (zipType == ZipType.TslFile)
             {
                 zfid.CustomerProductAssociated.SetTslZipFileDate(zfid.CPSubVersionAssociated,
                                                         fi.Name, dtModifiedDate);
@@ -496,7 +496,7 @@ namespace talneNex.Installation
             // Every package other than a product package is also copied into the files directory.
             if (zipType != ZipType.Product)
             {
-                Utilities.CopyZipFileToFilesDirectory(zfid.CPSubVersionAssociated, zipType, fi);
+                talneNex.Utilities.CopyZipFileToFilesDirectory(zfid.CPSubVersionAssociated, zipType, fi);
             }
 
             strStatus = Translator.TM("|" + FileUpdatingStatus.Installed.ToString() + "|");
@@ -675,7 +675,7 @@ namespace talneNex.Installation
             {
                 return cpsv.InstallPath;
             }
-            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Company)
+            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CompanyFile)
             {
                 return GalvatecIO.GetCompanyPath();
             }
@@ -692,7 +692,7 @@ namespace talneNex.Installation
 
                 return strFolderPath;
             }
-            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TSL)
+            else if (zipWebFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TslFile)
             {
                 // The TSL folder is only placed under an existing company path. Otherwise "" is
                 // returned and the package is not installed.
@@ -703,7 +703,7 @@ namespace talneNex.Installation
 
                 string strFolderPath = GalvatecIO.GetCompanyPath() + @"\" +
                     ZipFileManager.
-                        GetZipTypeFilePrefixNameFromZipTypeFolder(ZipTypeFolder.TSL);
+                        GetZipTypeFilePrefixNameFromZipTypeFolder(ZipTypeFolder.Tsls);
 
                 if (!Directory.Exists(strFolderPath))
                 {
@@ -724,10 +724,10 @@ namespace talneNex.Installation
         {
             HashSet<string> dirNames = new HashSet<string>();
 
-            dirNames.Add(Utilities.ConstructionDirectoryName);
-            dirNames.Add(Utilities.NetACDirectoryName);
-            dirNames.Add(Utilities.UpdaterDirectoryName);
-            dirNames.Add(Utilities.UtilitiesDirectoryName);
+            dirNames.Add(talneNex.Utilities.ConstructionDirectoryName);
+            dirNames.Add(talneNex.Utilities.NetACDirectoryName);
+            dirNames.Add(talneNex.Utilities.UpdaterDirectoryName);
+            dirNames.Add(talneNex.Utilities.UtilitiesDirectoryName);
 
             return dirNames;
         }
@@ -770,11 +770,11 @@ namespace talneNex.Installation
                 return false;
             }
 
-            string strTalneNexDir = strTempDir + @"\" + Utilities.UpdaterDirectoryName;
+            string strTalneNexDir = strTempDir + @"\" + talneNex.Utilities.UpdaterDirectoryName;
             if (Directory.Exists(strTalneNexDir))
             {
                 DirectoryInfo di = new DirectoryInfo(strTalneNexDir);
-                string strTalneNexDirNameBelowTalneNexDirNamePath = Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(cpsv.InstallPath);
+                string strTalneNexDirNameBelowTalneNexDirNamePath = talneNex.Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(cpsv.InstallPath);
                 // The updater folder in the package can have a different name from the installed
                 // one. It is moved to the installed name so that the copy lands on the right
                 // folder.
@@ -883,7 +883,7 @@ namespace talneNex.Installation
                         //Backup Files
                         strMsg = Translator.TM(" - |Backing talneNex.|");
                         insData.SendDetailMsg(strMsg);
-                        Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
+                        talneNex.Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                                         fileNameWithoutPrefix,
                                                         zipFile.ZipFileAssociated.ZipTypeAssociated,
                                                         zipFile.ZipFileAssociated.GetZipFileType(),
@@ -895,7 +895,7 @@ namespace talneNex.Installation
                         insData.SendDetailMsg(strMsg);
                         strMsg = string.Format(Translator.TM(" - |The files in the '{0}' directory will be renamed with the .del extension before it is unzipped.| "), destinyPath);
                         insData.SendDetailMsg(strMsg);
-                        Utilities.AddExtensionToAllDirectoryFiles(destinyPath + @"\" + Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(insData.CPSubVersion.InstallPath), ".del", true);
+                        Utilities.AddExtensionToAllDirectoryFiles(destinyPath + @"\" + talneNex.Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(insData.CPSubVersion.InstallPath), ".del", true);
                         bIsInstalled = UnzipUpdaterZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                                             fi.FullName);
                     }
@@ -910,7 +910,7 @@ namespace talneNex.Installation
                         {
                             strMsg = string.Format(Translator.TM(" - |Backing {0} module.| "), fileNameWithoutPrefix);
                             insData.SendDetailMsg(strMsg);
-                            Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
+                            talneNex.Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                 fileNameWithoutPrefix, zipFile.ZipFileAssociated.ZipTypeAssociated,
                                 zipFile.ZipFileAssociated.GetZipFileType(), ref strTempDirPathToPrepareDirsToBackupAux, true);
 
@@ -957,8 +957,8 @@ namespace talneNex.Installation
                             string strDestinyDirPath = destinyPath + @"\" + fileNameWithoutPrefix;
                             // Only the updater and utilities folders are renamed with the extra
                             // flag set to true; the other in-use folders use false.
-                            if (string.Compare(fileNameWithoutPrefix, Utilities.UpdaterDirectoryName, true) == 0 ||
-                                string.Compare(fileNameWithoutPrefix, Utilities.UtilitiesDirectoryName, true) == 0)
+                            if (string.Compare(fileNameWithoutPrefix, talneNex.Utilities.UpdaterDirectoryName, true) == 0 ||
+                                string.Compare(fileNameWithoutPrefix, talneNex.Utilities.UtilitiesDirectoryName, true) == 0)
                             {
                                 Utilities.AddExtensionToAllDirectoryFiles(strDestinyDirPath, ".del", true);
                             }
@@ -1002,7 +1002,7 @@ namespace talneNex.Installation
                         {
                             string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                             strReturnMsg = "";
-                            Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                            talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
 
                             if (strReturnMsg.Trim().Length > 0)
                             {
@@ -1043,7 +1043,7 @@ namespace talneNex.Installation
                         (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
                     {
                         //Server installation only
-                        Utilities.CopyFilesOfSystemToAutodeskShared(insData.CPSubVersion.InstallPath);
+                        talneNex.Utilities.CopyFilesOfSystemToAutodeskShared(insData.CPSubVersion.InstallPath);
 
                         string[] strResults = new string[0];
                         gartaNix.Diagnostics.RepairGarviNix(insData.CPSubVersion.InstallPath, ref strResults);
@@ -1080,17 +1080,17 @@ namespace talneNex.Installation
                             }
                         }
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Company)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CompanyFile)
                     {
                         insData.CustomerProduct.SetCompanyZipFileDate(insData.CPSubVersion,
                                                                         fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.Customer)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.CustomerFile)
                     {
                         insData.CustomerProduct.SetCustomerZipFileDate(insData.CPSubVersion,
                                                                         fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));
                     }
-                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TSL)
+                    else if (zipFile.ZipFileAssociated.ZipTypeAssociated == ZipType.TslFile)
                     {
                         insData.CustomerProduct.SetTslZipFileDate(insData.CPSubVersion,
                                                                     fi.Name, zipFile.ZipFileAssociated.ModifiedDate.AddHours(24));

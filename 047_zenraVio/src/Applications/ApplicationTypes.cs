@@ -36,7 +36,9 @@ namespace zenraVio.Applications
         NoWebProductDefined,
         NoCPSubVersionDefined,
         NoDownloadLocationsAvailable,
-        NoSoftwarePermissionsAvailableForDownloadLocations
+        NoSoftwarePermissionsAvailableForDownloadLocations,
+        Error,
+        ConnectionSqlError
     }
 
     public enum LoaderVersionType

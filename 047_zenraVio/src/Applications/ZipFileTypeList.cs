@@ -14,6 +14,9 @@ namespace zenraVio.Applications
       CONTENT,
       HELP,
       NON_EXE_FILES,
-      ONLY_FILES
+      ONLY_FILES,
+      ImagesZipFile,
+      CodeScriptsPackZipFile,
+      ExtraAssemblyColorPatternFilesPackZipFile
    }
 }

@@ -24,6 +24,14 @@ namespace zenraVio.Applications
       TslFile = 3,
       CustomFile = 2,
       // Default values.
-      Unknown = 0
+      Unknown = 0,
+
+      CodeScriptsZip = 5,
+      EPlan = 6,
+      ExtraAssemblyColorPatternFilesZip = 7,
+      SpecialZip = 8,
+      THIRD_PARTY_FILE_SETUP = 9,
+      THIRD_PARTY_FILE_SETUP_X64 = 10,
+      Module = 11
    }
 }

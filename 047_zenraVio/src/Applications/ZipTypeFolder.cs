@@ -17,6 +17,10 @@ namespace zenraVio.Applications
       Tsls = 3,
       Companies = 4,
 
-      None = 0
+      None = 0,
+
+      Eplan = 5,
+      CodeScriptsPackZip = 6,
+      ExtraAssemblyColorPatternFilesPackZip = 7
    }
 }
