@@ -1432,7 +1432,7 @@ namespace talneNex
         strFolderName = Utilities.GetFolderNameFromDirInternalPath(strDirURI);
 
         // Creating the download file to be added in the list of download modules.
-        ZipWebFile zwf = new ZipWebFile(new WebFile(new WebFolder(strFullFileVDirURI,
+        ZipWebFile zwf = new ZipWebFile(new zenraVio.WebFile(new WebFolder(strFullFileVDirURI,
           strFullFileURI, strFolderName), drZipFile["Name"].ToString())
         {
           Size = azfi.FileSizeInBytes

@@ -14,6 +14,7 @@ using zenraVio;
 using zenraVio.Applications;
 using zenraVio.DataBase;
 using zenraVio.Hardware;
+using zenraVio.Packing;
 using zenraVio.Updating;
 
 namespace talneNex
@@ -126,7 +127,7 @@ namespace talneNex
 				}
 				else if (WebSetupData.WebSetup || !m_bNeedLicenseToDownload)
 				{
-					AddAllProductsBasedOnGalvatecWebSite();
+					AddAllProductsBasedOnHsbWebSite();
 				}
 				else
 				{

@@ -210,7 +210,7 @@ namespace talneNex
                 // Attributes are set only if the directory really exists after creation.
                 if (Directory.Exists(m_strZipFileLocationToDownloadedFiles))
                 {
-                    Utilities.SetFileAttributesToDirectory(m_strZipFileLocationToDownloadedFiles, FileAttributes.Normal);
+                    zenraVio.Utilities.SetFileAttributesToDirectory(m_strZipFileLocationToDownloadedFiles, FileAttributes.Normal);
                 }
             }
             catch (Exception ex)

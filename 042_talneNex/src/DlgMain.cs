@@ -782,10 +782,10 @@ namespace talneNex
 				// newer version always replaces it. On an equal version, the nested checks let a
 				// less stable type (Development over Beta over UnTestedServicePack over Normal)
 				// win, and never let two Normal entries replace each other.
-				if (ProductVersion.IsProductVersion1MajorOrEqualToVersion2(newDwl.FullVersion, download.FullVersion))
+				if (zenraVio.Applications.ProductVersion.IsProductVersion1MajorOrEqualToVersion2(newDwl.FullVersion, download.FullVersion))
 				{
 					// newDwl is greater than download
-					if (ProductVersion.IsProductVersion1MajorToVersion2(newDwl.FullVersion, download.FullVersion))
+					if (zenraVio.Applications.ProductVersion.IsProductVersion1MajorToVersion2(newDwl.FullVersion, download.FullVersion))
 						download = newDwl;
 
 					if(download.SoftVersionType != softVersionType.Development)

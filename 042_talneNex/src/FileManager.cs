@@ -49,9 +49,9 @@ namespace talneNex
             m_arIndependetZipFiles.Add("Galvatec_Help_en.zip");
             m_arIndependetZipFiles.Add("Galvatec_Help_tsl.zip");
             m_arIndependetZipFiles.Add("Galvatec_Backup.zip");
-            // The last entry comes from GalvatecFiles at first use of this class and is not read
+            // The last entry comes from CDownloadLocationManager at first use of this class and is not read
             // again.
-            m_arIndependetZipFiles.Add(zenraVio.GalvatecFiles.Instance.GarviNixSetup);
+            m_arIndependetZipFiles.Add(CDownloadLocationManager.Instance.garviNixSetup);
         }
 
         /// <summary>

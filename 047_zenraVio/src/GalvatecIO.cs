@@ -232,6 +232,7 @@ namespace zenraVio
 		
 		public static string AutodeskRegPath			{ get {return @"Software\Autodesk";} }
 		public static string LordaLioRegPath				{ get {return "Software\\GALVATEC-Soft";} }
+		public static string TempLordaLioProductDirName	{ get {return "lordaLio";} }
 
         public static string AttachLicenseToHardwareRequirementRegistryEntryName   { get { return "AttachLicenseToHardwareRequirement"; } }
 

@@ -307,7 +307,7 @@ namespace talneNex.Installation
             }
             else
             {
-                destinyPath = talneNex.Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, out zipType);
+                destinyPath = talneNex.Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, ref zipType);
 
                 // An empty destination leaves bIsInstalled true, so the package is still marked
                 // installed and dated even though nothing was unzipped.
@@ -378,7 +378,7 @@ namespace talneNex.Installation
             {
                 string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                 strReturnMsg = "";
-                talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, ref strReturnMsg);
 
                 if (strReturnMsg.Trim().Length > 0)
                 {
@@ -983,7 +983,7 @@ namespace talneNex.Installation
                             UpdaterPluginsManager.Instance.CurrentProductionControllerUpdaterPlugin.StopGalvatecServerLicensingService();
                         }
 
-                        bIsInstalled = ZipManager.Instance.UnzipFile(fi.FullName, destinyPath, out strReturnMsg);
+                        bIsInstalled = ZipManager.Instance.UnzipFile(fi.FullName, destinyPath, ref strReturnMsg);
 
                         if (string.Compare(fi.Name, ZipFileManager.GalvatecServerLicensingZipFileName, true) == 0 &&
                             ProductSettingsManager.Instance.IsGalvatecMakeServerInstallationMode(insData.CPSubVersion.InstallPath) && UpdaterPluginsManager.Instance.CurrentProductionControllerUpdaterPlugin != null)
@@ -1002,7 +1002,7 @@ namespace talneNex.Installation
                         {
                             string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                             strReturnMsg = "";
-                            talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                            talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, ref strReturnMsg);
 
                             if (strReturnMsg.Trim().Length > 0)
                             {

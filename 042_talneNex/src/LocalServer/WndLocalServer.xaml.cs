@@ -191,13 +191,13 @@ namespace talneNex.LocalServer
 
             if (m_eDlgType == ServerDlg.Upload)
             {
-                this.lblMsg.Content = "|Browse to the Folder that you want to use to store galvatec Products|".TM();
-                this.btnExec.Content = "|Upload|".TM();
+                this.lblMsg.Content = Translator.TM("|Browse to the Folder that you want to use to store galvatec Products|");
+                this.btnExec.Content = Translator.TM("|Upload|");
             }
             else if (m_eDlgType == ServerDlg.Download)
             {
-                this.lblMsg.Content = "|Browse to the Folder that you want to use to download galvatec Products|".TM();
-                this.btnExec.Content = "|Accept|".TM();
+                this.lblMsg.Content = Translator.TM("|Browse to the Folder that you want to use to download galvatec Products|");
+                this.btnExec.Content = Translator.TM("|Accept|");
                 // The caller must set m_strZipFileLocation before the window is shown, because it
                 // is copied to the ServerIO only at this point.
                 this.m_ServerIO.tempDirectory = this.m_strZipFileLocation;

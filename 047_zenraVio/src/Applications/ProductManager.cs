@@ -23,7 +23,7 @@ using zenraVio.galvatecRegistry;
 
 namespace zenraVio.Applications
 {
-    public class ProductManager
+    public partial class ProductManager
     {
         #region Variables
                 

@@ -11,7 +11,7 @@ namespace zenraVio.Applications
 	/// release-channel permissions held in the three user flags.
 	/// </summary>
 	[Serializable]
-	public class WebProduct : Product
+	public partial class WebProduct : Product
 	{
         private WebFolder m_wf = null;
         /// <summary>
