@@ -1,12 +1,10 @@
 // Stand-in for the online licence service: the WCF service behind belmeVel.I_CYBEVANServiceClient
-// (SOAP 1.2 with WS-Addressing over HTTPS; credentials are not checked) and the licence REST route that
-// hands out security passports. It listens on 127.0.0.1 only and refuses everything: every
-// activation, extension, kill code, authorisation decrease and base-code check answers false with
-// a refusal message, and every passport request answers 403. Only the connection test succeeds.
-// The HTTPS certificate (LicenseServiceStandIn.pfx, password "standin") is a self-signed
-// certificate for 127.0.0.1 made for this stand-in; clients accept it by its thumbprint.
-// Usage: LicenseServiceStandIn.exe <soap port or 0> [rest port or 0]
-// It prints "SOAP <port>" and "REST <port>" on stdout and runs until stdin closes.
+// (SOAP 1.2 with WS-Addressing over HTTPS; credentials are accepted without being checked). It
+// listens on 127.0.0.1 only and refuses everything: every activation, extension, kill code,
+// authorisation decrease and base-code check answers false with a refusal message, and every
+// security-passport request of the licence client (GET .../security/passport/...) answers 403.
+// Only the connection test succeeds. TLS uses the stand-ins' test certificate (stubs/Shared/standin.pfx).
+// Usage: LicenseServiceStandIn.exe [port or 0]; prints "listening on https://127.0.0.1:<port>/".
 using System;
 using System.IO;
 using System.Net;
@@ -26,19 +24,15 @@ namespace LicenseServiceStandIn
 
         static int Main(string[] args)
         {
-            string pfx = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LicenseServiceStandIn.pfx");
-            m_Certificate = new X509Certificate2(pfx, "standin");
-            TcpListener soap = Listen(args.Length > 0 ? int.Parse(args[0]) : 0, true);
-            TcpListener rest = Listen(args.Length > 1 ? int.Parse(args[1]) : 0, false);
-            Console.WriteLine("SOAP " + ((IPEndPoint)soap.LocalEndpoint).Port);
-            Console.WriteLine("REST " + ((IPEndPoint)rest.LocalEndpoint).Port);
-            Console.WriteLine("CERT " + m_Certificate.Thumbprint);
+            m_Certificate = new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin.pfx"), "");
+            TcpListener soap = Listen(args.Length > 0 ? int.Parse(args[0]) : 0);
+            Console.WriteLine("listening on https://127.0.0.1:" + ((IPEndPoint)soap.LocalEndpoint).Port + "/");
             Console.Out.Flush();
-            Console.In.ReadToEnd();
+            Thread.Sleep(Timeout.Infinite);
             return 0;
         }
 
-        static TcpListener Listen(int port, bool tls)
+        static TcpListener Listen(int port)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -47,26 +41,21 @@ namespace LicenseServiceStandIn
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    new Thread(() => Serve(client, tls)) { IsBackground = true }.Start();
+                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
                 }
             }) { IsBackground = true }.Start();
             return listener;
         }
 
-        static void Serve(TcpClient client, bool tls)
+        static void Serve(TcpClient client)
         {
             try
             {
                 using (client)
                 {
-                    Stream stream = client.GetStream();
-                    if (tls)
-                    {
-                        SslStream ssl = new SslStream(stream);
-                        ssl.AuthenticateAsServer(m_Certificate, false, System.Security.Authentication.SslProtocols.Tls12, false);
-                        stream = ssl;
-                    }
-                    while (HandleRequest(stream, tls)) { }
+                    SslStream stream = new SslStream(client.GetStream());
+                    stream.AuthenticateAsServer(m_Certificate, false, System.Security.Authentication.SslProtocols.Tls12, false);
+                    while (HandleRequest(stream)) { }
                 }
             }
             catch (Exception) { }
@@ -81,7 +70,7 @@ namespace LicenseServiceStandIn
             return b < 0 && sb.Length == 0 ? null : sb.ToString();
         }
 
-        static bool HandleRequest(Stream s, bool soap)
+        static bool HandleRequest(Stream s)
         {
             string requestLine = ReadLine(s);
             if (string.IsNullOrEmpty(requestLine)) return false;
@@ -108,10 +97,10 @@ namespace LicenseServiceStandIn
                 if (n <= 0) return false;
                 read += n;
             }
-            if (soap)
-                AnswerSoap(s, Encoding.UTF8.GetString(body));
+            if (requestLine.StartsWith("GET ", StringComparison.Ordinal))
+                Write(s, requestLine.Contains("/security/passport/") ? "403 Forbidden" : "404 Not Found", "application/json", "{\"message\":\"" + Refusal + "\"}", "");
             else
-                Write(s, "403 Forbidden", "application/json", "{\"message\":\"" + Refusal + "\"}", "");
+                AnswerSoap(s, Encoding.UTF8.GetString(body));
             return true;
         }
 

@@ -1,8 +1,8 @@
 namespace meldaVex
 {
     /// <summary>
-    /// Where AppSecurityProcessor saves a new fingerprint: at the given file path, or in the given
-    /// directory as fingerprint_&lt;licence id&gt;.bmp.
+    /// Where AppSecurityProcessor saves the fingerprint file it receives: at the path given, or
+    /// in the directory given under a name it makes from the licence id.
     /// </summary>
     public enum FingerPrintSaveMode
     {
