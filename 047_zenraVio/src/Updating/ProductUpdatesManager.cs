@@ -253,7 +253,8 @@ namespace zenraVio.Updating
             }
             else
             {
-                return strZipFileName.Substring(4, strZipFileName.Length - 8);
+                return strZipFileName.Substring(ZipFileManager.GalvatecZipFilePrefixName.Length,
+                    strZipFileName.Length - ZipFileManager.GalvatecZipFilePrefixName.Length - 4);
             }
         }
 
