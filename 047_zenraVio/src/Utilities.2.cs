@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -11,7 +10,7 @@ using zenraVio.Diagnostics;
 namespace zenraVio
 {
     /// <summary>
-    /// File and process helpers the updater (042), zenleTo (010) and syveZo (017) call.
+    /// File and process helpers the updater (042) and syveZo (017) call.
     /// </summary>
     public static partial class Utilities
     {
@@ -116,31 +115,6 @@ namespace zenraVio
             {
                 return "";
             }
-        }
-
-        /// <summary>
-        /// One entry for each running process whose name matches one of the given application
-        /// names (a name, file name or path; the extension is ignored).
-        /// </summary>
-        public static List<string> GetApplicationNamesRunningFromList(List<string> lstApplicationNames)
-        {
-            List<string> lstRunning = new List<string>();
-            if (lstApplicationNames == null || lstApplicationNames.Count == 0)
-                return lstRunning;
-
-            foreach (Process process in Process.GetProcesses())
-            {
-                string strProcessName;
-                try { strProcessName = process.ProcessName; }
-                catch (Exception) { continue; }
-
-                foreach (string strAppName in lstApplicationNames)
-                {
-                    if (string.Compare(Path.GetFileNameWithoutExtension(strAppName), strProcessName, true) == 0)
-                        lstRunning.Add(strAppName);
-                }
-            }
-            return lstRunning;
         }
     }
 }

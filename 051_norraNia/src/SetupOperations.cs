@@ -1,56 +1,72 @@
+using System;
 using System.IO;
 using System.Xml;
 using zenraVio;
 using zenraVio.Applications;
-using zenraVio.MSI;
+using zenraVio.Java;
 
 namespace norraNia
 {
     /// <summary>
-    /// Setup steps the updater (042) runs on an installed product version: the Java runtime
-    /// shipped with it, and the SetupInfo.xml the uninstaller reads.
+    /// Setup steps that the updater runs for an installed product version: the Java runtime the
+    /// product ships, and the setup information file read when the version is uninstalled.
     /// </summary>
     public class SetupOperations
     {
-        public static SetupOperations Instance { get; } = new SetupOperations();
+        private static readonly SetupOperations m_Instance = new SetupOperations();
+
+        public static SetupOperations Instance { get { return m_Instance; } }
+
+        private SetupOperations() { }
 
         /// <summary>
-        /// Installs the version's JRE folder's jre.msi when it is newer than the one installed.
-        /// A version without that file needs nothing.
+        /// Installs the product's JRE msi (&lt;installPath&gt;\JRE\jre.msi) when this machine has an
+        /// older Java runtime; true when nothing had to be installed.
         /// </summary>
         public bool InstallJREIfItIsNeeded(string strInstallPath)
         {
-            string strJREDirPath = strInstallPath + "\\" + SetupData.Instance.JREDirName;
-            if (!File.Exists(strJREDirPath + "\\" + SetupData.Instance.JREMsiFileName))
+            string strJREMsiFilePath = strInstallPath + "\\" + SetupData.Instance.JREDirName + "\\" + SetupData.Instance.JREMsiFileName;
+            if (!File.Exists(strJREMsiFilePath))
                 return true;
 
-            string strReturnMsg = "";
-            return MSIManager.Instance.RunUpdatedMsiFilesOfDirectory(strJREDirPath, ref strReturnMsg);
+            return JavaManager.Instance.InstallJREIfLocalMachineIsNotUpdated(strJREMsiFilePath);
         }
 
         /// <summary>
-        /// Writes into the SetupInfo.xml the operation (Uninstall), product, folder and version type
-        /// of the installed version, so the uninstaller started from it removes that version.
+        /// Writes into the setup information file the operation (Uninstall), the product, its
+        /// directory and its version type, as the setup arguments name them.
         /// </summary>
-        public void ModifySetupInfoXmlFileToUninstall(string strSetupInfoXmlFilePath, Product pr, string strInstallPath, softVersionType versionType)
+        public bool ModifySetupInfoXmlFileToUninstall(string strSetupInfoXmlFilePath, Product product, string strInstallPath, softVersionType versionType)
         {
-            XmlDocument xml = new XmlDocument();
-            xml.Load(strSetupInfoXmlFilePath);
-            if (xml.DocumentElement == null)
-                return;
+            if (product == null || !File.Exists(strSetupInfoXmlFilePath))
+                return false;
 
-            SetValue(xml, "SetupOperationAssociated", SetupOperation.Uninstall.ToString());
-            SetValue(xml, "ProductName", pr.Name);
-            SetValue(xml, "ProductDirectoryPath", strInstallPath);
-            SetValue(xml, "SoftVersionType", versionType.ToString());
-            xml.Save(strSetupInfoXmlFilePath);
+            try
+            {
+                XmlDocument xml = new XmlDocument();
+                xml.Load(strSetupInfoXmlFilePath);
+                if (xml.DocumentElement == null)
+                    return false;
+
+                SetElement(xml, "SetupOperationAssociated", SetupOperation.Uninstall.ToString());
+                SetElement(xml, "ProductName", product.Name);
+                SetElement(xml, "ProductDirectoryPath", strInstallPath);
+                SetElement(xml, "SoftVersionType", versionType.ToString());
+                xml.Save(strSetupInfoXmlFilePath);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return true;
         }
 
-        private static void SetValue(XmlDocument xml, string strName, string strValue)
+        private static void SetElement(XmlDocument xml, string strName, string strValue)
         {
-            XmlNodeList nodes = xml.GetElementsByTagName(strName);
-            XmlNode node = nodes.Count > 0 ? nodes[0] : xml.DocumentElement.AppendChild(xml.CreateElement(strName));
-            node.InnerText = strValue;
+            XmlNode node = xml.DocumentElement.SelectSingleNode(strName);
+            if (node == null)
+                node = xml.DocumentElement.AppendChild(xml.CreateElement(strName));
+            node.InnerText = strValue ?? "";
         }
     }
 }

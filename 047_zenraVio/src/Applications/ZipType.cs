@@ -25,7 +25,6 @@ namespace zenraVio.Applications
       CustomFile = 2,
       // Default values.
       Unknown = 0,
-
       CodeScriptsZip = 5,
       EPlan = 6,
       ExtraAssemblyColorPatternFilesZip = 7,
