@@ -82,6 +82,11 @@ namespace zenraVio.Licensing
             return true;
         }
 
+        public zenraVio.Applications.SoftwarePermission GetSoftwarePermissionByLicenseId(int iLicenseId, zenraVio.Applications.Product product)
+        {
+            return zenraVio.Applications.ProductManager.Instance.GetSoftwarePermissionByProductAndLicenseId(product, iLicenseId);
+        }
+
         private static string GetString(DataRow dr, string strColumn)
         {
             if (!dr.Table.Columns.Contains(strColumn) || dr[strColumn] == DBNull.Value)
