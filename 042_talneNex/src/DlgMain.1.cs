@@ -14,6 +14,7 @@ using zenraVio;
 using zenraVio.Applications;
 using zenraVio.DataBase;
 using zenraVio.Hardware;
+using zenraVio.Packing;
 using zenraVio.Updating;
 
 namespace talneNex
@@ -126,7 +127,7 @@ namespace talneNex
 				}
 				else if (WebSetupData.WebSetup || !m_bNeedLicenseToDownload)
 				{
-					AddAllProductsBasedOnGalvatecWebSite();
+					AddAllProductsBasedOnHsbWebSite();
 				}
 				else
 				{
@@ -571,7 +572,7 @@ namespace talneNex
 			}
 
 			string strMsg = string.Format(Translator.TM("|Do you want to return '{0}' to the version {1}?|"), cp.DisplayName, pvBack.FullVersion);
-			if (MessageManager.ShowMessage(Application.ProductName, messageType.YesNo, strMsg) != DialogResult.Yes)
+			if (MessageManager.ShowMessage(Application.ProductName, messageType.Question, strMsg) != DialogResult.Yes)
 				return;
 
 			m_bReturningToPreviousVersion = true;

@@ -945,7 +945,7 @@ namespace talneNex
 			}
 
 			appArguments.userPassword = strUserPassword;
-			UpdateMode updateMode = UpdateMode.AllAutomatically;
+			UpdateMode updateMode = UpdateMode.UpdateAll;
 			if (Enum.TryParse(strUpdateMode, out updateMode))
 			{
 				appArguments.updateMode = (int) updateMode;

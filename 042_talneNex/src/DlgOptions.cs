@@ -154,14 +154,14 @@ namespace talneNex
         /// </summary>
         void ConfigureLicensingCtrls(LicensingSystem licSys)
         {
-            if (licSys == LicensingSystem.eSecPpt)
+            if (licSys == LicensingSystem.SecurityPassport)
             {
                 m_lblPassword.Text = Translator.TM("|The 'Security Passport' licensing system is enabled.|");
                 m_ebPassword.Visible = false;
                 m_bnViewFP.Visible = false;
             }
 
-            else if (licSys == LicensingSystem.eTraditionalPwd)
+            else if (licSys == LicensingSystem.Fingerprint)
             {
                 m_lblPassword.Text = Translator.TM("|Password|:");
                 m_ebPassword.Visible = true;
@@ -248,9 +248,9 @@ namespace talneNex
 			rbuAskForCompanyFolder.Checked = TalneNexSettings.Instance.AskForCompanyFolder;
 
             if (garviNix.cysaRel.SecurityPortal.IsPassportKeyCreated())
-                ConfigureLicensingCtrls(LicensingSystem.eSecPpt);
+                ConfigureLicensingCtrls(LicensingSystem.SecurityPassport);
             else
-                ConfigureLicensingCtrls(LicensingSystem.eTraditionalPwd);
+                ConfigureLicensingCtrls(LicensingSystem.Fingerprint);
         }
 		#endregion
 
@@ -1239,34 +1239,34 @@ namespace talneNex
         /// </summary>
         private void EnableInstalledAcadVersions()
         {
-            cbAcad2000.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2000);
-            cbAcad2004.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2004);
-            cbAcad2005.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2005);
-            cbAcad2006.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2006);
-            cbAcad2007.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2007);
-            cbAcad2008.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2008);
-            cbAcad2009x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2009);
-            cbAcad2009x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e200964);
-            cbAcad2010x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2010);
-            cbAcad2010x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201064);
-            cbAcad2011x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2011);
-            cbAcad2011x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201164);
-            cbAcad2012x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2012);
-            cbAcad2012x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201264);
-            cbAcad2013x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2013);
-            cbAcad2013x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201364);
-            cbAcad2014x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2014);
-            cbAcad2014x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201464);
-            cbAcad2015x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2015);
-            cbAcad2015x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201564);
-            cbAcad2016x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2016);
-            cbAcad2016x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201664);
-            cbAcad2017x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e2017);
-            cbAcad2017x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201764);
-            cbAcad2018x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201864);
-            cbAcad2019x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e201964);
-            cbAcad2020x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e202064);
-            cbAcad2021x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.e202164);
+            cbAcad2000.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2000);
+            cbAcad2004.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2004);
+            cbAcad2005.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2005);
+            cbAcad2006.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2006);
+            cbAcad2007.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2007);
+            cbAcad2008.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2008);
+            cbAcad2009x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2009);
+            cbAcad2009x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2009_x64);
+            cbAcad2010x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2010);
+            cbAcad2010x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2010_x64);
+            cbAcad2011x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2011);
+            cbAcad2011x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2011_x64);
+            cbAcad2012x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2012);
+            cbAcad2012x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2012_x64);
+            cbAcad2013x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2013);
+            cbAcad2013x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2013_x64);
+            cbAcad2014x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2014);
+            cbAcad2014x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2014_x64);
+            cbAcad2015x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2015);
+            cbAcad2015x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2015_x64);
+            cbAcad2016x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2016);
+            cbAcad2016x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2016_x64);
+            cbAcad2017x86.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2017);
+            cbAcad2017x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2017_x64);
+            cbAcad2018x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2018_x64);
+            cbAcad2019x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2019_x64);
+            cbAcad2020x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2020_x64);
+            cbAcad2021x64.Enabled = AutocadVersionManager.IsVersionInstalled(AcadVersion.k2021_x64);
         }
 
         /// <summary>
@@ -1275,34 +1275,34 @@ namespace talneNex
         /// </summary>
         private void CheckSelectedToUpdateAcadVersions()
         {
-            cbAcad2000.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2000);
-            cbAcad2004.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2004);
-            cbAcad2005.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2005);
-            cbAcad2006.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2006);
-            cbAcad2007.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2007);
-            cbAcad2008.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2008);
-            cbAcad2009x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2009);
-            cbAcad2009x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e200964);
-            cbAcad2010x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2010);
-            cbAcad2010x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201064);
-            cbAcad2011x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2011);
-            cbAcad2011x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201164);
-            cbAcad2012x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2012);
-            cbAcad2012x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201264);
-            cbAcad2013x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2013);
-            cbAcad2013x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201364);
-            cbAcad2014x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2014);
-            cbAcad2014x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201464);
-            cbAcad2015x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2015);
-            cbAcad2015x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201564);
-            cbAcad2016x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2016);
-            cbAcad2016x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201664);
-            cbAcad2017x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e2017);
-            cbAcad2017x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201764);
-            cbAcad2018x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201864);
-            cbAcad2019x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e201964);
-            cbAcad2020x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e202064);
-            cbAcad2021x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.e202164);
+            cbAcad2000.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2000);
+            cbAcad2004.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2004);
+            cbAcad2005.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2005);
+            cbAcad2006.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2006);
+            cbAcad2007.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2007);
+            cbAcad2008.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2008);
+            cbAcad2009x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2009);
+            cbAcad2009x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2009_x64);
+            cbAcad2010x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2010);
+            cbAcad2010x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2010_x64);
+            cbAcad2011x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2011);
+            cbAcad2011x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2011_x64);
+            cbAcad2012x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2012);
+            cbAcad2012x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2012_x64);
+            cbAcad2013x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2013);
+            cbAcad2013x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2013_x64);
+            cbAcad2014x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2014);
+            cbAcad2014x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2014_x64);
+            cbAcad2015x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2015);
+            cbAcad2015x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2015_x64);
+            cbAcad2016x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2016);
+            cbAcad2016x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2016_x64);
+            cbAcad2017x86.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2017);
+            cbAcad2017x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2017_x64);
+            cbAcad2018x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2018_x64);
+            cbAcad2019x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2019_x64);
+            cbAcad2020x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2020_x64);
+            cbAcad2021x64.Checked = AutocadVersionManager.IsSelectedToUpdate(AcadVersion.k2021_x64);
         }
 
         private void ConfigureAcadVersions()
@@ -1317,34 +1317,34 @@ namespace talneNex
         /// </summary>
         private void SetAcadVersionsToUpdate()
         {
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2000, cbAcad2000.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2004, cbAcad2004.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2005, cbAcad2005.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2006, cbAcad2006.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2007, cbAcad2007.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2008, cbAcad2008.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2009, cbAcad2009x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e200964, cbAcad2009x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2010, cbAcad2010x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201064, cbAcad2010x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2011, cbAcad2011x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201164, cbAcad2011x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2012, cbAcad2012x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201264, cbAcad2012x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2013, cbAcad2013x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201364, cbAcad2013x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2014, cbAcad2014x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201464, cbAcad2014x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2015, cbAcad2015x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201564, cbAcad2015x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2016, cbAcad2016x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201664, cbAcad2016x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e2017, cbAcad2017x86.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201764, cbAcad2017x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201864, cbAcad2018x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e201964, cbAcad2019x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e202064, cbAcad2020x64.Checked);
-            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.e202164, cbAcad2021x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2000, cbAcad2000.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2004, cbAcad2004.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2005, cbAcad2005.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2006, cbAcad2006.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2007, cbAcad2007.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2008, cbAcad2008.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2009, cbAcad2009x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2009_x64, cbAcad2009x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2010, cbAcad2010x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2010_x64, cbAcad2010x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2011, cbAcad2011x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2011_x64, cbAcad2011x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2012, cbAcad2012x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2012_x64, cbAcad2012x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2013, cbAcad2013x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2013_x64, cbAcad2013x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2014, cbAcad2014x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2014_x64, cbAcad2014x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2015, cbAcad2015x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2015_x64, cbAcad2015x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2016, cbAcad2016x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2016_x64, cbAcad2016x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2017, cbAcad2017x86.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2017_x64, cbAcad2017x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2018_x64, cbAcad2018x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2019_x64, cbAcad2019x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2020_x64, cbAcad2020x64.Checked);
+            AutocadVersionManager.SetAcadVersionUpdateOption(AcadVersion.k2021_x64, cbAcad2021x64.Checked);
         }
 
 		/// <summary>
