@@ -1,57 +1,42 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace Galvatec.Tests
 {
     /// <summary>
-    /// While a test runs a WinForms program in this process, closes every window it opens (modal ones
-    /// too) after a short delay, so no test waits on a dialog; Texts keeps each window's caption and the
+    /// Runs a WinForms program's code on the calling thread and closes every window that this
+    /// thread opens (modal ones too) shortly after it shows, so no test waits on a dialog; windows of
+    /// other threads (other tests) are left alone. Texts keeps each closed window's caption and the
     /// texts of its controls.
     /// </summary>
-    sealed class ModalCloser : IDisposable
+    sealed class ModalCloser
     {
-        readonly System.Threading.Timer m_timer;
         readonly HashSet<Form> m_seen = new HashSet<Form>();
         public List<string> Texts { get; } = new List<string>();
-
-        public ModalCloser(int delayMs = 500)
-        {
-            m_timer = new System.Threading.Timer(_ => CloseAll(), null, delayMs, delayMs);
-        }
+        public string AllText => string.Join("\n", Texts);
 
         static IEnumerable<string> TextsOf(Control c) =>
             new[] { c.Text }.Concat(c.Controls.Cast<Control>().SelectMany(TextsOf));
 
-        void CloseAll()
+        public T Run<T>(Func<T> program, int delayMs = 300)
         {
-            Form[] forms;
-            try { forms = Application.OpenForms.Cast<Form>().ToArray(); } catch (InvalidOperationException) { return; }
-            foreach (Form f in forms)
+            // a WinForms timer ticks in the message loops of the thread that starts it
+            using (var timer = new Timer { Interval = delayMs })
             {
-                try
+                timer.Tick += (s, e) =>
                 {
-                    if (!f.IsHandleCreated)
-                        continue;
-                    f.BeginInvoke((Action)(() =>
-                    {
-                        lock (Texts)
-                            if (m_seen.Add(f))
-                                Texts.Add(string.Join("\n", TextsOf(f)));
-                        f.Close();
-                    }));
-                }
-                catch (Exception) { }
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                        if (!f.InvokeRequired && f.Visible && m_seen.Add(f))
+                        {
+                            Texts.Add(string.Join("\n", TextsOf(f)));
+                            f.Close();
+                        }
+                };
+                timer.Start();
+                return program();
             }
-        }
-
-        public string AllText { get { lock (Texts) return string.Join("\n", Texts); } }
-
-        public void Dispose()
-        {
-            m_timer.Dispose();
         }
     }
 }
