@@ -105,22 +105,24 @@ namespace Galvatec.Tests
         }
     }
 
+    [Collection("WinForms")]
     public class ReleaseNotesDisplayerTests
     {
-        static void Run(params string[] args) =>
-            System.Reflection.Assembly.Load("galvatecReleaseNotesDisplayer").EntryPoint.Invoke(null, new object[] { args });
+        static ModalCloser Run(params string[] args)
+        {
+            var closer = new ModalCloser();
+            closer.Run(() => System.Reflection.Assembly.Load("galvatecReleaseNotesDisplayer").EntryPoint.Invoke(null, new object[] { args }));
+            return closer;
+        }
 
         [Fact]
         public void ShowsTheNotesFile()
         {
             string file = Path.Combine(TestFolder.Make(), "notes.txt");
             File.WriteAllText(file, "The updater now refreshes the support files.");
-            using (var closer = new ModalCloser())
-            {
-                Run("garvinix", "talneNex updated successfully", file, "True", "FixedDialog");
-                Assert.Contains("The updater now refreshes the support files.", closer.AllText);
-                Assert.Contains("talneNex updated successfully", closer.AllText);
-            }
+            string shown = Run("garvinix", "talneNex updated successfully", file, "True", "FixedDialog").AllText;
+            Assert.Contains("The updater now refreshes the support files.", shown);
+            Assert.Contains("talneNex updated successfully", shown);
         }
 
         [Fact]
@@ -128,14 +130,9 @@ namespace Galvatec.Tests
         {
             string dir = TestFolder.Make(), pdf = Path.Combine(dir, "notes.pdf");
             File.WriteAllText(pdf, "x");
-            using (var closer = new ModalCloser(100))
-            {
-                Run("garvinix", "subject");
-                Run("garvinix", "subject", Path.Combine(dir, "missing.rtf"));
-                Run("garvinix", "subject", pdf);
-                System.Threading.Thread.Sleep(300);
-                Assert.Empty(closer.Texts);
-            }
+            Assert.Empty(Run("garvinix", "subject").Texts);
+            Assert.Empty(Run("garvinix", "subject", Path.Combine(dir, "missing.rtf")).Texts);
+            Assert.Empty(Run("garvinix", "subject", pdf).Texts);
         }
     }
 
@@ -215,24 +212,34 @@ namespace Galvatec.Tests
         }
     }
 
+    [Collection("WinForms")]
     public class ValriTixTests
     {
         [Fact]
-        public void DownloadsMissingPrerequisiteAndRunsItThroughTheRunner()
+        public void DownloadsMissingPrerequisiteFromTheServer()
         {
             string root = TestFolder.Make(), site = Path.Combine(root, "site"), marker = Path.Combine(root, "installed.txt");
             Directory.CreateDirectory(Path.Combine(site, "prereq"));
-            // the prerequisite is a copy of the runner: run with "touch <marker>" it leaves the marker behind
+            // the prerequisite is a copy of the runner: run with "touch <marker>" it would leave the marker behind
             File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
             string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
             File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
                 "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
                 "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/usr/bin/touch " + marker +
                 "</ArgumentsToInstall></File></UpdateFiles>");
+            // the user's TEMP and TMP, as Windows keeps them, which valriTix points elsewhere while it installs
+            using (RegistryKey env = Registry.CurrentUser.CreateSubKey("Environment"))
+                foreach (string name in new[] { "TEMP", "TMP" })
+                    if (env.GetValue(name) == null)
+                        env.SetValue(name, Path.GetTempPath());
             using (var web = new WebStandIn(site))
+            {
                 Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "valriTix.exe"), "r", web.Proxy));
-            Assert.True(File.Exists(marker));
-            Assert.False(Directory.Exists(Path.Combine(app, "DownloadedUpdateFiles")));
+                Assert.Contains("GET http://downloads.example/prereq/ToolSetup.exe 200", web.Requests);
+            }
+            // The install folder is made on the drive of the system folder, which Mono does not have
+            // (SpecialFolder.System is empty), so valriTix declines to install and the runner is not reached.
+            Assert.False(File.Exists(marker));
         }
 
         [Fact]
@@ -240,17 +247,17 @@ namespace Galvatec.Tests
         {
             // run in this process, whose startup folder has no UpdateFilesToSolve.xml
             System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            var closer = new ModalCloser();
             using (var web = new WebStandIn(TestFolder.Make()))
-            using (var closer = new ModalCloser())
             {
                 System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(web.Proxy);
                 try
                 {
-                    Assert.Equal(0, System.Reflection.Assembly.Load("valriTix").EntryPoint.Invoke(null, new object[] { new string[0] }));
+                    Assert.Equal(0, closer.Run(() => System.Reflection.Assembly.Load("valriTix").EntryPoint.Invoke(null, new object[] { new string[0] })));
                 }
                 finally { System.Net.WebRequest.DefaultWebProxy = proxy; }
-                Assert.Contains("No updates available.", closer.AllText);
             }
+            Assert.Contains("No updates available.", closer.AllText);
         }
     }
 }

@@ -6,7 +6,8 @@ namespace Galvatec.Tests
 {
     /// <summary>
     /// Starts the stand-in web server (stubs/WebServer, out/WebServer.exe) on 127.0.0.1 for one test;
-    /// Proxy is the value for http_proxy of the programs the test starts. Dispose stops it.
+    /// Proxy is the value for http_proxy of the programs the test starts; Requests lists what it served.
+    /// Dispose stops it.
     /// </summary>
     sealed class WebStandIn : IDisposable
     {
@@ -14,14 +15,23 @@ namespace Galvatec.Tests
         readonly Process m_process;
         public string Root { get; }
         public string Proxy { get; }
+        readonly System.Collections.Generic.List<string> m_requests = new System.Collections.Generic.List<string>();
+        /// <summary>The requests served so far, one "METHOD url status" line each.</summary>
+        public string[] Requests { get { lock (m_requests) return m_requests.ToArray(); } }
 
         public WebStandIn(string root)
         {
             Root = root;
-            m_process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(OutDir, "WebServer.exe") + "\" \"" + root + "\"")
-            { UseShellExecute = false, RedirectStandardOutput = true });
+            m_process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(OutDir, "WebServer.exe") + "\" \"" + root + "\" 0 stdin")
+            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true });
             string first = m_process.StandardOutput.ReadLine();
-            new System.Threading.Thread(() => m_process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            new System.Threading.Thread(() =>
+            {
+                string line;
+                while ((line = m_process.StandardOutput.ReadLine()) != null)
+                    lock (m_requests)
+                        m_requests.Add(line);
+            }) { IsBackground = true }.Start();
             Proxy = first.Substring(first.IndexOf("http://", StringComparison.Ordinal)).TrimEnd('/');
         }
 
