@@ -103,12 +103,9 @@ namespace Galvatec.Tests
         {
             string ifc = Path.Combine(TestFolder.Make(), "model.ifc");
             File.WriteAllText(ifc, "ISO-10303-21;\nEND-ISO-10303-21;\n");
-            bool loaded;
-            using (var closer = new ModalCloser())
-            {
-                loaded = new garviNix.telbeNixTranslator.Translator().LoadModel(ifc);
-                Assert.Contains("IFC engine not available", closer.AllText);
-            }
+            var closer = new ModalCloser();
+            bool loaded = closer.Run(() => new garviNix.telbeNixTranslator.Translator().LoadModel(ifc));
+            Assert.Contains("IFC engine not available", closer.AllText);
             Assert.False(loaded);
         }
 
