@@ -66,7 +66,8 @@ namespace Galvatec.Tests
             Process p = Process.Start(new ProcessStartInfo("mono", arguments.ToString()) { UseShellExecute = false, RedirectStandardOutput = true });
             m_processes.Add(p);
             string first = p.StandardOutput.ReadLine();
-            new System.Threading.Thread(() => p.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            string log = Path.Combine(Root, exe + ".log");
+            new System.Threading.Thread(() => { string line; while ((line = p.StandardOutput.ReadLine()) != null) File.AppendAllText(log, line + "\n"); }) { IsBackground = true }.Start();
             int i = first.IndexOf("://", StringComparison.Ordinal);
             int start = first.LastIndexOf(' ', i) + 1;
             return first.Substring(start).TrimEnd('/');

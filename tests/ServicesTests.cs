@@ -62,6 +62,8 @@ namespace Galvatec.Tests
         public void ReportsLicenseRegistrationsByType()
         {
             s.Sql("CREATE TABLE HSB_OFFICE (OFF_ID INTEGER, OFF_NAME TEXT)", "INSERT INTO HSB_OFFICE VALUES (1, 'North')",
+                  "CREATE TABLE GALVATEC_OFFICE (OFF_ID INTEGER, OFF_NAME TEXT, OFF_LIC_REG_MAIL_ADDRESSES TEXT, OFF_IS_MAIN BOOLEAN)",
+                  "INSERT INTO GALVATEC_OFFICE VALUES (1, 'North', 'licences@vendor.example', 1)",
                   "CREATE TABLE HSB_USER (USE_ID INTEGER, OFF_ID INTEGER, USE_NAME TEXT)", "INSERT INTO HSB_USER VALUES (5, 1, 'ACME')",
                   "CREATE TABLE HSB_LICENSE (LIC_ID INTEGER, USE_ID INTEGER, LIC_INACTIVE BOOLEAN, LIC_ALLOW_FIXED_GUID_USE BOOLEAN)",
                   "INSERT INTO HSB_LICENSE VALUES (40, 5, 0, 0)",
@@ -81,6 +83,7 @@ namespace Galvatec.Tests
 
             LicenseRegistrationsByFilters activations = LicenseRegistrationsManager.Instance.GetLicenseRegistrationsByFiltersList(filters, withActivationCode, ref msg).Single();
             Assert.Equal(2, activations.NumberOfRegistrations);
+            Assert.Equal("North", activations.GalvatecOfficeAssociated.officeName);
             filters.RegistrationTypeFilterAssociated = RegistrationTypeFilter.FFS;
             Assert.Equal(1, LicenseRegistrationsManager.Instance.GetLicenseRegistrationsByFiltersList(filters, withActivationCode, ref msg).Single().NumberOfRegistrations);
         }
