@@ -45,23 +45,21 @@ namespace zenraVio.Licensing
         }
 
         /// <summary>
-        /// Names of the modules assigned to the licence (GALVATEC_LICENSE_MODULE); empty when none
-        /// or when the query fails.
+        /// The names of the modules assigned to the licence (table GALVATEC_LICENSE_MODULE), or
+        /// null when they cannot be read.
         /// </summary>
         public List<string> GetAllowedModulesToLicenseId(int iLicenseId)
         {
-            List<string> lstModules = new List<string>();
-            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT MOD0.MOD_MODULE FROM GALVATEC_MODULE AS MOD0, GALVATEC_LICENSE_MODULE AS LMOD0 WHERE MOD0.MOD_ID = LMOD0.MOD_ID AND LMOD0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
+            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT DISTINCT MODU0.MOD_MODULE FROM GALVATEC_MODULE AS MODU0, GALVATEC_LICENSE_MODULE AS LMOD0 WHERE MODU0.MOD_ID = LMOD0.MOD_ID AND LMOD0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
             if (ds == null || ds.Tables.Count == 0)
-                return lstModules;
+                return null;
 
-            foreach (DataRow dr in ds.Tables[0].Rows)
-            {
-                string strModule = GetString(dr, "MOD_MODULE");
-                if (!string.IsNullOrEmpty(strModule) && !lstModules.Contains(strModule))
-                    lstModules.Add(strModule);
-            }
-            return lstModules;
+            return ds.Tables[0].Rows.Cast<DataRow>().Select(dr => GetString(dr, "MOD_MODULE")).Where(strName => strName.Length > 0).ToList();
+        }
+
+        public zenraVio.Applications.SoftwarePermission GetSoftwarePermissionByLicenseId(int iLicenseId, zenraVio.Applications.Product product)
+        {
+            return zenraVio.Applications.ProductManager.Instance.GetSoftwarePermissionByProductAndLicenseId(product, iLicenseId);
         }
 
         /// <summary>
