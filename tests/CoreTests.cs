@@ -8,6 +8,7 @@ using zenraVio;
 
 namespace Galvatec.Tests
 {
+    [Collection("WinForms")]
     public class CoreTests
     {
         [Fact]

@@ -4,8 +4,9 @@
 // (GET /path) and as the HTTP proxy of runs and tests (GET http://any.host/path), so set
 // http_proxy=http://127.0.0.1:<port>. A folder answers with its index.html or a listing; a missing
 // file gives 404. GET and HEAD only; HTTPS (CONNECT) is refused. Credentials sent are ignored.
-// Usage: WebServer.exe <folder> [port]   (port 0 or none: a free port). The first line printed is
-// "listening http://127.0.0.1:<port>/"; then one line per request. It runs until it is killed.
+// Usage: WebServer.exe <folder> [port] [stdin]   (port 0 or none: a free port). The first line printed
+// is "listening http://127.0.0.1:<port>/"; then one line per request. It runs until it is killed or,
+// with "stdin", until its standard input closes (so it ends with the test that started it).
 using System;
 using System.IO;
 using System.Net;
@@ -32,6 +33,8 @@ namespace WebServer
             listener.Start();
             Console.WriteLine("listening http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
             Console.Out.Flush();
+            if (args.Length > 2 && args[2] == "stdin")
+                new Thread(() => { Console.In.ReadToEnd(); Environment.Exit(0); }) { IsBackground = true }.Start();
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
