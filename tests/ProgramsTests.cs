@@ -148,11 +148,11 @@ namespace Galvatec.Tests
                         w.Write("new " + e);
         }
 
-        static int RunUpdate(string root, hsbUpdatesManager.Updates.Update update, string proxy)
+        static int RunUpdate(string root, hsbUpdatesManager.Updates.Update update, string proxy, string home)
         {
             string xml = Path.Combine(root, Guid.NewGuid().ToString("N") + ".xml"), msg = "";
             Assert.True(hsbUpdatesManager.Updates.Update.SerializeUpdate(xml, update, ref msg), msg);
-            return ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", proxy);
+            return ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", proxy, home: home);
         }
 
         [Fact]
@@ -175,29 +175,23 @@ namespace Galvatec.Tests
             Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
             ConnectionSettingsFile.Write();
 
-            string key = @"Software\GALVATEC-Soft\" + product;
-            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(key))
+            // the installed product, in a HKEY_CURRENT_USER of this test only
+            string home = Path.Combine(root, "home");
+            ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\" + product,
+                "GALVATEC-INSTALL-PATH", Path.Combine(root, "install"), "GALVATEC-VERSION", "21.0.5");
+            using (var web = new WebStandIn(site))
             {
-                rk.SetValue("GALVATEC-INSTALL-PATH", Path.Combine(root, "install"));
-                rk.SetValue("GALVATEC-VERSION", "21.0.5");
-            }
-            try
-            {
-                using (var web = new WebStandIn(site))
-                {
-                    Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.LocalUpdate(server), web.Proxy));
-                    Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
-                    Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Util", "u.exe")));
-                    Assert.True(File.Exists(Path.Combine(isf, "SystemSetup", "a.dll")));
-                    Assert.False(File.Exists(Path.Combine(isf, "SystemSetup", "old.dll")));
-                    Assert.Equal("<kept/>", File.ReadAllText(Path.Combine(isf, "SystemSetup", "SetupInfo.xml")));
+                Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.LocalUpdate(server), web.Proxy, home));
+                Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+                Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Util", "u.exe")));
+                Assert.True(File.Exists(Path.Combine(isf, "SystemSetup", "a.dll")));
+                Assert.False(File.Exists(Path.Combine(isf, "SystemSetup", "old.dll")));
+                Assert.Equal("<kept/>", File.ReadAllText(Path.Combine(isf, "SystemSetup", "SetupInfo.xml")));
 
-                    Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.WebUpdate(), web.Proxy));
-                    Assert.Equal("new Setup.exe", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
-                    Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
-                }
+                Assert.Equal(0, RunUpdate(root, new hsbUpdatesManager.Updates.WebUpdate(), web.Proxy, home));
+                Assert.Equal("new Setup.exe", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+                Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
             }
-            finally { Registry.CurrentUser.DeleteSubKeyTree(key, false); }
         }
 
         [Fact]
@@ -258,6 +252,58 @@ namespace Galvatec.Tests
                 finally { System.Net.WebRequest.DefaultWebProxy = proxy; }
             }
             Assert.Contains("No updates available.", closer.AllText);
+        }
+    }
+
+    [Collection("Installed products")]
+    public class UninstallChainTests
+    {
+        static readonly zenraVio.Applications.ProductManager Products = zenraVio.Applications.ProductManager.Instance;
+        const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\talneNex";
+        // Mono keeps each registry key in a folder and caches keys per process, so what another
+        // process deleted is looked for on disk
+        static readonly string UninstallKeyFolder = "/etc/mono/registry/LocalMachine/" + UninstallKey.Replace('\\', '/').ToLowerInvariant();
+
+        [Fact]
+        public void CyviZaEndsWithOneWithoutTheUpdaterFolder()
+        {
+            Assert.False(Directory.Exists(Products.UpdaterProductLocalPath));
+            Assert.Equal(1, ProgramProcess.Run("cyviZa.exe", ""));
+        }
+
+        [Fact]
+        public void CytaNoRemovesTheUpdaterItsKeysAndItsProgramsAndFeaturesEntry()
+        {
+            // the installed updater and its product folder, as cyviZa's copy starts cytaNo from <temp>\talneNex\Updater
+            Directory.CreateDirectory(Path.Combine(Products.UpdaterProductLocalPath, "Updater"));
+            File.WriteAllText(Path.Combine(Products.UpdaterProductLocalPath, "Updater", "talneNex.exe"), "x");
+            Directory.CreateDirectory(Products.TalneNexProductLocalPath);
+            string root = TestFolder.Make(), home = Path.Combine(root, "home");
+            string app = ProgramProcess.LinkOut(Path.Combine(root, "talneNex", "Updater"));
+            using (RegistryKey rk = Registry.LocalMachine.CreateSubKey(UninstallKey))
+                rk.SetValue("DisplayName", "talneNex");
+            // the updater's own key, in a HKEY_CURRENT_USER of this test only (no other product installed)
+            string userKey = ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\talneNex", "GALVATEC-INSTALL-PATH", Products.UpdaterProductLocalPath);
+
+            using (System.Diagnostics.Process p = ProgramProcess.Start(Path.Combine(app, "cytaNo.exe"), "", home: home))
+            {
+                // The last step is mibeZa deleting the Programs-and-Features key. Afterwards Mono's
+                // Application.Exit never finishes closing the wait window of the other thread, so the
+                // process is ended here and its exit code is not seen.
+                for (int i = 0; i < 120 && Directory.Exists(UninstallKeyFolder) && !p.HasExited; i++)
+                    System.Threading.Thread.Sleep(500);
+                if (!p.HasExited)
+                    p.Kill();
+            }
+            bool keyLeft = Directory.Exists(UninstallKeyFolder), updaterLeft = Directory.Exists(Products.UpdaterProductLocalPath);
+            if (keyLeft)
+                Directory.Delete(UninstallKeyFolder, true);
+            if (updaterLeft)
+                Directory.Delete(Products.UpdaterProductLocalPath, true);
+            Assert.False(keyLeft);
+            Assert.False(updaterLeft);
+            Assert.False(Directory.Exists(Products.TalneNexProductLocalPath));
+            Assert.False(Directory.Exists(userKey));
         }
     }
 }
