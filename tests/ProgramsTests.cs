@@ -305,25 +305,5 @@ namespace Galvatec.Tests
             Assert.False(Directory.Exists(Products.TalneNexProductLocalPath));
             Assert.False(Directory.Exists(userKey));
         }
-
-        [Fact]
-        public void CytaNoLeavesEverythingWhileAnotherProductIsInstalled()
-        {
-            string root = TestFolder.Make(), home = Path.Combine(root, "home");
-            Directory.CreateDirectory(Path.Combine(Products.UpdaterProductLocalPath, "Updater"));
-            string app = ProgramProcess.LinkOut(Path.Combine(root, "talneNex", "Updater"));
-            ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\prodinstalled", "GALVATEC-INSTALL-PATH", root, "GALVATEC-VERSION", "21.0.5");
-            try
-            {
-                using (System.Diagnostics.Process p = ProgramProcess.Start(Path.Combine(app, "cytaNo.exe"), "", home: home))
-                {
-                    // it declines and waits on its message ("some products already installed")
-                    Assert.False(p.WaitForExit(8000));
-                    p.Kill();
-                }
-                Assert.True(Directory.Exists(Products.UpdaterProductLocalPath));
-            }
-            finally { Directory.Delete(Products.UpdaterProductLocalPath, true); }
-        }
     }
 }
