@@ -222,13 +222,11 @@ namespace Galvatec.Tests
                 "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/usr/bin/touch " + marker +
                 "</ArgumentsToInstall></File></UpdateFiles>");
             // the user's TEMP and TMP, as Windows keeps them, which valriTix points elsewhere while it installs
-            using (RegistryKey env = Registry.CurrentUser.CreateSubKey("Environment"))
-                foreach (string name in new[] { "TEMP", "TMP" })
-                    if (env.GetValue(name) == null)
-                        env.SetValue(name, Path.GetTempPath());
+            string home = Path.Combine(root, "home");
+            ProgramProcess.UserKey(home, "Environment", "TEMP", Path.GetTempPath(), "TMP", Path.GetTempPath());
             using (var web = new WebStandIn(site))
             {
-                Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "valriTix.exe"), "r", web.Proxy));
+                Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "valriTix.exe"), "r", web.Proxy, home: home));
                 Assert.Contains("GET http://downloads.example/prereq/ToolSetup.exe 200", web.Requests);
             }
             // The install folder is made on the drive of the system folder, which Mono does not have
