@@ -17,15 +17,14 @@ namespace Galvatec.Tests
     /// <summary>
     /// The vendor's servers as stand-ins on 127.0.0.1 (stubs/: Validation and TslShare SOAP services over
     /// https, FTP server, web server), started once for the test process, and the connection-settings
-    /// JSON under ProgramData pointing the code at them. It must be in place before the code first reads
-    /// ConnectionSettingsManager, whose static constructor reads that file once per process.
+    /// JSON under ProgramData pointing the code at them, read once by ConnectionSettingsManager (static
+    /// constructor) before any test of the collection runs.
     /// Plain http goes through the web stand-in as proxy (any host name); https and ftp go straight
     /// to the stand-ins, whose test certificate (stubs/Shared/standin.pfx) the process trusts.
     /// </summary>
     public sealed class ServiceStandIns : IDisposable
     {
         readonly List<Process> m_processes = new List<Process>();
-        string m_settingsFile;
         public string Root { get; }
         public string DataBase { get; }
         public string WebRoot { get; }
@@ -53,7 +52,21 @@ namespace Galvatec.Tests
             // HttpClient reads the proxy from the environment.
             Environment.SetEnvironmentVariable("http_proxy", web);
 
+            // The file is shared by every test run on this machine: it holds these addresses only
+            // while this process reads it once, then the previous content comes back.
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings", "garvinixConnectionSettings.json");
+            string previous = File.Exists(file) ? File.ReadAllText(file) : null;
             WriteConnectionSettings(HostOf(validation), HostOf(tslShare), HostOf(ftp));
+            try
+            {
+                zenraVio.Settings.ConnectionSettingsManager.Instance.ForceInitializationIfItIsNeeded();
+                if (zenraVio.Settings.ConnectionSettingsManager.Instance.HsbValidationServiceConnectionSettings.Domain != HostOf(validation))
+                    throw new InvalidOperationException("The connection settings of this process were read before the service stand-ins started.");
+            }
+            finally
+            {
+                if (previous != null) File.WriteAllText(file, previous); else File.Delete(file);
+            }
         }
 
         static string HostOf(string url) { return new Uri(url).Authority; }
@@ -102,8 +115,7 @@ namespace Galvatec.Tests
                     e[0], e[1], e[2], e[3], e[4]);
             }
             json.Append("]}");
-            m_settingsFile = Path.Combine(dir, "garvinixConnectionSettings.json");
-            File.WriteAllText(m_settingsFile, json.ToString());
+            File.WriteAllText(Path.Combine(dir, "garvinixConnectionSettings.json"), json.ToString());
         }
 
         /// <summary>Runs SQL on the Validation stand-in's database (the test fills it this way).</summary>
@@ -125,8 +137,6 @@ namespace Galvatec.Tests
                 try { p.Kill(); p.WaitForExit(5000); } catch (Exception) { }
                 p.Dispose();
             }
-            if (m_settingsFile != null)
-                File.Delete(m_settingsFile);
         }
 
         /// <summary>Plain http through the web stand-in (any host name); https and ftp go direct.</summary>
