@@ -41,10 +41,19 @@ namespace Galvatec.Tests
             SQLiteConnection.CreateFile(DataBase);
             File.WriteAllText(Path.Combine(WebRoot, "index.html"), "<html></html>");
 
-            string web = Start("WebServer.exe", WebRoot);
-            string validation = Start("ValidationServiceStandIn.exe", "0", DataBase, WebRoot);
-            string ftp = Start("FtpServerStandIn.exe", "0", FtpRoot);
-            string tslShare = Start("TslShareServiceStandIn.exe", "0", Outbox, Path.Combine(FtpRoot, "webroot"));
+            string web, validation, ftp, tslShare;
+            try
+            {
+                web = Start("WebServer.exe", WebRoot, "0", "stdin");
+                validation = Start("ValidationServiceStandIn.exe", "0", DataBase, WebRoot);
+                ftp = Start("FtpServerStandIn.exe", "0", FtpRoot);
+                tslShare = Start("TslShareServiceStandIn.exe", "0", Outbox, Path.Combine(FtpRoot, "webroot"));
+            }
+            catch (Exception)
+            {
+                Dispose();
+                throw;
+            }
 
             X509Certificate2 cert = new X509Certificate2(Path.Combine(WebStandIn.OutDir, "standin.pfx"), "");
             ServicePointManager.ServerCertificateValidationCallback = (s, c, chain, errors) => c != null && c.GetCertHashString() == cert.Thumbprint;
@@ -76,7 +85,7 @@ namespace Galvatec.Tests
         {
             StringBuilder arguments = new StringBuilder("\"" + Path.Combine(WebStandIn.OutDir, exe) + "\"");
             foreach (string a in args) arguments.Append(" \"").Append(a).Append('"');
-            Process p = Process.Start(new ProcessStartInfo("mono", arguments.ToString()) { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p = Process.Start(new ProcessStartInfo("mono", arguments.ToString()) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true });
             m_processes.Add(p);
             string first = p.StandardOutput.ReadLine();
             string log = Path.Combine(Root, exe + ".log");
