@@ -9,11 +9,8 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using galvatecApplication;
-using cysaRelClient;
 using calvaTra.Applications;
 using lordaLio;
-using galvatecUpdatesManager;
 using zenraVio;
 using zenraVio.Acad;
 using zenraVio.Applications;
@@ -948,7 +945,7 @@ namespace talneNex
 			}
 
 			appArguments.userPassword = strUserPassword;
-			UpdateMode updateMode = UpdateMode.AllAutomatically;
+			UpdateMode updateMode = UpdateMode.UpdateAll;
 			if (Enum.TryParse(strUpdateMode, out updateMode))
 			{
 				appArguments.updateMode = (int) updateMode;
@@ -995,7 +992,7 @@ namespace talneNex
 		private static async Task<int> LaunchAutoRunningFromCommandLineWithAutoUpdating(AppArguments appArguments)
 		{
 			if (appArguments == null)
-				return (int)talneNexesult.licenseWarning;
+				return (int)talneNexResult.NoExistArguments;
 
 			string strUpdaterInstallPath = "";
 			// When the install path contains the updater folder, the updater is updated as part of
@@ -1029,11 +1026,11 @@ namespace talneNex
 				appArguments.runAlroLixToCheckUpdates,
 				appArguments.notifyUpdateFinished);
 
-			// The updater updates itself first. Any result worse than allSucceed stops the run
+			// The updater updates itself first. Any failure code (above None) stops the run
 			// before relaunching.
 			if (await AutomaticUpdatesManager.Instance.UpdateProductManager(appArgumentsForUpdaterProduct) >
-			    talneNexesult.allSucceed)
-				return (int)talneNexesult.downloadFailure;
+			    talneNexResult.None)
+				return (int)talneNexResult.AutoUpdatingFail;
 
 			// The relaunch uses the executable in the startup folder, which the step above may
 			// just have replaced.
@@ -1041,7 +1038,7 @@ namespace talneNex
 			                                ProductManager.Instance.TalneNexProductName + ".exe";
 
 			if (!File.Exists(strTalneNexLocalPath))
-				return (int) talneNexesult.updaterNotFound;
+				return (int) talneNexResult.UpdateAfterAutoUpdateFail;
 
 			// The arguments are passed on to the new process, flagged /runMod:2. Only the install
 			// path is quoted, so the other values must not contain spaces.
@@ -1112,7 +1109,7 @@ namespace talneNex
 			}
 			catch (Exception)
 			{
-				return (int)talneNexesult.updaterNotFound;
+				return (int)talneNexResult.UpdateAfterAutoUpdateFail;
 			}
 			finally
 			{

@@ -1,7 +1,4 @@
-using HsbLib.HsbLog;
 using lordaLio.Geometry;
-using TelbeNix;
-using TelbeNix.Common;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -168,6 +165,6 @@ namespace garviNix.telbeNix
         public TruckLoadLayoutBody LoadBody { get; set; }
         public TruckLoadSpace LoadSpace { get; set; }
         public TruckLoadSpaceStackItem LoadPackage { get; set; }
-        public lordaLio.Cad.Model.Entity Entity { get; set; }
+        public lordaLio.BraneFen.Entity Entity { get; set; }
     }
 }

@@ -9,13 +9,10 @@ using System.Threading.Tasks;
 
 namespace talneNex.Installation
 {
-    using galvatecApplication;
 
-    using cysaRelClient;
 
     using calvaTra.Settings;
 
-    using galvatecUpdatesManager;
 
     using zenraVio;
     using zenraVio.Applications;
@@ -31,12 +28,9 @@ namespace talneNex.Installation
 
     using System.Collections;
 
-    using talneNex.Properties;
     using System.Collections.Concurrent;
     using System.Windows.Forms;
-    using gartaNixControls2.Installation;
     using System.Net.Http;
-    using zenraVio.WinApi;
 
     public class InstallationManager
     {
@@ -114,7 +108,7 @@ namespace talneNex.Installation
 
             // The updater's current files are renamed with .del first so that the files of the
             // running process can be overwritten. If renaming fails, nothing is unzipped.
-            if (!Utilities.RenameTalneNexFilesWithDelExtension(cpsv)) return false;
+            if (!talneNex.Utilities.RenameTalneNexFilesWithDelExtension(cpsv)) return false;
 
             string strTempDir = Path.GetTempPath() + @"lordaLio\" + ProductManager.Instance.TalneNexProductName;
 
@@ -302,7 +296,7 @@ namespace talneNex.Installation
                 //IMPORTANT!!!
                 //It is necessary to back up certain folders of the product for certain zip files
                 //otherwise the installation could not find the files to replace if something goes wrong
-                Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
+                talneNex.Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                 ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
                                                 ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
@@ -313,7 +307,7 @@ namespace talneNex.Installation
             }
             else
             {
-                destinyPath = Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, out zipType);
+                destinyPath = talneNex.Utilities.GetDestinyPathForZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated, fi, ref zipType);
 
                 // An empty destination leaves bIsInstalled true, so the package is still marked
                 // installed and dated even though nothing was unzipped.
@@ -321,7 +315,7 @@ namespace talneNex.Installation
                 {
                     if (zipType == ZipType.Product)
                     {
-                        Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
+                        talneNex.Utilities.BackupProductModuleFolderAsZipFile(zfid.CustomerProductAssociated, zfid.CPSubVersionAssociated,
                                                         ProductUpdatesManager.Instance.GetFileNameWithoutGalvatecPrefixAndExt(fi.Name), zipType,
                                                         ZipFileTypeList.UNKNOWN, ref strTempDirPathToPrepareDirsToBackup, false);
 
@@ -329,7 +323,7 @@ namespace talneNex.Installation
                         // for packages that must be fully replaced. Otherwise the unzip only
                         // overwrites files and leaves extra ones behind.
                         if ((TalneNexSettings.Instance.InstallModeAssociated == InstallMode.DeleteFolders) ||
-                            (Utilities.IsNecessaryThatAllZipFileContentBeReplaced(fi.Name)))
+                            (talneNex.Utilities.IsNecessaryThatAllZipFileContentBeReplaced(fi.Name)))
                         {
                             string strModulePath = ProductUpdatesManager.Instance.GetPathOfLastFolderForGalvatecProductZipFile(zfid.CPSubVersionAssociated?.InstallPath, fi);
                             if (Directory.Exists(strModulePath))
@@ -384,7 +378,7 @@ namespace talneNex.Installation
             {
                 string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                 strReturnMsg = "";
-                Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, ref strReturnMsg);
 
                 if (strReturnMsg.Trim().Length > 0)
                 {
@@ -401,13 +395,13 @@ namespace talneNex.Installation
                 (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
             {
                 //Server installation only
-                Utilities.CopyFilesOfSystemToAutodeskShared(zfid.CPSubVersionAssociated.InstallPath);
+                talneNex.Utilities.CopyFilesOfSystemToAutodeskShared(zfid.CPSubVersionAssociated.InstallPath);
 
                 zfid.ShowNotificationDel("");
                 zfid.ShowNotificationDel(Translator.TM("|Registering DLLs and OCXs:|"));
 
-                string[] strResults = null;
-                if (gartaNix.Diagnostics.RepairGarviNix(zfid.CPSubVersionAssociated.InstallPath, out strResults))
+                string[] strResults = new string[0];
+                if (gartaNix.Diagnostics.RepairGarviNix(zfid.CPSubVersionAssociated.InstallPath, ref strResults))
                 {
                     foreach (string strMsgAux in strResults)
                     {
@@ -502,7 +496,7 @@ namespace talneNex.Installation
             // Every package other than a product package is also copied into the files directory.
             if (zipType != ZipType.Product)
             {
-                Utilities.CopyZipFileToFilesDirectory(zfid.CPSubVersionAssociated, zipType, fi);
+                talneNex.Utilities.CopyZipFileToFilesDirectory(zfid.CPSubVersionAssociated, zipType, fi);
             }
 
             strStatus = Translator.TM("|" + FileUpdatingStatus.Installed.ToString() + "|");
@@ -730,10 +724,10 @@ namespace talneNex.Installation
         {
             HashSet<string> dirNames = new HashSet<string>();
 
-            dirNames.Add(Utilities.ConstructionDirectoryName);
-            dirNames.Add(Utilities.NetACDirectoryName);
-            dirNames.Add(Utilities.UpdaterDirectoryName);
-            dirNames.Add(Utilities.UtilitiesDirectoryName);
+            dirNames.Add(talneNex.Utilities.ConstructionDirectoryName);
+            dirNames.Add(talneNex.Utilities.NetACDirectoryName);
+            dirNames.Add(talneNex.Utilities.UpdaterDirectoryName);
+            dirNames.Add(talneNex.Utilities.UtilitiesDirectoryName);
 
             return dirNames;
         }
@@ -776,11 +770,11 @@ namespace talneNex.Installation
                 return false;
             }
 
-            string strTalneNexDir = strTempDir + @"\" + Utilities.UpdaterDirectoryName;
+            string strTalneNexDir = strTempDir + @"\" + talneNex.Utilities.UpdaterDirectoryName;
             if (Directory.Exists(strTalneNexDir))
             {
                 DirectoryInfo di = new DirectoryInfo(strTalneNexDir);
-                string strTalneNexDirNameBelowTalneNexDirNamePath = Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(cpsv.InstallPath);
+                string strTalneNexDirNameBelowTalneNexDirNamePath = talneNex.Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(cpsv.InstallPath);
                 // The updater folder in the package can have a different name from the installed
                 // one. It is moved to the installed name so that the copy lands on the right
                 // folder.
@@ -889,7 +883,7 @@ namespace talneNex.Installation
                         //Backup Files
                         strMsg = Translator.TM(" - |Backing talneNex.|");
                         insData.SendDetailMsg(strMsg);
-                        Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
+                        talneNex.Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                                         fileNameWithoutPrefix,
                                                         zipFile.ZipFileAssociated.ZipTypeAssociated,
                                                         zipFile.ZipFileAssociated.GetZipFileType(),
@@ -901,7 +895,7 @@ namespace talneNex.Installation
                         insData.SendDetailMsg(strMsg);
                         strMsg = string.Format(Translator.TM(" - |The files in the '{0}' directory will be renamed with the .del extension before it is unzipped.| "), destinyPath);
                         insData.SendDetailMsg(strMsg);
-                        Utilities.AddExtensionToAllDirectoryFiles(destinyPath + @"\" + Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(insData.CPSubVersion.InstallPath), ".del", true);
+                        Utilities.AddExtensionToAllDirectoryFiles(destinyPath + @"\" + talneNex.Utilities.GetUpdaterDirectoryNameBelowTalneNexDirectoryPath(insData.CPSubVersion.InstallPath), ".del", true);
                         bIsInstalled = UnzipUpdaterZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                                             fi.FullName);
                     }
@@ -916,7 +910,7 @@ namespace talneNex.Installation
                         {
                             strMsg = string.Format(Translator.TM(" - |Backing {0} module.| "), fileNameWithoutPrefix);
                             insData.SendDetailMsg(strMsg);
-                            Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
+                            talneNex.Utilities.BackupProductModuleFolderAsZipFile(insData.CustomerProduct, insData.CPSubVersion,
                                 fileNameWithoutPrefix, zipFile.ZipFileAssociated.ZipTypeAssociated,
                                 zipFile.ZipFileAssociated.GetZipFileType(), ref strTempDirPathToPrepareDirsToBackupAux, true);
 
@@ -963,8 +957,8 @@ namespace talneNex.Installation
                             string strDestinyDirPath = destinyPath + @"\" + fileNameWithoutPrefix;
                             // Only the updater and utilities folders are renamed with the extra
                             // flag set to true; the other in-use folders use false.
-                            if (string.Compare(fileNameWithoutPrefix, Utilities.UpdaterDirectoryName, true) == 0 ||
-                                string.Compare(fileNameWithoutPrefix, Utilities.UtilitiesDirectoryName, true) == 0)
+                            if (string.Compare(fileNameWithoutPrefix, talneNex.Utilities.UpdaterDirectoryName, true) == 0 ||
+                                string.Compare(fileNameWithoutPrefix, talneNex.Utilities.UtilitiesDirectoryName, true) == 0)
                             {
                                 Utilities.AddExtensionToAllDirectoryFiles(strDestinyDirPath, ".del", true);
                             }
@@ -989,7 +983,7 @@ namespace talneNex.Installation
                             UpdaterPluginsManager.Instance.CurrentProductionControllerUpdaterPlugin.StopGalvatecServerLicensingService();
                         }
 
-                        bIsInstalled = ZipManager.Instance.UnzipFile(fi.FullName, destinyPath, out strReturnMsg);
+                        bIsInstalled = ZipManager.Instance.UnzipFile(fi.FullName, destinyPath, ref strReturnMsg);
 
                         if (string.Compare(fi.Name, ZipFileManager.GalvatecServerLicensingZipFileName, true) == 0 &&
                             ProductSettingsManager.Instance.IsGalvatecMakeServerInstallationMode(insData.CPSubVersion.InstallPath) && UpdaterPluginsManager.Instance.CurrentProductionControllerUpdaterPlugin != null)
@@ -1008,7 +1002,7 @@ namespace talneNex.Installation
                         {
                             string strDirToInstallFiles = destinyPath + @"\" + ZipFileManager.GetInternalDirPathFromGalvatecZipFileName(fi.Name);
                             strReturnMsg = "";
-                            Utilities.InstallFilesFromDirectory(strDirToInstallFiles, out strReturnMsg);
+                            talneNex.Utilities.InstallFilesFromDirectory(strDirToInstallFiles, ref strReturnMsg);
 
                             if (strReturnMsg.Trim().Length > 0)
                             {
@@ -1049,10 +1043,10 @@ namespace talneNex.Installation
                         (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
                     {
                         //Server installation only
-                        Utilities.CopyFilesOfSystemToAutodeskShared(insData.CPSubVersion.InstallPath);
+                        talneNex.Utilities.CopyFilesOfSystemToAutodeskShared(insData.CPSubVersion.InstallPath);
 
-                        string[] strResults = null;
-                        gartaNix.Diagnostics.RepairGarviNix(insData.CPSubVersion.InstallPath, out strResults);
+                        string[] strResults = new string[0];
+                        gartaNix.Diagnostics.RepairGarviNix(insData.CPSubVersion.InstallPath, ref strResults);
                     }
 
                     // The version is recorded for every installed file, not just once per update.
