@@ -41,13 +41,14 @@ namespace Galvatec.Tests
             SQLiteConnection.CreateFile(DataBase);
             File.WriteAllText(Path.Combine(WebRoot, "index.html"), "<html></html>");
 
-            string web, validation, ftp, tslShare;
+            string web, validation, ftp, tslShare, licence;
             try
             {
                 web = Start("WebServer.exe", WebRoot, "0", "stdin");
                 validation = Start("ValidationServiceStandIn.exe", "0", DataBase, WebRoot);
                 ftp = Start("FtpServerStandIn.exe", "0", FtpRoot);
                 tslShare = Start("TslShareServiceStandIn.exe", "0", Outbox, Path.Combine(FtpRoot, "webroot"));
+                licence = Start("LicenseServiceStandIn.exe", "0");
             }
             catch (Exception)
             {
@@ -65,7 +66,7 @@ namespace Galvatec.Tests
             // while this process reads it once, then the previous content comes back.
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings", "garvinixConnectionSettings.json");
             string previous = File.Exists(file) ? File.ReadAllText(file) : null;
-            WriteConnectionSettings(HostOf(validation), HostOf(tslShare), HostOf(ftp));
+            WriteConnectionSettings(HostOf(validation), HostOf(tslShare), HostOf(ftp), HostOf(licence));
             try
             {
                 zenraVio.Settings.ConnectionSettingsManager.Instance.ForceInitializationIfItIsNeeded();
@@ -95,7 +96,7 @@ namespace Galvatec.Tests
             return first.Substring(start).TrimEnd('/');
         }
 
-        void WriteConnectionSettings(string validation, string tslShare, string ftp)
+        void WriteConnectionSettings(string validation, string tslShare, string ftp, string licence)
         {
             string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings");
             Directory.CreateDirectory(dir);
@@ -111,8 +112,8 @@ namespace Galvatec.Tests
                 new[] { "hsbDOWNLOAD_norraNia", "www.vendor.example", "hsbDOWNLOAD/norraNia", "webroot/hsbDOWNLOAD/norraNia", "1" },
                 new[] { "hsbValidationService", validation, "zenreZa", "webroot/zenreZa", "2" },
                 new[] { "belviTorShareService", tslShare, "eldaLix", "webroot/eldaLix", "2" },
-                new[] { "hsbSecurityService", "www.vendor.example", "CYBEVANSecurityService", "webroot/CYBEVANSecurityService", "1" },
-                new[] { "belmeVel", "www.vendor.example", "belmeVel", "webroot/belmeVel", "2" },
+                new[] { "hsbSecurityService", licence, "CYBEVANSecurityService", "webroot/CYBEVANSecurityService", "2" },
+                new[] { "belmeVel", licence, "belmeVel", "webroot/belmeVel", "2" },
                 new[] { "EmailAttachments", ftp, "EmailAttachments", "webroot/EmailAttachments", "1" },
             };
             StringBuilder json = new StringBuilder("{\"Version\":18,\"ConnectionSettingsAssociated\":[");

@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// Mono's test host races when test collections load assemblies in parallel: run them one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Galvatec.Tests
 {

@@ -1,11 +1,10 @@
 using garveVio;
-using lordaLio.Cad.Model;
-using lordaLio.Cad.Model.ModelMap;
+using lordaLio.BraneFen;
+using lordaLio.BraneFen.ModelMap;
 using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
 using lordaLio.Geometry.Triangulation;
-using lordaLio.Geometry.TriangulationAddOns;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,7 +97,7 @@ namespace garviNix.telbeNixTranslator
             }
             else
             {
-                HsbMap map = new HsbMap(modelfilename, FormatterEngineType.XML);
+                HsbMap map = new HsbMap(modelfilename, FormatterEngineType.Xml);
                 _hsbproject = GarviNix.ToProject(map);
                 _isHsbMapSource = true;
                 return true;
@@ -367,7 +366,7 @@ namespace garviNix.telbeNixTranslator
             HsbMap map = null;
             try
             {
-                map = _hsbproject.ExportModelMap();
+                map = _hsbproject.ExportModelX();
             }
             catch (Exception ex)
             {

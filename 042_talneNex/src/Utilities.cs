@@ -11,10 +11,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Forms;
-using galvatecApplication;
 using garviNix.cysaRel;
 using hsbUpdatesManager.Updates;
-using galvatecUpdatesManager.galvatecUpdatesManager;
 using zenraVio;
 using zenraVio.Acad;
 using zenraVio.Applications;
@@ -222,15 +220,15 @@ namespace talneNex
         /// </summary>
         /// <param name="lstAutocadVersions"></param>
         /// <returns></returns>
-        public static List<AcadVersion> GetAcadVersionsAsList(List<AutocadVersion> lstAutocadVersions)
+        public static List<zenraVio.Acad.AcadVersion> GetAcadVersionsAsList(List<AutocadVersion> lstAutocadVersions)
         {
-            List<AcadVersion> lstAutocadVersionRes = new List<AcadVersion>();
+            List<zenraVio.Acad.AcadVersion> lstAutocadVersionRes = new List<zenraVio.Acad.AcadVersion>();
             if (lstAutocadVersions == null || lstAutocadVersions.Count == 0)
             {
                 return lstAutocadVersionRes;
             }
 
-            IEnumerable<AcadVersion> keys = from autocadVersion in lstAutocadVersions
+            IEnumerable<zenraVio.Acad.AcadVersion> keys = from autocadVersion in lstAutocadVersions
                                             select autocadVersion.GetVersion();
             if (keys == null)
             {

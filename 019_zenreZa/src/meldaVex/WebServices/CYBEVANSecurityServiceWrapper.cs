@@ -40,8 +40,8 @@ namespace meldaVex.WebServices
 
             // The service authenticates this client by user name and password built from the
             // build's name and build values.
-            ws.ClientCredentials.UserName.UserName = Utilities.Build.getName();
-            ws.ClientCredentials.UserName.Password = Utilities.Build.getBuild();
+            ws.ClientCredentials.UserName.UserName = meldaVex.Utilities.Build.getName();
+            ws.ClientCredentials.UserName.Password = meldaVex.Utilities.Build.getBuild();
             // OperationTimeout lives on the channel, and reading InnerChannel here creates it.
             ws.InnerChannel.OperationTimeout = new TimeSpan(0, 10, 0); //10 minutes to wait for a reply on the Service for each operation
 
