@@ -87,24 +87,6 @@ namespace zenraVio.Licensing
             return zenraVio.Applications.ProductManager.Instance.GetSoftwarePermissionByProductAndLicenseId(product, iLicenseId);
         }
 
-        /// <summary>
-        /// Whether the customer owning the licence has a site licence (USE_SITE_LIC); the customer's
-        /// name is then the allowed main user.
-        /// </summary>
-        public bool IsLicenseAttachedToACustomerWithSiteLicense(int iLicenseId, ref string strSiteLicenseAllowedMainUser)
-        {
-            strSiteLicenseAllowedMainUser = "";
-            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT USE0.USE_NAME, USE0.USE_SITE_LIC FROM GALVATEC_USER AS USE0, GALVATEC_LICENSE AS LIC0 WHERE USE0.USE_ID = LIC0.USE_ID AND LIC0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
-            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
-                return false;
-
-            DataRow dr = ds.Tables[0].Rows[0];
-            if (!GetBool(dr, "USE_SITE_LIC"))
-                return false;
-            strSiteLicenseAllowedMainUser = GetString(dr, "USE_NAME");
-            return true;
-        }
-
         private static string GetString(DataRow dr, string strColumn)
         {
             if (!dr.Table.Columns.Contains(strColumn) || dr[strColumn] == DBNull.Value)
