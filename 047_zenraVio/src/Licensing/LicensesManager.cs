@@ -45,16 +45,41 @@ namespace zenraVio.Licensing
         }
 
         /// <summary>
-        /// The names of the modules assigned to the licence (table GALVATEC_LICENSE_MODULE), or
-        /// null when they cannot be read.
+        /// Names of the modules assigned to the licence (GALVATEC_LICENSE_MODULE); empty when none
+        /// or when the query fails.
         /// </summary>
         public List<string> GetAllowedModulesToLicenseId(int iLicenseId)
         {
-            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT DISTINCT MODU0.MOD_MODULE FROM GALVATEC_MODULE AS MODU0, GALVATEC_LICENSE_MODULE AS LMOD0 WHERE MODU0.MOD_ID = LMOD0.MOD_ID AND LMOD0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
+            List<string> lstModules = new List<string>();
+            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT MOD0.MOD_MODULE FROM GALVATEC_MODULE AS MOD0, GALVATEC_LICENSE_MODULE AS LMOD0 WHERE MOD0.MOD_ID = LMOD0.MOD_ID AND LMOD0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
             if (ds == null || ds.Tables.Count == 0)
-                return null;
+                return lstModules;
 
-            return ds.Tables[0].Rows.Cast<DataRow>().Select(dr => GetString(dr, "MOD_MODULE")).Where(strName => strName.Length > 0).ToList();
+            foreach (DataRow dr in ds.Tables[0].Rows)
+            {
+                string strModule = GetString(dr, "MOD_MODULE");
+                if (!string.IsNullOrEmpty(strModule) && !lstModules.Contains(strModule))
+                    lstModules.Add(strModule);
+            }
+            return lstModules;
+        }
+
+        /// <summary>
+        /// Whether the customer owning the licence has a site licence (USE_SITE_LIC); the customer's
+        /// name is then the allowed main user.
+        /// </summary>
+        public bool IsLicenseAttachedToACustomerWithSiteLicense(int iLicenseId, ref string strSiteLicenseAllowedMainUser)
+        {
+            strSiteLicenseAllowedMainUser = "";
+            DataSet ds = GALVATECUserFPWeb.Instance.ExecuteQueryDS(" SELECT USE0.USE_NAME, USE0.USE_SITE_LIC FROM GALVATEC_USER AS USE0, GALVATEC_LICENSE AS LIC0 WHERE USE0.USE_ID = LIC0.USE_ID AND LIC0.LIC_ID = " + iLicenseId.ToString(CultureInfo.InvariantCulture), true);
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0)
+                return false;
+
+            DataRow dr = ds.Tables[0].Rows[0];
+            if (!GetBool(dr, "USE_SITE_LIC"))
+                return false;
+            strSiteLicenseAllowedMainUser = GetString(dr, "USE_NAME");
+            return true;
         }
 
         public zenraVio.Applications.SoftwarePermission GetSoftwarePermissionByLicenseId(int iLicenseId, zenraVio.Applications.Product product)
