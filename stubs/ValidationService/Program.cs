@@ -1,8 +1,9 @@
 // Stand-in for the vendor's Validation web service (zenreZa.ValidationServiceSoap, Service1.asmx),
 // which can't be had here. It answers, on https://127.0.0.1:<port>/, the SOAP operations that the
 // client code calls: the SQL the client sends runs on a SQLite database that the caller fills (the
-// real service runs it on its Access database), the product structure is read from that database's
-// PRODUCT, MODULE and ZIP tables (or views), and the file operations look into a local folder.
+// real service runs it on its Access database; Access date literals are turned into SQLite's), the
+// product structure is read from that database's PRODUCT, MODULE and ZIP tables (or views), and the
+// file operations look into a local folder.
 // usage: ValidationServiceStandIn.exe <port> <database.db3> <files root>
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -75,7 +77,15 @@ namespace StandIns
             });
 
             // Product structure: the PRODUCT, MODULE and ZIP tables of the database.
-            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables("PRODUCT", "MODULE", "ZIP"))));
+            h.Add("GetAllProductStructure", r => h.Reply("GetAllProductStructureResponse", DataSetElement("GetAllProductStructureResult", Tables(null, null, "PRODUCT", "MODULE", "ZIP"))));
+            // By customer: the rows of those tables whose CUSTOMER column names the customer.
+            h.Add("GetProductStructureByCustomer", r => h.Reply("GetProductStructureByCustomerResponse",
+                DataSetElement("GetProductStructureByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomer"), "PRODUCT", "MODULE", "ZIP"))));
+            h.Add("GetLicensesAndPackagesDataByCustomer", r => h.Reply("GetLicensesAndPackagesDataByCustomerResponse",
+                DataSetElement("GetLicensesAndPackagesDataByCustomerResult", Tables("CUSTOMER", h.Text(r, "strCustomerName"), "LICENSES_MODULES_BY_CUSTOMER"))));
+            h.Add("GetAllPackageModuleAndOfficeStructure", r => h.Reply("GetAllPackageModuleAndOfficeStructureResponse",
+                DataSetElement("GetAllPackageModuleAndOfficeStructureResult", Tables(null, null, "PACKAGE", "PACKAGE_MODULE", "OFFICE_PACKAGE", "OFFICE", "MODULE", "MODULE_DEPENDENCE")),
+                h.Reply("strMsg", "")));
 
             // Files of the service's folders, under the files root.
             h.Add("FileExists", r => h.Reply("FileExistsResponse", h.Reply("FileExistsResult",
@@ -109,7 +119,8 @@ namespace StandIns
             DataSet ds = null;
             try { ds = Query(sql); }
             catch (Exception ex) { msg = ex.Message; }
-            XElement reply = h.Reply(op + "Response", ds == null ? h.Reply(op + "Result") : DataSetElement(op + "Result", ds));
+            // A failed query leaves the result out (null), as the service does.
+            XElement reply = h.Reply(op + "Response", ds == null ? null : DataSetElement(op + "Result", ds));
             if (withResult) reply.Add(h.Reply("iResult", ds == null ? "-1" : "0"));
             reply.Add(h.Reply("strReturnMsg", msg));
             return reply;
@@ -128,16 +139,35 @@ namespace StandIns
             return c;
         }
 
+        /// <summary>
+        /// The client writes SQL for the service's Access database; its date literals #M/D/YYYY[ h:m[:s]]#
+        /// become the ISO text that SQLite compares.
+        /// </summary>
+        static string FromAccessSql(string sql)
+        {
+            return Regex.Replace(sql, @"#(\d{1,2})/(\d{1,2})/(\d{4})(?: (\d{1,2}):(\d{2})(?::(\d{2}))?)?#", m =>
+            {
+                string date = m.Groups[3].Value + "-" + m.Groups[1].Value.PadLeft(2, '0') + "-" + m.Groups[2].Value.PadLeft(2, '0');
+                if (m.Groups[4].Success)
+                    date += " " + m.Groups[4].Value.PadLeft(2, '0') + ":" + m.Groups[5].Value + ":" + (m.Groups[6].Success ? m.Groups[6].Value : "00");
+                return "'" + date + "'";
+            });
+        }
+
         static DataSet Query(string sql)
         {
             DataSet ds = new DataSet("NewDataSet");
             using (SQLiteConnection c = Open())
-            using (SQLiteDataAdapter a = new SQLiteDataAdapter(sql, c))
+            using (SQLiteDataAdapter a = new SQLiteDataAdapter(FromAccessSql(sql), c))
                 a.Fill(ds);
             return ds;
         }
 
-        static DataSet Tables(params string[] names)
+        /// <summary>
+        /// The named tables (or views) that exist in the database; with a filter column, only the rows
+        /// whose column holds the value (tables without that column are given whole).
+        /// </summary>
+        static DataSet Tables(string filterColumn, string filterValue, params string[] names)
         {
             DataSet ds = new DataSet("NewDataSet");
             using (SQLiteConnection c = Open())
@@ -148,7 +178,22 @@ namespace StandIns
                         exists.Parameters.AddWithValue("@name", name);
                         if (Convert.ToInt32(exists.ExecuteScalar()) == 0) continue;
                     }
-                    using (SQLiteDataAdapter a = new SQLiteDataAdapter("SELECT * FROM [" + name + "]", c))
+                    SQLiteCommand select = new SQLiteCommand("SELECT * FROM [" + name + "]", c);
+                    if (filterColumn != null)
+                    {
+                        using (SQLiteCommand columns = new SQLiteCommand("SELECT COUNT(*) FROM pragma_table_info(@name) WHERE name = @column", c))
+                        {
+                            columns.Parameters.AddWithValue("@name", name);
+                            columns.Parameters.AddWithValue("@column", filterColumn);
+                            if (Convert.ToInt32(columns.ExecuteScalar()) > 0)
+                            {
+                                select.CommandText += " WHERE [" + filterColumn + "] = @value";
+                                select.Parameters.AddWithValue("@value", filterValue);
+                            }
+                        }
+                    }
+                    using (select)
+                    using (SQLiteDataAdapter a = new SQLiteDataAdapter(select))
                         a.Fill(ds, name);
                 }
             return ds;
@@ -173,7 +218,7 @@ namespace StandIns
             using (SQLiteTransaction t = c.BeginTransaction())
             {
                 foreach (string sql in sqls)
-                    using (SQLiteCommand cmd = new SQLiteCommand(sql, c, t))
+                    using (SQLiteCommand cmd = new SQLiteCommand(FromAccessSql(sql), c, t))
                         cmd.ExecuteNonQuery();
                 t.Commit();
             }
