@@ -11,8 +11,11 @@ using Xunit;
 
 namespace Galvatec.Tests
 {
+    [Collection("Services")]
     public class LicensingTests
     {
+        public LicensingTests(ServiceStandIns standIns) { }
+
         static string MakeFingerprintBmp()
         {
             // Upper case: FpDllLink looks for "FINGERPRINT*.BMP", which only Windows matches case-blind.
@@ -80,7 +83,6 @@ namespace Galvatec.Tests
 
         static SecurityServiceOperation RunLicenceOperation(SecurityServiceOperation operation, int methodNumber, out bool executed)
         {
-            var standIns = ServiceStandIns.Instance;
             string file = Path.Combine(TestFolder.Make(), "SecurityServiceOperation.xml");
             string msg = "";
             Assert.True(SecurityServiceOperation.SerializeInstance(file, operation, ref msg), msg);
@@ -130,7 +132,6 @@ namespace Galvatec.Tests
         [Fact]
         public void LicenceClientPassportCheckReportsNoLicence()
         {
-            var standIns = ServiceStandIns.Instance;
             var client = new garviNix.cysaRel.LicenseClient(false, garviNix.cysaRel.PlatformType.ACA);
             // The share-service address is fixed in ShareRequests; the client is pointed at the licence stand-in.
             string licenceService = new Uri(zenraVio.Settings.ConnectionSettingsManager.Instance.BelmeVelHttpLink).GetLeftPart(UriPartial.Authority);

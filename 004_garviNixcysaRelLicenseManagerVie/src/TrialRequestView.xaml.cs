@@ -1,6 +1,5 @@
 using System.Windows;
 
-using garviNix.cysaRel.LicenseManager.Utils;
 
 
 namespace garviNix.cysaRel.LicenseManager.Views
@@ -16,7 +15,7 @@ namespace garviNix.cysaRel.LicenseManager.Views
         private void Initialize()
         {
             // Must run after InitializeComponent, which creates lsvPacks.
-            Utilities.Instance.TranslateGridViewColumnsInListView(lsvPacks);
+            dalvoFen.Utilities.UtililtiesManager.Instance.TranslateGridViewColumnsInListView(lsvPacks);
         }
 
         /// <summary>

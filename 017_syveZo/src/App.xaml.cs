@@ -1,15 +1,7 @@
-using syveZo.MessageDigestBuilders;
 using syveZo.UI;
-using meldaVex.Tables;
 using priroTix;
-using galvatecFPTools;
 using zenraVio;
-using zenraVio.Database;
-using zenraVio.Database.CnnProvider;
 using zenraVio.Licensing;
-using zenraVio.Session;
-using zenraVio.WindowManagement;
-using galvatecWPFResources;
 using System;
 using System.Diagnostics;
 using System.IO;

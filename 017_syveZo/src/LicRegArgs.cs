@@ -54,9 +54,9 @@ namespace syveZo
         {
             get
             {
-                string strProductDisplayNameAndVersionWithTitles = Translator.TM(H_Loc: "|Product|: ") + productDisplayName;
+                string strProductDisplayNameAndVersionWithTitles = Translator.TM("|Product|: ") + productDisplayName;
                 if (!String.IsNullOrEmpty(m_strProductVersion))
-                    strProductDisplayNameAndVersionWithTitles += " - " + Translator.TM(H_Loc: "|Version|: ") + m_strProductVersion;
+                    strProductDisplayNameAndVersionWithTitles += " - " + Translator.TM("|Version|: ") + m_strProductVersion;
                 return strProductDisplayNameAndVersionWithTitles;
             }
         }
@@ -276,7 +276,7 @@ namespace syveZo
         public void ShowProcessRunning(string strMsg)
         {
             var cursor = System.Windows.Input.Mouse.OverrideCursor;
-            if (String.IsNullOrEmpty(strMsg)) strMsg = Translator.TM(H_Loc: "|A process is running.|");
+            if (String.IsNullOrEmpty(strMsg)) strMsg = Translator.TM("|A process is running.|");
             var strImageDirectory = SettingsManager.Instance.CurrentDllDirPath + @"\" + CDownloadLocationManager.Instance.ImagesDirectoryName;
             if (!System.IO.Directory.Exists(strImageDirectory))
                 strImageDirectory = "";
@@ -312,7 +312,7 @@ namespace syveZo
 
         public void ShowStartingApp()
         {
-            var strMsg = String.Format(Translator.TM(H_Loc: "|The '{0}' Application is collecting information to display. Please wait.|"),
+            var strMsg = String.Format(Translator.TM("|The '{0}' Application is collecting information to display. Please wait.|"),
                LicenseRegistrationManager.Instance.GarviNixLicenseRegistratorDisplayName);
             ShowProcessRunning(strMsg);
         }

@@ -40,17 +40,17 @@ namespace syveZo
                 return;
 
             var licenseStatus = galvatecAppRegistrationManager.Instance.GetLicenseSatus();
-            string strMsg = String.Format(Translator.TM(H_Loc: "|The '{0}' product status is '{1}'.|"), licRegArgs.ProductDisplayName,
+            string strMsg = String.Format(Translator.TM("|The '{0}' product status is '{1}'.|"), licRegArgs.ProductDisplayName,
                 licenseStatus.ToString());
 
-            string strInfo1 = Translator.TM(H_Loc: "|Your garvinix product is not registered or you have an evaluation version (Free Mode) and therefore it has limitations.|") + "\n\n" +
-                    Translator.TM(H_Loc: "|To learn more about the premium version and its benefits, pick the ‘Learn more’ button|") + "\n\n" +
-                    Translator.TM(H_Loc: "|In order to get the premium version, click on the ‘Manage License’ button.|");
-            string strInfo2 = Translator.TM(H_Loc: "|In the License Registrator you can press F1 to get access to the online help to manage your license.|");
+            string strInfo1 = Translator.TM("|Your garvinix product is not registered or you have an evaluation version (Free Mode) and therefore it has limitations.|") + "\n\n" +
+                    Translator.TM("|To learn more about the premium version and its benefits, pick the ‘Learn more’ button|") + "\n\n" +
+                    Translator.TM("|In order to get the premium version, click on the ‘Manage License’ button.|");
+            string strInfo2 = Translator.TM("|In the License Registrator you can press F1 to get access to the online help to manage your license.|");
 
             if (licenseStatus == LicenseStatus.Authorized)
             {
-                strMsg += "\n\n" + Translator.TM(H_Loc:
+                strMsg += "\n\n" + Translator.TM(
                     "|You can click the 'Manage License' button to check your license.|");
             }
             else if (licenseStatus == LicenseStatus.NotAuthorized)
@@ -59,10 +59,10 @@ namespace syveZo
             }
             else if (licenseStatus == LicenseStatus.AutoRenewNotEnable)
             {
-                strMsg += "\n\n" + Translator.TM(H_Loc: "|You need to autorenew your license. You can click the 'Learn More' button to get more details about how to autorenew and the terms and conditions.|") + "\n\n" +
-                    Translator.TM(H_Loc: "|If you decide to autorenew, please click the 'Manage License' button.|") + "\n\n" +
-                    Translator.TM(H_Loc: "|In the License Registrator dialog, click the 'Autorenew current license' button.|") + "\n\n" +
-                    Translator.TM(H_Loc: "|When your license is renewed, you can use the product with the features that you have acquired.|");
+                strMsg += "\n\n" + Translator.TM("|You need to autorenew your license. You can click the 'Learn More' button to get more details about how to autorenew and the terms and conditions.|") + "\n\n" +
+                    Translator.TM("|If you decide to autorenew, please click the 'Manage License' button.|") + "\n\n" +
+                    Translator.TM("|In the License Registrator dialog, click the 'Autorenew current license' button.|") + "\n\n" +
+                    Translator.TM("|When your license is renewed, you can use the product with the features that you have acquired.|");
             }
             else if (licenseStatus == LicenseStatus.Unknown || licenseStatus == LicenseStatus.Unknown)
             {

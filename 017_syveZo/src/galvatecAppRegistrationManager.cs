@@ -873,7 +873,7 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
                     MessageBox.Show(string.Format(Translator.TM("|There is no Internet Connection available. The '{0}' application will be closed.|"), LicenseRegistrationManager.Instance.GarviNixLicenseRegistratorDisplayName), System.Windows.Forms.Application.ProductName, MessageBoxButton.OK, MessageBoxImage.Warning);
                 // Shutdown only requests the exit, so the code after it still runs. The exit code
                 // is the NoInternetConnection value.
-                System.Windows.Application.Current.Shutdown((int)ApplicationExitMode.NoInternetConnection);
+                System.Windows.Application.Current.Shutdown((int)AppRegistratorReturnCode.NoInternetConnection);
                 return;
             }
         }
@@ -891,12 +891,12 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
             Hashtable htCustProducts = CustomerProduct.GetCustomerProductsInstalled;
             if (htCustProducts == null)
             {
-                iReturnCode = (int) ApplicationExitMode.ThereIsNoProductToRegister;
+                iReturnCode = (int) AppRegistratorReturnCode.ProductUnknown;
                 return null;
             }
             if (htCustProducts.Count == 0)
             {
-                iReturnCode = (int)ApplicationExitMode.ThereIsNoProductToRegister; // Anyway
+                iReturnCode = (int)AppRegistratorReturnCode.ProductUnknown; // Anyway
                 return null;
             }
 
@@ -907,14 +907,14 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
                 CustomerProduct cp = htCustProducts.Values.Cast<CustomerProduct>().First<CustomerProduct>();
                 if (cp == null)
                 {
-                    iReturnCode = (int)ApplicationExitMode.ThereIsNoProductToRegister;
+                    iReturnCode = (int)AppRegistratorReturnCode.ProductUnknown;
                     return null;
                 }
 
                 Hashtable htCustSubVersions = cp.GetCPSubVersions;
                 if (htCustSubVersions == null)
                 {
-                    iReturnCode = (int)ApplicationExitMode.ThereIsNoProductVersionToRegister;
+                    iReturnCode = (int)AppRegistratorReturnCode.VersionUnknown;
                     return null;
                 }
 
@@ -923,7 +923,7 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
                     CPSubVersion cpsv = htCustSubVersions.Values.Cast<CPSubVersion>().First<CPSubVersion>();
                     if (cpsv == null)
                     {
-                        iReturnCode = (int)ApplicationExitMode.ThereIsNoProductVersionToRegister;
+                        iReturnCode = (int)AppRegistratorReturnCode.VersionUnknown;
                         return null;
                     }
 

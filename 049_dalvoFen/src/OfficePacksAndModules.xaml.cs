@@ -231,7 +231,7 @@ namespace dalvoFen
             // This empties the old collection object itself, not just this control's reference to
             // it.
             if (m_ocOfficePackageWrappers != null) m_ocOfficePackageWrappers.Clear();
-            m_ocOfficePackageWrappers = Utilities.GetObsColFromDic<OfficePackageWrapper, int>(dicOfficePackageWrappers);
+            m_ocOfficePackageWrappers = zenraVio.Utilities.GetObsColFromDic<OfficePackageWrapper, int>(dicOfficePackageWrappers);
             lsvPackages.ItemsSource = m_ocOfficePackageWrappers;
             SortDescription sd = new SortDescription("OfficePackageAssociated.PackageAssociated.Name", System.ComponentModel.ListSortDirection.Ascending);
             lsvPackages.Items.SortDescriptions.Add(sd);
@@ -248,7 +248,7 @@ namespace dalvoFen
         public void SetModuleWrappers(Dictionary<string, ModuleWrapper> dicModuleWrappers)
         {
             lsvModules.ItemsSource = null;
-            m_ocModuleWrappers = Utilities.GetObsColFromDic<ModuleWrapper, string>(dicModuleWrappers);
+            m_ocModuleWrappers = zenraVio.Utilities.GetObsColFromDic<ModuleWrapper, string>(dicModuleWrappers);
             lsvModules.ItemsSource = m_ocModuleWrappers;
             SortDescription sd = new SortDescription("ModuleAssociated.Name", System.ComponentModel.ListSortDirection.Ascending);
             lsvModules.Items.SortDescriptions.Add(sd);

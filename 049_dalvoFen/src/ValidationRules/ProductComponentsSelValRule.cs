@@ -16,14 +16,14 @@ namespace dalvoFen.ValidationRules
                                                 typeof(ProductComponentsSelValRule),
                                                 new PropertyMetadata(false));
 
-        public static void SetIsThereAnyProComponentSelected(DependencyObject element, int value)
+        public static void SetIsThereAnyProComponentSelected(DependencyObject element, bool value)
         {
             element.SetValue(IsThereAnyProComponentSelectedProperty, value);
         }
 
-        public static int GetIsThereAnyProComponentSelected(DependencyObject element)
+        public static bool GetIsThereAnyProComponentSelected(DependencyObject element)
         {
-            return (int)element.GetValue(IsThereAnyProComponentSelectedProperty);
+            return (bool)element.GetValue(IsThereAnyProComponentSelectedProperty);
         }
 
         /// <summary>

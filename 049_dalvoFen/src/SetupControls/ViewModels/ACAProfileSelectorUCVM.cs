@@ -68,7 +68,7 @@ namespace dalvoFen.SetupControls.ViewModels
                 // space, the version text and a colon, e.g. "ACA " + Version + ":".
                 if (m_AcadProductInfo.GetAutocadProductShortName() == AutocadProductShortName.ACA)
                     st = m_strACAName;
-                else if (m_AcadProductInfo.GetAutocadProductShortName() == AutocadProductShortName.AutocadFullProduct)
+                else if (m_AcadProductInfo.GetAutocadProductShortName() == AutocadProductShortName.Autocad)
                     st = m_strAutocadName;
                 else
                     return "";

@@ -73,13 +73,13 @@ namespace dalvoFen.SetupControls.ViewModels
     /// </summary>
     public bool IsOfficeInstallation
     {
-      get { return InstallationMode == InstallationMode.OFFICE; }
+      get { return InstallationMode == InstallationMode.Office; }
       set
       {
         // Assigning false is ignored. The mode changes only when the other flag is set to true, as
         // happens when a radio pair switches.
         if (value == true)
-          InstallationMode = InstallationMode.OFFICE;
+          InstallationMode = InstallationMode.Office;
       }
     }
 
@@ -88,11 +88,11 @@ namespace dalvoFen.SetupControls.ViewModels
     /// </summary>
     public bool IsServerInstallation
     {
-      get { return InstallationMode == InstallationMode.SERVER; }
+      get { return InstallationMode == InstallationMode.Server; }
       set
       {
         if (value == true)
-          InstallationMode = InstallationMode.SERVER;
+          InstallationMode = InstallationMode.Server;
       }
     }
 
