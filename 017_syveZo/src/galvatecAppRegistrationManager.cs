@@ -288,9 +288,9 @@ namespace syveZo
                                                                                           iPrevLicenseId,
                                                                                           licReg.AutodeskRequestCode,
                                                                                           licReg.ProductAssociated.Name,
-                                                                                          ref strStatusFile,
-                                                                                          ref strRequestFilePath,
-                                                                                          ref strRequestFileName);
+                                                                                          out strStatusFile,
+                                                                                          out strRequestFilePath,
+                                                                                          out strRequestFileName);
 
             }
             finally
@@ -382,7 +382,7 @@ namespace syveZo
                                                                                     -1, 
                                                                                     licReg.AutodeskRequestCode,
                                                                                     licReg.ProductAssociated.Name, 
-                                                                                    ref strStatusFile, ref strRequestFilePath, ref strRequestFileName))
+                                                                                    out strStatusFile, out strRequestFilePath, out strRequestFileName))
             {
                 strReturnMsg = Translator.TM("|The Request Fingerprint could not be composed|");
                 return false;
@@ -459,7 +459,7 @@ namespace syveZo
             string strCryptKeyFingerPrintFile = licReg.ProductVersionInstallationDirPath + "\\fingerprint.bmp";
 
             strError = "";
-            bool bAuthorized = AppSecurityConnector.Instance.ActivateLicense(licReg.BaseCode,
+            bool bAuthorized = AppSecurityProcessor.Instance.ActivateLicense(licReg.BaseCode,
                                                                         strStringRequestFP,
                                                                         FingerPrintSaveMode.InSpecificFilePath,
                                                                         strCryptKeyFingerPrintFile,
@@ -536,7 +536,7 @@ namespace syveZo
 
             strError = "";
             // Unlike ActivateLicense, ExtendLicense takes no base code.
-            bool bResult = AppSecurityConnector.Instance.ExtendLicense(strStringRequestFP, 
+            bool bResult = AppSecurityProcessor.Instance.ExtendLicense(strStringRequestFP, 
 FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicenseId, ref strError);
 
             // Error Message from AppSecurityProcessor if they exist
@@ -614,7 +614,7 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
                 DeleteFingerprintFileFromCPSV(licReg.CPSubVersionAssociated);
             }
 
-            bool bKR = AppSecurityConnector.Instance.KillCode(strStringRequestFP, ref iReturnCode, ref strMsgReturn);
+            bool bKR = AppSecurityProcessor.Instance.KillCode(strStringRequestFP, ref iReturnCode, ref strMsgReturn);
 
             if (!bKR)
             {

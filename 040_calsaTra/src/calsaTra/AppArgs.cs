@@ -1,7 +1,6 @@
 using garviNix.cysaRel;
 using zenraVio.Applications;
 using zenraVio.Assemblies;
-using zenraVio.Crypto;
 using System.Reflection;
 using System.IO;
 using zenraVio;

@@ -12,9 +12,16 @@ namespace zenraVio.DataBase
         {
         }
 
+        private IDataBase m_DataBase;
+
+        /// <summary>
+        /// The database set by the program (017 sets the SQLite file next to it), else the one of
+        /// GalvatecUserFPDBManager.
+        /// </summary>
         public IDataBase DataBase
         {
-            get { return GalvatecUserFPDBManager.Instance.SqLiteDBManager; }
+            get { return m_DataBase ?? GalvatecUserFPDBManager.Instance.SqLiteDBManager; }
+            set { m_DataBase = value; }
         }
 
         public bool ExistsDataBaseFile

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using zenraVio.Applications;
 using zenraVio.DataBase;
 
 namespace zenraVio.Licensing
@@ -80,6 +81,28 @@ namespace zenraVio.Licensing
                 return false;
             strSiteLicenseAllowedMainUser = GetString(dr, "USE_NAME");
             return true;
+        }
+
+        /// <summary>
+        /// Whether the licence of that id is the evaluation (lite) licence; false when it is not
+        /// found. The licence is read from the server each time.
+        /// </summary>
+        public bool IsUsingTrialLicense(int iLicenseId, bool bRefresh)
+        {
+            License license = GetLicenseFromLicenseId(iLicenseId);
+            return license != null && license.IsLite;
+        }
+
+        /// <summary>
+        /// The release levels the licence allows (its last version allowed), or null when the licence
+        /// is not found or sets none.
+        /// </summary>
+        public SoftwarePermission GetSoftwarePermissionByLicenseId(int iLicenseId, WebProduct webProduct)
+        {
+            License license = GetLicenseFromLicenseId(iLicenseId);
+            if (license == null)
+                return null;
+            return SoftwarePermission.GetSoftwarePermission(license.LastVersionAllowed);
         }
 
         private static string GetString(DataRow dr, string strColumn)

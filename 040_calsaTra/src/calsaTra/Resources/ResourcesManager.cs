@@ -1,7 +1,5 @@
-using lordaLio.PhysicalDrive;
 using zenraVio.Assemblies;
 using zenraVio.Images;
-using zenraVio.Serials;
 using System;
 using System.Reflection;
 using System.Windows.Media;
