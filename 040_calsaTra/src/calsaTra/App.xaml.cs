@@ -95,9 +95,8 @@ namespace calsaTra
 
         private string GetCurrentAssemblyFilePath()
         {
-            return AssembliesManager.Instance.CurrentDllDirPath +
-                "\\" + 
-                System.Windows.Forms.Application.ProductName + ".dll";
+            // The program's own file, which the command line names first (calsaTra.exe here).
+            return Assembly.GetEntryAssembly().Location;
         }
        
         private Tuple<AppArgs, AppResult> GetAppArgs()
