@@ -15,8 +15,13 @@ namespace Galvatec.Tests
 {
     /// <summary>
     /// The licence registrator (017), the support tools (040) and the office-package selection of 049.
-    /// Their windows are WPF, so their logic below the windows is tested.
+    /// Their windows are WPF, so their logic below the windows is tested. The collection runs alone: its
+    /// ModalCloser closes every window of the process, and the registration manager opens the local database.
     /// </summary>
+    [CollectionDefinition("Registrator", DisableParallelization = true)]
+    public class RegistratorCollection { }
+
+    [Collection("Registrator")]
     public class RegistratorTests
     {
         /// <summary>
