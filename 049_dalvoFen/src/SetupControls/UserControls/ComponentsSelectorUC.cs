@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 
 namespace dalvoFen.SetupControls.UserControls
@@ -19,6 +20,9 @@ namespace dalvoFen.SetupControls.UserControls
             FrameworkElementFactory chbFactory = new FrameworkElementFactory(typeof(CheckBox));
             chbFactory.SetBinding(ContentControl.ContentProperty, new Binding("Name"));
             chbFactory.SetBinding(ToggleButton_IsChecked, new Binding("IsSelected") { Mode = BindingMode.TwoWay });
+            // A click reports the toggled component to the view model (NotifyProductComponentsSelectionCommand).
+            chbFactory.SetBinding(ButtonBase.CommandProperty, new Binding("DataContext.NotifyProductComponentsSelectionCommand") { RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(ItemsControl), 1) });
+            chbFactory.SetBinding(ButtonBase.CommandParameterProperty, new Binding());
             ItemsControl itcComponents = new ItemsControl { ItemTemplate = new DataTemplate { VisualTree = chbFactory } };
             itcComponents.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("ProductComponents"));
             stackPanel.Children.Add(itcComponents);
