@@ -86,8 +86,7 @@ namespace Galvatec.Tests
             string file = Path.Combine(TestFolder.Make(), "SecurityServiceOperation.xml");
             string msg = "";
             Assert.True(SecurityServiceOperation.SerializeInstance(file, operation, ref msg), msg);
-            using (new ModalCloser())
-                executed = galvatecAppSecurityCallsManager.Instance.ExecuteCall(file, new MethodIdentifier(methodNumber), ref msg);
+            executed = new ModalCloser().Run(() => galvatecAppSecurityCallsManager.Instance.ExecuteCall(file, new MethodIdentifier(methodNumber), ref msg));
             return SecurityServiceOperation.DeserializeInstance(file, ref msg);
         }
 

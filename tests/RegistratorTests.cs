@@ -15,8 +15,8 @@ namespace Galvatec.Tests
 {
     /// <summary>
     /// The licence registrator (017), the support tools (040) and the office-package selection of 049.
-    /// Their windows are WPF, so their logic below the windows is tested. The collection runs alone: its
-    /// ModalCloser closes every window of the process, and the registration manager opens the local database.
+    /// Their windows are WPF, so their logic below the windows is tested. The collection runs alone: the
+    /// registration manager opens the local database.
     /// </summary>
     [CollectionDefinition("Registrator", DisableParallelization = true)]
     public class RegistratorCollection { }
@@ -78,18 +78,16 @@ namespace Galvatec.Tests
             int licenseId = 7;
             string msg = "";
             // The fingerprint stand-in makes no request bitmap; the cancelled folder prompt ends the request.
-            using (var closer = new ModalCloser())
-            {
-                Assert.False(manager.RegisterLicenseOnline(NewLicenseRegistration(install, null), ref licenseId, ref msg));
-                Assert.Equal(-1, licenseId);
-                Assert.Contains("String Request FingerPrint could not be created", msg);
-                Assert.Contains("Request Fingerprint could not be composed", msg);
+            var closer = new ModalCloser();
+            Assert.False(closer.Run(() => manager.RegisterLicenseOnline(NewLicenseRegistration(install, null), ref licenseId, ref msg)));
+            Assert.Equal(-1, licenseId);
+            Assert.Contains("String Request FingerPrint could not be created", msg);
+            Assert.Contains("Request Fingerprint could not be composed", msg);
 
-                licenseId = 7;
-                Assert.False(manager.ExtendLicenseOnline(NewLicenseRegistration(install, null), ref licenseId, ref msg));
-                Assert.Equal(-1, licenseId);
-                Assert.Contains("String Request FingerPrint could not be created", msg);
-            }
+            licenseId = 7;
+            Assert.False(closer.Run(() => manager.ExtendLicenseOnline(NewLicenseRegistration(install, null), ref licenseId, ref msg)));
+            Assert.Equal(-1, licenseId);
+            Assert.Contains("String Request FingerPrint could not be created", msg);
             Assert.Empty(Directory.GetFiles(install, "fingerprint.bmp"));
 
             // Unauthorizing needs a kill code, which the CrypKey stand-in does not give; the fingerprint stays.
