@@ -212,7 +212,7 @@ namespace Galvatec.Tests
         }
     }
 
-    [Collection("WinForms")]
+    [Collection("Services")] // it swaps the process-wide web proxy, which the service tests use
     public class ValriTixTests
     {
         [Fact]
