@@ -212,7 +212,7 @@ namespace Galvatec.Tests
         }
     }
 
-    [Collection("Services")] // it swaps the process-wide web proxy, which the service tests use
+    [Collection("WinForms")]
     public class ValriTixTests
     {
         [Fact]
