@@ -15,13 +15,8 @@ namespace Galvatec.Tests
 {
     /// <summary>
     /// The licence registrator (017), the support tools (040) and the office-package selection of 049.
-    /// Their windows are WPF, so their logic below the windows is tested. The collection runs alone: the
-    /// registration manager opens the local database.
+    /// Their windows are WPF, so their logic below the windows is tested.
     /// </summary>
-    [CollectionDefinition("Registrator", DisableParallelization = true)]
-    public class RegistratorCollection { }
-
-    [Collection("Registrator")]
     public class RegistratorTests
     {
         /// <summary>
@@ -64,9 +59,12 @@ namespace Galvatec.Tests
 
         static LicenseRegistration NewLicenseRegistration(string install, CPSubVersion cpsv)
         {
-            var licReg = new LicenseRegistration(new Product(1, "Wall", "Wall", false, "", true), cpsv,
+            var product = new Product(1, "Wall", "Wall", false, "", true);
+            var licReg = new LicenseRegistration(product, cpsv,
                 "Acme", "jo@acme.example", "Jo", "555", null, "AAAA-BBBB", new List<string>(), "");
             licReg.SetProductVersionInstallationDirPath(install);
+            // A product version for no AutoCAD version: the request is composed without the local database.
+            licReg.SetProductAcadVersionAssociated(new ProductAcadVersion(1, product, null));
             return licReg;
         }
 
