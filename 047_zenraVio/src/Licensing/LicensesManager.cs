@@ -87,6 +87,16 @@ namespace zenraVio.Licensing
             return zenraVio.Applications.ProductManager.Instance.GetSoftwarePermissionByProductAndLicenseId(product, iLicenseId);
         }
 
+        /// <summary>
+        /// Whether the licence of that id is the evaluation (lite) licence; false when it is not
+        /// found. The licence is read from the server each time.
+        /// </summary>
+        public bool IsUsingTrialLicense(int iLicenseId, bool bRefresh)
+        {
+            License license = GetLicenseFromLicenseId(iLicenseId);
+            return license != null && license.IsLite;
+        }
+
         private static string GetString(DataRow dr, string strColumn)
         {
             if (!dr.Table.Columns.Contains(strColumn) || dr[strColumn] == DBNull.Value)
