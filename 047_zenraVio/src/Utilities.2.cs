@@ -44,23 +44,22 @@ namespace zenraVio
         }
 
         /// <summary>
-        /// Closes the processes that run from the directory (as listed in processesDataToClose),
-        /// then deletes it as DeleteDirectoryWithNotifications does.
+        /// Closes the processes listed for the directory in processesDataToClose (process name to
+        /// the directories it runs from) and records them as closed, then deletes the directory as
+        /// DeleteDirectoryWithNotifications does.
         /// </summary>
         public static bool DeleteDirectoryWithNotifications(string strDirPath, DeleteFileMode deleteFileMode, ProcessesDataToClose processesDataToClose)
         {
             if (processesDataToClose != null)
             {
+                string strFullDirPath = Path.GetFullPath(strDirPath).TrimEnd('\\', '/');
                 foreach (KeyValuePair<string, HashSet<string>> kv in processesDataToClose.ProcessesRunningOnSpecificDirectories)
                 {
-                    if (string.Compare(Path.GetFullPath(kv.Key).TrimEnd('\\', '/'), Path.GetFullPath(strDirPath).TrimEnd('\\', '/'), true) != 0)
+                    if (kv.Value == null || !kv.Value.Any(d => string.Compare(Path.GetFullPath(d).TrimEnd('\\', '/'), strFullDirPath, true) == 0))
                         continue;
 
-                    foreach (string strProcessName in kv.Value)
-                    {
-                        ProcessesManager.Instance.KillProcessesRunning(strProcessName);
-                        processesDataToClose.AddProcessClosed(strProcessName);
-                    }
+                    ProcessesManager.Instance.KillProcessesRunning(kv.Key);
+                    processesDataToClose.AddProcessClosed(kv.Key);
                 }
             }
 

@@ -20,6 +20,15 @@ namespace zenraVio.Applications
         }
 
         /// <summary>
+        /// The licence manager program in a version's NetAC folder, which 042 closes while it
+        /// updates that folder and starts again afterwards.
+        /// </summary>
+        public string CysaRelManagerExeName
+        {
+            get { return "cysaRelManager.exe"; }
+        }
+
+        /// <summary>
         /// Default settings when the folder has no settings file; null when the file can't be read.
         /// </summary>
         public ProductSettings GetProductSettingsFromDir(string strDirPath)
