@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -10,7 +11,8 @@ namespace Galvatec.Tests
     /// service over plain http at the given host, so with http_proxy set to the stand-in web server
     /// (WebStandIn.Proxy) every request lands on 127.0.0.1. The host stays the same for every test, so
     /// tests running side by side write the same file. Version 19 makes the web copy (looked for at
-    /// http://host/ConnectionSettings/) optional.
+    /// http://host/ConnectionSettings/) optional. Services named in <paramref name="at"/> go to their
+    /// own host and protocol instead (https = 2, http = 1).
     /// </summary>
     static class ConnectionSettingsFile
     {
@@ -24,20 +26,24 @@ namespace Galvatec.Tests
             { "hsbSecurityService", "CYBEVANSecurityService" }, { "belmeVel", "belmeVel" }, { "EmailAttachments", "EmailAttachments" },
         };
 
-        public static void Write()
+        public static string FilePath =>
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings", "garvinixConnectionSettings.json");
+
+        public static void Write(IDictionary<string, Tuple<string, int>> at = null)
         {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings");
-            Directory.CreateDirectory(dir);
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             string entries = string.Join(",", Enumerable.Range(0, Services.GetLength(0)).Select(i =>
-                "{\"Domain\":\"" + Host + "\",\"Name\":\"" + Services[i, 0] + "\",\"InternalHttpPath\":\"" + Services[i, 1] +
-                "\",\"InternalFTPPath\":\"webroot/" + Services[i, 1] + "\",\"HttpProtocolAssociated\":1,\"FTPProtocolAssociated\":1}"));
+            {
+                Tuple<string, int> own = at != null && at.ContainsKey(Services[i, 0]) ? at[Services[i, 0]] : Tuple.Create(Host, 1);
+                return "{\"Domain\":\"" + own.Item1 + "\",\"Name\":\"" + Services[i, 0] + "\",\"InternalHttpPath\":\"" + Services[i, 1] +
+                       "\",\"InternalFTPPath\":\"webroot/" + Services[i, 1] + "\",\"HttpProtocolAssociated\":" + own.Item2 + ",\"FTPProtocolAssociated\":1}";
+            }));
             string json = "{\"Version\":19,\"PrincipalConnectionSettingsManagerHttpJsonFilePath\":\"http://" + Host +
                           "/ConnectionSettings/garvinixConnectionSettings.json\",\"SecondaryConnectionSettingsManagerHttpJsonFilePath\":\"\"," +
                           "\"ConnectionSettingsAssociated\":[" + entries + "]}";
-            string path = Path.Combine(dir, "garvinixConnectionSettings.json");
             lock (Services)
-                if (!File.Exists(path) || File.ReadAllText(path) != json)
-                    File.WriteAllText(path, json);
+                if (!File.Exists(FilePath) || File.ReadAllText(FilePath) != json)
+                    File.WriteAllText(FilePath, json);
         }
     }
 }

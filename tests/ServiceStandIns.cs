@@ -64,9 +64,14 @@ namespace Galvatec.Tests
 
             // The file is shared by every test run on this machine: it holds these addresses only
             // while this process reads it once, then the previous content comes back.
-            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings", "garvinixConnectionSettings.json");
+            string file = ConnectionSettingsFile.FilePath;
             string previous = File.Exists(file) ? File.ReadAllText(file) : null;
-            WriteConnectionSettings(HostOf(validation), HostOf(tslShare), HostOf(ftp), HostOf(licence));
+            ConnectionSettingsFile.Write(new Dictionary<string, Tuple<string, int>>
+            {
+                { "garvinix", Tuple.Create(HostOf(ftp), 1) }, { "EmailAttachments", Tuple.Create(HostOf(ftp), 1) },
+                { "hsbValidationService", Tuple.Create(HostOf(validation), 2) }, { "belviTorShareService", Tuple.Create(HostOf(tslShare), 2) },
+                { "hsbSecurityService", Tuple.Create(HostOf(licence), 2) }, { "belmeVel", Tuple.Create(HostOf(licence), 2) },
+            });
             try
             {
                 zenraVio.Settings.ConnectionSettingsManager.Instance.ForceInitializationIfItIsNeeded();
@@ -94,38 +99,6 @@ namespace Galvatec.Tests
             int i = first.IndexOf("://", StringComparison.Ordinal);
             int start = first.LastIndexOf(' ', i) + 1;
             return first.Substring(start).TrimEnd('/');
-        }
-
-        void WriteConnectionSettings(string validation, string tslShare, string ftp, string licence)
-        {
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "garvinix", "ConnectionSettings");
-            Directory.CreateDirectory(dir);
-            // Names and paths of the built-in set (ConnectionSettingsManager); https = 2, http = 1, ftp = 1.
-            string[][] entries =
-            {
-                new[] { "garvinix", ftp, "", "webroot", "1" },
-                new[] { "hsbData", "www.vendor.example", "data", "webroot/data", "1" },
-                new[] { "HsbUserFPDB", "www.vendor.example", "data/HsbUserFP.accdb", "webroot/data/HsbUserFP.accdb", "1" },
-                new[] { "hsbDOWNLOAD", "www.vendor.example", "hsbDOWNLOAD", "webroot/hsbDOWNLOAD", "1" },
-                new[] { "hsbDOWNLOAD_Temp", "www.vendor.example", "hsbDOWNLOAD/Temp", "webroot/hsbDOWNLOAD/Temp", "1" },
-                new[] { "hsbDOWNLOAD_hsbDataBank", "www.vendor.example", "hsbDOWNLOAD/hsbDataBank", "webroot/hsbDOWNLOAD/hsbDataBank", "1" },
-                new[] { "hsbDOWNLOAD_norraNia", "www.vendor.example", "hsbDOWNLOAD/norraNia", "webroot/hsbDOWNLOAD/norraNia", "1" },
-                new[] { "hsbValidationService", validation, "zenreZa", "webroot/zenreZa", "2" },
-                new[] { "belviTorShareService", tslShare, "eldaLix", "webroot/eldaLix", "2" },
-                new[] { "hsbSecurityService", licence, "CYBEVANSecurityService", "webroot/CYBEVANSecurityService", "2" },
-                new[] { "belmeVel", licence, "belmeVel", "webroot/belmeVel", "2" },
-                new[] { "EmailAttachments", ftp, "EmailAttachments", "webroot/EmailAttachments", "1" },
-            };
-            StringBuilder json = new StringBuilder("{\"Version\":18,\"ConnectionSettingsAssociated\":[");
-            for (int i = 0; i < entries.Length; i++)
-            {
-                string[] e = entries[i];
-                json.Append(i == 0 ? "" : ",").AppendFormat(
-                    "{{\"Domain\":\"{1}\",\"Name\":\"{0}\",\"InternalHttpPath\":\"{2}\",\"InternalFTPPath\":\"{3}\",\"HttpProtocolAssociated\":{4},\"FTPProtocolAssociated\":1}}",
-                    e[0], e[1], e[2], e[3], e[4]);
-            }
-            json.Append("]}");
-            File.WriteAllText(Path.Combine(dir, "garvinixConnectionSettings.json"), json.ToString());
         }
 
         /// <summary>Runs SQL on the Validation stand-in's database (the test fills it this way).</summary>
