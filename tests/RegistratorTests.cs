@@ -97,6 +97,27 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void RegistratorFindsNoLicenceInTheFingerprintOfTheInstallation()
+        {
+            // What WndStart and WndRegistration show: licence id and days left from the installation's fingerprint.
+            string install = TestFolder.Make();
+            var manager = galvatecAppRegistrationManager.Instance;
+            string msg = "";
+            Assert.Null(manager.GetFingerprintFileInfo(install, ref msg));
+            Assert.Contains("There is no any fingerprint file", msg);
+
+            using (var bmp = new System.Drawing.Bitmap(16, 16))
+                bmp.Save(Path.Combine(install, "FINGERPRINT.BMP"), System.Drawing.Imaging.ImageFormat.Bmp);
+            Assert.Equal(Path.Combine(install, "FINGERPRINT.BMP"), manager.GetFingerprintFileInfo(install, ref msg).FullName);
+            // The fingerprint library does not take the file: no licence id, no days left.
+            int licenseId = 7;
+            Assert.Equal(0, manager.GetLicenseRemainingDaysFromFingerprint(install, ref licenseId));
+            Assert.Equal(-1, licenseId);
+            Assert.Equal(-1, manager.GetLicenseId(install));
+            Assert.Equal(0, manager.GetLicenseRemainingDaysFromFingerprint(""));
+        }
+
+        [Fact]
         public void SupportToolsTakeTheProductFolderForDebugFromTheirParentFolder()
         {
             // calsaTra looks for the text file in the nearest folder named calsaTra around its own file.

@@ -1061,7 +1061,7 @@ namespace zenraVio.Licensing
                 return false;
             if (m_dicPackages == null)
                 return false;
-            if (m_dicPackageModules.Count == 0)
+            if (m_dicPackages.Count == 0)
                 return false;
             string strOldKey = GetDictionaryKeyForPackageNameFromPackageObject(package);
             if (strOldKey.Trim().Length == 0)
