@@ -120,6 +120,31 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void LicenceOperationsThatCannotBeSentAreRefusedBeforeTheService()
+        {
+            var cases = new Tuple<int, SecurityServiceOperation, string>[]
+            {
+                Tuple.Create(1, (SecurityServiceOperation)new ActivateLicense { BaseCode = "AAAA-BBBB", StringRequestFP = " ",
+                    FingerprintSaveMode = FingerPrintSaveMode.InDirectoryWithAutomaticName, PathToSaveTheNewFingerprint = TestFolder.Make() }, "The String request Fingerprint is empty"),
+                Tuple.Create(2, (SecurityServiceOperation)new DecreaseLicenseAvailableAuthorization { LicenseId = -1 }, "License Id -1 is not valid"),
+                // An operation of another kind than the method number asks for is not run: the file comes back unanswered.
+                Tuple.Create(4, (SecurityServiceOperation)new ValidateBaseCode { BaseCodePiece = "AAAA" }, ""),
+            };
+            foreach (var c in cases)
+            {
+                bool executed;
+                SecurityServiceOperation result = RunLicenceOperation(c.Item2, c.Item1, out executed);
+                Assert.True(executed, "method " + c.Item1);
+                Assert.False(result.Result, "method " + c.Item1);
+                Assert.IsType(c.Item2.GetType(), result);
+                if (c.Item3.Length == 0)
+                    Assert.Equal("", result.ReturnMessage);
+                else
+                    Assert.Contains(c.Item3, result.ReturnMessage);
+            }
+        }
+
+        [Fact]
         public void UnknownLicenceMethodNumberFails()
         {
             bool executed;
