@@ -40,6 +40,7 @@ namespace Galvatec.Tests
         // syleLio writes the settings for alroLix (no alroLix is installed here, so it stops after the file);
         // the notifier engine reads the file and picks the checks the option enabled.
         [Theory]
+        [InlineData("", "", true, true)]                           // no product: every check
         [InlineData("\" \" Updating", "", true, false)]          // as 047 PVsNotificationManager starts it
         [InlineData("garviNix26 Expiration", "garviNix26", false, true)]
         [InlineData("garviNix26 NoSuchOption", "garviNix26", true, true)] // unknown option: check all

@@ -55,9 +55,8 @@ namespace garviNix.Localisation
 		}
 
 		/// <summary>
-		/// Always returns false for names longer than two letters that are specific cultures such
-		/// as "de-DE", because only neutral cultures are accepted; the caller then falls back to
-		/// CurrentUICulture.
+		/// Accepts neutral two-letter cultures and exact culture names such as "de-DE"; for any
+		/// other name the caller falls back to CurrentUICulture.
 		/// </summary>
 		private static bool TryGetCultureInfo(string cultureName, out CultureInfo cultureInfo)
 		{
@@ -78,7 +77,7 @@ namespace garviNix.Localisation
 			{
 				if (CultureInfo.GetCultures(CultureTypes.AllCultures).Any(c => c.Name == cultureName))
 				{
-					var normalizedCultureInfo = CultureInfo.GetCultures(CultureTypes.NeutralCultures).Where(c => c.Name == cultureName).FirstOrDefault();
+					var normalizedCultureInfo = CultureInfo.GetCultures(CultureTypes.AllCultures).Where(c => c.Name == cultureName).FirstOrDefault();
 					
 					if (normalizedCultureInfo != null)
 					{
