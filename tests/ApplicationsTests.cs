@@ -134,6 +134,19 @@ namespace Galvatec.Tests
             Assert.Equal((file, count, mode, verbose), (args.file, args.count, args.mode, args.verbose));
         }
 
+        // 036: product versions as the licence service sends them: hexadecimal ids, "dd-mm-yy" dates.
+        [Theory]
+        [InlineData("1A", "05-03-21", 26, "2021-03-05")]
+        [InlineData("zz", "31-02-21", -1, "0001-01-01")]      // no such day
+        [InlineData("10", "2020-07-14", 16, "2020-07-14")]    // other forms are parsed as dates
+        public void ProductVersionReadsHexIdsAndShortDates(string id, string date, int expectedId, string expectedDate)
+        {
+            var version = Newtonsoft.Json.JsonConvert.DeserializeObject<calvaTra.Applications.productVersion>(
+                "{ _id: '" + id + "', name: 'ELE1921', creationDate: '" + date + "' }");
+            Assert.Equal(expectedId, version.GetId());
+            Assert.Equal(DateTime.Parse(expectedDate, CultureInfo.InvariantCulture), version.GetCreationDate());
+        }
+
         static SyncData NewSync(SyncMode mode, string source, string target) =>
             new SyncData { AppInfo = new AppInfo { ProductName = "galvatecMake26" }, SyncMode = mode, SourceDirPath = source, TargetDirPath = target };
 
