@@ -185,5 +185,81 @@ namespace Galvatec.Tests
             Assert.NotEqual(AnalysedDoubleCutType.None, doubleCut.SubType);
             Assert.Equal(0, doubleCut.ToolSide.DotProduct(Vector3d.WorldX), 6);
         }
+
+        [Fact]
+        public void ArcMilledFromTheTopLiesOnTheTopFace()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedArc(new HsbMap("AnalysedArc")
+            {
+                { "ptOrg", new Point3d(0, 0, 22.5) }, { "vecX", Vector3d.WorldX }, { "vecY", Vector3d.WorldY }, { "vecZ", Vector3d.WorldZ },
+                { "dXWidth", 100.0 }, { "dYHeight", 40.0 }, { "dZDepth", 10.0 }
+            }));
+            var arc = (AnalysedArc)beam.AnalysedTools.Last();
+            Assert.Equal(Vector3d.WorldZ, arc.ToolSide);
+            Assert.Equal(AnalysedArcType.Perpendicular, arc.SubType);
+            Assert.Equal(10, arc.Depth, 6);
+        }
+
+        // Sides are tried Top, Front, Bottom, Back, then the ends: on a tie of type and depth the
+        // side face wins over the end face.
+        [Fact]
+        public void ArcReachingAnEndAndASideAtEqualDepthIsMilledFromTheSide()
+        {
+            var beam = NewToolBeam();
+            double r = System.Math.Sqrt(0.5);
+            beam.AddTool(new AnalysedArc(new HsbMap("AnalysedArc")
+            {
+                { "ptOrg", new Point3d(-480, -25, 0) }, { "vecX", Vector3d.WorldZ }, { "vecY", new Vector3d(-r, r, 0) }, { "vecZ", new Vector3d(-r, -r, 0) },
+                { "dXWidth", 100.0 }, { "dYHeight", 40.0 }, { "dZDepth", 10.0 }
+            }));
+            var arc = (AnalysedArc)beam.AnalysedTools.Last();
+            Assert.Equal(-Vector3d.WorldY, arc.ToolSide);
+            Assert.Equal(AnalysedArcType.Rotated, arc.SubType);
+            Assert.Equal(10 + 40 * r, arc.Depth, 6);
+        }
+
+        // A 20 deep cut across one long face, open to the outside and through the cross direction.
+        [Theory]
+        [InlineData(0, 1)]
+        [InlineData(0, -1)]
+        [InlineData(1, 0)]
+        [InlineData(-1, 0)]
+        public void BeamCutAcrossALongFaceIsASeatCutOnThatFace(int ny, int nz)
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedBeamCut(new HsbMap("AnalysedBeamCut")
+            {
+                { "PTORG", new Point3d(0, 45 * ny, 22.5 * nz) }, { "VECX", Vector3d.WorldX }, { "VECY", Vector3d.WorldY }, { "VECZ", Vector3d.WorldZ },
+                { "DX", 100.0 }, { "DY", ny != 0 ? 40.0 : 200.0 }, { "DZ", nz != 0 ? 40.0 : 200.0 },
+                { "BISFREEXP", 0 }, { "BISFREEXN", 0 },
+                { "BISFREEYP", ny >= 0 ? 1 : 0 }, { "BISFREEYN", ny <= 0 ? 1 : 0 },
+                { "BISFREEZP", nz >= 0 ? 1 : 0 }, { "BISFREEZN", nz <= 0 ? 1 : 0 }
+            }));
+            var cut = (AnalysedBeamCut)beam.AnalysedTools.Last();
+            Assert.Equal(new Vector3d(0, ny, nz), cut.ToolSide);
+            Assert.Equal(AnalysedBeamCutType.SeatCut, cut.SubType);
+            Assert.Equal(20, cut.Depth, 6);
+        }
+
+        [Fact]
+        public void AnalysedToolsOfABeamComeBackFromTheModelMapAsTheirOwnKinds()
+        {
+            var project = NewProject();
+            Beam plate = project.GetEntities<Beam>().First(b => b.Name == "Plate");
+            plate.AddTool(new AnalysedFrameNail(plate, new Point3d(100, 0, 30), new Point3d(100, 0, -30)));
+            plate.AddTool(new AnalysedBeamCut(plate, new Point3d(0, 0, 22.5), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ, 100, 200, 40));
+            plate.AddTool(new AnalysedArc(new HsbMap("AnalysedArc")
+            {
+                { "ptOrg", new Point3d(500, 0, 45) }, { "vecX", Vector3d.WorldX }, { "vecY", Vector3d.WorldY }, { "vecZ", Vector3d.WorldZ },
+                { "dXWidth", 100.0 }, { "dYHeight", 40.0 }, { "dZDepth", 10.0 }
+            }));
+
+            var loaded = new ModelMapProject(project.ExportModelX());
+
+            Beam back = loaded.GetEntities<Beam>().First(b => b.Name == "Plate");
+            Assert.Equal(new[] { typeof(AnalysedFrameNail), typeof(AnalysedBeamCut), typeof(AnalysedArc) },
+                back.AnalysedTools.Select(t => t.GetType()));
+        }
     }
 }

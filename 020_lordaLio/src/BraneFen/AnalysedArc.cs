@@ -357,11 +357,11 @@ namespace lordaLio.BraneFen
         /// </summary>
         QuaderSide[] toolSides = new QuaderSide[] {
             QuaderSide.PositiveZ,
-            QuaderSide.NegativeX,
             QuaderSide.NegativeY,
-            QuaderSide.PositiveY,
             QuaderSide.NegativeZ,
-            QuaderSide.PositiveX }; 
+            QuaderSide.PositiveY,
+            QuaderSide.PositiveX,
+            QuaderSide.NegativeX }; 
 
 
         Vector3d toolSideVector;
@@ -398,16 +398,16 @@ namespace lordaLio.BraneFen
         {
             HsbMap map = new HsbMap("AnalysedArc");
             // The map format number is written here. The constructor does not read it.
-            map.SetInt("MAV", 1);
+            map.SetAddInt("MAV", 1);
             // BaseClass
             map.Add((HsbMapEntry)base.ConvertToMap());
-            map.SetPoint3d("ptOrg", m_classification.PtOrg);
-            map.SetVector3d("vecX", m_classification.VecX);
-            map.SetVector3d("vecY", m_classification.VecY);
-            map.SetVector3d("vecZ", m_classification.VecZ);
-            map.SetDouble("dXWidth", m_classification.Length);
-            map.SetDouble("dYHeight", m_classification.Width);
-            map.SetDouble("dZDepth", m_classification.Height);
+            map.SetAddPoint3d("ptOrg", m_classification.PtOrg);
+            map.SetAddVector3d("vecX", m_classification.VecX);
+            map.SetAddVector3d("vecY", m_classification.VecY);
+            map.SetAddVector3d("vecZ", m_classification.VecZ);
+            map.SetAddDouble("dXWidth", m_classification.Length);
+            map.SetAddDouble("dYHeight", m_classification.Width);
+            map.SetAddDouble("dZDepth", m_classification.Height);
             return map;
         }
         #endregion

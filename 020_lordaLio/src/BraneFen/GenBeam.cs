@@ -269,6 +269,9 @@ namespace lordaLio.BraneFen
                     case "ANALYSEDARI":
                         tool = new AnalysedAri(map);
                         break;
+                    case "ANALYSEDFRAMENAIL":
+                        tool = new AnalysedFrameNail(map);
+                        break;
                     default:
                         tool = new AnalysedToolProxy(map);
                         break;
