@@ -21,6 +21,14 @@ namespace Galvatec.Tests
         public string Note { get; set; }
     }
 
+    // No parameterless constructor: MapFacade.FromMap builds it through ObjectFactory's fewest-parameter search.
+    public class MapNamedPart
+    {
+        public MapNamedPart(string name, double length) { Name = name; Length = length; }
+        public string Name { get; set; }
+        public double Length { get; set; }
+    }
+
     public class MapObjectTests
     {
         static MapAssembly Graph()
@@ -55,6 +63,14 @@ namespace Galvatec.Tests
             MapPart loaded = MapSettings.Load<MapPart>(file);
             Assert.Equal("cfg", loaded.Name);
             Assert.Equal(7, loaded.Length);
+        }
+
+        [Fact]
+        public void ObjectWithoutParameterlessConstructorRoundTrips()
+        {
+            var back = (MapNamedPart)MapFacade.FromMap(MapFacade.ToMap(new MapNamedPart("rafter", 4.2)));
+            Assert.Equal("rafter", back.Name);
+            Assert.Equal(4.2, back.Length);
         }
     }
 }

@@ -61,5 +61,32 @@ namespace Galvatec.Tests
                 server.Kill();
             }
         }
+
+        [Fact]
+        public void SendsForgotPasswordRequestsAndDeletesALoggedInUser()
+        {
+            string address;
+            Process server = StartServer(out address);
+            try
+            {
+                var facade = new MapServerFacade(address);
+                Assert.False(facade.IsConnected);
+                Assert.True(facade.Connect(5000).Success);
+                Assert.True(facade.IsConnected);
+                Assert.Equal(ErrorCode.EmailNotSentUserNotFound, facade.SendForgetPasswordRequest("bob", 5000).Error);
+                Assert.Equal(ErrorCode.CreateUserInvalidEmail, facade.CreateUser("bob", "pw", "no-address", 5000).Error);
+                Assert.True(facade.CreateUser("bob", "pw", "bob@example.org", 5000).Success);
+                Assert.True(facade.SendForgetPasswordRequest("bob", 5000).Success);
+
+                Assert.Equal(ErrorCode.UserNotAuthenticated, facade.DeleteUser("bob", 5000).Error);
+                Assert.True(facade.LogIn("bob", "pw", 5000).Success);
+                Assert.True(facade.DeleteUser("bob", 5000).Success);
+                Assert.Equal(ErrorCode.InvalidLogInCredentials, facade.LogIn("bob", "pw", 5000).Error);
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
     }
 }

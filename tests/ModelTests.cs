@@ -261,5 +261,33 @@ namespace Galvatec.Tests
             Assert.Equal(new[] { typeof(AnalysedFrameNail), typeof(AnalysedBeamCut), typeof(AnalysedArc) },
                 back.AnalysedTools.Select(t => t.GetType()));
         }
+
+        [Fact]
+        public void RoofElementComesBackFromTheModelMapWithItsEdges()
+        {
+            var project = new Project();
+            var profile = new PLine(new Point3d(0, 0, 0), new Point3d(5000, 0, 0), new Point3d(5000, 3000, 0), new Point3d(0, 3000, 0));
+            var roof = new ElementRoof("R1", profile);
+            project.AddEntity(roof);
+
+            var loaded = new ModelMapProject(project.ExportModelX());
+
+            var back = Assert.IsType<ElementRoof>(Assert.Single(loaded.GetEntities<Element>()));
+            Assert.Equal("R1", back.Number);
+            Assert.Equal(roof.RoofEdges.Select(e => e.NodeOther), back.RoofEdges.Select(e => e.NodeOther));
+            Assert.Equal(new Point3d(5000, 3000, 0), back.RoofEdges.ElementAt(1).NodeOther);
+        }
+
+        [Theory]
+        [InlineData(1, 255, 0, 0)]
+        [InlineData(5, 0, 0, 255)]
+        [InlineData(7, 255, 255, 255)]
+        public void AciColoursConvertBothWays(int aci, int red, int green, int blue)
+        {
+            var colour = AutoCadColor.FromAci(aci);
+            Assert.Equal(new[] { 255, red, green, blue }, new int[] { colour.A, colour.R, colour.G, colour.B });
+            Assert.Equal(aci, AutoCadColor.ToAci(System.Drawing.Color.FromArgb(red, green, blue)));
+            Assert.Equal(128, AutoCadColor.FromAci(aci, 50).A);
+        }
     }
 }
