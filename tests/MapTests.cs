@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
@@ -67,6 +70,172 @@ namespace Galvatec.Tests
             Assert.True(map.Equals(new HsbMap(file, "secret")));
             Assert.True(map.Equals(HsbMap.CreateFromMMXString(map.WriteToMMXString("secret"), "secret")));
             Assert.ThrowsAny<System.Exception>(() => new HsbMap(file, "wrong"));
+        }
+    
+        static readonly Dictionary<LengthUnit, double> mmPerUnit = new Dictionary<LengthUnit, double>
+        {
+            { LengthUnit.Millimeter, 1 }, { LengthUnit.Centimeter, 10 }, { LengthUnit.Meter, 1000 },
+            { LengthUnit.Inch, 25.4 }, { LengthUnit.Foot, 304.8 },
+        };
+
+        public static IEnumerable<object[]> UnitPairs() =>
+            from a in mmPerUnit.Keys from b in mmPerUnit.Keys where a != b select new object[] { a, b };
+
+        [Theory]
+        [MemberData(nameof(UnitPairs))]
+        public void ConvertsLengthsAreasVolumesAndPointsToAnotherUnitSystem(LengthUnit from, LengthUnit to)
+        {
+            var map = new HsbMap();
+            var child = new HsbMap();
+            child.Add("len", 3.0, UnitType.Length);
+            map.Add("child", child);
+            map.SetUnitSystem(new UnitSystem(from, AngleUnit.Degrees), ApplyUnitSystem.ToAllMaps);
+            map.Add("area", 5.0, UnitType.Area);
+            map.Add("volume", 7.0, UnitType.Volume);
+            map.Add("count", 2.0, UnitType.NoUnit);
+            map.Add("pt", new Point3d(1, 2, 3), TransformationType.Fixed);
+            map.SetUnitSystem(new UnitSystem(to, AngleUnit.Degrees), ApplyUnitSystem.ToAllMapsAndConvertContents);
+
+            double f = mmPerUnit[from] / mmPerUnit[to];
+            Assert.Equal(3 * f, map.GetMap("child").GetDouble("len"), 9);
+            Assert.Equal(1, map.GetDouble("area") / (5 * f * f), 12);
+            Assert.Equal(1, map.GetDouble("volume") / (7 * f * f * f), 12);
+            Assert.Equal(2, map.GetDouble("count"), 9);
+            Assert.True(map.GetPoint3d("pt").Equals(new Point3d(f, 2 * f, 3 * f), 1e-9));
+            Assert.Equal(to, map.UnitSystem.LengthUnit);
+        }
+
+        [Fact]
+        public void ConvertsAnglesBetweenDegreesAndRadians()
+        {
+            var map = new HsbMap();
+            map.SetUnitSystem(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees), ApplyUnitSystem.ToAllMaps);
+            map.Add("rot", 180.0, UnitType.Angle);
+            map.SetUnitSystem(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Radians), ApplyUnitSystem.ToAllMapsAndConvertContents);
+            Assert.Equal(Math.PI, map.GetDouble("rot"), 9);
+            map.SetUnitSystem(new UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees), ApplyUnitSystem.ToAllMapsAndConvertContents);
+            Assert.Equal(180, map.GetDouble("rot"), 9);
+        }
+
+        [Fact]
+        public void TransformsOnlyTransformableEntriesAtEveryDepth()
+        {
+            HsbMap map = MapWithEveryKind();
+            map.Add("anchor", new Point3d(1, 2, 3), TransformationType.Fixed);
+            map.Add("up", new Vector3d(0, 0, 1), ScaleType.FixedSize);
+            map.GetMap("child").Add("tip", new Point3d(1, 0, 0), TransformationType.Transformable);
+            CoordSys rot = new CoordSys();
+            rot.SetToRotation(Math.PI / 2, Vector3d.WorldZ, Point3d.WorldOrigin);
+            map.TransformBy(rot);
+
+            Assert.True(map.GetPoint3d("origin").Equals(new Point3d(-2, 1, 3), 1e-9));
+            Assert.True(map.GetPoint3d("anchor").Equals(new Point3d(1, 2, 3), 1e-9));
+            Assert.True(map.GetVector3d("dir").Equals(new Vector3d(-0.6, 0, 0.8), Tolerance.TheGlobal));
+            Assert.True(map.GetMap("child").GetPoint3d("tip").Equals(new Point3d(0, 1, 0), 1e-9));
+            Assert.True(map.GetPLine("outline").VertexPoints(false)[1].Equals(new Point3d(0, 4, 0), 1e-9));
+
+            map.TransformBy(new Vector3d(10, 0, 0));
+            Assert.True(map.GetPoint3d("origin").Equals(new Point3d(8, 1, 3), 1e-9));
+            Assert.True(map.GetPoint3d("anchor").Equals(new Point3d(1, 2, 3), 1e-9));
+            Assert.True(map.GetVector3d("up").Equals(new Vector3d(0, 0, 1), Tolerance.TheGlobal));
+        }
+
+        [Fact]
+        public void MovesAndRemovesEntriesAndTellsListeners()
+        {
+            var map = new HsbMap();
+            foreach (string k in new[] { "a", "b", "c", "d" })
+                map.Add(k, k);
+            var events = new List<HsbMapChangedEventArgs>();
+            map.HsbMapChanged += (s, e) => events.Add((HsbMapChangedEventArgs)e);
+
+            map.Swap(0, 2);
+            Assert.Equal("c,b,a,d", string.Join(",", Enumerable.Range(0, map.Count).Select(map.KeyAt)));
+            Assert.Equal(lordaLio.Collections.Action.Moved, events[0].Action);
+            Assert.Equal(0, events[0].OldPosition);
+            Assert.Equal(2, events[0].NewPosition);
+
+            Assert.True(map.RemoveAt(0, false));
+            Assert.Equal("d,b,a", string.Join(",", Enumerable.Range(0, map.Count).Select(map.KeyAt)));
+            Assert.True(map.Remove("b"));
+            Assert.False(map.Remove("b"));
+            map.Insert(0, "e", "E");
+            Assert.Equal("e,d,a", string.Join(",", Enumerable.Range(0, map.Count).Select(map.KeyAt)));
+            Assert.Equal(new[] { lordaLio.Collections.Action.Moved, lordaLio.Collections.Action.Removed, lordaLio.Collections.Action.Removed, lordaLio.Collections.Action.Added }, events.Select(e => e.Action).ToArray());
+            Assert.Equal(1, events[2].OldPosition);
+            Assert.Equal(0, events[3].NewPosition);
+        }
+
+        [Fact]
+        public void ReadsValuesAlongAPath()
+        {
+            HsbMap map = MapWithEveryKind();
+            Assert.Equal(1, map.GetValueAtPath("child.inner"));
+            Assert.Equal(7, map.GetValueAtPath("count"));
+            Assert.Null(map.GetValueAtPath("child.missing"));
+            Assert.Equal("x", map.GetValueAtPath<string>("child.none", "x"));
+            Assert.Equal(2.5, map.Get<double>("width"));
+            Assert.Equal(3, map.Get<int>("missing", 3));
+        }
+
+        public class Beam : IMapObject
+        {
+            public string Grade;
+            public double Length;
+            public HsbMap ToMap()
+            {
+                var m = new HsbMap();
+                m.Add("Grade", Grade);
+                m.Add("Length", Length, UnitType.Length);
+                return m;
+            }
+            public void FromMap(HsbMap map)
+            {
+                Grade = map.GetString("Grade");
+                Length = map.GetDouble("Length");
+            }
+        }
+
+        [Fact]
+        public void StoresMapObjectsAndFindsThemAgain()
+        {
+            var map = new HsbMap();
+            map.Add("first", 1);
+            map.AddMapObject("beam", new Beam { Grade = "C24", Length = 2.5 });
+            Beam back = map.GetMapObject<Beam>("beam");
+            Assert.Equal("C24", back.Grade);
+            Assert.Equal(2.5, back.Length);
+            Assert.Equal("C24", map.GetMapObject<Beam>(1).Grade);
+            Assert.Null(map.GetMapObject<Beam>("none"));
+        }
+
+        static DoubleCollection Bulges(params double[] values)
+        {
+            var bulges = new DoubleCollection();
+            foreach (double b in values)
+                bulges.Add(b);
+            return bulges;
+        }
+
+        [Theory]
+        [InlineData(".dxx", FormatterEngineType.Dxx)]
+        [InlineData(".xml", FormatterEngineType.Xml)]
+        [InlineData(".json", FormatterEngineType.JSON)]
+        public void KeepsUnitTypesAndFixedFlagsThroughFile(string extension, FormatterEngineType type)
+        {
+            var map = new HsbMap();
+            map.Add("area", 4.0, UnitType.Area);
+            map.Add("volume", 8.0, UnitType.Volume);
+            map.Add("angle", 30.0, UnitType.Angle);
+            map.Add("anchor", new Point3d(1, 2, 3), TransformationType.Fixed);
+            map.Add("up", new Vector3d(0, 0, 1), ScaleType.FixedSize);
+            map.Add("arc", new PLine(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(2, 0, 0) }), Bulges(1.0, 0.0), Vector3d.WorldZ), TransformationType.Fixed);
+            map.Add("flat", new Point3dCollection(new[] { new Point3d(1, 1, 0) }), SpaceType.Point2d);
+            string file = Path.Combine(TestFolder.Make(), "units" + extension);
+            map.WriteToFile(file, type);
+            HsbMap read = new HsbMap(file, FormatterEngineType.Auto);
+            Assert.Equal(map.ToString(), read.ToString());
+            Assert.True(map.Equals(read));
         }
     }
 }

@@ -31,7 +31,7 @@ namespace lordaLio.Collections
 		/// <param name="oldPosition">The old position of the random access list.</param>
 		/// <param name="newPosition">The new position of the random access list.</param>
 		public HsbMapChangedEventArgs(Action action, HsbMapEntry changedData, int oldPosition, int newPosition)
-			: this(action, changedData, null, -1, -1, -1, null)
+			: this(action, changedData, null, oldPosition, newPosition, -1, null)
 		{
 		}
 
