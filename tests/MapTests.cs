@@ -231,11 +231,21 @@ namespace Galvatec.Tests
             map.Add("up", new Vector3d(0, 0, 1), ScaleType.FixedSize);
             map.Add("arc", new PLine(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(2, 0, 0) }), Bulges(1.0, 0.0), Vector3d.WorldZ), TransformationType.Fixed);
             map.Add("flat", new Point3dCollection(new[] { new Point3d(1, 1, 0) }), SpaceType.Point2d);
+            var feet = new HsbMap();
+            feet.Add("len", 2.0, UnitType.Length);
+            var inherits = new HsbMap();
+            inherits.Add("len", 3.0, UnitType.Length);
+            feet.Add("inner", inherits);
+            map.Add("feet", feet);
+            map.SetUnitSystem(new UnitSystem(LengthUnit.Inch, AngleUnit.Radians), ApplyUnitSystem.ToAllMaps);
+            feet.SetUnitSystem(new UnitSystem(LengthUnit.Foot, AngleUnit.Degrees), ApplyUnitSystem.ToAllMaps);
             string file = Path.Combine(TestFolder.Make(), "units" + extension);
             map.WriteToFile(file, type);
             HsbMap read = new HsbMap(file, FormatterEngineType.Auto);
             Assert.Equal(map.ToString(), read.ToString());
             Assert.True(map.Equals(read));
+            Assert.Equal(AngleUnit.Radians, read.UnitSystem.AngleUnit);
+            Assert.Equal(LengthUnit.Foot, read.GetMap("feet").GetMap("inner").UnitSystem.LengthUnit);
         }
     }
 }
