@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using lordaLio;
 using lordaLio.Collections;
 using lordaLio.Formatters;
 using lordaLio.Geometry;
@@ -246,6 +247,59 @@ namespace Galvatec.Tests
             Assert.True(map.Equals(read));
             Assert.Equal(AngleUnit.Radians, read.UnitSystem.AngleUnit);
             Assert.Equal(LengthUnit.Foot, read.GetMap("feet").GetMap("inner").UnitSystem.LengthUnit);
+        }
+    
+        class WallSettings : BaseSettings
+        {
+            internal static string Folder;
+            internal static bool WithExtra;
+            protected override string GetLocalApplicationDataSubFolder() => Folder;
+            protected override HsbMap InitializeMapWithDefaultValues()
+            {
+                var m = new HsbMap();
+                m.Add("Name", "wall");
+                m.Add("Height", 2400.0, UnitType.Length);
+                if (WithExtra)
+                    m.Add("Extra", 1);
+                return m;
+            }
+            protected override BaseSettings CreateInstance() => new WallSettings();
+            public LoadSaveSettings Load() => LoadFromMapFile();
+        }
+
+        [Fact]
+        public void SavesSettingsAndMergesThemIntoNewerDefaults()
+        {
+            WallSettings.Folder = Path.Combine(TestFolder.Make(), "wall");
+            WallSettings.WithExtra = false;
+            var settings = new WallSettings();
+            Assert.Equal(LoadSaveSettings.LoadedOnlyDefaultValues, settings.Load());
+            settings.TargetUnitSystem = new UnitSystem(LengthUnit.Meter, AngleUnit.Radians);
+            settings.Map.SetString("Name", "saved");
+            Assert.True(settings.Save());
+            Assert.True(File.Exists(Path.Combine(WallSettings.Folder, "Settings.xml")));
+
+            var same = new WallSettings();
+            Assert.Equal(LoadSaveSettings.LoadedFromSettingsFile, same.Load());
+            Assert.Equal(LengthUnit.Meter, same.TargetUnitSystem.LengthUnit);
+            Assert.Equal(AngleUnit.Radians, same.TargetUnitSystem.AngleUnit);
+
+            WallSettings.WithExtra = true;
+            var newer = new WallSettings();
+            Assert.Equal(LoadSaveSettings.LoadedDefaultandOverrideSavedSettings, newer.Load());
+            Assert.Equal("saved", newer.Map.GetString("Name"));
+            Assert.Equal(1, newer.Map.GetInt("Extra"));
+            Assert.Equal(4, newer.Map.Count);
+        }
+
+        [Theory]
+        [InlineData("40Width", 2, "40", "Width", "th")]
+        [InlineData("4", 2, "4", null, "4")]
+        public void CutsKeysFromTheLeftMiddleAndRight(string text, int n, string left, string mid, string right)
+        {
+            Assert.Equal(left, lordaLio.Tools.StringFunctions.Left(text, n));
+            Assert.Equal(mid, lordaLio.Tools.StringFunctions.Mid(text, n));
+            Assert.Equal(right, lordaLio.Tools.StringFunctions.Right(text, n));
         }
     }
 }
