@@ -84,6 +84,10 @@ namespace Galvatec.Tests
             Assert.Equal(80, box.Volume(), 6);
             SimpleBody cut = box.CutConvexBody(new Plane(new Point3d(2, 0, 0), Vector3d.WorldX));
             Assert.Equal(56, cut.Volume(), 6);
+            // A second cut keeps the first closing face away from the new body's first vertex,
+            // so the volume shows whether that face was wound outward.
+            Assert.Equal(42, cut.CutConvexBody(new Plane(new Point3d(0, 1, 0), Vector3d.WorldY)).Volume(), 6);
+            Assert.Equal(42, cut.CutConvexBody(new Plane(new Point3d(0, 1, 0), Vector3d.WorldY)).CutConvexBody(new Plane(new Point3d(-3, 0, 0), -Vector3d.WorldX)).Volume() + 12, 6);
             // Mesh booleans need the provider the library's caller hands in.
             Assert.Throws<NullReferenceException>(() => box.Union(cut));
         }
@@ -190,5 +194,155 @@ namespace Galvatec.Tests
             Assert.True(System.IO.File.Exists(inAliases));
             Assert.False(System.IO.File.Exists(old));
         }
-}
+
+        [Fact]
+        public void IntersectsLinesAndPlanesAndTellsParallelCases()
+        {
+            Line xAxis = Line.NewXAxis();
+            Assert.True(xAxis.Intersect(new Plane(new Point3d(3, 7, 1), new Vector3d(2, 0, 0))).Equals(new Point3d(3, 0, 0), 1e-9));
+            Assert.True(xAxis.Intersect(new Plane(Point3d.WorldOrigin, Vector3d.WorldZ), 2).IsInvalid());
+            Assert.True(new Line(new Point3d(0, 0, 0), new Point3d(0, 0, 5)).Intersect(Plane.NewXYPlane(), 2).Equals(new Point3d(0, 0, 2), 1e-9));
+            Assert.False(xAxis.HasIntersection(new Plane(new Point3d(0, 0, 1), Vector3d.WorldZ)));
+
+            Assert.True(xAxis.ClosestPointTo(new Line(new Point3d(2, 5, 3), Vector3d.WorldY)).Equals(new Point3d(2, 0, 0), 1e-9));
+            Assert.True(xAxis.ClosestPointTo(new Line(new Point3d(4, 1, 0), Vector3d.WorldX)).Equals(Point3d.WorldOrigin, 1e-9));
+
+            Line cut = Plane.NewXYPlane().Intersect(new Plane(new Point3d(2, 0, 0), Vector3d.WorldX));
+            Assert.True(cut.VecX.IsParallelTo(Vector3d.WorldY));
+            Assert.True(cut.ClosestPointTo(Point3d.WorldOrigin).Equals(new Point3d(2, 0, 0), 1e-9));
+            Assert.True(Plane.NewXYPlane().Intersect(new Plane(new Point3d(0, 0, 3), -Vector3d.WorldZ)).IsInvalid());
+            Assert.True(Plane.NewXYPlane().IsCoplanarTo(new Plane(new Point3d(5, 5, 0), -Vector3d.WorldZ)));
+            Assert.False(Plane.NewXYPlane().IsCoplanarTo(new Plane(new Point3d(0, 0, 1), Vector3d.WorldZ)));
+            Assert.True(new Plane(new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(0, 1, 0)).Normal.IsCoDirectionalTo(Vector3d.WorldZ));
+        }
+
+        [Fact]
+        public void KeepsTheSegmentPartBehindAPlane()
+        {
+            Plane plane = new Plane(new Point3d(2, 0, 0), Vector3d.WorldX);
+            LineSeg kept = plane.RemoveLineSegmentPartOnNormalSide(new LineSeg(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
+            Assert.True(kept.PtStart.Equals(new Point3d(0, 0, 0), 1e-9) && kept.PtEnd.Equals(new Point3d(2, 0, 0), 1e-9));
+            kept = plane.RemoveLineSegmentPartOnNormalSide(new LineSeg(new Point3d(4, 0, 0), new Point3d(0, 0, 0)));
+            Assert.True(kept.PtStart.Equals(new Point3d(2, 0, 0), 1e-9) && kept.PtEnd.Equals(new Point3d(0, 0, 0), 1e-9));
+            Assert.Null(plane.RemoveLineSegmentPartOnNormalSide(new LineSeg(new Point3d(3, 0, 0), new Point3d(4, 1, 0))));
+            Assert.Null(plane.RemoveLineSegmentPartOnNormalSide(new LineSeg(new Point3d(2, 0, 0), new Point3d(4, 1, 0))));
+            Assert.NotNull(plane.RemoveLineSegmentPartOnNormalSide(new LineSeg(new Point3d(2, 0, 0), new Point3d(0, 1, 0))));
+
+            LineSeg seg = new LineSeg(new Point3d(0, 0, 0), new Point3d(4, 0, 0));
+            Assert.True(seg.Intersect(plane, 1).Equals(new Point3d(3, 0, 0), 1e-9));
+            Assert.True(seg.Intersect(plane, 3).IsInvalid());
+            Assert.True(seg.ClosestPointTo(new Point3d(9, 2, 0)).Equals(new Point3d(4, 0, 0), 1e-9));
+            Assert.True(seg.ClosestPointTo(new LineSeg(new Point3d(1, 1, 1), new Point3d(1, 5, 1))).Equals(new Point3d(1, 0, 0), 1e-9));
+        }
+
+        [Fact]
+        public void MeasuresArcsAndIntersectsPolylines()
+        {
+            DoubleCollection bulges = new DoubleCollection();
+            bulges.Add(1.0);
+            bulges.Add(0.0);
+            PLine half = new PLine(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(2, 0, 0) }), bulges, Vector3d.WorldZ);
+            Assert.Equal(Math.PI, half.Length(), 9);
+            Point3d top = half.PointAtLength(Math.PI / 2);
+            Assert.Equal(1, top.X, 9);
+            Assert.Equal(1, Math.Abs(top.Y), 9);
+
+            PLine circle = PLine.NewCircle(new Point3d(5, 5, 0), Vector3d.WorldZ, 2);
+            Assert.Equal(4 * Math.PI, circle.Length(), 6);
+            Assert.True(circle.IsCircle(out Point3d centre, out double radius));
+            Assert.True(centre.Equals(new Point3d(5, 5, 0), 1e-9));
+            Assert.Equal(2, radius, 9);
+            Point3dCollection hits = circle.IntersectPoints(new LineSeg(new Point3d(0, 5, 0), new Point3d(10, 5, 0)));
+            Assert.Equal(2, hits.Count);
+            Assert.True(hits[0].Equals(new Point3d(3, 5, 0), 1e-6));
+            Assert.True(hits[1].Equals(new Point3d(7, 5, 0), 1e-6));
+
+            PLine square = new PLine(new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0));
+            square.Close();
+            Assert.True(square.IsRectangle());
+            Assert.Equal(16, square.Length(), 9);
+            Assert.Equal(0, square.IntersectPoints(new LineSeg(new Point3d(1, 1, 0), new Point3d(3, 3, 0))).Count);
+            hits = square.IntersectPoints(new LineSeg(new Point3d(5, 2, 0), new Point3d(-1, 2, 0)));
+            Assert.True(hits[0].Equals(new Point3d(4, 2, 0), 1e-9));
+            Assert.True(hits[1].Equals(new Point3d(0, 2, 0), 1e-9));
+        }
+
+        [Fact]
+        public void FindsNormalsAndAreasOfPointSets()
+        {
+            Point3dCollection ccw = new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 3, 0), new Point3d(0, 3, 0) });
+            Assert.True(ccw.CounterClockwiseNormalOfPolygon().IsCoDirectionalTo(Vector3d.WorldZ));
+            Assert.Equal(6, Math.Abs(ccw.SignedAreaOfPlanarSet(Vector3d.WorldZ)), 9);
+            Assert.True(ccw.NormalOfPlanarSet(out Vector3d n));
+            Assert.True(n.IsCoDirectionalTo(Vector3d.WorldZ));
+            Assert.False(new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(3, 0, 0) }).NormalOfPlanarSet(out n));
+            Assert.True(ccw.Average().Equals(new Point3d(1, 1.5, 0), 1e-9));
+
+            Point3dCollection line = new Point3dCollection(new[] { new Point3d(3, 0, 0), new Point3d(1, 0, 0), new Point3d(2, 0, 0) });
+            line.SortInVectorDirection(-Vector3d.WorldX);
+            Assert.Equal(new[] { 3.0, 2.0, 1.0 }, line.Select(p => p.X).ToArray());
+        }
+
+        [Fact]
+        public void OverridesTheGlobalToleranceForAScope()
+        {
+            double before = Tolerance.TheGlobal.EqualPoint;
+            using (new ToleranceGlobalOverwrite(0.5))
+            {
+                Assert.True(new Point3d(0, 0, 0).Equals(new Point3d(0.4, 0, 0), Tolerance.TheGlobal));
+            }
+            Assert.Equal(before, Tolerance.TheGlobal.EqualPoint);
+            Assert.False(new Point3d(0, 0, 0).Equals(new Point3d(0.4, 0, 0), Tolerance.TheGlobal));
+        }
+
+        [Fact]
+        public void LocatesPointsAndLinesAgainstBoxes()
+        {
+            CoordSys cs = CoordSys.NewTranslation(new Vector3d(10, 0, 0));
+            Quader box = new Quader(cs, 4, 2, 2);
+            var where = new lordaLio.Operations.PointInQuader();
+            Assert.Equal(lordaLio.Operations.PointInQuader.Result.InSideQuader, where.Operate(new Point3d(11, 0, 0), box));
+            Assert.Equal(lordaLio.Operations.PointInQuader.Result.OnQuaderSurface, where.Operate(new Point3d(12, 0.5, 0), box));
+            Assert.Equal(lordaLio.Operations.PointInQuader.Result.OutsideQuader, where.Operate(new Point3d(12.5, 0, 0), box));
+
+            Assert.Equal(QuaderSide.NegativeY, box.VectorToQuaderSide(new Vector3d(0.1, -1, 0.2)));
+            Assert.True(box.GetFaceNormal(QuaderSide.NegativeX).IsCoDirectionalTo(-Vector3d.WorldX));
+            Assert.Equal(8, new PlaneProfile(box.GetFacePLine(QuaderSide.PositiveY)).Area(), 9);
+
+            box.SetFree(QuaderSide.PositiveX, 1);
+            box.SetFree(QuaderSide.NegativeZ, 1);
+            Assert.Equal(new[] { QuaderSide.PositiveX, QuaderSide.NegativeZ }, box.GetFreeSides().ToArray());
+            box.ExtendFreeSides(1);
+            Assert.Equal(5, box.Length, 9);
+            Assert.Equal(3, box.Height, 9);
+            Assert.True(box.PtOrg.Equals(new Point3d(10.5, 0, -0.5), 1e-9));
+
+            QuaderLineIntersection hit = QuaderLineIntersection.Calculate(new Quader(cs, 4, 2, 2), new Line(new Point3d(10, 0, 5), -Vector3d.WorldZ), QuaderLineIntersection.SidesToHitType.SixSides);
+            Assert.Equal(QuaderSide.PositiveZ, hit.QuaderSide);
+            Assert.True(hit.HitPoint.Equals(new Point3d(10, 0, 1), 1e-9));
+
+            Assert.True(QuaderQuaderIntersection.HaveIntersection(new Quader(cs, 4, 2, 2), new Quader(CoordSys.NewTranslation(new Vector3d(13, 0, 0)), 4, 2, 2)));
+            Assert.False(QuaderQuaderIntersection.HaveIntersection(new Quader(cs, 4, 2, 2), new Quader(CoordSys.NewTranslation(new Vector3d(15, 0, 0)), 4, 2, 2)));
+
+            Capsule a = new Capsule(new LineSeg(new Point3d(0, 0, 0), new Point3d(2, 0, 0)), 1);
+            Assert.Equal(10 * Math.PI / 3, a.Volume(), 9);
+            Assert.True(a.HasIntersection(new Capsule(new LineSeg(new Point3d(1, 3, 0), new Point3d(1, 5, 0)), 2)));
+            Assert.False(a.HasIntersection(new Capsule(new LineSeg(new Point3d(5, 0, 0), new Point3d(6, 0, 0)), 1.5)));
+        }
+
+        [Theory]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.XYZ)]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.ZXZ)]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.YXY)]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.ZYX)]
+        public void GivesEulerAnglesThatRebuildTheCoordinateSystem(dralaLor.Geometry.EulerAngleConvention convention)
+        {
+            CoordSys cs = dralaLor.Geometry.EulerAngles.GetCoordFromEulerAngles(convention, 0.3, 0.5, -0.7);
+            dralaLor.Geometry.EulerAngles.CalculateEulerAngles(cs, convention, out double r1, out double r2, out double r3);
+            Assert.Equal(new[] { 0.3, 0.5, -0.7 }, new[] { Math.Round(r1, 9), Math.Round(r2, 9), Math.Round(r3, 9) });
+            CoordSys ext = dralaLor.Geometry.EulerAngles.GetCoordFromExtrinsicEulerAngles(convention, 0.3, 0.5, -0.7);
+            dralaLor.Geometry.EulerAngles.CalculateExtrinsicEulerAngles(ext, convention, out r1, out r2, out r3);
+            Assert.Equal(new[] { 0.3, 0.5, -0.7 }, new[] { Math.Round(r1, 9), Math.Round(r2, 9), Math.Round(r3, 9) });
+        }
+    }
 }
