@@ -344,5 +344,75 @@ namespace Galvatec.Tests
             dralaLor.Geometry.EulerAngles.CalculateExtrinsicEulerAngles(ext, convention, out r1, out r2, out r3);
             Assert.Equal(new[] { 0.3, 0.5, -0.7 }, new[] { Math.Round(r1, 9), Math.Round(r2, 9), Math.Round(r3, 9) });
         }
+
+        [Fact]
+        public void BuildsBodiesOfEachShapeWithTheirMeasures()
+        {
+            LineSeg axis = new LineSeg(new Point3d(0, 0, 0), new Point3d(0, 0, 3));
+            Assert.Equal(6, new SimpleBody(axis, 1, 4).Volume(), 9);
+            Assert.Equal(2, new SimpleBody(axis, 1, 4, true).Volume(), 9);
+
+            PLine rect = new PLine(new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0));
+            SimpleBody slab = new SimpleBody(rect, new Vector3d(0, 0, 3));
+            Assert.Equal(24, slab.Volume(), 9);
+            Assert.Equal(52, slab.Area(), 9);
+            Assert.True(slab.Centroid().Equals(new Point3d(2, 1, 1.5), 1e-9));
+
+            SimpleBody rounded = new SimpleBody(new Quader(CoordSys.NewIdentity(), 10, 4, 2), 1);
+            // Each quarter round is sampled at 30 and 60 degrees: 1 - 3 * sin(30)/2 = 0.25 off each corner.
+            Assert.Equal(78, rounded.Volume(), 9);
+
+            SimpleBody box = new SimpleBody(new Quader(CoordSys.NewIdentity(), 2, 2, 2));
+            SimpleBody other = new SimpleBody(new Quader(CoordSys.NewTranslation(new Vector3d(5, 0, 0)), 2, 2, 2));
+            box.Join(other);
+            Assert.Equal(16, box.Volume(), 9);
+            Assert.True(box.Centroid().Equals(new Point3d(2.5, 0, 0), 1e-9));
+            box.TurnInsideOut();
+            Assert.Equal(-16, box.Volume(), 9);
+
+            SimpleBody mirrored = new SimpleBody(new Quader(CoordSys.NewTranslation(new Vector3d(3, 0, 0)), 2, 2, 2));
+            mirrored.TransformBy(CoordSys.NewMirroring(Point3d.WorldOrigin));
+            Assert.Equal(8, mirrored.Volume(), 9);
+            Assert.True(mirrored.Centroid().Equals(new Point3d(-3, 0, 0), 1e-9));
+        }
+
+        [Fact]
+        public void ProjectsBodiesAndFacesToProfiles()
+        {
+            SimpleBody box = new SimpleBody(new Quader(CoordSys.NewIdentity(), 10, 4, 2));
+            Assert.Equal(40, box.ShadowProfile(Plane.NewXYPlane()).Area(), 6);
+            Assert.Equal(8, box.ShadowProfile(Plane.NewYZPlane()).Area(), 6);
+            Assert.Equal(40, box.ExtractContactFaceInPlane(new Plane(new Point3d(0, 0, 1), Vector3d.WorldZ), 1e-6, 1e-6).Area(), 6);
+            double[] faces = Enumerable.Range(0, box.FaceIndexList.Count).Select(i => Math.Round(box.GetPlaneProfileForFaceAt(i).Area(), 6)).OrderBy(a => a).ToArray();
+            Assert.Equal(new[] { 8.0, 8.0, 20.0, 20.0, 40.0, 40.0 }, faces);
+            Assert.Null(box.GetPlaneProfileForFaceAt(6));
+        }
+
+        [Fact]
+        public void IntersectsCutsAndClosesGapsInProfiles()
+        {
+            Assert.Equal(25, Rectangle(0, 0, 10, 10).IntersectedWith(Rectangle(5, 5, 15, 15)).Area(), 6);
+            Assert.True(Rectangle(0, 0, 10, 10).HasIntersectionWith(Rectangle(9, 9, 15, 15)));
+            Assert.False(Rectangle(0, 0, 10, 10).HasIntersectionWith(Rectangle(11, 0, 15, 15)));
+
+            PlaneProfile cut = Rectangle(0, 0, 10, 10);
+            Assert.True(cut.CutBy(new Plane(new Point3d(4, 0, 0), Vector3d.WorldX)));
+            Assert.Equal(40, cut.Area(), 6);
+            Assert.Equal(PlaneProfile.PointInProfileType.InProfile, cut.PointInProfile(new Point3d(2, 5, 0)));
+            Assert.False(Rectangle(0, 0, 10, 10).CutBy(new Plane(new Point3d(0, 0, 4), Vector3d.WorldZ)));
+
+            PlaneProfile gap = Rectangle(0, 0, 4, 10).UnitedWith(Rectangle(4.5, 0, 10, 10));
+            Assert.False(gap.IsALump());
+            Assert.True(gap.BlowupShrink(1, 1));
+            Assert.True(gap.IsALump());
+            Assert.Equal(100, gap.Area(), 6);
+
+            PlaneProfile holed = Rectangle(0, 0, 10, 10).SubtractedBy(Rectangle(2, 2, 4, 4));
+            Assert.Equal(PlaneProfile.PointInProfileType.OnRing, holed.PointInProfile(new Point3d(2, 3, 0)));
+            List<LineSeg> inside = holed.IntersectSegments(new LineSeg(new Point3d(-1, 3, 0), new Point3d(11, 3, 0)), true);
+            Assert.Equal(8, inside.Sum(sg => sg.Length()), 6);
+            Assert.Equal(4, holed.IntersectSegments(new LineSeg(new Point3d(-1, 3, 0), new Point3d(11, 3, 0)), false).Sum(sg => sg.Length()), 6);
+            Assert.Equal(96, Math.Abs(holed.CreateSingleRingForLump().Area()), 3);
+        }
     }
 }
