@@ -8,6 +8,7 @@ using CymeNex.FunctionResolvers;
 using garviNix.General;
 using garviNix.Unit;
 using lordaLio.Collections;
+using lordaLio.Formatters;
 using lordaLio.Geometry;
 using lordaLio.Geometry.Body;
 using lordaLio.Geometry.CSGBody;
@@ -413,6 +414,106 @@ namespace Galvatec.Tests
             Assert.Equal(8, inside.Sum(sg => sg.Length()), 6);
             Assert.Equal(4, holed.IntersectSegments(new LineSeg(new Point3d(-1, 3, 0), new Point3d(11, 3, 0)), false).Sum(sg => sg.Length()), 6);
             Assert.Equal(96, Math.Abs(holed.CreateSingleRingForLump().Area()), 3);
+        }
+
+        static Point2dCollection Triangle2d() =>
+            new Point2dCollection(new[] { new Point2d(0, 0), new Point2d(4, 0), new Point2d(0, 3) });
+
+        [Theory]
+        [InlineData(".dxx", FormatterEngineType.Dxx)]
+        [InlineData(".xml", FormatterEngineType.Xml)]
+        public void WritesEveryCsgToolAndPartToAFileAndReadsThemBack(string extension, FormatterEngineType type)
+        {
+            CoordSys cs = CoordSys.NewTranslation(new Vector3d(1, 2, 3));
+            CsgBody body = new CsgBody(new CsgExtrudedPolygon(cs, Triangle2d(), 2.5));
+            body.Tools.Add(new CsgDrillTool(new LineSeg(new Point3d(0, 0, 0), new Point3d(0, 0, 5)), 0.5));
+            body.Tools.Add(new CsgConeTool(new LineSeg(new Point3d(1, 0, 0), new Point3d(1, 0, 2)), 0.75));
+            body.Tools.Add(new CsgBeamCutTool(new Quader(cs, 6, 5, 4)));
+            body.Tools.Add(new CsgRoundedPocketTool(new Quader(cs, 3, 2, 1), 0.4, true));
+            body.Tools.Add(new CsgDoveTailTool { PtOrg = new Point3d(1, 1, 1), XWidth = 2, YHeight = 3, ZDepth = 4, FlatWidth = 0.5, OverSizeY = 0.1, DoveAngle = 0.2, FlankAngle = 0.3, ContinuousMortise = true, IsMale = true });
+            body.Tools.Add(new CsgPLineTool(new PLine(new Point3d(0, 0, 0), new Point3d(1, 0, 0), new Point3d(1, 1, 0)), new Vector3d(0, 0, 2)) { Name = "slot", Info = "i", ToolIndex = 7, IsMale = true, PtReference = new Point3d(0, 0, 1), VecReference = Vector3d.WorldX });
+            body.Tools.Add(new CsgBooleanTool(new CsgCylinder(new Capsule(new LineSeg(new Point3d(0, 0, 0), new Point3d(3, 0, 0)), 0.25))) { Operation = BodyBooleanOperation.Subtract });
+            CsgBrep brep = new CsgBrep(new SimpleBody(new Quader(CoordSys.NewIdentity(), 2, 2, 2)));
+
+            HsbMap root = new HsbMap();
+            root.Add("parts", new ICsgPart[] { body, brep }.ToMap("parts", TransformationType.Transformable));
+            string file = System.IO.Path.Combine(TestFolder.Make(), "csg" + extension);
+            root.WriteToFile(file, type);
+            List<ICsgPart> parts = new HsbMap(file, FormatterEngineType.Auto).GetMap("parts").CsgPartsFromMap().ToList();
+
+            CsgBody back = Assert.IsType<CsgBody>(parts[0]);
+            CsgExtrudedPolygon poly = Assert.IsType<CsgExtrudedPolygon>(back.MainPart);
+            Assert.Equal(2.5, poly.ScaleZ, 9);
+            Assert.Equal(3, poly.Points2d.Count);
+            Assert.True(poly.CoordSys.PtOrg.Equals(new Point3d(1, 2, 3), 1e-9));
+            Assert.Equal(7, back.Tools.Count);
+            Assert.Equal(0.5, Assert.IsType<CsgDrillTool>(back.Tools[0]).Cylinder.Radius, 9);
+            Assert.Equal(5, ((CsgDrillTool)back.Tools[0]).Cylinder.SegAxis.Length(), 9);
+            Assert.Equal(0.75, Assert.IsType<CsgConeTool>(back.Tools[1]).Cone.Radius, 9);
+            Quader cut = Assert.IsType<CsgBeamCutTool>(back.Tools[2]).Quader;
+            Assert.Equal(new[] { 6.0, 5.0, 4.0 }, new[] { cut.Length, cut.Width, cut.Height }.Select(d => Math.Round(d, 9)).ToArray());
+            CsgRoundedPocketTool pocket = Assert.IsType<CsgRoundedPocketTool>(back.Tools[3]);
+            Assert.Equal(new[] { 3.0, 2.0, 1.0, 0.4 }, new[] { pocket.Quader.Length, pocket.Quader.Width, pocket.Quader.Height, pocket.Radius }.Select(d => Math.Round(d, 9)).ToArray());
+            Assert.True(pocket.IsMale);
+            CsgDoveTailTool dove = Assert.IsType<CsgDoveTailTool>(back.Tools[4]);
+            Assert.Equal(new[] { 2, 3, 4, 0.5, 0.1, 0.2, 0.3 }, new[] { dove.XWidth, dove.YHeight, dove.ZDepth, dove.FlatWidth, dove.OverSizeY, dove.DoveAngle, dove.FlankAngle }.Select(d => Math.Round(d, 9)).ToArray());
+            Assert.True(dove.ContinuousMortise && dove.IsMale);
+            Assert.True(dove.PtOrg.Equals(new Point3d(1, 1, 1), 1e-9));
+            CsgPLineTool slot = Assert.IsType<CsgPLineTool>(back.Tools[5]);
+            Assert.Equal("slot|i|7|True", slot.Name + "|" + slot.Info + "|" + slot.ToolIndex + "|" + slot.IsMale);
+            Assert.True(slot.VecExtrude.Equals(new Vector3d(0, 0, 2), Tolerance.TheGlobal));
+            Assert.True(slot.VecReference.Equals(Vector3d.WorldX, Tolerance.TheGlobal));
+            Assert.Equal(3, slot.PLine.VertexPoints(false).Count);
+            CsgBooleanTool boolean = Assert.IsType<CsgBooleanTool>(back.Tools[6]);
+            Assert.Equal(BodyBooleanOperation.Subtract, boolean.Operation);
+            Assert.Equal(0.25, Assert.IsType<CsgCylinder>(boolean.SecondOperand).Capsule.Radius, 9);
+
+            CsgBrep brepBack = Assert.IsType<CsgBrep>(parts[1]);
+            Assert.Equal(8, new SimpleBody(brepBack.CoordSys, brepBack.Points, brepBack.FaceIndexList, new Indices()).Volume(), 9);
+        }
+
+        [Fact]
+        public void KeepsPlacementsOfPlanesCapsulesBoxesAndExtrusionsInAMap()
+        {
+            CoordSys rot = CoordSys.NewRotationAlongWorldZAxis(Math.PI / 2);
+            Quader q = new Quader(CoordSys.NewTranslation(new Vector3d(5, 0, 0)), 6, 4, 2);
+            foreach (TransformationType tt in new[] { TransformationType.Transformable, TransformationType.Fixed })
+            {
+                HsbMap map = new HsbMap();
+                HsbMap qMap = new HsbMap();
+                qMap.AddQuader(q, tt);
+                map.Add("q", qMap);
+                HsbMap pMap = new HsbMap();
+                pMap.AddPlane(new Plane(new Point3d(1, 0, 0), Vector3d.WorldX), tt);
+                map.Add("p", pMap);
+                HsbMap cMap = new HsbMap();
+                cMap.AddCapsule(new Capsule(new LineSeg(new Point3d(0, 0, 0), new Point3d(2, 0, 0)), 0.5), tt);
+                map.Add("c", cMap);
+                map.TransformBy(rot);
+
+                Assert.True(map.GetMap("q").TryGetQuader(out Quader qb));
+                Assert.Equal(new[] { 6.0, 4.0, 2.0 }, new[] { qb.Length, qb.Width, qb.Height }.Select(d => Math.Round(d, 9)).ToArray());
+                Assert.True(map.GetMap("p").TryGetPlane(out Plane pb));
+                Assert.True(map.GetMap("c").TryGetCapsule(out Capsule cb));
+                Assert.Equal(0.5, cb.Radius, 9);
+                // Axes and normals are vectors or axis end points, so they turn either way;
+                // Fixed keeps only the stored points where they were.
+                Assert.True(qb.PtOrg.Equals(new Point3d(0, 5, 0), 1e-9));
+                Assert.True(qb.VecX.IsCoDirectionalTo(Vector3d.WorldY));
+                Assert.True(pb.Normal.IsCoDirectionalTo(Vector3d.WorldY));
+                bool moves = tt == TransformationType.Transformable;
+                Assert.True(pb.PtOrg.Equals(moves ? new Point3d(0, 1, 0) : new Point3d(1, 0, 0), 1e-9));
+                Assert.True(cb.SegAxis.PtEnd.Equals(moves ? new Point3d(0, 2, 0) : new Point3d(2, 0, 0), 1e-9));
+            }
+
+            HsbMap bodies = new HsbMap();
+            ExtrudedPolygonBody ep = new ExtrudedPolygonBody(CoordSys.NewIdentity(), Triangle2d(), 2);
+            ep.CutPlanes.Planes.Add(new Plane(new Point3d(0, 0, 1), Vector3d.WorldZ));
+            bodies.AddBody("wedge", ep, TransformationType.Transformable);
+            ExtrudedPolygonBody epBack = Assert.IsType<ExtrudedPolygonBody>(bodies.GetBody("wedge"));
+            Assert.Equal(2, epBack.Thickness, 9);
+            Assert.Single(epBack.CutPlanes.Planes);
+            Assert.Equal(6, epBack.GetSimpleBody().Volume(), 6);
         }
     }
 }
