@@ -515,5 +515,43 @@ namespace Galvatec.Tests
             Assert.Single(epBack.CutPlanes.Planes);
             Assert.Equal(6, epBack.GetSimpleBody().Volume(), 6);
         }
+
+        [Fact]
+        public void CollectsNewAndLegacyBodiesFromAMapTree()
+        {
+            HsbMap legacy = new HsbMap("3D");
+            double[][] pts = { new[] { 0.0, 0, 0 }, new[] { 1.0, 0, 0 }, new[] { 0.0, 1, 0 }, new[] { 0.0, 0, 1 } };
+            foreach (double[] p in pts)
+            {
+                legacy.Add("U", p[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                legacy.Add("V", p[1].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                legacy.Add("W", p[2].ToString(System.Globalization.CultureInfo.InvariantCulture));
+                legacy.Add("F", p[2] > 0 ? "1" : "0");
+            }
+            foreach (string face in new[] { "0;2;1", "0;1;3", "0;3;2", "1;2;3" })
+                legacy.Add("FACE", face);
+            legacy.Add("LINE", "0;1");
+            HsbMap placed = new HsbMap();
+            placed.Add("ptCenSolid", new Point3d(99, 0, 0));
+            placed.Add("ptCen", new Point3d(10, 0, 0));
+            placed.Add("vecX", Vector3d.WorldX);
+            placed.Add("vecY", Vector3d.WorldY);
+            placed.Add("vecZ", Vector3d.WorldZ);
+            placed.Add("3D", legacy);
+
+            HsbMap root = new HsbMap();
+            HsbMap deeper = new HsbMap();
+            deeper.AddSimpleBody("mesh", new SimpleBody(new Quader(CoordSys.NewIdentity(), 2, 2, 2)));
+            root.Add("a", deeper);
+            root.Add("b", placed);
+
+            List<SimpleBody> all = SimpleBodyCollectorFromMap.GetAll(root).ToList();
+            Assert.Equal(2, all.Count);
+            Assert.Equal(8, all[0].Volume(), 9);
+            Assert.Equal(1.0 / 6, all[1].Volume(), 9);
+            Assert.True(all[1].Centroid().Equals(new Point3d(10.25, 0.25, 0.25), 1e-9));
+            Assert.True(all[1].IsBridgingPoint(3));
+            Assert.False(all[1].IsBridgingPoint(1));
+        }
     }
 }
