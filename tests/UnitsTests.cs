@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using garviNix.ProgressReporting;
 using garviNix.ProgressReporting.Actions;
 using garviNix.Unit;
@@ -108,6 +109,64 @@ namespace Galvatec.Tests
             Assert.Equal(UpdateLabel.Label3, Assert.IsType<UpdateLabelAction>(rec.Actions[3]).Label);
             Assert.Equal(FinishedActionState.Canceled, Assert.IsType<FinishedAction>(rec.Actions[4]).State);
             Assert.Equal(5, rec.Actions.Count);
+        }
+
+        static void Compile(string file, string source, params string[] references)
+        {
+            var options = new System.CodeDom.Compiler.CompilerParameters(references, file) { GenerateInMemory = false };
+            var result = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, source);
+            Assert.False(result.Errors.HasErrors, string.Join("\n", result.Errors.Cast<System.CodeDom.Compiler.CompilerError>()));
+        }
+
+        // 009: the program's resolver finds assemblies in the folders it is told of, walking up from
+        // the library's folder, and in the folders a loaded assembly names in its attribute.
+        [Fact]
+        public void ResolvesAssembliesFromNamedFoldersAndFromTheirAttributes()
+        {
+            string bin = System.IO.Path.GetDirectoryName(typeof(lordaLio.GalvatecResolver).Assembly.Location);
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            string dirA = System.IO.Path.Combine(bin, "probeA" + tag), dirB = System.IO.Path.Combine(bin, "probeB" + tag);
+            System.IO.Directory.CreateDirectory(dirA);
+            System.IO.Directory.CreateDirectory(dirB);
+            try
+            {
+                Compile(System.IO.Path.Combine(dirB, "ProbeB" + tag + ".dll"), "public class ProbeB { }");
+                Compile(System.IO.Path.Combine(dirA, "ProbeA" + tag + ".dll"),
+                    "[assembly: lordaLio.ResolverSearchPath(\"probeB" + tag + "\")] public class ProbeA { }",
+                    typeof(lordaLio.GalvatecResolver).Assembly.Location);
+
+                lordaLio.GalvatecResolver.ResolveAssemblies("probeA" + tag, "bad/path");
+                System.Reflection.Assembly a = System.Reflection.Assembly.Load("ProbeA" + tag);
+                Assert.Equal(dirA, System.IO.Path.GetDirectoryName(a.Location));
+                System.Reflection.Assembly b = System.Reflection.Assembly.Load("ProbeB" + tag);
+                Assert.Equal(dirB, System.IO.Path.GetDirectoryName(b.Location));
+                Assert.ThrowsAny<System.IO.IOException>(() => System.Reflection.Assembly.Load("ProbeC" + tag));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(dirA, true);
+                System.IO.Directory.Delete(dirB, true);
+            }
+        }
+
+        // 050: the commands its view models bind.
+        [Fact]
+        public void RunsCommandsOnlyWhenAllowed()
+        {
+            int runs = 0;
+            var command = new lordaLio.WPFUtils.Command(() => runs++, () => runs < 1);
+            Assert.True(command.CanExecute(null));
+            command.Execute(null);
+            Assert.False(command.CanExecute(null));
+            Assert.Equal(1, runs);
+
+            object seen = null;
+            var withArgument = new lordaLio.WPFUtils.ArgumentCommand(p => seen = p, p => p is string);
+            Assert.False(withArgument.CanExecute(3));
+            Assert.False(withArgument.CommandSucceeded);
+            withArgument.Execute("go");
+            Assert.Equal("go", seen);
+            Assert.True(withArgument.CommandSucceeded);
         }
     }
 }
