@@ -301,5 +301,41 @@ namespace Galvatec.Tests
             Assert.Equal(mid, lordaLio.Tools.StringFunctions.Mid(text, n));
             Assert.Equal(right, lordaLio.Tools.StringFunctions.Right(text, n));
         }
+
+        [Theory]
+        [InlineData(FormatterEngineType.Dxx)]
+        [InlineData(FormatterEngineType.Xml)]
+        [InlineData(FormatterEngineType.JSON)]
+        public void EveryEntryKindRoundTripsThroughAString(FormatterEngineType type)
+        {
+            HsbMap map = MapWithEveryKind();
+            HsbMap read = HsbMap.CreateFromString(map.WriteToString(type), type);
+            Assert.Equal(map.ToString(), read.ToString());
+            Assert.True(map.Equals(read));
+        }
+
+        [Fact]
+        public void LogsToAFileTargetUntilItIsRemoved()
+        {
+            string file = Path.Combine(TestFolder.Make(), "log.txt");
+            Assert.True(NLogUtils.AddFileTarget(file, NLog.LogLevel.Info));
+            try
+            {
+                new LogHelper(typeof(MapTests)).Log.Info("first line");
+                new LogHelper(typeof(MapTests)).Log.Debug("below the level");
+                NLog.LogManager.Flush();
+            }
+            finally
+            {
+                Assert.True(NLogUtils.RemoveFileTarget());
+            }
+            new LogHelper(typeof(MapTests)).Log.Info("after removal");
+            NLog.LogManager.Flush();
+            string text = File.ReadAllText(file);
+            Assert.Contains("| first line", text);
+            Assert.DoesNotContain("below the level", text);
+            Assert.DoesNotContain("after removal", text);
+            Assert.False(NLogUtils.RemoveFileTarget());
+        }
     }
 }
