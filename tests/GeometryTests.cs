@@ -553,5 +553,30 @@ namespace Galvatec.Tests
             Assert.True(all[1].IsBridgingPoint(3));
             Assert.False(all[1].IsBridgingPoint(1));
         }
+
+        [Fact]
+        public void GivesAngleBevelAndTwistBetweenTwoSystems()
+        {
+            CoordSys turned = CoordSys.NewRotationAlongWorldZAxis(0.5);
+            CoordSys.GetEulerAngles(CoordSys.NewIdentity(), turned, CoordSys.EulerAngleRestriction.Angle12, out double angle, out double bevel, out double twist);
+            Assert.Equal(new[] { 0.5, 0, 0 }, new[] { angle, bevel, twist }.Select(d => Math.Round(d, 9)).ToArray());
+            CoordSys tilted = CoordSys.NewRotationAlongWorldXAxis(0.4);
+            CoordSys.GetEulerAngles(CoordSys.NewIdentity(), tilted, CoordSys.EulerAngleRestriction.Bevel12, out angle, out bevel, out twist);
+            Assert.Equal(new[] { 0, 0.4, 0 }, new[] { angle, bevel, twist }.Select(d => Math.Round(d, 9)).ToArray());
+        }
+
+        [Fact]
+        public void WrapsPointsInAHullAndDropsCollinearVertices()
+        {
+            Point3dCollection cloud = new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(2, 1, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(1, 3, 0) });
+            PLine hull = PLine.NewConvexHull(cloud, Vector3d.WorldZ);
+            Assert.Equal(4, hull.VertexPoints(true).Count);
+            Assert.Equal(16, new PlaneProfile(hull).Area(), 9);
+
+            PLine withMid = new PLine(new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0));
+            PLine simple = withMid.Simplified(1e-6);
+            Assert.Equal(3, simple.VertexPoints(true).Count);
+            Assert.Equal(8, simple.Length(), 9);
+        }
     }
 }
