@@ -76,6 +76,111 @@ namespace Galvatec.Tests
             }
         }
 
+        static Project NewProject(string beamName)
+        {
+            var project = new Project();
+            project.ProjectInfo.DwgName = "demo" + Guid.NewGuid().ToString("N");
+            project.AddEntity(new Beam(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ, 1000, 90, 45) { Name = beamName });
+            return project;
+        }
+
+        [Fact]
+        public async Task FileStoreModelsAreFoundByProjectNameAndRemovedOneByOne()
+        {
+            using (var server = new ShareStandIn())
+            {
+                var client = NewClient(server);
+                ShareProject created = await client.CreateProject("Efs Demo");
+                created.NodeStorageType = StorageType.EFS;
+                Assert.NotNull(await client.AddModelProject(NewProject("Stud"), created, "Model A", "1"));
+                Assert.NotNull(await client.AddModelProject(NewProject("Rafter"), created, "Model B", "3"));
+                Assert.NotNull(await client.AddModelProject(NewProject("Joist"), created, "Model C", "1"));
+
+                ShareProject found = await client.FindExistingProject("EFS DEMO");
+
+                Assert.Equal(created.ProjectID, found.ProjectID);
+                Assert.Equal(StorageType.EFS, found.NodeStorageType);
+                var models = found.Sets.SelectMany(s => s.Models).OrderBy(m => m.Name).ToList();
+                Assert.Equal(new[] { "Model A", "Model B", "Model C" }, models.Select(m => m.Name));
+                Assert.Equal("3", models[1].Revision);
+
+                // the models removed go, the other stays
+                Assert.True(await client.RemoveExistingModels(new System.Collections.Generic.List<ShareModel> { models[0], models[1] }));
+                await client.LoadProjectSets(found);
+                Assert.Equal("Model C", Assert.Single(found.Sets.SelectMany(s => s.Models)).Name);
+
+                Assert.True(await client.RemoveAllShareNodes(found));
+                Assert.Empty((await client.LoadNodeModel(found)).Nodes);
+            }
+        }
+
+        [Fact]
+        public async Task ProjectsAreListedByExternalReferenceAndGroupOfTheirModelNode()
+        {
+            using (var server = new ShareStandIn())
+            {
+                var client = NewClient(server);
+                ShareProject a = await client.CreateProject("A");
+                await client.CreateProject("B");
+                Assert.True(await client.CreateModelNode(a.ProjectID, "ext-1", "groupA"));
+
+                ShareProject listed = Assert.Single(await client.FindProjects("ext-1", "groupA"));
+                Assert.Equal(a.ProjectID, listed.ProjectID);
+                Assert.Equal("groupA", listed.ProjectInfo.Group);
+                Assert.Empty(await client.FindProjects("ext-2", "groupA"));
+                Assert.True(await client.LoadProjects());
+                Assert.Equal(2, client.Projects.Count);
+                Assert.Equal(a.ProjectID, client.SearchExistingProjects("a").ProjectID);
+            }
+        }
+
+        [Fact]
+        public async Task DocumentNodeIsStoredWithItsFilesOnlyWhileAModelIsActive()
+        {
+            using (var server = new ShareStandIn())
+            {
+                var client = NewClient(server);
+                ShareProject project = await client.CreateProject("Docs");
+                var files = new System.Collections.Generic.Dictionary<string, byte[]> { { "plan.pdf", new byte[] { 1, 2, 3 } } };
+                Assert.False(await client.AddDocumentModelNode(project, "Plan", "{0}", files));
+
+                project.ActiveModel = "model1";
+                Assert.True(await client.AddDocumentModelNode(project, "Plan", "{0}", files));
+
+                // a new project's storage is not fixed yet: the document goes to the file store, its files into Docs beside the node
+                ShareNode node = Assert.Single((await client.LoadNodeModel(project)).FindNodes(ShareNodeData.NodeDataType.telbeNixDocument));
+                Assert.Equal("Plan", node.Nodedata.GetFieldValue("name"));
+                Assert.Equal("{0}", node.Nodedata.GetFieldValue("docLink"));
+                Assert.Equal(new byte[] { 1, 2, 3 }, (await client.GetFile(node.pathid + "/Docs/plan.pdf")).ToArray());
+            }
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("{\"a\":\"\u00e9\u20ac\"}")]
+        public void CompressedTextComesBackWhole(string text)
+        {
+            Assert.Equal(text, ShareRequests.Decompress(ShareRequests.Compress(text)));
+        }
+
+        [Fact]
+        public void ModelMapFileIsTranslatedToJsonAndGeometryBuffers()
+        {
+            Project project = NewProject("Plate");
+            string file = Path.Combine(TestFolder.Make(), "model.xml");
+            project.ExportModelX().WriteToFile(file, lordaLio.Formatters.FormatterEngineType.Xml);
+
+            var translator = new garviNix.telbeNixTranslator.Translator();
+            Assert.True(translator.LoadModel(file));
+            var files = translator.CreateTranslationFiles();
+
+            Assert.Equal(2, files.Count);
+            Assert.EndsWith(".json", files[0]);
+            Assert.Contains("Plate", File.ReadAllText(files[0]));
+            string buffers = File.ReadAllText(files[1]);
+            Assert.Matches("^\\{\"[^\"]+\": \\{\"buffer\": \\[-?[0-9.]+(,-?[0-9.]+)+\\]\\}\\}$", buffers);
+        }
+
         [Fact]
         public void TruckLoadLayoutIsReadFromNodeData()
         {

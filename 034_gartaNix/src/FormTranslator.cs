@@ -25,16 +25,16 @@ namespace gartaNix
         static void translateCtrl(Control ctrl)
         {
             ctrl.Text = Translator.TM(ctrl.Text);
+            // Column headers are not child controls, so they are translated separately. The
+            // check uses the exact type name, so subclasses of ListView are skipped.
+            if (ctrl.GetType().Name == "ListView")
+            {
+                TranslateListView((ListView)ctrl);
+            }
 
             foreach (Control ctrl2 in ctrl.Controls)
             {
                 translateCtrl(ctrl2);
-                // Column headers are not child controls, so they are translated separately. The
-                // check uses the exact type name, so subclasses of ListView are skipped.
-                if (ctrl2.GetType().Name == "ListView")
-                {
-                    TranslateListView((ListView)ctrl2);
-                }
             }
         }
 
