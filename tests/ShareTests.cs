@@ -155,6 +155,27 @@ namespace Galvatec.Tests
             }
         }
 
+        [Fact]
+        public async Task CloudConversionStatusAndResultAreRead()
+        {
+            string site = TestFolder.Make();
+            Directory.CreateDirectory(Path.Combine(site, "da", "us-east", "v3", "workitems"));
+            File.WriteAllText(Path.Combine(site, "da", "us-east", "v3", "workitems", "w1"), "{\"id\":\"w1\",\"status\":\"success\"}");
+            Directory.CreateDirectory(Path.Combine(site, "results"));
+            File.WriteAllBytes(Path.Combine(site, "results", "out.rvt"), new byte[] { 9, 8, 7 });
+            using (var web = new WebStandIn(site))
+            {
+                var client = new WelleVo(true);
+                // the cloud API's host is fixed in ADSKShareRequests: the client is pointed at the stand-in
+                client.ADSKShareRequests.SharerestClient = new RestSharp.RestClient(new RestSharp.RestClientOptions(web.Proxy) { Proxy = new WebProxy() });
+
+                Assert.Equal("success", await client.GetWorkItemStatus("token", "w1"));
+                Assert.Equal("", await client.GetWorkItemStatus("token", "w2"));
+                MemoryStream result = await client.GetWorkItemResultFileStream("https://developer.api.autodesk.com/results/out.rvt");
+                Assert.Equal(new byte[] { 9, 8, 7 }, result.ToArray());
+            }
+        }
+
         [Theory]
         [InlineData("")]
         [InlineData("{\"a\":\"\u00e9\u20ac\"}")]
