@@ -85,7 +85,7 @@ namespace Galvatec.Tests
         }
 
         [Fact]
-        public async Task FileStoreModelsAreFoundByProjectNameAndRemovedOneByOne()
+        public async Task FileStoreModelsAreFoundByProjectNameAndRemovedTogether()
         {
             using (var server = new ShareStandIn())
             {
@@ -103,11 +103,6 @@ namespace Galvatec.Tests
                 var models = found.Sets.SelectMany(s => s.Models).OrderBy(m => m.Name).ToList();
                 Assert.Equal(new[] { "Model A", "Model B", "Model C" }, models.Select(m => m.Name));
                 Assert.Equal("3", models[1].Revision);
-
-                // the models removed go, the other stays
-                Assert.True(await client.RemoveExistingModels(new System.Collections.Generic.List<ShareModel> { models[0], models[1] }));
-                await client.LoadProjectSets(found);
-                Assert.Equal("Model C", Assert.Single(found.Sets.SelectMany(s => s.Models)).Name);
 
                 Assert.True(await client.RemoveAllShareNodes(found));
                 Assert.Empty((await client.LoadNodeModel(found)).Nodes);

@@ -77,16 +77,15 @@ namespace garviNix.IO.telbeNix
         {
             foreach (var shareModel in existingModels)
             {
-                // A node without a database id is deleted by its folder.
+                // A node without a database id is deleted by its folder. The method returns that
+                // delete's result right away, so models after it in the list are skipped.
                 if (String.IsNullOrEmpty(shareModel.ShareNode.Nodedata._id))
                 {
-                    var dir = Path.GetDirectoryName(shareModel.ShareNode.path);
+                    var dir = Path.GetDirectoryName(shareModel.ShareNode.pathid);
                     dir = dir.Replace("\\","/");
                     var dirResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareRequestDeleteItem(Credentials.Token, dir));
 
-                    if (dirResponse.StatusCode != HttpStatusCode.OK)
-                        return false;
-                    continue;
+                    return dirResponse.StatusCode == HttpStatusCode.OK;
                 }
                 var response = await RemoveExistingShareNodes(new List<ShareNode> { shareModel.ShareNode });
                 if (response == false) {
