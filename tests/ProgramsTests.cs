@@ -139,7 +139,7 @@ namespace Galvatec.Tests
     [Collection("Installed products")]
     public class ZenleToTests
     {
-        static void Zip(string file, params string[] entries)
+        internal static void Zip(string file, params string[] entries)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             using (var zip = System.IO.Compression.ZipFile.Open(file, System.IO.Compression.ZipArchiveMode.Create))

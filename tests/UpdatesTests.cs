@@ -13,15 +13,6 @@ namespace Galvatec.Tests
     [Collection("Installed products")]
     public class UpdatesTests
     {
-        static void Zip(string file, params string[] entries)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            using (var zip = System.IO.Compression.ZipFile.Open(file, System.IO.Compression.ZipArchiveMode.Create))
-                foreach (string e in entries)
-                    using (var w = new StreamWriter(zip.CreateEntry(e).Open()))
-                        w.Write("new " + e);
-        }
-
         /// <summary>A Setup.exe that carries the given file version.</summary>
         static void SetupExe(string path, string version)
         {
@@ -50,8 +41,8 @@ namespace Galvatec.Tests
                 SetupExe(setup, setupVersion);
             byte[] before = File.ReadAllBytes(setup);
             string site = Path.Combine(root, "site");
-            Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
-            Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
+            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
+            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
             if (waitFile)
                 File.WriteAllText(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "wait.txt"), "wait");
             ConnectionSettingsFile.Write();
