@@ -27,6 +27,9 @@ namespace zenraVio.DataBase
                     builder.DataSource = DataBaseFilePath;
                     builder.ReadOnly = ReadOnly;
                     builder.FailIfMissing = true;
+                    // Not in an ambient transaction (Mono's WSHttpBinding leaves one on the thread
+                    // that opens it): enlisted, Close would keep the connection and its locks open.
+                    builder.Enlist = false;
                     m_SQLiteConnection = new SQLiteConnection(builder.ConnectionString);
                 }
                 if (m_SQLiteConnection.State != ConnectionState.Open)
