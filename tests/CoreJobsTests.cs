@@ -1,0 +1,154 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+using zenraVio;
+using zenraVio.Applications;
+using zenraVio.Packing;
+
+namespace Galvatec.Tests
+{
+    /// <summary>
+    /// Jobs of the core (047) and of 011 that run here without the service stand-ins.
+    /// </summary>
+    [Collection("WinForms")]
+    public class CoreJobsTests
+    {
+        [Fact]
+        public void RegistryKeepsProductVersionModulesAndZipDates()
+        {
+            string product = "CoreJobs" + Guid.NewGuid().ToString("N");
+            try
+            {
+                Assert.True(GalvatecIO.SetProductVersion(product, new ProductVersion(26, 1, 418), true));
+                ProductVersion pv = GalvatecIO.GetProductVersion(product);
+                Assert.Equal(new[] { 26, 1, 418 }, new[] { pv.Version, pv.ServicePack, pv.Build });
+
+                Assert.True(GalvatecIO.SetZipFileDateForProductModule(product, "Walls", "galvatec_Walls.zip", "2024-03-05 10:20:30Z", true));
+                Assert.Equal("2024-03-05 10:20:30Z", GalvatecIO.GetDateForZipModule(product, "Walls", "galvatec_Walls.zip"));
+                // (Mono's registry gives sub-key names in lower case)
+                Module walls = GalvatecIO.GetModules(product).Values.Cast<Module>().Single();
+                Assert.Equal("walls", walls.Name.ToLowerInvariant());
+                Assert.Equal(new DateTime(2024, 3, 5, 10, 20, 30), ((ZipFile)walls.ZipFiles["galvatec_Walls.zip"]).ModifiedDate);
+
+                Assert.True(GalvatecIO.SetKeyValueForProductPreferences(product, "Language", "nl", true));
+                Assert.Equal("nl", GalvatecIO.GetKeyValueFromProductPreferences(product, "Language"));
+                Assert.True(GalvatecIO.DeleteKeyValueFromPreferences(product, "Language"));
+                Assert.Equal("", GalvatecIO.GetKeyValueFromProductPreferences(product, "Language"));
+
+                // A version with fewer than three parts, or with a part that is no number, reads as 0.0.0.
+                foreach (string stored in new[] { "26.1", "26.x.418" })
+                {
+                    Assert.True(GalvatecIO.SetKeyValueForProduct(product, GalvatecIO.ProductVersionKeyName, stored, true));
+                    pv = GalvatecIO.GetProductVersion(product);
+                    Assert.Equal(new[] { 0, 0, 0 }, new[] { pv.Version, pv.ServicePack, pv.Build });
+                }
+            }
+            finally
+            {
+                Assert.True(GalvatecIO.DeleteProductRegKeys(product));
+            }
+            Assert.Null(Registry.CurrentUser.OpenSubKey(GalvatecIO.LordaLioRegPath + "\\" + product));
+            Assert.Equal("", GalvatecIO.GetProductInstallationPath(product));
+        }
+
+        [Fact]
+        public void ZipManagerZipsAFolderAndUnzipsItOverExistingFiles()
+        {
+            string root = TestFolder.Make();
+            string src = Directory.CreateDirectory(Path.Combine(root, "Content", "Maps")).Parent.FullName;
+            File.WriteAllText(Path.Combine(src, "Maps", "map.xml"), "<map/>");
+            string zip = Path.Combine(root, "galvatec_Content.zip");
+            string msg = "";
+            Assert.True(ZipManager.Instance.ZipDirectory(src, zip, false, ref msg), msg);
+            // An existing zip file is not overwritten.
+            Assert.False(ZipManager.Instance.ZipDirectory(src, zip, false, ref msg));
+            Assert.Contains("could not be Zipped", msg);
+
+            string dst = Directory.CreateDirectory(Path.Combine(root, "install", "Maps")).Parent.FullName;
+            File.WriteAllText(Path.Combine(dst, "Maps", "map.xml"), "old");
+            Assert.True(ZipManager.Instance.UnzipFile(zip, dst, ref msg), msg);
+            Assert.Equal("<map/>", File.ReadAllText(Path.Combine(dst, "Maps", "map.xml")));
+
+            // Only .zip files are unzipped, and a missing file is reported.
+            string other = Path.ChangeExtension(zip, ".bin");
+            File.Copy(zip, other);
+            Assert.False(ZipManager.Instance.UnzipFile(other, dst, ref msg));
+            Assert.Contains("is not a valid Zip File", msg);
+            Assert.False(ZipManager.Instance.UnzipFile(Path.Combine(root, "missing.zip"), dst, ref msg));
+            Assert.Contains("does not exist", msg);
+            Assert.Equal("galvatec", ZipManager.Instance.GetFirstDirNameOfHsbFileName("galvatec^Content^Maps.zip"));
+            Assert.Equal("galvatec", ZipManager.Instance.GetFirstDirNameOfHsbFileName("galvatec_Content.zip"));
+        }
+
+        [Fact]
+        public void TranslaterReadsTheProductMapFileAndTranslatesRegisteredForms()
+        {
+            string dir = TestFolder.Make();
+            File.WriteAllLines(Path.Combine(dir, "CoreJobs_nl.map"), new[]
+            {
+                "|Save|;Opslaan",
+                "Cancel;Annuleren @@ button text",
+                "Save;Bewaren",            // a second entry for a key is ignored
+                "Close;Sluiten;extra",     // a line with two ';' is skipped
+            });
+            using (var form = new Form { Text = "|Save|" })
+            {
+                form.Controls.Add(new Button { Text = "Do |Cancel|!" });
+                form.Controls.Add(new Label { Text = "|Close|" });
+                Galvatec_Translater.RegisterFormForTranslation(form);
+                try
+                {
+                    Assert.True(Galvatec_Translater.SetLanguage(dir, "CoreJobs", "nl"));
+                    Assert.Equal("nl", Galvatec_Translater.Language);
+                    Assert.Equal("Opslaan", form.Text);
+                    Assert.Equal(new[] { "Do Annuleren!", "Close" }, form.Controls.Cast<Control>().Select(c => c.Text));
+                    Assert.Equal("no key", Galvatec_Translater.TM("no key"));
+                    // A language without a map file is refused.
+                    Assert.False(Galvatec_Translater.SetLanguage(dir, "CoreJobs", "de"));
+                }
+                finally
+                {
+                    Galvatec_Translater.SetLanguage(dir, "CoreJobs", "en");
+                }
+                Assert.Equal("Save", Galvatec_Translater.TM("|Save|"));
+            }
+        }
+
+        [Fact]
+        public void ExceptionHandlerWritesTheErrorLogAndShowsIt()
+        {
+            Exception error;
+            try { throw new InvalidOperationException("CoreJobs failure"); }
+            catch (InvalidOperationException e) { error = e; }
+
+            var closer = new ModalCloser();
+            string text = closer.Run(() => ExceptionHandler.Log("While testing", error, true));
+            Assert.Contains("CoreJobs failure", text);
+            Assert.Contains("CoreJobs failure", closer.AllText);
+            Assert.Contains("CoreJobs failure", File.ReadAllText(ExceptionHandler.GetGarviNixLogFilePath));
+        }
+
+        [Fact]
+        public void ProgressBarStepsUpToItsMaximum()
+        {
+            using (var bar = new gartaNix.galvatecProgressBar())
+            {
+                bar.MaxValue = 10;
+                bar.Step = 4;
+                bar.PerformStep();
+                bar.PerformStep();
+                Assert.Equal(8, bar.Value);
+                // a step past the end stops at the maximum; a value out of range is dropped
+                bar.PerformStep();
+                Assert.Equal(10, bar.Value);
+                bar.Value = 11;
+                Assert.Equal(10, bar.Value);
+                bar.MaxValue = 5;
+                Assert.Equal(5, bar.Value);
+            }
+        }
+    }
+}
