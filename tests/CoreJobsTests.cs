@@ -131,6 +131,40 @@ namespace Galvatec.Tests
             Assert.Contains("CoreJobs failure", File.ReadAllText(ExceptionHandler.GetGarviNixLogFilePath));
         }
 
+        public class SavedSettings : zenraVio.Serialization.SerializationBase
+        {
+            public string Product { get; set; } = "Wall";
+            public int Days { get; set; } = 7;
+        }
+
+        [Fact]
+        public void SettingsAreSavedAsXmlOrJsonOnlyWhenTheyChanged()
+        {
+            string dir = TestFolder.Make();
+            string xml = Path.Combine(dir, "settings.xml"), json = Path.Combine(dir, "settings.json");
+            string msg = "";
+            var settings = new SavedSettings();
+            // unchanged since construction: nothing is written
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(settings, xml, true, ref msg), msg);
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, json, true, ref msg), msg);
+            Assert.False(File.Exists(xml) || File.Exists(json));
+
+            settings.Days = 30;
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(settings, xml, true, ref msg), msg);
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, json, true, ref msg), msg);
+            var fromXml = (SavedSettings)zenraVio.Serialization.SerializationBase.DeserializeObjectFromXml(xml, typeof(SavedSettings), ref msg);
+            var fromJson = (SavedSettings)zenraVio.Serialization.SerializationBase.DeserializeObject(json, typeof(SavedSettings), ref msg);
+            Assert.Equal(30, fromXml.Days);
+            Assert.Equal(30, fromJson.Days);
+
+            // only .xml and .json paths are taken
+            Assert.False(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, Path.Combine(dir, "settings.txt"), false, ref msg));
+            Assert.Contains("not a valid JSON file path", msg);
+            File.WriteAllText(json, "{ not json");
+            Assert.Null(zenraVio.Serialization.SerializationBase.DeserializeObject(json, typeof(SavedSettings), ref msg));
+            Assert.Contains("does not contain valid JSON", msg);
+        }
+
         [Fact]
         public void ProgressBarStepsUpToItsMaximum()
         {
