@@ -166,6 +166,39 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void RevitInstallationsAreReadFromTheRegistryByMainVersion()
+        {
+            string main = @"Software\Autodesk\Revit\CoreJobs " + Guid.NewGuid().ToString("N");
+            try
+            {
+                using (RegistryKey k = Registry.LocalMachine.CreateSubKey(main + @"\REVIT-2031:0409"))
+                {
+                    k.SetValue("ProductName", "Autodesk Revit 2031");
+                    k.SetValue("InstallationLocation", @"C:\Program Files\Autodesk\Revit 2031\");
+                    k.SetValue("Language", "ENU");
+                    k.SetValue("SerialNumber", "000-00000000");
+                    k.SetValue("Version", "2031 (Build 31.0)");
+                }
+                // an entry without a language is no installation
+                using (RegistryKey k = Registry.LocalMachine.CreateSubKey(main + @"\REVIT-2032:0409"))
+                {
+                    k.SetValue("ProductName", "Autodesk Revit 2032");
+                    k.SetValue("InstallationLocation", @"C:\Program Files\Autodesk\Revit 2032\");
+                    k.SetValue("SerialNumber", "000-00000000");
+                    k.SetValue("Version", "2032 (Build 32.0)");
+                }
+                var found = zenraVio.Revit.RevitProductManager.Instance.GetRevitProductsByVersion(new System.Collections.Generic.List<int> { 2031, 2032 });
+                Assert.Equal("Autodesk Revit 2031", found[2031].ProductName);
+                Assert.Equal("ENU", found[2031].Language);
+                Assert.False(found.ContainsKey(2032));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(main, false);
+            }
+        }
+
+        [Fact]
         public void ProgressBarStepsUpToItsMaximum()
         {
             using (var bar = new gartaNix.galvatecProgressBar())
