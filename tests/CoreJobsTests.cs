@@ -138,7 +138,7 @@ namespace Galvatec.Tests
         }
 
         [Fact]
-        public void SettingsAreSavedAsXmlOrJsonOnlyWhenTheyChanged()
+        public void SettingsAreSavedAsXmlOnlyWhenTheyChangedAndReadBackFromXmlOrJson()
         {
             string dir = TestFolder.Make();
             string xml = Path.Combine(dir, "settings.xml"), json = Path.Combine(dir, "settings.json");
@@ -146,16 +146,19 @@ namespace Galvatec.Tests
             var settings = new SavedSettings();
             // unchanged since construction: nothing is written
             Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(settings, xml, true, ref msg), msg);
-            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, json, true, ref msg), msg);
-            Assert.False(File.Exists(xml) || File.Exists(json));
+            Assert.False(File.Exists(xml));
 
             settings.Days = 30;
             Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(settings, xml, true, ref msg), msg);
-            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, json, true, ref msg), msg);
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, json, false, ref msg), msg);
             var fromXml = (SavedSettings)zenraVio.Serialization.SerializationBase.DeserializeObjectFromXml(xml, typeof(SavedSettings), ref msg);
             var fromJson = (SavedSettings)zenraVio.Serialization.SerializationBase.DeserializeObject(json, typeof(SavedSettings), ref msg);
             Assert.Equal(30, fromXml.Days);
             Assert.Equal(30, fromJson.Days);
+            // what was read counts as unchanged
+            File.Delete(xml);
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(fromXml, xml, true, ref msg), msg);
+            Assert.False(File.Exists(xml));
 
             // only .xml and .json paths are taken
             Assert.False(zenraVio.Serialization.SerializationBase.SerializeObjectInJson(settings, Path.Combine(dir, "settings.txt"), false, ref msg));

@@ -105,5 +105,20 @@ namespace Galvatec.Tests
             // The attachment is removed from the FTP folder once the mail is sent.
             Assert.Empty(Directory.GetFiles(Path.Combine(s.FtpRoot, "webroot", "EmailAttachments")));
         }
+
+        [Fact]
+        public void RemoteQueriesRunOnTheServerDataBase()
+        {
+            s.Sql("CREATE TABLE GALVATEC_USER_TYPE (UTY_ID INTEGER, UTY_TYPE TEXT, UTY_DESCRIPTION TEXT)",
+                  "INSERT INTO GALVATEC_USER_TYPE VALUES (1, 'Customer', 'Buys licences'), (2, 'Distributor', 'Sells them')");
+            System.Data.DataSet types = zenraVio.DataBase.GALVATECUserFPWeb.Instance.GetUserTypes(true);
+            Assert.Equal(new[] { "Customer", "Distributor" }, types.Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => r["UTY_TYPE"].ToString()).OrderBy(t => t));
+
+            string msg = "";
+            System.Data.DataTable dt = zenraVio.DataBase.GALVATECUserFPWeb.Instance.ExecuteQueryAndReturnAsDataTable("SELECT UTY_DESCRIPTION FROM GALVATEC_USER_TYPE WHERE UTY_ID = 2", ref msg);
+            Assert.Equal("Sells them", dt.Rows.Cast<System.Data.DataRow>().Single()[0]);
+            // A query the server cannot run gives no data.
+            Assert.Null(zenraVio.DataBase.GALVATECUserFPWeb.Instance.ExecuteQueryDS("SELECT * FROM NO_SUCH_TABLE", true));
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace zenraVio.Serialization
             // already run, but its constructor body has not. Values set in that body count as
             // changes until a snapshot is reset.
             m_sbInitialXmlSerializedInBase64 = SerializeObjectInXmlWrappedInBase64(this);
-            m_sbInitialJsonSerialized = new StringBuilder(JsonSerializer.Serialize(this, GetType()));
+            m_sbInitialJsonSerialized = new StringBuilder(JsonSerializer.Serialize(this));
         }
 
         //-------------------------------------------
@@ -213,13 +213,13 @@ namespace zenraVio.Serialization
         //-------------------------------------------
         public StringBuilder GetCurrentJsonSerialized()
         {
-            return new StringBuilder(JsonSerializer.Serialize(this, GetType()));
+            return new StringBuilder(JsonSerializer.Serialize(this));
         }
 
         //-------------------------------------------
         public void SetCurrentJsonSerializedAsInitial()
         {
-            m_sbInitialJsonSerialized = new StringBuilder(JsonSerializer.Serialize(this, GetType()));
+            m_sbInitialJsonSerialized = new StringBuilder(JsonSerializer.Serialize(this));
         }
 
         //-------------------------------------------
