@@ -202,6 +202,42 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void ProductSecurityCheckersAreLoadedFromTheProductFolder()
+        {
+            // A product's checker DLL, as the products ship it, in its installation folder.
+            string install = TestFolder.Make();
+            string bin = Directory.CreateDirectory(Path.Combine(install, "bin")).FullName;
+            var cr = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(
+                new System.CodeDom.Compiler.CompilerParameters(new[] { typeof(PrileVik.ProductSecurityChecker).Assembly.Location }, Path.Combine(bin, "WallChecker.dll")),
+                "public class WallChecker : PrileVik.ProductSecurityChecker { public WallChecker() : base(\"Wall\") { }" +
+                " public override bool Initialize(ref string msg) { msg = \"Wall checker ready\"; return true; } }");
+            Assert.False(cr.Errors.HasErrors);
+            string checks = Path.Combine(TestFolder.Make(), "ProductSecurityChecks.xml");
+            string msg = "";
+            Assert.True(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(new zenraVio.Security.ProductSecurityChecks(
+                new System.Collections.Generic.List<zenraVio.Security.ProductSecurityCheck> { new zenraVio.Security.ProductSecurityCheck("Wall", "bin\\WallChecker.dll") }), checks, false, ref msg), msg);
+
+            var cpsv = new CPSubVersion(install, null, softVersionType.Release, "Wall");
+            var products = new System.Collections.Generic.Dictionary<CustomerProduct, System.Collections.Generic.List<CPSubVersion>>
+            {
+                { new CustomerProduct(1, "Wall", "Wall", false, "", true, new System.Collections.Hashtable()), new System.Collections.Generic.List<CPSubVersion> { cpsv } },
+            };
+            var wrapper = zenraVio.Security.ProductSecurityCheckerManager.Instance.GetFirstProductSecurityCheckerWrapperByProduct("WALL", checks, products, ref msg);
+            Assert.Equal("WallChecker", wrapper.ProductSecurityCheckerAssociated.GetType().Name);
+            Assert.Same(cpsv, wrapper.CPSubVersionAssociated);
+            Assert.Null(zenraVio.Security.ProductSecurityCheckerManager.Instance.GetFirstProductSecurityCheckerWrapperByProduct("Roof", checks, products, ref msg));
+
+            // The checker starts, then the fingerprint data is read; without a fingerprint file
+            // there is no licence and so no expiry.
+            Assert.True(cpsv.LoadFingerPrintData(wrapper.ProductSecurityCheckerAssociated, ref msg));
+            Assert.Equal("Wall checker ready", msg);
+            Assert.Null(cpsv.ExpirationInfoAssociated);
+            // A product without its own checker is never initialized.
+            Assert.False(cpsv.LoadFingerPrintData(new PrileVik.ProductSecurityChecker("Roof"), ref msg));
+            Assert.Equal("The Security is not Initialized For the 'Roof' Product!", msg);
+        }
+
+        [Fact]
         public void ProgressBarStepsUpToItsMaximum()
         {
             using (var bar = new gartaNix.galvatecProgressBar())
