@@ -238,6 +238,41 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void AutoCadInstallationsAndProfilesAreReadFromTheRegistry()
+        {
+            string ver = "R99." + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string acad = @"Software\Autodesk\AutoCAD\" + ver;
+            try
+            {
+                using (RegistryKey k = Registry.LocalMachine.CreateSubKey(acad + @"\ACAD-9001:407"))
+                    k.SetValue("AcadLocation", @"C:\Program Files\Autodesk\AutoCAD DE");
+                using (RegistryKey k = Registry.LocalMachine.CreateSubKey(acad + @"\ACAD-9001:409"))
+                    k.SetValue("AcadLocation", @"C:\Program Files\Autodesk\AutoCAD EN");
+                Registry.LocalMachine.CreateSubKey(acad + @"\ACAD-9002:409").Dispose();   // no AcadLocation: not installed
+                Registry.CurrentUser.CreateSubKey(acad + @"\ACAD-9001:409\Profiles\<<Unnamed Profile>>").Dispose();
+                Registry.CurrentUser.CreateSubKey(acad + @"\ACAD-9001:409\Profiles\Galvatec").Dispose();
+
+                Assert.Contains(ver.ToLowerInvariant(), GalvatecIO.GetAcadVersions(zenraVio.galvatecRegistry.RegistryPlatform.x64).Select(v => v.ToLowerInvariant()));
+                System.Collections.Hashtable regPaths = null;
+                var paths = GalvatecIO.GetAcadProductsInstallPaths(ver, ref regPaths, true);
+                // the highest product key first
+                Assert.Equal(new[] { @"C:\Program Files\Autodesk\AutoCAD EN", @"C:\Program Files\Autodesk\AutoCAD DE" }, paths.Cast<string>());
+                Assert.EndsWith(@"\ACAD-9001:409", ((string)regPaths[@"C:\Program Files\Autodesk\AutoCAD EN"]).ToUpperInvariant());
+                string regPath = "";
+                Assert.Equal(@"C:\Program Files\Autodesk\AutoCAD EN", GalvatecIO.GetAcadInstallLocation(ver, ref regPath, true));
+
+                // the unnamed profile is not offered
+                Assert.Equal(new[] { "galvatec" }, GalvatecIO.GetAcadProfileNames(acad + @"\ACAD-9001:409", true).Select(n => n.ToLowerInvariant()));
+                Assert.Equal(new[] { "" }, GalvatecIO.GetAcadProfileNames(acad + @"\ACAD-9002:409", true));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(acad, false);
+                Registry.CurrentUser.DeleteSubKeyTree(acad, false);
+            }
+        }
+
+        [Fact]
         public void ProgressBarStepsUpToItsMaximum()
         {
             using (var bar = new gartaNix.galvatecProgressBar())
