@@ -273,6 +273,26 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void ProcessRunningBoxClosesItselfOnceStopped()
+        {
+            using (var box = new FrmProcessRunning("Preparing the update"))
+            using (var stop = new Timer { Interval = 300 })
+            using (var guard = new Timer { Interval = 8000 })
+            {
+                bool forced = false;
+                stop.Tick += (s, e) => { stop.Stop(); box.Stop(); };
+                guard.Tick += (s, e) => { guard.Stop(); forced = true; box.Close(); };
+                stop.Start();
+                guard.Start();
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                box.ShowThisDialog();
+                Assert.False(forced);
+                Assert.InRange(watch.ElapsedMilliseconds, 300, 3000);
+                Assert.Equal("Preparing the update", box.Message);
+            }
+        }
+
+        [Fact]
         public void ProgressBarStepsUpToItsMaximum()
         {
             using (var bar = new gartaNix.galvatecProgressBar())
