@@ -104,7 +104,7 @@ namespace Galvatec.Tests
         /// <summary>Runs SQL on the Validation stand-in's database (the test fills it this way).</summary>
         public void Sql(params string[] statements)
         {
-            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + DataBase + ";Version=3;"))
+            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + DataBase + ";Version=3;Enlist=False;"))
             {
                 c.Open();
                 foreach (string sql in statements)
