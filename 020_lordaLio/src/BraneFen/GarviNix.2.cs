@@ -1489,10 +1489,11 @@ namespace lordaLio.BraneFen
 
         public static bool IsDxxMap(this HsbMap map)
         {
-            // Go through all entries to check for well known keywords related to Dxi, Dxa and Dxm
+            // Go through all entries to check for well known keywords related to Dxi, Dxa and Dxm,
+            // ignoring case as map keys do (archives write "Dxa[]" and "Dxm[]")
             foreach (var item in map)
             {
-                switch (item.Key)
+                switch (item.Key.ToUpper())
                 {
                     case "SOLID":
                     case "PLAAT":

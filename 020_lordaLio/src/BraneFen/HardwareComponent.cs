@@ -314,8 +314,9 @@ namespace lordaLio.BraneFen
 		/// <summary>
 		/// Picks the format by the "MAV" key. When it is absent, the older underscore keys are read
 		/// with numbers stored as text. Version 1 carries only the type and its sizes. Any other
-		/// version uses the current key set, like LoadFromMap, but takes nested components from
-		/// "hardwrcomp" child maps (matched case-insensitively) instead of a "HardWrComp[]" list.
+		/// version uses the current key set, like LoadFromMap, and takes nested components from
+		/// "hardwrcomp" child maps (matched case-insensitively) and from the "HardWrComp[]" list
+		/// that SaveToMap writes.
 		/// </summary>
 		internal void LoadCatalogHardwareFromMap(HsbMap map, Project parentProject) {
 			bool containsKey = false;
@@ -398,7 +399,7 @@ namespace lordaLio.BraneFen
 				AngleG = map.Get<double>("dAngleG", 0);
 
 				HardwareCatalogEntry newComponents = new HardwareCatalogEntry();
-				foreach(HsbMapEntry entry in map) {
+				foreach(HsbMapEntry entry in map.Concat(map.GetMap("HardWrComp[]") ?? new HsbMap())) {
 					if(entry.GetMapPrimitiveType == ValidTypes.HsbMap && string.Compare(entry.Key, "hardwrcomp", true) == 0) {
 						HardwareComponent comp = new HardwareComponent();
 						comp.LoadCatalogHardwareFromMap(entry as HsbMap, parentProject);

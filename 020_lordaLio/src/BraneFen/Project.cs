@@ -185,14 +185,23 @@ namespace lordaLio.BraneFen
             DictionaryObjectCollection<T> collection;
             if (!collections.TryGetValue(typeof(T), out existing))
             {
-                // The collection is created on first request. If an entry exists under T but holds
-                // another collection type, the cast returns null.
+                // The collection is created on first request.
                 collection = new DictionaryObjectCollection<T>(this);
                 collections.Add(typeof(T), collection);
             }
             else
             {
                 collection = existing as DictionaryObjectCollection<T>;
+                // A custom collection loaded from a model map (GetDictObjectCollection) holds
+                // DictionaryObject: its items move into a collection of T that takes its place.
+                if (collection == null && existing is DictionaryObjectCollection<DictionaryObject> loaded)
+                {
+                    var items = loaded.OfType<T>().ToList();
+                    loaded.Clear();
+                    collection = new DictionaryObjectCollection<T>(this);
+                    items.ForEach(i => collection.Add(i));
+                    collections[typeof(T)] = collection;
+                }
             }
             return collection;
         }

@@ -343,8 +343,8 @@ namespace lordaLio.BraneFen.ModelMap
                 }
 
                 // This pass only reports collections; every collection with a registered custom
-                // key, or with one of the keys listed below, is passed over, and any other key
-                // raises UnhandledCollection.
+                // key, or with one of the keys loaded above and listed below, is passed over, and
+                // any other key raises UnhandledCollection.
                 foreach (HsbMap entry in collectionsMap.GetEntries<HsbMap>())
                 {
                     bool isDictionaryObject = false;
@@ -360,10 +360,6 @@ namespace lordaLio.BraneFen.ModelMap
                     }
                     if (!isDictionaryObject)
                     {
-                        // Some keys loaded above, such as ElementsConnectionData[], the SIP
-                        // styles, SipStyle[], MasterPanelStyle[], SurfaceQualityStyle[] and
-                        // WallStyle[], are not in this list, so they are loaded and also raise
-                        // UnhandledCollection.
                         switch (entry.Key.ToUpper())
                         {
                             case "EXTRPROFILE[]":
@@ -380,6 +376,13 @@ namespace lordaLio.BraneFen.ModelMap
                             case "DOORSTYLE[]":
                             case "WINDOWASSEMBLYSTYLE[]":
                             case "FASTENERASSEMBLYDEF[]":
+                            case "ELEMENTSCONNECTIONDATA[]":
+                            case "ELEMENTWALLSIPSTYLE[]":
+                            case "ELEMENTROOFSIPSTYLE[]":
+                            case "WALLSTYLE[]":
+                            case "SIPSTYLE[]":
+                            case "MASTERPANELSTYLE[]":
+                            case "SURFACEQUALITYSTYLE[]":
                                 break;
                             default:
                                 OnUnhandledCollection(entry);
