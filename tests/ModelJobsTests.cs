@@ -287,5 +287,64 @@ namespace Galvatec.Tests
             var back = Assert.Single(loaded.GetEntities<Stair>());
             Assert.Equal(14, back.SubMapX("Rise").GetInt("Steps"));
         }
+
+        // One tool of each further kind, made from the map a CAD host sends: a 40 deep pocket on the
+        // top face of a 1 m beam (90 wide, 45 high) along world X.
+        static AnalysedTool NewTool(string kind)
+        {
+            var frame = new HsbMap
+            {
+                { "ptOrg", new Point3d(200, 0, 22.5) }, { "vecX", Vector3d.WorldX }, { "vecY", Vector3d.WorldY }, { "vecZ", Vector3d.WorldZ }
+            };
+            HsbMap With(params HsbMapEntry[] entries)
+            {
+                var map = frame.Clone() as HsbMap;
+                foreach (var entry in entries)
+                    map.Add(entry);
+                return map;
+            }
+            HsbMapEntry D(string key, double value) => new HsbMap { { key, value } }.GetMapEntry(0);
+            HsbMapEntry I(string key, int value) => new HsbMap { { key, value } }.GetMapEntry(0);
+            switch (kind)
+            {
+                case "Slot":
+                    return new AnalysedSlot(With(D("dX", 100), D("dY", 20), D("dZ", 80), I("bIsFreeZP", 1)));
+                case "Mortise":
+                    return new AnalysedMortise(With(I("NRoundType", 0), I("BMillAround", 0), I("NEndType", 0), D("DX", 100), D("DY", 30), D("DZ", 80), D("dCornerRadius", 5)));
+                case "House":
+                    return new AnalysedHouse(With(I("NRoundType", 0), I("BMillAround", 0), I("NEndType", 0), D("DX", 100), D("DY", 40), D("DZ", 80)));
+                case "Rabbet":
+                    return new AnalysedRabbet(With(D("dX", 100), D("dY", 20), D("dZ", 80), D("dRadius", 3)));
+                case "SimpleScarf":
+                    return new AnalysedSimpleScarf(With(D("dXLength", 150), D("dZHeight", 20)));
+                default:
+                    return new AnalysedMarkerLine(new HsbMap
+                    {
+                        { "Pt0", new Point3d(100, -45, 0) }, { "Pt1", new Point3d(300, -45, 0) }, { "VecMarkerSide", -Vector3d.WorldY }
+                    });
+            }
+        }
+
+        [Theory]
+        [InlineData("Slot")]
+        [InlineData("Mortise")]
+        [InlineData("House")]
+        [InlineData("Rabbet")]
+        [InlineData("SimpleScarf")]
+        [InlineData("MarkerLine")]
+        public void AnalysedToolKeepsItsValuesThroughTheModelMap(string kind)
+        {
+            var project = new Project();
+            var beam = NewBeam("Rafter", 0, 1000);
+            project.AddEntity(beam);
+            beam.AddTool(NewTool(kind));
+            var tool = beam.AnalysedTools.Last();
+
+            var loaded = new ModelMapProject(project.ExportModelX());
+
+            var back = Assert.Single(loaded.GetEntities<Beam>()).AnalysedTools.Last();
+            Assert.IsType(tool.GetType(), back);
+            Assert.Equal(tool.ConvertToMap().WriteToString(FormatterEngineType.JSON), back.ConvertToMap().WriteToString(FormatterEngineType.JSON));
+        }
     }
 }
