@@ -51,6 +51,8 @@ namespace talneNex
 		private static async Task<int> RunApp(string[] arStrArgs)
 		{
 			Utilities.InitializeTranslationMechanism();
+			// The local database (DataBase\GALVATECUserFP.db3 beside the exe, or below the Updater2 folder).
+			GalvatecUserFPDBManager.Instance.GalvatecUserFPSQLiteDBFilePath = Utilities.GalvatecUserFPSQLiteDBFilePath;
 			AppDomain.CurrentDomain.ProcessExit += CurrentDomain_ProcessExit;
 
 			AppArguments appArguments = GetAppArguments();
