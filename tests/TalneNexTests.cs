@@ -121,6 +121,141 @@ namespace Galvatec.Tests
             Assert.Equal(built.AddHours(24), cpsv.GetDateForProductZipFile("galvatec_Content_Wall.zip"));
         }
 
+        /// <summary>
+        /// After a download the window closes the programs named by the downloaded zips
+        /// (DlgMain: GetRequiredClosedProcessInfoFromZipFileNames over the downloaded files' names).
+        /// </summary>
+        [Fact]
+        public void DownloadedZipsNameTheRunningProgramsToClose()
+        {
+            string dir = TestFolder.Make();
+            using (System.Diagnostics.Process sleep = System.Diagnostics.Process.Start("sleep", "60"))
+            {
+                try
+                {
+                    var downloaded = new Hashtable
+                    {
+                        { Path.Combine(dir, "a", "galvatec_sleep.zip"), new DownloadedFile(Path.Combine(dir, "a", "galvatec_sleep.zip"), "galvatec_sleep.zip", 1) },
+                        { Path.Combine(dir, "b", "galvatec_sleep.zip"), new DownloadedFile(Path.Combine(dir, "b", "galvatec_sleep.zip"), "galvatec_sleep.zip", 2) },
+                        { Path.Combine(dir, "galvatec_Content.zip"), new DownloadedFile(Path.Combine(dir, "galvatec_Content.zip"), "galvatec_Content.zip", 1) },
+                    };
+                    List<string> names = DownloadedFileManager.Instance.GetZipFileNamesFromDownloadedFiles(downloaded);
+                    Assert.Equal(new[] { "galvatec_Content.zip", "galvatec_sleep.zip" }, names.OrderBy(n => n));
+                    Assert.Equal("sleep", ZipFileManager.GetRequiredClosedProcessInfoFromZipFileNames(names).Single().ProcessName);
+                }
+                finally { sleep.Kill(); }
+            }
+        }
+
+        /// <summary>
+        /// Compiles a small program into a folder that holds out/ (as links), so that
+        /// talneNex.Utilities finds its companion programs beside it (Application.StartupPath) as in
+        /// talneNex.exe, whose Main can't load here: the program calls the start named by its first
+        /// argument.
+        /// </summary>
+        static string CompanionFolder(string dir)
+        {
+            string app = ProgramProcess.LinkOut(Path.Combine(dir, "talneNex"));
+            var options = new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = Path.Combine(app, "starter.exe"), GenerateExecutable = true };
+            options.ReferencedAssemblies.AddRange(new[] { "System.dll", Path.Combine(app, "talneNex.exe"), Path.Combine(app, "Galvatec.dll") });
+            var result = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, @"
+class Starter
+{
+    static int Main(string[] a)
+    {
+        string msg = """";
+        if (a[0] == ""zenleTo"")
+        {
+            bool ok = talneNex.Utilities.TriggerZenleTo(new hsbUpdatesManager.Updates.LocalUpdate(a[1]), ref msg);
+            System.Console.WriteLine(msg);
+            return ok ? 0 : 1;
+        }
+        if (a[0] == ""valriTix"")
+            return talneNex.Utilities.RunValriTixApp() ? 0 : 1;
+        talneNex.Utilities.LaunchReleaseNotesFile(new zenraVio.Applications.WebProduct(7, ""galvatecCad"", ""galvatec CAD"", false, """", true, new System.Collections.Hashtable(), null),
+            new zenraVio.Applications.CPSubVersion(a[1], null, zenraVio.softVersionType.Release, ""galvatecCad""));
+        return 0;
+    }
+}");
+            Assert.False(result.Errors.HasErrors, string.Join("\n", result.Errors.Cast<System.CodeDom.Compiler.CompilerError>()));
+            return app;
+        }
+
+        [Fact]
+        public void TriggerZenleToRunsZenleToWithTheUpdate()
+        {
+            string root = TestFolder.Make(), product = "prod" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string isf = Directory.CreateDirectory(Path.Combine(root, "install", "InstallationSupportFiles")).FullName;
+            File.WriteAllText(Path.Combine(isf, "Setup.exe"), "old");
+            string server = Path.Combine(root, "server");
+            string serverIsf = Path.Combine(server, product, "InstallationSupportFiles");
+            Directory.CreateDirectory(Path.Combine(serverIsf, "SystemSetup"));
+            File.WriteAllText(Path.Combine(serverIsf, "Setup.exe"), "local");
+            File.WriteAllText(Path.Combine(serverIsf, "SystemSetup", "a.dll"), "local");
+            Directory.CreateDirectory(Path.Combine(serverIsf, "Util"));
+            File.WriteAllText(Path.Combine(serverIsf, "Util", "u.exe"), "local");
+            ConnectionSettingsFile.Write();
+            string home = Path.Combine(root, "home");
+            ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\" + product,
+                "GALVATEC-INSTALL-PATH", Path.Combine(root, "install"), "GALVATEC-VERSION", "21.0.5");
+            string app = CompanionFolder(root);
+            using (var web = new WebStandIn(Directory.CreateDirectory(Path.Combine(root, "site")).FullName))
+                Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "starter.exe"), "zenleTo \"" + server + "\"", web.Proxy, home: home));
+            // zenleTo took the update from the local server folder.
+            Assert.Equal("local", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+        }
+
+        [Fact]
+        public void RunValriTixAppRunsValriTixBesideIt()
+        {
+            string root = TestFolder.Make(), site = Path.Combine(root, "site");
+            Directory.CreateDirectory(Path.Combine(site, "prereq"));
+            File.WriteAllText(Path.Combine(site, "index.html"), "<html></html>");
+            File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
+            string app = CompanionFolder(root);
+            File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
+                "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
+                "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/bin/true</ArgumentsToInstall></File></UpdateFiles>");
+            string home = Path.Combine(root, "home");
+            ProgramProcess.UserKey(home, "Environment", "TEMP", Path.GetTempPath(), "TMP", Path.GetTempPath());
+            using (var web = new WebStandIn(site))
+            {
+                Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "starter.exe"), "valriTix", web.Proxy, home: home));
+                // valriTix ran in its solving mode ("r"): it fetched the prerequisite its list names.
+                Assert.Contains("GET http://downloads.example/prereq/ToolSetup.exe 200", web.Requests);
+            }
+        }
+
+        [Fact]
+        public void LaunchReleaseNotesFileShowsTheProductsNotes()
+        {
+            string root = TestFolder.Make(), install = Path.Combine(root, "install");
+            Directory.CreateDirectory(Path.Combine(install, "Lang"));
+            string notes = Path.Combine(install, "Lang", "Hsb_ReleaseNotes.txt");
+            File.WriteAllText(notes, "notes");
+            string app = CompanionFolder(root);
+            string displayer = Path.Combine(app, "galvatecReleaseNotesDisplayer.exe");
+            // (the displayer keeps the starter's output open: the starter's end is waited for alone)
+            using (System.Diagnostics.Process starter = ProgramProcess.Start(Path.Combine(app, "starter.exe"), "notes \"" + install + "\""))
+                Assert.True(starter.WaitForExit(60000));
+
+            // The displayer is started without waiting: found by its command line, then ended.
+            string[] args = null;
+            for (int i = 0; i < 50 && args == null; i++, System.Threading.Thread.Sleep(200))
+                foreach (string proc in Directory.GetDirectories("/proc"))
+                {
+                    string[] cmd;
+                    try { cmd = File.ReadAllText(Path.Combine(proc, "cmdline")).Split('\0'); } catch (Exception) { continue; }
+                    int at = Array.FindIndex(cmd, c => c.Replace('\\', '/') == displayer);
+                    if (at < 0) continue;
+                    args = cmd.Skip(at + 1).Take(5).ToArray();
+                    try { using (var p = System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(proc)))) p.Kill(); } catch (Exception) { }
+                    break;
+                }
+            Assert.NotNull(args);
+            Assert.Equal(new[] { "garvinix", "galvatec CAD updated successfully", install + "\\Lang\\Hsb_ReleaseNotes.txt", "True", "FixedDialog" }, args);
+        }
+
         [Fact]
         public void ParsesAutomaticUpdateArguments()
         {

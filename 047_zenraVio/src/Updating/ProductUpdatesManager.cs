@@ -448,6 +448,9 @@ namespace zenraVio.Updating
                                       sendSecondaryMsg(strMsg);
                                       sendProcessProgress(dPercentageOfMBsDownloaded);
 
+                                      // The parallel downloads share both dictionaries.
+                                      lock (dicTempDownloadedFiles)
+                                      {
                                       dicTempDownloadedFiles.Add(fi, zwf);
 
                                       if (zwf.ZipFileAssociated.ZipTypeAssociated == ZipType.Product)
@@ -459,6 +462,7 @@ namespace zenraVio.Updating
                                       {
                                           // El id es el Http Path. Ya es el id de los zip de los clientes.
                                           ZipWebFile.RemoveZipWebFileByKey(zwf.HTTPPath, dicTempNotDownloadedFiles);
+                                      }
                                       }
                                   }
                               }
