@@ -21,7 +21,8 @@ namespace Galvatec.Tests
     /// <summary>
     /// talneNex's main window (DlgMain) holds the WPF WndLocalServer, so under Mono neither the
     /// window nor Main can load; these tests go through the plain parts the window and the
-    /// automatic update use: the arguments and the zenleTo start.
+    /// automatic update use: the arguments, the download and install of zip packages, the
+    /// downloaded-files bookkeeping and the starts of zenleTo, valriTix and the release notes.
     /// </summary>
     [Collection("Services")]
     public class TalneNexTests
