@@ -74,19 +74,8 @@ namespace Galvatec.Tests
         [Fact]
         public void LocalSQLiteDataBaseAnswersZipQueries()
         {
-            string db = Path.Combine(TestFolder.Make(), "GALVATECUserFP.db3");
-            System.Data.SQLite.SQLiteConnection.CreateFile(db);
-            // Enlist=False: under Mono a WSHttpBinding client (the licence service of earlier tests)
-            // leaves an ambient transaction on its thread, which would hold this write uncommitted.
-            string writer = "Data Source=" + db + ";Enlist=False;Default Timeout=2";
-            using (var con = new System.Data.SQLite.SQLiteConnection(writer))
-            {
-                con.Open();
-                using (var cmd = new System.Data.SQLite.SQLiteCommand(
-                    "CREATE TABLE GALVATEC_ZIP (ZIP_ID INTEGER, ZIP_FILE_NAME TEXT, ZIP_AUTOCAD TEXT, ZIP_DIRECTORY_NAME TEXT, ZIP_INCLUDE_FILES_TO_INSTALL TEXT);" +
-                    "INSERT INTO GALVATEC_ZIP VALUES (7, 'galvatec_Content_3.zip', '0', 'Content\\3', 'True');", con))
-                    cmd.ExecuteNonQuery();
-            }
+            string db = LocalDataBase.FilePath;
+            LocalDataBase.Sql("INSERT INTO GALVATEC_ZIP VALUES (7, 'galvatec_Content_3.zip', '0', 'Content\\3', 'True')");
 
             string msg = "";
             Assert.NotNull(zenraVio.DataBase.GalvatecUserFPDBManager.Instance.GetSqLiteDBManager(db, false, ref msg));
@@ -101,12 +90,7 @@ namespace Galvatec.Tests
             using (new System.Transactions.TransactionScope())
             {
                 Assert.False(local.ZipFileIncludesFilesToInstall("galvatec_Other.zip"));
-                using (var con = new System.Data.SQLite.SQLiteConnection(writer))
-                {
-                    con.Open();
-                    using (var cmd = new System.Data.SQLite.SQLiteCommand("UPDATE GALVATEC_ZIP SET ZIP_INCLUDE_FILES_TO_INSTALL = 'False'", con))
-                        Assert.Equal(1, cmd.ExecuteNonQuery());
-                }
+                Assert.Equal(1, LocalDataBase.Sql("UPDATE GALVATEC_ZIP SET ZIP_INCLUDE_FILES_TO_INSTALL = 'False' WHERE ZIP_ID = 7"));
             }
             Assert.False(local.ZipFileIncludesFilesToInstall("galvatec_Content_3.zip"));
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -48,16 +47,9 @@ namespace Galvatec.Tests
         public void DownloadsAndInstallsAProductsZipPackagesByLevel()
         {
             string dir = TestFolder.Make();
-            string db = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "DataBase")).FullName, "GALVATECUserFP.db3");
-            SQLiteConnection.CreateFile(db);
-            using (SQLiteConnection c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
-            {
-                c.Open();
-                foreach (string sql in new[] { "CREATE TABLE GALVATEC_ZIP (ZIP_ID INTEGER, ZIP_FILE_NAME TEXT, ZIP_DIRECTORY_NAME TEXT, ZIP_INCLUDE_FILES_TO_INSTALL TEXT)",
-                    "INSERT INTO GALVATEC_ZIP VALUES (1, 'galvatec_Content.zip', 'Content', 'False'), (2, 'galvatec_Content_Wall.zip', 'Content_Wall', 'False')" })
-                    using (SQLiteCommand cmd = new SQLiteCommand(sql, c))
-                        cmd.ExecuteNonQuery();
-            }
+            string db = LocalDataBase.FilePath;
+            LocalDataBase.Sql("INSERT INTO GALVATEC_ZIP (ZIP_ID, ZIP_FILE_NAME, ZIP_DIRECTORY_NAME, ZIP_INCLUDE_FILES_TO_INSTALL) VALUES " +
+                "(1, 'galvatec_Content.zip', 'Content', 'False'), (2, 'galvatec_Content_Wall.zip', 'Content_Wall', 'False')");
             GalvatecUserFPDBManager.Instance.GalvatecUserFPSQLiteDBFilePath = db;
             Assert.Equal("galvatec_Content.zip", GALVATECUserFPLocal.Instance.GetZipFileNameFromZipFileDirectoryName("Content"));
 
