@@ -311,9 +311,7 @@ namespace zenraVio
                             continue;
                         }
 
-                        // A 7-character substring is compared with a 12-character literal, so this
-                        // never matches and every file is skipped.
-                        if (fiTmp.Name.ToUpper(CultureInfo.InvariantCulture).Substring(0, 7) != "GALVATEC_ARX")
+                        if (!fiTmp.Name.ToUpper(CultureInfo.InvariantCulture).StartsWith("GALVATEC_ARX"))
                         {
                             continue;
                         }
