@@ -205,4 +205,27 @@ namespace Galvatec.Tests
             }
         }
     }
+
+    /// <summary>Download locations (CDownloadLocationManager reads its remote folders from the Validation stand-in).</summary>
+    [Collection("Services")]
+    public class DownloadLocations2Tests
+    {
+        // The version folders of the download server and of a local server, as LocalServerProduct reads them.
+        [Theory]
+        [InlineData("V26.1", softVersionType.Release, "26.1.0")]
+        [InlineData("vu26.2", softVersionType.UntestedServiceRelease, "26.2.0")]
+        [InlineData("VB27.0", softVersionType.Beta, "27.0.0")]
+        [InlineData("vd28", softVersionType.Development, "28.0.0")]
+        [InlineData("Vx5", softVersionType.Unknow, null)]
+        [InlineData("V5", softVersionType.Unknow, null)]
+        [InlineData("W26.1", softVersionType.Unknow, "0.0.0")]
+        public void FolderNamesGiveVersionTypeAndVersion(string folder, softVersionType type, string version)
+        {
+            Assert.Equal(type, CDownloadLocationManager.Instance.GetSoftVersionTypeFromName(folder));
+            if (version == null)
+                return;
+            ProductVersion pv = CDownloadLocationManager.Instance.GetProductVersionFromDLName(folder);
+            Assert.Equal(version, pv.Version + "." + pv.ServicePack + "." + pv.Build);
+        }
+    }
 }
