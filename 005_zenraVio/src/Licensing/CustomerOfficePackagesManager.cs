@@ -945,7 +945,7 @@ namespace zenraVio.Licensing
         public List<Customer> GetCustomersByOfficePackages(List<OfficePackage> lstOfficePackages)
         {
             // It calls the same method than the method including filtering by office and customer name, but without the arguments to filter by offices and customer name.
-            return GetCustomersByOfficePackages_OfficesAndCustomers(lstOfficePackages, new List<GalvatecOffice>(), "");
+            return GetCustomersByOfficePackages_OfficesAndCustomers(lstOfficePackages, GetOfficesFromOfficePackages(lstOfficePackages), "");
         }
 
         /// <summary>
@@ -1326,12 +1326,10 @@ namespace zenraVio.Licensing
                             break;
                         }
                     }
-                    // A failed license breaks out of the license loop, not just the module loop.
-                    // The licenses after it are not counted for this package, and processing moves
-                    // on to the next package.
+                    // A license without every module of the package is not counted for it.
                     if (!bContinue)
                     {
-                        break;
+                        continue;
                     }
 
                     // Amounts accumulate per package id, so the result holds at most one entry per
