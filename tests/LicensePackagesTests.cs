@@ -14,7 +14,7 @@ namespace Galvatec.Tests
     /// which a process caches once, so they run in a small starter program of their own, against a
     /// Validation stand-in with its own database that the connection-settings file points at.
     /// </summary>
-    public class LicensePackagesTests
+    public class LicensePackagesTests : IClassFixture<LicensePackagesTests.StarterRun>
     {
         const string StarterSource = @"
 using System;
@@ -84,6 +84,22 @@ class Starter
         W(""customersOfRoofs"", string.Join("","", c.GetCustomersByOfficePackages(new List<OfficePackage> { roofsOffice }).Select(cu => cu.Name)));
         W(""summaries"", string.Join("","", c.GetCustomerPackageSummaries(acme).Values
             .Select(s => s.PackageAssociated.Name + "":"" + s.AssignedPackageAmount + ""/"" + s.PackageFromLicenesAmount).OrderBy(s => s)));
+
+        // licence registrations of the North office in 2026, then a new fingerprint and its Autodesk codes
+        var filters = new zenraVio.Reports.LicenseRegistrationsFilters { RegistrationStartDate = new DateTime(2026, 1, 1), RegistrationEndDate = new DateTime(2026, 12, 31),
+            GalvatecOfficeWrappers = new List<GalvatecOfficeWrapper> { new GalvatecOfficeWrapper(north, true), new GalvatecOfficeWrapper(GalvatecOffice.GetOfficeById(2), false) } };
+        List<zenraVio.FPS.FPSRegistration> withCode = null;
+        W(""traces"", string.Join("","", zenraVio.Reports.LicenseRegistrationsManager.Instance.GetLicenseRegistrationTraces(filters, ref withCode, ref msg)
+            .Select(t => t.LicenseId + "":"" + t.RegistrationTypeAssociated + "":"" + t.HsbVersion + "":"" + t.ComputerName + "":"" + t.GalvatecOfficeAssociated.officeName)));
+        var fp = new zenraVio.Security.Fingerprint(41, false, ""ACME"", ""jo@acme.example"", """", ""PC9"", ""Linux"", ""bob"", ""A-9"", ""Jo"", ""555"", new DateTime(2027, 1, 1), ""0"",
+            ""G-9"", new DateTime(2026, 1, 1), ""C-999"", new List<string> { ""C-999"" }, ""2025"", ""26.2"", 52, ""26"", new List<string>(), false, ""REQ"", ""AUTH"", """", """", null, null);
+        int newId = -1;
+        W(""registered"", zenraVio.Licensing.FPSManager.Instance.RegisterFPSInHsbUserFPDB(fp, ref newId, ref msg) + "" "" + newId);
+        W(""adesk"", zenraVio.Licensing.FPSManager.Instance.RegisterAutodeskCodesToLastFPAssociatedToLicense(41, ""ADESK-REQ"", ""ADESK-ACT"", ref msg) + "" "" + msg);
+        var licences = new Dictionary<int, License> { { 40, LicensesManager.Instance.GetLicenseFromLicenseId(40) }, { 41, LicensesManager.Instance.GetLicenseFromLicenseId(41) } };
+        W(""newest"", string.Join("","", zenraVio.Licensing.FPSManager.Instance.GetNewestFingerprintsByLicenses(licences,
+            new Dictionary<int, List<int>> { { 40, new List<int> { 10 } }, { 41, new List<int> { 10, 11 } } }).Values
+            .Select(f => f.FPSId + "":"" + f.ComputerName).OrderBy(x => x)));
         File.WriteAllLines(a[0], s_out);
         return 0;
     }
@@ -108,8 +124,20 @@ class Starter
             "CREATE TABLE HSB_USER_OFFICE_PACKAGE (UOP_ID INTEGER, USE_ID INTEGER, OPA_ID INTEGER, UOP_AMMOUNT INTEGER)",
             "INSERT INTO HSB_USER_OFFICE_PACKAGE VALUES (40, 5, 5, 2)",
             // Licence 40 holds Wall only, 41 Wall and Roof; Other's licence 42 holds Roof.
-            "CREATE TABLE HSB_LICENSE (LIC_ID INTEGER, USE_ID INTEGER)",
-            "INSERT INTO HSB_LICENSE VALUES (40, 5), (41, 5), (42, 6)",
+            "CREATE TABLE HSB_LICENSE (LIC_ID INTEGER, USE_ID INTEGER, LIC_LITE BOOLEAN, LIC_INACTIVE BOOLEAN, LIC_LAST_VERSION_ALLOWED TEXT, LIC_ALLOW_FIXED_GUID_USE BOOLEAN)",
+            "INSERT INTO HSB_LICENSE VALUES (40, 5, 0, 0, '26', 0), (41, 5, 0, 0, '26', 0), (42, 6, 0, 0, '26', 0)",
+            "CREATE TABLE HSB_FPS (FPS_ID INTEGER, LIC_ID INTEGER, PRO_ID INTEGER, FPS_MAIL TEXT, FPS_AUTOCADSN TEXT, FPS_COMPUTER_NAME TEXT, FPS_COMPUTER_USERNAME TEXT,"
+            + " FPS_VOLUME_SERIAL_NUMBER TEXT, FPS_WEEKS INTEGER, FPS_DATE_CREATION TEXT, FPS_DATE_EXPIRATION TEXT, FPS_GENERATOR_CVOLSN TEXT, FPS_AUTOCAD_VERSION TEXT,"
+            + " FPS_HSB_VERSION TEXT, FPS_COMPUTER_OS TEXT, FPS_LAST_VERSION_ALLOWED TEXT, FPS_CONTACT TEXT, FPS_PHONE_NUMBERS TEXT, FPS_ORDER_ID TEXT, FPS_REQUEST_CODE TEXT,"
+            + " FPS_AUTHORIZATION_CODE TEXT, FPS_ADESK_REQUEST_CODE TEXT, FPS_ADESK_ACTIVATION_CODE TEXT)",
+            // Licence 40 registered twice under one order on PC1; Other's licence 42 (South) once.
+            "INSERT INTO HSB_FPS (FPS_ID, LIC_ID, FPS_COMPUTER_NAME, FPS_COMPUTER_USERNAME, FPS_VOLUME_SERIAL_NUMBER, FPS_WEEKS, FPS_DATE_CREATION, FPS_DATE_EXPIRATION, FPS_HSB_VERSION, FPS_ORDER_ID)"
+            + " VALUES (100, 40, 'PC1', 'bob', 'C-1', 52, '2026-02-01 10:00:00', '2027-02-01 10:00:00', '26.0', 'A-1'),"
+            + " (101, 40, 'PC1', 'bob', 'C-1', 52, '2026-03-01 10:00:00', '2027-03-01 10:00:00', '26.1', 'A-1'),"
+            + " (102, 42, 'PC7', 'amy', 'C-7', 52, '2026-03-01 10:00:00', '2027-03-01 10:00:00', '26.1', 'B-1')",
+            "CREATE TABLE HSB_DUMMY (DUM_ID INTEGER)", "INSERT INTO HSB_DUMMY VALUES (1)",
+            "CREATE VIEW GALVATEC_LICENSE AS SELECT * FROM HSB_LICENSE", "CREATE VIEW GALVATEC_LICENSE_MODULE AS SELECT * FROM HSB_LICENSE_MODULE",
+            "CREATE VIEW HSB_OFFICE AS SELECT * FROM GALVATEC_OFFICE",
             "CREATE TABLE HSB_LICENSE_MODULE (LIC_ID INTEGER, MOD_ID INTEGER)",
             "INSERT INTO HSB_LICENSE_MODULE VALUES (40, 10), (41, 10), (41, 11), (42, 11)",
             "CREATE TABLE GALVATEC_USER_TYPE (UTY_ID INTEGER, UTY_TYPE TEXT, UTY_DESCRIPTION TEXT)",
@@ -145,51 +173,66 @@ class Starter
             return rows;
         }
 
-        [Fact]
-        public void PackagesAndCustomerOfficePackagesAreEditedAndSavedInTheLicenceDataBase()
+        /// <summary>The starter, run once for the tests of this class: its results by name, and its database.</summary>
+        public sealed class StarterRun
         {
-            string root = TestFolder.Make(), db = Path.Combine(root, "licences.db3");
-            SQLiteConnection.CreateFile(db);
-            using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
-            {
-                c.Open();
-                foreach (string sql in Schema)
-                    using (var cmd = new SQLiteCommand(sql, c))
-                        cmd.ExecuteNonQuery();
-            }
-            string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
-            var options = new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = Path.Combine(app, "starter.exe"), GenerateExecutable = true };
-            options.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", Path.Combine(app, "Galvatec.dll") });
-            var compiled = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, StarterSource);
-            Assert.False(compiled.Errors.HasErrors, string.Join("\n", compiled.Errors.Cast<System.CodeDom.Compiler.CompilerError>()));
+            public readonly Dictionary<string, string> R;
+            public readonly string Db;
 
-            string result = Path.Combine(root, "result.txt");
-            using (Process validation = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(WebStandIn.OutDir, "ValidationServiceStandIn.exe") + "\" 0 \"" + db + "\" \"" + root + "\"")
-                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true }))
-            using (var web = new WebStandIn(Directory.CreateDirectory(Path.Combine(root, "site")).FullName))
+            public StarterRun()
             {
-                try
+                string root = TestFolder.Make(), db = Db = Path.Combine(root, "licences.db3");
+                SQLiteConnection.CreateFile(db);
+                using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
                 {
-                    string first = validation.StandardOutput.ReadLine();
-                    string url = first.Substring(first.LastIndexOf(' ', first.IndexOf("://", StringComparison.Ordinal)) + 1).TrimEnd('/');
-                    ConnectionSettingsFile.Write(new Dictionary<string, Tuple<string, int>> { { "hsbValidationService", Tuple.Create(new Uri(url).Authority, 2) } });
-                    // The web stand-in answers the Internet check the service client makes first.
-                    Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "starter.exe"), "\"" + result + "\"", web.Proxy, 120000));
+                    c.Open();
+                    foreach (string sql in Schema)
+                        using (var cmd = new SQLiteCommand(sql, c))
+                            cmd.ExecuteNonQuery();
                 }
-                finally
-                {
-                    ConnectionSettingsFile.Write();
-                    validation.Kill();
-                    validation.WaitForExit(5000);
-                }
-            }
+                string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
+                var options = new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = Path.Combine(app, "starter.exe"), GenerateExecutable = true };
+                options.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Core.dll", "System.Data.dll", Path.Combine(app, "Galvatec.dll") });
+                var compiled = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options, StarterSource);
+                Assert.False(compiled.Errors.HasErrors, string.Join("\n", compiled.Errors.Cast<System.CodeDom.Compiler.CompilerError>()));
 
-            Dictionary<string, string> r = File.ReadAllLines(result).ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1));
+                string result = Path.Combine(root, "result.txt");
+                using (Process validation = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(WebStandIn.OutDir, "ValidationServiceStandIn.exe") + "\" 0 \"" + db + "\" \"" + root + "\"")
+                    { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardInput = true }))
+                using (var web = new WebStandIn(Directory.CreateDirectory(Path.Combine(root, "site")).FullName))
+                {
+                    try
+                    {
+                        string first = validation.StandardOutput.ReadLine();
+                        string url = first.Substring(first.LastIndexOf(' ', first.IndexOf("://", StringComparison.Ordinal)) + 1).TrimEnd('/');
+                        ConnectionSettingsFile.Write(new Dictionary<string, Tuple<string, int>> { { "hsbValidationService", Tuple.Create(new Uri(url).Authority, 2) } });
+                        // The web stand-in answers the Internet check the service client makes first.
+                        Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "starter.exe"), "\"" + result + "\"", web.Proxy, 120000));
+                    }
+                    finally
+                    {
+                        ConnectionSettingsFile.Write();
+                        validation.Kill();
+                        validation.WaitForExit(5000);
+                    }
+                }
+
+                R = File.ReadAllLines(result).ToDictionary(l => l.Substring(0, l.IndexOf('=')), l => l.Substring(l.IndexOf('=') + 1));
+            }
+        }
+
+        readonly Dictionary<string, string> r;
+        readonly string db;
+
+        public LicensePackagesTests(StarterRun run) { r = run.R; db = run.Db; }
+
+        [Fact]
+        public void PackagesAreCreatedRenamedLinkedAndSaved()
+        {
             Assert.Equal("Walls", r["packages"]);
             Assert.Equal("Roof,Wall", r["modules"]);
+            // Renamed while no package module was loaded: the key follows the new name.
             Assert.Equal("True Roofs,Walls", r["renamed"]);
-            Assert.Equal("False The package can not be deleted because there are users associated to the package.", r["deleteWalls"]);
-            Assert.Equal("True", r["wallsHasCustomers"]);
             Assert.Equal("True", r["saved"]);
             Assert.Equal("Roofs:Roof,Walls:Roof,Walls:Wall", r["reloaded"]);
             Assert.Equal("True", r["savedRemoval"]);
@@ -197,15 +240,53 @@ class Starter
             Assert.Equal("1/1/10,1/2/11", r["links"]);
             Assert.Equal(new[] { "1|Walls", "2|Roofs" }, Rows(db, "SELECT PAC_ID, PAC_NAME FROM GALVATEC_PACKAGE ORDER BY PAC_ID"));
             Assert.Equal(new[] { "5|1|1", "6|1|2" }, Rows(db, "SELECT OPA_ID, OFF_ID, PAC_ID FROM GALVATEC_OFFICE_PACKAGE ORDER BY OPA_ID"));
+        }
 
+        [Fact]
+        public void PackageHeldByCustomersIsNotDeleted()
+        {
+            Assert.Equal("True", r["wallsHasCustomers"]);
+            Assert.Equal("False The package can not be deleted because there are users associated to the package.", r["deleteWalls"]);
+        }
+
+        [Fact]
+        public void CustomerOfficePackagesAreSavedAndReloaded()
+        {
             Assert.Equal("True", r["customerSaved"]);
             Assert.Equal("Roofs:4,Walls:3", r["assigned"]);
             Assert.Equal(new[] { "40|5|5|3", "41|5|6|4" }, Rows(db, "SELECT UOP_ID, USE_ID, OPA_ID, UOP_AMMOUNT FROM HSB_USER_OFFICE_PACKAGE ORDER BY UOP_ID"));
             Assert.Equal("Roofs,Walls", r["wrappers"]);
-            // Of the customers holding the Roof module, only those of the package's office.
+        }
+
+        [Fact]
+        public void CustomersOfAnOfficePackageAreThoseOfItsOfficeHoldingItsModules()
+        {
+            // Other holds the Roof module too, but belongs to the South office.
             Assert.Equal("ACME", r["customersOfRoofs"]);
+        }
+
+        [Fact]
+        public void PackageSummariesCountTheLicencesHoldingEveryModuleOfThePackage()
+        {
             // Walls (module Wall) comes from both licences, Roofs (module Roof) from licence 41 alone.
             Assert.Equal("Roofs:4/1,Walls:3/2", r["summaries"]);
+        }
+
+        [Fact]
+        public void RegistrationTracesTellActivationsFromCodeRequests()
+        {
+            // Newest first, North only; the first registration of an order on a computer is its activation.
+            Assert.Equal("40:RegistrationCodeRequest:26.1:PC1:North,40:Activation:26.0:PC1:North", r["traces"]);
+        }
+
+        [Fact]
+        public void NewFingerprintIsRegisteredWithItsAutodeskCodes()
+        {
+            Assert.Equal("True 103", r["registered"]);
+            Assert.StartsWith("True", r["adesk"]);
+            Assert.Equal(new[] { "103|41|PC9|C-999|ADESK-REQ|ADESK-ACT" },
+                Rows(db, "SELECT FPS_ID, LIC_ID, FPS_COMPUTER_NAME, FPS_VOLUME_SERIAL_NUMBER, FPS_ADESK_REQUEST_CODE, FPS_ADESK_ACTIVATION_CODE FROM HSB_FPS WHERE FPS_ID > 102"));
+            Assert.Equal("101:PC1,103:PC9", r["newest"]);
         }
     }
 }
