@@ -289,4 +289,29 @@ class Starter
             Assert.Equal("101:PC1,103:PC9", r["newest"]);
         }
     }
+
+    /// <summary>019: the Internet check of the online licence operations takes the proxy of the user's ProxySettings.</summary>
+    public class LicenceInternetCheckTests
+    {
+        [Theory]
+        [InlineData("True", 0)]
+        [InlineData("False", 1)]   // the check then goes to the process's proxy, a closed port here
+        public void InternetCheckGoesThroughTheProxyOfTheUserSettingsWhenEnabled(string enabled, int exitCode)
+        {
+            string root = TestFolder.Make();
+            string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
+            var options = new System.CodeDom.Compiler.CompilerParameters { OutputAssembly = Path.Combine(app, "check.exe"), GenerateExecutable = true };
+            options.ReferencedAssemblies.AddRange(new[] { "System.dll", Path.Combine(app, "Galvatec.dll") });
+            var compiled = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options,
+                "class Check { static int Main() { return meldaVex.Utilities.InternetConnectionState.IsConnected(true) ? 0 : 1; } }");
+            Assert.False(compiled.Errors.HasErrors, string.Join("\n", compiled.Errors.Cast<System.CodeDom.Compiler.CompilerError>()));
+            using (var web = new WebStandIn(Directory.CreateDirectory(Path.Combine(root, "site")).FullName))
+            {
+                string home = Path.Combine(root, "home");
+                ProgramProcess.UserKey(home, @"Software\LordaLio\GARVINIX\ProxySettings",
+                    "HOST", "127.0.0.1", "PORT", new Uri(web.Proxy).Port.ToString(), "PROXY_SETTINGS_ENABLED", enabled);
+                Assert.Equal(exitCode, ProgramProcess.Run(Path.Combine(app, "check.exe"), "", home: home, timeoutMs: 90000));
+            }
+        }
+    }
 }
