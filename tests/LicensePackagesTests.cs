@@ -314,4 +314,17 @@ class Starter
             }
         }
     }
+
+    /// <summary>005: the SQL of a query shown to the user.</summary>
+    [Collection("WinForms")]
+    public class SqlDisplayTests
+    {
+        [Fact]
+        public void SqlIsShownInAMessage()
+        {
+            var closer = new ModalCloser();
+            closer.Run(() => { new zenraVio.Sqls.SqlContainer("SELECT PAC_NAME FROM GALVATEC_PACKAGE").DisplaySql(zenraVio.Sqls.SqlDisplayType.MessageBox); return 0; });
+            Assert.Contains("The Sql sentence is: \n\nSELECT PAC_NAME FROM GALVATEC_PACKAGE", closer.AllText);
+        }
+    }
 }
