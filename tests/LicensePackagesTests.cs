@@ -81,6 +81,10 @@ class Starter
             .Select(cop => cop.OfficePackageAssociated.PackageAssociated.Name + "":"" + cop.Amount).OrderBy(s => s)));
         W(""wrappers"", string.Join("","", c.GetOfficePackageWrappers(new List<GalvatecOffice> { north }, true).Values
             .Select(w => w.OfficePackageAssociated.PackageAssociated.Name).OrderBy(s => s)));
+        List<OfficePackageWrapper> chosen = c.GetOfficePackageWrappers(new List<GalvatecOffice> { north }, false).Values.ToList();
+        chosen.Single(w => w.OfficePackageAssociated.PackageAssociated.Name == ""Walls"").IsSelected = false;
+        W(""chosen"", string.Join(""|"", new[] { zenraVio.Selection.SelectionOption.Selected, zenraVio.Selection.SelectionOption.Unselected, zenraVio.Selection.SelectionOption.All }
+            .Select(o => string.Join("","", c.GetOfficePackagesFromOfficePackageWrappers(chosen, o).Select(op => op.PackageAssociated.Name).OrderBy(n => n)))));
         W(""customersOfRoofs"", string.Join("","", c.GetCustomersByOfficePackages(new List<OfficePackage> { roofsOffice }).Select(cu => cu.Name)));
         W(""summaries"", string.Join("","", c.GetCustomerPackageSummaries(acme).Values
             .Select(s => s.PackageAssociated.Name + "":"" + s.AssignedPackageAmount + ""/"" + s.PackageFromLicenesAmount).OrderBy(s => s)));
@@ -256,6 +260,12 @@ class Starter
             Assert.Equal("Roofs:4,Walls:3", r["assigned"]);
             Assert.Equal(new[] { "40|5|5|3", "41|5|6|4" }, Rows(db, "SELECT UOP_ID, USE_ID, OPA_ID, UOP_AMMOUNT FROM HSB_USER_OFFICE_PACKAGE ORDER BY UOP_ID"));
             Assert.Equal("Roofs,Walls", r["wrappers"]);
+        }
+
+        [Fact]
+        public void OfficePackagesAreChosenByTheirSelection()
+        {
+            Assert.Equal("Roofs|Walls|Roofs,Walls", r["chosen"]);
         }
 
         [Fact]
