@@ -166,7 +166,7 @@ class Starter
         static List<string> Rows(string db, string sql)
         {
             var rows = new List<string>();
-            using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
+            using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;Enlist=False;"))
             {
                 c.Open();
                 using (var cmd = new SQLiteCommand(sql, c))
@@ -187,7 +187,8 @@ class Starter
             {
                 string root = TestFolder.Make(), db = Db = Path.Combine(root, "licences.db3");
                 SQLiteConnection.CreateFile(db);
-                using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;"))
+                // Enlist=False: a WSHttpBinding client of an earlier test may leave an ambient transaction on this thread (see LocalDataBase).
+                using (var c = new SQLiteConnection("Data Source=" + db + ";Version=3;Enlist=False;"))
                 {
                     c.Open();
                     foreach (string sql in Schema)
