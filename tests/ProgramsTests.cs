@@ -209,18 +209,25 @@ namespace Galvatec.Tests
     [Collection("WinForms")]
     public class ValriTixTests
     {
+        /// <summary>A prerequisite on the site, named in the UpdateFilesToSolve.xml beside valriTix in app:
+        /// a copy of the runner, which runs the install arguments as a command.</summary>
+        internal static void ServePrerequisite(string site, string app, string installArguments)
+        {
+            Directory.CreateDirectory(Path.Combine(site, "prereq"));
+            File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
+            File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
+                "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
+                "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>" + installArguments +
+                "</ArgumentsToInstall></File></UpdateFiles>");
+        }
+
         [Fact]
         public void DownloadsMissingPrerequisiteFromTheServer()
         {
             string root = TestFolder.Make(), site = Path.Combine(root, "site"), marker = Path.Combine(root, "installed.txt");
-            Directory.CreateDirectory(Path.Combine(site, "prereq"));
-            // the prerequisite is a copy of the runner: run with "touch <marker>" it would leave the marker behind
-            File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
             string app = ProgramProcess.LinkOut(Path.Combine(root, "app"));
-            File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
-                "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
-                "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/usr/bin/touch " + marker +
-                "</ArgumentsToInstall></File></UpdateFiles>");
+            // run with "touch <marker>", the prerequisite would leave the marker behind
+            ServePrerequisite(site, app, "/usr/bin/touch " + marker);
             // the user's TEMP and TMP, as Windows keeps them, which valriTix points elsewhere while it installs
             string home = Path.Combine(root, "home");
             ProgramProcess.UserKey(home, "Environment", "TEMP", Path.GetTempPath(), "TMP", Path.GetTempPath());

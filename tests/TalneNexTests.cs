@@ -202,13 +202,9 @@ class Starter
         public void RunValriTixAppRunsValriTixBesideIt()
         {
             string root = TestFolder.Make(), site = Path.Combine(root, "site");
-            Directory.CreateDirectory(Path.Combine(site, "prereq"));
-            File.WriteAllText(Path.Combine(site, "index.html"), "<html></html>");
-            File.Copy(Path.Combine(WebStandIn.OutDir, "galvatecProcessRunner.exe"), Path.Combine(site, "prereq", "ToolSetup.exe"));
             string app = CompanionFolder(root);
-            File.WriteAllText(Path.Combine(app, "UpdateFilesToSolve.xml"),
-                "<UpdateFiles><File><Name>ToolSetup.exe</Name><HTTPPath>http://downloads.example/prereq/ToolSetup.exe</HTTPPath>" +
-                "<OperatingSystemPlatform>x86,x64</OperatingSystemPlatform><ArgumentsToInstall>/bin/true</ArgumentsToInstall></File></UpdateFiles>");
+            ValriTixTests.ServePrerequisite(site, app, "/bin/true");
+            File.WriteAllText(Path.Combine(site, "index.html"), "<html></html>");
             string home = Path.Combine(root, "home");
             ProgramProcess.UserKey(home, "Environment", "TEMP", Path.GetTempPath(), "TMP", Path.GetTempPath());
             using (var web = new WebStandIn(site))
