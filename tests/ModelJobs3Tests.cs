@@ -1,0 +1,279 @@
+using System;
+using System.Linq;
+using lordaLio.BraneFen;
+using lordaLio.BraneFen.ModelMap;
+using lordaLio.Collections;
+using lordaLio.Formatters;
+using lordaLio.Geometry;
+using Xunit;
+
+namespace Galvatec.Tests
+{
+    public class ModelJobs3Tests
+    {
+        // A 1 m beam along world X, 90 wide (Y) and 45 high (Z), centred on the origin.
+        static Beam NewToolBeam()
+        {
+            return new Beam(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ, 1000, 90, 45);
+        }
+
+        static HsbMap Frame(string key, Point3d origin, Vector3d vecX, Vector3d vecZ)
+        {
+            var map = new HsbMap(key);
+            map.AddCoordSys(new CoordSys(origin, vecX, vecZ.CrossProduct(vecX), vecZ));
+            return map;
+        }
+
+        static PLine Rectangle(double x0, double y0, double x1, double y1)
+        {
+            var pline = new PLine(Vector3d.WorldZ);
+            pline.AddVertex(new Point3d(x0, y0, 0));
+            pline.AddVertex(new Point3d(x1, y0, 0));
+            pline.AddVertex(new Point3d(x1, y1, 0));
+            pline.AddVertex(new Point3d(x0, y1, 0));
+            pline.Close();
+            return pline;
+        }
+
+        static ElementWallStickFrame NewWall(Project project)
+        {
+            var wall = new ElementWallStickFrame("EXAMPLE", new Point3d(0, 0, 0), new Point3d(3000, 0, 0), 2400,
+                WallJustificationType.Left, project.ProjectInfo) { Number = "W1" };
+            project.AddEntity(wall);
+            return wall;
+        }
+
+        // A drill sent down from above, 10 below the beam axis, with a 45° cone: it enters through
+        // the top face, 32.5 deep plus the cone height radius / tan 45° = 10.
+        [Fact]
+        public void ConeDrillFromAboveEntersTheTopFaceWithItsConeDepth()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedConeDrill(new HsbMap("AnalysedConeDrill")
+            {
+                { "ptCenter", new Point3d(100, 0, -10) }, { "vecDir", -Vector3d.WorldZ }, { "dRadius", 10.0 }, { "dConeAngle", Math.PI / 4 }
+            }));
+            var drill = (AnalysedConeDrill)beam.AnalysedTools.Last();
+
+            Assert.Equal(Vector3d.WorldZ, drill.ToolSide);
+            Assert.Equal(AnalysedConeDrillType.Perpendicular, drill.SubType);
+            Assert.Equal(42.5, drill.Depth, 3);
+            Assert.Equal(new Point3d(100, 0, 22.5), drill.StartPoint);
+        }
+
+        // A diagonal notch whose Z runs with a face normal and whose X lies along that face is
+        // worked square on that face; tilted, it needs five axes.
+        [Theory]
+        [InlineData(0, 0, 1, "Perpendicular")]
+        [InlineData(0, -1, 1, "Axis5")]
+        public void DiagonalNotchIsSquareOnlyWhereItsAxesMeetAFace(double zx, double zy, double zz, string expected)
+        {
+            var beam = NewToolBeam();
+            var vecZ = new Vector3d(zx, zy, zz).Normalized();
+            var map = Frame("AnalysedDiagonalNotch", new Point3d(200, 0, 22.5), Vector3d.WorldX, vecZ);
+            map.SetAddDouble("dX", 100);
+            map.SetAddDouble("dY", 40);
+            map.SetAddDouble("dZ", 20);
+            beam.AddTool(new AnalysedDiagonalNotch(map));
+            var notch = (AnalysedDiagonalNotch)beam.AnalysedTools.Last();
+
+            Assert.Equal(expected, notch.SubType.ToString());
+            if (expected == "Perpendicular")
+                Assert.Equal(Vector3d.WorldZ, notch.ToolSide);
+        }
+
+        // A profile cut on the beam end (its Z along the beam axis) is worked square on that end.
+        [Fact]
+        public void ConvexConcaveProfileOnTheBeamEndLiesOnThatEnd()
+        {
+            var beam = NewToolBeam();
+            var map = Frame("AnalysedConvexConcaveProfile", new Point3d(500, 0, 0), Vector3d.WorldY, Vector3d.WorldX);
+            map.Add("dRadius", 30.0);
+            map.Add("nProfileType", 1);
+            map.Add("isEndTool", 1);
+            beam.AddTool(new AnalysedConvexConcaveProfile(map));
+            var profile = (AnalysedConvexConcaveProfile)beam.AnalysedTools.Last();
+
+            Assert.Equal(AnalysedGenericSimpleType.Perpendicular, profile.SubType);
+            Assert.Equal(Vector3d.WorldX, profile.ToolSide);
+            Assert.Equal(30.0, profile.Radius);
+        }
+
+        static AnalysedTool NewAnalysedTool(string kind)
+        {
+            switch (kind)
+            {
+                case "ConeDrill":
+                    return new AnalysedConeDrill(new HsbMap("AnalysedConeDrill")
+                    {
+                        { "ptCenter", new Point3d(100, 0, -10) }, { "vecDir", -Vector3d.WorldZ }, { "dRadius", 10.0 }, { "dConeAngle", Math.PI / 4 }
+                    });
+                case "DiagonalNotch":
+                    var notch = Frame("AnalysedDiagonalNotch", new Point3d(200, 0, 22.5), Vector3d.WorldX, Vector3d.WorldZ);
+                    notch.SetAddDouble("dX", 100);
+                    notch.SetAddDouble("dY", 40);
+                    notch.SetAddDouble("dZ", 20);
+                    return new AnalysedDiagonalNotch(notch);
+                default:
+                    var profile = Frame("AnalysedConvexConcaveProfile", new Point3d(500, 0, 0), Vector3d.WorldY, Vector3d.WorldX);
+                    profile.Add("dRadius", 30.0);
+                    profile.Add("dBackcut", 5.0);
+                    profile.Add("nProfileType", 1);
+                    profile.Add("isEndTool", 1);
+                    return new AnalysedConvexConcaveProfile(profile);
+            }
+        }
+
+        [Theory]
+        [InlineData("ConeDrill")]
+        [InlineData("DiagonalNotch")]
+        [InlineData("ConvexConcaveProfile")]
+        public void AnalysedToolKeepsItsValuesThroughTheModelMap(string kind)
+        {
+            var project = new Project();
+            var beam = NewToolBeam();
+            project.AddEntity(beam);
+            beam.AddTool(NewAnalysedTool(kind));
+            var tool = beam.AnalysedTools.Last();
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Beam>()).AnalysedTools.Last();
+
+            Assert.IsType(tool.GetType(), back);
+            Assert.Equal(tool.ConvertToMap().WriteToString(FormatterEngineType.JSON), back.ConvertToMap().WriteToString(FormatterEngineType.JSON));
+        }
+
+        // Cut, drill and mark on a beam are written under "Tools" and read back as their own kinds.
+        [Fact]
+        public void BeamCutDrillAndMarkComeBackFromTheModelMap()
+        {
+            var project = new Project();
+            var beam = NewToolBeam();
+            project.AddEntity(beam);
+            beam.Tools.Add(new Cut(new Point3d(400, -45, 0), new Point3d(400, 45, 0), new Point3d(450, 0, 22.5)));
+            beam.Tools.Add(new Drill(new Point3d(100, 0, 30), new Point3d(100, 0, -30), 8));
+            beam.Tools.Add(new Mark(new Point3d(200, -45, 0), new Point3d(300, -45, 0), -Vector3d.WorldY, "A1") { TextHeight = 12 });
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Beam>());
+
+            Assert.Equal(new[] { typeof(Cut), typeof(Drill), typeof(Mark) }, back.Tools.Select(t => t.GetType()));
+            var drill = (Drill)back.Tools[1];
+            Assert.Equal(8, drill.Radius, 6);
+            var mark = (Mark)back.Tools[2];
+            Assert.Equal("A1", mark.Text);
+            Assert.Equal(12, mark.TextHeight, 6);
+            Assert.Equal(new Point3d(300, -45, 0), mark.Point2);
+        }
+
+        // Element tools (saw, mill, drill, nail, no-nail area, marker) keep kind and values.
+        [Fact]
+        public void ElementToolsComeBackFromTheModelMap()
+        {
+            var project = new Project();
+            var wall = NewWall(project);
+            var line = new PLine(new Point3d(0, 0, 0), new Point3d(3000, 0, 0));
+            wall.Tools.Add(new ElementSaw(1, line, 15, ToolSide.Right, 3));
+            wall.Tools.Add(new ElementMill(2, line, 10, ToolSide.Centre, 4));
+            wall.Tools.Add(new ElementDrill { ZoneIndex = 1, Diameter = 12, Depth = 20, Location = new Point3d(500, 1000, 0), Direction = -Vector3d.WorldZ });
+            wall.Tools.Add(new ElementNail(1, line, 150, 7));
+            wall.Tools.Add(new ElementNoNail { ZoneIndex = 1, Area = Rectangle(0, 0, 500, 500), ToolType = NoNailToolType.Nail });
+            wall.Tools.Add(new ElementMarker { ZoneIndex = -1, Path = line, ToolIndex = 2 });
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Element>());
+
+            Assert.Equal(wall.Tools.Select(t => t.GetType()), back.Tools.Select(t => t.GetType()));
+            var saw = (ElementSaw)back.Tools[0];
+            Assert.Equal(ToolSide.Right, saw.Side);
+            Assert.Equal(15, saw.Depth, 6);
+            Assert.Equal(ToolSide.Centre, ((ElementMill)back.Tools[1]).Side);
+            var drill = (ElementDrill)back.Tools[2];
+            Assert.Equal(new Point3d(500, 1000, 0), drill.Location);
+            Assert.Equal(-Vector3d.WorldZ, drill.Direction);
+            Assert.Equal(12, drill.Diameter, 6);
+            Assert.Equal(150, ((ElementNail)back.Tools[3]).Spacing, 6);
+            Assert.Equal(7, ((ElementNail)back.Tools[3]).ToolIndex);
+            Assert.Equal(4, ((ElementNoNail)back.Tools[4]).Area.VertexPoints(true).Count());
+            Assert.Equal(-1, back.Tools[5].ZoneIndex);
+            Assert.Equal(2, ((ElementMarker)back.Tools[5]).ToolIndex);
+        }
+
+        // Construction tools arrive in a host's element map under "ConstructionTools"; each kind
+        // is read as its own class and written back unchanged.
+        [Fact]
+        public void ConstructionToolsOfAnElementMapAreReadAsTheirOwnKinds()
+        {
+            var project = new Project();
+            NewWall(project);
+            var model = project.ExportModelX();
+            var wallMap = model.GetEntries<HsbMap>(true).First(m => m.Key.Equals("ELEMENTWALLSF", StringComparison.OrdinalIgnoreCase))
+                .GetMap("ElementWall").GetMap("Element");
+            var tools = new HsbMap(MapType.List)
+            {
+                new HsbMap("SheetCutLocation") { { "ZoneIndex", 1 }, { "Pt", new Point3d(1200, 0, 0) }, { "Vec", Vector3d.WorldY } },
+                new HsbMap("DistributionStudLocation") { { "Pt", new Point3d(600, 0, 0) } },
+                new HsbMap("RangeNoDistributionStud") { { "Pt1", new Point3d(100, 0, 0) }, { "Pt2", new Point3d(400, 0, 0) } },
+                new HsbMap("AreaStud") { { "Curve", Rectangle(0, 0, 300, 300) } },
+                new HsbMap("AreaNoSheet") { { "ZoneIndex", 2 }, { "Curve", Rectangle(0, 0, 300, 300) } },
+                new HsbMap("BlockingRun") { { "Pt1", new Point3d(0, 1200, 0) }, { "Pt2", new Point3d(3000, 1200, 0) }, { "nAmount", 2 }, { "dYEl", 22.5 }, { "dZEl", 0.0 }, { "dDeduct", 0.0 }, { "dTrench", 0.0 }, { "dMinLength", 100.0 },
+                    { "bFront", 1 }, { "bBack", 0 }, { "bStaggered", 0 }, { "bFaceMounted", 0 }, { "bContinuous", 1 } },
+            };
+            wallMap.Add("ConstructionTools", tools);
+
+            var loaded = new ModelMapProject(model);
+
+            var wall = Assert.Single(loaded.GetEntities<Element>());
+            Assert.Equal(new[] { typeof(SheetCutLocationTool), typeof(DistributionStudLocationTool), typeof(RangeNoDistributionStudTool),
+                typeof(AreaStudTool), typeof(AreaNoSheetTool), typeof(BlockingRunTool) }, wall.ConstructionTools.Select(t => t.GetType()));
+            var blocking = (BlockingRunTool)wall.ConstructionTools.Last();
+            Assert.Equal(22.5, blocking.DYEl, 6);
+            Assert.True(blocking.IsOnFront);
+            Assert.Equal(2, ((AreaNoSheetTool)wall.ConstructionTools.ElementAt(4)).ZoneIndex);
+
+            var again = new ModelMapProject(loaded.ExportModelX());
+            Assert.Equal(wall.ConstructionTools.Select(t => t.ToMap().WriteToString(FormatterEngineType.JSON)),
+                Assert.Single(again.GetEntities<Element>()).ConstructionTools.Select(t => t.ToMap().WriteToString(FormatterEngineType.JSON)));
+        }
+
+        // A sheet of a wall zone with a hole keeps element, zone, outline, hole and area.
+        [Fact]
+        public void SheetWithAnOpeningComesBackFromTheModelMap()
+        {
+            var project = new Project();
+            var wall = NewWall(project);
+            var sheet = new Sheet(new PlaneProfile(Rectangle(0, 0, 1200, 2400)), 12) { ZoneIndex = 1, Material = "OSB" };
+            sheet.Openings.Add(Rectangle(100, 100, 300, 300));
+            wall.AddEntity(sheet);
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Sheet>());
+
+            Assert.Equal(1, back.ZoneIndex);
+            Assert.Equal("OSB", back.Material);
+            Assert.NotNull(back.GetElement());
+            Assert.Equal(4, back.Envelope.VertexPoints(true).Count());
+            Assert.Single(back.Openings);
+            Assert.Equal(sheet.Area, back.Area, 3);
+        }
+
+        // A window of a stick-frame wall keeps its kind, sizes and wall.
+        [Fact]
+        public void StickFrameWindowInAWallComesBackFromTheModelMap()
+        {
+            var project = new Project();
+            var wall = NewWall(project);
+            var window = new OpeningStickFrame(new Point3d(1000, 0, 900), new Point3d(2200, 0, 900), 1200, OpeningType.Window)
+            {
+                NumberOfFloorsToCarry = NumberOfFloorsToCarry.One
+            };
+            wall.AddEntity(window);
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Opening>());
+
+            var sf = Assert.IsType<OpeningStickFrame>(back);
+            Assert.Equal(OpeningType.Window, sf.Type);
+            Assert.Equal(1200, sf.RoughWidth, 3);
+            Assert.Equal(900, sf.SillHeight, 3);
+            Assert.Equal(2100, sf.HeadHeight, 3);
+            Assert.Equal(NumberOfFloorsToCarry.One, sf.NumberOfFloorsToCarry);
+            Assert.Equal("W1", sf.GetElement().Number);
+        }
+    }
+}
