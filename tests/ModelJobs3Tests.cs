@@ -275,5 +275,38 @@ namespace Galvatec.Tests
             Assert.Equal(NumberOfFloorsToCarry.One, sf.NumberOfFloorsToCarry);
             Assert.Equal("W1", sf.GetElement().Number);
         }
+            static Entity NewOpening(string kind)
+        {
+            switch (kind)
+            {
+                case "Sip":
+                    return new OpeningSip { OpeningSipDescription = "Door", OpeningSipType = "D1", Shape = Rectangle(0, 0, 900, 2100) };
+                case "Log":
+                    return new OpeningLog { OpeningLogDescription = "Window", OpeningLogType = "W2", Shape = Rectangle(0, 0, 900, 1200) };
+                default:
+                    return new OpeningRoof
+                    {
+                        CoordSys = new CoordSys(new Point3d(500, 500, 3000), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ),
+                        Shape = Rectangle(0, 0, 800, 1200), Description = "Skylight", OpeningHeight = 1200, TopHeight = 4200,
+                        DistanceToFirstTileLath = 30, AdjustPositionToTileLath = true, ExtraRaftersLeft = 1, ExtraRaftersRight = 2
+                    };
+            }
+        }
+
+        // Openings of SIP, log and roof elements come back as their own kinds with their own values.
+        [Theory]
+        [InlineData("Sip")]
+        [InlineData("Log")]
+        [InlineData("Roof")]
+        public void OpeningKeepsItsKindAndValuesThroughTheModelMap(string kind)
+        {
+            var project = new Project();
+            var opening = NewOpening(kind);
+            project.AddEntity(opening);
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Entity>().Where(e => e.GetType() == opening.GetType()));
+
+            Assert.Equal(opening.ToMap().WriteToString(FormatterEngineType.JSON), back.ToMap().WriteToString(FormatterEngineType.JSON));
+        }
     }
 }
