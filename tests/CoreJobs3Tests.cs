@@ -1,16 +1,56 @@
 using System;
+using System.Collections;
 using System.IO;
 using Xunit;
 using zenraVio;
+using zenraVio.Applications;
 using zenraVio.Licensing;
 
 namespace Galvatec.Tests
 {
     /// <summary>
-    /// 047 job: licence-registration XML files of LicenseRegistrationManager, as syveZo saves and loads them.
+    /// 047 jobs: customer-product XML files (SoapFormatter under ProgramData) and licence-registration XML files.
     /// </summary>
+    [Collection("WinForms")]
     public class CoreJobs3Tests
     {
+        [Fact]
+        public void WritesFindsAndReadsACustomerProductXmlFile()
+        {
+            ModalCloser closer = new ModalCloser();
+            string dir = closer.Run(() => ProductManager.Instance.GetCustomerProductXmlFilesDirPath());
+            Assert.True(closer.Texts.Count == 0, closer.AllText);
+            string name = "CoreJobs3_" + Guid.NewGuid().ToString("N");
+            CustomerProduct cp = new CustomerProduct(77, name, "Core Jobs 3", false, "test product", true, new Hashtable());
+            string file = Path.Combine(dir, name + ".xml");
+            try
+            {
+                Assert.True(CustomerProduct.SerializeCustomerProduct(dir, cp));
+                Assert.True(ProductManager.Instance.ExistCustomerProductsXmlFiles());
+                CustomerProduct read = CustomerProduct.DeserializeCustomerProduct(file);
+                Assert.Equal(new object[] { name, "Core Jobs 3", 77 }, new object[] { read.Name, read.DisplayName, read.ProductId });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ReadingAFolderOfCustomerProductsSkipsFilesThatAreNoCustomerProduct()
+        {
+            string dir = TestFolder.Make();
+            Assert.True(CustomerProduct.SerializeCustomerProduct(dir, new CustomerProduct(78, "CoreJobs3Good", "Good", false, "", true, new Hashtable())));
+            // A SOAP file of another type (Mono's SoapFormatter does not return on text that is no SOAP at all).
+            using (FileStream fs = File.Create(Path.Combine(dir, "other.xml")))
+                new System.Runtime.Serialization.Formatters.Soap.SoapFormatter().Serialize(fs, new ArrayList { "CoreJobs3Other" });
+            File.WriteAllText(Path.Combine(dir, "CoreJobs3Other.txt"), "text");
+
+            Hashtable read = CustomerProduct.DeserializeCustomerProducts(dir);
+
+            Assert.Equal(new object[] { "CoreJobs3Good" }, new ArrayList(read.Keys).ToArray());
+        }
+
         [Fact]
         public void SavesAndLoadsTheLicenceRegistrationOfAnInstallation()
         {

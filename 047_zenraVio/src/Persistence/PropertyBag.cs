@@ -11,7 +11,9 @@ namespace zenraVio.Persistence
     public class PropertyBag
     {
         private readonly object m_objOwner;
-        private readonly Dictionary<string, Property> m_dicProperties = new Dictionary<string, Property>();
+        // A Hashtable, not a Dictionary: a Dictionary's pairs are copied before the formatter sets
+        // the Property references of this cycle (bag -> property -> bag), which then read null.
+        private readonly System.Collections.Hashtable m_dicProperties = new System.Collections.Hashtable();
 
         [field: NonSerialized]
         public event UpdatingEventHandler Updating;
@@ -33,8 +35,8 @@ namespace zenraVio.Persistence
         {
             get
             {
-                Property property;
-                if (!m_dicProperties.TryGetValue(strName, out property))
+                Property property = (Property)m_dicProperties[strName];
+                if (property == null)
                 {
                     property = new Property(strName, this);
                     m_dicProperties.Add(strName, property);
