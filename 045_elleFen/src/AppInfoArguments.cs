@@ -1,17 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Windows;
-using System.Runtime.CompilerServices;
-
-
-
 using zenraVio;
 using garviNix.cysaRel;
 using Newtonsoft.Json;
 using lordaLio.Applications.Localisation;
-using elleFen.Updating;
 
 namespace elleFen
 {
