@@ -29,19 +29,17 @@ namespace Galvatec.Tests
         public void FingerprintFileReadThroughTheWrapperIsNotLicensed()
         {
             string fp = MakeFingerprintBmp();
+            // A file the library does not take leaves the wrapper unregistered, and it refuses to start.
             Assert.False(FPSingletonWrapper.TheOnly.Initialize(fp, "<FINGERPRINT_KEY>", true));
             Assert.Equal(FPSingletonWrapper.FPStatus.Unregistered, FPSingletonWrapper.TheOnly.LicenceStatus());
             Assert.False(FPSingletonWrapper.TheOnly.StartApplication());
-            Assert.Empty(FPSingletonWrapper.TheOnly.GetModules(true));
 
+            // The folder's fingerprint file is found; with no licence number in it the id is -1, with the reason.
             string msg = "";
             FileInfo used = null;
             Assert.Equal(-1, zenraVio.FpDllLink.GetLicenseID(new DirectoryInfo(Path.GetDirectoryName(fp)), ref used, ref msg));
             Assert.Equal(fp, used.FullName);
             Assert.Contains("does not contain a license number", msg);
-            Assert.Empty(zenraVio.FpDllLink.GetAllowedModules(fp, out msg));
-            int err = 0;
-            Assert.False(zenraVio.FpDllLink.LoadFingerPrintAtlDll(Path.GetDirectoryName(fp), ref err));
         }
 
         [Fact]

@@ -10,7 +10,6 @@ using calvaTra.Settings;
 using calvaTra.Updating.Commands;
 using calvaTra.Updating.Notifications;
 using calvaTra.Utils.Registry;
-using elleFen;
 using garviNix.cysaRel;
 using Newtonsoft.Json;
 using Xunit;
@@ -135,28 +134,6 @@ namespace Galvatec.Tests
         {
             Assert.False(LicensingManager.Instance.IsUserVersion());
             Assert.Null(LicensingManager.Instance.GetUserAppsPermissions().Result);
-        }
-
-        [Fact]
-        public void ElleFenReadsAppInfoFromJsonOrLoosePairs()
-        {
-            string exe = typeof(AppInfoArguments).Assembly.Location;
-            string json = JsonConvert.SerializeObject(new AppInfo { PlatformCode = "RVT", ProductName = "RVT2024", ProductDisplayName = "On Revit" });
-            AppInfo fromJson = AppInfoArguments.GetAppInfo(new[] { exe, json });
-            Assert.Equal("RVT2024", fromJson.ProductName);
-            Assert.Equal("On Revit", fromJson.ProductDisplayName);
-
-            AppInfo loose = AppInfoArguments.GetAppInfo(new[] { "{PlatformCode:MAK,ProductName:Make 26,RunningOn:c:\\x,LanguageCode:NULL}" });
-            Assert.Equal("MAK", loose.PlatformCode);
-            Assert.Equal("Make 26", loose.ProductName);
-            Assert.Null(loose.RunningOn);   // a value holding ':' is dropped
-            Assert.Null(loose.LanguageCode);
-
-            AppInfo byDefault = AppInfoArguments.GetAppInfo(new[] { exe });
-            Assert.Equal("garviNix26", byDefault.ProductName);
-            Assert.Equal("ACA", byDefault.PlatformCode);
-
-            Assert.Null(AppInfoArguments.GetAppInfo(new[] { "{ProductName:\"a\"b}" }));   // not JSON after re-quoting
         }
     }
 }

@@ -64,7 +64,7 @@ namespace syveZo
                     Translator.TM("|In the License Registrator dialog, click the 'Autorenew current license' button.|") + "\n\n" +
                     Translator.TM("|When your license is renewed, you can use the product with the features that you have acquired.|");
             }
-            else if (licenseStatus == LicenseStatus.Unknown || licenseStatus == LicenseStatus.Unknown)
+            else if (licenseStatus == LicenseStatus.Unknown)
             {
                 strMsg += "\n\n" + strInfo1;
             }

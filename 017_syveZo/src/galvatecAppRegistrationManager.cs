@@ -836,10 +836,10 @@ FingerPrintSaveMode.InSpecificFilePath, strCryptKeyFingerPrintFile, ref iLicense
             }
         }
 
-        public LicenseStatus GetLicenseSatus()
+        public LicenseStatus GetLicenseSatus(LicRegArgs args = null)
         {
             
-            LicRegArgs args = LicRegArgs.GetLicRegArgs();
+            args = args ?? LicRegArgs.GetLicRegArgs();
             if (args == null)
                 return LicenseStatus.Unknown;
 

@@ -944,7 +944,7 @@ namespace zenraVio.Licensing
         /// <returns>Customers.</returns>
         public List<Customer> GetCustomersByOfficePackages(List<OfficePackage> lstOfficePackages)
         {
-            // It calls the same method than the method including filtering by office and customer name, but without the arguments to filter by offices and customer name.
+            // It calls the same method than the method including filtering by office and customer name, with the offices of the given office packages and no customer name.
             return GetCustomersByOfficePackages_OfficesAndCustomers(lstOfficePackages, GetOfficesFromOfficePackages(lstOfficePackages), "");
         }
 

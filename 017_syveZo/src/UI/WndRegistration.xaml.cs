@@ -111,7 +111,7 @@ namespace syveZo.UI
             int iRemainingDays = galvatecAppRegistrationManager.Instance.GetLicenseRemainingDaysFromFingerprint(m_LicRegArgs.FingerprintDirPath, ref m_iLicenseId);
 
             txbLicenseId.Text = m_iLicenseId > 0 ? m_iLicenseId + " (" + string.Format(Translator.TM("|{0} days remaining|"), iRemainingDays) + ")" : "";
-            txbStatus.Text = GetLicenseStatus(iRemainingDays).ToString();
+            txbStatus.Text = galvatecAppRegistrationManager.Instance.GetLicenseSatus(m_LicRegArgs).ToString();
             btnShowFingerprint.Visibility = galvatecAppRegistrationManager.Instance.GetDisplayFingerprintInfoButtonVisibility(txbLicenseId.Text);
 
             // Customer data saved with the last registration, else the data of the fingerprint
@@ -128,17 +128,6 @@ namespace syveZo.UI
 
             btnUnauthorize.IsEnabled = m_iLicenseId > 0;
             btnExtend.IsEnabled = m_iLicenseId > 0;
-        }
-
-        private LicenseStatus GetLicenseStatus(int iRemainingDays)
-        {
-            if (m_iLicenseId < 1)
-                return LicenseStatus.NotAuthorized;
-            if (LicensesManager.Instance.IsUsingTrialLicense(m_iLicenseId, false))
-                return LicenseStatus.Trial;
-            if (iRemainingDays < 1)
-                return LicenseStatus.Expired;
-            return LicenseStatus.Authorized;
         }
 
         private LicenseRegistration GetLicenseRegistrationFromWindow()

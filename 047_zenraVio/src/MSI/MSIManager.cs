@@ -35,6 +35,12 @@ namespace zenraVio.MSI
         private static extern int MsiViewExecute(IntPtr hView, IntPtr hRecord);
 
         [DllImport("msi.dll")]
+        private static extern IntPtr MsiCreateRecord(uint cParams);
+
+        [DllImport("msi.dll", CharSet = CharSet.Unicode)]
+        private static extern int MsiRecordSetString(IntPtr hRecord, int iField, string szValue);
+
+        [DllImport("msi.dll")]
         private static extern int MsiViewFetch(IntPtr hView, out IntPtr phRecord);
 
         [DllImport("msi.dll", CharSet = CharSet.Unicode)]
@@ -56,12 +62,14 @@ namespace zenraVio.MSI
         /// </summary>
         public string GetPropertyValueFromMsiFile(string strMsiFilePath, string strPropertyName, ref string strReturnMsg)
         {
-            IntPtr hDatabase = IntPtr.Zero, hView = IntPtr.Zero, hRecord = IntPtr.Zero;
+            IntPtr hDatabase = IntPtr.Zero, hView = IntPtr.Zero, hParams = IntPtr.Zero, hRecord = IntPtr.Zero;
             try
             {
                 if (MsiOpenDatabase(strMsiFilePath, new IntPtr(MSIDBOPEN_READONLY), out hDatabase) != ERROR_SUCCESS
-                    || MsiDatabaseOpenView(hDatabase, "SELECT `Value` FROM `Property` WHERE `Property` = '" + strPropertyName.Replace("'", "") + "'", out hView) != ERROR_SUCCESS
-                    || MsiViewExecute(hView, IntPtr.Zero) != ERROR_SUCCESS
+                    || MsiDatabaseOpenView(hDatabase, "SELECT `Value` FROM `Property` WHERE `Property` = ?", out hView) != ERROR_SUCCESS
+                    || (hParams = MsiCreateRecord(1)) == IntPtr.Zero
+                    || MsiRecordSetString(hParams, 1, strPropertyName) != ERROR_SUCCESS
+                    || MsiViewExecute(hView, hParams) != ERROR_SUCCESS
                     || MsiViewFetch(hView, out hRecord) != ERROR_SUCCESS)
                 {
                     strReturnMsg = string.Format(Translator.TM("|The '{0}' property could not be read from the '{1}' MSI File.|"), strPropertyName, strMsiFilePath);
@@ -86,6 +94,7 @@ namespace zenraVio.MSI
             finally
             {
                 CloseHandle(hRecord);
+                CloseHandle(hParams);
                 CloseHandle(hView);
                 CloseHandle(hDatabase);
             }
