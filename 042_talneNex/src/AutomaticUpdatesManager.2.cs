@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using calvaTra.Applications;
+using evmeDex;
 using zenraVio;
 using zenraVio.Applications;
 using zenraVio.Updating;
@@ -132,6 +133,10 @@ namespace talneNex
       SendSecondaryMessage(Translator.TM("|Getting the files to update.|"));
       Dictionary<string, ZipWebFile> dicZipWebFiles = GetZipWebFilesToUpdate(wp, cp, cpsv, dl, iLicenseId, dicAllowedZips,
         appArguments.UpdateModeAssociated, appArguments.UpdateToSpecificVersion);
+      // The product's updater plug-in leaves out the zip files this machine does not need.
+      if (!UpdaterPluginsManager.Instance.LoadUpdaterPlugin(wp.Name) ||
+        !UpdaterPluginsManager.Instance.CurrentUpdaterPlugin.FilterZipWebFilesToUpdate(dicZipWebFiles).Result)
+        return Fail(proUpRet, talneNexResult.NotSpecified, Translator.TM("|The updater plug-in of the product could not filter the files to update.|"));
       if (dicZipWebFiles == null || dicZipWebFiles.Count == 0)
         return Fail(proUpRet, talneNexResult.IsUpdated, Translator.TM("|The product is up to date.|"));
 

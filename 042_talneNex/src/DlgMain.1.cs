@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using evmeDex;
 using talneNex.Automation;
 using talneNex.LocalServer;
 using zenraVio;
@@ -299,7 +300,16 @@ namespace talneNex
 						? m_htAllowedZips.Keys.Cast<string>()
 						: wp.Modules.Values.Cast<Module>().SelectMany(md => md.ZipFiles.Values.Cast<ZipFile>()).Select(zf => zf.Name);
 
-					LoadZipFilesList(wp, cpsv, dl, string.Join(";", zipNames.Distinct()));
+					// The product's updater plug-in leaves out the zip files this machine does not need.
+					Dictionary<string, ZipWebFile> dicZipWebFiles = zipNames.Distinct().ToDictionary(name => name, name => new ZipWebFile(new WebFile(null, name), null));
+					if (!UpdaterPluginsManager.Instance.LoadUpdaterPlugin(wp.Name) ||
+						!UpdaterPluginsManager.Instance.CurrentUpdaterPlugin.FilterZipWebFilesToUpdate(dicZipWebFiles).Result)
+					{
+						EnableDownload(false);
+						return;
+					}
+
+					LoadZipFilesList(wp, cpsv, dl, string.Join(";", dicZipWebFiles.Keys));
 
 					if (m_bNeedLicenseToDownload)
 					{
