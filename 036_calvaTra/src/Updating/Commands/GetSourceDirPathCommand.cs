@@ -44,6 +44,7 @@ namespace calvaTra.Updating.Commands
             }
 
             Synchronization.SyncData syncData = (Synchronization.SyncData)parameter;
+            syncData.SourceDirPath = Synchronization.SyncManager.Instance.GetOrSelect_SharedFilesDirPath(syncData);
         }
         #endregion
     }
