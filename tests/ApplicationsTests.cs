@@ -134,6 +134,17 @@ namespace Galvatec.Tests
             Assert.Equal((file, count, mode, verbose), (args.file, args.count, args.mode, args.verbose));
         }
 
+        // 016: the catalogue prompt's add button asks its host to add an entry (WPF prompt; its view model runs here).
+        [Fact]
+        public void TslCataloguePromptAddCommandRaisesAdding()
+        {
+            var vm = new lordaLio.Applications.Windows.TslCataloguePromptWPF.TslCatalogViewModel();
+            int adding = 0;
+            vm.Adding += () => adding++;
+            vm.AddCommand.Execute(null);
+            Assert.Equal(1, adding);
+        }
+
         // 036: product versions as the licence service sends them: hexadecimal ids, "dd-mm-yy" dates.
         [Theory]
         [InlineData("1A", "05-03-21", 26, "2021-03-05")]

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Windows.Input;
 using lordaLio.BraneFen;
+using lordaLio.WPFUtils;
 
 namespace lordaLio.Applications.Windows.TslCataloguePromptWPF
 {
@@ -18,6 +20,16 @@ namespace lordaLio.Applications.Windows.TslCataloguePromptWPF
         /// Raised when the user asks to add a catalogue entry; the prompt passes it on as its Adding routed event.
         /// </summary>
         public event Action Adding;
+
+        /// <summary>
+        /// Bound to the prompt's add button; raises Adding.
+        /// </summary>
+        public ICommand AddCommand { get; }
+
+        public TslCatalogViewModel()
+        {
+            AddCommand = new Command(() => Adding?.Invoke());
+        }
 
         public TslCatalogue Catalogue
         {
