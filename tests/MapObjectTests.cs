@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using lordaLio.altaNo;
@@ -64,6 +65,26 @@ namespace Galvatec.Tests
             Assert.Equal("cfg", loaded.Name);
             Assert.Equal(7, loaded.Length);
         }
+
+        // A new AppDomain has ObjectFactory's state as a new process has it: nothing registered yet.
+        [Fact]
+        public void FirstLoadOfAProcessGivesDefaultsForAMissingFile()
+        {
+            AppDomain fresh = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                fresh.SetData("file", Path.Combine(TestFolder.Make(), "missing.xml"));
+                fresh.DoCallBack(LoadMissingSettings);
+                Assert.Equal(true, fresh.GetData("loaded"));
+            }
+            finally
+            {
+                AppDomain.Unload(fresh);
+            }
+        }
+
+        static void LoadMissingSettings() =>
+            AppDomain.CurrentDomain.SetData("loaded", MapSettings.Load<MapPart>((string)AppDomain.CurrentDomain.GetData("file")) != null);
 
         [Fact]
         public void ObjectWithoutParameterlessConstructorRoundTrips()

@@ -376,6 +376,9 @@ namespace lordaLio.altaNo
                 return null;
             }
 
+            // The AppDomain's assemblies are registered on the first search, so a first call by
+            // type name alone finds the type too.
+            LoadAppDomainAssemblies();
             foreach (var assembly in Assemblies)
             {
                 Type t = GetClassType(typeFullName, assembly);
