@@ -290,12 +290,19 @@ namespace Galvatec.Tests
             // the updater's own key, in a HKEY_CURRENT_USER of this test only (no other product installed)
             string userKey = ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\talneNex", "GALVATEC-INSTALL-PATH", Products.UpdaterProductLocalPath);
 
+            // the task that removes cytaNo's temp folder, as the schtasks stand-in records it
+            string task = Path.Combine(Path.GetTempPath(), "schtasks", "Remove talneNex Temporal Directory"), cwd = Environment.CurrentDirectory;
+            Func<bool> taskRecorded = () => File.Exists(task) && File.ReadAllText(task).Contains("rmdir /s /q \"" + Path.Combine(root, "talneNex") + "\"");
+            // cytaNo finds the stand-in schtasks.exe of its folder as its working folder
+            Environment.CurrentDirectory = app;
             using (System.Diagnostics.Process p = ProgramProcess.Start(Path.Combine(app, "cytaNo.exe"), "", home: home))
             {
-                // The last step is mibeZa deleting the Programs-and-Features key. Afterwards Mono's
-                // Application.Exit never finishes closing the wait window of the other thread, so the
-                // process is ended here and its exit code is not seen.
-                for (int i = 0; i < 120 && Directory.Exists(UninstallKeyFolder) && !p.HasExited; i++)
+                Environment.CurrentDirectory = cwd;
+                // The last step is the scheduled task that removes cytaNo's temp folder, after mibeZa
+                // deleted the Programs-and-Features key. Afterwards Mono's Application.Exit never finishes
+                // closing the wait window of the other thread, so the process is ended here and its exit
+                // code is not seen.
+                for (int i = 0; i < 120 && !taskRecorded() && !p.HasExited; i++)
                     System.Threading.Thread.Sleep(500);
                 if (!p.HasExited)
                     p.Kill();
@@ -309,6 +316,7 @@ namespace Galvatec.Tests
             Assert.False(updaterLeft);
             Assert.False(Directory.Exists(Products.TalneNexProductLocalPath));
             Assert.False(Directory.Exists(userKey));
+            Assert.True(taskRecorded());
         }
     }
 }
