@@ -234,6 +234,7 @@ namespace Galvatec.Tests
             using (var web = new WebStandIn(site))
             {
                 Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "valriTix.exe"), "r", web.Proxy, home: home));
+                web.WaitFor("GET http://downloads.example/prereq/ToolSetup.exe 200");
                 Assert.Contains("GET http://downloads.example/prereq/ToolSetup.exe 200", web.Requests);
             }
             // The install folder is made on the drive of the system folder, which Mono does not have

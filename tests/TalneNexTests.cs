@@ -211,6 +211,7 @@ class Starter
             {
                 Assert.Equal(0, ProgramProcess.Run(Path.Combine(app, "starter.exe"), "valriTix", web.Proxy, home: home));
                 // valriTix ran in its solving mode ("r"): it fetched the prerequisite its list names.
+                web.WaitFor("GET http://downloads.example/prereq/ToolSetup.exe 200");
                 Assert.Contains("GET http://downloads.example/prereq/ToolSetup.exe 200", web.Requests);
             }
         }

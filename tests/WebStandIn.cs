@@ -19,6 +19,16 @@ namespace Galvatec.Tests
         /// <summary>The requests served so far, one "METHOD url status" line each.</summary>
         public string[] Requests { get { lock (m_requests) return m_requests.ToArray(); } }
 
+        /// <summary>Waits up to timeoutMs for the line of a request: the server reports a request only after it has
+        /// answered it, so a program's last request may be reported after the program has ended.</summary>
+        public void WaitFor(string request, int timeoutMs = 30000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            lock (m_requests)
+                while (!m_requests.Contains(request) && DateTime.Now < end)
+                    System.Threading.Monitor.Wait(m_requests, 50);
+        }
+
         public WebStandIn(string root)
         {
             Root = root;
