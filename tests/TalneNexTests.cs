@@ -205,6 +205,7 @@ class Starter
             string app = CompanionFolder(root);
             ValriTixTests.ServePrerequisite(site, app, "/bin/true");
             File.WriteAllText(Path.Combine(site, "index.html"), "<html></html>");
+            ConnectionSettingsFile.Write();
             string home = Path.Combine(root, "home");
             ProgramProcess.UserKey(home, "Environment", "TEMP", Path.GetTempPath(), "TMP", Path.GetTempPath());
             using (var web = new WebStandIn(site))
