@@ -43,16 +43,39 @@ namespace Galvatec.Tests
             return wall;
         }
 
+        // An analysed tool of the given kind, placed for NewToolBeam; a diagonal notch has its Z along notchZ (world Z by default).
+        static AnalysedTool NewAnalysedTool(string kind, Vector3d? notchZ = null)
+        {
+            switch (kind)
+            {
+                case "ConeDrill":
+                    return new AnalysedConeDrill(new HsbMap("AnalysedConeDrill")
+                    {
+                        { "ptCenter", new Point3d(100, 0, -10) }, { "vecDir", -Vector3d.WorldZ }, { "dRadius", 10.0 }, { "dConeAngle", Math.PI / 4 }
+                    });
+                case "DiagonalNotch":
+                    var notch = Frame("AnalysedDiagonalNotch", new Point3d(200, 0, 22.5), Vector3d.WorldX, notchZ ?? Vector3d.WorldZ);
+                    notch.SetAddDouble("dX", 100);
+                    notch.SetAddDouble("dY", 40);
+                    notch.SetAddDouble("dZ", 20);
+                    return new AnalysedDiagonalNotch(notch);
+                default:
+                    var profile = Frame("AnalysedConvexConcaveProfile", new Point3d(500, 0, 0), Vector3d.WorldY, Vector3d.WorldX);
+                    profile.Add("dRadius", 30.0);
+                    profile.Add("dBackcut", 5.0);
+                    profile.Add("nProfileType", 1);
+                    profile.Add("isEndTool", 1);
+                    return new AnalysedConvexConcaveProfile(profile);
+            }
+        }
+
         // A drill sent down from above, 10 below the beam axis, with a 45° cone: it enters through
         // the top face, 32.5 deep plus the cone height radius / tan 45° = 10.
         [Fact]
         public void ConeDrillFromAboveEntersTheTopFaceWithItsConeDepth()
         {
             var beam = NewToolBeam();
-            beam.AddTool(new AnalysedConeDrill(new HsbMap("AnalysedConeDrill")
-            {
-                { "ptCenter", new Point3d(100, 0, -10) }, { "vecDir", -Vector3d.WorldZ }, { "dRadius", 10.0 }, { "dConeAngle", Math.PI / 4 }
-            }));
+            beam.AddTool(NewAnalysedTool("ConeDrill"));
             var drill = (AnalysedConeDrill)beam.AnalysedTools.Last();
 
             Assert.Equal(Vector3d.WorldZ, drill.ToolSide);
@@ -69,12 +92,7 @@ namespace Galvatec.Tests
         public void DiagonalNotchIsSquareOnlyWhereItsAxesMeetAFace(double zx, double zy, double zz, string expected)
         {
             var beam = NewToolBeam();
-            var vecZ = new Vector3d(zx, zy, zz).Normalized();
-            var map = Frame("AnalysedDiagonalNotch", new Point3d(200, 0, 22.5), Vector3d.WorldX, vecZ);
-            map.SetAddDouble("dX", 100);
-            map.SetAddDouble("dY", 40);
-            map.SetAddDouble("dZ", 20);
-            beam.AddTool(new AnalysedDiagonalNotch(map));
+            beam.AddTool(NewAnalysedTool("DiagonalNotch", new Vector3d(zx, zy, zz).Normalized()));
             var notch = (AnalysedDiagonalNotch)beam.AnalysedTools.Last();
 
             Assert.Equal(expected, notch.SubType.ToString());
@@ -87,41 +105,12 @@ namespace Galvatec.Tests
         public void ConvexConcaveProfileOnTheBeamEndLiesOnThatEnd()
         {
             var beam = NewToolBeam();
-            var map = Frame("AnalysedConvexConcaveProfile", new Point3d(500, 0, 0), Vector3d.WorldY, Vector3d.WorldX);
-            map.Add("dRadius", 30.0);
-            map.Add("nProfileType", 1);
-            map.Add("isEndTool", 1);
-            beam.AddTool(new AnalysedConvexConcaveProfile(map));
+            beam.AddTool(NewAnalysedTool("ConvexConcaveProfile"));
             var profile = (AnalysedConvexConcaveProfile)beam.AnalysedTools.Last();
 
             Assert.Equal(AnalysedGenericSimpleType.Perpendicular, profile.SubType);
             Assert.Equal(Vector3d.WorldX, profile.ToolSide);
             Assert.Equal(30.0, profile.Radius);
-        }
-
-        static AnalysedTool NewAnalysedTool(string kind)
-        {
-            switch (kind)
-            {
-                case "ConeDrill":
-                    return new AnalysedConeDrill(new HsbMap("AnalysedConeDrill")
-                    {
-                        { "ptCenter", new Point3d(100, 0, -10) }, { "vecDir", -Vector3d.WorldZ }, { "dRadius", 10.0 }, { "dConeAngle", Math.PI / 4 }
-                    });
-                case "DiagonalNotch":
-                    var notch = Frame("AnalysedDiagonalNotch", new Point3d(200, 0, 22.5), Vector3d.WorldX, Vector3d.WorldZ);
-                    notch.SetAddDouble("dX", 100);
-                    notch.SetAddDouble("dY", 40);
-                    notch.SetAddDouble("dZ", 20);
-                    return new AnalysedDiagonalNotch(notch);
-                default:
-                    var profile = Frame("AnalysedConvexConcaveProfile", new Point3d(500, 0, 0), Vector3d.WorldY, Vector3d.WorldX);
-                    profile.Add("dRadius", 30.0);
-                    profile.Add("dBackcut", 5.0);
-                    profile.Add("nProfileType", 1);
-                    profile.Add("isEndTool", 1);
-                    return new AnalysedConvexConcaveProfile(profile);
-            }
         }
 
         [Theory]
@@ -275,7 +264,8 @@ namespace Galvatec.Tests
             Assert.Equal(NumberOfFloorsToCarry.One, sf.NumberOfFloorsToCarry);
             Assert.Equal("W1", sf.GetElement().Number);
         }
-            static Entity NewOpening(string kind)
+
+        static Entity NewOpening(string kind)
         {
             switch (kind)
             {
