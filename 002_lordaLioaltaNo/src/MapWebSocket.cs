@@ -264,19 +264,24 @@ namespace lordaLio.altaNo
 
         private static string EncodeJSONSend(string session, string mapName, string mapCategory, string jsonMap)
         {
-            // Values are joined in without escaping, so a quote or backslash inside any argument
-            // changes the JSON structure.
-            return "{" + '\"' + "sendMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + mapName + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + mapCategory + '\"' + "," + '\"' + "mapContent" + '\"' + ":" + jsonMap + "}}";
+            // The map name and category are escaped; the session and map JSON are joined in
+            // as they are.
+            return "{" + '\"' + "sendMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + EscapeJson(mapName) + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + EscapeJson(mapCategory) + '\"' + "," + '\"' + "mapContent" + '\"' + ":" + jsonMap + "}}";
+        }
+
+        private static string EscapeJson(string value)
+        {
+            return value == null ? value : value.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
 
         private static string LogInString(string username, string password)
         {
-            return "{" + '\"' + "logIn" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + username + '\"' + "," + '\"' + "password" + '\"' + ":" + '\"' + password + '\"' + "}}";
+            return "{" + '\"' + "logIn" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + EscapeJson(username) + '\"' + "," + '\"' + "password" + '\"' + ":" + '\"' + EscapeJson(password) + '\"' + "}}";
         }
 
         private static string CreateUserString(string username, string password, string email)
         {
-            return "{" + '\"' + "createUser" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + username + '\"' + "," + '\"' + "password" + '\"' + ":" + '\"' + password + '\"' + "," + '\"' + "email" + '\"' + ":" + '\"' + email + '\"' + "}}";
+            return "{" + '\"' + "createUser" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + EscapeJson(username) + '\"' + "," + '\"' + "password" + '\"' + ":" + '\"' + EscapeJson(password) + '\"' + "," + '\"' + "email" + '\"' + ":" + '\"' + EscapeJson(email) + '\"' + "}}";
         }
 
         private static string DeleteUserString(string session)
@@ -286,7 +291,7 @@ namespace lordaLio.altaNo
 
         private static string ForgotPasswordString(string username)
         {
-            return "{" + '\"' + "forgotPassword" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + username + '\"' + "}}";
+            return "{" + '\"' + "forgotPassword" + '\"' + ":" + "{" + '\"' + "username" + '\"' + ":" + '\"' + EscapeJson(username) + '\"' + "}}";
         }
 
         /// <summary>
@@ -311,12 +316,12 @@ namespace lordaLio.altaNo
 
         private static string GetMapString(string session, string mapName, string mapCategory)
         {
-            return "{" + '\"' + "getMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + mapName + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + mapCategory + '\"' + "}}";
+            return "{" + '\"' + "getMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + EscapeJson(mapName) + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + EscapeJson(mapCategory) + '\"' + "}}";
         }
 
         private static string GetRemoveMapString(string session, string mapName, string mapCategory)
         {
-            return "{" + '\"' + "removeMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + mapName + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + mapCategory + '\"' + "}}";
+            return "{" + '\"' + "removeMap" + '\"' + ":" + "{" + '\"' + "session" + '\"' + ":" + '\"' + session + '\"' + "," + '\"' + "mapName" + '\"' + ":" + '\"' + EscapeJson(mapName) + '\"' + "," + '\"' + "mapCategory" + '\"' + ":" + '\"' + EscapeJson(mapCategory) + '\"' + "}}";
         }
 
         private static string GetNodesString(string session)
