@@ -22,6 +22,7 @@ namespace lordaLio.altaNo
         /// </summary>
         private static Dictionary<string, string> LoadedAssemblyNames = new Dictionary<string, string>();
         private static Dictionary<string, Type> classNameTypeCash = new Dictionary<string, Type>();
+        private static HashSet<string> typesUnderConstruction = new HashSet<string>();
         /// <summary>
         /// A stack, so CreateType searches the most recently registered assemblies first.
         /// </summary>
@@ -192,21 +193,42 @@ namespace lordaLio.altaNo
                     }
                     else if (parameterInfo.ParameterType.IsClass)
                     {
-                        if (classType.FullName != parameterInfo.ParameterType.FullName)
+                        if (classType.FullName != parameterInfo.ParameterType.FullName &&
+                            !typesUnderConstruction.Contains(parameterInfo.ParameterType.FullName))
                         {
                             // The type is found by name, so a class parameter whose type
                             // CreateType cannot resolve is passed as null.
-                            parameters.Add(CreateInstance(parameterInfo.ParameterType.FullName));
+                            typesUnderConstruction.Add(classType.FullName);
+                            try
+                            {
+                                parameters.Add(CreateInstance(parameterInfo.ParameterType.FullName));
+                            }
+                            finally
+                            {
+                                typesUnderConstruction.Remove(classType.FullName);
+                            }
                         }
                         else
                         {
                             parameters.Add(null);
                         }
                     }
+                    else
+                    {
+                        parameters.Add(null);
+                    }
                 }
 
                 // We need to attempt the  invokation
-                var instance = ctorInfo.Invoke(parameters.ToArray());
+                object instance;
+                try
+                {
+                    instance = ctorInfo.Invoke(parameters.ToArray());
+                }
+                catch (TargetInvocationException)
+                {
+                    continue;
+                }
 
                 // on success return
                 if (instance != null)
