@@ -210,10 +210,8 @@ namespace zenraVio.Licensing
 				}
 				#endregion
 				// AND binds tighter than OR, so the three range checks form one group and the
-				// constant clause is ORed with it. When no option is IS_TRUE, all three "To"
-				// values are 0, the constant clause is true and the permission ranges have no
-				// effect. For example, IS_FALSE/BOTH/BOTH gives "(0 = 0 AND 0 = 0 AND 0 = 0)" and
-				// returns every permission state.
+				// constant clause is ORed with it. The constant clause is true only when every
+				// option is BOTH, and then the permission ranges have no effect.
 				String strQuery =
 					" SELECT DISTINCTROW " +
 					" PRO0.PRO_NAME, PRO0.PRO_DISPLAYNAME, USE0.USE_NAME, " +
@@ -243,7 +241,7 @@ namespace zenraVio.Licensing
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " <= " + iBetaTo + " ) AND " +
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " <= " + iDevTo + " ) OR " +
-					"(" + iUntestedServiceReleaseTo.ToString() + " = 0 AND " + iBetaTo.ToString() + " = 0 AND " + iDevTo.ToString() + " = 0 )" +
+					"(" + iUntestedServiceReleaseFrom.ToString() + " < " + iUntestedServiceReleaseTo.ToString() + " AND " + iBetaFrom.ToString() + " < " + iBetaTo.ToString() + " AND " + iDevFrom.ToString() + " < " + iDevTo.ToString() + " )" +
 					") AND PRO0.PRO_RESTRICTED <> 0";
 				// The license id is an int, so adding it to the query needs no escaping.
 				if (cusProdFilters.IsLicenseIdValid())
@@ -345,7 +343,7 @@ namespace zenraVio.Licensing
 
 
 
-				// The same operator precedence applies here: when no option is IS_TRUE, the
+				// The same operator precedence applies here: when every option is BOTH, the
 				// constant OR clause turns off the permission filtering.
 				String strQuery =
 					" SELECT DISTINCTROW " +
@@ -376,7 +374,7 @@ namespace zenraVio.Licensing
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " >= " + iUntestedServiceReleaseFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.UntestedServiceRelease, false) + " <= " + iUntestedServiceReleaseTo + " ) AND " +
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " >= " + iBetaFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Beta, false) + " <= " + iBetaTo + " ) AND " +
 					"(" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " >= " + iDevFrom + "   AND" + GetSoftwarePermissionFieldSqlSentence(softVersionType.Development, false) + " <= " + iDevTo + " ) OR " +
-					"(" + iUntestedServiceReleaseTo.ToString() + " = 0 AND " + iBetaTo.ToString() + " = 0 AND " + iDevTo.ToString() + " = 0 )" +
+					"(" + iUntestedServiceReleaseFrom.ToString() + " < " + iUntestedServiceReleaseTo.ToString() + " AND " + iBetaFrom.ToString() + " < " + iBetaTo.ToString() + " AND " + iDevFrom.ToString() + " < " + iDevTo.ToString() + " )" +
 					") AND PRO0.PRO_RESTRICTED = 0";
 
 				if (cusProdFilters.IsLicenseIdValid()) {
