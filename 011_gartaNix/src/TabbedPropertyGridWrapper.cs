@@ -22,7 +22,7 @@ namespace gartaNix
 
 		private void tabbedPropertyGridCtrl_Leave(object? sender, EventArgs e)
 		{
-			MessageBox.Show("Sali");
+			System.Diagnostics.Debug.WriteLine("Sali");
 		}
 
 		protected override void Dispose(bool disposing)
