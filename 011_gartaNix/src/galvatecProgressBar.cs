@@ -212,6 +212,7 @@ namespace gartaNix
 				double dblPreviousDiff = Convert.ToDouble(DateTime.Now.Ticks) - Convert.ToDouble(this.m_dtPreviousPainted.Ticks);
 				if (dblPreviousDiff == 0)
 				{
+					this.m_bRedrawPending = true;
 					return;
 				}
 
@@ -222,6 +223,7 @@ namespace gartaNix
 				// draw passes.
 				if ((this.m_lIntervalToTimer % iIntervalToUse != 0) && (bFirst == false))
 				{
+					this.m_bRedrawPending = true;
 					return;
 				}
 
@@ -290,6 +292,7 @@ namespace gartaNix
 
 				// Updated even when drawing failed, but not on the early returns above.
 				this.m_dtPreviousPainted = DateTime.Now;
+				this.m_bRedrawPending = false;
 			}
 		}
 
@@ -463,6 +466,7 @@ namespace gartaNix
 		#region intern variables
 		private long m_lIntervalToTimer = 0;
 		private DateTime m_dtPreviousPainted = Convert.ToDateTime(null);
+		private bool m_bRedrawPending = false;
 		#endregion //intern variables
 
 
@@ -477,6 +481,10 @@ namespace gartaNix
 			if (this.m_lIntervalToTimer > 10000000L)
 			{
 				this.m_lIntervalToTimer = 0;
+			}
+			if (this.m_bRedrawPending)
+			{
+				this.ChangeLinearGradient();
 			}
 		}
 		#endregion //events
