@@ -113,6 +113,16 @@ namespace syvoNia
                 // removed whenever DeleteTempDirectory is set.
                 return FixTalneNex(updaterFixInfo, ref strReturnMsg);
             }
+            catch (IOException ex)
+            {
+                strReturnMsg = ex.Message;
+                return (int)ErrorCode.MinimunOldTalneNexStructureNotCreated;
+            }
+            catch (System.UnauthorizedAccessException ex)
+            {
+                strReturnMsg = ex.Message;
+                return (int)ErrorCode.MinimunOldTalneNexStructureNotCreated;
+            }
             finally
             {
                 if (updaterFixInfo.DeleteTempDirectory)
