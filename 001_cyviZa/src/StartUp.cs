@@ -47,6 +47,7 @@ namespace cyviZa
                 }
                 else
                 {
+                    TriggerProcessRunningFinished();
                     strMsg = zenraVio.Translator.TM("|The cytaNo could not be trigger because:|") + "\n\n" + strMsg;
                     zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Error, strMsg);
                     return 1;
@@ -56,6 +57,7 @@ namespace cyviZa
             {
                 // Exceptions from thread start or the trigger call get the same translated prefix
                 // as a reported failure.
+                TriggerProcessRunningFinished();
                 strMsg = e.Message;
                 strMsg = zenraVio.Translator.TM("|The cytaNo could not be trigger because:|") + "\n\n" + strMsg;
                 zenraVio.MessageManager.ShowMessage(System.Windows.Forms.Application.ProductName, zenraVio.messageType.Error, strMsg);
@@ -81,8 +83,8 @@ namespace cyviZa
         private static void ShowProcessRunning()
         {
             m_FrmProcessRunning = new zenraVio.FrmProcessRunning(zenraVio.Translator.TM("|Preparing to run the cytaNo Application|"));
-            // Wires the finished event to closing the dialog; nothing shown here raises that
-            // event.
+            // Wires the finished event to closing the dialog; a failure raises it before its
+            // message is shown.
             NotifyProcessRunningFinished += new NotifyProcessRunningFinishedDelegate(CloseFrmProcessRunning);
             m_FrmProcessRunning.BackColor = System.Drawing.Color.WhiteSmoke;
             m_FrmProcessRunning.TopMost = true;

@@ -49,7 +49,9 @@ namespace cytaNo
 
                 // This returns true also when other vendor products are installed and nothing was
                 // removed. The reason then sits in strReturnMsg and is shown as information.
-                if (UninstallManager.Instance.UninstallTalneNex(ref strReturnMsg))
+                bool blnUninstalled = UninstallManager.Instance.UninstallTalneNex(ref strReturnMsg);
+                TriggerProcessRunningFinished();
+                if (blnUninstalled)
                 {
                     if (strReturnMsg.Trim().Length > 0)
                     {
@@ -69,6 +71,7 @@ namespace cytaNo
             }
             catch (Exception exc)
             {
+                TriggerProcessRunningFinished();
                 strReturnMsg = exc.Message;
                 strReturnMsg = Translator.TM("|The talneNex could not be uninstalled because:|") + "\n\n" +
                                strReturnMsg;
