@@ -10,6 +10,7 @@ namespace lordaLio.Applications.Localisation
         private bool containerTranslation;
         public void Translate(Control control)
         {
+            bool outerContainerTranslation = containerTranslation;
             if (control is System.Windows.Forms.ScrollableControl)
             {
                 // While inside a scrollable container, combo and list box entries are left
@@ -45,10 +46,9 @@ namespace lordaLio.Applications.Localisation
             }
             if (control is System.Windows.Forms.ScrollableControl)
             {
-                // Clearing here also clears the flag set by any outer scrollable container, so
-                // later siblings of this control get their combo and list box entries translated
-                // again.
-                containerTranslation = false;
+                // Restoring here keeps the flag set by any outer scrollable container, so later
+                // siblings of this control are treated the same as earlier ones.
+                containerTranslation = outerContainerTranslation;
             }
         }
 
