@@ -93,8 +93,12 @@ namespace lordaLio.Applications.Plugins
         private PluginInfo GetPluginInfo(string assemblyPath, string pluginClass)
         {
             // GetType here is case-sensitive and may return null, unlike the three-argument lookup
-            // above.
+            // above; null is then returned.
             Type type = Assembly.LoadFrom(assemblyPath).GetType(pluginClass);
+            if (type == null)
+            {
+                return null;
+            }
 
             PluginInfo info;
             if (TryGetPluginInfo(type, out info))

@@ -196,12 +196,15 @@ namespace lordaLio.Applications.Plugins
         }
 
         /// <summary>
-        /// GetType here is case-sensitive and may return null. TryGetPluginInfo then throws on a
-        /// null type.
+        /// GetType here is case-sensitive and may return null, in which case null is returned.
         /// </summary>
         internal static PluginInfo GetPluginInfo(string assemblyPath, string pluginClass)
         {
             Type type = Assembly.LoadFrom(assemblyPath).GetType(pluginClass);
+            if (type == null)
+            {
+                return null;
+            }
 
             if (TryGetPluginInfo(type, out PluginInfo info))
             {
