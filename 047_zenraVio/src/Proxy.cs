@@ -93,11 +93,11 @@ namespace zenraVio
     /// </summary>
     public static WebProxy GetProxy()
     {
-      // Bypasses the proxy for local addresses. Credentials are set, but UseDefaultCredentials is
-      // then set to true as well.
+      // Bypasses the proxy for local addresses. The configured credentials are used unless
+      // UseAnonymousUser is set.
       WebProxy proxy = new WebProxy(@"http://" + ProxyHost + ":" + ProxyPort.ToString(), true);
-      proxy.Credentials = new NetworkCredential(ProxyUserName, ProxyPassword, ProxyDomain);
-      proxy.UseDefaultCredentials = true;
+      if (!UseAnonymousUser)
+        proxy.Credentials = new NetworkCredential(ProxyUserName, ProxyPassword, ProxyDomain);
       return proxy;
     }
     /// <summary>
@@ -145,7 +145,6 @@ namespace zenraVio
         if (!bUseAnonymousUser)
         {
           proxyFromRegistry.Credentials = new NetworkCredential(strProxyUserName, strProxyPassword, strProxyDomain);
-          proxyFromRegistry.UseDefaultCredentials = true;
         }
         var proxiedRequest = (HttpWebRequest)WebRequest.Create("http://www.google.com");
         proxiedRequest.Credentials = new NetworkCredential(strProxyUserName, strProxyPassword, strProxyDomain);

@@ -90,10 +90,12 @@ namespace meldaVex.Utilities
             // The true argument bypasses the proxy for local addresses.
             WebProxy webProxy = new WebProxy(@"http://" + ProxyHost + ":" + ProxyPort.ToString(), true);
 
-            webProxy.Credentials = new NetworkCredential(m_strProxyUserName, m_strProxyPassword, m_strProxyDomain);
-            // Setting UseDefaultCredentials to true replaces the explicit credentials above with
-            // the logged-on user's, and UseAnonymousUser is not consulted here.
-            webProxy.UseDefaultCredentials = true;
+            // The configured credentials are used unless UseAnonymousUser is set.
+            webProxy.UseDefaultCredentials = false;
+            if (m_bUseAnonymousUser == false)
+            {
+                webProxy.Credentials = new NetworkCredential(m_strProxyUserName, m_strProxyPassword, m_strProxyDomain);
+            }
 
             return webProxy;
         }
@@ -143,8 +145,8 @@ namespace meldaVex.Utilities
                 
                 if (bUseAnonymousUser == false)
                 {
+                    webProxy.UseDefaultCredentials = false;
                     webProxy.Credentials = new NetworkCredential(strProxyUserName, strProxyPassword, strProxyDomain);
-                    webProxy.UseDefaultCredentials = true;
                 }
 
                 var bc = System.Net.WebRequest.Create("http://www.google.com");
