@@ -658,6 +658,7 @@ namespace zenreZa {
             inValue.dtFilesInfo = dtFilesInfo;
             inValue.strReturnMsg = strReturnMsg;
             zenreZa.GetLastModifyDateAndCheksumFromFilesResponse retVal = ((zenreZa.ValidationServiceSoap)(this)).GetLastModifyDateAndCheksumFromFiles(inValue);
+            dtFilesInfo = retVal.dtFilesInfo;
             strReturnMsg = retVal.strReturnMsg;
             return retVal.GetLastModifyDateAndCheksumFromFilesResult;
         }
