@@ -482,14 +482,14 @@ namespace lordaLio.BraneFen
             toolSideVector = BeamQuader.SideToVector(m_classification.Side);
         }
 
-        void AnalyseForAllSides(QuaderSide[] arSides, List<AnalysedArcType> typeOrder, ClassificationEngineArc engine)
+        void AnalyseForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedArcType> typeOrder, ClassificationEngineArc engine)
         {
             for (int i = 0; i < arSides.Length; i++)
             {
                 QuaderSide side = arSides[i];
                 Point3d ptCen;
                 Vector3d vecX, vecY, vecZ;
-                BeamQuader.GetFaceVectors(side, out ptCen, out vecX, out vecY, out vecZ);
+                quader.GetFaceVectors(side, out ptCen, out vecX, out vecY, out vecZ);
                 // Only faces whose normal points the same way as the arc's VecZ become candidates.
                 // The dot product must exceed the tolerance, so perpendicular and opposite faces
                 // are skipped.
@@ -501,7 +501,7 @@ namespace lordaLio.BraneFen
                     engine.Classifications.Add(ch);
                 }
             }
-            engine.Analyse(BeamQuader, typeOrder);
+            engine.Analyse(quader, typeOrder);
         }
 
         public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
@@ -511,8 +511,8 @@ namespace lordaLio.BraneFen
 
             // Computes the current classification first, so Depth and the angles have values even
             // when no face qualifies and the fallback below keeps this object.
-            m_classification.Calculate(BeamQuader);
-            AnalyseForAllSides(sides, typeOrder, engine);
+            m_classification.Calculate(quader);
+            AnalyseForAllSides(quader, sides, typeOrder, engine);
 
             messages = new string[] { };
             if (engine.Classifications.Count > 0)
