@@ -395,10 +395,10 @@ namespace lordaLio.BraneFen
 			{
 				for (var i = 0; i < typeOrder.Count; i++)
 				{
-					// The rank is the enum's own numeric value, not the index in typeOrder; types
+					// The rank is the index in typeOrder, not the enum's own numeric value; types
 					// absent from the list rank -1 and sort first.
 					if (typeOrder[i] == eType)
-						return (int) eType;
+						return i;
 				}
 				return -1;
 			}
