@@ -183,8 +183,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
         private void Analyse()
 		{
-			// Analyse reads the ToolSides property, so the arSides argument has no effect on the
-			// result.
+			// The stored beam and tool sides are passed to the public Analyse.
 			Analyse(BeamQuader, toolSides, out var arMessages);
 			analysed = true;
 			toolSideVector = BeamQuader.SideToVector(m_classification.m_eSide);
@@ -211,7 +210,6 @@ namespace lordaLio.BraneFen
 				var classification = new ClassificationChamferedLap(coordSys.VecZ, eSide);
 				engine.m_array.Add(classification);
 			}
-			engine.Analyze(BeamQuader, typeOrder);
 			return true;
 		}
 
@@ -233,9 +231,10 @@ namespace lordaLio.BraneFen
 			var engine = new ClassificationEngineChamferedLap();
 			// The result of this call is replaced by the best engine candidate whenever any side
 			// is listed.
-			m_classification.Calculate(BeamQuader);
-			if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+			m_classification.Calculate(qdrBeam);
+			if (!AnalyzeForAllSides(arSides, typeOrder, engine))
 				return;
+			engine.Analyze(qdrBeam, typeOrder);
 
 			// Index 0 is the best ranked candidate after sorting; an empty side list gives None.
 			if (engine.m_array.Count > 0)
