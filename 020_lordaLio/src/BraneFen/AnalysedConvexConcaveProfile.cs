@@ -160,7 +160,7 @@ namespace lordaLio.BraneFen
         /// Adds one candidate per side, each taking the tool's X and Z axes, and ranks them. It
         /// always returns true.
         /// </summary>
-        private bool AnalyzeForAllSides(QuaderSide[] arSides,
+        private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides,
                                         List<AnalysedGenericSimpleType> typeOrder,
                                         ClassificationEngineConvexConcaveProfile engine)
         {
@@ -169,7 +169,7 @@ namespace lordaLio.BraneFen
                 ClassificationConvexConcaveProfile class1 = new ClassificationConvexConcaveProfile(this.coordSys.VecX, this.coordSys.VecZ, eSide);
                 engine.m_array.Add(class1);
             }
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(qdrBeam, typeOrder);
 
             return true;
         }
@@ -187,9 +187,9 @@ namespace lordaLio.BraneFen
             ClassificationEngineConvexConcaveProfile engine = new ClassificationEngineConvexConcaveProfile();
 
             // Refreshes the held classification so it is current even if no face is found.
-            m_classification.Calculate(BeamQuader);
+            m_classification.Calculate(qdrBeam);
 
-            if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+            if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
                 return;
 
             // Element 0 is the best-ranked face. The engine never removes candidates, so the list
@@ -259,9 +259,8 @@ namespace lordaLio.BraneFen
 
                     for (int i = 0; i < this.m_array.Count - 1; i++)
                     {
-                        // OrderPosition returns the enum value, not the list index. The ranking
-                        // therefore follows the enum's numeric order for any type present in
-                        // typeOrder.
+                        // OrderPosition returns the index in typeOrder. The ranking therefore
+                        // follows the preferred order for any type present in typeOrder.
                         int k1 = OrderPosition(m_array[i].m_eType, typeOrder);
                         int k2 = OrderPosition(m_array[i + 1].m_eType, typeOrder);
 
@@ -299,7 +298,7 @@ namespace lordaLio.BraneFen
                 for (int i = 0; i < typeOrder.Count; i++)
                 {
                     if (typeOrder[i] == eType)
-                        return (int)eType;
+                        return i;
                 }
                 return -1;
             }
