@@ -712,7 +712,7 @@ namespace lordaLio.BraneFen
         {
             messages = new string[] { };
             ClassificationEngineDoubleCut engine = new ClassificationEngineDoubleCut();
-            AnalyzePrivate(BeamQuader, sides, engine);
+            AnalyzePrivate(quader, sides, engine);
             if (engine.m_array.Count > 0)
             {
                 // Adopts the highest-quality candidate. Its side, angles and reference point
