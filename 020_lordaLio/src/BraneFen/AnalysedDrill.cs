@@ -276,9 +276,8 @@ namespace lordaLio.BraneFen
         public Double InnerCylinderDiameter { get; set; }  
 
         /// <summary>
-        /// Reading StartPointExtreme and EndPointExtreme runs the analysis if needed. The stored
-        /// points are those of the chosen candidate, which for a ZN candidate are the original
-        /// points swapped.
+        /// The stored points are the input points, in their original order, so they match the
+        /// stored free flags.
         /// </summary>
         public override HsbMap ConvertToMap()
         {
@@ -287,8 +286,8 @@ namespace lordaLio.BraneFen
             map.Add("MAV", 1);
             map.Add(base.ConvertToMap());
             map.Add("dDiameter", Diameter);
-            map.Add("ptStart", StartPointExtreme);
-            map.Add("ptEnd", EndPointExtreme);
+            map.Add("ptStart", startPointReadFromMap);
+            map.Add("ptEnd", endPointReadFromMap);
             map.Add("bZNFree", freeZN ? 1 : 0);
             map.Add("bZPFree", freeZP ? 1 : 0);
             map.Add("bUseThisDirection", UseThisDirection ? 1 : 0);
@@ -340,10 +339,12 @@ namespace lordaLio.BraneFen
             }
             else
             {
-                // The classification kept from an earlier run may carry swapped points, so the
-                // current input points are written back.
+                // The classification kept from an earlier run may carry swapped points and flags,
+                // so the current input points and flags are written back.
                 classification.StartExtreme = startPointReadFromMap;
                 classification.EndExtreme = endPointReadFromMap;
+                classification.FreeZP = freeZP;
+                classification.FreeZN = freeZN;
             }
             var typeOrder = ClassificationDrill.StandardTypeOrder();
             var engine = new ClassificationEngine();
