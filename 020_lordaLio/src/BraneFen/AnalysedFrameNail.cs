@@ -695,11 +695,11 @@ namespace lordaLio.BraneFen
 				},
 				{
 					"bZNFree",
-					freeZN ? 1 : 0
+					classification.FreeZN ? 1 : 0
 				},
 				{
 					"bZPFree",
-					freeZP ? 1 : 0
+					classification.FreeZP ? 1 : 0
 				},
 				{
 					"toolIndex",
@@ -752,6 +752,8 @@ namespace lordaLio.BraneFen
 			{
 				classification.StartExtreme = startPointReadFromMap;
 				classification.EndExtreme = endPointReadFromMap;
+				classification.FreeZP = freeZP;
+				classification.FreeZN = freeZN;
 			}
 			var list = ClassificationFrameNail.StandardTypeOrder().ToList();
 			ClassificationEngine classificationEngine = new ClassificationEngine();
