@@ -291,13 +291,13 @@ namespace lordaLio.BraneFen {
             }
 
             /// <summary>
-            /// Returns the enum's own integer value, not its index in typeOrder, whenever the type
-            /// appears in the list. An unlisted type gets -1 and sorts first.
+            /// Returns the index of the type in typeOrder whenever the type appears in the list.
+            /// An unlisted type gets -1 and sorts first.
             /// </summary>
             int OrderPosition(AnalysedGenericSimpleType eType, List<AnalysedGenericSimpleType> typeOrder) {
                 for (int i = 0; i < typeOrder.Count; i++) {
                     if (typeOrder[i] == eType)
-                        return (int)eType;
+                        return i;
                 }
                 return -1;
             }
