@@ -820,11 +820,11 @@ namespace lordaLio.BraneFen {
 		/// <param name="arSides">Array of lordaLio.Geometry.QuaderSide valid for analysation</param>
 		/// <param name="typeOrder">Ordere list of lordaLio.BraneFen.AnalysedHalfCutType.</param>
 		/// <param name="engine">The current engine instance holding all lordaLio.BraneFen.AnalysedHalfCut.ClassificationHalfCut instances.</param>
-		private void AnalyseForAllSides(QuaderSide[] arSides, List<AnalysedHalfCutType> typeOrder, ClassificationEngineHalfCut engine) {
+		private void AnalyseForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedHalfCutType> typeOrder, ClassificationEngineHalfCut engine) {
 			for (int i=0; i<arSides.Length; i++) {
 				QuaderSide side = arSides[i];
 				Point3d ptOrg; Vector3d vecY; Vector3d vecZ; Vector3d vecX;
-				BeamQuader.GetFaceVectors(side, out ptOrg, out vecY, out vecZ, out vecX);
+				quader.GetFaceVectors(side, out ptOrg, out vecY, out vecZ, out vecX);
 				// Only faces whose vecX has a positive component along the tool's VecZ, beyond the
 				// vector tolerance, become candidates. Faces that are perpendicular or opposite
 				// are skipped.
@@ -836,7 +836,7 @@ namespace lordaLio.BraneFen {
 					engine.Classifications.Add(ch);
 				}
 			}
-			engine.Analyse(BeamQuader, typeOrder);
+			engine.Analyse(quader, typeOrder);
 		}
 
 		/// <summary>
@@ -854,9 +854,9 @@ namespace lordaLio.BraneFen {
 			// This runs before the per-side copies are made. For an infinite tool it moves PtOrg,
 			// and every copy then inherits the recalculated point. The result of this call is not
 			// checked.
-			m_classification.Calculate(BeamQuader);
+			m_classification.Calculate(quader);
 
-			AnalyseForAllSides(sides, hierarchy, engine);
+			AnalyseForAllSides(quader, sides, hierarchy, engine);
 
 			// On success the result is an empty array, never null.
 			messages = new string[0];
