@@ -250,7 +250,7 @@ namespace lordaLio.BraneFen
         }
 
         // Get depth
-        [UnitType(UnitType.Angle)]
+        [UnitType(UnitType.Length)]
         public double Depth
         {
             get
