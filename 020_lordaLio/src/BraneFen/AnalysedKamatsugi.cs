@@ -189,7 +189,7 @@ namespace lordaLio.BraneFen
                 {
                     if (typeOrder[i] == eType)
                     {
-                        return (int)eType;
+                        return i;
                     }
                 }
                 return -1;
