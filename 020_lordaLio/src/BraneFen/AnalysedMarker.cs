@@ -27,8 +27,8 @@ namespace lordaLio.BraneFen
         private AnalysedMarkTextOrientation textOrientation;
         private Vector3d toolSideVector;
         /// <summary>
-        /// False until the lazy Analyse runs; the ToolSides setter clears it, but the TransformBy
-        /// overloads here do not.
+        /// False until the lazy Analyse runs; the ToolSides setter and TransformBy with a
+        /// coordinate system clear it.
         /// </summary>
         private bool analysed;
 
@@ -350,9 +350,10 @@ namespace lordaLio.BraneFen
         public override void TransformBy(CoordSys coordSys)
         {
             base.TransformBy(coordSys);
-            // Unlike the notch, the cached analysis stays in place, so SubType and ToolSide keep
-            // their pre-transform values.
+            // The cached analysis is marked stale, so SubType and ToolSide are recomputed for the
+            // new orientation.
             this.CoordSys.TransformBy(coordSys);
+            this.analysed = false;
         }
 
         /// <summary>
