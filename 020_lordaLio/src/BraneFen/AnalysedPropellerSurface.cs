@@ -366,10 +366,10 @@ namespace lordaLio.BraneFen
             List<AnalysedGenericSimpleType> typeOrder = ClassificationPropellerSurface.StandardTypeOrder();
 
             ClassificationEnginePropellerSurface engine = new ClassificationEnginePropellerSurface();
-            m_classification.Calculate(BeamQuader);
+            m_classification.Calculate(qdrBeam);
             // A fresh engine is built on every call, so results from earlier analyses never mix
             // in.
-            if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+            if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
             {
                 return;
             }
@@ -386,7 +386,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEnginePropellerSurface engine)
+        private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEnginePropellerSurface engine)
         {
             // The tool normal is worked out once and shared by every side being classified.
             Vector3d vecZ = this.VecZ();
@@ -397,7 +397,7 @@ namespace lordaLio.BraneFen
                 engine.m_array.Add(ch);
             }
 
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(qdrBeam, typeOrder);
 
             return true;
         }
