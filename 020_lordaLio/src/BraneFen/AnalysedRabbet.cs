@@ -354,8 +354,8 @@ namespace lordaLio.BraneFen
             m_engine.Clear();
             // Note that Calculate runs on the entry that is about to be replaced, and only its
             // CoordSys is carried into the new entries.
-            m_classification.Calculate(BeamQuader);
-            if (!AnalyzeForAllSides(sides, typeOrder))
+            m_classification.Calculate(quader);
+            if (!AnalyzeForAllSides(sides, typeOrder, quader))
             {
                 return;
             }
@@ -373,7 +373,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedRabbetType> typeOrder)
+        private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedRabbetType> typeOrder, Quader quader)
         {
             for (int i = 0; i < arSides.Length; i++)
             {
@@ -382,7 +382,7 @@ namespace lordaLio.BraneFen
                 m_engine.m_array.Add(ch);
             }
 
-            m_engine.Analyze(BeamQuader, typeOrder);
+            m_engine.Analyze(quader, typeOrder);
 
             return true;
         }
