@@ -315,11 +315,12 @@ namespace lordaLio.BraneFen
 
             // A new engine per call keeps earlier results out of this analysis.
             ClassificationEngineScarfJoint engine = new ClassificationEngineScarfJoint();
-            m_classification.Calculate(BeamQuader);
-            if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+            m_classification.Calculate(qdrBeam);
+            if (!AnalyzeForAllSides(arSides, typeOrder, engine))
             {
                 return;
             }
+            engine.Analyze(qdrBeam, typeOrder);
 
             // The first sorted entry is the preferred side. No sides means None.
             if (engine.m_array.Count > 0)
@@ -342,8 +343,6 @@ namespace lordaLio.BraneFen
                 ClassificationScarfJoint ch = new ClassificationScarfJoint(coordSys.VecZ, eSide);
                 engine.m_array.Add(ch);
             }
-
-            engine.Analyze(BeamQuader, typeOrder);
 
             return true;
         }
