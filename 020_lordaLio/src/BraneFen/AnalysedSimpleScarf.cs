@@ -246,7 +246,7 @@ namespace lordaLio.BraneFen
 				{
 					if (typeOrder[i] == eType)
 					{
-						return (int)eType;
+						return i;
 					}
 				}
 				return -1;
