@@ -13,6 +13,9 @@ namespace lordaLio.BraneFen {
         private double _Length;
         private double _Width;
         private double _Height;
+        private double _XFlag;
+        private double _YFlag;
+        private double _ZFlag;
 
         public BeamCut(CoordSys coordSys,
                        double length, double width, double height,
@@ -35,6 +38,9 @@ namespace lordaLio.BraneFen {
             _Length = length;
             _Width = width;
             _Height = height;        
+            _XFlag = xFlag;
+            _YFlag = yFlag;
+            _ZFlag = zFlag;
         }
 
         public BeamCut(Point3d ptOrg, Vector3d vecX, Vector3d vecY, Vector3d vecZ, double length, double width, double height, double xFlag, double yFlag, double zFlag)
@@ -93,9 +99,8 @@ namespace lordaLio.BraneFen {
         }
 
         public override object Clone() {
-            // The clone passes zero flags, so any non-zero alignment flags from the original are
-            // not carried to the copy's body.
-            BeamCut tool = new BeamCut(this._Coordsys, this._Length, this._Width, this._Height, 0, 0, 0);
+            // The clone passes the original alignment flags, so the copy's body is placed the same way.
+            BeamCut tool = new BeamCut(this._Coordsys, this._Length, this._Width, this._Height, this._XFlag, this._YFlag, this._ZFlag);
             this.CopyMembersTo(tool);
             return tool;
         }
