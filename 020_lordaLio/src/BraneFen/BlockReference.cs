@@ -73,6 +73,8 @@ namespace lordaLio.BraneFen
             set
             {
                 block = value;
+                entityContainer = null;
+                entityCache.Clear();
                 // The handle is kept only when the block is registered in the parent project;
                 // otherwise it is cleared so that serialisation falls back to GetBlockRef.
                 if (block != null && ParentProject != null && ParentProject.GetCollection<Block>().Contains(block))
@@ -149,7 +151,7 @@ namespace lordaLio.BraneFen
             BlockReference result = new BlockReference();
             CopyMembersTo(result);
             result.CoordSys = CoordSys.Clone() as CoordSys;
-            result.block = block;
+            result.block = Block;
             // The copy is not registered anywhere yet, so it keeps only the block object and works
             // out its handle again from the project it ends up in.
             result.blockRef = null;
