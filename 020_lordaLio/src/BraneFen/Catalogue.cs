@@ -85,6 +85,7 @@ namespace lordaLio.BraneFen
             this.type = type;
             // The default file name is the full type name plus ".catalogue"; a name given when
             // opening wins, then the attribute Name, then a CatalogueName property.
+            bool nameGiven = catalogueName != null;
             if( catalogueName == null)
                 this.catalogueName = type.FullName+ ".catalogue";
             this.entryKey = "Entry";
@@ -99,7 +100,7 @@ namespace lordaLio.BraneFen
                 string subFolder = att.SubFolder != null ? att.SubFolder : string.Empty;
                
                 directory = System.IO.Path.Combine(directoryPath, subFolder);
-                if (string.IsNullOrEmpty(att.Name) == false)
+                if (nameGiven == false && string.IsNullOrEmpty(att.Name) == false)
                     this.catalogueName = att.Name;
                 this.formatType = att.FormatType;
                 if (string.IsNullOrEmpty(att.NameKey) == false)
@@ -125,8 +126,8 @@ namespace lordaLio.BraneFen
                     if (target != null)
                     {
                         // The property value, trimmed and with the attribute extension appended,
-                        // becomes the file name; a null value throws here.
-                        string extraCatalogueName = pi.GetValue(target, null).ToString();
+                        // becomes the file name; a null or empty value keeps the current name.
+                        string extraCatalogueName = pi.GetValue(target, null)?.ToString();
                         if (string.IsNullOrEmpty(extraCatalogueName) == false)
                             this.catalogueName = extraCatalogueName.Trim() + catalogueNameAtt.Extension.Trim();
                     }
