@@ -167,7 +167,7 @@ namespace lordaLio.BraneFen
         public override object Clone()
         {
             // The copy gets the same definition object and placement vectors but no handle.
-            return new CollectionEntity(collectionDefinition, coordSys.PtOrg, coordSys.VecX, coordSys.VecY, coordSys.VecZ);
+            return new CollectionEntity(Definition, coordSys.PtOrg, coordSys.VecX, coordSys.VecY, coordSys.VecZ);
         }
 
         public override void TransformBy(CoordSys coordSys)
