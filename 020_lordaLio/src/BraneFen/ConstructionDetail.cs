@@ -4,6 +4,7 @@ namespace lordaLio.BraneFen
     using lordaLio.Formatters;
     using lordaLio.Formatters.FormatterEngine;
     using System;
+    using System.Globalization;
 
     /// <summary>
     /// A detail code plus an indexed list of double and string variables.
@@ -74,9 +75,9 @@ namespace lordaLio.BraneFen
                     int index = ix - 1;
                     // Parse the variables. Try double, then string.
                     double dblVal;
-                    // Parsed with the current culture, so a decimal comma or point depends on the
-                    // machine's settings.
-                    if (double.TryParse(parts[ix], out dblVal))
+                    // Parsed with the invariant culture, so a decimal point is expected regardless
+                    // of the machine's settings.
+                    if (double.TryParse(parts[ix], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dblVal))
                     {
                         detail.SetDoubleVar(index, dblVal);
                     }
