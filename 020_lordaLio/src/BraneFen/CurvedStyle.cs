@@ -269,6 +269,8 @@ namespace lordaLio.BraneFen
             : base(handle)
         {
             Name = String.Empty;
+            Lams = new List<Lam>();
+            Presses = new List<Press>();
         }
 
         private string description;
