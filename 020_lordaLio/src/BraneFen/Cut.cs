@@ -42,6 +42,11 @@ namespace lordaLio.BraneFen
                 xDir = Vector3d.WorldX;
                 yDir = Vector3d.WorldY;
             }
+            else if (normal.IsCoDirectionalTo(Vector3d.WorldY.CrossProduct(Vector3d.WorldX)))
+            {
+                xDir = Vector3d.WorldY;
+                yDir = Vector3d.WorldX;
+            }
             else
             {
                 xDir = Vector3d.WorldZ.CrossProduct(normal);
