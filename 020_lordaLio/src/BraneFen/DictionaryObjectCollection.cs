@@ -61,10 +61,17 @@ namespace lordaLio.BraneFen
 	  			return;
 	  		
 			T t = this[index];
+			T existing;
+			if (nameLookup.TryGetValue(item.Name, out existing) && !ReferenceEquals(existing, t))
+				throw new ArgumentException(
+					"An entry with the same name already exists in the Dictionary.", "item");
 			if (nameLookup.ContainsKey(t.Name))
 				nameLookup.Remove(t.Name);	
 			
+			t.NameExists = null;
 			base.SetItem(index, item);
+			item.NameExists = delegate(string n) { return nameLookup.ContainsKey(n); };
+			nameLookup.Add(item.Name, item);
 		}
 		
 		protected override void RemoveItem(int index)
