@@ -11,6 +11,7 @@ namespace lordaLio.BraneFen
 	public class Display : ITransformable, ICloneable
 	{
 		private DisplayCommandCollection drawingCommands = new DisplayCommandCollection();
+		private Entity entity;
 
 		/// <summary>
 		/// Each child map becomes one command in map order. A key that matches none of the names
@@ -18,6 +19,7 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		internal Display(HsbMap displayMap, Entity ent)
 		{
+			entity = ent;
 			foreach(HsbMap childMap in displayMap.GetEntries<HsbMap>())
 			{
 				// Keys are compared without regard to case, so "DrawPline" here also accepts the
@@ -103,7 +105,7 @@ namespace lordaLio.BraneFen
 		/// <returns>An object of type Display.</returns>
 		public object Clone()
 		{
-			return new Display(this.ToMap(),null);
+			return new Display(this.ToMap(), entity);
 		}
 	}
 }
