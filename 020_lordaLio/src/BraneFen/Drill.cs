@@ -55,13 +55,13 @@ namespace lordaLio.BraneFen
         public Drill(Point3d startPoint, Vector3d direction, double depth, double radius)
         {
             point1 = startPoint;
-            // The end point uses the direction as passed, before normalising, so depth scales the
-            // caller's vector. A direction of length 2 with depth 5 puts the end point 10 away.
-            point2 = startPoint + direction*depth;
             this.radius = radius;
             this.depth = depth;
             this.direction = direction;
             this.direction.Normalize();
+            // The end point uses the normalised direction, so it lies exactly depth away from the
+            // start point whatever the length of the caller's vector.
+            point2 = startPoint + this.direction*depth;
         }
 
         #region Plot & Vector3d Transform
