@@ -26,10 +26,10 @@ namespace lordaLio.BraneFen.Dxx
         private static readonly System.Globalization.NumberFormatInfo formatInfo = System.Globalization.CultureInfo.GetCultureInfo("en-GB").NumberFormat;
 
         /// <summary>
-        /// Hole outlines are keyed by element handle and zone. The dictionary is static, so it is
-        /// shared by all instances and is never cleared by this class.
+        /// Hole outlines are keyed by element handle and zone. The dictionary is
+        /// kept per project instance and is never cleared by this class.
         /// </summary>
-        private static readonly Dictionary<string, List<PLine>> holePLines = new Dictionary<string, List<PLine>>();
+        private readonly Dictionary<string, List<PLine>> holePLines = new Dictionary<string, List<PLine>>();
         private bool newDXAFormat;
         private static readonly NLog.Logger logger = NLog.LogManager.GetLogger("lordaLio.BraneFen.Dxx");
 
@@ -265,8 +265,8 @@ namespace lordaLio.BraneFen.Dxx
             ProjectInfo.Revision = projectInfoMap.GetString("PROJECTREVISION");
             ProjectInfo.Special = projectInfoMap.GetString("PROJECTSPECIAL");
             ProjectInfo.TimberDetailPath = projectInfoMap.GetString("PATHHSBTIMBER");
-            ProjectInfo.FloorDetailPath = projectInfoMap.GetString("PATHHSBWALLDETAIL");
-            ProjectInfo.WallDetailPath = projectInfoMap.GetString("PATHHSBROOFDETAIL");
+            ProjectInfo.FloorDetailPath = projectInfoMap.GetString("PATHHSBROOFDETAIL");
+            ProjectInfo.WallDetailPath = projectInfoMap.GetString("PATHHSBWALLDETAIL");
             ProjectInfo.DwgName = projectInfoMap.GetString("DWGNAME");
             ProjectInfo.DwgPath = projectInfoMap.GetString("PATHDWG");
         }
@@ -454,6 +454,7 @@ namespace lordaLio.BraneFen.Dxx
                 group.FloorHeight = 0.0;
                 headerExtDataMap.SetAddString("ELEMENTFLOORGROUP", group.Name);
             }
+            currentGroup = group;
 
             // Only the DXA and SZ entries are copied into the header. GetElementMulti reads the
             // sub-element placements from them.
@@ -1241,7 +1242,7 @@ namespace lordaLio.BraneFen.Dxx
                 // A DXA reached through a DXI is taken off the orphan list, so it is not loaded a
                 // second time as an orphan. The full path is used because that is the form
                 // Directory.GetFiles returned.
-                if (IncludeOrphanedDxa)
+                if (IncludeOrphanedDxa && dxaFiles != null)
                 {
                     var fileInfo = new FileInfo(filename);
                     dxaFiles.Remove(fileInfo.FullName);
@@ -1706,9 +1707,9 @@ namespace lordaLio.BraneFen.Dxx
             for (int i = 0; i < map.Count; i += 3)
             {
                 var pt = new Point3d(
-                    double.Parse(map.GetString(i)),
-                    double.Parse(map.GetString(i + 1)),
-                    double.Parse(map.GetString(i + 2)));
+                    double.Parse(map.GetString(i), formatInfo),
+                    double.Parse(map.GetString(i + 1), formatInfo),
+                    double.Parse(map.GetString(i + 2), formatInfo));
                 result.Add(pt);
             }
             return result;
