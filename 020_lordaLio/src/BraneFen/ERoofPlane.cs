@@ -138,8 +138,8 @@ namespace lordaLio.BraneFen
         }
 
         public override void TransformBy(CoordSys coordSys) {
+            this.CoordSys.TransformBy(coordSys);
             envelope.TransformBy(coordSys);
-            this.coordSys.TransformBy(coordSys);
         }
 
         public override void TransformBy(Vector3d vector) {
@@ -190,6 +190,7 @@ namespace lordaLio.BraneFen
             clone.code = this.code;
             clone.area = this.area;
             clone.roofNumber = this.roofNumber;
+            clone.Type = this.Type;
 
             return clone;
         }
