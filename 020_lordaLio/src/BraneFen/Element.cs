@@ -811,10 +811,10 @@ namespace lordaLio.BraneFen
         public void SetZone(int zoneIndex, ElementZone zone)
         {
             // The zone is stored under the given index, which overrides any index it already had.
-            // It first gets the element's own CoordSys instance, and UpdateElementZones then
-            // replaces that with a clone if the zone has a positive thickness.
+            // It first gets a copy of the element's CoordSys, and UpdateElementZones then
+            // replaces that with a placed clone if the zone has a positive thickness.
             zone.ZoneIndex = zoneIndex;
-            zone.CoordSys = coordSys;
+            zone.CoordSys = new CoordSys(coordSys);
             elemZones[zoneIndex] = zone;
             // Every call lays out all zones again, so adding one zone can shift the PosZ of the
             // zones outside it.
@@ -900,8 +900,7 @@ namespace lordaLio.BraneFen
             texts.TransformBy(coordSys);
             ConstructionTools.ToList().ForEach(t => { t.TransformBy(coordSys); });
             zoneProfiles.ToList().ForEach(z => { z.TransformBy(coordSys); });
-            // Zones of zero thickness may still share the element's CoordSys instance set in
-            // SetZone. In that case the same object is transformed twice.
+            // Each zone holds its own CoordSys instance, so every system is transformed once.
             elemZones.ToList().ForEach(z => { z.Value.CoordSys.TransformBy(coordSys); });
         }
 
