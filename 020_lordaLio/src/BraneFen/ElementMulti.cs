@@ -119,13 +119,12 @@ namespace lordaLio.BraneFen
       if (MaxLength != 0.0 && MaxWidth != 0.0 && MaxHeight != 0.0)
       {
         var pt = CoordSys.PtOrg;
-        // Height runs along negative Z, so the box spans from the origin down by MaxHeight.
-        var pt2 = new Point3d(pt.X + MaxLength, pt.Y + MaxWidth, pt.Z - MaxHeight);
         // The corners are built in local coordinates, then mapped back to world by the final
         // transform.
         var inverse = CoordSys.Inverse();
         pt.TransformBy(inverse);
-        pt2.TransformBy(inverse);
+        // Height runs along negative Z, so the box spans from the origin down by MaxHeight.
+        var pt2 = new Point3d(pt.X + MaxLength, pt.Y + MaxWidth, pt.Z - MaxHeight);
 
         var pnts = new Point3dCollection {
           new Point3d(pt.X, pt2.Y, pt2.Z), new Point3d(pt2.X, pt2.Y, pt2.Z), new Point3d(pt2.X, pt.Y, pt2.Z),
