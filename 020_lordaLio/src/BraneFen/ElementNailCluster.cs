@@ -32,7 +32,7 @@ namespace lordaLio.BraneFen
 
       if (toolMap.ContainsKey("Coord3"))
       {
-        // Without "Coord3", Locations stays null, and the transforms expect it to be set.
+        // Without "Coord3", Locations stays null, and the transforms skip it.
         tool.Locations = toolMap.GetPoint3dCollection("Coord3");
       }
     }
@@ -52,13 +52,15 @@ namespace lordaLio.BraneFen
     public override void TransformBy(Vector3d vector)
     {
       base.TransformBy(vector);
-      Locations.TransformBy(vector);
+      if (Locations != null)
+        Locations.TransformBy(vector);
     }
 
     public override void TransformBy(CoordSys coordSys)
     {
       base.TransformBy(coordSys);
-      Locations.TransformBy(coordSys);
+      if (Locations != null)
+        Locations.TransformBy(coordSys);
     }
 
     public override HsbMap ToMap()
