@@ -50,8 +50,10 @@ namespace lordaLio.BraneFen
 
     public ConstructionPluginCollection GetEntry(string name)
     {
-      // With no match, entry is null and building the result fails.
+      // With no match, entry is null and no collection is returned.
       var entry = internalCatalogue.Entries().FirstOrDefault(e => e.Name.Equals(name, System.StringComparison.OrdinalIgnoreCase));
+      if (entry == null)
+        return null;
       return CreateCatalogueEntry(entry).Content;
     }
 
