@@ -165,6 +165,7 @@ namespace lordaLio.BraneFen
                             roofElement.ConstructionDetailKneeWall2 = ConstructionDetail.FromMap(constructionDetailMap);
                             break;
                         case "constrDetailInstOverhang":
+                        case "constrDetailOverhang":
                             roofElement.ConstructionDetailOverHang = ConstructionDetail.FromMap(constructionDetailMap);
                             break;
                         case "constrDetailInstRidge":
@@ -240,6 +241,8 @@ namespace lordaLio.BraneFen
             CopyMembersTo(cloned);
 
             cloned.BeamSpacing = this.BeamSpacing;
+            cloned.BeamDirection = this.BeamDirection;
+            cloned.BeamDistribution = this.BeamDistribution;
             // Each set detail is cloned, so the copy owns its own instances. A null detail stays
             // null on the copy.
             if(this.ConstructionDetailHip!=null){ cloned.ConstructionDetailHip = this.ConstructionDetailHip.Clone() as ConstructionDetail;}
