@@ -404,8 +404,8 @@ namespace lordaLio.BraneFen
                     return;
                 }
                 arrowPoint = value;
-                CalculateElementCoordSys();
                 UpdateWallPoints();
+                CalculateElementCoordSys();
             }
         }
 
@@ -621,6 +621,7 @@ namespace lordaLio.BraneFen
             copy.CuttingType = CuttingType;
             copy.MaximumHeight = MaximumHeight;
             copy.RoofCode = RoofCode;
+            copy.Exposed = Exposed;
             // The wall is cloned so the copy never shares a Wall with this element and can be
             // moved or changed on its own. A null wall leaves the copy's own wall in place.
             ICloneable wallClone = wall;
