@@ -768,6 +768,32 @@ namespace lordaLio.BraneFen
             result.ConstrDetailTopLeft = this.ConstrDetailTopLeft;
             result.ConstrDetailTopRight = this.ConstrDetailTopRight;
 
+            result.nogging1H = this.nogging1H;
+            result.nogging2H = this.nogging2H;
+            result.nogging1S = this.nogging1S;
+            result.nogging2S = this.nogging2S;
+            result.noggingGap = this.noggingGap;
+            result.nogHeightPos1 = this.nogHeightPos1;
+            result.nogHeight1 = this.nogHeight1;
+            result.nogWidth1 = this.nogWidth1;
+            result.nogAmount1 = this.nogAmount1;
+            result.nogFrontBackPos1 = this.nogFrontBackPos1;
+            result.nogHeightPos2 = this.nogHeightPos2;
+            result.nogHeight2 = this.nogHeight2;
+            result.nogWidth2 = this.nogWidth2;
+            result.nogAmount2 = this.nogAmount2;
+            result.nogFrontBackPos2 = this.nogFrontBackPos2;
+            result.nogHeightPos3 = this.nogHeightPos3;
+            result.nogHeight3 = this.nogHeight3;
+            result.nogWidth3 = this.nogWidth3;
+            result.nogAmount3 = this.nogAmount3;
+            result.nogFrontBackPos3 = this.nogFrontBackPos3;
+            result.nogHeightPos4 = this.nogHeightPos4;
+            result.nogHeight4 = this.nogHeight4;
+            result.nogWidth4 = this.nogWidth4;
+            result.nogAmount4 = this.nogAmount4;
+            result.nogFrontBackPos4 = this.nogFrontBackPos4;
+
             return result;
         }
     }
