@@ -156,8 +156,8 @@ namespace lordaLio.BraneFen
                 ZoneIndex = this.ZoneIndex,
                 Code = this.Code,
                 Thickness = this.Thickness,
-                CoordSys = coordSys.Clone() as CoordSys,
-                PosZ = this.PosZ
+                CoordSys = coordSys == null ? null : coordSys.Clone() as CoordSys,
+                posZ = this.posZ
             };
 
             result.LoadVarList(map);
