@@ -237,6 +237,7 @@ namespace lordaLio.BraneFen
       {
         if (entityMap.ContainsKey("Display[]"))
         {
+          entity.displays.Clear();
           foreach (HsbMap dispMap in entityMap.GetMap("Display[]").GetEntries<HsbMap>("Display"))
           {
             Display dsp = new Display(dispMap, entity);
@@ -880,6 +881,7 @@ namespace lordaLio.BraneFen
       copy.color = color;
       copy.colorIndex = colorIndex;
       copy.trueColor = trueColor;
+      copy.transparentPct = transparentPct;
       // Map is read through its property, which never returns null, so the copy always receives a
       // map.
       copy.map = Map == null ? null : Map.Clone() as HsbMap;
