@@ -129,6 +129,7 @@ namespace lordaLio.BraneFen
         /// <returns>true if the element is successfully removed; otherwise, false. This method also returns false if item was not found in the original System.Collections.ObjectModel.KeyedCollection<TKey,TItem>.</returns>
         public bool Remove(Handle handle)
         {
+            proxyItems.Remove(handle.HandlePath);
             return internalCollection.Remove(handle);
         }
 
@@ -227,7 +228,9 @@ namespace lordaLio.BraneFen
         /// <param name="index">The zero-based index of the element to remove.</param>
         public void RemoveAt(int index)
         {
+            T removedItem = internalCollection[index];
             internalCollection.RemoveAt(index);
+            proxyItems.Remove(removedItem.Handle.HandlePath);
         }
 
         private bool ResolveProxy(T proxyEntityToResolve)
