@@ -80,6 +80,7 @@ namespace lordaLio.BraneFen
         public void AddRange(IEnumerable<T> collection)
         {
             internalCollection.AddRange(collection);
+            proxiesResolved = false;
         }
 
         /// <summary>
@@ -98,8 +99,8 @@ namespace lordaLio.BraneFen
             if (proxiesResolved) return;
             //Touch all items to make proxies be resolved.
             List<T> tempList = this.ToList(); //not use a foreach loop, otherwise a 'collection was modified exception is thrown'
-            // The flag is set once and never reset, so proxies added later by Add, Insert or the
-            // setter are not resolved before IndexOf, Contains or Remove.
+            // The flag is reset by Add, AddRange, Insert and the setter, so proxies added later
+            // are resolved before IndexOf, Contains or Remove.
             proxiesResolved = true;
         }
 
@@ -110,6 +111,7 @@ namespace lordaLio.BraneFen
         public void Insert(int index, T item)
         {
             internalCollection.Insert(index, item);
+            proxiesResolved = false;
         }
 
         /// <summary>
@@ -146,8 +148,9 @@ namespace lordaLio.BraneFen
             }
             set
             {
-                // Allows duplicates and does not reset the resolved flag.
+                // Allows duplicates and resets the resolved flag.
                 this.internalCollection[index] = value;
+                proxiesResolved = false;
             }
         }
 
@@ -158,6 +161,7 @@ namespace lordaLio.BraneFen
         public void Add(T item)
         {
             internalCollection.Add(item);
+            proxiesResolved = false;
         }
 
         /// <summary>
