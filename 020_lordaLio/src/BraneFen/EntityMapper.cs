@@ -84,9 +84,9 @@ namespace lordaLio.BraneFen
 
                     if (info != null)
                     {
-                        // A property that returns null throws here.
-                        string value = info.GetValue(entity).ToString();
-                        if(!WildCardEquals(value,kvp.Value))
+                        // A property that returns null counts as a mismatch.
+                        string value = info.GetValue(entity)?.ToString();
+                        if(value == null || !WildCardEquals(value,kvp.Value))
                         {
                             // The remaining fields are still checked after a mismatch. The first
                             // rule that matches wins, so the order rules were loaded in matters.
