@@ -24,6 +24,6 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Gets/Sets value
         /// </summary>
-        public Entity Entity { get; private set; }
+        public Entity Entity { get; set; }
     }
 }
