@@ -620,10 +620,10 @@ namespace lordaLio.BraneFen
                 return new SimpleBody(actualCoordSys, beam.SolidLength, beam.SolidWidth, beam.SolidHeight);
             }
 
-            // When cuts exist, the length is replaced by a fixed 100 mm converted to the beam's
+            // When cuts exist, the length is extended by 100 mm converted to the beam's
             // length unit, and the cut planes define the ends of the body. Only cuts are applied;
             // other analysed tools are ignored.
-            double extendedLength = UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, beam.LengthUnit, 100);
+            double extendedLength = beam.SolidLength + UnitSystem.ConvertLengthUnit(LengthUnit.Millimeter, beam.LengthUnit, 100);
 
             var body = new SimpleBody(actualCoordSys, extendedLength, beam.SolidWidth, beam.SolidHeight);
             
@@ -1118,7 +1118,7 @@ namespace lordaLio.BraneFen
                 {
                     singleWallEntityLookup.Add(singleWall.Number,
                                                singleWall.EntitiesFromMultiElementBuild
-                                                   .Select(e => e.Handle.HandlePath));
+                                                   .Select(e => e.Handle.HandlePath).ToList());
                 }
             }
 
