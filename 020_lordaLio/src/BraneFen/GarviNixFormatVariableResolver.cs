@@ -698,7 +698,7 @@ namespace lordaLio.BraneFen
                     default:
                         if (variable.StartsWith("DrawingProperties.", StringComparison.OrdinalIgnoreCase))
                         {
-                            if (TryGetDrawingProperties(variable.Replace("DrawingProperties.", string.Empty), projectInfo.DrawingProperties, out var dpValue))
+                            if (TryGetDrawingProperties(variable.Substring("DrawingProperties.".Length), projectInfo.DrawingProperties, out var dpValue))
                             {
                                 value = dpValue;
                                 return true;

@@ -716,7 +716,7 @@ namespace lordaLio.BraneFen
                         {
                             // Drawing properties are read as a public property first and as a
                             // custom property second.
-                            if(TryGetDrawingProperties(variable.Replace("DrawingProperties.", string.Empty), projInfo.DrawingProperties, out var returnValue))
+                            if(TryGetDrawingProperties(variable.Substring("DrawingProperties.".Length), projInfo.DrawingProperties, out var returnValue))
                             {
                                 value = returnValue;
                                 return true;
