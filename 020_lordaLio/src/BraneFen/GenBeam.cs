@@ -39,6 +39,7 @@ namespace lordaLio.BraneFen
         private double widthExtra;
         private string panHand;
         private double maxLength;
+        private string material;
 
         /// <summary>
         /// Used by serializer
@@ -654,9 +655,20 @@ namespace lordaLio.BraneFen
         }
 
         /// <summary>
-        /// An auto-property, so Material raises no change event of its own.
+        /// Material raises its own change event, like the other string properties.
         /// </summary>
-        public string Material { get; set; }
+        public string Material
+        {
+            get { return this.material; }
+            set
+            {
+                if (this.material == value)
+                    return;
+
+                this.material = value;
+                OnPropertyChanged("Material");
+            }
+        }
 
         public string Name
         {
@@ -1171,9 +1183,8 @@ namespace lordaLio.BraneFen
             copy.tools = null;
             if (this.tools != null)
             {
-                // The new tool collection is created with this beam as its owner, not with the
-                // copy.
-                copy.tools = new ToolCollection(this);
+                // The new tool collection is created with the copy as its owner.
+                copy.tools = new ToolCollection(copy);
                 foreach (var tool in this.tools)
                 {
                     copy.tools.Add(tool == null ? null : tool.Clone() as Tool);
