@@ -175,8 +175,8 @@ namespace lordaLio.BraneFen
             CopyMembersTo(grid);
 
             grid.name = name;
-            // Assigns the same CoordSys reference, while the line lists are copied.
-            grid.CoordSys = CoordSys;
+            // Copies the CoordSys, as the line lists are copied.
+            grid.CoordSys = CoordSys?.Clone() as CoordSys;
 
             grid.xIntersections = xIntersections.Clone() as GridLineCollection;
             grid.yIntersections = yIntersections.Clone() as GridLineCollection;
@@ -219,12 +219,12 @@ namespace lordaLio.BraneFen
             value = ptInWorld.DotProduct(CoordSys.VecY);
             index_y = 0;
 
-            // Y adds the tolerance where X subtracts it, so the two axes settle near-boundary
-            // points in different directions.
-            smallest_value = value - (YIntersectionLines[0].OffSet + tolerance);
+            // Y subtracts the tolerance as X does, so the two axes settle near-boundary
+            // points in the same direction.
+            smallest_value = value - (YIntersectionLines[0].OffSet - tolerance);
             for (int i = 1; i < count; i++)
             {
-                double d = value - (YIntersectionLines[i].OffSet + tolerance);
+                double d = value - (YIntersectionLines[i].OffSet - tolerance);
                 if (smallest_value < 0 && d > smallest_value || smallest_value >= 0 && d < smallest_value && d >= 0)
                 {
                     index_y = i;
