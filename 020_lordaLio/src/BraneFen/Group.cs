@@ -157,8 +157,9 @@ namespace lordaLio.BraneFen
         /// </summary>
         public void AddEntity(Entity entity, bool exclusive)
         {
-            foreach (Group group in ParentProject.Groups)
-                group.RemoveEntity(entity);
+            if (exclusive)
+                foreach (Group group in ParentProject.Groups)
+                    group.RemoveEntity(entity);
 
             this.AddEntity(entity);
         }
@@ -432,9 +433,9 @@ namespace lordaLio.BraneFen
         public Group Add(string name)
         {
             Group group = new Group(parentProject.NewHandle()) { Name = name };
-            // The duplicate check uses the raw name, which may differ from the normalised Name of
-            // a group that already exists.
-            if (this[name] != null)
+            // The duplicate check uses the normalised Name, so it matches the stored Name of a
+            // group that already exists.
+            if (this[group.Name] != null)
             {
                 throw new ArgumentException("A Group with the same name already exists in the Project.");
             }
