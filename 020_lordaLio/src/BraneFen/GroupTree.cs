@@ -73,9 +73,9 @@ namespace lordaLio.BraneFen
             }
             else
             {
-                // The level given to a placeholder ancestor comes from how many parts remain below
-                // it; for example, "a\b\c" seen at the root gives "a" the level 2 - 2 = 0.
-                int level = 2 - parts[1].Split(new char[] { '\\' }).Length;
+                // The level given to a placeholder ancestor comes from how many parts of the group
+                // name lie above it; for example, "a\b\c" seen at the root gives "a" the level 3 - 2 - 1 = 0.
+                int level = group.Name.Split(new char[] { '\\' }).Length - parts[1].Split(new char[] { '\\' }).Length - 1;
                 GroupTreeNode node = new GroupTreeNode(parts[0], level);
                 nodes.Add(node);
                 return AddNode(group, parts[1], node.Nodes);
