@@ -119,7 +119,7 @@ namespace lordaLio.BraneFen
 
             // For example, sub-handles ["A|b1", "D|b2"] with model "C" and id "e2" rebuild as
             // "A|b1;C|e2".
-            clonedHandle.fullId = string.Join(";", clonedHandle.handles.Select(h => h.HandlePath)) + (clonedHandle.handles.Any() ? ";" : "") + modelName +
+            clonedHandle.fullId = string.Join(";", Enumerable.Reverse(clonedHandle.handles).Select(h => h.HandlePath)) + (clonedHandle.handles.Any() ? ";" : "") + modelName +
                         (string.IsNullOrWhiteSpace(modelName) ? "" : "|") + id;
             return clonedHandle;
         }
