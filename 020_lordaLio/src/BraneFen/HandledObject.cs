@@ -54,10 +54,9 @@ namespace lordaLio.BraneFen
         {
             get
             {
-                // With no owner set, the parent project is used and stored in the field, so a
-                // later change of project does not change the owner.
+                // With no owner set, the current parent project is used.
                 if (owner == null)
-                { owner = parentProject; }
+                { return parentProject; }
 
                 return owner;
             }
