@@ -93,6 +93,7 @@ namespace lordaLio.BraneFen
             }
             this.Clear();
             var havehardwrcomp = false;
+            var haveOtherData = false;
             foreach (var mapEntry in map)
             {
                 if (mapEntry.GetMapPrimitiveType == HsbCollections.ValidTypes.HsbMap &&
@@ -109,15 +110,19 @@ namespace lordaLio.BraneFen
                     item.LoadCatalogHardwareFromMap(componentMap, parentProject);
                     this.Add(item);
                 }
+                else if (string.Compare(mapEntry.Key, "HARDWARE-NAME", true) != 0)
+                {
+                    haveOtherData = true;
+                }
             }
 
             // A map without any hardwrcomp sub-maps is read as a single component stored directly
-            // in the entry's map, but only when it has no MAV key.
+            // in the entry's map, but only when it has no MAV key and holds more than the name.
             if (!havehardwrcomp)
             { // a case for the old format that contains only one hardware component
                 bool errFound = false;
                 var iniIndex = map.Contains("MAV", default(HsbCollections.ValidTypes), out errFound);
-                if (iniIndex == -1)
+                if (iniIndex == -1 && haveOtherData)
                 {
                     var item = new HardwareComponent();
                     item.LoadCatalogHardwareFromMap(map, parentProject);
