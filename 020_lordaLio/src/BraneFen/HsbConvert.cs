@@ -2019,7 +2019,7 @@ namespace lordaLio.BraneFen
                     return "Panel king stud";
 
                 case BeamType.PanelCrippleStud:
-                    return "Cripple stud";
+                    return "Panel cripple stud";
 
                 case BeamType.PanelEmbeddedLumber:
                     return "Embedded lumber";
