@@ -36,8 +36,7 @@ namespace lordaLio.BraneFen
         }
 
         /// <summary>
-        /// A new entry gets the default UnitType, not the given type; type is applied only when the
-        /// entry already exists.
+        /// The given type is applied to new and existing entries alike.
         /// </summary>
         public void SetDoubleVar(int index, double value, UnitType type)
         {
@@ -50,6 +49,7 @@ namespace lordaLio.BraneFen
             else
             {
                 var e = new VarListEntry(typeof(double), value, String.Empty, index);
+                e.UnitType = type;
                 entries.Add(e);
             }
         }
