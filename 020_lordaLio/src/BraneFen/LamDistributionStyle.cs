@@ -141,6 +141,39 @@ namespace lordaLio.BraneFen
             ret.Add("DictObject", base.ToMap());
             ret.Add("LamHeight", this.LamHeight, UnitType.Length);
             ret.Add("LamGrading", this.LamGrading);
+
+            var lamSetsMap = new HsbMap(MapType.List);
+            foreach (LamSet lamSet in this.LamSets ?? new List<LamSet>())
+            {
+                var setMap = new HsbMap(MapType.Object);
+                setMap.Add("Priority", lamSet.Priority);
+                setMap.Add("MinimumAmount", lamSet.MinAmount);
+                setMap.Add("Fraction", lamSet.Fraction);
+                setMap.Add("WoodClass", lamSet.WoodClass);
+                lamSetsMap.Add("LamSet", setMap);
+            }
+
+            ret.Add("LamSet[]", lamSetsMap);
+
+            var lamLayoutsMap = new HsbMap(MapType.List);
+            foreach (LamLayout lamLayout in this.LamLayouts ?? new List<LamLayout>())
+            {
+                var layoutMap = new HsbMap(MapType.Object);
+                layoutMap.Add("BeamHeight", lamLayout.BeamHeight, UnitType.Length);
+                var simpleLamsMap = new HsbMap(MapType.List);
+                foreach (SimpleLam simpleLam in lamLayout.Lams ?? new List<SimpleLam>())
+                {
+                    var simpleLamMap = new HsbMap(MapType.Object);
+                    simpleLamMap.Add("Index", simpleLam.Index);
+                    simpleLamMap.Add("WoodClass", simpleLam.WoodClass);
+                    simpleLamsMap.Add("SimpleLam", simpleLamMap);
+                }
+
+                layoutMap.Add("SimpleLam[]", simpleLamsMap);
+                lamLayoutsMap.Add("LamLayout", layoutMap);
+            }
+
+            ret.Add("LamLayout[]", lamLayoutsMap);
             return ret;
         }
 
