@@ -17,6 +17,7 @@ namespace lordaLio.BraneFen
 		public abstract void RunCommand(Project prj, MMCommand cmd);
 
 		MemoryTarget logTarget = null;
+		LoggingRule logRule = null;
 		Logger logger = null;
 
 		protected MMCommandHandler()
@@ -38,8 +39,11 @@ namespace lordaLio.BraneFen
 			if (LogManager.Configuration == null) {
 				LogManager.Configuration = new LoggingConfiguration();
 			}
-			// Each call adds a further target and rule to the global configuration; none are
-			// removed here.
+			// Each call replaces this handler's previous target and rule in the global configuration.
+			if (logRule != null) {
+				LogManager.Configuration.LoggingRules.Remove(logRule);
+				logRule = null;
+			}
 			LogManager.Configuration.AddTarget(this.CommandName, logTarget);
 
 			// init rule
@@ -48,6 +52,7 @@ namespace lordaLio.BraneFen
 			// message.
 			logTarget.Layout = "${level}: ${message}";
 			LogManager.Configuration.LoggingRules.Add(rule1);
+			logRule = rule1;
 			LogManager.ReconfigExistingLoggers();
 		}
 
