@@ -176,6 +176,10 @@ namespace lordaLio.BraneFen
             // Points, normal and text are passed through the constructor, and CopyMembersTo copies
             // the base Tool members.
             var newMark = new Mark(this.point1, this.point2, this.normalVector, this.Text);
+            newMark.TextHeight = this.TextHeight;
+            newMark.TextAlignment = this.TextAlignment;
+            newMark.TextPosition = this.TextPosition;
+            newMark.TextDirection = this.TextDirection;
             CopyMembersTo(newMark);
             return newMark;
         }
