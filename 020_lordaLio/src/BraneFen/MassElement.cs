@@ -260,7 +260,7 @@ namespace lordaLio.BraneFen
             clone.depth = depth;
             clone.radius = radius;
             clone.rise = rise;
-            clone.Profile = Profile;
+            clone.Profile = Profile?.Clone() as PlaneProfile;
 
             return clone;
         }
