@@ -172,8 +172,8 @@ namespace lordaLio.BraneFen
             millLineMap.Add("ToolIndex", this.ToolIndex);
             millLineMap.Add("ZoneIndex", this.ToolZoneIndex);
             millLineMap.Add("Depth", this.Depth, UnitType.Length);
-            // Only Right is written as 1; Left, Centre and None are all written as 0.
-            millLineMap.Add("SideRight", this.Side == ToolSide.Right ? 1 : 0);
+            // Right is written as 1 and Centre as 2; Left and None are written as 0.
+            millLineMap.Add("SideRight", this.Side == ToolSide.Right ? 1 : this.Side == ToolSide.Centre ? 2 : 0);
             // Any direction other than AgainstCourse is written as 1, which FromMap reads back as
             // WithCourse.
             millLineMap.Add("TurningDirectionWith", this.Direction != TurningDirection.AgainstCourse ? 1 : 0);
