@@ -218,8 +218,11 @@ namespace lordaLio.BraneFen
             point2 = coordSys.TransformPoint(point2);
             // Sill is taken from the transformed origin's Z and the head kept RoughHeight above
             // it.
-            SillHeight = CoordSys.PtOrg.Z;
-            HeadHeight = SillHeight + RoughHeight;
+            if (CoordSys != null)
+            {
+                SillHeight = CoordSys.PtOrg.Z;
+                HeadHeight = SillHeight + RoughHeight;
+            }
         }
 
         /// <summary>
@@ -241,8 +244,11 @@ namespace lordaLio.BraneFen
             point1 = point1 + vector;
             point2 = point2 + vector;
             // Same height update as the CoordSys overload.
-            SillHeight = CoordSys.PtOrg.Z;
-            HeadHeight = SillHeight + RoughHeight;
+            if (CoordSys != null)
+            {
+                SillHeight = CoordSys.PtOrg.Z;
+                HeadHeight = SillHeight + RoughHeight;
+            }
         }
 
         #endregion
@@ -315,7 +321,7 @@ namespace lordaLio.BraneFen
 
             // CoordSys must be set here. It, the shape and OpeningData are cloned so edits on the
             // copy leave this opening unchanged.
-            copy.CoordSys = this.CoordSys.Clone() as CoordSys;
+            copy.CoordSys = this.CoordSys != null ? this.CoordSys.Clone() as CoordSys : null;
             copy.Shape = this.Shape != null ? this.Shape.Clone() as PLine : null;
             copy.point1 = this.Point1;
             copy.point2 = this.Point2;
