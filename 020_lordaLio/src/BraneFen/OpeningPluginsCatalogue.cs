@@ -88,10 +88,10 @@ namespace lordaLio.BraneFen
         /// <returns></returns>
         public ConstructionPluginCollection GetEntry(string name)
         {
-            // Matching ignores case; FirstOrDefault gives null for an unknown name, which is then
-            // passed on to CreateCatalogueEntry.
+            // Matching ignores case; FirstOrDefault gives null for an unknown name, and null is
+            // then returned.
             CatalogueEntry entry = internalCatalogue.Entries().FirstOrDefault(e => e.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
-            return CreateCatalogueEntry(entry).Content;
+            return entry == null ? null : CreateCatalogueEntry(entry).Content;
         }
 
         /// <summary>
