@@ -590,8 +590,8 @@ namespace lordaLio.BraneFen
 
     public override object Clone()
     {
-      // CoordSys, Sip transforms, tools and openings are copied into new objects. The Sip
-      // entities, the styles and the envelope are shared with the original.
+      // CoordSys, Sip transforms, tools, openings and the envelope are copied into new objects.
+      // The Sip entities and the styles are shared with the original.
       var masterPanelClone = new MasterPanel();
       CopyMembersTo(masterPanelClone);
 
@@ -615,7 +615,7 @@ namespace lordaLio.BraneFen
       masterPanelClone.sipTransforms = new List<CoordSys>(
         this.sipTransforms.Select(t => t?.Clone() as CoordSys));
 
-      masterPanelClone.Envelope = this.Envelope;
+      masterPanelClone.Envelope = this.Envelope?.Clone() as PLine;
       foreach (var op in this.Openings)
       {
         masterPanelClone.Openings.Add(op.Clone() as PLine);
