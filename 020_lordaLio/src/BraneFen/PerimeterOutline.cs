@@ -25,11 +25,14 @@ namespace lordaLio.BraneFen
 
         public override object Clone()
         {
-            return new PerimeterOutline(Outline.Clone() as PLine);
+            PerimeterOutline clone = new PerimeterOutline(Outline);
+            CopyMembersTo(clone);
+            return clone;
         }
 
         protected void CopyMembersTo(PerimeterOutline outline)
         {
+            base.CopyMembersTo(outline);
             outline.Outline = Outline.Clone() as PLine;
 
         }
