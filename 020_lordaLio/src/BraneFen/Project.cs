@@ -1156,12 +1156,14 @@ namespace lordaLio.BraneFen
                         {
                             try
                             {
-                                // A plug-in type that fails to build is dropped silently, and no
-                                // proxy stands in for it.
+                                // A plug-in type that fails to build is logged, and a proxy
+                                // stands in for it.
                                 entity = Activator.CreateInstance(type, entityMap, this) as Entity;
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                Project.logger.Warn(String.Format("Error creating entity '{0}'.", entityName), ex);
+                                entity = new ProxyEntity(entityMap, this);
                             }
                         }
                         else
