@@ -163,7 +163,7 @@ namespace lordaLio.BraneFen
 			sawLine.Direction = this.Direction;
 			sawLine.OverShoot = this.OverShoot;
 			sawLine.Vacuum = this.Vacuum;
-			sawLine.Path = this.Path;			
+			sawLine.Path = this.Path == null ? null : (PLine)this.Path.Clone();
 
 			return sawLine;
 		}
