@@ -20,10 +20,10 @@ namespace lordaLio.BraneFen {
         }
 
         /// <summary>
-        /// The clone is a GenBeamProxy sharing the same handle and owner, not a BeamProxy.
+        /// The clone is a BeamProxy sharing the same handle and owner.
         /// </summary>
         public override object Clone() {
-            GenBeamProxy clone = new GenBeamProxy(Handle, Owner);
+            BeamProxy clone = new BeamProxy(Handle, Owner);
             this.CopyMembersTo(clone);
             return clone;
         }

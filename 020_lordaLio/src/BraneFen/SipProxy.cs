@@ -18,11 +18,11 @@ namespace lordaLio.BraneFen
 		{ }
 
 		/// <summary>
-		/// The copy is a GenBeamProxy with the same handle and owner.
+		/// The copy is a SipProxy with the same handle and owner.
 		/// </summary>
 		public override object Clone()
 		{
-			var copy = new GenBeamProxy(this.Handle, this.Owner);
+			var copy = new SipProxy(this.Handle, this.Owner);
 
 			this.CopyMembersTo(copy);
 
