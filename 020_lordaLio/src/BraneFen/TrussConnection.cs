@@ -207,6 +207,8 @@ namespace lordaLio.BraneFen
             }
 
             copy.ConnectionTypeName = ConnectionTypeName;
+            copy.HostPosition = HostPosition;
+            copy.OtherPosition = OtherPosition;
             // Content is deep-cloned, but entities are shared by reference and a proxy tool entity
             // stays a proxy in the copy.
             copy.Content = (Content as HsbMapEntry)?.Clone() as HsbMap;
