@@ -130,10 +130,10 @@ namespace lordaLio.BraneFen
 		/// <returns>A clone of the instance.</returns>
 		public override object Clone()
 		{
-			// Only enum-valued properties carry the allowed values over to the clone. Otherwise
-			// the clone has none.
+			// The allowed values are carried over whenever a value list is present or the property
+			// is enum-valued.
 			TslDoubleProperty property;
-			if (this.HasEnumValue)
+			if (this.HasEnumValue || propertyValues != null)
 			{
 				property = new TslDoubleProperty(this.Name, this.Index, propertyValues, this.Description);
 			}
@@ -142,6 +142,7 @@ namespace lordaLio.BraneFen
 				property = new TslDoubleProperty(this.Name, this.Index, this.Description);
 			}
 			property.EnumIndex = this.EnumIndex;
+			property.LineNumber = this.LineNumber;
 			property.Value = (double)this.Value;
 			property.Version = this.Version;
 			property.UnitType = this.UnitType;

@@ -742,15 +742,15 @@ namespace lordaLio.BraneFen
         public override object Clone()
         {
             TslProperty newTri;
-            // The allowed values are copied only when EnumIndex is not -1. A property that has a
-            // value list but EnumIndex -1 loses its list in the clone. LineNumber is also not
-            // copied.
-            if (HasEnumValue)
+            // The allowed values are copied whenever a value list is present or EnumIndex is not
+            // -1. LineNumber is copied as well.
+            if (HasEnumValue || propertyValues != null)
                 newTri = new TslIntegerProperty(Name, Index, propertyValues, this.Description);
             else
                 newTri = new TslIntegerProperty(Name, Index, this.Description);
 
             newTri.EnumIndex = this.EnumIndex;
+            newTri.LineNumber = this.LineNumber;
             newTri.Value = (int)this.Value;
             newTri.Version = Version;
             return newTri;

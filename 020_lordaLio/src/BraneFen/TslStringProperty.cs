@@ -90,13 +90,14 @@ namespace lordaLio.BraneFen {
 
 		public override object Clone() {
 		  TslStringProperty clon;
-			// The allowed values are carried over only when HasEnumValue is set.
-			if (HasEnumValue) {
+			// The allowed values are carried over whenever a value list is present or HasEnumValue is set.
+			if (HasEnumValue || propertyValues != null) {
 				clon = new TslStringProperty(Name, Index, propertyValues, Description);
 }else{
 				clon = new TslStringProperty(Name, Index,  Description);
 			}
 			clon.EnumIndex=EnumIndex;   
+			clon.LineNumber = LineNumber;
 			clon.Value = (string)this.Value;
    clon.Version=Version;
 			return clon;

@@ -68,12 +68,13 @@ namespace lordaLio.BraneFen {
 
 		public override object Clone() {
 		  TslUserKeyProperty clon;
-			if (HasEnumValue) {
+			if (HasEnumValue || propertyValues != null) {
 				clon = new TslUserKeyProperty(Name, Index, propertyValues, Description);
 }else{
 				clon = new TslUserKeyProperty(Name, Index,  Description);
 			}
 			clon.EnumIndex=EnumIndex;   
+			clon.LineNumber = LineNumber;
 			clon.Value = (string)this.Value;
 			return clon;
 		}
