@@ -132,6 +132,7 @@ namespace lordaLio.BraneFen {
             clon.description = this.description;
             clon.majorVersion = this.majorVersion;
             clon.minorVersion = this.minorVersion;
+            clon.type = this.type;
 
             return clon;
         }
