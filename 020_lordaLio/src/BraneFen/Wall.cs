@@ -287,6 +287,12 @@ namespace lordaLio.BraneFen {
 			if (baseLine != null) {
 				baseLine.TransformBy(coordSys);
 			}
+			if (defaultFloorLine != null) {
+				defaultFloorLine.TransformBy(coordSys);
+			}
+			if (defaultRoofLine != null) {
+				defaultRoofLine.TransformBy(coordSys);
+			}
 		}
 
 		public override void TransformBy(Vector3d vector) {
@@ -303,6 +309,12 @@ namespace lordaLio.BraneFen {
 			if (baseLine != null) {
 				baseLine.TransformBy(vector);
 			}
+			if (defaultFloorLine != null) {
+				defaultFloorLine.TransformBy(vector);
+			}
+			if (defaultRoofLine != null) {
+				defaultRoofLine.TransformBy(vector);
+			}
 		}
 
 		public override object Clone() {
@@ -314,6 +326,14 @@ namespace lordaLio.BraneFen {
 			clone.justification = justification;
 			clone.description = description;
 			clone.styleName = styleName;
+			clone.instanceWidth = instanceWidth;
+			clone.baseHeight = baseHeight;
+			if (defaultFloorLine != null) {
+				clone.defaultFloorLine = defaultFloorLine.Clone() as PLine;
+			}
+			if (defaultRoofLine != null) {
+				clone.defaultRoofLine = defaultRoofLine.Clone() as PLine;
+			}
 			// The lines are cloned, so transforming the copy leaves the original wall's lines
 			// where they are.
 			if (floorLine != null) {
