@@ -90,6 +90,7 @@ namespace lordaLio.BraneFen {
 			clon.ShapeType = ShapeType;
 			clon.StandarSizeCollection = StandarSizeCollection.Clone() as StandardSizeCollection;
 			clon.FrameWidth = FrameWidth;
+			clon.WindowType = WindowType;
 			clon.ShapeName = ShapeName;
 			clon.Shape = Shape?.Clone() as PlaneProfile;
 			return clon;
