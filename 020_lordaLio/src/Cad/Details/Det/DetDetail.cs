@@ -387,9 +387,8 @@ namespace lordaLio.Cad.Details.Det
                 }
                 if (codes.Count > 2) 
                 {
-                    // Parsed with the current culture, unlike the other numbers, which use
-                    // NumberFormat.
-                    offset = double.Parse(codes[2]); 
+                    // Parsed with NumberFormat, like the other numbers.
+                    offset = double.Parse(codes[2], NumberFormat); 
                 }
                 if (codes.Count > 3)
                 {
@@ -473,7 +472,7 @@ namespace lordaLio.Cad.Details.Det
             map.Add("Sage", detailSaw.GetCode());
             map.Add("X", this.ConvertToBaseUnits(detailSaw.LengthUnit, detailSaw.XPosition).ToString(NumberFormat));
             map.Add("Y", this.ConvertToBaseUnits(detailSaw.LengthUnit, detailSaw.YPosition).ToString(NumberFormat));
-            map.Add("Hs", this.ConvertToBaseUnits(detailSaw.LengthUnit, detailSaw.Angle).ToString(NumberFormat));
+            map.Add("Hs", UnitSystem.ConvertAngleUnit(detailSaw.AngleUnit, AngleUnit.Degrees, detailSaw.Angle).ToString(NumberFormat));
             map.Add("zone", HsbDetails.ToGarviNixZone(detailSaw.ZoneIndex).ToString());
             map.Add("On", HsbDetails.BoolToString(detailSaw.On), false);
 
@@ -526,11 +525,11 @@ namespace lordaLio.Cad.Details.Det
             map.Add("Profile", detailProfile.Name);
             map.Add("x", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.PtInsert.X).ToString(NumberFormat));
             map.Add("y", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.PtInsert.Y).ToString(NumberFormat));
-            map.Add("xs", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.XDirection).ToString(NumberFormat));
-            map.Add("ys", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.YDirection).ToString(NumberFormat));
-            map.Add("hs", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.Angle).ToString(NumberFormat));
+            map.Add("xs", detailProfile.XDirection.ToString(NumberFormat));
+            map.Add("ys", detailProfile.YDirection.ToString(NumberFormat));
+            map.Add("hs", UnitSystem.ConvertAngleUnit(detailProfile.AngleUnit, AngleUnit.Degrees, detailProfile.Angle).ToString(NumberFormat));
             map.Add("Code", code.ToString());
-            map.Add("ay", this.ConvertToBaseUnits(detailProfile.LengthUnit, detailProfile.Direction).ToString(NumberFormat));
+            map.Add("ay", detailProfile.Direction.ToString(NumberFormat));
 
             map.Add("end", "0");
         }
