@@ -36,9 +36,9 @@ namespace lordaLio.Cad.Details.Det
 			detailWatcher.Changed += new FileSystemEventHandler(DetailWatcher_Changed);
 			detailWatcher.Deleted += new FileSystemEventHandler(DetailWatcher_Changed);
 			detailWatcher.Renamed += new RenamedEventHandler(DetailWatcher_Changed);
-			// Only last-write changes raise Changed; Deleted and Renamed still fire for files
-			// matching the filter.
-			detailWatcher.NotifyFilter = NotifyFilters.LastWrite;
+			// Only last-write changes raise Changed; file-name changes let Deleted and Renamed fire
+			// for files matching the filter.
+			detailWatcher.NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.FileName;
 			detailWatcher.EnableRaisingEvents = true;
 		}
 
@@ -178,7 +178,8 @@ namespace lordaLio.Cad.Details.Det
 		/// </summary>
 		public override void Save(Detail detail)
 		{
-			detailWatcher.EnableRaisingEvents = false;
+			if (detailWatcher != null)
+				detailWatcher.EnableRaisingEvents = false;
 			DetDetail det = detail as DetDetail;
 			if (det == null)
 				return;
@@ -189,7 +190,8 @@ namespace lordaLio.Cad.Details.Det
 			// are switched back on.
 			ConvertKeysToLower(path);
 			DetailCache[detail.Name] = det;
-			detailWatcher.EnableRaisingEvents = true;
+			if (detailWatcher != null)
+				detailWatcher.EnableRaisingEvents = true;
 		}
 
 		/// <summary>
