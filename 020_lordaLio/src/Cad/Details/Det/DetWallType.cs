@@ -2,6 +2,7 @@ using lordaLio.Collections;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace lordaLio.Cad.Details.Det
 {
@@ -73,7 +74,7 @@ namespace lordaLio.Cad.Details.Det
 			var tslDefaultHeight = wallTypeMap.Get<String>("dh", String.Empty);
 
 			// A numeric height is converted to detail units; non-numeric text is kept verbatim.
-			if (double.TryParse(tslDefaultHeight, out double defaultHeight))
+			if (double.TryParse(tslDefaultHeight, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormat, out double defaultHeight))
 			{
 				DefaultWallHeight = ConvertToDetailUnits(defaultHeight).ToString(NumberFormat);
 			}
@@ -169,9 +170,13 @@ namespace lordaLio.Cad.Details.Det
 				stud.Beam.Name = mapWallType.Get<string>(String.Format("B{0}Name", i), String.Empty);
 			stud.Beam.Material = mapWallType.Get<string>("BB" + i + "Mat", string.Empty);
 			stud.Beam.Grade = mapWallType.Get<string>("BB" + i + "Grade", string.Empty);
-			stud.Beam.Width = ConvertToDetailUnits(double.Parse(mapWallType.Get<string>("BB" + i, "0"), NumberFormat));
+			String bb = mapWallType.Get<string>("BB" + i, "0");
+			bb = (string.IsNullOrEmpty(bb) ? "0" : bb);
+			stud.Beam.Width = ConvertToDetailUnits(double.Parse(bb, NumberFormat));
 			stud.DisallowSheetSplit = mapWallType.Get<string>("BB" + i + "N", "0") == "1";
-			stud.Beam.Thickness = ConvertToDetailUnits(double.Parse(mapWallType.Get<String>("BD" + i, "0"), NumberFormat));
+			String bd = mapWallType.Get<String>("BD" + i, "0");
+			bd = (string.IsNullOrEmpty(bd) ? "0" : bd);
+			stud.Beam.Thickness = ConvertToDetailUnits(double.Parse(bd, NumberFormat));
 
 			String cnt = mapWallType.Get<string>("BB" + i + "Amount", "0");
 			cnt = (string.IsNullOrEmpty(cnt) ? "0" : cnt);
@@ -238,7 +243,7 @@ namespace lordaLio.Cad.Details.Det
 			childMap.Add("POV", ConvertToBaseUnits(OutlineOffsetFront).ToString(NumberFormat));
 			childMap.Add("POA", ConvertToBaseUnits(OutlineOffsetBack).ToString(NumberFormat));
 
-			if(double.TryParse(DefaultWallHeight, out double defWallHeight))
+			if(double.TryParse(DefaultWallHeight, NumberStyles.Float | NumberStyles.AllowThousands, NumberFormat, out double defWallHeight))
 			{
 				childMap.Add("DH", ConvertToBaseUnits(defWallHeight).ToString(NumberFormat));
 			}
