@@ -116,7 +116,7 @@ namespace lordaLio.Cad.Details
             base.Convert(toUnitSystem);
 
             this.PtInsert = Collections.UnitSystem.ConvertLengthUnit(
-                this.UnitSystem.LengthUnit,
+                fromUnitSystem.LengthUnit,
                 toUnitSystem.LengthUnit,
                 this.PtInsert);
 
