@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using lordaLio.Collections;
 
@@ -82,10 +83,10 @@ namespace lordaLio.Cad.Details
         /// </summary>
         public string GetCode()
         {
-            // Booleans are written as 1/0 and Offset uses the current culture's number format.
-            // Example: Overshoot true, Vacuum false, Offset 12.5, Side 2 gives "1,0,12.5,2" under
-            // a culture that uses a dot for decimals.
+            // Booleans are written as 1/0 and Offset uses the invariant culture's number format.
+            // Example: Overshoot true, Vacuum false, Offset 12.5, Side 2 gives "1,0,12.5,2".
             return string.Format(
+                CultureInfo.InvariantCulture,
                 "{0},{1},{2},{3}",
                 this.Overshoot ? "1" : "0",
                 this.Vacuum ? "1" : "0",
