@@ -162,7 +162,11 @@ namespace lordaLio.Cad.Details
         /// </param>
         public override void TransformBy(CoordSys coordSys)
         {
-            this.PtOrg.TransformBy(coordSys);
+            Point3d ptOrg = this.PtOrg;
+            ptOrg.TransformBy(coordSys);
+            this.PtOrg = ptOrg;
+            this.XPosition = ptOrg.X;
+            this.YPosition = ptOrg.Y;
         }
 
         /// <summary>
@@ -173,7 +177,11 @@ namespace lordaLio.Cad.Details
         /// </param>
         public override void TransformBy(Vector3d vector)
         {
-            this.PtOrg.TransformBy(vector);
+            Point3d ptOrg = this.PtOrg;
+            ptOrg.TransformBy(vector);
+            this.PtOrg = ptOrg;
+            this.XPosition = ptOrg.X;
+            this.YPosition = ptOrg.Y;
         }
 
         /// <summary>
