@@ -132,7 +132,7 @@ namespace lordaLio.Cad.Details.Dynamic
 			// Falls back to the stored handle when the beam is unresolved, so the anchor still
 			// saves.
 			if (detailBeam == null && handle != null) { map.Add("Beam", handle, true); }
-			else { map.Add("Beam", detailBeam.Handle, true); }
+			else if (detailBeam != null) { map.Add("Beam", detailBeam.Handle, true); }
 			map.Add("Type", (int)type);
 			return map;
 		}
