@@ -60,7 +60,7 @@ namespace lordaLio.Cad.Details.Dynamic
             {
                 // Dispatch is on the exact runtime type name, so subclasses with other names are
                 // silently skipped; DynamicDetailBeam is checked by name and writes its own map.
-                // Blocking items are only saved when their type name is DetailBlocking.
+                // Blocking items are only saved when their type name is Blocking.
                 switch (detailItem.GetType().Name)
                 {
                     case "DetailBeam":
@@ -81,7 +81,7 @@ namespace lordaLio.Cad.Details.Dynamic
                     case "DetailCut":
                         details.Add(SaveCut(detailItem as DetailCut));
                         break;
-                    case "DetailBlocking":
+                    case "Blocking":
                         details.Add(SaveBlocking(detailItem as Blocking));
                         break;
                     case "DetailTsl":
@@ -563,10 +563,9 @@ namespace lordaLio.Cad.Details.Dynamic
             sheet.XPosition = sheetMap.GetDouble("X");
             sheet.YPosition = sheetMap.GetDouble("Y");
 
-            // Orientation and Offset are read as integers, so fractional saved values come back
-            // truncated.
-            sheet.Angle = sheetMap.Get<int>("Orientation", 0);
-            sheet.Offset = sheetMap.Get<int>("Offset", 0);
+            // Orientation and Offset are read as doubles, so fractional saved values are kept.
+            sheet.Angle = sheetMap.Get<double>("Orientation", 0);
+            sheet.Offset = sheetMap.Get<double>("Offset", 0);
             sheet.ZoneToMeetIndex = 0;
             if (sheetMap.ContainsKey("ZoneToMeet")) sheet.ZoneToMeetIndex = sheetMap.GetInt("ZoneToMeet");
             sheet.Thickness = sheetMap.GetDouble("Thickness");
