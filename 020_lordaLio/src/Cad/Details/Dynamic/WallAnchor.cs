@@ -86,7 +86,7 @@ namespace lordaLio.Cad.Details.Dynamic
                     return new Plane(Point3d.WorldOrigin, -Vector3d.WorldY);
 
                 case WallAnchorType.NegX:
-                    return new Plane(Point3d.WorldOrigin, Vector3d.WorldX);
+                    return new Plane(Point3d.WorldOrigin, -Vector3d.WorldX);
 
                 case WallAnchorType.PosX:
                     double thickness = wall.StudComponentThickness;
