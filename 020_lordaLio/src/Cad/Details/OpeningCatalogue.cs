@@ -332,6 +332,8 @@ namespace lordaLio.Cad.Details
          // The unit system is taken from the map before the entries are read, so the entries are
          // read in the units the map was written in.
          this.UnitSystem = new UnitSystem(map.UnitSystem.LengthUnit, map.UnitSystem.AngleUnit);
+         foreach (var oldEntry in Entries)
+            oldEntry.Parent = null;
          Entries.Clear();
          foreach (var item in map.GetEntries<HsbMap>("OpeningSFCat"))
          {
@@ -423,7 +425,7 @@ namespace lordaLio.Cad.Details
             return;
 
          // Conversion goes through a map round trip. LoadFromMap clears Entries and creates new
-         // entry objects, and the collection handler clears Parent on every old entry.
+         // entry objects, and it clears Parent on every old entry first.
          HsbMap map = ToMap();
          map.Convert(unitSystemTo);
          LoadFromMap(map);
