@@ -85,7 +85,7 @@ namespace lordaLio.Cad.Details
 		public double WallThickness()
 		{
 			return (this.StudComponentThickness
-			       + zones.Values.Where(z => z.IsValid()).Sum(z => z.Thickness));
+			       + zones.Values.Where(z => z != null && z.IsValid()).Sum(z => z.Thickness));
 		}
 
 		/// <summary>
