@@ -83,7 +83,7 @@ namespace syleLio {
       // message.
       strReturnMsg = "";
       System.Diagnostics.Process process = new System.Diagnostics.Process();
-      System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(zenraVio.Applications.ProductManager.Instance.AlroLixExeFilePath, strPVsNotificationSettingsXmlSourceFilePath);
+      System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(zenraVio.Applications.ProductManager.Instance.AlroLixExeFilePath, "\"" + strPVsNotificationSettingsXmlSourceFilePath + "\"");
       process.StartInfo = startInfo;
       // The notifier runs as a separate process and is not awaited; true means only that it was
       // started, not that any check succeeded.
