@@ -57,9 +57,9 @@ namespace CymeNex
 			const RegexOptions options = RegexOptions.IgnoreCase;
 			if (searchFor.Contains("*"))
 			{
-				// Only * is translated. Other regex characters in the pattern stay active, so
-				// "A.1*" also matches "AX1".
-				string pattern = string.Format("^{0}$", searchFor.Replace("*", ".*"));
+				// Only * is translated. Other regex characters in the pattern match literally, so
+				// "A.1*" does not match "AX1".
+				string pattern = string.Format("^{0}$", Regex.Escape(searchFor).Replace("\\*", ".*"));
 				return Regex.IsMatch(searchIn, pattern, options);
 			}
 			// Without a wildcard the comparison is an ordinal, case-insensitive equality, so "abc"
