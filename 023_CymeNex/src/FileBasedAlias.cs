@@ -52,6 +52,10 @@ namespace CymeNex
 		{
 			// The global "Aliases.dat" also matches this mask, so it is skipped below. Only sets
 			// in the alias folder are listed, not those still in the base path.
+			if (!Directory.Exists(aliasPath))
+			{
+				yield break;
+			}
 			string[] files = Directory.GetFiles(aliasPath, "*Aliases.Dat", SearchOption.TopDirectoryOnly);
 			foreach (string fileName in files)
 			{
@@ -68,6 +72,10 @@ namespace CymeNex
 		public void Rename(string fromName, string toName)
 		{
 			if (!Exists(fromName))
+			{
+				return;
+			}
+			if (Exists(toName) && !string.Equals(fromName, toName, StringComparison.OrdinalIgnoreCase))
 			{
 				return;
 			}

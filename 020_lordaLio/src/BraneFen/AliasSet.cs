@@ -230,6 +230,10 @@ namespace lordaLio.BraneFen
             {
                 return;
             }
+            if (Exists(toName) && !string.Equals(fromName, toName, StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
             // Read before deleting, since the set's aliases exist only in its file.
             AliasSet a = GetAliasSet(fromName);
             Delete(fromName);
