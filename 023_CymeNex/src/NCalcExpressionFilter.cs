@@ -153,7 +153,17 @@ namespace CymeNex
             name = name.Trim();
             // Arguments are evaluated before resolution, so their variables are resolved against
             // the same currentEntity.
-            var args = e.EvaluateParameters();
+            object[] args;
+            try
+            {
+                args = e.EvaluateParameters();
+            }
+            catch (Exception) when (string.Equals(name, "if", StringComparison.OrdinalIgnoreCase))
+            {
+                // The built-in conditional evaluates only the branch it takes.
+                e.HasResult = false;
+                return;
+            }
             if (FunctionResolver?.TryGetValue(name, args, out result, currentEntity) == true)
             {
                 e.Result = result;
