@@ -86,6 +86,7 @@ namespace CymeNex
                     else
                     {
                         command = p.Substring(0, 1).ToUpper();
+                        commandParms = SplitStringCmdArguments(p.Substring(1));
                     }
 
                     // On a null value only "D" (default) runs; every other command leaves null,
