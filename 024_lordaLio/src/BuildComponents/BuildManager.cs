@@ -76,9 +76,8 @@ namespace lordaLio.BuildComponents
 
     public bool Contains(int index)
     {
-      // Checks whether the list contains the integer value itself, not whether the index is in
-      // range.
-      return this.Builders.Contains(index);
+      // Checks whether the index is in range.
+      return index >= 0 && index < this.Builders.Count;
     }
 
     protected Builders<Buildee> Builders
