@@ -1616,7 +1616,7 @@ namespace lordaLio.Collections
 			if (result >= 0)
 				return result;
 			else
-				return Add(key);
+				return Add(newKey);
 		}
 		public int SetKey(string key, string newKey)
 		{
@@ -1649,7 +1649,7 @@ namespace lordaLio.Collections
 			}
 			else
 			{
-				if (!Contains(indexToInserIfNoKeyExists))
+				if (Contains(indexToInserIfNoKeyExists))
 				{
 					Insert(indexToInserIfNoKeyExists, key);
 				}
@@ -1989,7 +1989,7 @@ namespace lordaLio.Collections
 			if (result >= 0)
 				return result;
 			else
-				return Add(key, value, spaceType);
+				return Add(key, value, bulges, spaceType);
 		}
 
 		public int SetAddPoint3dCollection(string key, Point3dCollection value, SpaceType spaceType)
@@ -2769,6 +2769,8 @@ namespace lordaLio.Collections
 				case CompareType.KeyAndValue:
 					originalCount = items.Count;
 					index = IndexOf(entry);
+					if (index < 0)
+						break;
 					items.RemoveAt(index);
 					if (entry.GetMapPrimitiveType == ValidTypes.HsbMap)
 					{
@@ -3447,7 +3449,12 @@ namespace lordaLio.Collections
 		public void ShiftUpMapsWithEmptyKeys()
 		{
 			for (int i = 0; i < this.Items.Count; i++)
-				ShiftUpMapsWithEmptyKeys(this.Items[i]);
+			{
+				HsbMapEntry entry = this.Items[i];
+				ShiftUpMapsWithEmptyKeys(entry);
+				if (i < this.Items.Count && (object)this.Items[i] != (object)entry)
+					i--;
+			}
 		}
 
 		/// <summary>
