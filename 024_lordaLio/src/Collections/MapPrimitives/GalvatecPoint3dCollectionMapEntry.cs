@@ -225,9 +225,8 @@ namespace lordaLio.Collections.MapPrimitives
         }
 
         /// <summary>
-        /// XOR makes the hash ignore point order, and a pair of equal items cancels out. 2D lists
-        /// still hash Z and exact values, so two entries that are equal under the 2D rule can hash
-        /// differently.
+        /// XOR makes the hash ignore point order, and a pair of equal items cancels out. Lists
+        /// other than 3D hash only the point count, because Equals does not compare their points exactly.
         /// </summary>
         public override int GetHashCode()
         {
@@ -235,9 +234,16 @@ namespace lordaLio.Collections.MapPrimitives
             if (GetPoint3dCollection() != null)
             {
                 Point3dCollection value = GetPoint3dCollection();
-                for (int j = 0; j < value.Count; ++j)
+                if (SpaceType == SpaceType.Point3d)
                 {
-                    i ^= value[j].GetHashCode();
+                    for (int j = 0; j < value.Count; ++j)
+                    {
+                        i ^= value[j].GetHashCode();
+                    }
+                }
+                else
+                {
+                    i ^= value.Count;
                 }
             }
             if (Bulges != null)
