@@ -89,14 +89,15 @@ namespace lordaLio.Collections.MapPrimitives
 
         public override int GetHashCode()
         {
-            // Throws when the value is null, and so does ToString.
-            return GetKeyEntryHashCode() ^ GetString().GetHashCode();
+            // A null value contributes zero to the hash.
+            string value = GetString();
+            return GetKeyEntryHashCode() ^ (value == null ? 0 : value.GetHashCode());
         }
 
         public override string ToString()
         {
             string value = GetString();
-            return string.Format(Culture, "GalvatecString:{{Key:{{{0}}} ; Value:{{{1}}}}}", Key.ToString(Culture),value.ToString(Culture));
+            return string.Format(Culture, "GalvatecString:{{Key:{{{0}}} ; Value:{{{1}}}}}", Key.ToString(Culture),value);
         }
 
         #endregion Public Rules Methods
