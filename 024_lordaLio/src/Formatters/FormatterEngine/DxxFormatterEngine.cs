@@ -325,10 +325,13 @@ namespace lordaLio.Formatters.FormatterEngine
             }
             else  if ((MapTypeFormatters[ValidTypes.HsbMap] as DxxHsbMapTypeFormatter).IsMapEnd(currentMap, afterCurrentLine))
             {
-                callStack.Pop();
-                // After the pop, Peek throws on an empty stack, so a closing code that matches the
-                // root itself would fail here.
-                currentMap = callStack.Peek();
+                // The root map always stays on the stack, so a closing code that matches the
+                // root itself pops nothing.
+                if (callStack.Count > 1)
+                {
+                    callStack.Pop();
+                    currentMap = callStack.Peek();
+                }
                 return true;
             }
             else if (AreKeywordsEqual(currentLine, "END"))
