@@ -226,8 +226,8 @@ namespace lordaLio.Formatters
                 case FormatterEngineType.JSON:
                     return new JSONMapFormat(map, formatterEngineType, fileName, FormatterEngine.FormatterEngine.IOType.File);
                 case FormatterEngineType.Mmx:
-                    // The map is not passed to the Mmx engine here, unlike the other branches.
-                    return CreateMMXFileFormatterEngine(fileName, string.Empty);
+                    // Mmx always uses UTF-8 with an empty password here.
+                    return new MmxFormatterEngine(map, fileName, FormatterEngine.FormatterEngine.IOType.File, Encoding.UTF8, Encoding.UTF8, string.Empty);
                 case FormatterEngineType.Hmlx:
                     return new HmlxFormatterEngine(map, formatterEngineType, fileName, FormatterEngine.FormatterEngine.IOType.File, writeEncoding, readEncoding);
                 default:
