@@ -47,9 +47,9 @@ namespace lordaLio.Formatters
         /// <returns>True if EOF, else false.</returns>
         public override bool IsEOF()
         {
-            // EOF is reported one character early: with length 5, IsEOF turns true at index 4
-            // although index 4 can still be read. An empty string reports EOF at once.
-            return (currentIndex + 1 >= inputLength);
+            // EOF is reported once every character has been read: with length 5, IsEOF turns
+            // true at index 5. An empty string reports EOF at once.
+            return (currentIndex >= inputLength);
         }
 
         /// <summary>
