@@ -73,9 +73,8 @@ namespace lordaLio.Formatters
         /// <returns>True if EOF, else false.</returns>
         public override bool IsEOF()
         {
-            // Like the plain reader, this turns true one character before the end, so a caller
-            // looping on !IsEOF can leave the last entry unread when it is one character long.
-            return (currentIndex + 1 >= inputLength);
+            // True once every character of the input has been consumed.
+            return (currentIndex >= inputLength);
         }
 
         readonly private StringBuilder stringBuilder;
@@ -93,10 +92,9 @@ namespace lordaLio.Formatters
             while (currentIndex < inputLength)
             {
                 char inputChar = inputString[currentIndex];
-                // Escape pairs are only decoded while at least two characters remain after the
-                // current one. With input "a\\,", for example, the pair at the tail is taken
-                // literally, so the last two characters of the input are never unescaped.
-                if ((currentIndex + 2) < inputLength)
+                // Escape pairs are decoded while at least one character remains after the
+                // current one, so a pair at the very end of the input is unescaped too.
+                if ((currentIndex + 1) < inputLength)
                 {
                     char ninput = inputString[currentIndex + 1];
                     if (doEscaping && inputChar == escapeChar && ninput == escapeChar)
@@ -130,8 +128,8 @@ namespace lordaLio.Formatters
                 }
                 else
                 {
-                    // Near the end only separators are recognised; escape characters are copied as
-                    // they are.
+                    // At the last character only separators are recognised; escape characters are
+                    // copied as they are.
                     if (inputChar == separatorChar)
                     {
                         ++currentIndex;
