@@ -23,9 +23,9 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 			string info					= "98UNIT"+this.GetUnitTypeCode( unit );
 			string key					= this.GetMap().KeyAt( this.PositionInMap );
 
-			// The type code is appended to the map key. A centimeter unit under key K gives the
-			// line "K98UNIT40" followed by the line "centimeter".
-			key	+= info;
+			// The key line is the type code alone, whatever the map key. A centimeter unit gives the
+			// line "98UNIT40" followed by the line "centimeter".
+			key	= info;
 			if ( key != null && key.Trim() != "") 
 			{
 			    this.Engine.ListEntry.WriteLine( key );
