@@ -30,10 +30,12 @@ namespace lordaLio.Formatters.TypeFormatters.JSON {
 					double? locBg;
 					Point3d locPoint = JSONShared.GetPointBulge(nodeMapChild, out locBg);
 					pts.Add(locPoint);
-					// A bulge is stored only when the vertex has "bg", so bulges can hold fewer
-					// entries than pts and no longer line up with vertex indices.
+					// A vertex without "bg" gets a 0 bulge, so bulges keep the same count as pts
+					// and line up with vertex indices.
 					if (locBg.HasValue)
 						bulges.Add(locBg.Value);
+					else
+						bulges.Add(0.0);
 				}
 			}
 
