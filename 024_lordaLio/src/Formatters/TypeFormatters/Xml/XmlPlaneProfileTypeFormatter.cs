@@ -61,7 +61,7 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
             // write the transformation type
             XmlPoint3dTypeFormatter.WriteTransformationTypeAttribute(trType);
             // Without a coordinate system no ptOrg or vecN attribute is written, and
-            // SetValueAndKey then skips the whole element on reading.
+            // SetValueAndKey then reads the rings without one.
             if (currentValue.CoordSys != null)
             {
                 XmlVector3dTypeFormatter.WriteVectorAttributeTag((Vector3d)currentValue.CoordSys.PtOrg, "ptOrg");
@@ -105,9 +105,9 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
             string name = Parent.XmlTextReader.GetAttribute("nm");
             string vecNStr = Parent.XmlTextReader.GetAttribute("vecN");
             string ptOrgStr = Parent.XmlTextReader.GetAttribute("ptOrg");
-            // All of nm, vecN and ptOrg must be present or nothing is read or added, yet the
-            // method still returns true.
-            if (name != null && vecNStr != null && ptOrgStr != null)
+            // nm must be present or nothing is read or added, yet the method still returns true.
+            // Without vecN and ptOrg the profile is read without a coordinate system.
+            if (name != null)
             {
                 PlaneProfile resultData = new PlaneProfile();
                 string trStr = Parent.XmlTextReader.GetAttribute("trm");
@@ -116,6 +116,8 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
                 {
                     trType = XmlPoint3dTypeFormatter.GetTransformationType(trStr);
                 }
+                if (vecNStr != null && ptOrgStr != null)
+                {
                 Vector3d vecN = XmlVector3dTypeFormatter.GetVector3d(vecNStr);
                 string ptOrgString = Parent.XmlTextReader.GetAttribute("ptOrg");
                 bool ptOrgValid;
@@ -143,9 +145,11 @@ namespace lordaLio.Formatters.TypeFormatters.Xml
                 {
                     resultData.CoordSys.VecY = vecN.CrossProduct(resultData.CoordSys.VecX);
                 }
+                }
+                bool isEmptyProfile = Parent.XmlTextReader.IsEmptyElement;
                 // The outer loop ends at the first end element at its level, the close of
                 // planeprof. Each ring's inner loop consumes that ring's own end element.
-                while (Parent.XmlTextReader.Read())
+                while (!isEmptyProfile && Parent.XmlTextReader.Read())
                 {
                     // load all need values from the PlaneProfile xml
                     if (Parent.XmlTextReader.NodeType == XmlNodeType.Element
