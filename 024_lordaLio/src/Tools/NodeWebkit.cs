@@ -69,6 +69,7 @@ namespace lordaLio.Tools
 			if (!Directory.Exists(htmlApplicationFolderPath))
 				throw new DirectoryNotFoundException("The directory: " + htmlApplicationFolderPath + " does not exist. Can't launch webkit application.");
 			htmlApplicationFolderPath = htmlApplicationFolderPath.Replace("\"", "");
+			htmlApplicationFolderPath = htmlApplicationFolderPath + new string('\\', htmlApplicationFolderPath.Length - htmlApplicationFolderPath.TrimEnd('\\').Length);
 			htmlApplicationFolderPath = "\"" + htmlApplicationFolderPath + "\"";
 			arIn[0] = htmlApplicationFolderPath;
 
