@@ -98,8 +98,8 @@ namespace taltaRio
 				string strException = e.ToString();
 				// The exception text is appended after formatting placeholders are built, so
 				// braces inside the exception text are not read as placeholders.
-				strReturnMsg = string.Format("The '{0}' file could not be copied to '{1}'.\n\n" + strException,
-					strSourceFilePath, strDestinyFilePath);
+				strReturnMsg = string.Format("The '{0}' file could not be copied to '{1}'.\n\n",
+					strSourceFilePath, strDestinyFilePath) + strException;
 				return false;
 			}
 
@@ -225,8 +225,8 @@ namespace taltaRio
 			catch (Exception e)
 			{
 				string strException = e.ToString();
-				strReturnMsg = string.Format("The '{0}' file could not be deleted.\n\n" + strException,
-					strFilePath);
+				strReturnMsg = string.Format("The '{0}' file could not be deleted.\n\n",
+					strFilePath) + strException;
 				return false;
 			}
 
@@ -333,8 +333,8 @@ namespace taltaRio
 			catch (Exception e)
 			{
 				string strException = e.ToString();
-				strReturnMsg = string.Format("The '{0}' file could not be moved to '{1}'.\n\n" + strException,
-					strSourceFilePath, strDestinyFilePath);
+				strReturnMsg = string.Format("The '{0}' file could not be moved to '{1}'.\n\n",
+					strSourceFilePath, strDestinyFilePath) + strException;
 				return false;
 			}
 
@@ -465,8 +465,8 @@ namespace taltaRio
 			{
 				string strException = e.ToString();
 
-				strReturnMsg = string.Format("The '{0}' directory could not be created.\n\n" + strException,
-					strDirectoryPath);
+				strReturnMsg = string.Format("The '{0}' directory could not be created.\n\n",
+					strDirectoryPath) + strException;
 				return false;
 			}
 
@@ -572,8 +572,8 @@ namespace taltaRio
 			{
 				string strException = e.ToString();
 
-				strReturnMsg = string.Format("The '{0}' directory could not be deleted.\n" + strException,
-					strDirectoryPath);
+				strReturnMsg = string.Format("The '{0}' directory could not be deleted.\n",
+					strDirectoryPath) + strException;
 				return false;
 			}
 
