@@ -189,7 +189,6 @@ namespace lordaLio.Geometry.CSGBody
         {
             var qdr = ToInternalQuader();
             qdr.TransformBy(csTrans);
-            qdr.NormalizeCoordSys();
             var dScale = qdr.VecX.Length();
             FlatWidth *= dScale;
             OverSizeY *= dScale;
