@@ -580,7 +580,7 @@ namespace lordaLio.Geometry {
             else if(eaRestriction == EulerAngleRestriction.Twist12) {
                 // restrict twist in -180..+180 with angle >= 0
                 if(dTwist < 0) {
-                    dBevel += Math.PI;
+                    dAngle += Math.PI;
                     if(dAngle > Math.PI) {
                         dAngle -= 2 * Math.PI;
                     }
