@@ -255,8 +255,18 @@ namespace lordaLio.Geometry
 
 			// Each pass removes at least one traced span when any tag passes the check above; the
 			// recursion relies on that to get shorter.
-			var remain = DecomposeIndiceIntoRings(remainingTaggedPoints.Select(s => s.PointIndex).ToList());
-			decomposedRings.AddRange(remain);
+			if (!processed.Any())
+			{
+				// Nothing could be traced, so the rest is kept as one ring.
+				decomposedRings.Add(remainingTaggedPoints.Select(s => s.PointIndex).ToList());
+				return decomposedRings;
+			}
+
+			if (remainingTaggedPoints.Any())
+			{
+				var remain = DecomposeIndiceIntoRings(remainingTaggedPoints.Select(s => s.PointIndex).ToList());
+				decomposedRings.AddRange(remain);
+			}
 
 			return decomposedRings;
 		}
@@ -307,6 +317,10 @@ namespace lordaLio.Geometry
 					ret[index] = true;
 					ret[nextIndex] = true;
 					index++;
+					if (index >= indices.Count)
+					{
+						break;
+					}
 				}
 
 				var index1 = indices[index];
