@@ -681,10 +681,11 @@ namespace lordaLio.Geometry
             // Resolve ring 1 and ring 2 into a single ring given the desired boolean type (e.g. union or difference)
             List<Ring> ringsTmp;
 
-            // A failed resolve clears every ring and still marks the profile resolved, so this
-            // method returns true and the query methods that follow see an empty profile rather
-            // than trying to resolve again.
-            this.isProjectedAndResolved = PlaneProfileClipper.ResolvePlaneProfile(this, rings_two, ct, dBlowupOffset, dShrinkOffset, segmentsVertexFilter, out ringsTmp);
+            // A failed resolve clears every ring and still marks the profile resolved, so the
+            // query methods that follow see an empty profile rather than trying to resolve again;
+            // this method returns false so that callers can detect the failure.
+            bool bResolved = PlaneProfileClipper.ResolvePlaneProfile(this, rings_two, ct, dBlowupOffset, dShrinkOffset, segmentsVertexFilter, out ringsTmp);
+            this.isProjectedAndResolved = bResolved;
             if (this.isProjectedAndResolved)
             {
                 this.rings = ringsTmp;
@@ -716,7 +717,7 @@ namespace lordaLio.Geometry
                 }
             }
 
-            return this.isProjectedAndResolved;
+            return bResolved;
         }
 
         /// <summary>
