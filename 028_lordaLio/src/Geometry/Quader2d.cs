@@ -114,6 +114,8 @@ namespace lordaLio.Geometry
 			Quader2d q = obj as Quader2d;
 			if (q == null)
 				return false;
+			if (!PtOrg.Equals(q.PtOrg, tol))
+				return false;
 			if (!VecX.Equals(q.VecX, tol) || !VecY.Equals(q.VecY, tol))
 				return false;
 			if (!Tolerance.AreValuesEqual(DX, q.DX, tol, Tolerance.ComparisonType.Point) ||
