@@ -121,7 +121,8 @@ namespace lordaLio.Geometry
                             double dTolerance = dInDirec * 0.5 + dInDirecOther * 0.5;
                             Vector3d cs = new Vector3d(evaluatingQuader.PtOrg - quader.PtOrg);
                             double dInDirection = Math.Abs(cs.DotProduct(vecInDirection));
-                            if(!(Math.Abs(dTolerance - dInDirection) > dGapBetweenQuadersTolerated))
+                            if(!(Math.Abs(dTolerance - dInDirection) > dGapBetweenQuadersTolerated)
+                                && IsBesideWithinGap(evaluatingQuader, quader, cs, dGapBetweenQuadersTolerated))
                             {
                                 cluster.Quaders.Add(quader);
                                 allocatedQuaders.Add(quader);
@@ -141,6 +142,20 @@ namespace lordaLio.Geometry
                 clusters.Add(cluster);
             }
             return clusters;
+        }
+
+        private static bool IsBesideWithinGap(Quader a, Quader b, Vector3d cs, double dGap)
+        {
+            foreach (Vector3d axis in new[] { a.VecX, a.VecY, a.VecZ })
+            {
+                Vector3d dir = axis.Normalized();
+                double dHalfSum = a.GetFullDimensionInDirection(dir) * 0.5 + b.GetFullDimensionInDirection(dir) * 0.5;
+                if (Math.Abs(cs.DotProduct(dir)) - dHalfSum > dGap)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         private static IEnumerable<Quader> SortQuadersAlongDirection(IEnumerable<Quader> quaders, Vector3d vec)
