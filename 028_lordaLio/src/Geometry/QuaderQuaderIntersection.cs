@@ -296,12 +296,14 @@ namespace lordaLio.Geometry
                                                         quader2.Height
                                                         );
 
-            // Only the shadows along Z and along X are tested. The AlongY case is never requested
-            // here.
+            // The shadows along Z, along X and along Y are tested.
             if (!ShadowOfQuaderIntersectsUnitSquare(sldSecondQuader, ShadowDirection.AlongZ))
                 return false;
 
             if (!ShadowOfQuaderIntersectsUnitSquare(sldSecondQuader, ShadowDirection.AlongX))
+                return false;
+
+            if (!ShadowOfQuaderIntersectsUnitSquare(sldSecondQuader, ShadowDirection.AlongY))
                 return false;
 
             return true;
