@@ -255,8 +255,8 @@ namespace lordaLio.Geometry
                     return true;
                 }
 
-                if (dFemaleLength < dMaleLength) return false;
-                return true;
+                if (dFemaleLength < dMaleLength) return true;
+                return false;
             }
             
             if (dHitMale < dHitFemale) return false;
