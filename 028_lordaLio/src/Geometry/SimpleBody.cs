@@ -314,7 +314,7 @@ namespace lordaLio.Geometry
 				var point2 = vertexPoints[i + 1];
 				dTotalArea += 0.5 * (point1.Y + point2.Y) * (point1.X - point2.X);
 			}
-			if (dTotalArea > 0 && extrudeDirection.Z > 0) {
+			if ((dTotalArea > 0 && extrudeDirection.Z > 0) || (dTotalArea < 0 && extrudeDirection.Z < 0)) {
 				lBottomIndices.Reverse();
 			}
 			else {
