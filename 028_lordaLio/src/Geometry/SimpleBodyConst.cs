@@ -215,7 +215,7 @@ namespace lordaLio.Geometry
         }
         public object Clone()
         {
-            return new SimpleBodyConst(GetSimpleBody());
+            return new SimpleBodyConst(GetSimpleBody(), this.EqualPoint);
         }
         public SimpleBody GetSimpleBody()
         {
