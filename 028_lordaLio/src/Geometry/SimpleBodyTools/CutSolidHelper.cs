@@ -154,6 +154,7 @@ namespace lordaLio.Geometry.SimpleBodyTools
             int nFaceCount = 0;
             int nRealFaces = newFaces.Count();
             bool blimitCloseFace = false;
+            Point3d ptInside = newFaces.Count > 0 ? new Point3dCollection(newFaces.SelectMany(f => f)).Average() : Point3d.Zero;
             foreach (Point3dCollection newFace in newFaces)
             {
                 nFaceCount++;
@@ -169,7 +170,7 @@ namespace lordaLio.Geometry.SimpleBodyTools
                 Point3dCollection ptsOfFace = newFace;
 
                 //the dot point might be zero if coplanar, but finaly vector must me opposite so < 0
-                if (facePlane.Normal.DotProduct((Vector3d)(existingbody.CoordSys.PtOrg - facePlane.PtOrg)) > 0.0)
+                if (facePlane.Normal.DotProduct((Vector3d)(ptInside - facePlane.PtOrg)) > 0.0)
                     ptsOfFace = new Point3dCollection(Enumerable.Reverse(newFace.ToArray()));
 
 
@@ -216,7 +217,7 @@ namespace lordaLio.Geometry.SimpleBodyTools
                 indicesFaces.Add(indicesofFace);
             }
 
-            if (pointList.Count == 0) { return existingbody; }
+            if (pointList.Count == 0) { return new SimpleBody(); }
 
             // pointList holds points in the body's outer coordinates and is moved into the body's
             // local coordinates before construction.
@@ -326,7 +327,7 @@ namespace lordaLio.Geometry.SimpleBodyTools
 				}
 
 				// add face only if it has more than 2 vertices and does not lie in the cutting plane
-				if (faceToBecut.Count > 2 && !isOnPlane)
+				if (faceToBecut.Distinct().Count() > 2 && !isOnPlane)
 					cornerIndices.Add(faceToBecut);
 			}
 
