@@ -30,7 +30,7 @@ namespace lordaLio.Operations
             foreach (var curPos in points)
             {
                 var p = galvatecRotationMatrix3X3.TransformPoint(curPos);                
-                dArea = dArea + (lastPoint.Y + p.Y) * (p.X - lastPoint.X);
+                dArea = dArea + (lastPoint.Y + p.Y) * (lastPoint.X - p.X);
                 lastPoint = p;
             }
             return 0.5 * dArea;

@@ -351,9 +351,9 @@ namespace lordaLio.Geometry.SimpleBodyTools
                     .ToList();
                 Point3dCollection ptCollection = new Point3dCollection(sorted1.Select(n => vertexpoints[n]));
                 // The closing face must face along the cut normal, away from the kept side, so a
-                // positive area relative to that normal means the order is reversed.
+                // negative area relative to that normal means the order is reversed.
                 double dArea = ptCollection.SignedAreaOfPlanarSet(planecut.Normal);
-                if (dArea > 0.0)
+                if (dArea < 0.0)
                     sorted1.Reverse();
 
                 cornerIndices.Add(sorted1);
