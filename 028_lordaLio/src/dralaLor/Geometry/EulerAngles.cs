@@ -322,7 +322,7 @@ namespace dralaLor.Geometry
 			{
 				// Not a unique solution: phiz+phiy = atan2(-r(3,1),r(3,3));
 				thetaZ = -90 * Math.PI / 180d;
-				thetaX = -Math.Atan2(-r[2, 0], r[2, 2]);
+				thetaX = Math.Atan2(-r[2, 0], r[2, 2]);
 				thetaY = 0.0;
 			}
 		}
@@ -349,7 +349,7 @@ namespace dralaLor.Geometry
 			{
 				// Not a unique solution: psiz+psix = atan2(-r(1,2),r(1,1));
 				thetaX = -90d * Math.PI / 180d;
-				thetaY = -Math.Atan2(-r[0, 1], r[0, 0]);
+				thetaY = Math.Atan2(-r[0, 1], r[0, 0]);
 				thetaZ = 0.0;
 			}
 		}
@@ -558,7 +558,7 @@ namespace dralaLor.Geometry
 				{
 					// Not a unique solution: thetaz0-phiz = atan2(-r(2,1),r(2,2));
 					thetaY = Math.PI;
-					thetaZ0 = -Math.Atan2(-r[1, 0], r[1, 1]);
+					thetaZ0 = Math.Atan2(-r[1, 0], r[1, 1]);
 					thetaZ1 = 0d;
 				}
 			}
