@@ -722,6 +722,7 @@ namespace garveVio
             // edge.
             do
             {
+                bool bFound = false;
                 foreach (LineSegProcess item in toProcessLines)
                 {
                     if (!item.Processed)
@@ -731,6 +732,7 @@ namespace garveVio
                         {
                             NextPoint = item.PtEnd;
                             curpline.AddVertex(item.PtStart);
+                            bFound = true;
                             item.Processed = true;
                         }
                         else
@@ -740,12 +742,13 @@ namespace garveVio
                             {
                                 NextPoint = item.PtStart;
                                 curpline.AddVertex(item.PtEnd);
+                                bFound = true;
                                 item.Processed = true;
                             }
                         }
                     }
                 }
-                if (NextPoint.Equals(maxPoint))
+                if (NextPoint.Equals(maxPoint) || !bFound)
                 {
                     plines.Add(curpline);
                     LineSegProcess nextLine = toProcessLines.Where(e => !e.Processed).FirstOrDefault();
