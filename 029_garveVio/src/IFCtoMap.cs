@@ -747,7 +747,7 @@ namespace garveVio
             var tValueStack = new TslInstance();
             tValueStack.Map.Add("source", sourceMap);
             tValueStack.ScriptName = "bodyImporter";
-            var basebody = parentEntity.Map.GetSimpleBody("body");
+            var basebody = parentEntity.Map.GetEntries<HsbMap>("source", true).FirstOrDefault()?.GetSimpleBody("body");
             if(basebody == null)
             {
                 return false;
