@@ -65,7 +65,7 @@ namespace gartaNix.Persistence
 				
                     try
                     {
-                        returnObject = (System.Collections.Hashtable) returnObjects.Deserialize(objectPersitenceFile);					
+                        returnObject = (System.Collections.IDictionary) returnObjects.Deserialize(objectPersitenceFile);					
                     }
                     catch(Exception )
                     {
