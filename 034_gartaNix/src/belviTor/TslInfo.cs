@@ -216,6 +216,8 @@ namespace gartaNix.belviTor
                                 sbDescription = sbDescription + strLine + "\n";
                             }
                         }
+                        if (strLine == null)
+                            break;
                     }
 
                     if (strLine.Contains("#MajorVersion"))
