@@ -300,12 +300,12 @@ namespace calvaTra.Applications
 
                 foreach (productPermission prodPerm in userPlat.productPermissions)
                 {
-                    if (prodPerm == null)
+                    if (prodPerm == null || prodPerm.productVersion == null)
                         continue;
 
                     // Download paths are the configured base plus "/" plus the product name; for
-                    // base "x" and product "ELE1921" this gives "x/ELE1921". productVersion is not
-                    // null-checked here.
+                    // base "x" and product "ELE1921" this gives "x/ELE1921". productVersion is
+                    // null-checked above.
                     string strHttpProdDirString = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.FTPPath + "/" + prodPerm.productVersion.name;
                     strArkitectureValueReleased = zenraVio.Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/" + prodPerm.productVersion.name;
                     zenraVio.WebFolder webFolder = new zenraVio.WebFolder(strHttpProdDirString, strArkitectureValueReleased, prodPerm.productVersion.name);
