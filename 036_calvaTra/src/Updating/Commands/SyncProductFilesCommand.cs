@@ -187,9 +187,13 @@ namespace calvaTra.Updating.Commands
             {
                 foreach(FileInfo fi in fis)
                 {
-                    if(fi == null || !fi.Exists)
+                    if(fi == null || !fi.Exists || fi.Name.EndsWith(".old", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
+                    }
+                    if (File.Exists(fi.FullName + ".old"))
+                    {
+                        File.Delete(fi.FullName + ".old");
                     }
                     File.Move(fi.FullName, fi.FullName + ".old");
                 }
@@ -320,6 +324,7 @@ namespace calvaTra.Updating.Commands
         private void ReportResult(bool bResult, string strMainMsg, string strSecondaryMsg, Stopwatch? sw)
         {
             string strTimeTaken = StopTimerAndGetTimeTaken(sw);
+            TriggerProcessRunningFinished();
             ReportResult(bResult, strMainMsg, strSecondaryMsg, strTimeTaken);
         }
 
