@@ -331,6 +331,22 @@ namespace calvaTra.Updating.Notifications
             return "";
         }
 
+        private static string QuoteCommandLineArgument(string strArg)
+        {
+            StringBuilder sb = new StringBuilder("\"");
+            int iBackslashes = 0;
+            foreach (char c in strArg)
+            {
+                if (c == '\\') { iBackslashes++; continue; }
+                if (c == '"') { sb.Append('\\', iBackslashes * 2 + 1); sb.Append('"'); }
+                else { sb.Append('\\', iBackslashes); sb.Append(c); }
+                iBackslashes = 0;
+            }
+            sb.Append('\\', iBackslashes * 2);
+            sb.Append('"');
+            return sb.ToString();
+        }
+
         /// <summary>
         /// Launches the separate notifier with AppInfo as JSON in its command line, instead of
         /// checking in this process.
@@ -366,7 +382,7 @@ namespace calvaTra.Updating.Notifications
 
                 string strAppInfoSerialized = JsonConvert.SerializeObject(appInfo);
 
-                Process.Start(strElleFenApp, strAppInfoSerialized);
+                Process.Start(strElleFenApp, QuoteCommandLineArgument(strAppInfoSerialized));
             }
             catch (Exception ex)
             {
