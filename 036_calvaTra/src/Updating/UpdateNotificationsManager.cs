@@ -51,6 +51,7 @@ namespace calvaTra.Updating
             {
                 updNotRes.Message = exc.ToString();
                 updNotRes.Result = false;
+                return;
             }
             finally 
             {
