@@ -79,6 +79,7 @@ namespace garviNix.IO.telbeNix
             Nodedata.NodeType = dataType;
             Nodedata.itemtype = dataType.GetNodeDataTypeString();
             Nodedata.projectId = projectId;
+            NodeStorageType = storageType;
 
             if (storageType == StorageType.MongoDB)
             {
