@@ -50,9 +50,8 @@ namespace garviNix.IO.telbeNix
             {
                 if (response.Content == "[]")
                 {
-                    // For an empty array the cached project list is returned rather than the new
-                    // empty list l. Before any load, that can be null.
-                    return _projects;
+                    // For an empty array the new empty list l is returned.
+                    return l;
                 }
                 dynamic o = SimpleJson.DeserializeObject(response.Content);
                 // Entries for which CreateProject returns null are skipped, so the result can be
@@ -308,6 +307,7 @@ namespace garviNix.IO.telbeNix
                 }
                 catch (Exception e)
                 {
+                    return false;
                 }
             }
             else
