@@ -155,6 +155,7 @@ namespace garviNix.IO.telbeNix
                 }
                 catch (Exception)
                 {
+                    return false;
                 }
 
                 return true;
