@@ -77,15 +77,17 @@ namespace garviNix.IO.telbeNix
         {
             foreach (var shareModel in existingModels)
             {
-                // A node without a database id is deleted by its folder. The method returns that
-                // delete's result right away, so models after it in the list are skipped.
+                // A node without a database id is deleted by its folder. A failed delete returns
+                // false; otherwise the next model in the list is handled.
                 if (String.IsNullOrEmpty(shareModel.ShareNode.Nodedata._id))
                 {
                     var dir = Path.GetDirectoryName(shareModel.ShareNode.pathid);
                     dir = dir.Replace("\\","/");
                     var dirResponse = await ShareRequests.SharerestClient.GetResponseAsync(ShareRequests.ShareRequestDeleteItem(Credentials.Token, dir));
 
-                    return dirResponse.StatusCode == HttpStatusCode.OK;
+                    if (dirResponse.StatusCode != HttpStatusCode.OK)
+                        return false;
+                    continue;
                 }
                 var response = await RemoveExistingShareNodes(new List<ShareNode> { shareModel.ShareNode });
                 if (response == false) {
