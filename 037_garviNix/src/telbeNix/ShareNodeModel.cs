@@ -77,8 +77,7 @@ namespace garviNix.telbeNix
                     var projModel = FindNode(geomRef);
                     if (projModel != null)
                     {
-                        // The value is compared as object against a string, so only the same
-                        // string instance matches.
+                        // value is dynamic, so a string value is compared as a string, by its content.
                         if (projModel.Nodedata.properties.Any(p => p.fieldname == "referenceId" && p.value == pathid))
                         {
                             // Only the first dbreference that names a node in the model is
