@@ -181,8 +181,10 @@ namespace garviNix.IO.telbeNix
             {
                 request.AddJsonBody(requestBody, "application/json");
             }
-
-            request.AddParameter("application/json", requestBody, ParameterType.RequestBody);
+            else
+            {
+                request.AddParameter("application/json", requestBody, ParameterType.RequestBody);
+            }
 
             return request;
         }
