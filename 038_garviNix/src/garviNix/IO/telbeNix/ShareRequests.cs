@@ -381,9 +381,10 @@ namespace garviNix.IO.telbeNix
             var fileName = Path.GetTempFileName();
             fileName.Replace("\\", "/");
             System.IO.File.WriteAllBytes(fileName, filedata);
-            // Only path is encoded. The "/" and filename are appended as given, so path "/p" and
-            // filename "m.bin" give "?path=%2fp/m.bin".
-            RestRequest request = new RestRequest("/api/v2/efs/uploadfile?path=" + HttpUtility.UrlEncode(path) + "/" + filename, Method.Post);
+            System.IO.File.Delete(fileName);
+            // Path and filename are encoded separately. The "/" between them is appended as given,
+            // so path "/p" and filename "m.bin" give "?path=%2fp/m.bin".
+            RestRequest request = new RestRequest("/api/v2/efs/uploadfile?path=" + HttpUtility.UrlEncode(path) + "/" + HttpUtility.UrlEncode(filename), Method.Post);
             request.AddHeader("x-access-token", access_token);
             // The body is the raw uncompressed bytes, unlike the uploadcompresseddata requests.
             request.AddParameter("application/octet-stream", filedata, ParameterType.RequestBody);
@@ -631,10 +632,9 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest SendEmail(string access_token, string strToEmail, string strSubject, string strBody)
         {
-            // Returns null for an empty recipient. Subject and body become path segments exactly
-            // as passed.
+            // Returns null for an empty recipient. Subject and body become escaped path segments.
             if (string.IsNullOrEmpty(strToEmail)) return null;
-            RestRequest request = new RestRequest($"/sendEmail/{strToEmail}/{strSubject}/{strBody}", Method.Get);
+            RestRequest request = new RestRequest($"/sendEmail/{strToEmail}/{Uri.EscapeDataString(strSubject ?? string.Empty)}/{Uri.EscapeDataString(strBody ?? string.Empty)}", Method.Get);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
             return request;
