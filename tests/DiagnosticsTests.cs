@@ -119,6 +119,17 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void InventoryKeptInASortedListIsReadBack()
+        {
+            string file = Path.Combine(TestFolder.Make(), "Log", "LogInventory.persist");
+            var serialize = new gartaNix.Persistence.Serialize();
+            serialize.SerializeObjects(new SortedList { { "Wall", 3 } }, file);
+
+            Assert.Equal(3, serialize.DeserializeObjects(file)["Wall"]);
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
         public void KillCodeRequestThatCannotBeWrittenAsksForAnotherFolder()
         {
             var closer = new ModalCloser();

@@ -91,5 +91,15 @@ namespace Galvatec.Tests
             Assert.Equal("xStud", withEvent.Evaluate<Stud, string>(stud));
             Assert.Equal(new[] { 2540.4567 * 2, 10.0 }, new NCalcExpressionFilter(variables, functions, "Length * 2").Evaluate<Stud, double>(new[] { stud, new Stud { Length = 5 } }));
         }
+
+        [Fact]
+        public void IfEvaluatesOnlyTheBranchItTakes()
+        {
+            var functions = new CompositeFunctionResolver(new IFunctionResolver[] { new BasicFunctionResolver() });
+            var variables = new CompositeVariableResolver(new VariableResolver { PrepareValueForFormatting = false });
+            var filter = new NCalcExpressionFilter(variables, functions, "if(Name == 'Post', Name, Left(Name, 5))");
+            Assert.Equal("Stud ", filter.Evaluate<Stud, string>(stud));
+            Assert.Equal("Post", filter.Evaluate<Stud, string>(new Stud { Name = "Post" }));
+        }
     }
 }

@@ -331,6 +331,16 @@ namespace Galvatec.Tests
             Assert.False(a.HasIntersection(new Capsule(new LineSeg(new Point3d(5, 0, 0), new Point3d(6, 0, 0)), 1.5)));
         }
 
+        [Fact]
+        public void FindsNoIntersectionOfTiltedBoxesApartOnlyInTheSideView()
+        {
+            CoordSys cs = CoordSys.NewRotationAlongWorldYAxis(0.92);
+            cs.TransformBy(CoordSys.NewRotationAlongWorldXAxis(0.86));
+            cs.TransformBy(CoordSys.NewRotationAlongWorldZAxis(2.05));
+            cs.TransformBy(CoordSys.NewTranslation(new Vector3d(-1.9, -1.4, -1.9)));
+            Assert.False(QuaderQuaderIntersection.HaveIntersection(new Quader(CoordSys.NewIdentity(), 2, 2, 2), new Quader(cs, 2, 0.5, 2)));
+        }
+
         [Theory]
         [InlineData(dralaLor.Geometry.EulerAngleConvention.XYZ)]
         [InlineData(dralaLor.Geometry.EulerAngleConvention.ZXZ)]
@@ -344,6 +354,18 @@ namespace Galvatec.Tests
             CoordSys ext = dralaLor.Geometry.EulerAngles.GetCoordFromExtrinsicEulerAngles(convention, 0.3, 0.5, -0.7);
             dralaLor.Geometry.EulerAngles.CalculateExtrinsicEulerAngles(ext, convention, out r1, out r2, out r3);
             Assert.Equal(new[] { 0.3, 0.5, -0.7 }, new[] { Math.Round(r1, 9), Math.Round(r2, 9), Math.Round(r3, 9) });
+        }
+
+        [Theory]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.XZY, -Math.PI / 2)]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.YXZ, -Math.PI / 2)]
+        [InlineData(dralaLor.Geometry.EulerAngleConvention.ZYZ, Math.PI)]
+        public void GivesEulerAnglesThatRebuildTheCoordinateSystemInGimbalLock(dralaLor.Geometry.EulerAngleConvention convention, double middle)
+        {
+            CoordSys cs = dralaLor.Geometry.EulerAngles.GetCoordFromEulerAngles(convention, 0.4, middle, 0.3);
+            dralaLor.Geometry.EulerAngles.CalculateEulerAngles(cs, convention, out double r1, out double r2, out double r3);
+            CoordSys back = dralaLor.Geometry.EulerAngles.GetCoordFromEulerAngles(convention, r1, r2, r3);
+            Assert.True((back.VecX - cs.VecX).Length() < 1e-9 && (back.VecY - cs.VecY).Length() < 1e-9 && (back.VecZ - cs.VecZ).Length() < 1e-9);
         }
 
         [Fact]

@@ -30,6 +30,14 @@ namespace Galvatec.Tests
         public double Length { get; set; }
     }
 
+    // Its only constructor takes an interface, which ObjectFactory passes as null.
+    public class MapTaggedPart
+    {
+        public MapTaggedPart(string name, IList<string> tags) { Name = name; Tags = tags; }
+        public string Name { get; set; }
+        public IList<string> Tags { get; set; }
+    }
+
     public class MapObjectTests
     {
         static MapAssembly Graph()
@@ -92,6 +100,13 @@ namespace Galvatec.Tests
             var back = (MapNamedPart)MapFacade.FromMap(MapFacade.ToMap(new MapNamedPart("rafter", 4.2)));
             Assert.Equal("rafter", back.Name);
             Assert.Equal(4.2, back.Length);
+        }
+
+        [Fact]
+        public void ObjectWhoseConstructorTakesAnInterfaceRoundTrips()
+        {
+            var back = (MapTaggedPart)MapFacade.FromMap(MapFacade.ToMap(new MapTaggedPart("joist", null)));
+            Assert.Equal("joist", back.Name);
         }
     }
 }

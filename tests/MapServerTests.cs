@@ -63,6 +63,24 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void PasswordWithQuoteAndBackslashLogsIn()
+        {
+            string address;
+            Process server = StartServer(out address);
+            try
+            {
+                var facade = new MapServerFacade(address);
+                Assert.True(facade.Connect(5000).Success);
+                Assert.True(facade.CreateUser("cid", "a\"b\\c", "cid@example.org", 5000).Success);
+                Assert.True(facade.LogIn("cid", "a\"b\\c", 5000).Success);
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
         public void SendsForgotPasswordRequestsAndDeletesALoggedInUser()
         {
             string address;

@@ -315,6 +315,17 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void XmlKeepsTheEntriesAfterAnEmptyPlaneProfile()
+        {
+            var map = new HsbMap();
+            map.Add("region", new PlaneProfile(), TransformationType.Transformable);
+            map.Add("count", 7);
+            HsbMap read = HsbMap.CreateFromString(map.WriteToString(FormatterEngineType.Xml), FormatterEngineType.Xml);
+            Assert.Equal(2, read.Count);
+            Assert.Equal(7, read.GetInt("count"));
+        }
+
+        [Fact]
         public void LogsToAFileTargetUntilItIsRemoved()
         {
             string file = Path.Combine(TestFolder.Make(), "log.txt");

@@ -185,6 +185,60 @@ namespace Galvatec.Tests
             Assert.Equal(2, ((ElementMarker)back.Tools[5]).ToolIndex);
         }
 
+        // A mill line worked on the centre of its path keeps that side through the model map.
+        [Fact]
+        public void CentredMillLineKeepsItsSideThroughTheModelMap()
+        {
+            var project = new Project();
+            project.AddEntity(new MillLine { ToolIndex = 2, Depth = 10, Side = ToolSide.Centre, Path = new PLine(new Point3d(0, 0, 0), new Point3d(3000, 0, 0)) });
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<MillLine>());
+
+            Assert.Equal(ToolSide.Centre, back.Side);
+        }
+
+        // A beam with an end cut at 400 has a body from its start at -500 up to the cut plane.
+        [Fact]
+        public void BeamBodyWithAnEndCutReachesFromTheBeamStartToTheCut()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedCut(beam, new Point3d(400, 0, 0), Vector3d.WorldX));
+
+            var xs = beam.RealSimpleBody.Points.Cast<Point3d>().Select(p => p.X).ToList();
+            Assert.Equal(400, xs.Max(), 6);
+            Assert.True(xs.Min() <= -500);
+        }
+
+        // A lam distribution style keeps its lam sets and layouts through the model map.
+        [Fact]
+        public void LamDistributionStyleKeepsItsSetsAndLayoutsThroughTheModelMap()
+        {
+            var project = new Project();
+            project.GetCollection<LamDistributionStyle>().Add(new LamDistributionStyle(new HsbMap("LamDistributionStyle", MapType.Object)
+            {
+                { "DictObject", new HsbMap(MapType.Object) { { "Handle", new Handle().ToString(), true }, { "EntryName", "GL24h" } } },
+                { "LamHeight", 40.0 },
+                { "LamGrading", "GL24" },
+                { "LamSet[]", new HsbMap(MapType.List) { { "LamSet", new HsbMap(MapType.Object) { { "Priority", 1 }, { "MinimumAmount", 2 }, { "Fraction", 30 }, { "WoodClass", "T14" } } } } },
+                { "LamLayout[]", new HsbMap(MapType.List) { { "LamLayout", new HsbMap(MapType.Object)
+                    {
+                        { "BeamHeight", 200.0 },
+                        { "SimpleLam[]", new HsbMap(MapType.List) { { "SimpleLam", new HsbMap(MapType.Object) { { "Index", 1 }, { "WoodClass", "T14" } } } } }
+                    } } } }
+            }));
+
+            var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetCollection<LamDistributionStyle>());
+
+            var set = Assert.Single(back.LamSets);
+            Assert.Equal(new[] { 1, 2, 30 }, new[] { set.Priority, set.MinAmount, set.Fraction });
+            Assert.Equal("T14", set.WoodClass);
+            var layout = Assert.Single(back.LamLayouts);
+            Assert.Equal(200, layout.BeamHeight, 6);
+            var lam = Assert.Single(layout.Lams);
+            Assert.Equal(1, lam.Index);
+            Assert.Equal("T14", lam.WoodClass);
+        }
+
         // Construction tools arrive in a host's element map under "ConstructionTools"; each kind
         // is read as its own class and written back unchanged.
         [Fact]
@@ -297,6 +351,54 @@ namespace Galvatec.Tests
             var back = Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Entity>().Where(e => e.GetType() == opening.GetType()));
 
             Assert.Equal(opening.ToMap().WriteToString(FormatterEngineType.JSON), back.ToMap().WriteToString(FormatterEngineType.JSON));
+        }
+
+        // A wall moved into place keeps its floor and roof lines (derived from its points and
+        // height) with it: 4 m along world X, 2500 high, moved 1 m along world Y.
+        [Fact]
+        public void MovedWallTakesItsFloorAndRoofLinesAlong()
+        {
+            var wall = new Wall(new Point3d(0, 0, 0), new Point3d(4000, 0, 0), 2500, 140, WallJustificationType.Left);
+
+            wall.TransformBy(new Vector3d(0, 1000, 0));
+
+            Assert.Equal(new Point3d(0, 1000, 0), wall.FloorLine.GetVertexPoints[0]);
+            Assert.Equal(new Point3d(4000, 1000, 2500), wall.RoofLine.GetVertexPoints[1]);
+        }
+
+        // A plug-in entity whose loader needs a key this model lacks ("Rise", from a newer
+        // plug-in) is kept as a proxy, so saving the model again does not lose it.
+        [Entity("GtLanding")]
+        public class Landing : Entity
+        {
+            public Landing() { }
+            public Landing(HsbMap map, Project project) : base(map, project) { }
+            public int Rise { get; set; }
+
+            protected override void FromMap(HsbMap map)
+            {
+                base.FromMap(map.GetMap("Entity"));
+                Rise = map.GetInt("Rise");
+            }
+
+            public override HsbMap ToMap()
+            {
+                return new HsbMap("GtLanding") { base.ToMap(), { "Width", 1200 } };
+            }
+        }
+
+        [Fact]
+        public void PlugInEntityThatFailsToLoadIsKeptAsAProxy()
+        {
+            var project = new Project();
+            project.AddEntity(new Landing());
+
+            var loaded = new ModelMapProject();
+            loaded.AddCustomTypesFrom(typeof(Landing).Assembly);
+            loaded.Load(project.ExportModelX());
+
+            var proxy = Assert.Single(loaded.GetEntities<ProxyEntity>());
+            Assert.Equal(1200, proxy.ToMap().GetInt("Width"));
         }
     }
 }

@@ -91,6 +91,22 @@ namespace Galvatec.Tests
             Assert.Equal("Nut M12", Assert.Single(component.Components).ArticleNumber);
         }
 
+        // An entry without components is saved with its name only and reopens without components.
+        [Fact]
+        public void HardwareCatalogEntryWithoutComponentsReopensWithoutComponents()
+        {
+            string company = TestFolder.Make();
+            Directory.CreateDirectory(Path.Combine(company, "Abbund"));
+            var project = new Project();
+            project.ProjectInfo.CompanyPath = company;
+
+            var catalog = HardwareCatalog.OpenHardwareCatalog(project);
+            catalog.Add(new HardwareCatalogEntry("Anchor M16"));
+            Assert.True(catalog.SaveHardwareCatalog(project.ProjectInfo));
+
+            Assert.Empty(HardwareCatalog.OpenHardwareCatalog(project).GetCatalogueEntry("Anchor M16"));
+        }
+
         [Fact]
         public void HardwareCatalogIsNotOpenedWithoutAnAbbundFolder()
         {

@@ -78,6 +78,24 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void DxxProjectTakesTheFloorAndWallDetailPathsFromTheirOwnKeys()
+        {
+            var projectInfo = new HsbMap("PROJECTINFO");
+            foreach (string key in new[] { "PROJECTNAME", "PROJECTNUMBER", "PROJECTSTREET", "PROJECTCITY", "PROJECTCOMMENT", "PROJECTUSER",
+                "PROJECTREVISION", "PROJECTSPECIAL", "PATHHSBTIMBER", "DWGNAME", "PATHDWG" })
+                projectInfo.Add(key, string.Empty);
+            projectInfo.Add("PATHHSBWALLDETAIL", @"C:\Details\Wall");
+            projectInfo.Add("PATHHSBROOFDETAIL", @"C:\Details\Roof");
+            var dxm = new HsbMap { projectInfo, new HsbMap("HEADER") { new HsbMap("EXTDATA") } };
+
+            var project = new DxxProject();
+            project.LoadDxm(dxm);
+
+            Assert.Equal(@"C:\Details\Wall", project.ProjectInfo.WallDetailPath);
+            Assert.Equal(@"C:\Details\Roof", project.ProjectInfo.FloorDetailPath);
+        }
+
+        [Fact]
         public void EntityQueryMatchesOwnAndElementFields()
         {
             var beams = NewProject().GetEntities<Beam>().ToList();
@@ -125,6 +143,39 @@ namespace Galvatec.Tests
             Assert.False(File.Exists(Path.Combine(company, "BeamAliases.dat")));
         }
 
+        [Fact]
+        public void DetailProfileInInchesKeepsItsDirectionAndAngleThroughTheDetFile()
+        {
+            string folder = TestFolder.Make();
+            var inches = new lordaLio.Collections.UnitSystem(LengthUnit.Inch, AngleUnit.Degrees);
+            var library = new lordaLio.Cad.Details.Det.DetDetailLibrary(folder, inches);
+            var detail = library.CreateDetail("E1");
+            detail.Items.Add(new lordaLio.Cad.Details.DetailProfile(inches) { Name = "P1", Code = "", PtInsert = new Point3d(2, 1, 0), XDirection = -1, YDirection = 1, Angle = 90, Direction = 1 });
+            library.Save(detail);
+
+            var profile = new lordaLio.Cad.Details.Det.DetDetailLibrary(folder, inches).GetDetail("E1").GetItems<lordaLio.Cad.Details.DetailProfile>().Single();
+            Assert.Equal(-1, profile.XDirection);
+            Assert.Equal(90, profile.Angle, 6);
+            Assert.Equal(2, profile.PtInsert.X, 6);
+        }
+
+        [Fact]
+        public void DynamicDetailKeepsItsBlockingAndSheetOffsetThroughTheDdtFile()
+        {
+            string folder = TestFolder.Make();
+            var millimetres = new lordaLio.Collections.UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees);
+            var library = new lordaLio.Cad.Details.Dynamic.DynamicDetailLibrary(folder, millimetres);
+            var detail = library.CreateDetail("E1");
+            detail.WallType = library.CreateWallType("E");
+            detail.Items.Add(new lordaLio.Cad.Details.Blocking(millimetres) { XPosition = 45, YPosition = 20, StartHeight = 600, Spacing = 1200 });
+            detail.Items.Add(new lordaLio.Cad.Details.DetailSheet(millimetres) { ZoneIndex = 1, Thickness = 12.5, Offset = 2.5 });
+            library.Save(detail);
+
+            var reread = new lordaLio.Cad.Details.Dynamic.DynamicDetailLibrary(folder, millimetres).GetDetail("E1");
+            Assert.Equal(45, reread.GetItems<lordaLio.Cad.Details.Blocking>().Single().XPosition, 6);
+            Assert.Equal(2.5, reread.GetItems<lordaLio.Cad.Details.DetailSheet>().Single().Offset, 6);
+        }
+
         // Tool classification, one tool per naming of the quader sides in the Analysed* files.
 
         [Fact]
@@ -147,6 +198,29 @@ namespace Galvatec.Tests
             var drill = (AnalysedDrill)beam.AnalysedTools.Last();
             Assert.Equal(AnalysedDrillType.Perpendicular, drill.SubType);
             Assert.Equal(-Vector3d.WorldY, drill.ToolSide);
+        }
+
+        // Only the end at +Y is open, so the drill is analysed from the back face; a copy and a
+        // second analysis must keep that face.
+        [Fact]
+        public void DrillOpenOnlyAtItsEndKeepsItsFaceWhenCopiedAndAnalysedAgain()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedDrill(new HsbMap("AnalysedDrill")
+            {
+                { "dDiameter", 20.0 }, { "ptStart", new Point3d(100, -50, 0) }, { "ptEnd", new Point3d(100, 50, 0) },
+                { "bZPFree", 0 }, { "bZNFree", 1 }, { "bUseThisDirection", 0 }
+            }));
+            var drill = (AnalysedDrill)beam.AnalysedTools.Last();
+            Assert.Equal(Vector3d.WorldY, drill.ToolSide);
+
+            var copy = (AnalysedDrill)drill.Clone();
+            Assert.Equal(Vector3d.WorldY, copy.ToolSide);
+            Assert.Equal(AnalysedDrillType.Perpendicular, copy.SubType);
+
+            drill.ToolSides = drill.ToolSides;
+            Assert.Equal(Vector3d.WorldY, drill.ToolSide);
+            Assert.Equal(AnalysedDrillType.Perpendicular, drill.SubType);
         }
 
         [Fact]
@@ -263,6 +337,22 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void BlockReferenceShowsTheContentOfTheBlockItIsSwitchedTo()
+        {
+            var single = new Block("Single");
+            single.AddEntity(NewBeam("Stud", new Point3d(22.5, 0, 1200), Vector3d.WorldZ, 2310));
+            var pair = new Block("Pair");
+            pair.AddEntity(NewBeam("Stud", new Point3d(22.5, 0, 1200), Vector3d.WorldZ, 2310));
+            pair.AddEntity(NewBeam("Stud", new Point3d(2977.5, 0, 1200), Vector3d.WorldZ, 2310));
+            var reference = new BlockReference(single, CoordSys.NewWorld());
+            Assert.Single(reference.GetEntities<Beam>());
+
+            reference.Block = pair;
+
+            Assert.Equal(2, reference.GetEntities<Beam>().Count());
+        }
+
+        [Fact]
         public void RoofElementComesBackFromTheModelMapWithItsEdges()
         {
             var project = new Project();
@@ -276,6 +366,40 @@ namespace Galvatec.Tests
             Assert.Equal("R1", back.Number);
             Assert.Equal(roof.RoofEdges.Select(e => e.NodeOther), back.RoofEdges.Select(e => e.NodeOther));
             Assert.Equal(new Point3d(5000, 3000, 0), back.RoofEdges.ElementAt(1).NodeOther);
+        }
+
+        [Fact]
+        public void RoofElementKeepsItsOverhangDetailThroughTheModelMap()
+        {
+            var project = new Project();
+            var profile = new PLine(new Point3d(0, 0, 0), new Point3d(5000, 0, 0), new Point3d(5000, 3000, 0), new Point3d(0, 3000, 0));
+            var roof = new ElementRoof("R1", profile) { ConstructionDetailOverHang = new ConstructionDetail("OH1") };
+            project.AddEntity(roof);
+
+            var back = Assert.IsType<ElementRoof>(Assert.Single(new ModelMapProject(project.ExportModelX()).GetEntities<Element>()));
+            Assert.Equal("OH1", back.ConstructionDetailOverHang?.Code);
+        }
+
+        [Fact]
+        public void MovingAnElementMovesItsZoneZeroOnce()
+        {
+            var profile = new PLine(new Point3d(0, 0, 0), new Point3d(5000, 0, 0), new Point3d(5000, 3000, 0), new Point3d(0, 3000, 0));
+            var roof = new ElementRoof("R1", profile);
+            roof.SetZone(0, new ElementZone("SHEET", 0));
+            var origin = roof.CoordSys.PtOrg;
+
+            roof.TransformBy(new Vector3d(100, 0, 0));
+
+            Assert.Equal(origin.X + 100, roof.CoordSys.PtOrg.X, 6);
+            Assert.Equal(origin.X + 100, roof.GetZone(0).CoordSys.PtOrg.X, 6);
+        }
+
+        [Fact]
+        public void CutFromBelowKeepsItsNormalWhenCopied()
+        {
+            var cut = new Cut(new Point3d(0, 0, 0), -Vector3d.WorldZ);
+
+            Assert.True(((Cut)cut.Clone()).Normal.IsCoDirectionalTo(-Vector3d.WorldZ));
         }
 
         [Theory]

@@ -38,5 +38,14 @@ namespace Galvatec.Tests
             string missing = Path.Combine(TestFolder.Make(), "none.txt");
             Assert.Equal(5, Run("CopyFiles", missing + "," + missing + ".2"));
         }
+
+        [Fact]
+        public void ReportsACopyThatFailsOnAPathWithBraces()
+        {
+            string root = TestFolder.Make();
+            string source = Path.Combine(root, "f.txt");
+            File.WriteAllText(source, "data");
+            Assert.Equal(5, Run("CopyFiles", source + "," + Path.Combine(root, "no{x}", "f.txt")));
+        }
     }
 }
