@@ -84,33 +84,6 @@ namespace Galvatec.Tests
         }
 
         [Fact]
-        public void ProxyCarriesTheSavedAccount()
-        {
-            string path = GalvatecIO.LordaLioRegPath + @"\GARVINIX\ProxySettings";
-            string[] names = { "PROXY_SETTINGS_ENABLED", "HOST", "PORT", "USE_ANONYMOUS_USER", "USERNAME", "PASSWORD", "DOMAIN" };
-            object[] before;
-            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(path))
-                before = names.Select(n => rk.GetValue(n)).ToArray();
-            try
-            {
-                Assert.True(GalvatecIO.SetProxySettingsInReg(true, "127.0.0.1", "3128", false, "builder", "secret", "SITE"));
-                Assert.True(Proxy.GetProxySettingsFromReg());
-                System.Net.NetworkCredential account = Proxy.GetProxy().Credentials.GetCredential(new Uri("http://127.0.0.1:3128/"), "Basic");
-                Assert.Equal("builder|secret|SITE", string.Join("|", account.UserName, account.Password, account.Domain));
-            }
-            finally
-            {
-                using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(path))
-                    for (int i = 0; i < names.Length; i++)
-                        if (before[i] == null)
-                            rk.DeleteValue(names[i], false);
-                        else
-                            rk.SetValue(names[i], before[i]);
-                Proxy.GetProxySettingsFromReg();
-            }
-        }
-
-        [Fact]
         public void ProxySettingsSavedToTheRegistryAreReadBack()
         {
             string path = GalvatecIO.LordaLioRegPath + @"\GARVINIX\ProxySettings";
@@ -129,6 +102,8 @@ namespace Galvatec.Tests
                     string.Join("|", Proxy.ProxyHost, Proxy.ProxyPort, Proxy.UseAnonymousUser, Proxy.ProxyUserName, Proxy.ProxyPassword, Proxy.ProxyDomain, Proxy.ShowProxyConfigMessage, Proxy.ProxyEnable));
                 Assert.Equal("http://127.0.0.1:3128/", Proxy.ProxyUri);
                 Assert.Equal(new Uri("http://127.0.0.1:3128/"), Proxy.GetProxy().Address);
+                System.Net.NetworkCredential account = Proxy.GetProxy().Credentials.GetCredential(new Uri("http://127.0.0.1:3128/"), "Basic");
+                Assert.Equal("builder|secret|SITE", string.Join("|", account.UserName, account.Password, account.Domain));
 
                 // A port that is no number reads as 0.
                 Assert.True(GalvatecIO.SetProxySettingsInReg(false, "proxy.local", "port", true, "", "", ""));

@@ -55,22 +55,8 @@ namespace Galvatec.Tests
 
                 Assert.True(facade.RemoveMap("ann", "roof", "plans", 5000).Success);
                 Assert.Equal(ErrorCode.MapNotFound, facade.GetMap("ann", "roof", "plans", 5000).Error);
-            }
-            finally
-            {
-                server.Kill();
-            }
-        }
 
-        [Fact]
-        public void PasswordWithQuoteAndBackslashLogsIn()
-        {
-            string address;
-            Process server = StartServer(out address);
-            try
-            {
-                var facade = new MapServerFacade(address);
-                Assert.True(facade.Connect(5000).Success);
+                // A password with a quote and a backslash is sent escaped.
                 Assert.True(facade.CreateUser("cid", "a\"b\\c", "cid@example.org", 5000).Success);
                 Assert.True(facade.LogIn("cid", "a\"b\\c", 5000).Success);
             }

@@ -79,6 +79,8 @@ namespace Galvatec.Tests
             anchor.Components.Add(NewComponent("Nut M12"));
             entry.Add(anchor);
             catalog.Add(entry);
+            // An entry without components is saved with its name only and reopens without components.
+            catalog.Add(new HardwareCatalogEntry("Anchor M16"));
             Assert.True(catalog.SaveHardwareCatalog(project.ProjectInfo));
             Assert.True(catalog.SaveHardwareCatalog(project.ProjectInfo));
             Assert.True(File.Exists(Path.Combine(company, "Abbund", "nhardwarebk.dat")));
@@ -89,22 +91,7 @@ namespace Galvatec.Tests
             Assert.Equal("A-12", component.ArticleNumber);
             Assert.Equal(2, component.Quantity);
             Assert.Equal("Nut M12", Assert.Single(component.Components).ArticleNumber);
-        }
-
-        // An entry without components is saved with its name only and reopens without components.
-        [Fact]
-        public void HardwareCatalogEntryWithoutComponentsReopensWithoutComponents()
-        {
-            string company = TestFolder.Make();
-            Directory.CreateDirectory(Path.Combine(company, "Abbund"));
-            var project = new Project();
-            project.ProjectInfo.CompanyPath = company;
-
-            var catalog = HardwareCatalog.OpenHardwareCatalog(project);
-            catalog.Add(new HardwareCatalogEntry("Anchor M16"));
-            Assert.True(catalog.SaveHardwareCatalog(project.ProjectInfo));
-
-            Assert.Empty(HardwareCatalog.OpenHardwareCatalog(project).GetCatalogueEntry("Anchor M16"));
+            Assert.Empty(reopened.GetCatalogueEntry("Anchor M16"));
         }
 
         [Fact]
