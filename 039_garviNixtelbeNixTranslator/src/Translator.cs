@@ -46,8 +46,8 @@ namespace garviNix.telbeNixTranslator
         /// </summary>
         Dictionary<HsbMap, List<Double>> _geombuffer = new Dictionary<HsbMap, List<Double>>();
         /// <summary>
-        /// Buffer already built for each block definition, so later references to the same block
-        /// reuse it instead of triangulating again.
+        /// Block-space buffer already built for each block definition, so later non-insert
+        /// references to the same block reuse it instead of triangulating again.
         /// </summary>
         Dictionary<Block, List<Double>> _mappedblocks = new Dictionary<Block, List<Double>>();
         String _basePath = String.Empty;
@@ -233,13 +233,13 @@ namespace garviNix.telbeNixTranslator
                 {
                     mappedbuffer = _mappedblocks[block];
                 }
-                if (mappedbuffer != null)
+                if (mappedbuffer != null && !(entity is BlockReference))
                 {
 
                     HsbMap map = new HsbMap();
                     map.SetAddHandle("Handle", entity.Handle.ToString());
-                    // Registered under the referencing entity's own handle so each insert gets its
-                    // own entry sharing the block's vertex list.
+                    // Registered under the referencing entity's own handle so each reference gets
+                    // its own entry sharing the block's vertex list.
                     _geombuffer.Add(map, mappedbuffer);
                 }
                 else
@@ -341,7 +341,7 @@ namespace garviNix.telbeNixTranslator
                     // The first buffer per handle wins; later duplicates are dropped.
                     if (!_geombuffer.ContainsKey(gboffer))
                         _geombuffer.Add(gboffer, buffer);
-                    if (block != null && !_mappedblocks.ContainsKey(block))
+                    if (block != null && !(entity is BlockReference) && !_mappedblocks.ContainsKey(block))
                         _mappedblocks.Add(block, buffer);
                 }
             }
