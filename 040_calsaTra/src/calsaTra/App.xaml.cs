@@ -246,6 +246,7 @@ namespace calsaTra
             catch(Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                App.Current.Shutdown((int)AppResult.ArgsNotChecked);
             }
         }
     }
