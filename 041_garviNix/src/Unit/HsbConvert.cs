@@ -841,35 +841,35 @@ namespace garviNix.Unit
 			if (precision == 0)
 				return roundedInches.ToString() + quotes;
 
-			int wholeInches = (int)roundedInches;
+			string sign = roundedInches < 0 ? "-" : string.Empty;
+			int wholeInches = (int)Math.Abs(roundedInches);
 			int denominator = (int)Math.Pow(2, precision);
-			// The absolute value keeps the fraction positive; the sign is carried only by
-			// wholeInches.
-			int numerator = Math.Abs((int)Math.Round((roundedInches - wholeInches) * denominator));
+			// The absolute value keeps the fraction positive; the sign is written separately.
+			int numerator = (int)Math.Round((Math.Abs(roundedInches) - wholeInches) * denominator);
 
 			if (numerator == 0)
 			{
-				return wholeInches.ToString() + quotes;
+				return (wholeInches == 0 ? string.Empty : sign) + wholeInches.ToString() + quotes;
 			}
 			else if (numerator == denominator)
 			{
 				// A fraction that rounds up to a full denominator becomes the next whole inch,
 				// e.g. 1.97 in quarters gives 2".
-				return (wholeInches + 1).ToString() + quotes;
+				return sign + (wholeInches + 1).ToString() + quotes;
 			}
 			reduceByCommonDenominatorOf2(ref numerator, ref denominator);
-			return wholeInches.ToString() + " " + numerator.ToString() + "/" + denominator.ToString() + quotes;
+			return sign + wholeInches.ToString() + " " + numerator.ToString() + "/" + denominator.ToString() + quotes;
 		}
 
 		public static double FractionalStringToDouble(string input)
 		{
 			int multiplier = 1;
-			// Empty input throws here. Any leading non-digit is dropped as if it were a sign
-			// character, but only '-' makes the result negative.
+			// Empty input throws here. Any leading non-digit other than a decimal point is dropped
+			// as if it were a sign character, but only '-' makes the result negative.
 			char firstC = input[0];
 			if (firstC == '-')
 				multiplier = -1;
-			if (!IsDigit(firstC))
+			if (!IsDigit(firstC) && firstC != '.')
 				input = input.Substring(1);
 
 			string i = input.Trim();
@@ -949,7 +949,7 @@ namespace garviNix.Unit
 					result = result + (fraction / denominator);
 			}
 
-			else if (!Double.TryParse(i, out result))
+			else if (!Double.TryParse(i.TrimEnd('"'), out result))
 			{
 				return double.NaN;
 			}
@@ -1079,18 +1079,24 @@ namespace garviNix.Unit
 				return lret;
 
 			// hack to fix nonstandard trusswork sizes such as 10'-3-(15/16)" 
-			bool bHasNonStandard16th = restString.IndexOf("-") >= 1 || restString.IndexOf(" ") >= 1;
+			bool bHasNonStandard16th = restString.IndexOf("-") >= 1 || restString.IndexOf(" ") >= 1 || restString.IndexOf("'") >= 1;
 
 			if (restString.IndexOf(".") > 0 && (!bHasNonStandard16th))
 			{
 				double decimalFeet = 0;
 				int numDigits;
 				gatherValue(restString, ref decimalFeet, out numDigits);
-				// gatherValue reads only the digits before the dot. Trailing text makes this
-				// branch return NaN; with the feet and inch marks added above that is the usual
-				// result.
+				// gatherValue reads the digits before the dot; the digits after it are added as the
+				// decimal part. Trailing text makes this branch return NaN.
 				if (restString[numDigits] == '.')
+				{
 					numDigits++;
+					double decimalPart = 0;
+					int numDecimals;
+					gatherValue(restString.Substring(numDigits), ref decimalPart, out numDecimals);
+					decimalFeet += decimalPart / Math.Pow(10, numDecimals);
+					numDigits += numDecimals;
+				}
 				if (restString.Length > numDigits || numDigits == 0)
 					return lret; // trailing unconsumed data
 
@@ -1116,12 +1122,15 @@ namespace garviNix.Unit
 					return lret;
 				parts.Add(part);
 
-				// remaining can follow a '-' or ' ' separators
+				// remaining can follow a '-' or ' ' separators, or a feet or inch mark
 				for (int i = numDigits; i < restString.Length; i++)
 				{
-					if (restString[i] == '-' || restString[i] == ' ')
+					if (restString[i] == '\'' || restString[i] == '"')
+						continue;
+					if (restString[i] == '-' || restString[i] == ' ' || Char.IsDigit(restString[i]))
 					{
-						i += 1;
+						if (!Char.IsDigit(restString[i]))
+							i += 1;
 						gatherValue(restString.Substring(i), ref part, out numDigits);
 						if (numDigits == 0)
 							return lret;
@@ -1134,6 +1143,9 @@ namespace garviNix.Unit
 						return lret;
 					}
 				}
+				// feet and inches without sixteenths, such as 10'-0", get zero sixteenths
+				if (restString.Contains("'") && parts.Count == 2)
+					parts.Add(0);
 			}
 			else
 			{
