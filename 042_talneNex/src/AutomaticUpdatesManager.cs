@@ -458,6 +458,7 @@ namespace talneNex
           }
           catch (Exception ex)
           {
+            proUpRet.UpdateResult = talneNexResult.NotSpecified;
             throw ex;
           }
           finally
