@@ -54,6 +54,7 @@ namespace talneNex
 					lDestStream = new FileStream(m_strDestinationFile, FileMode.Create, FileAccess.Write);
 
 					int bytesRead = 0;
+					bool bAborted = false;
 
 					byte[] lBuffer = new byte[1024];
 
@@ -71,8 +72,9 @@ namespace talneNex
 							if (dlgRef.Aborted)
 							{
 								dlgRef.ShowInStatusBar(Translator.TM("|Connection aborted|"));
-								// An abort stops copying but still falls through to the success
-								// notification with a partial destination file.
+								// An abort stops copying and the partial destination file is
+								// reported as not downloaded.
+								bAborted = true;
 								break;
 							}
 						}
@@ -83,7 +85,7 @@ namespace talneNex
 					lSourceStream.Close();
 					lDestStream.Close();
 
-					NotifyFileCopyResult(true, m_strDestinationFile);
+					NotifyFileCopyResult(!bAborted, m_strDestinationFile);
 
 					dlgRef.ShowInStatusBar("");
 				}
