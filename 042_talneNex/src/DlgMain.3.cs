@@ -286,11 +286,10 @@ namespace talneNex
 									if (!m_htAllowedZips.ContainsKey(zipFile.Name))
 										m_htAllowedZips.Add(zipFile.Name, zipFile);
 
-						// i only advances when the module returned zip files. After a module with
-						// no zips, the next name reuses the same id index, so names and ids line
-						// up only while every module has zips.
-						i++;
 					}
+
+					// i advances for every module name, so names and ids stay in the same order.
+					i++;
 				}
 
 				ArrayList arDifferences = new ArrayList();
@@ -968,16 +967,18 @@ namespace talneNex
 		/// <summary>
 		/// Main blocks on a separate STA thread that runs the updater, then ends the process with
 		/// its result through Environment.Exit. The async lambda is treated as async void, so Join
-		/// returns once its first await yields. The Environment.Exit call inside the lambda is what
-		/// actually ends the run with the right exit code.
+		/// returns once its first await yields; Main then awaits the result, so the run still ends
+		/// with RunApp's exit code.
 		/// </summary>
 		[STAThread]
 		static async Task<int> Main(string[] arStrArgs)
 		{
 			int iResult = 0;
+			TaskCompletionSource<int> tcsResult = new TaskCompletionSource<int>();
 			Thread thread = new Thread(async () =>
 			{
 				iResult = await RunApp(arStrArgs);
+				tcsResult.SetResult(iResult);
 				
 				Environment.Exit(iResult);
 			});
@@ -986,7 +987,7 @@ namespace talneNex
 			thread.Start();
 			thread.Join();
 
-			return iResult;
+			return await tcsResult.Task;
 		}
 
 		private static async Task<int> LaunchAutoRunningFromCommandLineWithAutoUpdating(AppArguments appArguments)
