@@ -28,7 +28,7 @@ namespace talneNex
                 while (!this.Created) System.Threading.Thread.Sleep(100);
                 // Marshal to the UI thread: the call blocks the worker until the UI thread has run
                 // the update, so the item's state is settled before the worker goes on.
-                SetListViewSubItemDelegate del = new SetListViewSubItemDelegate(this.FillListViewSubItem);
+                UpdateListViewSubItemTextDelegate del = new UpdateListViewSubItemTextDelegate(this.UpdateListViewSubItemText);
                 Invoke(del, new object[] { lvi, strSubItemName, strText });
             }
             else
