@@ -20,6 +20,7 @@ namespace talneNex
 		/// already fetched in this session.
 		/// </summary>
 		static List<string> m_arFilesDownloaded = new List<string>();//Attribute that saves files already downloaded to avoid being downloaded a second time
+		private static readonly object m_FilesDownloadedLock = new object();
 		private FileInfoToDownload m_FileInfoToDownload;//Attribute that saves the file info to download
 		public DlgMain m_dlgRef;//main dialog reference
 		/// <summary>
@@ -463,7 +464,7 @@ namespace talneNex
 
 			strMessage = strMessage + "  " + this.m_dlgRef.NumDownloadedFiles.ToString() + strOf + this.m_dlgRef.NumFilesToDownload.ToString();
 
-			lTotaReadSize = this.m_dlgRef.SizeOfDownloadedFiles + this.m_lFileCopiedSize;
+			lTotaReadSize = this.m_dlgRef.SizeOfDownloadedFiles + iChunck;
 
             dTotalReadSizeToView = ((double)lTotaReadSize) / zenraVio.Files.FileTools.Mb;
             strTotalReadSizeToView = zenraVio.TextManager.FormatAsDoubleNumber(dTotalReadSizeToView.ToString());
@@ -587,11 +588,14 @@ namespace talneNex
         /// <param name="strFileUrl">Atribute to be added</param>
         public static void AddFileDownloaded(string strFileUrl)
         {
-            if (DownloadThread.FilesDownloaded.Contains(strFileUrl) == true)
+            lock (DownloadThread.m_FilesDownloadedLock)
             {
-                return;
+                if (DownloadThread.FilesDownloaded.Contains(strFileUrl) == true)
+                {
+                    return;
+                }
+                DownloadThread.FilesDownloaded.Add(strFileUrl);
             }
-            DownloadThread.FilesDownloaded.Add(strFileUrl);
         }
 
         /// <summary>
