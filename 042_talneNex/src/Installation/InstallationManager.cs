@@ -389,9 +389,9 @@ namespace talneNex.Installation
 
             string strProductName = zfid.CustomerProductAssociated.Name;
 
-            // IndexOf with the count set to GARVINIX.Length only looks at the start of the name, so
-            // this is true when the product name does not begin with GARVINIX.
-            if ((strProductName.ToUpper(CultureInfo.InvariantCulture).IndexOf(GARVINIX, 0, GARVINIX.Length) < 0) &&
+            // Only the start of the name is checked, so this is true when the product name does
+            // not begin with GARVINIX.
+            if ((!strProductName.ToUpper(CultureInfo.InvariantCulture).StartsWith(GARVINIX)) &&
                 (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
             {
                 //Server installation only
@@ -533,9 +533,8 @@ namespace talneNex.Installation
                 // the parallel installs do not close it under each other.
                 System.Threading.Tasks.Parallel.ForEach(htDownloadedFiles.Values.Cast<DownloadedFile>().ToList(), new ParallelOptions { MaxDegreeOfParallelism = Environment.ProcessorCount }, df =>
                 {
-                // bResult is shared by every iteration and is written without a lock, and the
-                // method returns true whatever its final value is.
-                bResult = true;
+                // bResult is shared by every iteration and is only ever set to false, so any
+                // failed file makes the method return false.
                     try
                     {
                         if (df == null || !System.IO.File.Exists(df.LocalFilePath)) return;
@@ -561,7 +560,10 @@ namespace talneNex.Installation
                         // The backup temp directory path is passed by reference to every parallel
                         // install, so all of them share and may set the same variable. It is
                         // deleted once in the finally block after the whole level is done.
-                        bResult = Instance.InstallDownloadedFile(zfid, ref strTempDirPathToPrepareDirsToBackup);
+                        if (!Instance.InstallDownloadedFile(zfid, ref strTempDirPathToPrepareDirsToBackup))
+                        {
+                            bResult = false;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -586,7 +588,7 @@ namespace talneNex.Installation
                 }
             }
 
-            return true;
+            return bResult;
         }
 
         internal System.Collections.Hashtable GetDownloadedFilesByLevel(System.Collections.Hashtable htDownloadedFiles, int iLevelToCheck)
@@ -844,6 +846,7 @@ namespace talneNex.Installation
             lstDirectoryNamesToNotDelete.Add(ProductManager.Instance.TalneNexProductName);
 
             string strTempDirPathToPrepareDirsToBackupAux = insData.TempDirPathToPrepareDirsToBackup;
+            bool bResult = true;
             try
             {
                 //Because we have to success here, we force it.
@@ -1033,13 +1036,14 @@ namespace talneNex.Installation
                         }
                         insData.SendDetailMsg(strMsg);
                         // A failed unzip returns from this iteration only. The other files still
-                        // install, and the method still returns true.
+                        // install, and the method returns false.
+                        bResult = false;
                         return;
                     }
 
                     const string GARVINIX = "GARVINIX";
                     string strProductName = insData.CustomerProduct.Name;
-                    if ((strProductName.ToUpper(CultureInfo.InvariantCulture).IndexOf(GARVINIX, 0, GARVINIX.Length) < 0) &&
+                    if ((!strProductName.ToUpper(CultureInfo.InvariantCulture).StartsWith(GARVINIX)) &&
                         (fi.Name.ToUpper(CultureInfo.InvariantCulture) == @"GALVATEC_SYSTEM.ZIP"))
                     {
                         //Server installation only
@@ -1111,7 +1115,7 @@ namespace talneNex.Installation
                 insData.TempDirPathToPrepareDirsToBackup = strTempDirPathToPrepareDirsToBackupAux;
             }
 
-            return true;
+            return bResult;
         }
 
         internal Dictionary<FileInfo, ZipWebFile> GetDownloadedFilesByLevel(Dictionary<FileInfo, ZipWebFile> dicDownloadedFiles, int iLevelToCheck)
