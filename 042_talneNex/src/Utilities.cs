@@ -1279,7 +1279,12 @@ namespace talneNex
                 // process.
                 System.Threading.Thread thr = new Thread(new ThreadStart(Utilities.ShowZenleToInfoRunning));
                 thr.ApartmentState = ApartmentState.STA;
+                m_FrmProcessRunning = null;
                 thr.Start();
+                while (thr.IsAlive && (m_FrmProcessRunning == null || !m_FrmProcessRunning.IsHandleCreated))
+                {
+                    Thread.Sleep(10);
+                }
                 bool bResult = Utilities.TriggerZenleTo(update, ref strReturnMsg);
                 return bResult;
             }
@@ -1290,9 +1295,8 @@ namespace talneNex
             }
             finally
             {
-                // The finished event closes the dialog whether the helper succeeded or failed. If
-                // the event fires before the dialog thread has subscribed, the dialog is not
-                // closed by it.
+                // The finished event closes the dialog whether the helper succeeded or failed. The
+                // call above waits until the dialog thread has subscribed and the dialog exists.
                 TriggerZenleToFinished();
             }
         }
@@ -1610,7 +1614,7 @@ namespace talneNex
             }
 
             Process prExec = new Process();
-            ProcessStartInfo psiExec = new ProcessStartInfo(strTempSyvoNiaFilePath, strUpdaterFixInfoFilePath);
+            ProcessStartInfo psiExec = new ProcessStartInfo(strTempSyvoNiaFilePath, "\"" + strUpdaterFixInfoFilePath + "\"");
 
             prExec.StartInfo = psiExec;
 
@@ -2687,8 +2691,8 @@ namespace talneNex
             {
                 return result;
             }
-            // The prefix has already been matched, so this takes the part of the name between the
-            // prefix and the extension and checks it as a download location name. The path is
+            // The prefix has already been matched, so this takes the download location name (from
+            // the prefix's final 'v' up to the extension) and checks it. The path is
             // returned only if that check passes. Whether or not it passes, a file the user picked
             // still returns OK, so callers must also test whether strXmlFilePath is empty.
             if (CDownloadLocation.ValidateDownLocName(strFileName.Substring(strPrefix.Length - 1, strFileName.Length - strPrefix.Length - 3)))
