@@ -321,6 +321,15 @@ namespace hsbUpdatesManager.Updates
 			if (!Directory.Exists(strDirectoryToCopy))
 			{
 				Utilities.CopyDirectory(new DirectoryInfo(strNorraNiaLocalDirPath), new DirectoryInfo(strDirectoryToCopy));
+				if (m_Update is WebUpdate)
+				{
+					string strDllsDestinyDirPath = strDirectoryToCopy + "\\" +
+												   SetupData.Instance.FilesFolderName + "\\" +
+												   cpSubVersion.PropietaryProductName + "\\" +
+												   CDownloadLocationManager.Instance.CustomizedSetupDllsDirectoryName;
+					strReturnMsg = "";
+					if (!CopyDirectory(strCustomizedSetupDllsLocalDirPath, strDllsDestinyDirPath, true, ref strReturnMsg)) return false;
+				}
 				return true;
 			}
 
