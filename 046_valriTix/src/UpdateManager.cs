@@ -622,6 +622,7 @@ namespace valriTix
 
             string strDestinationFileNamePath = "";
             string strMessage = "";
+            int iNumberOfFilesDownloaded = 0;
 
 
             m_frmProcess.StartDownloadProcess(strDestinateDirPath, dTotalUpdateFilesSizeInKB);
@@ -679,6 +680,7 @@ namespace valriTix
 
  
                 updateFile.File = new FileInfo(strDestinationFileNamePath);
+                iNumberOfFilesDownloaded++;
                 strMessage = Translator.TM("|File:| ") + updateFile.HTTPPath + Translator.TM(" |downloaded|");
                 m_frmProcess.Notify("");
                 m_frmProcess.Notify(strMessage);
@@ -690,7 +692,7 @@ namespace valriTix
             m_frmProcess.Notify(Translator.TM("|Download Update Files operation finished.|"));
 
 
-            return true;
+            return iNumberOfFilesDownloaded > 0;
         }
 
         /// <summary>
@@ -881,7 +883,16 @@ namespace valriTix
                 string strTemporalPath = objectTemporalPath.ToString();
 
                 if (Directory.Exists(strTemporalPath))
-                    DeleteDirectory(strTemporalPath);
+                {
+                    try
+                    {
+                        DeleteDirectory(strTemporalPath);
+                    }
+
+                    catch (Exception)
+                    {
+                    }
+                }
 
                 registryKey.SetValue(strTempEnvirVarName, strTempEnvVarPathToRestore);
 
