@@ -65,7 +65,7 @@ namespace zenraVio
     /// </summary>
     public Hashtable Profiles
     {
-        get { return new Hashtable(m_dicAcadProfileInfo); }
+        get { return m_dicAcadProfileInfo == null ? new Hashtable() : new Hashtable(m_dicAcadProfileInfo); }
     }
 
     public Dictionary<string, AcadProfileGenerationInfo> AcadProfileGenerationInfoDictionary
