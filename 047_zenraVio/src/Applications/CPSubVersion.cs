@@ -1043,7 +1043,7 @@ namespace zenraVio.Applications
         /// </summary>
         public bool IsProductVersionValid()
         {
-            if (m_ProductVersion == null)
+            if (!this.Properties.ContainsProperty("Version Info") || !(this.Properties["Version Info"].Value is ProductVersion))
             {
                 return false;
             }
