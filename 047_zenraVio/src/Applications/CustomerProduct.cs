@@ -823,7 +823,7 @@ namespace zenraVio.Applications
       {
         return DateTime.MinValue;
       }
-      return Convert.ToDateTime(strDate);
+      return Convert.ToDateTime(strDate, new CultureInfo("en-US"));
     }
 
     public string GetDateForModuleZip(CPSubVersion cpsv, string strModuleName, string strZipFileName)
