@@ -266,7 +266,7 @@ namespace zenraVio.Applications
                 DateTime dtLastDate = Convert.ToDateTime(null);
                 if (Directory.Exists(strLocation))
                 {
-                    dtLastDate = Utilities.GetDateOfLastFileUpdatedInFolder(lsp.SourcePath, true);
+                    dtLastDate = Utilities.GetDateOfLastFileUpdatedInFolder(strLocation, true);
                 }
                 // For a FullVersion of "5.1.10" the text is "(build 5.1.10)".
                 string strVersion = "(build " + subVersion.VersionInfo.FullVersion + ")";
