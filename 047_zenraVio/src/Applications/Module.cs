@@ -334,11 +334,11 @@ namespace zenraVio.Applications
         /// <returns>Returns a copy of the module.</returns>
         public Module Clone()
         {
-            // Built from the cached fields rather than the bag. Those fields hold whatever the
-            // getters or setters last stored, and the ArrayList and Hashtable references are
+            // Built from the properties, which read the bag where it holds the values, and the
+            // ArrayList and Hashtable references are
             // passed as they are.
-            return new Module(m_iModuleId, m_strName, 
-                m_bRequireCompanyDirectory, m_strModuleDescription,m_arrParentModuleIds, m_htZipFiles);
+            return new Module(ModuleId, Name, 
+                RequireCompanyDirectory, ModuleDescription,ParentModuleIds, ZipFiles);
         }
         #endregion
 
