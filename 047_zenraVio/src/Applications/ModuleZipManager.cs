@@ -61,8 +61,8 @@ namespace zenraVio.Applications
 
 			// The aggregate has no GROUP BY, so the SELECT yields exactly one row and each call
 			// inserts one link. The new MZI_ID is one above the current maximum, e.g. 41 when the
-			// highest is 40.
-			return " INSERT INTO GALVATEC_MODULE_ZIP ( MZI_ID, MOD_ID, ZIP_ID ) SELECT MAX(MZI_ID) + 1, ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlValue(module.Name) + "' ), ( SELECT ZIP_ID FROM GALVATEC_ZIP WHERE ZIP_FILE_NAME = '" + EscapeSqlValue(zipFile.Name) + "' ) FROM GALVATEC_MODULE_ZIP;";
+			// highest is 40, or 1 on an empty table (the one-row GALVATEC_DUMMY adds a 0).
+			return " INSERT INTO GALVATEC_MODULE_ZIP ( MZI_ID, MOD_ID, ZIP_ID ) SELECT MAX(MZI_ID) + 1, ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlValue(module.Name) + "' ), ( SELECT ZIP_ID FROM GALVATEC_ZIP WHERE ZIP_FILE_NAME = '" + EscapeSqlValue(zipFile.Name) + "' ) FROM ( SELECT MZI_ID FROM GALVATEC_MODULE_ZIP UNION SELECT 0 FROM GALVATEC_DUMMY );";
 		}
 
 		/// <summary>
