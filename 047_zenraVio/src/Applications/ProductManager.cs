@@ -4136,7 +4136,7 @@ namespace zenraVio.Applications
                 }
             }
 
-            return false;
+            return iProductInstalled == 1;
         }
 
         public bool IsThereAnyProductDifToUpdaterInstalled()
