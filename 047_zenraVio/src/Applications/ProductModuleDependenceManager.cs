@@ -51,9 +51,9 @@ namespace zenraVio.Applications
                 return "";
             }
             // The new key is MAX(PMD_ID) + 1, read from the same table. If the table is empty, MAX
-            // is NULL, so the key is NULL too. If two inserts run at the same time, they can both
-            // pick the same key.
-            return " INSERT INTO GALVATEC_PRODUCT_MODULE_DEPENDENCE ( PMD_ID, PMO_ID, MOD_DEPENDENCE_ID ) SELECT MAX(PMD_ID) + 1,( SELECT PMO_ID FROM GALVATEC_PRODUCT_MODULE WHERE PRO_ID = ( SELECT PRO_ID FROM GALVATEC_PRODUCT WHERE PRO_NAME = '" + EscapeSqlText(product.Name) + "' ) AND MOD_ID = ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(module.Name) + "' ) ), ( SELECT MOD_ID AS MOD_DEPENDENCE_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(parentModule.Name) + "' ) FROM GALVATEC_PRODUCT_MODULE_DEPENDENCE;";
+            // is taken as 0 (the one-row GALVATEC_DUMMY adds it), so the key is 1. If two inserts
+            // run at the same time, they can both pick the same key.
+            return " INSERT INTO GALVATEC_PRODUCT_MODULE_DEPENDENCE ( PMD_ID, PMO_ID, MOD_DEPENDENCE_ID ) SELECT MAX(PMD_ID) + 1,( SELECT PMO_ID FROM GALVATEC_PRODUCT_MODULE WHERE PRO_ID = ( SELECT PRO_ID FROM GALVATEC_PRODUCT WHERE PRO_NAME = '" + EscapeSqlText(product.Name) + "' ) AND MOD_ID = ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(module.Name) + "' ) ), ( SELECT MOD_ID AS MOD_DEPENDENCE_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(parentModule.Name) + "' ) FROM ( SELECT PMD_ID FROM GALVATEC_PRODUCT_MODULE_DEPENDENCE UNION SELECT 0 FROM GALVATEC_DUMMY );";
         }
 
         public string DeleteProductModuleDependenceSqlSentence(Product product, Module module, string strModuleNameToGetModuleDependenceId)
