@@ -48,8 +48,9 @@ namespace zenraVio.Applications
                 return "";
             }
             // The new PMO_ID is MAX(PMO_ID) + 1 over the whole table. On an empty table the result
-            // is NULL, and concurrent inserts can collide on the same key.
-            return " INSERT INTO GALVATEC_PRODUCT_MODULE (PMO_ID, PRO_ID, MOD_ID) SELECT MAX(PMO_ID) + 1, ( SELECT PRO_ID FROM GALVATEC_PRODUCT WHERE PRO_NAME = '" + EscapeSqlText(product.Name) + "' ), ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(module.Name) + "' ) FROM GALVATEC_PRODUCT_MODULE;";
+            // is 1 (the one-row GALVATEC_DUMMY adds a 0), and concurrent inserts can collide on the
+            // same key.
+            return " INSERT INTO GALVATEC_PRODUCT_MODULE (PMO_ID, PRO_ID, MOD_ID) SELECT MAX(PMO_ID) + 1, ( SELECT PRO_ID FROM GALVATEC_PRODUCT WHERE PRO_NAME = '" + EscapeSqlText(product.Name) + "' ), ( SELECT MOD_ID FROM GALVATEC_MODULE WHERE MOD_MODULE = '" + EscapeSqlText(module.Name) + "' ) FROM ( SELECT PMO_ID FROM GALVATEC_PRODUCT_MODULE UNION SELECT 0 FROM GALVATEC_DUMMY );";
         }
 
         public string DeleteProductModuleSqlSentence(Product product, Module module)
