@@ -112,9 +112,9 @@ namespace zenraVio.Applications
 
         public ZipFileTypeList GetZipFileType()
         {
-            // Reads the cached field rather than the bag. After deserialization the field is null
-            // until ZipFileTypeAssociated has been read or set, so the result is UNKNOWN until
-            // then.
+            // Refreshes the cached field from the bag before reading it, so the result also holds
+            // after deserialization.
+            m_ZipFileType = ZipFileTypeAssociated;
             if (m_ZipFileType == null || String.IsNullOrEmpty(m_ZipFileType.Type))
             {
                 return ZipFileTypeList.UNKNOWN;
