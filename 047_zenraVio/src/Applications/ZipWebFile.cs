@@ -54,8 +54,8 @@ namespace zenraVio.Applications
         /// 
         public ZipWebFile(WebFile webFile, ZipFile zipFile) : base(webFile)
         {
-            // The ZipFile is taken as given, possibly null; IsCustomerZipType tolerates null but
-            // GetZipFilesFromZipWebFiles does not.
+            // The ZipFile is taken as given, possibly null; IsCustomerZipType and
+            // GetZipFilesFromZipWebFiles tolerate null.
             m_zipFile = zipFile;
         }
 
@@ -91,11 +91,11 @@ namespace zenraVio.Applications
 
             // Select is lazy and never returns null; the null check below cannot fire, and Count()
             // runs the projection once more before ToDictionary runs it again.
-            var zipFiles = dicZipWebFiles.Values.Select(zwf => zwf.ZipFileAssociated);
+            var zipFiles = dicZipWebFiles.Values.Where(zwf => zwf != null && zwf.ZipFileAssociated != null).Select(zwf => zwf.ZipFileAssociated);
             if (zipFiles == null || zipFiles.Count() == 0) return dicZipFiles;
 
-            // ToDictionary throws ArgumentException if two ZipWebFiles share a ZipFile name, and
-            // throws on a null ZipFileAssociated because zf.Name is read; keys are case-sensitive
+            // ToDictionary throws ArgumentException if two ZipWebFiles share a ZipFile name; null
+            // entries and null ZipFileAssociated values are skipped above; keys are case-sensitive
             // here, unlike the removal lookup.
             dicZipFiles = zipFiles.ToDictionary(zf => zf.Name);
 
