@@ -241,19 +241,22 @@ namespace zenraVio.Companies
 			{
 				DBConnectionManager.Instance.SetDataBase = databaseOld;
 			}
-			// On query failure the cleared, empty cache is returned, and it stays cached until a
-			// refresh.
+			// On query failure an empty dictionary is returned and nothing is cached, so the next
+			// access loads again.
 			if( dsRsCompanies == null )
 			{
-				return m_dicCompanies;
+				m_dicCompanies = null;
+				return new Dictionary<int, Company>();
 			}
 			if( dsRsCompanies.Tables == null )
 			{
-				return m_dicCompanies;
+				m_dicCompanies = null;
+				return new Dictionary<int, Company>();
 			}
 			if( dsRsCompanies.Tables.Count == 0 )
 			{
-				return m_dicCompanies;
+				m_dicCompanies = null;
+				return new Dictionary<int, Company>();
 			}
 			// The cache reference is replaced by a new dictionary, so earlier references from
 			// Companies keep the old contents.
