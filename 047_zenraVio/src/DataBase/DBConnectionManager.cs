@@ -166,6 +166,11 @@ namespace zenraVio.DataBase
 				{
 					strStatus = ValidationService.Instance.WebService.executeQuery(m_strCurrentDBName, m_strDBPwd, strQuery);
 				}
+				else
+				{
+					strReturnMsg = "Error: The Database could not be updated.\nThe validation web service is not available.";
+					return false;
+				}
 			
 				if ( strStatus.StartsWith( "Status" ) )
 				{
