@@ -1099,9 +1099,10 @@ namespace zenraVio.DataBase
 			DataTable dt = this.DataBase.ExecuteQuery(strSql, ref strErrorMessage);
 			
 			var locDS = new DataSet();
-			// If the query returns null, a null table is added to the set here; callers get no
-			// empty-set fallback, unlike the other readers in this class.
-			locDS.Tables.Add(dt);
+			// If the query returns null, no table is added and callers get an empty set, like
+			// the other readers in this class.
+			if (dt != null)
+				locDS.Tables.Add(dt);
 
 			return locDS;
 		}
