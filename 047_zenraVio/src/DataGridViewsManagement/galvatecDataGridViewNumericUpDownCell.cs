@@ -102,10 +102,12 @@ namespace zenraVio.DataGridViewsManagement
                 return;
             }
             strColumnName = this.OwningColumn.Name;
-            // Cells whose column was never registered keep the default editing behaviour and skip
-            // even the base initialization.
+            // Cells whose column was never registered keep the control's default range and increment.
             if (!m_dicNumericUpDownInfoByColumnNames.ContainsKey(strColumnName))
             {
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                this.m_gridCell = (galvatecDataGridViewNumericUpDownControl)this.DataGridView.EditingControl;
+                this.m_gridCell.EditingControlFormattedValue = initialFormattedValue;
                 return ;
             }
             //
