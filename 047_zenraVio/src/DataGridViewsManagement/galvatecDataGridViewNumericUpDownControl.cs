@@ -52,7 +52,11 @@ namespace zenraVio.DataGridViewsManagement
             {
                 decimal VersionInfoAsObj;
                 // Convert.ToDecimal throws on text that is not a number; a null value converts to
-                // 0.
+                // 0, as does empty text.
+                if (value is string && ((string)value).Length == 0)
+                {
+                    value = null;
+                }
                 VersionInfoAsObj = Convert.ToDecimal(value);
                 this.nudValue.Value = VersionInfoAsObj;
             }
