@@ -285,10 +285,10 @@ namespace zenraVio.DllsConflicts
 
             System.Collections.Generic.List<String> strAddinDirectoryPaths = GetAddinDirectoryPaths(strMainDirPath, lstDirectoryPaths, iRvtVersion, strAddinLoaderDllsToNotCheck);
 
-            // This is the caller's list, so AddRange also adds the add-in folders to the list the
-            // caller passed in.
-            System.Collections.Generic.List<string> lstFullDirectoryPathsToCheck = lstDirectoryPaths;
-            lstFullDirectoryPathsToCheck.AddRange(strAddinDirectoryPaths);
+            // A copy of the caller's list; add-in folders already inside a listed folder are not
+            // added again.
+            System.Collections.Generic.List<string> lstFullDirectoryPathsToCheck = new System.Collections.Generic.List<string>(lstDirectoryPaths);
+            lstFullDirectoryPathsToCheck.AddRange(strAddinDirectoryPaths.Where(strAddinDir => !IsDirInsideAnyDir(strAddinDir, lstDirectoryPaths)));
 
             System.IO.DirectoryInfo diMainDir = new System.IO.DirectoryInfo(strMainDirPath);
             System.IO.FileInfo[] fiDlls = diMainDir.GetFiles("*.dll", System.IO.SearchOption.AllDirectories);
@@ -365,6 +365,22 @@ namespace zenraVio.DllsConflicts
             return dicDllsWithPossibleConflicts;
         }
         #endregion GetFilesWithPossibleConflicts
+
+        private static bool IsDirInsideAnyDir(string strDirPath, System.Collections.Generic.List<String> lstDirPaths)
+        {
+            foreach (string strBaseDir in lstDirPaths)
+            {
+                if (!System.IO.Directory.Exists(strBaseDir))
+                    continue;
+
+                string strBase = new System.IO.DirectoryInfo(strBaseDir).FullName.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar);
+
+                if ((string.Compare(strDirPath, strBase, true) == 0) || strDirPath.StartsWith(strBase + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                    return true;
+            }
+
+            return false;
+        }
 
         #region GetFilesWithPossibleConflictsText
         /// <summary>
