@@ -198,6 +198,7 @@ namespace zenraVio
                         catch (Exception)
                         {
                             sendRes += "\nError uploading email attachment to Ftp.";
+                            return sendRes;
                         }
                     }
                     // Drops the first path segment and keeps the rest. For example,
