@@ -94,9 +94,8 @@ namespace zenraVio.Encoding
                     return "";
                 }
 
-                // Each byte is decoded on its own, so only single-byte (ASCII) values come back
-                // intact; multi-byte UTF-8 sequences do not reassemble.
-                sb.Append(System.Text.Encoding.UTF8.GetString(new byte[] { b }));
+                // Each byte maps back to the character with the same code, matching the encoder.
+                sb.Append((char)b);
             }
 
             return sb.ToString();
