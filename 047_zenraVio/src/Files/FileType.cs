@@ -21,14 +21,14 @@ namespace zenraVio.Files
 		private string m_strDescription = "";
 
 		/// <summary>
-		/// Process-wide cache filled on first use and shared by all callers; not guarded against
-		/// concurrent first loads.
+		/// Process-wide cache filled on first use and shared by all callers; it is only assigned
+		/// once fully built, so concurrent first loads may each query the database.
 		/// </summary>
 		private static Dictionary<int, FileType> m_dicFileTypes = null;
 		#endregion
 		#region  Properties
 		/// <summary>
-		/// Loads from the database on first access only; later reads return the cached dictionary
+		/// Loads from the database until a load succeeds; later reads return the cached dictionary
 		/// even if the table changed.
 		/// </summary>
 		public static Dictionary<int, FileType> FileTypes
@@ -86,16 +86,13 @@ namespace zenraVio.Files
 
 		private static Dictionary<int, FileType> GetFileTypes(bool bReload)
 		{
-			// The cache is replaced before the query runs, so a failed or empty query leaves an
-			// empty dictionary that is then cached.
-			if ((m_dicFileTypes == null) || (bReload))
-			{
-				m_dicFileTypes = new Dictionary<int, FileType>();
-			}
-			else
+			// The cache is replaced only after a query returned rows, so a failed or empty query
+			// is retried on the next access.
+			if ((m_dicFileTypes != null) && (!bReload))
 			{
 				return m_dicFileTypes;
 			}
+			Dictionary<int, FileType> dicFileTypes = new Dictionary<int, FileType>();
 			
 			string strSQL;
 
@@ -105,11 +102,11 @@ namespace zenraVio.Files
 
 			if (dsFileTypes == null || dsFileTypes.Tables == null || dsFileTypes.Tables.Count == 0)
 			{
-				return m_dicFileTypes;
+				return dicFileTypes;
 			}
 			if (dsFileTypes.Tables[0].Rows == null || dsFileTypes.Tables[0].Rows.Count == 0)
 			{
-				return m_dicFileTypes;
+				return dicFileTypes;
 			}
 			int iId = -1;
 			string strType = "";
@@ -143,12 +140,13 @@ namespace zenraVio.Files
 				strDescription = drCurrRow["FTY_DESCRIPTION"].ToString();
 
 				// Duplicate ids keep the first row seen and silently skip the rest.
-				if (!m_dicFileTypes.ContainsKey(iId))
+				if (!dicFileTypes.ContainsKey(iId))
 				{
 					FileType fileType = new FileType(iId, strType, bAllowOverwrite, strFilesFolderName, strDescription);
-					m_dicFileTypes.Add(fileType.Id, fileType);
+					dicFileTypes.Add(fileType.Id, fileType);
 				}
 			}
+			m_dicFileTypes = dicFileTypes;
 			return m_dicFileTypes;
 		}
 		public override string ToString()
