@@ -815,12 +815,12 @@ namespace zenraVio.Files
         {
             if (dicFileRefs == null || dicFileRefs.Count == 0 || dicCustomerFiles == null || dicCustomerFiles.Count == 0)
                 return;
-            foreach (FileRef fileRef in dicFileRefs.Values)
+            foreach (CustomerFile cusFile in dicCustomerFiles.Values)
             {
-                if (fileRef != null)
+                if (cusFile != null && cusFile.FileRefAssociated != null)
                 {
-                    if (dicCustomerFiles.ContainsKey(fileRef.Id))
-                        dicCustomerFiles[fileRef.Id].FileRefAssociated = fileRef;
+                    if (dicFileRefs.ContainsKey(cusFile.FileRefAssociated.Id))
+                        cusFile.FileRefAssociated = dicFileRefs[cusFile.FileRefAssociated.Id];
                 }
             }
         }
