@@ -430,9 +430,9 @@ namespace zenraVio {
 			
 				string body = string.Empty;
 			
-				// The typed description is added only when emailContent is non-empty. The sender
+				// The typed description is added only when it is non-empty. The sender
 				// line and emailContent are always added.
-				if(emailContent != null && emailContent.Length > 0)
+				if(RTBCustomerFeedback.Text != null && RTBCustomerFeedback.Text.Length > 0)
 					body = "<br>" + RTBCustomerFeedback.Text.Replace("\n", "<br>") + "<br>";
 			
 				body += "<br>From Customer: " + txtFrom.Text + "<br>";
