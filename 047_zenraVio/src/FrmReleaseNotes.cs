@@ -271,6 +271,7 @@ namespace zenraVio
 					else if (strLine.StartsWith("||") && (!strLine.StartsWith("||~")))
 					{
 						this.rtbNotes.SelectionFont = new System.Drawing.Font("Microsoft Sans Serif", 10.0f, System.Drawing.FontStyle.Bold);
+						this.rtbNotes.SelectionColor = this.rtbNotes.ForeColor;
 						this.rtbNotes.SelectedText = strLine.Substring(2,strLine.Length - 2) + "\r";
 					}
 					else if (strLine.StartsWith("||~"))
@@ -283,6 +284,8 @@ namespace zenraVio
 					{
 						// Each line ends with '\r' because ReadLine removes the original line
 						// break.
+						this.rtbNotes.SelectionFont = this.rtbNotes.Font;
+						this.rtbNotes.SelectionColor = this.rtbNotes.ForeColor;
 						this.rtbNotes.SelectedText = strLine + "\r";
 					}
 				}
