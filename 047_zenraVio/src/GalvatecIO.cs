@@ -204,7 +204,7 @@ namespace zenraVio
 
 		public static string GetDirectXVersion(bool bSilent)
 		{
-			RegistryKey rkGarviNixKey = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\DirectX");
+			RegistryKey rkGarviNixKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\DirectX");
 			string strReturnMsg = "";
 			if(rkGarviNixKey == null)
 			{
@@ -1613,11 +1613,11 @@ namespace zenraVio
 				string strShellCommand = strViewerLoc;
 				if(!File.Exists(strViewerLoc))
 				{
-					strShellCommand = strGarviNixInstallDir + @"\" + strViewerLoc + " %1";
+					strShellCommand = "\"" + strGarviNixInstallDir + @"\" + strViewerLoc + "\" \"%1\"";
 				}
 				else
 				{
-					strShellCommand = strShellCommand + " %1";
+					strShellCommand = "\"" + strShellCommand + "\" \"%1\"";
 				}
 
 				rk = Registry.ClassesRoot.CreateSubKey(strOpenCommand);
