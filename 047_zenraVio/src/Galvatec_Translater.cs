@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Collections;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace zenraVio
@@ -40,6 +41,22 @@ namespace zenraVio
     private static string m_strLanguageFileName = "";
     private static Hashtable m_hashTable = new Hashtable();
     private static ArrayList m_arForms = new ArrayList();
+    private static ConditionalWeakTable<Control, string[]> m_ctrlTexts = new ConditionalWeakTable<Control, string[]>();
+
+    private static string TranslateText(Control ctrl)
+    {
+      string strText = ctrl.Text;
+      string[] arEntry;
+      if (m_ctrlTexts.TryGetValue(ctrl, out arEntry) && arEntry[1] == strText)
+        strText = arEntry[0];
+      string strTranslated = TM(strText);
+      if (strTranslated != strText)
+      {
+        m_ctrlTexts.Remove(ctrl);
+        m_ctrlTexts.Add(ctrl, new string[] { strText, strTranslated });
+      }
+      return strTranslated;
+    }
 
     /// <summary>
     /// Rebuilds the translation table; English and a missing file both count as success with an
@@ -231,9 +248,9 @@ namespace zenraVio
 
       try
       {
-        // Each control's text is passed through TM, so only text already in "|key|" form is
-        // changed by a later call.
-        ctrl.Text = TM(ctrl.Text);
+        // Each control's text is passed through TM; the original "|key|" text is kept so a later
+        // call can translate it again.
+        ctrl.Text = TranslateText(ctrl);
         if (ctrl.Controls != null)
         {
           foreach (Control childControl in ctrl.Controls)
@@ -254,7 +271,7 @@ namespace zenraVio
       if (form == null)
         return;
 
-      form.Text = TM(form.Text);
+      form.Text = TranslateText(form);
       if (form.Controls != null)
       {
         foreach (Control ctrl in form.Controls)
