@@ -51,9 +51,10 @@ namespace zenraVio.Http
 					request.Proxy = Proxy.GetProxy();
 
 				request.Timeout = 30000;
-				var response = request.GetResponse();
-
-				return true;
+				using (var response = request.GetResponse())
+				{
+					return true;
+				}
 			}
 			catch (Exception)
 			{
