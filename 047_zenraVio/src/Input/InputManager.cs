@@ -52,7 +52,7 @@ namespace zenraVio.Input
 
 		/// <summary>
 		/// Same as the integer check, but the list of keys that give false also includes the
-		/// decimal point, comma, quote, slash, divide and tilde keys, which an imperial entry such
+		/// decimal point, comma, quote, slash, divide, tilde, minus, subtract and space keys, which an imperial entry such
 		/// as 5'-3 1/2" uses.
 		/// </summary>
 		public bool IsValidKeyToDecimalOrImperialNumberTextBox(Key key)
@@ -71,7 +71,10 @@ namespace zenraVio.Input
 				|| key == Key.Divide 
 				|| key == Key.OemQuestion
 				|| key == Key.OemTilde
-				|| key == Key.OemComma)) 
+				|| key == Key.OemComma
+				|| key == Key.OemMinus
+				|| key == Key.Subtract
+				|| key == Key.Space)) 
 			{
 				return true;
 			}
