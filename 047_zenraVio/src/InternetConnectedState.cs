@@ -64,6 +64,8 @@ namespace zenraVio
       };
       using (WebClient webClient = new WebClient())
       {
+        if (Proxy.ProxyEnable)
+          webClient.Proxy = Proxy.GetProxy();
         foreach (string strHttpLink in arConnectionCheckLinks)
         {
           if (string.IsNullOrEmpty(strHttpLink))
