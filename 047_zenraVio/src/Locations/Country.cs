@@ -29,6 +29,7 @@ namespace zenraVio.Locations
 
             private static Dictionary<int, Country>     m_dicCountries                  = null;
             private static string					    m_strUnknownCountryName			= "Unknown";
+            private static readonly object              m_objCountriesLock              = new object();
 
         #endregion	// STATIC PROPERTIES
 
@@ -183,6 +184,8 @@ namespace zenraVio.Locations
         /// </summary>
         private static Dictionary<int, Country> GetCountries(bool bReload)
         {
+          lock (m_objCountriesLock)
+          {
             if (m_dicCountries == null | bReload == true)
                 m_dicCountries = new Dictionary<int, Country>();
             else
@@ -219,6 +222,7 @@ namespace zenraVio.Locations
             }
 
             return m_dicCountries;
+          }
         }
         private static Dictionary<int, Country> GetCountries()
         {
