@@ -171,9 +171,8 @@ namespace zenraVio
                         strReaded += chText;
                     }
 
-                    // Text after the last '\n' is never processed, so a token whose final key sits
-                    // on the last line without a trailing newline is not collected.
-                    if (bIsMultiLaine)
+                    // Text after the last '\n' is processed once the reader reaches the end.
+                    if (bIsMultiLaine || sr.Peek() < 0)
                     {
                         try
                         {
@@ -218,7 +217,7 @@ namespace zenraVio
                                 }
 
                                 /* Busca La Llave Final a partir de la posición que se encuentra la Llave Inicial.*/
-                                if (strReaded.Length <= strFinalKey.Length) //Si el tamaño del texto leido es menor o igual al de la llave final, el token está incompleto y se prodece a salir del ciclo angular e ir al principal para seguir leyendo el texto.
+                                if (strReaded.Length < strFinalKey.Length) //Si el tamaño del texto leido es menor al de la llave final, el token está incompleto y se prodece a salir del ciclo angular e ir al principal para seguir leyendo el texto.
                                     iFinalKeyPositionFind = -1;
                                 else
                                     iFinalKeyPositionFind = strReaded.IndexOf(strFinalKey);
@@ -248,11 +247,9 @@ namespace zenraVio
 
                                     if (strReaded.Length > strFinalKey.Length)
                                     {
-                                        // Skips the final key plus one extra character, mirroring
-                                        // the +1 in TextManager; text right after the key loses
-                                        // its first character.
-                                        strReaded = strReaded.Substring(strFinalKey.Length + 1);
-                                        iCurrentPosition += strFinalKey.Length + 1;
+                                        // Skips the final key; text right after the key is kept.
+                                        strReaded = strReaded.Substring(strFinalKey.Length);
+                                        iCurrentPosition += strFinalKey.Length;
                                     }
                                     else
                                     {
@@ -323,7 +320,7 @@ namespace zenraVio
 
             // Only upper bounds are checked; a negative position from a token never positioned
             // (-1) would make Substring throw.
-            if (strText.Length < token.InitialPosition || strText.Length < token.FinalPosition)
+            if (strText.Length < token.InitialPosition || strText.Length <= token.FinalPosition)
             {
                 strReturnMsg = String.Format("The {0} Text is shorter than the {1} Token Initial Postion and/or  the {2} Token Final Position.", strText, token.InitialPosition, token.FinalPosition);
                 return false;
@@ -358,9 +355,17 @@ namespace zenraVio
             string strMsg = "";
             bool bSeted = true;
             Token tok = null;
-            // Tokens are applied in list order against the already-edited text, so once a
-            // replacement changes length, later tokens' positions no longer match.
-            foreach (object token in m_arTokens)
+            // Tokens are applied from the highest initial position down, so a replacement that
+            // changes length never shifts the positions of tokens still to be applied.
+            object[] arOrdered = m_arTokens.ToArray();
+            int[] arPositions = new int[arOrdered.Length];
+            for (int i = 0; i < arOrdered.Length; i++)
+            {
+                arPositions[i] = arOrdered[i] == null ? -1 : ((Token)arOrdered[i]).InitialPosition;
+            }
+            Array.Sort(arPositions, arOrdered);
+            Array.Reverse(arOrdered);
+            foreach (object token in arOrdered)
             {
                 tok = (Token)token;
 
