@@ -16,8 +16,10 @@ namespace zenraVio.ObjectUtilities
     {
         public static void CreateObjectFromDataTable(DataTable dt)
         {
-            // The argument is replaced by a new two-column, two-row table built here, and that
+            // When no table is given, a new two-column, two-row table is built here, and that
             // table is what gets used.
+            if (dt == null)
+            {
             dt = new DataTable();
             DataColumn col_ID = new DataColumn("ID");
             col_ID.AllowDBNull = false;
@@ -42,6 +44,7 @@ namespace zenraVio.ObjectUtilities
             row2["ID"] = 2;
             row2["NAME"] = "MARY";
             dt.Rows.Add(row2);
+            }
 
             Object objectFromDynamicClass = new object();
             
@@ -210,11 +213,16 @@ namespace zenraVio.ObjectUtilities
             // Generate IL code for parameter constructor.
             ILGenerator ctor1IL = ctor1.GetILGenerator();
 
-            // The parameter constructor calls object's constructor; the fields keep their default
-            // values.
+            // The parameter constructor calls object's constructor, then stores each argument
+            // into its column's field.
             ctor1IL.Emit(OpCodes.Ldarg_0);
             ctor1IL.Emit(OpCodes.Call, typeof(object).GetConstructor(Type.EmptyTypes));
-            ctor1IL.Emit(OpCodes.Ldarg_0);
+            for (int i = 0; i < vFieldBuilder.Count; i++)
+            {
+                ctor1IL.Emit(OpCodes.Ldarg_0);
+                ctor1IL.Emit(OpCodes.Ldarg, (short)(i + 1));
+                ctor1IL.Emit(OpCodes.Stfld, vFieldBuilder[i]);
+            }
             ctor1IL.Emit(OpCodes.Ret);
 
             // CreateType completes the type; the builder cannot be changed after this call.
