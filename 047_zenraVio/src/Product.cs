@@ -1164,8 +1164,12 @@ namespace zenraVio.Applications
             {
                 return false;
             }
-            // Searches the cached table, not Modules. It sees what was last read through Modules
-            // or assigned through SetModules.
+            // Searches the cached table. It sees what was last read through Modules or assigned
+            // through SetModules, and is read through Modules when no table is cached yet.
+            if (m_htModules == null)
+            {
+                m_htModules = this.Modules;
+            }
             if (m_htModules == null)
             {
                 return false;
