@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.ComponentModel;
 
 namespace zenraVio.Reflection
 {
@@ -177,7 +178,7 @@ namespace zenraVio.Reflection
             }
             
             //the resource embedded in the assembly is only the dll name, not the full info, e.g. PrileVik.dll is the resource name
-            string strAssemblyResourceName = resolveEventArgs.Name + ".dll";
+            string strAssemblyResourceName = new AssemblyName(resolveEventArgs.Name).Name + ".dll";
 
             //get the current assembly
             Assembly currentAssm = Assembly.GetExecutingAssembly();
@@ -317,21 +318,34 @@ namespace zenraVio.Reflection
                         int iValue = (int)dValue;
                         if (iValue == dValue)
                         {
-                            propInfo.SetValue(objClass, iValue, null);
+                            propInfo.SetValue(objClass, ConvertToPropertyType(iValue, propInfo.PropertyType), null);
                         }
                         else
                         {
-                            propInfo.SetValue(objClass, dValue, null);
+                            propInfo.SetValue(objClass, ConvertToPropertyType(dValue, propInfo.PropertyType), null);
                         }
                     }
                     else
                     {
-                        propInfo.SetValue(objClass, default(T), null);
+                        object objValue = null;
+                        try { objValue = TypeDescriptor.GetConverter(propInfo.PropertyType).ConvertFromString(strValue); }
+                        catch (Exception) { }
+                        propInfo.SetValue(objClass, objValue, null);
                     }
                 }
                 
             }
             return objClass;
+        }
+
+        private static object ConvertToPropertyType(object value, Type propertyType)
+        {
+            Type targetType = Nullable.GetUnderlyingType(propertyType) ?? propertyType;
+            if ((targetType.IsPrimitive || targetType == typeof(decimal)) && !targetType.IsInstanceOfType(value))
+            {
+                return Convert.ChangeType(value, targetType);
+            }
+            return value;
         }
 
         #endregion Members
