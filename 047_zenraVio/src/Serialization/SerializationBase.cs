@@ -283,7 +283,7 @@ namespace zenraVio.Serialization
             if (bSerializeOnlyIfHashCodeHasChanged &&
                 obj.GetInitialJsonSerialized().Equals(obj.GetCurrentJsonSerialized()))
             {
-                return obj.GetInitialJsonSerialized();
+                return new StringBuilder(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(obj.GetInitialJsonSerialized().ToString())));
             }
 
             try
