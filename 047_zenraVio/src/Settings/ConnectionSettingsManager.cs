@@ -377,9 +377,16 @@ namespace zenraVio.Settings
                 strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file does not have content.|"), strJsonFilePath);
                 return null;
             }
-            // Malformed JSON throws here instead of returning null. The throw reaches the static
-            // constructor's catch, and defaults are then not built.
-            ConnectionSettingsManager cs = JsonSerializer.Deserialize<ConnectionSettingsManager>(strContent);
+            // Malformed JSON is treated like invalid content and returns null.
+            ConnectionSettingsManager cs = null;
+            try
+            {
+                cs = JsonSerializer.Deserialize<ConnectionSettingsManager>(strContent);
+            }
+            catch (JsonException)
+            {
+                cs = null;
+            }
             if (cs == null)
             {
                 strReturnMsg = String.Format(Galvatec_Translater.TM("|The '{0}' json file has invalid content.|"), strJsonFilePath);
