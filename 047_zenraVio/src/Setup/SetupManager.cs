@@ -38,7 +38,7 @@ namespace zenraVio.Setup
 
 			if (!fi.Exists)
 			{
-				strReturnMsg = string.Format(Translator.TM("|The file: '" + fi.FullName + "' was not found.|"));
+				strReturnMsg = string.Format(Translator.TM("|The file: '{0}' was not found.|"), fi.FullName);
 				return false;
 			}
 
@@ -69,8 +69,8 @@ namespace zenraVio.Setup
 					}
 					else 
 					{
-						string strMsg = string.Format(Translator.TM("|The " + fi.FullName + 
-							" Requirement file is an old version of a .Net Framework. It will not be installed.|"));
+						string strMsg = string.Format(Translator.TM("|The {0}" + 
+							" Requirement file is an old version of a .Net Framework. It will not be installed.|"), fi.FullName);
 
 						MessageManager.ShowMessage(Application.ProductName, messageType.Warning, strMsg, true);
 
