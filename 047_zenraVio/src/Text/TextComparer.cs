@@ -86,6 +86,12 @@ namespace zenraVio.Text
 		/// <returns></returns>
 		public int GetHashCode(T obj)
 		{
+			if(obj is string)
+			{
+				StringComparer comparer = m_bIgnoreCase ?
+					StringComparer.CurrentCultureIgnoreCase : StringComparer.CurrentCulture;
+				return comparer.GetHashCode(obj.ToString());
+			}
 			return obj.GetHashCode();
 		}
 			//GetHashCode implementation
