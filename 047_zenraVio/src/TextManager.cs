@@ -145,7 +145,9 @@ namespace zenraVio
                 }
 
                 /* Busca La Llave Final a partir de la posición que se encuentra la Llave Inicial.*/
-                iFinalKeyPositionFind = strReaded.IndexOf(strFinalKey);
+                iFinalKeyPositionFind = iInitialKeyPositionFind <= strReaded.Length
+                    ? strReaded.IndexOf(strFinalKey, iInitialKeyPositionFind)
+                    : -1;
 
                 /* Si no se encuentra la Llave Final, se agrega el texto a la variable a retornar .*/
                 if (iFinalKeyPositionFind < 0)
@@ -159,8 +161,8 @@ namespace zenraVio
                 }
                 else
                 {
-                    // The final key is searched from the start of the line, so if it occurs before
-                    // the computed start this length is negative and Substring throws.
+                    // The final key is searched from the computed start, so this length is never
+                    // negative.
                     strTokenComplete += strReaded.Substring(iInitialKeyPositionFind, iFinalKeyPositionFind - iInitialKeyPositionFind);
                     return strTokenComplete;
                 }

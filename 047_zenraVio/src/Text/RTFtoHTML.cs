@@ -386,7 +386,7 @@ namespace zenraVio.Text
 					bStart = true;
 				}
 				
-				indexFinal = strLine.IndexOf(strFinalKey);
+				indexFinal = indexInitial <= strLine.Length ? strLine.IndexOf(strFinalKey, indexInitial) : -1;
 
 				//Is a middle line
 				if(indexFinal < 0)
