@@ -423,6 +423,7 @@ namespace zenraVio.Updating
                                   }
 
                                   if (!bNeedRetry)
+                                  lock (dicTempDownloadedFiles)
                                   {
                                       iNumOfFilesDownloaded++;
 
@@ -490,7 +491,7 @@ namespace zenraVio.Updating
             sendDetailMsg(Translator.TM($" - |Download time average per file: {strElapsedTime}.|"));
 
             // Verificar si se puedo descargar todo, Ftp en algunos casos impide descargar ciertos archivos por problemas de permisos.
-            if (dicTempNotDownloadedFiles.Count != 0 || iMaxRetriesAllowedToDownload <= 0)
+            if (dicTempNotDownloadedFiles.Count != 0)
             {
                 strMsg = string.Format(Translator.TM(" - |Some of the files couldn't be downloaded properly, please check it with IT to ensure that you have all the permissions to download the files.|"));
                 strMsg += "\n";
@@ -667,6 +668,7 @@ namespace zenraVio.Updating
 
             string strReturnMsg = "";
             string strCopyOfTempBackuplDirPathToPrepareDirsToBackup = strTempDirPathToPrepareDirsToBackup;
+            bool bUnzipFailed = false;
 
             void forEachZipFile(FileInfo fi)
             {
@@ -691,7 +693,8 @@ namespace zenraVio.Updating
                     return;
                 }
 
-                strDirPath = GetTargetPathForCustomerZipFile(fi.Name, ZipType.CustomFile, strProductInstallPath);
+                // Customer specific zips keep the customs folder: the folder dialog cannot open on a parallel worker thread.
+                strDirPath = GetTargetPathForCustomerZipFile(fi.Name, zwf.ZipFileAssociated.ZipTypeAssociated == ZipType.CustomerFile ? ZipType.CustomFile : zwf.ZipFileAssociated.ZipTypeAssociated, strProductInstallPath);
 
                 if (strDirPath.Length == 0)
                 {
@@ -718,7 +721,13 @@ namespace zenraVio.Updating
 
                 strReturnMsg = "";
 
-                ZipManager.Instance.UnzipFile(fi.FullName, strDirPath, ref strReturnMsg);
+                string strUnzipMsg = "";
+                ZipManager.Instance.UnzipFile(fi.FullName, strDirPath, ref strUnzipMsg);
+
+                if (!string.IsNullOrEmpty(strUnzipMsg))
+                {
+                    bUnzipFailed = true;
+                }
             }
 
             try
@@ -733,7 +742,7 @@ namespace zenraVio.Updating
                 strTempDirPathToPrepareDirsToBackup = strCopyOfTempBackuplDirPathToPrepareDirsToBackup;
             }
 
-            return true;
+            return !bUnzipFailed;
         }
 
         #endregion
