@@ -209,11 +209,11 @@ namespace zenraVio.Users
                 }
 
                 // The True or False literal selects successful or failed attempts.
-                strMaxAllSuccessfully = strMaxAllSuccessfully + " AND ULT0.ULT_IS_SUCCESS = " + bLastLoggingTryType.ToString() + ")";
+                strMaxAllSuccessfully = strMaxAllSuccessfully + " AND ULT0.ULT_IS_SUCCESS = " + bLastLoggingTryType.ToString();
             }
 
 
-            strMaxAllSuccessfully = strMaxAllSuccessfully + " UNION (SELECT #" + DateManager.SetDateFormatAsMMDDYYYY_HHMMSS(loggingFilters.LoggingTriesStart) + "# FROM GALVATEC_DUMMY)";
+            strMaxAllSuccessfully = strMaxAllSuccessfully + " UNION SELECT #" + DateManager.SetDateFormatAsMMDDYYYY_HHMMSS(loggingFilters.LoggingTriesStart) + "# FROM GALVATEC_DUMMY)";
             string strResult = GALVATECUserFPWeb.Instance.ExecuteQueryWithUniqueResultAsString(strMaxAllSuccessfully, true);
             dtResult = GetLastSuccessfulyLoggingTry(strResult);
 
