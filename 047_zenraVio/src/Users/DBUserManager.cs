@@ -214,17 +214,20 @@ namespace zenraVio.Users
 
             if (ds == null)
             {
-                return m_dicDBUsers;
+                m_dicDBUsers = null;
+                return new Dictionary<int, DBUser>();
             }
 
             if (ds.Tables == null)
             {
-                return m_dicDBUsers;
+                m_dicDBUsers = null;
+                return new Dictionary<int, DBUser>();
             }
 
             if (ds.Tables.Count == 0)
             {
-                return m_dicDBUsers;
+                m_dicDBUsers = null;
+                return new Dictionary<int, DBUser>();
             }
 
             m_dicDBUsers = GetDBUsersFromDataTable(ds.Tables[0]);
