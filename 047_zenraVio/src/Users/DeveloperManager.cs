@@ -203,6 +203,7 @@ namespace zenraVio.Users
         private Dictionary<int, Developer> GetDevelopers(bool bRefresh)
         {
             if ((m_Developers != null) && 
+                (m_Developers.Count > 0) &&
                 (bRefresh == false))
             {
                 return m_Developers;
