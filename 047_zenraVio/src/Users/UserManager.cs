@@ -1198,7 +1198,7 @@ namespace zenraVio.Users
 
             if (!bGetCustomerIfPasswordMatches)
             {
-                if (String.Compare(customer.Password, strPassword, true) != 0)
+                if (String.CompareOrdinal(customer.Password, strPassword) != 0)
                 {
                     return false;
                 }
