@@ -309,8 +309,8 @@ namespace zenraVio.WebServices
                 string strVersionFromWeb = "";
                 string strDirectory = "";
                 bool bFileCopied = false;
-                // The loop ends only when an attempt succeeds or a return is reached. A failed
-                // attempt waits 10 ms and starts again.
+                // The loop ends when an attempt succeeds or a return is reached. A failed
+                // attempt waits 10 ms and is passed to the outer handler.
                 do
                 {
                     try
@@ -348,6 +348,7 @@ namespace zenraVio.WebServices
                     {
                         bFileCopied = false;
                         System.Threading.Thread.Sleep(10);
+                        throw;
                     }
                     finally
                     {
