@@ -31,12 +31,12 @@ namespace zenraVio.galvatecRegistry
       /// Required to request change notifications for a registry key or for subkeys of a 
       /// registry key.
       /// </summary>
-      Notify = 10,
+      Notify = 0x0010,
 
       /// <summary>
       /// Required to create a symbolic link to a registry key.
       /// </summary>
-      CreateLink = 30
+      CreateLink = 0x0020
 
    }
 }
