@@ -17,8 +17,11 @@ public class SelectInstallVersionViewModel : INotifyPropertyChanged
                 return;
 
             m_WebProduct = value;
+            SelectedDownloadLocation = null;
 
             OnPropertyChanged(nameof(WebProductAssociated));
+            OnPropertyChanged(nameof(DownloadLocations));
+            OnPropertyChanged(nameof(ReleaseAndServiceReleaseDownloadLocations));
         }
     }
 
