@@ -21,7 +21,7 @@ namespace selneLix.Converters
                 !(values[2] is Style styleCollapsed))
                 return null;
 
-            return expanded ? styleCollapsed : styleExpanded;
+            return expanded ? styleExpanded : styleCollapsed;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
