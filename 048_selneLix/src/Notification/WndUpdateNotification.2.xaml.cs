@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows;
@@ -43,6 +44,7 @@ namespace selneLix.Notification
         /// enabled and fades, the others stay disabled until it closes and the counter drops back.
         /// </summary>
         private static int m_iCurrentDialogId = 0;
+        private static List<int> m_lstOpenDialogIds = new List<int>();
         private int m_iDialogId;
         private int m_iTimeFromWhichDialogWasActive;
 
@@ -63,6 +65,7 @@ namespace selneLix.Notification
             // popup.
             m_iCurrentDialogId++;
             m_iDialogId = m_iCurrentDialogId;
+            m_lstOpenDialogIds.Add(m_iDialogId);
             IsEnabled = false;
             InitializeDialog();
         }
@@ -343,8 +346,9 @@ namespace selneLix.Notification
         private void Window_Closed(object sender, EventArgs e)
         {
             StopOvershadowingDialog();
-            // Frees the newest id so the previous popup becomes the active one on its next tick.
-            m_iCurrentDialogId--;
+            // Sets the counter to the newest open popup, which becomes the active one on its next tick.
+            m_lstOpenDialogIds.Remove(m_iDialogId);
+            m_iCurrentDialogId = m_lstOpenDialogIds.Count > 0 ? m_lstOpenDialogIds[m_lstOpenDialogIds.Count - 1] : 0;
         }
 
         private void Window_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
