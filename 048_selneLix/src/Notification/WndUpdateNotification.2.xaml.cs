@@ -257,6 +257,10 @@ namespace selneLix.Notification
                     MessageBox.Show(strMsgError, System.Windows.Forms.Application.ProductName, MessageBoxButton.OK, MessageBoxImage.Information);
                 }
             }
+            catch (Exception)
+            {
+                MessageBox.Show(Translator.TM("|The Product Update failed!|"), System.Windows.Forms.Application.ProductName, MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
             finally
             {
                 m_bIsUpdateInProgress = false;

@@ -24,11 +24,12 @@ namespace selneLix.Notification
             this.Title = m_strDefaultTitle;
             tblUpdateNotificationMsg.Text = strMsg;
 
-            // The static counter holds the number of open notifications. Each new dialog takes the
+            // The static counter holds the id of the newest notification. Each new dialog takes the
             // incremented value as its id, so only the most recently opened one matches the
             // counter and is treated as active.
             m_iCurrentDialogId++;
             m_iDialogId = m_iCurrentDialogId;
+            m_lstOpenDialogIds.Add(m_iDialogId);
             // Starts disabled. The first timer tick enables it only if it is still the newest
             // dialog.
             IsEnabled = false;
@@ -217,6 +218,10 @@ namespace selneLix.Notification
                 strMsg = zenraVio.Translator.TM("|The Product Update was successful.|");
                 MessageBox.Show(strMsg, System.Windows.Forms.Application.ProductName, MessageBoxButton.OK, MessageBoxImage.Information);
             }
+            catch (Exception)
+            {
+                MessageBox.Show(zenraVio.Translator.TM("|The Product Update failed!|"), System.Windows.Forms.Application.ProductName, MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
             finally
             {
                 
@@ -307,9 +312,9 @@ namespace selneLix.Notification
         private void Window_Closed(object sender, EventArgs e)
         {
             StopOvershadowingDialog();
-            // Decrementing lets the dialog opened just before this one match the counter and
-            // become active on its next tick.
-            m_iCurrentDialogId--;
+            // Sets the counter to the newest open dialog, which becomes active on its next tick.
+            m_lstOpenDialogIds.Remove(m_iDialogId);
+            m_iCurrentDialogId = m_lstOpenDialogIds.Count > 0 ? m_lstOpenDialogIds[m_lstOpenDialogIds.Count - 1] : 0;
         }
 
         /// <summary>
@@ -340,6 +345,7 @@ namespace selneLix.Notification
         private double m_dStepToOvershadowDialog = 0.01;
         private double m_iMinimunOpacityValue = 0.5;
         private static int m_iCurrentDialogId;
+        private static System.Collections.Generic.List<int> m_lstOpenDialogIds = new System.Collections.Generic.List<int>();
         private int m_iDialogId;
         private int m_iTimeFromWhichDialogWasActive;
         private bool m_bIsUpdateInProgress;
