@@ -96,6 +96,7 @@ namespace selneLix.Process.ViewModels
         public int FrecuencyTimeToUpdateProcessProgressInSeconds { get { return m_iFrecuencyTimeToUpdateProcessProgress; } set { if (m_iFrecuencyTimeToUpdateProcessProgress == value) return; m_iFrecuencyTimeToUpdateProcessProgress = value; NotifyPropertyChanged(); } }
 
         private NLog.Targets.Wrappers.AsyncTargetWrapper m_AsyncTargetWrapper = null;
+        private LoggingRule m_LoggingRule = null;
         private string m_strProcessProgressRTBAsyncName = "ProcessProgressRTBAsync";
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -1207,11 +1208,21 @@ namespace selneLix.Process.ViewModels
         /// <summary>
         /// Routes Debug through Error into the wrapper. The logger name pattern is "*", so messages
         /// from every logger, not only this class, show in this window. Trace and Fatal fall
-        /// outside the range. Each call appends a rule, and a rule added for a previous wrapper
-        /// stays in the configuration.
+        /// outside the range. Each call first removes the rule this instance added before, so a
+        /// previous wrapper stops receiving messages.
         /// </summary>
         public void SetLoggingRules()
         {
+            if (m_LoggingRule != null)
+            {
+                if (NLog.LogManager.Configuration != null)
+                {
+                    NLog.LogManager.Configuration.LoggingRules.Remove(m_LoggingRule);
+                    NLog.LogManager.ReconfigExistingLoggers();
+                }
+                m_LoggingRule = null;
+            }
+
             if (LogAsyncTargetWrapper == null)
                 return;
 
@@ -1221,6 +1232,7 @@ namespace selneLix.Process.ViewModels
 
             LoggingRule loggingRule = new NLog.Config.LoggingRule("*", NLog.LogLevel.Debug, NLog.LogLevel.Error, LogAsyncTargetWrapper);
             NLog.LogManager.Configuration.LoggingRules.Add(loggingRule);
+            m_LoggingRule = loggingRule;
             // Loggers created before this call only pick up the new rule after this
             // reconfiguration. That includes m_Logger, which is created at field initialisation.
             NLog.LogManager.ReconfigExistingLoggers();
