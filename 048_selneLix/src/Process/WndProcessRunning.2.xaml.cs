@@ -37,6 +37,9 @@ namespace selneLix.Process
         [DllImport("user32.dll")]
         static extern int SetWindowLong(IntPtr hWnd, int nIndex, long dwNewLong);
 
+        [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
+        private static extern int SetWindowLongInt(IntPtr hWnd, int nIndex, int dwNewLong);
+
         // Declare constants for adding and removing
         // the system menu of a window.
         const int GWL_STYLE = -16;
@@ -112,7 +115,7 @@ namespace selneLix.Process
             // The icon is set only if the file exists; otherwise the window keeps its default
             // icon.
             if (File.Exists(strIconFilePath))
-                this.Icon = new BitmapImage(new Uri(strIconFilePath));
+                this.Icon = new BitmapImage(new Uri(Path.GetFullPath(strIconFilePath)));
         }
         public WndProcessRunning(string strTitle, string strMessage, List<string> lstImageFilePaths, string strIconFilePath) :
             this(strTitle, strMessage, strIconFilePath)
@@ -179,6 +182,7 @@ namespace selneLix.Process
         private void LoadImage(string strImageFilePath)
         {
             // Clears the last picture first, so a missing or empty path leaves the area blank.
+            ImageBehavior.SetAnimatedSource(imgProcess, null);
             imgProcess.Source = null;
 
             if (string.IsNullOrEmpty(strImageFilePath)) return;
@@ -260,7 +264,7 @@ namespace selneLix.Process
             var hwnd = new WindowInteropHelper(this).Handle;
             // Clears WS_SYSMENU from the window style, which removes the close button and system
             // menu. This needs a real handle, so it runs from Loaded and not from the constructor.
-            SetWindowLong(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU);
+            SetWindowLongInt(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU);
             this.Activate();
         }
 
