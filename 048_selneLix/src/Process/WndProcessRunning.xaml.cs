@@ -135,7 +135,7 @@ namespace selneLix.Process
             // When the icon file is missing, the window keeps the default icon.
             if (File.Exists(strIconFilePath) == true)
             {
-                Icon = new BitmapImage(new Uri(strIconFilePath));
+                Icon = new BitmapImage(new Uri(Path.GetFullPath(strIconFilePath)));
             }
         }
         public WndProcessRunning(string strTitle, string strMessage, List<string> lstImageFilePaths, string strIconFilePath) 
@@ -264,6 +264,7 @@ namespace selneLix.Process
             }
             else
             {
+                ImageBehavior.SetAnimatedSource(imgProcess, null);
                 this.imgProcess.Source = i;
             }
         }
@@ -305,7 +306,7 @@ namespace selneLix.Process
             }
             else
             {
-                prbProcess.Value = prbProcess.Value + m_iFrecuencyTimeToUpdateProcessProgress;
+                prbProcess.Value = prbProcess.Value + m_iStepToUpdateProcessProgress;
             }
         }
         private void StartTimerForProcessProgress()

@@ -308,11 +308,11 @@ namespace selneLix.Process.ViewModels
 
                 m_strIconFilePath = value;
 
-                // The path must be absolute, because new Uri on a relative path throws
+                // A relative path is made absolute, because new Uri on a relative path throws
                 // UriFormatException. When no file exists at the path, Icon keeps its previous
                 // image.
                 if (File.Exists(m_strIconFilePath))
-                    Icon = new System.Windows.Media.Imaging.BitmapImage(new Uri(m_strIconFilePath));
+                    Icon = new System.Windows.Media.Imaging.BitmapImage(new Uri(Path.GetFullPath(m_strIconFilePath)));
 
                 NotifyPropertyChanged();
             }
