@@ -740,6 +740,7 @@ namespace dalvoFen
                 {
                     // A No answer leaves the dependent modules selected and skips the package
                     // recount.
+                    cb.IsChecked = true;
                     e.Handled = true;
                     return;
                 }
