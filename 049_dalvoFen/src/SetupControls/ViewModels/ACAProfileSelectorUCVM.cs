@@ -21,10 +21,16 @@ namespace dalvoFen.SetupControls.ViewModels
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Only assignments through the SelectedRegion wrapper reload the product. WPF bindings and
-        /// styles write this property with SetValue directly and skip that setter.
+        /// Every change of the value reloads the product, including changes from WPF bindings and
+        /// styles. Those write this property with SetValue directly and skip the setter.
         /// </summary>
-        public static readonly DependencyProperty SelectedRegionProperty = DependencyProperty.Register("SelectedRegion", typeof(zenraVio.Localization.Region), typeof(ACAProfileSelectorUCVM));
+        public static readonly DependencyProperty SelectedRegionProperty = DependencyProperty.Register("SelectedRegion", typeof(zenraVio.Localization.Region), typeof(ACAProfileSelectorUCVM),
+            new PropertyMetadata(null, (d, e) =>
+            {
+                ACAProfileSelectorUCVM vm = (ACAProfileSelectorUCVM)d;
+                vm.LoadAcadProductInfo();
+                vm.NotifyPropertyChanged("SelectedRegion");
+            }));
 
         private AcadProductInfo m_AcadProductInfo = null;
         /// <summary>
@@ -90,11 +96,9 @@ namespace dalvoFen.SetupControls.ViewModels
                 if (SelectedRegion == value)
                     return;
 
+                // The change callback reloads the product and the default profile before SelectedRegion
+                // is raised, so its listeners already see the new profile list and selection.
                 SetValue(SelectedRegionProperty, value);
-                // The product and the default profile are reloaded before SelectedRegion is
-                // raised, so its listeners already see the new profile list and selection.
-                LoadAcadProductInfo();
-                NotifyPropertyChanged("SelectedRegion");
             }
         } 
 
