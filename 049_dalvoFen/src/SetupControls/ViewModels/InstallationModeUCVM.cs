@@ -65,6 +65,8 @@ namespace dalvoFen.SetupControls.ViewModels
 
         SetValue(InstallationModeProperty, value);
         NotifyPropertyChanged("InstallationMode");
+        NotifyPropertyChanged("IsOfficeInstallation");
+        NotifyPropertyChanged("IsServerInstallation");
       }
     }
 
