@@ -44,7 +44,7 @@ namespace dalvoFen.Utilities
 
             foreach (GridViewColumn column in gridView.Columns)
             {
-                if (column == null)
+                if (column == null || column.Header == null)
                     continue;
 
                 column.Header = GALVATECLocalization.Translate(column.Header.ToString());
