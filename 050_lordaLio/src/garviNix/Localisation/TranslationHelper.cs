@@ -224,7 +224,7 @@ namespace garviNix.Localisation
                 // loop.
                 foreach (var run in textBlock.Inlines.OfType<Run>().ToList())
                 {
-                    var translated = Translated(run, TextBlock.TextProperty, run.Text);
+                    var translated = Translated(run, Run.TextProperty, run.Text);
                     if (translated != null)
                         run.Text = translated;
                 }
