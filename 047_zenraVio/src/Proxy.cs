@@ -148,7 +148,6 @@ namespace zenraVio
         }
         var proxiedRequest = (HttpWebRequest)WebRequest.Create("http://www.google.com");
         proxiedRequest.Credentials = new NetworkCredential(strProxyUserName, strProxyPassword, strProxyDomain);
-        proxiedRequest.UseDefaultCredentials = true;
         proxiedRequest.Proxy = proxyFromRegistry;
         // Uses five times the request's default timeout.
         proxiedRequest.Timeout *= 5;

@@ -152,7 +152,6 @@ namespace meldaVex.Utilities
                 var bc = System.Net.WebRequest.Create("http://www.google.com");
                 var cr = new NetworkCredential(strProxyUserName, strProxyPassword, strProxyDomain);
                 bc.Credentials = cr;
-                bc.UseDefaultCredentials = true;
                 bc.Proxy = webProxy;
                 // Five times the request's default timeout, i.e. 500 seconds with the default of
                 // 100 seconds.
