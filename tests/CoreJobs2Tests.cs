@@ -47,6 +47,27 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void HexTextDecodesBackToTheEncodedText()
+        {
+            var em = zenraVio.Encoding.EncodingManager.Instance;
+            Assert.Equal("Wand é ÿ", em.ConvertHexadecimalTextToText(em.ConvertTextToHexadecimalText("Wand é ÿ")));
+        }
+
+        [Fact]
+        public void ManagedTextCollectsEveryTokenAndWritesTheirNewTextBack()
+        {
+            var text = new ManagedText("<A>one</A><A>two</A>\n<A>three\n</A>\n<A>four</A>");
+            text.BuildTokens("<A>", "</A>");
+            Assert.Equal(new[] { "one", "two", "three", "four" }, text.Tokens.Cast<Token>().Select(t => t.Text));
+
+            foreach (Token token in text.Tokens)
+                token.Text = token.Text.ToUpperInvariant() + "!";
+            string msg = "";
+            Assert.True(text.ModifyTokensContentInText(ref msg), msg);
+            Assert.Equal("<A>ONE!</A><A>TWO!</A>\n<A>THREE!</A>\n<A>FOUR!</A>", text.Text);
+        }
+
+        [Fact]
         public void XmlSettingsReadsTheRootsChildElements()
         {
             string file = Path.Combine(TestFolder.Make(), "Settings.xml");

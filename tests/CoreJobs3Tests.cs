@@ -37,6 +37,14 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void AVersionReadBackFromItsXmlFileKeepsAValidProductVersion()
+        {
+            string file = Path.Combine(TestFolder.Make(), CPSubVersion.GetXmFileNameToCPSubVersion("Wall"));
+            Assert.True(CPSubVersion.SerializeCPSubVersion(new CPSubVersion(TestFolder.Make(), new ProductVersion(27, 0, 1), softVersionType.Release, "Wall"), file));
+            Assert.True(CPSubVersion.DeserializeCPSubVersion(file).IsProductVersionValid());
+        }
+
+        [Fact]
         public void ReadingAFolderOfCustomerProductsSkipsFilesThatAreNoCustomerProduct()
         {
             string dir = TestFolder.Make();

@@ -25,6 +25,25 @@ namespace Galvatec.Tests
 
         public ServicesTests(ServiceStandIns standIns) { s = standIns; }
 
+        // 048: a new product on the install-version view model announces its lists and preselects its own major version.
+        [Fact]
+        public void SelectInstallVersionPreselectsTheNewProductsVersion()
+        {
+            zenraVio.CDownloadLocation Location(string name) =>
+                new zenraVio.CDownloadLocation(name, name, zenraVio.softVersionType.Release, zenraVio.downloadSource.hsbWebSite) { FullVersion = new ProductVersion(27, 0, 1) };
+            var dlA = Location("a");
+            var dlB = Location("b");
+            var vm = new selneLix.Applications.SelectInstallVersionViewModel { WebProductAssociated = new WebProduct { DownloadLocations = new System.Collections.Hashtable { { "a", dlA } } } };
+            Assert.Same(dlA, vm.ReleaseAndServiceReleaseDownloadLocations.Single());
+            Assert.Same(dlA, vm.SelectedDownloadLocation);
+            var changed = new System.Collections.Generic.List<string>();
+            vm.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            vm.WebProductAssociated = new WebProduct { DownloadLocations = new System.Collections.Hashtable { { "b", dlB } } };
+            Assert.Contains(nameof(vm.ReleaseAndServiceReleaseDownloadLocations), changed);
+            Assert.Same(dlB, vm.ReleaseAndServiceReleaseDownloadLocations.Single());
+            Assert.Same(dlB, vm.SelectedDownloadLocation);
+        }
+
         [Fact]
         public void ListsWebProductsAndInstallsTheZipFilesOfACustomerProduct()
         {
@@ -56,6 +75,10 @@ namespace Galvatec.Tests
             string temp = "";
             Assert.True(ProductUpdatesManager.Instance.InstallFilesInParallel("galvatecCad", installPath, downloaded, ref temp));
             Assert.Equal("<map/>", File.ReadAllText(Directory.GetFiles(installPath, "map.xml", SearchOption.AllDirectories).Single()));
+            // A downloaded zip that cannot be unzipped is not installed.
+            string broken = Path.Combine(TestFolder.Make(), "custom_Maps.zip");
+            File.WriteAllText(broken, "not a zip");
+            Assert.False(ProductUpdatesManager.Instance.InstallFilesInParallel("galvatecCad", installPath, new Dictionary<FileInfo, ZipWebFile> { { new FileInfo(broken), downloaded.Values.Single() } }, ref temp));
         }
 
         [Fact]
@@ -119,6 +142,15 @@ namespace Galvatec.Tests
             Assert.Equal("Sells them", dt.Rows.Cast<System.Data.DataRow>().Single()[0]);
             // A query the server cannot run gives no data.
             Assert.Null(zenraVio.DataBase.GALVATECUserFPWeb.Instance.ExecuteQueryDS("SELECT * FROM NO_SUCH_TABLE", true));
+
+            // The first module-zip link, into an empty link table, gets key 1.
+            s.Sql("CREATE TABLE GALVATEC_DUMMY (DUM_ID INTEGER)", "INSERT INTO GALVATEC_DUMMY VALUES (1)",
+                  "CREATE TABLE GALVATEC_MODULE (MOD_ID INTEGER, MOD_MODULE TEXT)", "INSERT INTO GALVATEC_MODULE VALUES (10, 'Wall')",
+                  "CREATE TABLE GALVATEC_ZIP (ZIP_ID INTEGER, ZIP_FILE_NAME TEXT)", "INSERT INTO GALVATEC_ZIP VALUES (20, 'wall.zip')",
+                  "CREATE TABLE GALVATEC_MODULE_ZIP (MZI_ID INTEGER, MOD_ID INTEGER, ZIP_ID INTEGER)");
+            s.Sql(ModuleZipManager.Instance.InsertNewModuleZipSqlSentence(new Module(10, "Wall", false, "", new Hashtable()), new zenraVio.Applications.ZipFile(20, "wall.zip", DateTime.Now, "")));
+            dt = zenraVio.DataBase.GALVATECUserFPWeb.Instance.ExecuteQueryAndReturnAsDataTable("SELECT MZI_ID, MOD_ID, ZIP_ID FROM GALVATEC_MODULE_ZIP", ref msg);
+            Assert.Equal(new object[] { 1L, 10L, 20L }, dt.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
         }
     }
 }

@@ -33,6 +33,7 @@ namespace Galvatec.Tests
         [InlineData(11.98, UnitNotation.Architectural, 3, "1'")]
         [InlineData(1.376, UnitNotation.Fractional, 2, "1 1/2\"")]
         [InlineData(1.97, UnitNotation.Fractional, 2, "2\"")]
+        [InlineData(-0.5, UnitNotation.Fractional, 1, "-0 1/2\"")]
         [InlineData(2.5, UnitNotation.Decimal, 3, "2.5")]
         [InlineData(1234, UnitNotation.Scientific, 2, "1.23E+3")]
         public void FormatsNumbersInEachNotation(double number, UnitNotation notation, int precision, string expected)
@@ -47,7 +48,9 @@ namespace Galvatec.Tests
         [InlineData("*10608", UnitNotation.Architectural, 18.5)]
         [InlineData("10-6-8", UnitNotation.Truss, 126.5)]
         [InlineData("10608", UnitNotation.Truss, 18.5)]
+        [InlineData("10'6\"-7", UnitNotation.Truss, 126.4375)]
         [InlineData("-2 3/4", UnitNotation.Fractional, -2.75)]
+        [InlineData(".5", UnitNotation.Fractional, 0.5)]
         [InlineData("12.5", UnitNotation.Decimal, 12.5)]
         public void ParsesNumbersInEachNotation(string text, UnitNotation notation, double expected)
         {

@@ -62,6 +62,29 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void WebUpdatePlacesCustomizedSetupDllsInANewSupportFilesFolder()
+        {
+            string root = TestFolder.Make(), product = "prod" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Directory.CreateDirectory(Path.Combine(root, "install"));
+            string site = Path.Combine(root, "site");
+            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
+            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
+            ConnectionSettingsFile.Write();
+            string home = Path.Combine(root, "home");
+            ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\" + product,
+                "GALVATEC-INSTALL-PATH", Path.Combine(root, "install"), "GALVATEC-VERSION", "21.0.5");
+            string xml = Path.Combine(root, "Update.xml"), msg = "";
+            Assert.True(hsbUpdatesManager.Updates.Update.SerializeUpdate(xml, new hsbUpdatesManager.Updates.WebUpdate(), ref msg), msg);
+
+            using (var web = new WebStandIn(site))
+                Assert.Equal(0, ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", web.Proxy, home: home));
+
+            string isf = Path.Combine(root, "install", "InstallationSupportFiles");
+            Assert.Equal("new Setup.exe", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
+            Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
+        }
+
+        [Fact]
         public void UpdateWithoutSourceIsRefused()
         {
             string msg = "";
