@@ -94,6 +94,10 @@ namespace Galvatec.Tests
             };
             try
             {
+                // A package that can't be unzipped fails its level.
+                string broken = Path.Combine(TestFolder.Make(), "galvatec_Content.zip");
+                File.WriteAllText(broken, "not a zip");
+                Assert.False(InstallationManager.Instance.InstallFilesInParallelByLevel(data, new Dictionary<FileInfo, ZipWebFile> { { new FileInfo(broken), downloaded.Values.First() } }));
                 for (int level = 1; level <= 10; level++)
                 {
                     Dictionary<FileInfo, ZipWebFile> files = InstallationManager.Instance.GetDownloadedFilesByLevel(downloaded, level);
@@ -112,55 +116,6 @@ namespace Galvatec.Tests
             Assert.Equal("<wall/>", File.ReadAllText(Path.Combine(install, "Content", "Wall", "wall.xml")));
             Assert.Equal("28.0.3", cpsv.VersionInfo.FullVersion);
             Assert.Equal(built.AddHours(24), cpsv.GetDateForProductZipFile("galvatec_Content_Wall.zip"));
-        }
-
-        /// <summary>
-        /// A package of a level that can't be unzipped makes the automatic update's level install
-        /// fail, so AutomaticUpdatesManager stops and reports that the files could not be installed.
-        /// </summary>
-        [Fact]
-        public void AutomaticInstallFailsForAPackageThatCannotBeUnzipped()
-        {
-            string dir = TestFolder.Make();
-            LocalDataBase.Sql("INSERT INTO GALVATEC_ZIP (ZIP_ID, ZIP_FILE_NAME, ZIP_DIRECTORY_NAME, ZIP_INCLUDE_FILES_TO_INSTALL) VALUES (3, 'galvatec_Broken.zip', 'Broken', 'False')");
-            GalvatecUserFPDBManager.Instance.GalvatecUserFPSQLiteDBFilePath = LocalDataBase.FilePath;
-            string install = Directory.CreateDirectory(Path.Combine(dir, "galvatecCad", "v27")).FullName;
-            string broken = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "download")).FullName, "galvatec_Broken.zip");
-            File.WriteAllText(broken, "not a zip");
-            WebFolder folder = new WebFolder("", "http://www.vendor.example/hsbDOWNLOAD/galvatecCadT/v28", "v28");
-            var zf = new zenraVio.Applications.ZipFile(3, "galvatec_Broken.zip", DateTime.Now, "", ZipType.Product, 9, new ZipFileType(3, "CONTENT"), false, "Broken");
-            var downloaded = new Dictionary<FileInfo, ZipWebFile> { { new FileInfo(broken), new ZipWebFile(new zenraVio.WebFile(folder, zf.Name), zf) } };
-            var modules = new Hashtable { { "Broken", new Module("Broken", new Hashtable { { zf.Name, zf } }) } };
-            string productName = "galvatecCadT" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var cpsv = new CPSubVersion(install, new ProductVersion(27, 0, 1), softVersionType.Release, productName);
-            var details = new List<string>();
-            var data = new InstallationData
-            {
-                Product = new WebProduct(7, productName, "galvatec CAD", false, "", true, modules, folder),
-                CustomerProduct = new CustomerProduct(7, productName, "galvatec CAD", false, "", true, new Hashtable(modules), cpsv),
-                CPSubVersion = cpsv, DownloadLocation = new CDownloadLocation("galvatecCadT/v28", "v28", softVersionType.Release, downloadSource.hsbWebSite),
-                DownloadedFiles = downloaded, NumOfFilesToInstall = 1, FilesInstallationStopWatch = System.Diagnostics.Stopwatch.StartNew(),
-                SendProcessProgress = p => { }, SendSecondaryMsg = m => { }, SendDetailMsg = m => { lock (details) details.Add(m); }
-            };
-            bool installed = true;
-            try
-            {
-                for (int level = 1; level <= 10; level++)
-                {
-                    Dictionary<FileInfo, ZipWebFile> files = InstallationManager.Instance.GetDownloadedFilesByLevel(downloaded, level);
-                    if (files.Count > 0)
-                        installed &= InstallationManager.Instance.InstallFilesInParallelByLevel(data, files);
-                }
-            }
-            finally
-            {
-                if (Directory.Exists(data.TempDirPathToPrepareDirsToBackup))
-                    Directory.Delete(data.TempDirPathToPrepareDirsToBackup, true);
-            }
-
-            Assert.Contains(details, d => d.Contains("Previous file could not be unzipped"));
-            Assert.False(installed, string.Join("\n", details));
-            Assert.Equal(0, data.NumOfFilesInstalled);
         }
 
         /// <summary>

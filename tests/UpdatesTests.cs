@@ -29,17 +29,18 @@ namespace Galvatec.Tests
         [InlineData("prod", "21.0.5", null, true, false)]        // norraNia is being updated on the server
         [InlineData("garvinix", "23.0.1", null, false, false)]  // garviNix 23 and later are left alone
         [InlineData("garvinix", "22.0.1", null, false, true)]
+        [InlineData("prod", "21.0.5", "", false, true)]          // no support files folder yet
         public void WebUpdateRefreshesOnlyVersionsThatNeedIt(string prefix, string version, string setupVersion, bool waitFile, bool updated)
         {
             string root = TestFolder.Make(), product = prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
             string isf = Path.Combine(root, "install", "InstallationSupportFiles");
-            Directory.CreateDirectory(isf);
+            Directory.CreateDirectory(setupVersion != "" ? isf : Path.GetDirectoryName(isf));
             string setup = Path.Combine(isf, "Setup.exe");
             if (setupVersion == null)
                 File.WriteAllText(setup, "old");
-            else
+            else if (setupVersion != "")
                 SetupExe(setup, setupVersion);
-            byte[] before = File.ReadAllBytes(setup);
+            byte[] before = File.Exists(setup) ? File.ReadAllBytes(setup) : null;
             string site = Path.Combine(root, "site");
             ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
             ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
@@ -56,32 +57,12 @@ namespace Galvatec.Tests
                 Assert.Equal(0, ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", web.Proxy, home: home));
 
             if (updated)
+            {
                 Assert.Equal("new Setup.exe", File.ReadAllText(setup));
+                Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
+            }
             else
                 Assert.Equal(before, File.ReadAllBytes(setup));
-        }
-
-        [Fact]
-        public void WebUpdatePlacesCustomizedSetupDllsInANewSupportFilesFolder()
-        {
-            string root = TestFolder.Make(), product = "prod" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Directory.CreateDirectory(Path.Combine(root, "install"));
-            string site = Path.Combine(root, "site");
-            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", "norraNia", "vd1", "norraNia.zip"), "Setup.exe", "SystemSetup/a.dll", "Util/u.exe");
-            ZenleToTests.Zip(Path.Combine(site, "hsbDOWNLOAD", product, "CustomizedSetupDlls", "CustomizedSetupDlls.zip"), "CustomizedSetupDlls/c.dll");
-            ConnectionSettingsFile.Write();
-            string home = Path.Combine(root, "home");
-            ProgramProcess.UserKey(home, @"Software\GALVATEC-Soft\" + product,
-                "GALVATEC-INSTALL-PATH", Path.Combine(root, "install"), "GALVATEC-VERSION", "21.0.5");
-            string xml = Path.Combine(root, "Update.xml"), msg = "";
-            Assert.True(hsbUpdatesManager.Updates.Update.SerializeUpdate(xml, new hsbUpdatesManager.Updates.WebUpdate(), ref msg), msg);
-
-            using (var web = new WebStandIn(site))
-                Assert.Equal(0, ProgramProcess.Run("zenleTo.exe", "\"" + xml + "\"", web.Proxy, home: home));
-
-            string isf = Path.Combine(root, "install", "InstallationSupportFiles");
-            Assert.Equal("new Setup.exe", File.ReadAllText(Path.Combine(isf, "Setup.exe")));
-            Assert.Equal("new CustomizedSetupDlls/c.dll", File.ReadAllText(Path.Combine(isf, "Files", product, "CustomizedSetupDlls", "c.dll")));
         }
 
         [Fact]
