@@ -318,15 +318,15 @@ namespace hsbUpdatesManager.Updates
 			}
 
 			string strDirectoryToCopy = cpSubVersion.InstallPath + "\\" + ProductManager.Instance.InstallationSupportFilesDirectoryName;
+			string strDllsDestinyDirPath = strDirectoryToCopy + "\\" +
+										   SetupData.Instance.FilesFolderName + "\\" +
+										   cpSubVersion.PropietaryProductName + "\\" +
+										   CDownloadLocationManager.Instance.CustomizedSetupDllsDirectoryName;
 			if (!Directory.Exists(strDirectoryToCopy))
 			{
 				Utilities.CopyDirectory(new DirectoryInfo(strNorraNiaLocalDirPath), new DirectoryInfo(strDirectoryToCopy));
 				if (m_Update is WebUpdate)
 				{
-					string strDllsDestinyDirPath = strDirectoryToCopy + "\\" +
-												   SetupData.Instance.FilesFolderName + "\\" +
-												   cpSubVersion.PropietaryProductName + "\\" +
-												   CDownloadLocationManager.Instance.CustomizedSetupDllsDirectoryName;
 					strReturnMsg = "";
 					if (!CopyDirectory(strCustomizedSetupDllsLocalDirPath, strDllsDestinyDirPath, true, ref strReturnMsg)) return false;
 				}
@@ -360,13 +360,8 @@ namespace hsbUpdatesManager.Updates
 
 			if (m_Update is WebUpdate)
 			{
-				strSourceDirPath = strCustomizedSetupDllsLocalDirPath;
-				strDestinyDirPath = strDirectoryToCopy + "\\" + 
-									SetupData.Instance.FilesFolderName + "\\" +
-									cpSubVersion.PropietaryProductName + "\\" +
-									CDownloadLocationManager.Instance.CustomizedSetupDllsDirectoryName;
 				strReturnMsg = "";
-				if (!CopyDirectory(strSourceDirPath, strDestinyDirPath, true, ref strReturnMsg)) return false;
+				if (!CopyDirectory(strCustomizedSetupDllsLocalDirPath, strDllsDestinyDirPath, true, ref strReturnMsg)) return false;
 			}
 
 			return true;

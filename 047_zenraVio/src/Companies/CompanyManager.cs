@@ -243,17 +243,7 @@ namespace zenraVio.Companies
 			}
 			// On query failure an empty dictionary is returned and nothing is cached, so the next
 			// access loads again.
-			if( dsRsCompanies == null )
-			{
-				m_dicCompanies = null;
-				return new Dictionary<int, Company>();
-			}
-			if( dsRsCompanies.Tables == null )
-			{
-				m_dicCompanies = null;
-				return new Dictionary<int, Company>();
-			}
-			if( dsRsCompanies.Tables.Count == 0 )
+			if( dsRsCompanies == null || dsRsCompanies.Tables == null || dsRsCompanies.Tables.Count == 0 )
 			{
 				m_dicCompanies = null;
 				return new Dictionary<int, Company>();

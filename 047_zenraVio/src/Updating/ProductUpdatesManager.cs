@@ -666,7 +666,6 @@ namespace zenraVio.Updating
                 return true;
             }
 
-            string strReturnMsg = "";
             string strCopyOfTempBackuplDirPathToPrepareDirsToBackup = strTempDirPathToPrepareDirsToBackup;
             bool bUnzipFailed = false;
 
@@ -678,7 +677,6 @@ namespace zenraVio.Updating
                 }
 
                 string strDirPath = "";
-                strReturnMsg = "";
                 ZipWebFile zwf = dicDownloadedFiles[fi];
 
                 if (zwf == null || zwf.ZipFileAssociated == null || zwf.ZipFileAssociated.ZipFileTypeAssociated == null || string.IsNullOrEmpty(zwf.ZipFileAssociated.ZipFileTypeAssociated.Type))
@@ -718,8 +716,6 @@ namespace zenraVio.Updating
                         }
                     }
                 }
-
-                strReturnMsg = "";
 
                 string strUnzipMsg = "";
                 ZipManager.Instance.UnzipFile(fi.FullName, strDirPath, ref strUnzipMsg);

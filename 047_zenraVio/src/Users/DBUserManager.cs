@@ -212,19 +212,7 @@ namespace zenraVio.Users
             }
             
 
-            if (ds == null)
-            {
-                m_dicDBUsers = null;
-                return new Dictionary<int, DBUser>();
-            }
-
-            if (ds.Tables == null)
-            {
-                m_dicDBUsers = null;
-                return new Dictionary<int, DBUser>();
-            }
-
-            if (ds.Tables.Count == 0)
+            if (ds == null || ds.Tables == null || ds.Tables.Count == 0)
             {
                 m_dicDBUsers = null;
                 return new Dictionary<int, DBUser>();

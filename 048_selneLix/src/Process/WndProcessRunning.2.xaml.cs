@@ -35,10 +35,7 @@ namespace selneLix.Process
         static extern int GetWindowLong(IntPtr hWnd, int nIndex);
 
         [DllImport("user32.dll")]
-        static extern int SetWindowLong(IntPtr hWnd, int nIndex, long dwNewLong);
-
-        [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
-        private static extern int SetWindowLongInt(IntPtr hWnd, int nIndex, int dwNewLong);
+        static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
 
         // Declare constants for adding and removing
         // the system menu of a window.
@@ -264,7 +261,7 @@ namespace selneLix.Process
             var hwnd = new WindowInteropHelper(this).Handle;
             // Clears WS_SYSMENU from the window style, which removes the close button and system
             // menu. This needs a real handle, so it runs from Loaded and not from the constructor.
-            SetWindowLongInt(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU);
+            SetWindowLong(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU);
             this.Activate();
         }
 
