@@ -50,19 +50,19 @@ namespace zenraVio
           string strKeyVal = regKey.GetValue("Default Mail Account") as string;
           if (strKeyVal != null && strKeyVal.Length > 0)
           {
-            RegistryKey regKey2 = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Account Manager\Accounts\" + strKeyVal);
-            if (regKey2 != null)
+            RegistryKey regAccountKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Internet Account Manager\Accounts\" + strKeyVal);
+            if (regAccountKey != null)
             {
-              strKeyVal = regKey2.GetValue("SMTP Email Address") as string;
+              strKeyVal = regAccountKey.GetValue("SMTP Email Address") as string;
               if (strKeyVal != null && strKeyVal.Length > 0)
                 return strKeyVal;
-              strKeyVal = regKey2.GetValue("SMTP Reply To Email Address") as string;
+              strKeyVal = regAccountKey.GetValue("SMTP Reply To Email Address") as string;
               if (strKeyVal != null && strKeyVal.Length > 0)
                 return strKeyVal;
-              strKeyVal = regKey2.GetValue("POP3 Email Address") as string;
+              strKeyVal = regAccountKey.GetValue("POP3 Email Address") as string;
               if (strKeyVal != null && strKeyVal.Length > 0)
                 return strKeyVal;
-              strKeyVal = regKey2.GetValue("POP3 Reply To Email Address") as string;
+              strKeyVal = regAccountKey.GetValue("POP3 Reply To Email Address") as string;
               if (strKeyVal != null && strKeyVal.Length > 0)
                 return strKeyVal;
             }

@@ -57,10 +57,10 @@ namespace zenraVio
                     if (c == '#')
                     {
                         // The tag name ends at the first whitespace, which is consumed.
-                        string text = extractToEnd(sr);
+                        string tagName = extractToEnd(sr);
                         bool multiLine = false;
 
-                        if (text.StartsWith("Begin"))
+                        if (tagName.StartsWith("Begin"))
                             multiLine = true;
 
                         StringBuilder value = null;
@@ -70,17 +70,17 @@ namespace zenraVio
                         {
                             value = new StringBuilder(strFileContents.Length);
                             String readedLine = "";
-                            bool first = false;
+                            bool anyLineAppended = false;
                             while ((readedLine = sr.ReadLine()) != null)
                             {
                                 // A Begin block with no "#End" line runs to the end of the text.
                                 if (readedLine.StartsWith("#End"))
                                     break;
 
-                                if (!first)
+                                if (!anyLineAppended)
                                 {
                                     value.Append(readedLine);
-                                    first = true;
+                                    anyLineAppended = true;
                                 }
                                 else
                                 {
@@ -90,7 +90,7 @@ namespace zenraVio
                             }
                         }
                         // The value is trimmed before use; unknown tags are ignored.
-                        interpretKeyToken(text, value.ToString().Trim());
+                        interpretKeyToken(tagName, value.ToString().Trim());
                     }
                 }
                 return true;

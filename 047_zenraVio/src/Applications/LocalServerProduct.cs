@@ -110,8 +110,8 @@ namespace zenraVio.Applications
         {
             if (!Directory.Exists(m_strSourcePath))
                 return;
-            DirectoryInfo local = new DirectoryInfo(m_strSourcePath);
-            DirectoryInfo[] arrSubFolders = local.GetDirectories();
+            DirectoryInfo diSource = new DirectoryInfo(m_strSourcePath);
+            DirectoryInfo[] arrSubFolders = diSource.GetDirectories();
             if (arrSubFolders == null)
                 return;
             string strProductVersionFile = "";

@@ -51,23 +51,23 @@ namespace zenraVio.References
       // data is read.
       int capacity = streamInput.CanSeek ? ((int) streamInput.Length) : 0;
       byte[] buffer = new byte[0x1000];
-      int num2 = 0;
+      int bytesRead = 0;
       MemoryStream stream = null;
 
       try
       {
         using (stream = new MemoryStream(capacity))
         {
-          num2 = 0;
+          bytesRead = 0;
           buffer = new byte[0x1000];
           do
           {
             // Read returns 0 only at end of stream. The final zero-length write is harmless and
             // ends the loop.
-            num2 = streamInput.Read(buffer, 0, buffer.Length);
-            stream.Write(buffer, 0, num2);
+            bytesRead = streamInput.Read(buffer, 0, buffer.Length);
+            stream.Write(buffer, 0, bytesRead);
           }
-          while (num2 != 0);
+          while (bytesRead != 0);
 
           return stream.ToArray();
         }

@@ -36,15 +36,15 @@ namespace zenraVio.Reflection
             Assembly[] arrAssemblies = AppDomain.CurrentDomain.GetAssemblies();
 
             StringBuilder sbReturnStr = new StringBuilder();
-            string strLine = "Assembly name\tPath\tVersion";
-            sbReturnStr.Append(strLine);
+            string strHeaderLine = "Assembly name\tPath\tVersion";
+            sbReturnStr.Append(strHeaderLine);
             if (arrAssemblies == null || arrAssemblies.Count() == 0)
             {
                 //return
                 return sbReturnStr;
             }
 
-            string strLine2 = "";
+            string strAssemblyLine = "";
             HashSet<string> hashSetFilePaths = new HashSet<string>();
 
             // Order the collection of arrAssemblies ascendingly using the assembly name
@@ -73,7 +73,7 @@ namespace zenraVio.Reflection
                         continue;
                     }
                     sbReturnStr.Append("\n");
-                    strLine2 = assm.GetName().Name + "\t" + assm.Location + "\t" + assm.GetName().Version?.ToString();
+                    strAssemblyLine = assm.GetName().Name + "\t" + assm.Location + "\t" + assm.GetName().Version?.ToString();
                     hashSetFilePaths.Add(assm.Location);
                 }
                 catch (Exception ex)
@@ -82,7 +82,7 @@ namespace zenraVio.Reflection
                     continue;
                 }
 
-                sbReturnStr.Append(strLine2);
+                sbReturnStr.Append(strAssemblyLine);
             }
 
             return sbReturnStr;

@@ -240,16 +240,16 @@ namespace zenraVio.Setup
 
 			try
 			{
-				System.Diagnostics.Process p1 = new System.Diagnostics.Process();
-				p1.StartInfo = psi;
-				p1.Start();
-				p1.WaitForExit();
+				System.Diagnostics.Process procSetup = new System.Diagnostics.Process();
+				procSetup.StartInfo = psi;
+				procSetup.Start();
+				procSetup.WaitForExit();
 
 				// Pauses one second after the process exits, before its exit code is read.
 				Thread.Sleep(1000);
 
-				int iRes = p1.ExitCode;
-				p1.Close();
+				int iRes = procSetup.ExitCode;
+				procSetup.Close();
 
 				//DWORD codes: check its error codes here: https://msdn.microsoft.com/en-us/library/aa376931%28v=vs.85%29.aspx
 

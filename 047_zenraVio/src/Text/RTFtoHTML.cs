@@ -184,9 +184,9 @@ namespace zenraVio.Text
 						double ImageHeight=GetImageZise(token.Text, "pichgoal");
 
 						string newText = "\\par\r\n\\cf5\\f3\\fs20 <IMG SRC=\"" + strImageLink + "\" WIDTH = " + ImageWidth.ToString() + " HEIGHT = " +  ImageHeight.ToString() + " >\\par\r\n\\cf1\\f0\\fs15";
-						string tamStr = m_rtfSource.Rtf.Substring(0,m_rtfSource.Rtf.IndexOf(token.Text));
-						int indSpaceText = tamStr.LastIndexOf(" ");
-						string valueInsert = tamStr.Substring(indSpaceText+1,tamStr.Length - indSpaceText -1);
+						string strRtfBeforeToken = m_rtfSource.Rtf.Substring(0,m_rtfSource.Rtf.IndexOf(token.Text));
+						int indSpaceText = strRtfBeforeToken.LastIndexOf(" ");
+						string valueInsert = strRtfBeforeToken.Substring(indSpaceText+1,strRtfBeforeToken.Length - indSpaceText -1);
 						valueInsert = valueInsert.Substring(0,valueInsert.IndexOf("\\"));
 						int indInsert = m_rtfSource.Rtf.IndexOf(valueInsert);
 							

@@ -62,9 +62,9 @@ namespace zenraVio.Persistence.Forms
                 // calls turn that null into zero, false or an empty string.
                 while (true)
                 {
-                    String xx = sr.ReadLine();
-                    dataFromFile.Add(xx);
-                    if (xx == null)
+                    String strLine = sr.ReadLine();
+                    dataFromFile.Add(strLine);
+                    if (strLine == null)
                         break;
                 }
                 sr.Close();
