@@ -1042,8 +1042,8 @@ namespace zenraVio
 
 			pvGarviNix = GarviNixFilesManager.Instance.GetGarviNixVersion(strPath);
 			
-			string strCADFolderToRegKeyPath = LordaLioRegPath + @"\Updater";
-			RegistryKey rkUpdater = Registry.CurrentUser.OpenSubKey(strCADFolderToRegKeyPath);
+			string strUpdaterRegPath = LordaLioRegPath + @"\Updater";
+			RegistryKey rkUpdater = Registry.CurrentUser.OpenSubKey(strUpdaterRegPath);
 			if(rkUpdater == null)
 				return false;
 			
@@ -1063,12 +1063,12 @@ namespace zenraVio
 					continue;
 				}
 				
-				string strCADFolderToRegKeyPath2 = LordaLioRegPath + @"\garvinix" + iGarviNixVersion.ToString();
-				GalvatecIO.CopyRegistryKeysInCurUser(strRegPath, strCADFolderToRegKeyPath2, true);
+				string strGarviNixVersionRegPath = LordaLioRegPath + @"\garvinix" + iGarviNixVersion.ToString();
+				GalvatecIO.CopyRegistryKeysInCurUser(strRegPath, strGarviNixVersionRegPath, true);
 				
 				if(iGarviNixVersion == pvGarviNix.Version)
 				{
-					rkUpdater = Registry.CurrentUser.CreateSubKey(strCADFolderToRegKeyPath2);
+					rkUpdater = Registry.CurrentUser.CreateSubKey(strGarviNixVersionRegPath);
 					rkUpdater.SetValue(ProductVersionKeyName, pvGarviNix.FullVersion);
 					rkUpdater.SetValue(GalvatecInstallationPathKeyName, strPath);
 					continue;
@@ -1092,7 +1092,7 @@ namespace zenraVio
 						ProductVersion pvGarviNixSon = GarviNixFilesManager.Instance.GetGarviNixVersion(strSelectedPath);
 						if(pvGarviNixSon.Version != 0)
 						{
-							rkUpdater = Registry.CurrentUser.CreateSubKey(strCADFolderToRegKeyPath2);
+							rkUpdater = Registry.CurrentUser.CreateSubKey(strGarviNixVersionRegPath);
 							rkUpdater.SetValue(ProductVersionKeyName, pvGarviNixSon.FullVersion);
 							rkUpdater.SetValue(GalvatecInstallationPathKeyName, strSelectedPath);
 							bOk = true;
@@ -2074,13 +2074,13 @@ namespace zenraVio
 			string strKeyPath = m_strProductUninstallRegKeyPath;
 			bool bCheckX64NodeIfx64PlatformFlag = false;
 			bool bCheckX64NodeIfx64PlatformFlagAlreadyChecked = false;
-			int iValor = 0;
+			int iPassCount = 0;
 			if(regPlatform == RegistryPlatform.x64)
                 bCheckX64NodeIfx64PlatformFlag = true;
 
 			do
 			{
-                iValor++;
+                iPassCount++;
 				string[] arSubkeys = RegistryAccess.GetSubKeyNamesFromLocalMachine(strKeyPath, regPlatform);
 				if(arSubkeys == null || arSubkeys.Length == 0)
 					return false;
@@ -2124,7 +2124,7 @@ namespace zenraVio
 					strKeyPath = m_strProductUninstallRegKeyPath;
 				}
 			}
-			while(bCheckX64NodeIfx64PlatformFlag && !bCheckX64NodeIfx64PlatformFlagAlreadyChecked && iValor < 2);
+			while(bCheckX64NodeIfx64PlatformFlag && !bCheckX64NodeIfx64PlatformFlagAlreadyChecked && iPassCount < 2);
 
             return false;
 		}
@@ -2827,23 +2827,23 @@ namespace zenraVio
             if (string.IsNullOrEmpty(strUser))
                 return "";
 
-            NTAccount f = new NTAccount(strUser);
-            if (f == null)
+            NTAccount ntAccount = new NTAccount(strUser);
+            if (ntAccount == null)
                 return "";
 
-            SecurityIdentifier s = null;
+            SecurityIdentifier sid = null;
             try
             {
-                s = (SecurityIdentifier)f.Translate(typeof(SecurityIdentifier));
+                sid = (SecurityIdentifier)ntAccount.Translate(typeof(SecurityIdentifier));
             }
             catch (System.Exception objError)
             {
-                s = null;
+                sid = null;
                 Console.WriteLine(objError.ToString());
             }
-            if (s == null)
+            if (sid == null)
                 return "";
-            return s.ToString();
+            return sid.ToString();
         }
 
         public static RegistryKey GetLoggedInUserRegistryKey(string strInternalKeyPath, ref string strReturnMsg, bool bCreateIfNotExists = false)

@@ -121,16 +121,16 @@ namespace zenraVio
         if (ValidationService.Instance.WebService == null)
           return;
 
-        string strTemp = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/";
-        string[] arSubFolders = ValidationService.Instance.WebService.GetFTPSubFolders(strTemp, "");
+        string strInternalHttpPath = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.InternalHttpPath + "/";
+        string[] arSubFolders = ValidationService.Instance.WebService.GetFTPSubFolders(strInternalHttpPath, "");
 
         // Each subfolder becomes a root WebFolder built from the configured FTP and HTTP paths
         // with a trailing slash.
         foreach (string strSubFolder in arSubFolders)
         {
-          string strTemp1 = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.FTPPath + "/";
-          string strTemp2 = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/";
-          WebFolder wfRoot = new WebFolder(strTemp1, strTemp2, strSubFolder);
+          string strFTPPath = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.FTPPath + "/";
+          string strHTTPPath = Settings.ConnectionSettingsManager.Instance.HsbDownloadConnectionSettings.HttpPath + "/";
+          WebFolder wfRoot = new WebFolder(strFTPPath, strHTTPPath, strSubFolder);
           m_arDownloadFolders.Add(wfRoot);
         }
       }

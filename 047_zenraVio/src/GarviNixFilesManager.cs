@@ -235,41 +235,41 @@ namespace zenraVio
             }
 
             DirectoryInfo diGalvatec = new DirectoryInfo(strGalvatecDirPath);
-            DirectoryInfo[] diGalvatec2 = diGalvatec.GetDirectories();
-            if (diGalvatec2 == null)
+            DirectoryInfo[] arSubDirs = diGalvatec.GetDirectories();
+            if (arSubDirs == null)
             {
                 return new ProductVersion();
             }
-            else if (diGalvatec2.Count() == 0)
+            else if (arSubDirs.Count() == 0)
             {
                 return new ProductVersion();
             }
 
-            ProductVersion pvTmp = new ProductVersion();
+            ProductVersion pvHighest = new ProductVersion();
 
             /* Determinar la Versión de garviNix*/
             Thread.CurrentThread.CurrentCulture = Culture.GlobalCultureInfo;
 
             try
             {
-                foreach (DirectoryInfo diTmp in diGalvatec2)
+                foreach (DirectoryInfo diSubDir in arSubDirs)
                 {
-                    if (diTmp == null)
+                    if (diSubDir == null)
                     {
                         continue;
                     }
 
-                    if (!diTmp.Exists)
+                    if (!diSubDir.Exists)
                     {
                         continue;
                     }
 
-                    if (diTmp.Name.Length < 3)
+                    if (diSubDir.Name.Length < 3)
                     {
                         continue;
                     }
 
-                    if (diTmp.Name.ToUpper(CultureInfo.InvariantCulture).Substring(0, 3) != "ARX")
+                    if (diSubDir.Name.ToUpper(CultureInfo.InvariantCulture).Substring(0, 3) != "ARX")
                     {
                         continue;
                     }
@@ -278,7 +278,7 @@ namespace zenraVio
 
                     try
                     {
-                        fiFiles = diTmp.GetFiles();
+                        fiFiles = diSubDir.GetFiles();
                     }
                     catch (Exception)
                     {
@@ -294,40 +294,40 @@ namespace zenraVio
                         continue;
                     }
 
-                    foreach (FileInfo fiTmp in fiFiles)
+                    foreach (FileInfo fiFile in fiFiles)
                     {
-                        if (fiTmp == null)
+                        if (fiFile == null)
                         {
                             continue;
                         }
 
-                        if (!fiTmp.Exists)
+                        if (!fiFile.Exists)
                         {
                             continue;
                         }
 
-                        if (fiTmp.Name.Length < 7)
+                        if (fiFile.Name.Length < 7)
                         {
                             continue;
                         }
 
-                        if (!fiTmp.Name.ToUpper(CultureInfo.InvariantCulture).StartsWith("GALVATEC_ARX"))
+                        if (!fiFile.Name.ToUpper(CultureInfo.InvariantCulture).StartsWith("GALVATEC_ARX"))
                         {
                             continue;
                         }
 
                         /* Obtener la versión del archivo ARX*/
                         System.Diagnostics.FileVersionInfo fvi =
-                            System.Diagnostics.FileVersionInfo.GetVersionInfo(fiTmp.FullName);
+                            System.Diagnostics.FileVersionInfo.GetVersionInfo(fiFile.FullName);
 
                         // Compares major, then minor, then build; equal versions change nothing.
-                        if (pvTmp.Version <= fvi.FileMajorPart)
+                        if (pvHighest.Version <= fvi.FileMajorPart)
                         {
-                            if (pvTmp.Version < fvi.FileMajorPart)
+                            if (pvHighest.Version < fvi.FileMajorPart)
                             {
-                                pvTmp.Version = fvi.FileMajorPart;
-                                pvTmp.ServicePack = fvi.FileMinorPart;
-                                pvTmp.Build = fvi.FileBuildPart;
+                                pvHighest.Version = fvi.FileMajorPart;
+                                pvHighest.ServicePack = fvi.FileMinorPart;
+                                pvHighest.Build = fvi.FileBuildPart;
 
                                 // iCont counts how many times a higher version replaced the
                                 // current best, capped at 2.
@@ -336,21 +336,21 @@ namespace zenraVio
                                     ++iCont; //Erste Suche bei Major Version
                                 }
                             }
-                            else if (pvTmp.ServicePack <= fvi.FileMinorPart)
+                            else if (pvHighest.ServicePack <= fvi.FileMinorPart)
                             {
-                                if (pvTmp.ServicePack < fvi.FileMinorPart)
+                                if (pvHighest.ServicePack < fvi.FileMinorPart)
                                 {
-                                    pvTmp.ServicePack = fvi.FileMinorPart;
-                                    pvTmp.Build = fvi.FileBuildPart;
+                                    pvHighest.ServicePack = fvi.FileMinorPart;
+                                    pvHighest.Build = fvi.FileBuildPart;
 
                                     if (iCont < 2)
                                     {
                                         ++iCont; //Zweite Suche Beim Servicepack                                        
                                     }
                                 }
-                                else if (pvTmp.Build < fvi.FileBuildPart)
+                                else if (pvHighest.Build < fvi.FileBuildPart)
                                 {
-                                    pvTmp.Build = fvi.FileBuildPart;
+                                    pvHighest.Build = fvi.FileBuildPart;
 
                                     if (iCont < 2)
                                     {
@@ -378,7 +378,7 @@ namespace zenraVio
                 Thread.CurrentThread.CurrentCulture = Culture.LocalCultureInfo;
             }
 
-            return pvTmp;
+            return pvHighest;
         }
         #endregion
 
