@@ -353,7 +353,7 @@ namespace zenraVio
             }
 
             string strMsg = "";
-            bool bSeted = true;
+            bool bAllSet = true;
             Token tok = null;
             // Tokens are applied from the highest initial position down, so a replacement that
             // changes length never shifts the positions of tokens still to be applied.
@@ -374,7 +374,7 @@ namespace zenraVio
                 {
                     if (!ModifyTokenContentInText(ref m_strText, tok, ref strMsg))
                     {
-                        bSeted = false;
+                        bAllSet = false;
 
                         // Messages from failing tokens are joined, one per line, each prefixed
                         // with "- ".
@@ -392,7 +392,7 @@ namespace zenraVio
                 }
             }
 
-            return bSeted;
+            return bAllSet;
         }
     }
 }

@@ -533,13 +533,13 @@ namespace zenraVio.Applications
             try
             {
                 fs = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
-                object obj = sf.Deserialize(fs);
-                if (!(obj is CPSubVersion))
+                object objDeserialized = sf.Deserialize(fs);
+                if (!(objDeserialized is CPSubVersion))
                 {
                     return null;
                 }
 
-                return (CPSubVersion)obj;
+                return (CPSubVersion)objDeserialized;
             }
             catch (Exception)
             {

@@ -1204,13 +1204,13 @@ namespace zenraVio.Applications
       try
       {
         fs = new FileStream(fi.FullName, FileMode.Open, FileAccess.Read);
-        object obj = formatter.Deserialize(fs);
-        if (!(obj is CustomerProduct))
+        object objDeserialized = formatter.Deserialize(fs);
+        if (!(objDeserialized is CustomerProduct))
         {
           return null;
         }
 
-        CustomerProduct cp = (CustomerProduct)obj;
+        CustomerProduct cp = (CustomerProduct)objDeserialized;
         cp.LoadCPSubVersions(false);
         return cp;
       }

@@ -181,14 +181,14 @@ namespace zenraVio.Applications
 
             // Every key must be an int, because the cast throws InvalidCastException on any other
             // key type. Keys can only come in that way through the FoldersToZip setter.
-            Dictionary<int, FolderToZip> theDictionary = m_htFoldersToZip.Cast<DictionaryEntry>()
+            Dictionary<int, FolderToZip> dicFoldersToZip = m_htFoldersToZip.Cast<DictionaryEntry>()
                 .ToDictionary(de => (int)de.Key, de => (FolderToZip)de.Value);
 
-            if ((theDictionary == null) || (theDictionary.Count == 0))
+            if ((dicFoldersToZip == null) || (dicFoldersToZip.Count == 0))
                 return 0;
 
             // With ids 3, 9 and 4 registered this returns 9. An empty registry returns 0.
-            return theDictionary.Keys.Max();
+            return dicFoldersToZip.Keys.Max();
         }
 
         /// <summary>

@@ -596,12 +596,12 @@ namespace zenraVio.DataGridViewsManagement
         /// </summary>
         protected void OnRowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e)
         {
-            string srting = (e.RowIndex + 1).ToString();
-            while (srting.Length < RowCount.ToString().Length)
+            string strRowNumber = (e.RowIndex + 1).ToString();
+            while (strRowNumber.Length < RowCount.ToString().Length)
             {
-                srting = "0" + srting;
+                strRowNumber = "0" + strRowNumber;
             }
-            SizeF size = e.Graphics.MeasureString(srting, Font);
+            SizeF size = e.Graphics.MeasureString(strRowNumber, Font);
 
             // The header width only grows, to the text width plus 20 pixels, and never shrinks.
             // The number is drawn 15 pixels from the row's left edge and centred vertically.
@@ -612,7 +612,7 @@ namespace zenraVio.DataGridViewsManagement
 
             Brush brush = SystemBrushes.ControlText;
 
-            e.Graphics.DrawString(srting, Font, brush, e.RowBounds.Location.X + 15,
+            e.Graphics.DrawString(strRowNumber, Font, brush, e.RowBounds.Location.X + 15,
                                   e.RowBounds.Location.Y + ((e.RowBounds.Height - size.Height) / 2));
         }
     }

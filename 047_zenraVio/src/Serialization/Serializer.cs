@@ -98,10 +98,10 @@ namespace zenraVio.Serialization
                     if (ms.Length > 0)
                         ms.Seek(0, SeekOrigin.Begin);
 
-                    object objObject = xml.Deserialize(ms);
-                    if (!(objObject is List<T>)) { return lstObjects; }
+                    object objDeserialized = xml.Deserialize(ms);
+                    if (!(objDeserialized is List<T>)) { return lstObjects; }
 
-                    lstObjects = (List<T>)objObject;
+                    lstObjects = (List<T>)objDeserialized;
 
                     return lstObjects;
                 }

@@ -47,20 +47,20 @@ namespace zenraVio.Settings
 		{
 			get 
 			{
-				string str = "";
+				string strHttpPath = "";
 
 				if (m_HttpProtocol == zenraVio.Network.HttpProtocol.Http)
-                    str = "http://";
+                    strHttpPath = "http://";
                 else if (m_HttpProtocol == zenraVio.Network.HttpProtocol.Https)
-                    str = "https://";
+                    strHttpPath = "https://";
 
 
-				str += m_strDomain;
+				strHttpPath += m_strDomain;
 
 				if (!string.IsNullOrEmpty(m_strInternalHttpPath))
-					str += "/" + m_strInternalHttpPath;
+					strHttpPath += "/" + m_strInternalHttpPath;
 
-				return str; 
+				return strHttpPath; 
 			}
 		}
 
@@ -68,16 +68,16 @@ namespace zenraVio.Settings
 		{
 			get 
             { 
-                string str = "";
+                string strFTPPath = "";
 
                 if (m_FTPProtocol == zenraVio.Network.FTPProtocol.FTP)
-                    str = "ftp://";
+                    strFTPPath = "ftp://";
                 else if (m_FTPProtocol == zenraVio.Network.FTPProtocol.FTPS)
-                    str = "ftps://";
+                    strFTPPath = "ftps://";
 
-                str += m_strDomain + "/" + m_strInternalFTPPath;
+                strFTPPath += m_strDomain + "/" + m_strInternalFTPPath;
 
-				return str; 
+				return strFTPPath; 
 			}
 		}
 

@@ -121,16 +121,16 @@ namespace zenraVio.Setup
         /// </summary>
         public string GetWebSetupBasicAdditionalInfo()
         {
-            string str = "";
+            string strInfo = "";
 
-            str += " Software Version Type = " + CDownloadLocation.GetDispayNameBySoftVersionType(m_SoftVersionType);
+            strInfo += " Software Version Type = " + CDownloadLocation.GetDispayNameBySoftVersionType(m_SoftVersionType);
             if (m_ProductVersion != null)
-                str += " - Product Version: " + m_ProductVersion.FullVersion;
+                strInfo += " - Product Version: " + m_ProductVersion.FullVersion;
 
-            str += " - Modified Date = " + m_dtSetupFileLastWrite.ToString();
-            str += " - Size in GB. = " + Math.Round(GetSetupFilesSizeInGB(), 2).ToString();
+            strInfo += " - Modified Date = " + m_dtSetupFileLastWrite.ToString();
+            strInfo += " - Size in GB. = " + Math.Round(GetSetupFilesSizeInGB(), 2).ToString();
 
-            return str;
+            return strInfo;
         }
 
         /// <summary>
@@ -139,24 +139,24 @@ namespace zenraVio.Setup
         /// </summary>
         public string GetWebSetupInfo()
 		{
-			string str = "";
+			string strInfo = "";
 
             if (this.m_Product != null)
             {
-                str += "<BR>- Product Name = " + m_Product.Name;
-                str += "<BR>- Product Display Name = " + m_Product.DisplayName;
+                strInfo += "<BR>- Product Name = " + m_Product.Name;
+                strInfo += "<BR>- Product Display Name = " + m_Product.DisplayName;
             }
 
             if (m_ProductVersion != null)
-                str += "<BR>- Product Version = " + m_ProductVersion.FullVersion;
+                strInfo += "<BR>- Product Version = " + m_ProductVersion.FullVersion;
 
-			str += "<BR>- Software Version Type = " + CDownloadLocation.GetDispayNameBySoftVersionType(m_SoftVersionType);
-			str += "<BR>- Setup File Download Http Path = " + m_strSetupFileDownloadHttpPath;
-			str += "<BR>- Setup File Last Write = " + m_dtSetupFileLastWrite.ToString();
-			str += "<BR>- Setup File Size In GB. = " + Math.Round(GetSetupFilesSizeInGB(), 2).ToString();
-			str += "<BR>- Is Being Updated = " + m_bIsBeingUpdated.ToString();
+			strInfo += "<BR>- Software Version Type = " + CDownloadLocation.GetDispayNameBySoftVersionType(m_SoftVersionType);
+			strInfo += "<BR>- Setup File Download Http Path = " + m_strSetupFileDownloadHttpPath;
+			strInfo += "<BR>- Setup File Last Write = " + m_dtSetupFileLastWrite.ToString();
+			strInfo += "<BR>- Setup File Size In GB. = " + Math.Round(GetSetupFilesSizeInGB(), 2).ToString();
+			strInfo += "<BR>- Is Being Updated = " + m_bIsBeingUpdated.ToString();
 
-			return str;
+			return strInfo;
 		}
 
 	}

@@ -336,24 +336,24 @@ namespace zenraVio.Updating
             if(lstAcadVersions==null)return "";
             if (lstAcadVersions.Count == 0) return "";
             string strAcadVersions = "";
-            bool bGetIt = false;
+            bool bInclude = false;
             foreach (zenraVio.Acad.AutocadVersion acadV in lstAcadVersions)
             {
-                bGetIt = false;
+                bInclude = false;
                 if (acadV == null) continue;
                 if (updateOption == UpdateOption.All)
                 {
-                    bGetIt = true;
+                    bInclude = true;
                 }
                 else if (updateOption == UpdateOption.Update)
                 {
-                    if (acadV.Update) bGetIt = true;
+                    if (acadV.Update) bInclude = true;
                 }
                 else if (updateOption == UpdateOption.NotUpdate)
                 {
-                    if (!acadV.Update) bGetIt = true;
+                    if (!acadV.Update) bInclude = true;
                 }
-                if (bGetIt) strAcadVersions += acadV.GetVersion().ToString() + ";";
+                if (bInclude) strAcadVersions += acadV.GetVersion().ToString() + ";";
             }
             return strAcadVersions;
         }
