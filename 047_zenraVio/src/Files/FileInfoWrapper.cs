@@ -75,9 +75,9 @@ namespace zenraVio.Files
 		{
 			get
 			{
-				// Integer division happens before the casts, so the result is truncated: 2047
+				// Integer division truncates the result: 2047
 				// bytes gives 1 KB.
-				return (long)(Double)(LengthInBytes/1024);
+				return LengthInBytes/1024;
 			}
 		}
 		#endregion

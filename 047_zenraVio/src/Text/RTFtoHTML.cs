@@ -108,7 +108,7 @@ namespace zenraVio.Text
 			int index = strText.IndexOf(strToken);			
 			if(index<=0)
 			{
-				return (double)0;
+				return 0;
 			}
 			
 			strText = strText.Substring(index,strText.Length-index);
