@@ -111,8 +111,7 @@ namespace zenraVio.DataBase
                     {
 
                         // LoadFile loads from this exact path, without probing.
-                        Assembly tmp = Assembly.LoadFile(DllFilePath);
-                        return tmp ;
+                        return Assembly.LoadFile(DllFilePath);
                     }
                     catch (Exception e)
                     {

@@ -146,8 +146,7 @@ namespace zenraVio.Encoding
 
                 Char[] chars = new Char[iCharCount];
                 utf8Decoder.GetChars(bytes, 0, bytes.Length, chars, 0);
-                String text = new String(chars);
-                return text;
+                return new String(chars);
             }
             catch (Exception)
             {

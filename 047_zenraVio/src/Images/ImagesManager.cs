@@ -95,9 +95,7 @@ namespace zenraVio.Images
 				if( iconStream == null )
 					return null;
 
-				Icon ic = new Icon( iconStream );
-
-				return ic;
+				return new Icon( iconStream );
 			}
 			catch( Exception ex )
 			{
@@ -124,8 +122,7 @@ namespace zenraVio.Images
 				var memory = new MemoryStream();
 				icon.Save(memory);
 				memory.Seek(0, SeekOrigin.Begin);
-				var bitmapFrame = BitmapFrame.Create(memory);
-				return bitmapFrame;
+				return BitmapFrame.Create(memory);
 			}
 			catch( Exception ex )
 			{
