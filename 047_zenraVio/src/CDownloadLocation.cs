@@ -488,20 +488,20 @@ namespace zenraVio
             // "<int>.<int>". For example, "vd12" passes and "vd12.3" fails.
             if (strSecondCharType == "u" || strSecondCharType == "b" || strSecondCharType == "d")
             {
-                string[] s = strCDownLocName.Substring(2).Split('.');
+                string[] arNameParts = strCDownLocName.Substring(2).Split('.');
                 try
                 {
                     // Convert.ToInt32 throws on non-numeric text, an empty part or a value outside
                     // the Int32 range. Each of these is reported as an invalid name.
-                    Convert.ToInt32(s[0]);
+                    Convert.ToInt32(arNameParts[0]);
 
-                    if (strSecondCharType == "d" && s.Length == 1)
+                    if (strSecondCharType == "d" && arNameParts.Length == 1)
                         return true;
-                    else if (strSecondCharType == "d" && s.Length > 1)
+                    else if (strSecondCharType == "d" && arNameParts.Length > 1)
                         return false;
-                    else if (strSecondCharType == "u" && s.Length != 2)
+                    else if (strSecondCharType == "u" && arNameParts.Length != 2)
                         return false;
-                    else if (strSecondCharType == "b" && s.Length != 2)
+                    else if (strSecondCharType == "b" && arNameParts.Length != 2)
                         return false;
                 }
                 catch (Exception e)
@@ -513,7 +513,7 @@ namespace zenraVio
                 {
                     // Reached only for "u" or "b" with exactly two parts, because the "d" cases
                     // have already returned.
-                    Convert.ToInt32(s[1]);
+                    Convert.ToInt32(arNameParts[1]);
                     return true;
                 }
                 catch (Exception e)
@@ -524,14 +524,14 @@ namespace zenraVio
             else
             {
 
-                string[] s = strCDownLocName.Substring(1).Split('.');
-                if (s.Length != 2)
+                string[] arNameParts = strCDownLocName.Substring(1).Split('.');
+                if (arNameParts.Length != 2)
                     return false;
 
 
                 try
                 {
-                    Convert.ToInt32(s[0]);
+                    Convert.ToInt32(arNameParts[0]);
                 }
                 catch (Exception e)
                 {
@@ -540,7 +540,7 @@ namespace zenraVio
 
                 try
                 {
-                    Convert.ToInt32(s[1]);
+                    Convert.ToInt32(arNameParts[1]);
                     return true;
                 }
                 catch (Exception e)

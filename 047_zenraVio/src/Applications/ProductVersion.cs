@@ -247,9 +247,9 @@ namespace zenraVio.Applications
         public static ProductVersion GetProdVerFromAssemblyVer(string strAssemblyVer)
         {
             // A null string throws here; it is not caught.
-            string[] ar = strAssemblyVer.Split('.');
+            string[] arVersionParts = strAssemblyVer.Split('.');
 
-            if (ar.Length != 4)
+            if (arVersionParts.Length != 4)
             {
                 return new ProductVersion();
             }
@@ -258,9 +258,9 @@ namespace zenraVio.Applications
 
             try
             {
-                pv.Version = Convert.ToInt32(ar[0]);
-                pv.ServicePack = Convert.ToInt32(ar[1]);
-                pv.Build = Convert.ToInt32(ar[2]);
+                pv.Version = Convert.ToInt32(arVersionParts[0]);
+                pv.ServicePack = Convert.ToInt32(arVersionParts[1]);
+                pv.Build = Convert.ToInt32(arVersionParts[2]);
             }
             catch (Exception)
             {
@@ -272,11 +272,11 @@ namespace zenraVio.Applications
 
         public static ProductVersion GetProdVerFromStringVer(string strVersion)
         {
-            string[] ar = strVersion.Split('.');
+            string[] arVersionParts = strVersion.Split('.');
 
             // Three or more parts are accepted. The fourth part, if present, becomes Update, and
             // any further parts are ignored.
-            if (ar.Length < 3)
+            if (arVersionParts.Length < 3)
             {
                 return new ProductVersion();
             }
@@ -285,15 +285,15 @@ namespace zenraVio.Applications
 
             try
             {
-                pv.Version = Convert.ToInt32(ar[0]);
-                pv.ServicePack = Convert.ToInt32(ar[1]);
-                pv.Build = Convert.ToInt32(ar[2]);
+                pv.Version = Convert.ToInt32(arVersionParts[0]);
+                pv.ServicePack = Convert.ToInt32(arVersionParts[1]);
+                pv.Build = Convert.ToInt32(arVersionParts[2]);
 
-                if (ar.Length > 3)
+                if (arVersionParts.Length > 3)
                 {
                     // Update is only set here. The copy constructor and
                     // CopyProductVersionToNewProductVersion do not carry it over.
-                    pv.Update = Convert.ToInt32(ar[3]);
+                    pv.Update = Convert.ToInt32(arVersionParts[3]);
                 }
             }
             catch (Exception)
