@@ -166,7 +166,7 @@ namespace lordaLio.BraneFen
 
 			public bool Calculate(Quader quaderBeam)
 			{
-				Point3d point3d;
+				Point3d facePoint;
 				// The direction runs from the end extreme toward the start extreme, so positive
 				// depth means the start lies on the free side of the end.
 				vecFree = (Vector3d)(startExtreme - (Vector3d)endExtreme);
@@ -175,14 +175,14 @@ namespace lordaLio.BraneFen
 				// + 2 = 2, neither gives 0. Every type except None requires 1 or 2.
 				zFree = (freeZP ? 1 : 0) - (freeZN ? 1 : 0) + 2 * ((!freeZP || !freeZN) ? 0 : 1);
 				CoordSys faceCoordSys = quaderBeam.GetFaceCoordSys(side);
-				Vector3d vector3d;
-				Vector3d vector3d1;
-				Vector3d vector3d2;
-				if (!quaderBeam.GetFaceVectors(side, out point3d, out vector3d, out vector3d1, out vector3d2))
+				Vector3d faceVecX;
+				Vector3d faceVecY;
+				Vector3d faceNormal;
+				if (!quaderBeam.GetFaceVectors(side, out facePoint, out faceVecX, out faceVecY, out faceNormal))
 				{
 					return false;
 				}
-				Plane plane = new Plane(point3d, vector3d2);
+				Plane plane = new Plane(facePoint, faceNormal);
 				Line line = new Line(startExtreme, vecFree);
 				if (!line.HasIntersection(plane))
 				{
@@ -201,13 +201,13 @@ namespace lordaLio.BraneFen
 					bIsReachableFromSide = true;
 				}
 				ptEnd = endExtreme;
-				Vector3d ii = vecFree.APerpendicularOne();
-				Vector3d vector3d3 = vecFree.CrossProduct(ii);
-				double num2 = 0;
+				Vector3d nailVecX = vecFree.APerpendicularOne();
+				Vector3d nailVecY = vecFree.CrossProduct(nailVecX);
+				double twist = 0;
 				// Frame with the nail direction as its Z axis. The Euler angles between it and the
 				// face frame give the angle (alfa) and the bevel (beta).
-				CoordSys coordSy = new CoordSys(startExtreme, ii, vector3d3, vecFree);
-				CoordSys.GetEulerAngles(faceCoordSys, coordSy, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out num2);
+				CoordSys nailCoordSys = new CoordSys(startExtreme, nailVecX, nailVecY, vecFree);
+				CoordSys.GetEulerAngles(faceCoordSys, nailCoordSys, CoordSys.EulerAngleRestriction.NoRestriction, out m_dAlfa, out m_dBeta, out twist);
 				// With a bevel below 0.001 rad the angle is not meaningful. It is forced to zero
 				// so a nail square to the face matches Perpendicular, which needs an angle of 0.
 				if (Math.Abs(m_dBeta) < 0.0010)
@@ -337,10 +337,10 @@ namespace lordaLio.BraneFen
 					hasChanges = false;
 					for (var counter = 0; counter < m_array.Count() - 1; counter++)
 					{
-						double num = (m_array[counter].IsReachableFromSide ? 1 : 1000);
-						double num1 = (m_array[counter + 1].IsReachableFromSide ? 1 : 1000);
-						num *= OrderPosition(m_array[counter].Type, typeOrder)*Math.Abs(m_array[counter].Depth);
-						num1 *= OrderPosition(m_array[counter + 1].Type, typeOrder)*Math.Abs(m_array[counter + 1].Depth);
+						double score = (m_array[counter].IsReachableFromSide ? 1 : 1000);
+						double nextScore = (m_array[counter + 1].IsReachableFromSide ? 1 : 1000);
+						score *= OrderPosition(m_array[counter].Type, typeOrder)*Math.Abs(m_array[counter].Depth);
+						nextScore *= OrderPosition(m_array[counter + 1].Type, typeOrder)*Math.Abs(m_array[counter + 1].Depth);
 						// Entries whose type has the enum value 0 are always moved behind entries
 						// that have another type, whatever their scores.
 						if (m_array[counter].Type == 0 &&
@@ -353,18 +353,18 @@ namespace lordaLio.BraneFen
 						         m_array[counter + 1].Type == 0)
 						{
 						}
-						else if (Tolerance.AreValuesEqual(num, num1))
+						else if (Tolerance.AreValuesEqual(score, nextScore))
 						{
-							var num2 = (m_array[counter].Side == QuaderSide.NegativeX || m_array[counter].Side == QuaderSide.PositiveX
+							var sideCriteria = (m_array[counter].Side == QuaderSide.NegativeX || m_array[counter].Side == QuaderSide.PositiveX
 								? dCriteria
 								: 0);
-							if ((m_array[counter].Depth + num2) > (m_array[counter + 1].Depth + num2 + 0.0010))
+							if ((m_array[counter].Depth + sideCriteria) > (m_array[counter + 1].Depth + sideCriteria + 0.0010))
 							{
 								Swap(m_array, counter, counter + 1);
 								hasChanges = true;
 							}
 						}
-						else if (num > num1)
+						else if (score > nextScore)
 						{
 							Swap(m_array, counter, counter + 1);
 							hasChanges = true;
@@ -519,8 +519,8 @@ namespace lordaLio.BraneFen
 			{
 				BeamQuader.GetFaceVectors(quaderSide, out point3d, out vector3d1, out vector3d2, out vector3d);
 				vector3d2 = classification.VecFree;
-				var num = vector3d2.DotProduct(vector3d);
-				if (!Tolerance.IsValueZeroDouble(num) && num <= 0)
+				var freeDotNormal = vector3d2.DotProduct(vector3d);
+				if (!Tolerance.IsValueZeroDouble(freeDotNormal) && freeDotNormal <= 0)
 				{
 					continue;
 				}
@@ -535,8 +535,8 @@ namespace lordaLio.BraneFen
 			{
 				BeamQuader.GetFaceVectors(quaderSide1, out point3d, out vector3d2, out vector3d1, out vector3d3);
 				vector3d1 = classification.VecFree;
-				var num1 = vector3d1.DotProduct(vector3d3);
-				if (!Tolerance.IsValueZeroDouble(num1) && num1 >= 0)
+				var freeDotNormal = vector3d1.DotProduct(vector3d3);
+				if (!Tolerance.IsValueZeroDouble(freeDotNormal) && freeDotNormal >= 0)
 				{
 					continue;
 				}
