@@ -71,11 +71,11 @@ namespace lordaLio.BraneFen
           bDone = true;
           for (int i0 = 0; i0 < m_Array.Count - 1; i0++)
           {
-            int v1 = OrderPosition(m_Array[i0].Type, typeOrder);
-            int v2 = OrderPosition(m_Array[i0 + 1].Type, typeOrder);
+            int group = OrderPosition(m_Array[i0].Type, typeOrder);
+            int nextGroup = OrderPosition(m_Array[i0 + 1].Type, typeOrder);
             // Depth equality uses the 0.001 point tolerance. The gamma and alpha values are in
             // radians and are compared against the 0.001 vector tolerance.
-            if (v1 == v2 && System.Math.Abs(m_Array[i0].Depth - m_Array[i0 + 1].Depth) < tol.EqualPoint)
+            if (group == nextGroup && System.Math.Abs(m_Array[i0].Depth - m_Array[i0 + 1].Depth) < tol.EqualPoint)
             {
               if (System.Math.Abs(m_Array[i0].Gamma) + System.Math.Abs(m_Array[i0 + 1].Gamma) < tol.EqualVector)
               {
@@ -94,7 +94,7 @@ namespace lordaLio.BraneFen
                 }
               }
             }
-            else if (v1 == v2)
+            else if (group == nextGroup)
             {
               if (m_Array[i0].Depth > m_Array[i0 + 1].Depth)
               {
@@ -102,7 +102,7 @@ namespace lordaLio.BraneFen
                 bDone = false;
               }
             }
-            else if (v1 > v2)
+            else if (group > nextGroup)
             {
               Swap(m_Array, i0, i0 + 1);
               bDone = false;
