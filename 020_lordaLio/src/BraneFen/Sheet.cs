@@ -307,11 +307,11 @@ namespace lordaLio.BraneFen
             {
                 Point3d pointAt = points[i];
                 Point3d nextPoint = points[i + 1];
-                var v1 = new Vector3d(pointAt - prev);
-                v1.Normalize();
-                var v2 = new Vector3d(nextPoint - pointAt);
-                v2.Normalize();
-                if (!v1.IsPerpendicularTo(v2))
+                var dirIn = new Vector3d(pointAt - prev);
+                dirIn.Normalize();
+                var dirOut = new Vector3d(nextPoint - pointAt);
+                dirOut.Normalize();
+                if (!dirIn.IsPerpendicularTo(dirOut))
                 {
                     return false;
                 }
