@@ -89,9 +89,9 @@ namespace lordaLio.BraneFen
 		{
 			// The normal is the cross product of the two edge vectors, so the three points must
 			// not be collinear; collinear points give a zero vector before Normalize.
-			Vector3d v1 = point1 - point2;
-			Vector3d v2 = point2 - point3;
-			normal = v1.CrossProduct(v2);
+			Vector3d edge1 = point1 - point2;
+			Vector3d edge2 = point2 - point3;
+			normal = edge1.CrossProduct(edge2);
 			normal.Normalize();
 			// The normal is flipped to point away from ptInside. Example: points on the plane z =
 			// 0 with ptInside at z = 5 give a positive dot product when the normal is +Z, so it
