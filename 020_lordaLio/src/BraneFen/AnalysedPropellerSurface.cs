@@ -165,20 +165,20 @@ namespace lordaLio.BraneFen
         {
             // The normal's sign is chosen so it points from the bevel polyline towards the
             // defining polyline.
-            Point3dCollection l = this.plDefining.GetVertexPoints;
-            Point3dCollection j = this.plBevel.GetVertexPoints;
+            Point3dCollection definingPoints = this.plDefining.GetVertexPoints;
+            Point3dCollection bevelPoints = this.plBevel.GetVertexPoints;
             // With no vertices on either polyline there is nothing to orient against, so world Z
             // is returned.
-            if (l.Count == 0 || j.Count == 0) return Vector3d.WorldZ;
-            // v5 adds two vectors: bevel start to defining start, and bevel end to defining end.
-            // Example: defining at z=0 and bevel at z=-10 gives v5 = (0,0,20). A normal of
+            if (definingPoints.Count == 0 || bevelPoints.Count == 0) return Vector3d.WorldZ;
+            // bevelToDefining adds two vectors: bevel start to defining start, and bevel end to defining end.
+            // Example: defining at z=0 and bevel at z=-10 gives bevelToDefining = (0,0,20). A normal of
             // (0,0,-1) is then flipped to (0,0,1).
-            Vector3d v5 = ((Vector3d)(l[0] - (Vector3d)((Point3d)j[0])) +
-                           (Vector3d)(l[(l.Count - 1)] - (Vector3d)((Point3d)j[(j.Count - 1)])));
+            Vector3d bevelToDefining = ((Vector3d)(definingPoints[0] - (Vector3d)((Point3d)bevelPoints[0])) +
+                           (Vector3d)(definingPoints[(definingPoints.Count - 1)] - (Vector3d)((Point3d)bevelPoints[(bevelPoints.Count - 1)])));
             Vector3d vz = this.plDefining.Normal();
-            // When v5 is perpendicular to the normal, the dot product is 0 and the normal keeps
+            // When bevelToDefining is perpendicular to the normal, the dot product is 0 and the normal keeps
             // the sign Normal() returned.
-            if (vz.DotProduct(v5) < 0.0) vz = -vz;
+            if (vz.DotProduct(bevelToDefining) < 0.0) vz = -vz;
             return vz;
         }
 
