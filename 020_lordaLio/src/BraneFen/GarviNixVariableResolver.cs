@@ -508,7 +508,7 @@ namespace lordaLio.BraneFen
             if(sourceObject is Entity)
             {
                 Group eg = null;
-                Entity obj = sourceObject as Entity;
+                Entity sourceEntity = sourceObject as Entity;
 
                 switch(upperCase)
                 {
@@ -521,7 +521,7 @@ namespace lordaLio.BraneFen
                     case "ELEMENTHEIGHT":
                         // Element names asked of any entity are forwarded to its element. If the
                         // entity has no element, the result is null through the null-context rule.
-                        return TryGetInternalVariable(variable, obj.GetElement(), out value, variableResolver);
+                        return TryGetInternalVariable(variable, sourceEntity.GetElement(), out value, variableResolver);
 
                     case "GROUPNAME":
                     case "GROUPFILENAME":
@@ -534,38 +534,38 @@ namespace lordaLio.BraneFen
                     case "GROUPHEIGHT":
                         // GetEntityGroup picks the group. A null group also ends as a null value,
                         // not as a failure.
-                        eg = GetEntityGroup(obj);
+                        eg = GetEntityGroup(sourceEntity);
                         return TryGetInternalVariable(variable, eg, out value, variableResolver);
                 }
 
-                if(obj.GetElement() is Element el && upperCase.StartsWith("ELEMENT.", StringComparison.OrdinalIgnoreCase))
+                if(sourceEntity.GetElement() is Element el && upperCase.StartsWith("ELEMENT.", StringComparison.OrdinalIgnoreCase))
                 {
                     // The rest of the name is taken from the upper-cased text, so later lookups
                     // depend on case-insensitive matching.
-                    var str = upperCase.Replace("ELEMENT.", "");
-                    if(str != string.Empty)
+                    var restName = upperCase.Replace("ELEMENT.", "");
+                    if(restName != string.Empty)
                     {
-                        return TryGetInternalVariable(str, el, out value, variableResolver);
+                        return TryGetInternalVariable(restName, el, out value, variableResolver);
                     }
                 }
-                else if(obj != null && obj.ParentProject != null && upperCase.StartsWith("PROJECT.", StringComparison.OrdinalIgnoreCase))
+                else if(sourceEntity != null && sourceEntity.ParentProject != null && upperCase.StartsWith("PROJECT.", StringComparison.OrdinalIgnoreCase))
                 {
-                    var str = upperCase.Replace("PROJECT.", "");
-                    if(str != string.Empty)
+                    var restName = upperCase.Replace("PROJECT.", "");
+                    if(restName != string.Empty)
                     {
-                        return TryGetInternalVariable(str, obj.ParentProject, out value, variableResolver);
+                        return TryGetInternalVariable(restName, sourceEntity.ParentProject, out value, variableResolver);
                     }
                 }
                 else if(upperCase.StartsWith("SINGLEELEMENTNUMBER", StringComparison.OrdinalIgnoreCase))
                 {
                     // The single element number is an empty string whenever it cannot be found,
                     // never a failure. A plain Element uses its own number.
-                    if(obj.GetElement() is Element el2)
+                    if(sourceEntity.GetElement() is Element el2)
                     {
                         var e = el2 as ElementMulti;
                         if(e != null)
                         {
-                            var ser = e.GetSingleElementRefForEntity(obj);
+                            var ser = e.GetSingleElementRefForEntity(sourceEntity);
                             if(ser != null)
                             {
                                 value = ser.Number;
@@ -585,29 +585,29 @@ namespace lordaLio.BraneFen
                 {
                     // Only an ElementMulti has single element refs. Any other case, or an empty
                     // rest of the name, gives an empty string.
-                    if(obj.GetElement() is Element el2 && el2 is ElementMulti)
+                    if(sourceEntity.GetElement() is Element el2 && el2 is ElementMulti)
                     {
-                        var ser = (el2 as ElementMulti).GetSingleElementRefForEntity(obj);
+                        var ser = (el2 as ElementMulti).GetSingleElementRefForEntity(sourceEntity);
                         if(ser != null)
                         {
-                            var str = upperCase.Replace("SINGLEELEMENTREF.", "");
-                            if(str != string.Empty)
+                            var restName = upperCase.Replace("SINGLEELEMENTREF.", "");
+                            if(restName != string.Empty)
                             {
-                                return TryGetInternalVariable(str, ser, out value, variableResolver);
+                                return TryGetInternalVariable(restName, ser, out value, variableResolver);
                             }
                         }
                     }
                     value = "";
                     return true;
                 }
-                else if((eg = GetEntityGroup(obj)) != null)
+                else if((eg = GetEntityGroup(sourceEntity)) != null)
                 {
                     if(upperCase.StartsWith("GROUP.", StringComparison.OrdinalIgnoreCase))
                     {
-                        var str = upperCase.Replace("GROUP.", "");
-                        if(str != string.Empty)
+                        var restName = upperCase.Replace("GROUP.", "");
+                        if(restName != string.Empty)
                         {
-                            return TryGetInternalVariable(str, eg, out value, variableResolver);
+                            return TryGetInternalVariable(restName, eg, out value, variableResolver);
                         }
                     }
                 }
@@ -740,9 +740,9 @@ namespace lordaLio.BraneFen
                 MasterPanel mp = sourceObject as MasterPanel;
                 if(mp.Sips.Count > 0 && mp.Sips[0] != null)
                 {
-                    var format = variable.Substring(3);
-                    var obj = (sourceObject as MasterPanel).Sips[0];
-                    return TryGetInternalVariable(format, obj, out value, variableResolver);
+                    var sipVariable = variable.Substring(3);
+                    var firstSip = (sourceObject as MasterPanel).Sips[0];
+                    return TryGetInternalVariable(sipVariable, firstSip, out value, variableResolver);
                 }
                 else
                 {
