@@ -1530,8 +1530,8 @@ namespace lordaLio.BraneFen
         public void ApplyNumbers(IEnumerable<INumberedObject> objectsToNumber, NumberingSettings settings, NumberingMode mode, int startNumber)
         {
             var numberer = new NumberingEngine<INumberedObject>(new NumberingComparer(settings));
-            var list = GetEntities<Entity>().OfType<INumberedObject>();
-            numberer.ApplyNumbers(objectsToNumber, list, mode, startNumber);
+            var existingItems = GetEntities<Entity>().OfType<INumberedObject>();
+            numberer.ApplyNumbers(objectsToNumber, existingItems, mode, startNumber);
         }
         #endregion
 
