@@ -76,13 +76,13 @@ namespace garviNix.BraneFen.ProjectInventory
 			// An empty member map is left out of the saved map entirely.
 			if (Map.Count > 0)
 			{
-				HsbMap value = ((HsbMapEntry)Map).Clone() as HsbMap;
-				hsbMap.Add(MemberMapKey, value);
+				HsbMap memberMap = ((HsbMapEntry)Map).Clone() as HsbMap;
+				hsbMap.Add(MemberMapKey, memberMap);
 			}
 			// Prefers the linked item's id so a changed link is saved, and falls back to the
 			// loaded id when no item resolves.
-			string value2 = InventoryItem?.UniqueId ?? m_inventoryUniqueId;
-			hsbMap.Add(InventoryUniqueIdMapKey, value2, true);
+			string inventoryUniqueId = InventoryItem?.UniqueId ?? m_inventoryUniqueId;
+			hsbMap.Add(InventoryUniqueIdMapKey, inventoryUniqueId, true);
 			return hsbMap;
 		}
 
