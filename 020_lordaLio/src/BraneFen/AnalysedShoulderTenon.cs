@@ -25,11 +25,11 @@ namespace lordaLio.BraneFen
 			// Classify yields None.
 			m_classification.ToolType = map.Get<int>("NEndType", 0);
 			m_classification.CoordSys = new CoordSys(GarviNix.GetCoordSys(map));
-			this.BraceAngle = map.Get<double>("dBraceAngle", (double)1);
-			this.BraceHeight = map.Get<double>("dBraceHeight", (double)1);
-			this.Gap = map.Get<double>("dGap", (double)0);
-			this.OuterDepth = map.Get<double>("dOuterDepth", (double)0);
-			this.InnerDepth = map.Get<double>("dInnerDepth", (double)0);
+			this.BraceAngle = map.Get<double>("dBraceAngle", 1);
+			this.BraceHeight = map.Get<double>("dBraceHeight", 1);
+			this.Gap = map.Get<double>("dGap", 0);
+			this.OuterDepth = map.Get<double>("dOuterDepth", 0);
+			this.InnerDepth = map.Get<double>("dInnerDepth", 0);
 		}
 
 		/// <summary>

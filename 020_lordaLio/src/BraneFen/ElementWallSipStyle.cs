@@ -114,8 +114,8 @@ namespace lordaLio.BraneFen
 			HsbMap map = new HsbMap("ElementWallSipStyle", MapType.Object);
 			map.UnitSystem = this.UnitSystem;
 			// Version markers written with every save.
-			map.Add("MAV", (int)1);
-			map.Add("MIV", (int)1);
+			map.Add("MAV", 1);
+			map.Add("MIV", 1);
 
 			// add the base class items
 			map.Add("DictObject", base.ToMap());

@@ -168,7 +168,7 @@ namespace lordaLio.BraneFen
         entity.color = AutoCadColor.FromTrueColor(x, entity.transparentPct);
       }
 
-      entity.ZoneIndex = entityMap.Get("ZoneIndex", (int)0);
+      entity.ZoneIndex = entityMap.Get("ZoneIndex", 0);
       // Group handles that cannot be resolved are skipped. The Contains check keeps membership
       // single when an entity is loaded again.
       foreach (string groupHandle in entityMap.GetEntries("Group").Select(e => e.Value.ToString()))

@@ -472,8 +472,8 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		internal HsbMap SaveToMap(){
 			HsbMap map = new HsbMap("HardWrComp");
-			map.Add("Mav", (int)2);
-			map.Add("Mav", (int)2);
+			map.Add("Mav", 2);
+			map.Add("Mav", 2);
 			map.Add("RepType", RepTypeToString(RepType));
 			if(RepType == RepType.BuildIn){
 				map.Add("Name", BuildInTypeToString(builtInType));
