@@ -50,8 +50,7 @@ namespace lordaLio.BraneFen
         public override object Clone()
         {
             // The clone shares the handle and owner, so it resolves to the same entity.
-            var temp = new EntityProxy(this.Handle, this.Owner);
-            return temp;
+            return new EntityProxy(this.Handle, this.Owner);
         }
     }
 }
