@@ -149,12 +149,12 @@ namespace lordaLio.Cad.Details
 			// Only the first two ';' fields are read; further fields are ignored.
 			stickFrameStyleName = entryValues[0].Trim();
 			
-			int value1;
+			int floorCount;
 			// A missing or non-integer second field keeps the current floor count.
 			if ((entryValues.Length > 1) 
-			    && (int.TryParse(entryValues[1], out value1)))
+			    && (int.TryParse(entryValues[1], out floorCount)))
 			{
-				NumberOfFloorsToCarry = value1.ToNumberOfFloorsToCarry();
+				NumberOfFloorsToCarry = floorCount.ToNumberOfFloorsToCarry();
 			}
 		}
 		
