@@ -307,11 +307,11 @@ namespace lordaLio.BraneFen
             private void Sort(IList<SortTableEntry<AnalysedConeDrillType>> typeOrder,
                              double dCriteria)
             {
-                bool bMode = true;
+                bool bSwapped = true;
 
-                while (bMode)
+                while (bSwapped)
                 {
-		            bMode = false;
+		            bSwapped = false;
 
                     for (int i = 0; i < m_array.Count()-1; i++)
 			        {
@@ -324,7 +324,7 @@ namespace lordaLio.BraneFen
 					        m_array[i+1].Type != AnalysedConeDrillType.None)
 				        {
 					        Swap(m_array,i,i+1);
-					        bMode = true;
+					        bSwapped = true;
 				        }
 				        else
 				        {
@@ -340,7 +340,7 @@ namespace lordaLio.BraneFen
 						        if (m_array[i].Depth + dVal1 > m_array[i+1].Depth + dVal1 + 0.001)
 						        {
 							        Swap(m_array,i,i+1);
-							        bMode = true;
+							        bSwapped = true;
 						        }
 					        }
 					        else
@@ -348,7 +348,7 @@ namespace lordaLio.BraneFen
 						        if (k1 > k2)
 						        {
 							        Swap(m_array,i,i+1);
-							        bMode = true;
+							        bSwapped = true;
 						        }
 					        }
 				        }

@@ -251,11 +251,11 @@ namespace lordaLio.BraneFen
             /// </summary>
             public void Sort(List<AnalysedGenericSimpleType> typeOrder)
             {
-                bool bMode = true;
+                bool bSwapped = true;
 
-                while (bMode)
+                while (bSwapped)
                 {
-                    bMode = false;
+                    bSwapped = false;
 
                     for (int i = 0; i < this.m_array.Count - 1; i++)
                     {
@@ -267,7 +267,7 @@ namespace lordaLio.BraneFen
                         if (k1 > k2)
                         {
                             Swap(m_array, i, i + 1);
-                            bMode = true;
+                            bSwapped = true;
                         }
                     }
                 }

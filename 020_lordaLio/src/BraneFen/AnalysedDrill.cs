@@ -665,10 +665,10 @@ namespace lordaLio.BraneFen
             /// <param name="typeOrder"></param>
             private void Sort(IEnumerable<SortTableEntry<AnalysedDrillType>> typeOrder, Double dCriteria)
             {
-                bool bSorted = true;
-                while (bSorted)
+                bool bSwapped = true;
+                while (bSwapped)
                 {
-                    bSorted = false;
+                    bSwapped = false;
 
                     //Bubblesort
                     for (int i = 0; i < m_array.Count() - 1; i++)
@@ -687,7 +687,7 @@ namespace lordaLio.BraneFen
                         if (m_array[i].Type == AnalysedDrillType.None && m_array[i + 1].Type != AnalysedDrillType.None)
                         {
                             Swap(m_array, i, i + 1);
-                            bSorted = true;
+                            bSwapped = true;
                             continue;
                         }
                         if (m_array[i].Type != AnalysedDrillType.None && m_array[i + 1].Type == AnalysedDrillType.None)
@@ -703,7 +703,7 @@ namespace lordaLio.BraneFen
                             if ((m_array[i].Depth + dTol) > (m_array[i + 1].Depth + dTol) + 0.001)
                             {
                                 Swap(m_array, i, i + 1);
-                                bSorted = true;
+                                bSwapped = true;
                                 continue;
                             }
                             continue;
@@ -712,7 +712,7 @@ namespace lordaLio.BraneFen
                         if (position1 > position2)
                         {
                             Swap(m_array, i, i + 1);
-                            bSorted = true;
+                            bSwapped = true;
                         }
                     }
                 }

@@ -425,15 +425,15 @@ namespace lordaLio.BraneFen
             /// </summary>
             private void Sort(List<AnalysedSpecialMillType> typeOrder)
             {
-                bool bSorted = true;
-                while (bSorted)
+                bool bSwapped = true;
+                while (bSwapped)
                 {
-                    bSorted = false;
+                    bSwapped = false;
                     for (int i = 0; i < m_array.Count - 1; i++)
                     {
                         if (OrderPosition(m_array[i].Type, typeOrder) > OrderPosition(m_array[i + 1].Type, typeOrder))
                         { Swap(m_array, i, i + 1);
-                            bSorted = true;
+                            bSwapped = true;
                         }
                     }
                 }

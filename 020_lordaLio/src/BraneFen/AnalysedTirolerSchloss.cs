@@ -110,10 +110,10 @@ namespace lordaLio.BraneFen
         {
             public void Sort(List<AnalysedTirolerSchlossType> typeOrder)
             {
-                bool bSorted = true;
-                while (bSorted)
+                bool bSwapped = true;
+                while (bSwapped)
                 {
-                    bSorted = false;
+                    bSwapped = false;
                     for (int i = 0; i < Classifications.Count - 1; i++)
                     {
                         // The order key is the enum's integer value rather than its index in
@@ -124,7 +124,7 @@ namespace lordaLio.BraneFen
                         if (iPos > iPosNext)
                         { 
                             Swap(Classifications, i, i + 1);
-                            bSorted = true;
+                            bSwapped = true;
                         }
                     }
                 }
