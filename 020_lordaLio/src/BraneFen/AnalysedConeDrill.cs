@@ -317,8 +317,8 @@ namespace lordaLio.BraneFen
 			        {
 				        // Depth is taken absolute here. A depth of 0 gives a key of 0 whatever the
 				        // group.
-				        double k1 = OrderPosition(m_array[i].Type,typeOrder) * Math.Abs(m_array[i].Depth);
-				        double k2 = OrderPosition(m_array[i+1].Type,typeOrder) * Math.Abs(m_array[i+1].Depth);
+				        double sortKey = OrderPosition(m_array[i].Type,typeOrder) * Math.Abs(m_array[i].Depth);
+				        double nextSortKey = OrderPosition(m_array[i+1].Type,typeOrder) * Math.Abs(m_array[i+1].Depth);
 
 				        if (	m_array[i].Type == AnalysedConeDrillType.None &&
 					        m_array[i+1].Type != AnalysedConeDrillType.None)
@@ -332,12 +332,12 @@ namespace lordaLio.BraneFen
 						        m_array[i+1].Type == AnalysedConeDrillType.None)
 						        continue;
 
-					        if (Tolerance.AreValuesEqual(k1, k2))
+					        if (Tolerance.AreValuesEqual(sortKey, nextSortKey))
 					        {
-						        double dVal1 = (m_array[i].Side == QuaderSide.PositiveX || m_array[i].Side == QuaderSide.NegativeX)
+						        double sideCriteria = (m_array[i].Side == QuaderSide.PositiveX || m_array[i].Side == QuaderSide.NegativeX)
 										        ? dCriteria : 0.0;
 
-						        if (m_array[i].Depth + dVal1 > m_array[i+1].Depth + dVal1 + 0.001)
+						        if (m_array[i].Depth + sideCriteria > m_array[i+1].Depth + sideCriteria + 0.001)
 						        {
 							        Swap(m_array,i,i+1);
 							        bSwapped = true;
@@ -345,7 +345,7 @@ namespace lordaLio.BraneFen
 					        }
 					        else
 					        {
-						        if (k1 > k2)
+						        if (sortKey > nextSortKey)
 						        {
 							        Swap(m_array,i,i+1);
 							        bSwapped = true;

@@ -677,11 +677,11 @@ namespace lordaLio.BraneFen
                         // absolute depth. Example: a reachable Perpendicular at depth 50 gives 1 *
                         // 1 * 50 = 50. A Head at depth 30 gives 60. An unreachable Perpendicular
                         // at depth 50 gives 50000.
-                        double position1 = m_array[i].IsReachableFromSide ? 1 : 1000;
-                        double position2 = m_array[i + 1].IsReachableFromSide ? 1 : 1000;
+                        double sortKey = m_array[i].IsReachableFromSide ? 1 : 1000;
+                        double nextSortKey = m_array[i + 1].IsReachableFromSide ? 1 : 1000;
 
-                        position1 = position1 * OrderPosition(m_array[i].Type, typeOrder) * Math.Abs(m_array[i].Depth);
-                        position2 = position2 * OrderPosition(m_array[i + 1].Type, typeOrder) * Math.Abs(m_array[i + 1].Depth);
+                        sortKey = sortKey * OrderPosition(m_array[i].Type, typeOrder) * Math.Abs(m_array[i].Depth);
+                        nextSortKey = nextSortKey * OrderPosition(m_array[i + 1].Type, typeOrder) * Math.Abs(m_array[i + 1].Depth);
 
                         // None candidates always move behind classified ones, whatever their keys.
                         if (m_array[i].Type == AnalysedDrillType.None && m_array[i + 1].Type != AnalysedDrillType.None)
@@ -697,7 +697,7 @@ namespace lordaLio.BraneFen
 
                         // For equal keys, the shallower candidate goes first, but only when it is
                         // more than 0.001 shallower.
-                        if (Tolerance.AreValuesEqual(position1, position2))
+                        if (Tolerance.AreValuesEqual(sortKey, nextSortKey))
                         {
                             Double dTol = (m_array[i].Side == QuaderSide.NegativeX || m_array[i].Side == QuaderSide.PositiveX) ? dCriteria : 0.0;
                             if ((m_array[i].Depth + dTol) > (m_array[i + 1].Depth + dTol) + 0.001)
@@ -709,7 +709,7 @@ namespace lordaLio.BraneFen
                             continue;
                         }
 
-                        if (position1 > position2)
+                        if (sortKey > nextSortKey)
                         {
                             Swap(m_array, i, i + 1);
                             bSwapped = true;
