@@ -261,10 +261,10 @@ namespace lordaLio.BraneFen
                     {
                         // OrderPosition returns the index in typeOrder. The ranking therefore
                         // follows the preferred order for any type present in typeOrder.
-                        int k1 = OrderPosition(m_array[i].m_eType, typeOrder);
-                        int k2 = OrderPosition(m_array[i + 1].m_eType, typeOrder);
+                        int position = OrderPosition(m_array[i].m_eType, typeOrder);
+                        int nextPosition = OrderPosition(m_array[i + 1].m_eType, typeOrder);
 
-                        if (k1 > k2)
+                        if (position > nextPosition)
                         {
                             Swap(m_array, i, i + 1);
                             bSwapped = true;

@@ -267,10 +267,10 @@ namespace lordaLio.BraneFen {
                     bChanged = false;
 
                     for (int i = 0; i < m_array.Count - 1; i++) {
-                        int nI1 = OrderPosition(m_array[i].m_eType, typeOrder);
-                        int nI2 = OrderPosition(m_array[i + 1].m_eType, typeOrder);
+                        int position = OrderPosition(m_array[i].m_eType, typeOrder);
+                        int nextPosition = OrderPosition(m_array[i + 1].m_eType, typeOrder);
 
-                        if (nI1 > nI2) {
+                        if (position > nextPosition) {
                             Swap(m_array, i, i + 1);
                             bChanged = true;
                         }
