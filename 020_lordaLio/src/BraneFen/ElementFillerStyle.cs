@@ -105,9 +105,9 @@ namespace lordaLio.BraneFen
             map.Add("Description", Description);
             map.Add("ElementCode", ElementCode);
             // A clone is saved so setting its key leaves the live map alone.
-            var map2 = Map.Clone() as HsbMap;
-            map2.Key = "map";
-            map.Add("map", map2);
+            var mapCopy = Map.Clone() as HsbMap;
+            mapCopy.Key = "map";
+            map.Add("map", mapCopy);
 
             // Without a valid parent project plugins are always included.
             ExportAction exportPlugins = ExportAction.Include;
