@@ -531,9 +531,9 @@ namespace lordaLio.BraneFen
 					engine.m_array.Add(classificationFrameNail);
 				}
 			}
-			foreach (var quaderSide1 in sides)
+			foreach (var quaderSide in sides)
 			{
-				BeamQuader.GetFaceVectors(quaderSide1, out point3d, out vector3d2, out vector3d1, out vector3d3);
+				BeamQuader.GetFaceVectors(quaderSide, out point3d, out vector3d2, out vector3d1, out vector3d3);
 				vector3d1 = classification.VecFree;
 				var freeDotNormal = vector3d1.DotProduct(vector3d3);
 				if (!Tolerance.IsValueZeroDouble(freeDotNormal) && freeDotNormal >= 0)
@@ -542,9 +542,9 @@ namespace lordaLio.BraneFen
 				}
 				if (classification.FreeZN)
 				{
-					var classificationFrameNail1 = new ClassificationFrameNail(freeZN, freeZP, endPointReadFromMap,
-						startPointReadFromMap, quaderSide1);
-					engine.m_array.Add(classificationFrameNail1);
+					var reversedClassification = new ClassificationFrameNail(freeZN, freeZP, endPointReadFromMap,
+						startPointReadFromMap, quaderSide);
+					engine.m_array.Add(reversedClassification);
 				}
 			}
 			engine.Analyze(BeamQuader, typeOrder, 0);
