@@ -173,8 +173,8 @@ namespace lordaLio.BraneFen
             // bevelToDefining adds two vectors: bevel start to defining start, and bevel end to defining end.
             // Example: defining at z=0 and bevel at z=-10 gives bevelToDefining = (0,0,20). A normal of
             // (0,0,-1) is then flipped to (0,0,1).
-            Vector3d bevelToDefining = ((Vector3d)(definingPoints[0] - (Vector3d)((Point3d)bevelPoints[0])) +
-                           (Vector3d)(definingPoints[(definingPoints.Count - 1)] - (Vector3d)((Point3d)bevelPoints[(bevelPoints.Count - 1)])));
+            Vector3d bevelToDefining = ((Vector3d)(definingPoints[0] - (Vector3d)bevelPoints[0]) +
+                           (Vector3d)(definingPoints[(definingPoints.Count - 1)] - (Vector3d)bevelPoints[(bevelPoints.Count - 1)]));
             Vector3d vz = this.plDefining.Normal();
             // When bevelToDefining is perpendicular to the normal, the dot product is 0 and the normal keeps
             // the sign Normal() returned.

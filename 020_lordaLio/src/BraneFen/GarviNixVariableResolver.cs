@@ -144,7 +144,7 @@ namespace lordaLio.BraneFen
             // value at that path.
             if(realMap.ContainsKey<double>(realKey, out stored) && stored)
             {
-                value = new UnitTypedDouble((double)realMap.GetDouble(realKey, out unitType), unitType);
+                value = new UnitTypedDouble(realMap.GetDouble(realKey, out unitType), unitType);
             }
             else
             {
