@@ -1082,12 +1082,12 @@ namespace lordaLio.BraneFen.Dxx
             ToolEntity millTool = new ToolEntity(handle);
             millTool.IsProxy = true;
             var extDataMap = objectMap.GetMap("ExtData");
-            double dummy;
-            // If the tool index cannot be parsed, dummy is 0, so the tool index becomes 0.
-            double.TryParse(extDataMap.Get<string>("ToolIndex", "0"), System.Globalization.NumberStyles.Any, formatInfo, out dummy);
+            double parsedToolIndex;
+            // If the tool index cannot be parsed, parsedToolIndex is 0, so the tool index becomes 0.
+            double.TryParse(extDataMap.Get<string>("ToolIndex", "0"), System.Globalization.NumberStyles.Any, formatInfo, out parsedToolIndex);
             var element = new ElementMill(millTool)
             {
-                ToolIndex = (int)dummy,
+                ToolIndex = (int)parsedToolIndex,
                 ZoneIndex = HsbConvert.ToModelZone(int.Parse(extDataMap.GetString("Zone")))
             };
 
@@ -2034,11 +2034,11 @@ namespace lordaLio.BraneFen.Dxx
             var extDataMap = millLineMap.GetMap("EXTDATA");
             var handle = this.GetHandle(extDataMap.GetHandle("HANDLE"));
             int zoneIndex = HsbConvert.ToModelZone(int.Parse(extDataMap.GetString("ZONE")));
-            double dummy;
-            double.TryParse(extDataMap.Get<string>("ToolIndex", "0"), System.Globalization.NumberStyles.Any, formatInfo, out dummy);
+            double parsedToolIndex;
+            double.TryParse(extDataMap.Get<string>("ToolIndex", "0"), System.Globalization.NumberStyles.Any, formatInfo, out parsedToolIndex);
             MillLine element = new MillLine(handle)
             {
-                ToolIndex = (int)dummy,
+                ToolIndex = (int)parsedToolIndex,
                 ToolZoneIndex = zoneIndex,
                 ZoneIndex = zoneIndex
             };
