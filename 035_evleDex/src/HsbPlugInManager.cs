@@ -121,19 +121,19 @@ namespace evleDex
       }
 
       //Get all the Types in the Assembly
-      Type[] typeAux = assembly.GetTypes();
-      if (typeAux == null)
+      Type[] arTypes = assembly.GetTypes();
+      if (arTypes == null)
       {
         strReturnMsg = string.Format(zenraVio.Translator.TM("|The assembly {0} does not have any type|"), hsbPlugIn.DllFilePath);
         return false;
       }
 
-      if (typeAux.Length == 0)
+      if (arTypes.Length == 0)
       {
         strReturnMsg = string.Format(zenraVio.Translator.TM("|The assembly {0} does not have any type|"), hsbPlugIn.DllFilePath);
         return false;
       }
-      List<Type> lstTypes = this.GetTypesThatImplementsInterface(typeAux,
+      List<Type> lstTypes = this.GetTypesThatImplementsInterface(arTypes,
                                                                  hsbPlugIn.InterfaceFullName);
 
       if (lstTypes == null)
@@ -152,29 +152,29 @@ namespace evleDex
       // one type does not stop the others.
       bool bOk = true;
       IHsbPlugIn hsbIHsbPlugIn = null;
-      foreach (Type typeTmp in lstTypes)
+      foreach (Type plugInType in lstTypes)
       {
-        if (typeTmp == null)
+        if (plugInType == null)
           continue;
 
         // Builds each matching type by its name (ignoring case) and passes the dll path as the
         // only constructor argument, so a plug-in type needs a public constructor taking one
         // string. If the object is not an IHsbPlugIn, the cast throws, and RunPlugIns turns that
         // into a failure message.
-        hsbIHsbPlugIn = (IHsbPlugIn)assembly.CreateInstance(typeTmp.ToString(), true,
+        hsbIHsbPlugIn = (IHsbPlugIn)assembly.CreateInstance(plugInType.ToString(), true,
                                     BindingFlags.CreateInstance, null, new Object[] { hsbPlugIn.DllFilePath },
                                     System.Threading.Thread.CurrentThread.CurrentCulture, new object[0]);
         if (hsbIHsbPlugIn == null)
         {
           // Messages build up, one per failing type, each followed by a blank line.
-          strReturnMsg += string.Format(zenraVio.Translator.TM("|The {0} Plug In could not create an instance to the {1} type|"), hsbPlugIn.DllFilePath, typeTmp.ToString()) + "\n\n";
+          strReturnMsg += string.Format(zenraVio.Translator.TM("|The {0} Plug In could not create an instance to the {1} type|"), hsbPlugIn.DllFilePath, plugInType.ToString()) + "\n\n";
           bOk = false;
           continue;
         }
 
         if (hsbIHsbPlugIn.Execute() == false)
         {
-          strReturnMsg += string.Format(zenraVio.Translator.TM("|The {0} Plug In could not execute successfully the implementation of the {1} type|"), hsbPlugIn.DllFilePath, typeTmp.ToString()) + "\n\n";
+          strReturnMsg += string.Format(zenraVio.Translator.TM("|The {0} Plug In could not execute successfully the implementation of the {1} type|"), hsbPlugIn.DllFilePath, plugInType.ToString()) + "\n\n";
           bOk = false;
           continue;
         }
@@ -242,20 +242,20 @@ namespace evleDex
       }
 
       //Get all the Types in the Assembly
-      Type[] typeAux = assembly.GetTypes();
-      if (typeAux == null)
+      Type[] arTypes = assembly.GetTypes();
+      if (arTypes == null)
       {
         strReturnMsg = string.Format(zenraVio.Translator.TM("|The Types of the Assembly {0} could not be recovered|"), strDllFilePath);
         return false;
       }
 
-      if (typeAux.Length == 0)
+      if (arTypes.Length == 0)
       {
         strReturnMsg = string.Format(zenraVio.Translator.TM("|The Assembly {0} does not contain any Interface Type {1}|"), strDllFilePath, strInterfaceFullName);
         return false;
       }
 
-      List<Type> lstTypes = this.GetTypesThatImplementsInterface(typeAux,
+      List<Type> lstTypes = this.GetTypesThatImplementsInterface(arTypes,
                      strInterfaceFullName);
 
       // Built once and used for both the null list and the empty list.
@@ -485,8 +485,8 @@ namespace evleDex
       }
 
       //Try to get the type
-      Type getType = Type.GetType(hsbPlugIn.InterfaceFullName);
-      if (getType == null)
+      Type interfaceType = Type.GetType(hsbPlugIn.InterfaceFullName);
+      if (interfaceType == null)
       {
         strReturnMsg = string.Format(zenraVio.Translator.TM("|The Interface Full Name {0} does not corresponde to a valid Type|"), hsbPlugIn.InterfaceFullName);
         return false;
@@ -603,7 +603,7 @@ namespace evleDex
       if (arFileInfo.Length == 0)
         return lstHsbPlugIns;
 
-      List<string> lstInterfaceFullNameAux = null;
+      List<string> lstImplementedInterfaceFullName = null;
       foreach (FileInfo fileInfo in arFileInfo)
       {
         if (fileInfo == null)
@@ -612,20 +612,20 @@ namespace evleDex
         if (fileInfo.Exists == false)
           continue;
 
-        lstInterfaceFullNameAux = HsbPlugInDllsManager.Instance.GetInterfacesThatDllImplements(fileInfo.FullName, lstInterfaceFullName);
-        if (lstInterfaceFullNameAux == null)
+        lstImplementedInterfaceFullName = HsbPlugInDllsManager.Instance.GetInterfacesThatDllImplements(fileInfo.FullName, lstInterfaceFullName);
+        if (lstImplementedInterfaceFullName == null)
           continue;
 
-        if (lstInterfaceFullNameAux.Count == 0)
+        if (lstImplementedInterfaceFullName.Count == 0)
           continue;
 
-        foreach (string strInterfaceFullNameAux in lstInterfaceFullNameAux)
+        foreach (string strImplementedInterfaceFullName in lstImplementedInterfaceFullName)
         {
-          if (strInterfaceFullNameAux.Trim().Length == 0)
+          if (strImplementedInterfaceFullName.Trim().Length == 0)
             continue;
 
-          HsbPlugIn hsbPlugInAux = new HsbPlugIn(strInterfaceFullNameAux, fileInfo.FullName);
-          lstHsbPlugIns.Add(hsbPlugInAux);
+          HsbPlugIn hsbPlugInFound = new HsbPlugIn(strImplementedInterfaceFullName, fileInfo.FullName);
+          lstHsbPlugIns.Add(hsbPlugInFound);
         } //End of foreach
       } //End of foreach
 
@@ -667,15 +667,15 @@ namespace evleDex
 
         // Results from several folders are joined in order, with no duplicate check, so
         // overlapping folders list a file twice.
-        List<HsbPlugIn> lstHsbPlugInsAux = GetHsbPlugIns(lstInterfaceFullName, strDllDirectoryPath);
-        if (lstHsbPlugInsAux == null)
+        List<HsbPlugIn> lstHsbPlugInsInDirectory = GetHsbPlugIns(lstInterfaceFullName, strDllDirectoryPath);
+        if (lstHsbPlugInsInDirectory == null)
         {
           continue;
         }
-        if (lstHsbPlugInsAux.Count == 0)
+        if (lstHsbPlugInsInDirectory.Count == 0)
           continue;
 
-        lstHsbPlugIns.AddRange(lstHsbPlugInsAux);
+        lstHsbPlugIns.AddRange(lstHsbPlugInsInDirectory);
       } //End of foreach
 
       return lstHsbPlugIns;
@@ -699,13 +699,13 @@ namespace evleDex
 
       string strReturnMsg = "";
       bool bOk = true;
-      foreach (HsbPlugIn hsbPlugInTmp in lstHsbPlugIns)
+      foreach (HsbPlugIn hsbPlugIn in lstHsbPlugIns)
       {
-        if (hsbPlugInTmp == null)
+        if (hsbPlugIn == null)
           continue;
 
         strReturnMsg = "";
-        bool bOkAux = HsbPlugInDllsManager.Instance.ExecuteHsbPlugIn(hsbPlugInTmp, 
+        bool bPlugInOk = HsbPlugInDllsManager.Instance.ExecuteHsbPlugIn(hsbPlugIn, 
                                      ref strReturnMsg);
         // Only non-empty messages are kept, separated by a blank line. Success messages, if any,
         // are included as well as errors.
@@ -720,7 +720,7 @@ namespace evleDex
         } //End of if (strReturnMsg.Trim().Length > 0)
 
         // The overall result is false if any plug-in fails, yet all plug-ins still run.
-        if (bOkAux == false)
+        if (bPlugInOk == false)
           bOk = false;
       }
 
