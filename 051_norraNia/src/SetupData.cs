@@ -1566,14 +1566,14 @@ namespace norraNia
             string strLicenseFilePath = GetProductLicenseFilePath_(ci, bDownloadLicenseFileIfItNotExists, ref strReturnMsg);
             if (File.Exists(strLicenseFilePath))
                 return strLicenseFilePath;
-            string strReturnMsg1 = strReturnMsg;
+            string strProductLicenseMsg = strReturnMsg;
             strLicenseFilePath = GetDefaultLicenseFilePath(ref strReturnMsg);
             if (File.Exists(strLicenseFilePath))
                 return strLicenseFilePath;
-            if (!String.IsNullOrEmpty(strReturnMsg1))
-                strReturnMsg1 += "\n\n";
-            strReturnMsg1 += strReturnMsg;
-            strReturnMsg = strReturnMsg1;
+            if (!String.IsNullOrEmpty(strProductLicenseMsg))
+                strProductLicenseMsg += "\n\n";
+            strProductLicenseMsg += strReturnMsg;
+            strReturnMsg = strProductLicenseMsg;
             return "";
         }//end GetLicenseFilePath
 
@@ -2009,9 +2009,9 @@ namespace norraNia
 			ProductVersion prVer = new ProductVersion();
 			if(!File.Exists(strProductVersionFilePath))
 				return prVer;
-			StreamReader sr0 = new StreamReader(strProductVersionFilePath);
-            prVer = ProductVersion.GetProdVerFromStringVer(sr0.ReadToEnd());
-			sr0.Close();
+			StreamReader srProductVersionFile = new StreamReader(strProductVersionFilePath);
+            prVer = ProductVersion.GetProdVerFromStringVer(srProductVersionFile.ReadToEnd());
+			srProductVersionFile.Close();
 			return prVer;
 		}//end GetProductVersionFromFile
 
@@ -2620,22 +2620,22 @@ namespace norraNia
 			{
 				if(di != null && di.Exists)
 				{
-					CultureInfo ciTemp = null;
+					CultureInfo ciLangDir = null;
 					try
 					{
-						ciTemp = CultureInfo.GetCultureInfo(di.Name);
+						ciLangDir = CultureInfo.GetCultureInfo(di.Name);
 					}
 					catch(Exception)
 					{
 						continue;
 					}
-					if(ciTemp != null)
+					if(ciLangDir != null)
 					{
 						if(this.DefaultCultureInfo != null 
-							&& this.DefaultCultureInfo.TwoLetterISOLanguageName == ciTemp.TwoLetterISOLanguageName)
+							&& this.DefaultCultureInfo.TwoLetterISOLanguageName == ciLangDir.TwoLetterISOLanguageName)
 							continue;
-						if(!lstSupCulturesRet.Contains(ciTemp))
-							lstSupCulturesRet.Add(ciTemp);
+						if(!lstSupCulturesRet.Contains(ciLangDir))
+							lstSupCulturesRet.Add(ciLangDir);
 					}
 				}
 			}//end foreach
