@@ -22,11 +22,11 @@ namespace elleFen.Updating
             catch (Exception ex)
             {
                 // Get the ex.ToString message
-                string str = ex.ToString();
+                string strException = ex.ToString();
                 
                 // Failures of the check are reported here with a translated heading and the full
                 // exception text, so they do not reach the warning box in App.
-                MessageBox.Show(garviNix.Localisation.Localisation.Translate("|There was an error to check updates.|") + "\n\n" + str, ProductManager.Instance.ElleFenAppName, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(garviNix.Localisation.Localisation.Translate("|There was an error to check updates.|") + "\n\n" + strException, ProductManager.Instance.ElleFenAppName, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }
