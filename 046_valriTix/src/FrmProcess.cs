@@ -500,17 +500,17 @@ namespace valriTix
                 lBytes += fiCurrentFileinfo.Length;
             // This is integer division, so 1,500 bytes gives 1 KB, and the whole KB value is what
             // gets rounded.
-            double iKBDownloaded = lBytes/1024;
-            iKBDownloaded = Math.Round(iKBDownloaded);
+            double dKBDownloaded = lBytes/1024;
+            dKBDownloaded = Math.Round(dKBDownloaded);
             // Step is set to the gap between the current bar value and the downloaded KB.
             // PerformStep then moves the bar to that count, kept within Minimum and Maximum. For
             // example, at value 200 with 350 KB on disk, the step is 150.
-            pbProcess.Step = (int)iKBDownloaded - pbProcess.Value;            
+            pbProcess.Step = (int)dKBDownloaded - pbProcess.Value;            
             pbProcess.PerformStep();
-            string strMessage = Translator.TM("Downloding files (") + iKBDownloaded.ToString() + Translator.TM(" |KB. of| ") + m_dTotalFilesSizeToDownloadInKB.ToString() + Translator.TM(" |KB. downloaded.)|");
+            string strMessage = Translator.TM("Downloding files (") + dKBDownloaded.ToString() + Translator.TM(" |KB. of| ") + m_dTotalFilesSizeToDownloadInKB.ToString() + Translator.TM(" |KB. downloaded.)|");
             lblProgressInfo.Text = strMessage;
             //Verify if we complete the download process
-            if (iKBDownloaded >= m_dTotalFilesSizeToDownloadInKB)
+            if (dKBDownloaded >= m_dTotalFilesSizeToDownloadInKB)
                 FinalizeDownloadProcess();
         }
                 

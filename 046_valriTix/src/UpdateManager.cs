@@ -247,21 +247,21 @@ namespace valriTix
                 if (strOSPlatformAsString.Trim().Length == 0)
                     continue;
 
-                OSPlatform o = OSPlatform.Unknown;
+                OSPlatform osPlatform = OSPlatform.Unknown;
 
                 if (strOSPlatformAsString.ToUpper(CultureInfo.InvariantCulture) == "X86")
-                    o = OSPlatform.Win32;
+                    osPlatform = OSPlatform.Win32;
 
                 if (strOSPlatformAsString.ToUpper(CultureInfo.InvariantCulture) == "X64")
-                    o = OSPlatform.x64;
+                    osPlatform = OSPlatform.x64;
 
-                if (o == OSPlatform.Unknown)
+                if (osPlatform == OSPlatform.Unknown)
                     continue;
 
-                if (OSPlatformListContainsOSPlatform(lstOSPlatforms, o))
+                if (OSPlatformListContainsOSPlatform(lstOSPlatforms, osPlatform))
                     continue;
 
-                lstOSPlatforms.Add(o);
+                lstOSPlatforms.Add(osPlatform);
             }
 
             return lstOSPlatforms;
