@@ -278,8 +278,8 @@ namespace calvaTra.Updating.Notifications
                 {
                     // Makes the running CAD window the owner so the notice stays on top of it.
                     // MainWindowHandle can be zero if that process has no main window.
-                    System.Windows.Interop.WindowInteropHelper x = new System.Windows.Interop.WindowInteropHelper(wndUpdateNotification);
-                    x.Owner = product.MainWindowHandle;
+                    System.Windows.Interop.WindowInteropHelper interopHelper = new System.Windows.Interop.WindowInteropHelper(wndUpdateNotification);
+                    interopHelper.Owner = product.MainWindowHandle;
                 }
 
                 wndUpdateNotification.ShowDialog();
