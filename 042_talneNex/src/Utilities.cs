@@ -1411,9 +1411,9 @@ namespace talneNex
                     return false;
                 }
                 // The size is in kilobytes, for example 3 145 728 bytes becomes 3072.
-                long iSize = zenraVio.Utilities.GetDirectorySize(di.FullName) / 1024;
+                long lSizeInKB = zenraVio.Utilities.GetDirectorySize(di.FullName) / 1024;
                 string strAppIconFilePath = zenraVio.Utilities.SaveTalneNexIconToDiskAndGetPath(Assembly.GetExecutingAssembly());
-                ProductManager.Instance.RegisterTalneNexInProgramAndFeatures(di.FullName, strAppIconFilePath, (int)iSize);
+                ProductManager.Instance.RegisterTalneNexInProgramAndFeatures(di.FullName, strAppIconFilePath, (int)lSizeInKB);
             }
             else if (!GalvatecIO.SetProductVersionInWinCurrVerUninstallOfRegistry(pr, cpsv))
             {
