@@ -167,10 +167,10 @@ namespace lordaLio.Applications.Plugins
                 PluginInfo info;
                 // The SettingsPluginAttribute decides whether a plain entry or a settings entry is
                 // built.
-                var attributes2 = pluginClass.GetCustomAttributes(typeof(SettingsPluginAttribute), false);
-                if(attributes2 != null && attributes2.Length>0)
+                var settingsAttributes = pluginClass.GetCustomAttributes(typeof(SettingsPluginAttribute), false);
+                if(settingsAttributes != null && settingsAttributes.Length>0)
                 {
-                    SettingsPluginAttribute sattr = attributes2[0] as SettingsPluginAttribute;
+                    SettingsPluginAttribute sattr = settingsAttributes[0] as SettingsPluginAttribute;
                     info = new SettingsPluginInfo
                     {
                         Group = sattr.Group,
