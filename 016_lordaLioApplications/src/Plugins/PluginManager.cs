@@ -228,8 +228,7 @@ namespace lordaLio.Applications.Plugins
             string assemblyFullPath = Path.Combine(path, assembly) + ".dll";
             if (File.Exists(assemblyFullPath))
             {
-                Plugin plugin = (Plugin)Activator.CreateInstanceFrom(assemblyFullPath, type).Unwrap();
-                return plugin;
+                return (Plugin)Activator.CreateInstanceFrom(assemblyFullPath, type).Unwrap();
             }
             return null;
         }
