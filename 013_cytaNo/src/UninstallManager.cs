@@ -166,8 +166,7 @@ namespace cytaNo
         private bool DeleteTalneNexRegistrySettings(ref string strReturnMsg)
         {
             strReturnMsg = "";
-            var bOk = GalvatecIO.DeleteTalneNexRegKeyInCurrentUserSoftware(ref strReturnMsg);
-            return bOk;
+            return GalvatecIO.DeleteTalneNexRegKeyInCurrentUserSoftware(ref strReturnMsg);
         }
 
         /// <summary>
