@@ -403,10 +403,10 @@ namespace talneNex.Installation
                 string[] strResults = new string[0];
                 if (gartaNix.Diagnostics.RepairGarviNix(zfid.CPSubVersionAssociated.InstallPath, ref strResults))
                 {
-                    foreach (string strMsgAux in strResults)
+                    foreach (string strRegistrationResult in strResults)
                     {
                         zfid.ShowNotificationDel("");
-                        zfid.ShowNotificationDel(strMsgAux);
+                        zfid.ShowNotificationDel(strRegistrationResult);
                     }
                 }
                 else
