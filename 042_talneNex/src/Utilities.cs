@@ -490,8 +490,7 @@ namespace talneNex
                 return null;
             }
 
-            DirectoryInfo di = new DirectoryInfo(strDestinyPath);
-            return di;
+            return new DirectoryInfo(strDestinyPath);
         }
         /// <summary>
         /// Method to be called from NorraNia.UpdateDataFile
@@ -1285,8 +1284,7 @@ namespace talneNex
                 {
                     Thread.Sleep(10);
                 }
-                bool bResult = Utilities.TriggerZenleTo(update, ref strReturnMsg);
-                return bResult;
+                return Utilities.TriggerZenleTo(update, ref strReturnMsg);
             }
             catch (Exception exc)
             {
