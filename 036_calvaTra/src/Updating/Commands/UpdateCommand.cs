@@ -53,13 +53,13 @@ namespace calvaTra.Updating.Commands
                 
                 var processState = new StringBuilder();
                 // -1 is passed as the package size to UpdatesManager.ExecuteUpdate.
-                int bPackageSizeMB = -1;
+                int iPackageSizeMB = -1;
                 if (processState == null)
                 {
                     processState = new StringBuilder();
                 }
                 
-                UpdateResult uResult = UpdatesManager.Instance.ExecuteUpdate(appInfo, bPackageSizeMB, processState);
+                UpdateResult uResult = UpdatesManager.Instance.ExecuteUpdate(appInfo, iPackageSizeMB, processState);
                 if (uResult.Result)
                 {
                     // The consent prompt appears only while the value is absent; after the answer

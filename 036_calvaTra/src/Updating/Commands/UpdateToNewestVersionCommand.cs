@@ -50,13 +50,13 @@ namespace calvaTra.Updating.Commands
                 AppInfo appInfo = (AppInfo)parameter;
                 
                 var processState = new StringBuilder();
-                int bPackageSizeMB = -1;
+                int iPackageSizeMB = -1;
                 if (processState == null)
                 {
                     processState = new StringBuilder();
                 }
                 
-                UpdateResult uResult = UpdatesManager.Instance.UpdateToNewestVersion(appInfo, bPackageSizeMB, processState);
+                UpdateResult uResult = UpdatesManager.Instance.UpdateToNewestVersion(appInfo, iPackageSizeMB, processState);
                 // Success is silent; only a failure shows ReturnMsg as a warning.
                 if (uResult.Result)
                 {
