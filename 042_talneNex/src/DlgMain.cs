@@ -578,13 +578,11 @@ namespace talneNex
 			{
 				Notify("");
 
-				// m_lDownloadTimeInSecs / 60 gives whole minutes and % 60 the leftover seconds,
-				// whatever the local names suggest; for 754 seconds the message reads "12 minutes
-				// 34 seconds". The first argument fills {0} (minutes) and the second fills {1}
-				// (seconds).
-				long lSecs = m_lDownloadTimeInSecs / 60;
-				long lMins = m_lDownloadTimeInSecs % 60;
-				Notify(string.Format(zenraVio.Translator.TM("|The download process has taken: {0} minutes {1} seconds.|"), lSecs, lMins));
+				// m_lDownloadTimeInSecs / 60 gives whole minutes and % 60 the leftover seconds;
+				// for 754 seconds the message reads "12 minutes 34 seconds".
+				long lMinutes = m_lDownloadTimeInSecs / 60;
+				long lSeconds = m_lDownloadTimeInSecs % 60;
+				Notify(string.Format(zenraVio.Translator.TM("|The download process has taken: {0} minutes {1} seconds.|"), lMinutes, lSeconds));
 				EndTimers();
 
 				ResetProgressBar();
