@@ -160,10 +160,10 @@ namespace dalvoFen
 
         #region Methods (M)
         /// <summary>
-        /// Despite the name, this matches on exact type, not on name, so subclasses of T are not
-        /// found. It searches depth first and returns the first match, or null.
+        /// Matches on exact type, so subclasses of T are not found. It searches depth first and
+        /// returns the first match, or null.
         /// </summary>
-        private static T GetFrameworkElementByName<T>(FrameworkElement refFrameworkElement) where T : FrameworkElement
+        private static T GetFrameworkElementByType<T>(FrameworkElement refFrameworkElement) where T : FrameworkElement
         {
             FrameworkElement child = null;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(refFrameworkElement); i++)
@@ -174,7 +174,7 @@ namespace dalvoFen
                 {
                     // A subtree with no match leaves child non-null but not T, so the loop moves
                     // on to the next sibling.
-                    child = GetFrameworkElementByName<T>(child);
+                    child = GetFrameworkElementByType<T>(child);
                     if (child != null && child.GetType() == typeof(T)) break;
                 }
             }
@@ -196,7 +196,7 @@ namespace dalvoFen
                 ListViewItem itemsControl = listView.ItemContainerGenerator.ContainerFromItem(listView.Items[i]) as ListViewItem;
                 if (itemsControl != null)
                 {
-                    CheckBox checkBox = GetFrameworkElementByName<CheckBox>(itemsControl);
+                    CheckBox checkBox = GetFrameworkElementByType<CheckBox>(itemsControl);
                     if (checkBox != null)
                     {
                         if (IsReadOnly) checkBox.IsEnabled = false;
