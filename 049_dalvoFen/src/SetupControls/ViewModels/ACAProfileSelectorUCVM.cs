@@ -67,21 +67,21 @@ namespace dalvoFen.SetupControls.ViewModels
                 if (m_AcadProductInfo == null)
                     return "";
 
-                string st = "";
+                string strLabel = "";
 
                 // Only ACA and the full Autocad product get a label. Any other product kind
                 // returns an empty string, not a name without a version. The result is the name, a
                 // space, the version text and a colon, e.g. "ACA " + Version + ":".
                 if (m_AcadProductInfo.GetAutocadProductShortName() == AutocadProductShortName.ACA)
-                    st = m_strACAName;
+                    strLabel = m_strACAName;
                 else if (m_AcadProductInfo.GetAutocadProductShortName() == AutocadProductShortName.Autocad)
-                    st = m_strAutocadName;
+                    strLabel = m_strAutocadName;
                 else
                     return "";
 
-                st += " " + m_AcadProductInfo.Version.ToString() + ":";
+                strLabel += " " + m_AcadProductInfo.Version.ToString() + ":";
 
-                return st;
+                return strLabel;
             }
         }
 
