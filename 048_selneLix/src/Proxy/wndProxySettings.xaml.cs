@@ -80,19 +80,19 @@ namespace selneLix.Proxy
         private bool TestProxyConnection(ref string strReturnMsg)
         {
             strReturnMsg = "";
-            string strTemp = "";
-            if (!ValidateProxySettingsInfo(ref strTemp))
+            string strDetail = "";
+            if (!ValidateProxySettingsInfo(ref strDetail))
             {
                 // Missing fields are reported before any connection is tried, so no network call
                 // is made with incomplete input.
-                strReturnMsg = Translator.TM("|Please review the following information|:\n") + strTemp;
+                strReturnMsg = Translator.TM("|Please review the following information|:\n") + strDetail;
                 return false;
             }
-            // The port goes as text, and strTemp is reused to receive the error detail from the
+            // The port goes as text, and strDetail is reused to receive the error detail from the
             // connection attempt.
             if (zenraVio.Proxy.IsProxyConnectionValid(
                         txtProxyHost.Text, txtProxyPort.Text, cbUseAnonymousUser.IsChecked.Value, txtProxyUsername.Text,
-                        txtProxyPassword.Text, txtProxyDomain.Text, ref strTemp)
+                        txtProxyPassword.Text, txtProxyDomain.Text, ref strDetail)
                 )
             {
                 strReturnMsg = Translator.TM("|The application connected successfuly to the proxy.|");
@@ -101,9 +101,9 @@ namespace selneLix.Proxy
 
             strReturnMsg = Translator.TM("|The application could not connect to the proxy.|");
             // The error detail is appended only when the connection check filled it in.
-            if (strTemp.Length > 0)
+            if (strDetail.Length > 0)
             {
-                strReturnMsg += "\n\n" + Translator.TM("|Error|: ") + "\n\n" + strTemp;
+                strReturnMsg += "\n\n" + Translator.TM("|Error|: ") + "\n\n" + strDetail;
             }
 
             return false;
