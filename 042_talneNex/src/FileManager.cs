@@ -62,11 +62,11 @@ namespace talneNex
 		public bool IsIndependentZipFile(string strZipFileName)
 		{
 			//Recorrer el array de ficheros zip independientes.
-			foreach (string str in m_arIndependetZipFiles)
+			foreach (string strIndependentZipFile in m_arIndependetZipFiles)
 			{
                 // Matching ignores case, using invariant upper-casing. strZipFileName must not be
                 // null, because the list always has entries and ToUpper is called on the argument.
-                if (str.ToUpper(System.Globalization.CultureInfo.InvariantCulture).CompareTo(strZipFileName.ToUpper(System.Globalization.CultureInfo.InvariantCulture)) == 0)
+                if (strIndependentZipFile.ToUpper(System.Globalization.CultureInfo.InvariantCulture).CompareTo(strZipFileName.ToUpper(System.Globalization.CultureInfo.InvariantCulture)) == 0)
                 {
                     return true;
                 }
