@@ -32,9 +32,9 @@ namespace gartaNix
                 TranslateListView((ListView)ctrl);
             }
 
-            foreach (Control ctrl2 in ctrl.Controls)
+            foreach (Control childCtrl in ctrl.Controls)
             {
-                translateCtrl(ctrl2);
+                translateCtrl(childCtrl);
             }
         }
 
