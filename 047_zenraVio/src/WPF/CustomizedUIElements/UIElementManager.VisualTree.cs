@@ -8,7 +8,7 @@ namespace zenraVio.WPF.CustomizedUIElements
         /// <summary>
         /// The first element of type T in the visual tree below the element (depth first), or null.
         /// </summary>
-        public static T GetFrameworkElementByName<T>(FrameworkElement feParent) where T : FrameworkElement
+        public static T GetFrameworkElementByType<T>(FrameworkElement feParent) where T : FrameworkElement
         {
             if (feParent == null)
                 return null;
@@ -22,7 +22,7 @@ namespace zenraVio.WPF.CustomizedUIElements
                 if (feChild is T)
                     return (T)feChild;
 
-                T feFound = GetFrameworkElementByName<T>(feChild);
+                T feFound = GetFrameworkElementByType<T>(feChild);
                 if (feFound != null)
                     return feFound;
             }

@@ -177,7 +177,7 @@ namespace zenraVio.WPF.CustomizedUIElements
                 return 0;
 
             FrameworkElement feListViewItem = (FrameworkElement)lsvItem;
-            GridViewRowPresenter gridViewRowPresenter = GetFrameworkElementByName<GridViewRowPresenter>(feListViewItem);
+            GridViewRowPresenter gridViewRowPresenter = GetFrameworkElementByType<GridViewRowPresenter>(feListViewItem);
             if (gridViewRowPresenter == null)
                 return 0;
 
