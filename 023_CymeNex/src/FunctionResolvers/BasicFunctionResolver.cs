@@ -27,9 +27,9 @@ namespace CymeNex.FunctionResolvers {
                 // throwing, so the caller or the next resolver gets a chance.
                 if (parameters.Length != 1)
                     return false;
-                var v = parameters[0];
+                var argument = parameters[0];
                 // Only a real null counts; an empty string is not null here.
-                returnValue = v is null;
+                returnValue = argument is null;
                 return true;
             }
 
@@ -37,11 +37,11 @@ namespace CymeNex.FunctionResolvers {
             if (functionName.Equals("StartsWith", StringComparison.OrdinalIgnoreCase)) {
                 if (parameters.Length != 2)
                     return false;
-                var v = parameters[0]?.ToString();
-                var v2 = parameters[1]?.ToString();
+                var text = parameters[0]?.ToString();
+                var prefix = parameters[1]?.ToString();
                 // Matching ignores case, and a null on either side gives false instead of
                 // throwing.
-                returnValue = v != null && v2 != null && v.StartsWith(v2, StringComparison.OrdinalIgnoreCase);
+                returnValue = text != null && prefix != null && text.StartsWith(prefix, StringComparison.OrdinalIgnoreCase);
                 return true;
             }
 
@@ -50,11 +50,11 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 2)
                     return false;
 
-                var v = parameters[0]?.ToString();
-                var v2 = parameters[1]?.ToString();
+                var text = parameters[0]?.ToString();
+                var searchText = parameters[1]?.ToString();
                 // IndexOf is used so the comparison can ignore case; an empty search text always
                 // matches a non-null value.
-                returnValue = v != null && v2 != null && v.IndexOf(v2, StringComparison.OrdinalIgnoreCase) >= 0;
+                returnValue = text != null && searchText != null && text.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0;
                 return true;
             }
 
@@ -69,12 +69,12 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length == 3 && !parameters[2].CanConvertToDouble())
                     return false;
 
-                var v = Convert.ToDouble(parameters[0]);
-                var v2 = Convert.ToDouble(parameters[1]);
+                var first = Convert.ToDouble(parameters[0]);
+                var second = Convert.ToDouble(parameters[1]);
                 // With no third argument the tolerance is 0.001, so Eq(1.0004, 1) uses that
                 // default.
                 var epsilon = (parameters.Length == 3 ? Convert.ToDouble(parameters[2]) : 0.001);
-                returnValue = lordaLio.Geometry.Tolerance.AreValuesEqual(v, v2, epsilon);
+                returnValue = lordaLio.Geometry.Tolerance.AreValuesEqual(first, second, epsilon);
 
                 return true;
             }
@@ -84,13 +84,13 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 2)
                     return false;
 
-                var v = parameters[0]?.ToString();
-                if (!Int32.TryParse(parameters[1].AsString(), out int v2))
+                var text = parameters[0]?.ToString();
+                if (!Int32.TryParse(parameters[1].AsString(), out int count))
                     return false;
 
                 // A count larger than the text length makes Substring throw; a null text gives
                 // null instead.
-                returnValue = v?.Substring(0, v2);
+                returnValue = text?.Substring(0, count);
                 return true;
             }
 
@@ -99,14 +99,14 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 2)
                     return false;
 
-                var v = parameters[0]?.ToString();
-                if (!Int32.TryParse(parameters[1].AsString(), out int v2))
+                var text = parameters[0]?.ToString();
+                if (!Int32.TryParse(parameters[1].AsString(), out int count))
                     return false;
 
                 // Right("abcdef", 2) starts at 6 - 2 = 4 and gives "ef"; a count above the length
                 // gives a negative start and Substring throws.
-                var length = v?.Length ?? 0;
-                returnValue = v?.Substring(length - v2);
+                var length = text?.Length ?? 0;
+                returnValue = text?.Substring(length - count);
                 return true;
             }
 
@@ -115,24 +115,24 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 2 && parameters.Length != 3)
                     return false;
 
-                var v = parameters[0]?.ToString();
+                var text = parameters[0]?.ToString();
 
                 if (parameters.Length == 2) {
-                    if (!Int32.TryParse(parameters[1].AsString(), out int v2))
+                    if (!Int32.TryParse(parameters[1].AsString(), out int startIndex))
                         return false;
 
                     // The start index is zero-based, so Substring("abc", 1) gives "bc".
-                    returnValue = v?.Substring(v2);
+                    returnValue = text?.Substring(startIndex);
                     return true;
                 }
 
                 if (parameters.Length == 3) {
-                    if (!Int32.TryParse(parameters[1].AsString(), out int v2) || !Int32.TryParse(parameters[2].AsString(), out int v3))
+                    if (!Int32.TryParse(parameters[1].AsString(), out int startIndex) || !Int32.TryParse(parameters[2].AsString(), out int length))
                         return false;
 
                     // The third argument is a length, not an end index: Substring("abcdef", 1, 3)
                     // gives "bcd".
-                    returnValue = v?.Substring(v2, v3);
+                    returnValue = text?.Substring(startIndex, length);
                     return true;
                 }
             }
@@ -154,11 +154,11 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 2)
                     return false;
 
-                var str1 = parameters[0].AsString();
-                var str2 = parameters[1].AsString();
+                var firstText = parameters[0].AsString();
+                var secondText = parameters[1].AsString();
                 // AsString turns null into an empty string, so Equals(null, "") is true and the
                 // comparison ignores case.
-                returnValue = str1.Equals(str2, StringComparison.OrdinalIgnoreCase);
+                returnValue = firstText.Equals(secondText, StringComparison.OrdinalIgnoreCase);
                 return true;
             }
 
@@ -167,8 +167,8 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 1)
                     return false;
 
-                var str = parameters[0].AsString();
-                returnValue = str.Trim();
+                var text = parameters[0].AsString();
+                returnValue = text.Trim();
                 return true;
             }
 
@@ -177,10 +177,10 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 1)
                     return false;
 
-                var str = parameters[0].AsString();
+                var text = parameters[0].AsString();
                 // ToUpper and ToLower use the current culture, so the result can differ between
                 // machines.
-                returnValue = str.ToUpper();
+                returnValue = text.ToUpper();
                 return true;
             }
 
@@ -189,8 +189,8 @@ namespace CymeNex.FunctionResolvers {
                 if (parameters.Length != 1)
                     return false;
 
-                var str = parameters[0].AsString();
-                returnValue = str.ToLower();
+                var text = parameters[0].AsString();
+                returnValue = text.ToLower();
                 return true;
             }
 
