@@ -35,18 +35,18 @@ namespace CymeNex
 			{
 				return null;
 			}
-			string text;
+			string valueText;
 			// Only a double takes this path, and it is formatted with the invariant culture, so
 			// 2.5 becomes "2.5" and never "2,5" whatever the current culture is.
 			if (typeof(double).IsAssignableFrom(value.GetType()))
 			{
-				text = Convert.ToDouble(value).ToString(Alias.numberFormat);
+				valueText = Convert.ToDouble(value).ToString(Alias.numberFormat);
 			}
 			else
 			{
-				text = value.ToString();
+				valueText = value.ToString();
 			}
-			if (this.WildCardEquals(text, this.Expression))
+			if (this.WildCardEquals(valueText, this.Expression))
 			{
 				return this.Text;
 			}

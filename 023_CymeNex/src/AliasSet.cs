@@ -32,12 +32,12 @@ namespace CymeNex
         /// </summary>
         public string Match(object value)
         {
-            foreach (Alias item in this.aliases)
+            foreach (Alias alias in this.aliases)
             {
-                string str = item.Match(value);
-                if (str != null)
+                string aliasText = alias.Match(value);
+                if (aliasText != null)
                 {
-                    return str;
+                    return aliasText;
                 }
             }
             return null;
@@ -49,11 +49,11 @@ namespace CymeNex
         /// </summary>
         internal void LoadFromMap(HsbMap map)
         {
-            foreach (HsbMap item in map.GetEntries<HsbMap>("Alias"))
+            foreach (HsbMap aliasMap in map.GetEntries<HsbMap>("Alias"))
             {
-                var obj = new Alias();
-                obj.LoadFromMap(item);
-                Aliases.Add(obj);
+                var alias = new Alias();
+                alias.LoadFromMap(aliasMap);
+                Aliases.Add(alias);
             }
         }
 

@@ -43,10 +43,10 @@ namespace CymeNex
 				return aliasSet;
 			}
 
-			var obj = new AliasSet();
-			obj.Name = name;
-			Save(obj);
-			return obj;
+			var newSet = new AliasSet();
+			newSet.Name = name;
+			Save(newSet);
+			return newSet;
 		}
 		public IEnumerable<AliasSet> GetAliasSets()
 		{
@@ -111,9 +111,9 @@ namespace CymeNex
 			}
 			// The name goes straight into the file name. For example, "Wall" becomes
 			// "WallAliases.dat".
-			string text = Path.Combine(aliasPath, $@"{set.Name}Aliases.dat");
-			hsbMap.WriteToFile(text, FormatterEngineType.Xml);
-			set.AliasSetSource = text;
+			string filePath = Path.Combine(aliasPath, $@"{set.Name}Aliases.dat");
+			hsbMap.WriteToFile(filePath, FormatterEngineType.Xml);
+			set.AliasSetSource = filePath;
 		}
 		private static void LoadAliasFile(AliasSet set, string aliasSetFilePath)
 		{
@@ -133,26 +133,26 @@ namespace CymeNex
 			// If neither file exists, the set keeps its name and stays empty; no exception is
 			// raised.
 			set.Name = name;
-			bool flag = false;
-			string text = Path.Combine(path, $@"{name}Aliases.dat");
-			if (!File.Exists(text))
+			bool foundInCompanyPath = false;
+			string filePath = Path.Combine(path, $@"{name}Aliases.dat");
+			if (!File.Exists(filePath))
 			{
-				logger.Info("Alias file '{0}' not found.", text);
-				text = Path.Combine(strCompanyPath, $@"{name}Aliases.dat");
-				if (!File.Exists(text))
+				logger.Info("Alias file '{0}' not found.", filePath);
+				filePath = Path.Combine(strCompanyPath, $@"{name}Aliases.dat");
+				if (!File.Exists(filePath))
 				{
-					logger.Info("Alias file '{0}' not found.", text);
+					logger.Info("Alias file '{0}' not found.", filePath);
 					return;
 				}
-				flag = true;
+				foundInCompanyPath = true;
 			}
-			LoadAliasFile(set, text);
+			LoadAliasFile(set, filePath);
 			// A file found only in the base path is rewritten into the alias folder and the
 			// original is deleted. After Save, AliasSetSource points to the new location.
-			if (flag)
+			if (foundInCompanyPath)
 			{
 				Save(set);
-				File.Delete(text);
+				File.Delete(filePath);
 			}
 		}
 

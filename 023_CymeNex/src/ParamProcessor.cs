@@ -306,10 +306,10 @@ namespace CymeNex
             var precision = -1;
             if (commandParms.Length != 0)
             {
-                var str = commandParms[0].Trim();
-                if (str.Length > 0)
+                var precisionText = commandParms[0].Trim();
+                if (precisionText.Length > 0)
                 {
-                    int.TryParse(str.Trim(), out precision);
+                    int.TryParse(precisionText.Trim(), out precision);
                 }
             }
 

@@ -37,21 +37,21 @@ namespace CymeNex
             {
                 var varname = m.Groups["Name"].Value;
                 var arrparams = SplitStringOnColon(m.Groups["Params"].Value);
-                object o;
+                object variableValue;
                 
-                var goodResolve = TryResolve(env, data, varname, out o);
+                var goodResolve = TryResolve(env, data, varname, out variableValue);
                 // A resolved null becomes empty text so the placeholder is still replaced; an
                 // unresolved name stays null and is left in the text unless a D modifier gives a
                 // value.
-                if (goodResolve && o == null)
+                if (goodResolve && variableValue == null)
                 {
-                    o = string.Empty;
+                    variableValue = string.Empty;
                 }
 
-                o = ParamProcessor.ProcessParameters(env, o, arrparams);
-                if (o != null)
+                variableValue = ParamProcessor.ProcessParameters(env, variableValue, arrparams);
+                if (variableValue != null)
                 {
-                    var converted = ParamProcessor.MyToString(o, env.DefaultLengthUnitNotation, env.DefaultPrecision);
+                    var converted = ParamProcessor.MyToString(variableValue, env.DefaultLengthUnitNotation, env.DefaultPrecision);
                     // Replaces every occurrence of the same placeholder text, so a repeat found
                     // later in the loop has nothing left to replace.
                     retText = retText.Replace(m.Value, converted);
