@@ -49,22 +49,22 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
             // An empty name is written in the long form with nm, ty and vl. Any other name becomes
             // the property key holding the value.
-            if (string.IsNullOrEmpty(item.Key))
+            if (string.IsNullOrEmpty(mapEntry.Key))
             {
                 writter.Write('{');
-                formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+                formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
                 formaterEngine.WriteStringKeyStringValueWithComa("ty", "int", writter);
-                formaterEngine.WriteStringKeyIntValue("vl", item.GetInt(), writter);
+                formaterEngine.WriteStringKeyIntValue("vl", mapEntry.GetInt(), writter);
                 writter.Write('}');
             }
             else 
             {
                 writter.Write('{');
                 formaterEngine.WriteStringKeyStringValueWithComa("ty", "int", writter);
-                formaterEngine.WriteStringKeyIntValue(item.Key, item.GetInt(), writter);
+                formaterEngine.WriteStringKeyIntValue(mapEntry.Key, mapEntry.GetInt(), writter);
                 writter.Write('}');
             }
         }

@@ -31,10 +31,10 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
 
             writter.Write('{');
-            formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+            formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
             // ty is the last property, so it is written without a trailing comma.
             formaterEngine.WriteStringKeyStringValue("ty", "key", writter);
             writter.Write('}');

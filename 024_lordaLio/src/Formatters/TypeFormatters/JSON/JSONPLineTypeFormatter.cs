@@ -49,10 +49,10 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
-            var pline_item = (item as HsbPLineMapEntry);
+            var mapEntry = OutMapEntry;
+            var pline_item = (mapEntry as HsbPLineMapEntry);
             var pline = pline_item.GetPLine();
-            formaterEngine.WritePline(item.Key, pline_item.TransformationType, pline, writter);
+            formaterEngine.WritePline(mapEntry.Key, pline_item.TransformationType, pline, writter);
         }
     }
 }

@@ -124,15 +124,15 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
 
-            var plane_profile = (item as HsbPlaneProfileMapEntry);
+            var plane_profile = (mapEntry as HsbPlaneProfileMapEntry);
             var plane_profile_value = plane_profile.GetPlaneProfile();
             var transformation_type = JSONShared.GetTransformationType(plane_profile.TransformationType);
             var rings = plane_profile_value.AllRings();
 
             writter.Write('{');
-            formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+            formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
             formaterEngine.WriteStringKeyStringValueWithComa("ty", "planeprof", writter);
             formaterEngine.WriteStringKeyPointValueWithComa("ptorg", plane_profile_value.CoordSys.PtOrg, writter);
 

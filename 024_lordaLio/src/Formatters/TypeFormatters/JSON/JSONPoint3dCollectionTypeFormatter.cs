@@ -72,9 +72,9 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
 
-            var point3d = (item as HsbPoint3dCollectionMapEntry);
+            var point3d = (mapEntry as HsbPoint3dCollectionMapEntry);
             // SpaceType picks both the ty keyword and whether WritePointBulgeList writes 2D
             // points.
             var is2d = point3d.SpaceType == SpaceType.Point2d;
@@ -83,7 +83,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
             var bulges = point3d.Bulges;
 
             writter.Write('{');
-            formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+            formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
             formaterEngine.WriteStringKeyStringValueWithComa("ty", key, writter);
             formaterEngine.WritePointBulgeList(points, bulges, writter, is2d);
             writter.Write('}');

@@ -61,17 +61,17 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
 
-            var point3d = (item as HsbPoint3dMapEntry);
+            var point3d = (mapEntry as HsbPoint3dMapEntry);
             var transformation_type = JSONShared.GetTransformationType(point3d.TransformationType);
             var point = point3d.GetPoint3d();
             // An empty name uses the long form with nm and vl. Any other name becomes the property
             // key.
-            if (string.IsNullOrEmpty(item.Key))
+            if (string.IsNullOrEmpty(mapEntry.Key))
             {
                 writter.Write('{');
-                formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+                formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
                 formaterEngine.WriteStringKeyStringValueWithComa("ty", "pt", writter);
                 formaterEngine.WriteStringKeyStringValueWithComa("trm", transformation_type, writter);
 
@@ -89,7 +89,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
                     writter.Write('{');
                     formaterEngine.WriteStringKeyStringValueWithComa("ty", "pt", writter);
                     formaterEngine.WriteStringKeyStringValueWithComa("trm", transformation_type, writter);
-                    formaterEngine.WriteString(item.Key, writter);
+                    formaterEngine.WriteString(mapEntry.Key, writter);
                     writter.Write(':');
                     formaterEngine.WritePoint3d(point, writter);
                     writter.Write('}');
@@ -97,7 +97,7 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
                 else
                 {
                     writter.Write('{');
-                    formaterEngine.WriteString(item.Key, writter);
+                    formaterEngine.WriteString(mapEntry.Key, writter);
                     writter.Write(':');
                     formaterEngine.WritePoint3d(point, writter);
                     writter.Write('}');

@@ -38,22 +38,22 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
         {
             var formaterEngine = Parent;
             var writter = Parent.ListEntry;
-            var item = OutMapEntry;
+            var mapEntry = OutMapEntry;
 
             // An empty name uses the long form with nm, ty and vl. Any other name becomes the
             // property key, with the string as its value and no ty.
-            if (string.IsNullOrEmpty(item.Key))
+            if (string.IsNullOrEmpty(mapEntry.Key))
             {
                 writter.Write('{');
-                formaterEngine.WriteStringKeyStringValueWithComa("nm", item.Key, writter);
+                formaterEngine.WriteStringKeyStringValueWithComa("nm", mapEntry.Key, writter);
                 formaterEngine.WriteStringKeyStringValueWithComa("ty", "str", writter);
-                formaterEngine.WriteStringKeyStringValue("vl", item.GetString(), writter);
+                formaterEngine.WriteStringKeyStringValue("vl", mapEntry.GetString(), writter);
                 writter.Write('}');
             }
             else
             {
                 writter.Write('{');
-                formaterEngine.WriteStringKeyStringValue(item.Key, item.GetString(), writter);
+                formaterEngine.WriteStringKeyStringValue(mapEntry.Key, mapEntry.GetString(), writter);
                 writter.Write('}');
             }
         }
