@@ -2309,15 +2309,15 @@ namespace lordaLio.Collections
 		/// <returns></returns>
 		public object GetValueAtPath(string path, char separator)
 		{
-			object temp;
-			ContainsPath(path, separator, out temp);
-			return temp;
+			object value;
+			ContainsPath(path, separator, out value);
+			return value;
 		}
 
 		public bool ContainsPath(string path)
 		{
-			object temp;
-			return ContainsPath(path, '.', out temp);
+			object value;
+			return ContainsPath(path, '.', out value);
 		}
 		public bool ContainsPath(string path, out object value)
 		{

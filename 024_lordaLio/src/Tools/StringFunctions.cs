@@ -14,8 +14,8 @@ namespace lordaLio.Tools
 		public static string Right(string param, int length)
 		{
 
-			int num = Math.Min(param.Length, length);
-			return param.Substring(param.Length - num, num);
+			int count = Math.Min(param.Length, length);
+			return param.Substring(param.Length - count, count);
 		}
 		public static string Mid(string param, int startIndex, int length)
 		{

@@ -71,14 +71,14 @@ namespace lordaLio.Formatters.FormatterEngine
                                 // Only the first entry (index 0) is read, because EndWrite always
                                 // writes exactly one entry.
                                 zip.GetInputStream(0).CopyTo(zipStream);
-                                string temp = ReturnStringContent(zipStream, ReadEncoding);
+                                string content = ReturnStringContent(zipStream, ReadEncoding);
                                 // Strips a leading byte order mark or zero-width space and
                                 // trailing NUL padding that may remain after decoding.
-                                temp = temp.TrimStart('\uFEFF', '\u200B');
-                                temp = temp.TrimEnd('\0');
+                                content = content.TrimStart('\uFEFF', '\u200B');
+                                content = content.TrimEnd('\0');
                                 // File content uses a newline for both separator and escape,
                                 // matching InitWrite in file mode.
-                                listEntry = new ForwardStringSepEscReader(temp, "\n", "\n");
+                                listEntry = new ForwardStringSepEscReader(content, "\n", "\n");
                             }
                         }
                     }
@@ -93,9 +93,9 @@ namespace lordaLio.Formatters.FormatterEngine
                             {
                                 SetEncryption(zip);
                                 zip.GetInputStream(0).CopyTo(zipStream);
-                                string temp = ReturnStringContent(zipStream, ReadEncoding);
+                                string content = ReturnStringContent(zipStream, ReadEncoding);
 
-                                listEntry = new ForwardStringSepEscReader(temp, Separator, Escape);
+                                listEntry = new ForwardStringSepEscReader(content, Separator, Escape);
                             }
                         }
                     }

@@ -90,12 +90,12 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 
 				for (int i = 0; i < map.Count; i++)
 				{
-					int temp = i;
+					int entryIndex = i;
 					map.DoAt(i, 
 						delegate(HsbMapEntry mapentry)
 						{
 							if (mapentry.GetMapPrimitiveType == ValidTypes.Point3d &&
-								DxxFormatterEngine.AreKeywordsEqual(map.KeyAt(temp), "PT"))
+								DxxFormatterEngine.AreKeywordsEqual(map.KeyAt(entryIndex), "PT"))
 							{
 								// Only the first PT sets the transformation type. The finally
 								// block marks it as set even if reading throws, so later points
@@ -105,7 +105,7 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 									try
 									{
 										TransformationType myTransformationType = TransformationType.Transformable;
-										map.GetPoint3d(temp, out myTransformationType);
+										map.GetPoint3d(entryIndex, out myTransformationType);
 										transformationType = myTransformationType;
 									}
 									finally
@@ -113,12 +113,12 @@ namespace lordaLio.Formatters.TypeFormatters.Dxx
 										transformationTypeSet = true;
 									}
 								}
-								listOfPoints.Add(map.GetPoint3d(temp));
+								listOfPoints.Add(map.GetPoint3d(entryIndex));
 							}
-							else if (map.Contains(temp, ValidTypes.Double) && 
-								DxxFormatterEngine.AreKeywordsEqual(map.KeyAt(temp), "BULGE"))
+							else if (map.Contains(entryIndex, ValidTypes.Double) && 
+								DxxFormatterEngine.AreKeywordsEqual(map.KeyAt(entryIndex), "BULGE"))
 							{
-								listOfBulges.Add(map.GetDouble(temp));
+								listOfBulges.Add(map.GetDouble(entryIndex));
 							}
 						}
 						);
