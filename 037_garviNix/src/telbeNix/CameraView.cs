@@ -65,20 +65,20 @@ namespace garviNix.telbeNix
 
         static public Vector3d ToVector3d(dynamic data)
         {
-            Vector3d pt = new Vector3d();
+            Vector3d vector = new Vector3d();
 
-            if (data == null) return pt;
+            if (data == null) return vector;
 
             if ((data as IDictionary<string, object>).ContainsKey("x"))
-                pt.X = data["x"];
+                vector.X = data["x"];
 
             if ((data as IDictionary<string, object>).ContainsKey("y"))
-                pt.Y = data["y"];
+                vector.Y = data["y"];
 
             if ((data as IDictionary<string, object>).ContainsKey("z"))
-                pt.Z = data["z"];
+                vector.Z = data["z"];
 
-            return pt;
+            return vector;
         }
     }
 }

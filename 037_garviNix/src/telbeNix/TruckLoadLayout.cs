@@ -20,40 +20,40 @@ namespace garviNix.telbeNix
             var bodies = new List<TruckLoadLayoutBody>();
             truckLoadLayout.loadBodies = bodies;
             {
-                var o = (IDictionary<string, dynamic>)data;
-                if (o.ContainsKey("name")) {
+                var properties = (IDictionary<string, dynamic>)data;
+                if (properties.ContainsKey("name")) {
                     truckLoadLayout.name = data["name"];
                 }
             }
             {
-                var o = (IDictionary<string, dynamic>)data;
-                if (o.ContainsKey("id")) {
+                var properties = (IDictionary<string, dynamic>)data;
+                if (properties.ContainsKey("id")) {
                     truckLoadLayout.id = data["id"];
                 }
             }
             {
-                var o = (IDictionary<string, dynamic>)data;
-                if (o.ContainsKey("box")) {
+                var properties = (IDictionary<string, dynamic>)data;
+                if (properties.ContainsKey("box")) {
                     // Fills the existing default box in place rather than replacing it, so a
                     // missing "box" key leaves a zero-sized box.
                     TruckLoadingExtensions.FromObject(truckLoadLayout.box, data["box"]);
                 }
             }
             {
-                var o = (IDictionary<string, dynamic>)data;
-                if (o.ContainsKey("coordSys")) {
+                var properties = (IDictionary<string, dynamic>)data;
+                if (properties.ContainsKey("coordSys")) {
                     TruckLoadingExtensions.FromObject(truckLoadLayout.coordSys, data["coordSys"]);
                 }
             }
             {
-                var o = (IDictionary<string, dynamic>)data;
-                if (o.ContainsKey("loadBodies")) {
+                var properties = (IDictionary<string, dynamic>)data;
+                if (properties.ContainsKey("loadBodies")) {
                     dynamic list = data["loadBodies"];
                     // Each element is passed on to TruckLoadLayoutBody.FromObject, and bodies keep
                     // the order they have in the input.
-                    foreach (var item in list) {
-                        var newvalue = TruckLoadLayoutBody.FromObject(item);
-                        bodies.Add(newvalue);
+                    foreach (var bodyData in list) {
+                        var body = TruckLoadLayoutBody.FromObject(bodyData);
+                        bodies.Add(body);
                     }
                 }
             }

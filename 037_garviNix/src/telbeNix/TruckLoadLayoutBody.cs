@@ -54,9 +54,9 @@ namespace garviNix.telbeNix
       if (((IDictionary<string, object>)data).ContainsKey("loadSpaces"))
       {
         // Each entry is passed unchanged to TruckLoadSpace.FromObject, in source order.
-        foreach (var tmp in data["loadSpaces"])
+        foreach (var loadSpaceData in data["loadSpaces"])
         {
-          loadSpaces.Add(TruckLoadSpace.FromObject(tmp));
+          loadSpaces.Add(TruckLoadSpace.FromObject(loadSpaceData));
         }
       }
 

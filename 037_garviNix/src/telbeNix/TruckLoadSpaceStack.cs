@@ -67,20 +67,20 @@ namespace garviNix.telbeNix
 
         public dynamic ToObject()
         {
-            dynamic obj = new ExpandoObject();
-            obj.name = name;
-            obj.id = id;
-            obj.faceId = faceId;
-            obj.coordSys = coordSys.ToObject();
+            dynamic result = new ExpandoObject();
+            result.name = name;
+            result.id = id;
+            result.faceId = faceId;
+            result.coordSys = coordSys.ToObject();
             // The box is written here but FromObject never reads it back, so after a round trip it
             // is a zero-sized box.
-            obj.box = box.ToObject();
-            obj.stackItems = new List<ExpandoObject>();
+            result.box = box.ToObject();
+            result.stackItems = new List<ExpandoObject>();
             foreach (var stackItem in stackItems)
             {
-                obj.stackItems.Add(stackItem.ToObject());
+                result.stackItems.Add(stackItem.ToObject());
             }
-            return obj;
+            return result;
         }
     }
 }

@@ -41,18 +41,18 @@ namespace garviNix.IO.telbeNix
         /// </summary>
         public dynamic ToDynamic()
         {
-            dynamic val = new ExpandoObject();
+            dynamic result = new ExpandoObject();
             if (this.path != null)
             {
                 // The path setter does not normalize, so backslashes are replaced again on output.
-                val.path = this.path.Replace("\\", "/");
+                result.path = this.path.Replace("\\", "/");
             }
             if (this.provider != null)
             {
                 // Null fields are left off the output record rather than written as null.
-                val.provider = this.provider;
+                result.provider = this.provider;
             }
-            return val;
+            return result;
         }
 
         public bool IsValid()

@@ -86,39 +86,39 @@ namespace garviNix.IO.telbeNix {
 
         public object ToDynamic()
         {
-            dynamic dy = new System.Dynamic.ExpandoObject();
+            dynamic result = new System.Dynamic.ExpandoObject();
 
             // Null members are left off the object, so the sent data carries only the fields that
             // are set.
             if (type != null)
             {
-                dy.type = type;
+                result.type = type;
             }
 
             if (key != null)
             {
-                dy.key = key;
+                result.key = key;
             }
 
             if (value != null)
             {
-                dy.value = value;
+                result.value = value;
                 // Enums are sent as their member name and TruckLoadPackage values as the result of
                 // ToObject; anything else is sent as is.
                 if (value is Enum)
                 {
-                    dy.value = value.ToString();
+                    result.value = value.ToString();
                 }
                 else if(value is TruckLoadPackage)
                 {
                     
                     TruckLoadPackage pack = value as TruckLoadPackage;
-                    dy.value = pack.ToObject();
+                    result.value = pack.ToObject();
                 }
             }
 
 
-            return dy;
+            return result;
         }
 
         public bool IsValid()

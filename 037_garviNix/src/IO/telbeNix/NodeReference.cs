@@ -49,18 +49,18 @@ namespace garviNix.IO.telbeNix
         /// </summary>
         public dynamic ToDynamic()
         {
-            dynamic val = new ExpandoObject();
+            dynamic result = new ExpandoObject();
             if (this.pathid != null)
             {
                 // Backslashes are normalized again here because the setter and the string
                 // constructor store them unchanged.
-                val.pathid = this.pathid.Replace("\\", "/");
+                result.pathid = this.pathid.Replace("\\", "/");
             }
             if (this.model != null)
             {
-                val.model = this.model;
+                result.model = this.model;
             }
-            return val;
+            return result;
         }
 
         public bool IsValid()

@@ -44,10 +44,10 @@ namespace garviNix.IO.telbeNix
                 // pathid is derived every time path is set, so setting pathid first and path
                 // afterwards overwrites it; a path with no directory part gives a null directory
                 // here and the Replace call throws.
-                var val = Path.GetDirectoryName(path);
+                var directory = Path.GetDirectoryName(path);
                 // Example: a path of "\projects\p1\sets\a.json" gives the pathid
                 // "/projects/p1/sets".
-                _pathid = val.Replace("\\", "/");
+                _pathid = directory.Replace("\\", "/");
             }
         }
 
