@@ -13,8 +13,7 @@ namespace garviNix.telbeNixTranslator
 
         public bool DoIt(HsbMap map)
         {
-            bool t0 = ConvertTheIBodies(map);
-            return t0;
+            return ConvertTheIBodies(map);
         }
 
         static TransformationType GetTransformationTypeFromIBodyMap(HsbMap map)
