@@ -250,8 +250,8 @@ namespace garviNix.telbeNixTranslator
                     {
                         if (ent.RealBody != null)
                         {
-                            var ssimplebody = ent.RealBody.GetSimpleBody();
-                            simplebody.Join(ssimplebody);
+                            var entityBody = ent.RealBody.GetSimpleBody();
+                            simplebody.Join(entityBody);
                         }
                     }
 
@@ -376,7 +376,7 @@ namespace garviNix.telbeNixTranslator
             BodyToSimpleBodyConvertor bodytosimplebodyconvertor = new BodyToSimpleBodyConvertor();
             // Replaces non-simple body submaps in the exported map with SimpleBody content before
             // the map is written as JSON.
-            var b0 = bodytosimplebodyconvertor.DoIt(map);
+            bodytosimplebodyconvertor.DoIt(map);
 
             map.WriteToFile(tempfile, FormatterEngineType.JSON);
             createdFiles.Add(tempfile);
