@@ -90,11 +90,11 @@ namespace briraZo
             }
             if (string.Compare(map.Key, GeoLibBodyExt.ExtrudedPolygonBodyMapKey, StringComparison.OrdinalIgnoreCase) == 0)
             {
-                ExtrudedPolygonBody quaderBody;
-                bool b = ExtrudedPolygonBodyHelper.TryGetExtrudedPolygonBodyContent(map, out quaderBody);
+                ExtrudedPolygonBody epBody;
+                bool b = ExtrudedPolygonBodyHelper.TryGetExtrudedPolygonBodyContent(map, out epBody);
                 if (b)
                 {
-                    iBody = quaderBody;
+                    iBody = epBody;
                 }
                 return b;
             }

@@ -172,10 +172,10 @@ namespace briraZo.CSGBody
       // Returns here even when the content read fails; later types are not tried.
       if (mapNamed != null)
       {
-        CsgPlanarCutTool tool1;
-        bool b = CsgPlanarCutToolHelper.TryGetCsgPlanarCutToolContent(mapNamed, out tool1);
+        CsgPlanarCutTool tool;
+        bool b = CsgPlanarCutToolHelper.TryGetCsgPlanarCutToolContent(mapNamed, out tool);
         if (b)
-          iTool = tool1;
+          iTool = tool;
         return b;
       }
 
