@@ -179,11 +179,10 @@ namespace briraZo
 
 			if (itemFaces != null)
 			{
-				var fd = itemFaces;
-				faceListInternal = new lordaLio.Geometry.Indices(fd.Count);
-				for (int i = 0; i < fd.Count; i++)
+				faceListInternal = new lordaLio.Geometry.Indices(itemFaces.Count);
+				for (int i = 0; i < itemFaces.Count; i++)
 				{
-					lordaLio.Collections.HsbMapEntry me = fd.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = itemFaces.GetMapEntry(i);
 
 					if (me.Key.ToLower() != "f")
 						continue;
@@ -239,10 +238,9 @@ namespace briraZo
 			// its slot.
 			if (mapFlags != null && simpleBody.FaceFlags != null && mapFlags.Count == simpleBody.FaceFlags.Count)
 			{
-				var fm = mapFlags;
-				for (int i = 0; i < fm.Count; i++)
+				for (int i = 0; i < mapFlags.Count; i++)
 				{
-					lordaLio.Collections.HsbMapEntry me = fm.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = mapFlags.GetMapEntry(i);
 					if (me.Key.ToLower() != "f")
 						continue;
 					long value = System.Convert.ToInt64(me.Value.ToString());

@@ -91,11 +91,10 @@ namespace briraZo.CSGBody
 
 			if (itemFaces != null)
 			{
-				var fd = itemFaces;
-				faceListInternal = new lordaLio.Geometry.Indices(fd.Count);
-				for (int i = 0; i < fd.Count; i++)
+				faceListInternal = new lordaLio.Geometry.Indices(itemFaces.Count);
+				for (int i = 0; i < itemFaces.Count; i++)
 				{
-					lordaLio.Collections.HsbMapEntry me = fd.GetMapEntry(i);
+					lordaLio.Collections.HsbMapEntry me = itemFaces.GetMapEntry(i);
 
 					if (me.Key.ToLower() != "f")
 						continue;
