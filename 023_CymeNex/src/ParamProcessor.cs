@@ -102,29 +102,29 @@ namespace CymeNex
                     {
                         // Text commands work on the value formatted with the context's length
                         // notation and precision, while RL, CU, DN and AN get the raw value.
-                        var val = MyToString(value, env.DefaultLengthUnitNotation, env.DefaultPrecision);
+                        var valueText = MyToString(value, env.DefaultLengthUnitNotation, env.DefaultPrecision);
                         switch (command)
                         {
                             case "A":
-                                ret = ProcessAlias(env, val, commandParms);
+                                ret = ProcessAlias(env, valueText, commandParms);
                                 break;
                             case "L":
-                                ret = ProcessLeftString(val, commandParms);
+                                ret = ProcessLeftString(valueText, commandParms);
                                 break;
                             case "R":
-                                ret = ProcessRightString(val, commandParms);
+                                ret = ProcessRightString(valueText, commandParms);
                                 break;
                             case "S":
-                                ret = ProcessSubString(val, commandParms);
+                                ret = ProcessSubString(valueText, commandParms);
                                 break;
                             case "U":
-                                ret = val.ToUpper();
+                                ret = valueText.ToUpper();
                                 break;
                             case "PL":
-                                ret = ProcessPadLeft(val, commandParms);
+                                ret = ProcessPadLeft(valueText, commandParms);
                                 break;
                             case "PR":
-                                ret = ProcessPadRight(val, commandParms);
+                                ret = ProcessPadRight(valueText, commandParms);
                                 break;
                             case "RL":
                                 ret = ProcessLocalRounding(value, commandParms);
@@ -139,13 +139,13 @@ namespace CymeNex
                                 ret = ArchitecturalOrDecimalNotation(value, commandParms, env, true);
                                 break;
                             case "T":
-                                ret = ProcessTokeniser(val, commandParms);
+                                ret = ProcessTokeniser(valueText, commandParms);
                                 break;
                             case "RX": // Regex match
-                                ret = ProcessRegexMatch(val, commandParms);
+                                ret = ProcessRegexMatch(valueText, commandParms);
                                 break;
                             case "RR": // Regex replace
-                                ret = ProcessRegexReplace(val, commandParms);
+                                ret = ProcessRegexReplace(valueText, commandParms);
                                 break;
                         }
                     }
@@ -191,13 +191,13 @@ namespace CymeNex
         /// </summary>
         private static object ProcessListValue(IFormatContext env, object value, string firstParameter)
         {
-            var val = value as IEnumerable<string>;
-            if(val == null)
+            var strings = value as IEnumerable<string>;
+            if(strings == null)
             {
                 return null;                
             }
 
-            var listValues = val.ToList();
+            var listValues = strings.ToList();
 
             var sep = "-";
 
@@ -210,16 +210,16 @@ namespace CymeNex
 
             for(int i = 0; i < listValues.Count; i++)
             {
-                var s = MyToString(listValues[i], env.DefaultLengthUnitNotation, env.DefaultPrecision);
+                var itemText = MyToString(listValues[i], env.DefaultLengthUnitNotation, env.DefaultPrecision);
                 // The separator goes only between items, so ["a","b","c"] with ":, " gives "a, b,
                 // c".
                 if(i == (listValues.Count - 1))
                 {
-                    sb.AppendFormat("{0}", s);    
+                    sb.AppendFormat("{0}", itemText);    
                 }
                 else 
                 {
-                    sb.AppendFormat("{0}{1}", s, sep);
+                    sb.AppendFormat("{0}{1}", itemText, sep);
                 }
             }
 

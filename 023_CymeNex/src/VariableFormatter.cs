@@ -82,20 +82,20 @@ namespace CymeNex
         {
             if (variable.Equals("Date", StringComparison.OrdinalIgnoreCase))
             {
-                var ret = Now();
-                return ret.ToShortDateString();
+                var now = Now();
+                return now.ToShortDateString();
             }
 
             if (variable.Equals("Time", StringComparison.OrdinalIgnoreCase))
             {
-                var ret = Now();
-                return ret.ToShortTimeString();
+                var now = Now();
+                return now.ToShortTimeString();
             }
 
             if (variable.Equals("DateTime", StringComparison.OrdinalIgnoreCase))
             {
-                var ret = Now();
-                return ret.ToString("g");
+                var now = Now();
+                return now.ToString("g");
             }
 
             if (variable.Equals("TimeStamp", StringComparison.OrdinalIgnoreCase))

@@ -50,13 +50,13 @@ namespace CymeNex
                 actualVariableName = variableName.Substring(2);
             }
 
-            var res = TryGetMemberVariable(context, actualVariableName, out value);
-            if (res)
+            var found = TryGetMemberVariable(context, actualVariableName, out value);
+            if (found)
             {
                 value = GetObjectFromValue(value);
             }
 
-            return res;
+            return found;
         }
 
         /// <summary>

@@ -231,14 +231,14 @@ namespace CymeNex.FunctionResolvers {
                     return false;
                 }
 
-                var s = parameters[2].AsString();
+                var separator = parameters[2].AsString();
                 // An empty separator is refused here because splitting on it would not break the
                 // text into tokens.
-                if (string.IsNullOrEmpty(s)) {
+                if (string.IsNullOrEmpty(separator)) {
                     return false;
                 }
 
-                var tokens = parameters[0].AsString().Split(new[] { s }, StringSplitOptions.None);
+                var tokens = parameters[0].AsString().Split(new[] { separator }, StringSplitOptions.None);
 
                 // StringSplitOptions.None keeps empty tokens, so Tokenize("a,,b", 2, ",") gives
                 // "b"; an index past the end gives null, not an error.
