@@ -3637,9 +3637,9 @@ namespace lordaLio.Collections
 					foreach(HsbMap map in maps)
 					{
 						// Activator.CreateInstance needs a public parameterless constructor for T.
-						var val = Activator.CreateInstance(type) as IMapObject;
-						val.FromMap(map);
-						returnList.Add((T) val);
+						var mapObject = Activator.CreateInstance(type) as IMapObject;
+						mapObject.FromMap(map);
+						returnList.Add((T) mapObject);
 					}
 					return returnList; 
 				}

@@ -116,7 +116,7 @@ namespace lordaLio.Formatters.FormatterEngine
         /// </summary>
         protected override void EndWrite()
         {
-            String temp = this.ListEntry.GetOutputStringBuilder().ToString();
+            String content = this.ListEntry.GetOutputStringBuilder().ToString();
             switch (InputOutputType)
             {
                 case IOType.File:
@@ -129,8 +129,8 @@ namespace lordaLio.Formatters.FormatterEngine
                             // The encryption settings must be applied before PutNextEntry so that
                             // they take effect for this entry.
                             zip.PutNextEntry(zipEntry);
-                            byte[] tempArr = WriteEncoding.GetBytes(temp);
-                            zip.Write(tempArr, 0, tempArr.Length);
+                            byte[] contentBytes = WriteEncoding.GetBytes(content);
+                            zip.Write(contentBytes, 0, contentBytes.Length);
                             // Close writes the zip central directory before the file stream is
                             // disposed.
                             zip.Close();
@@ -145,8 +145,8 @@ namespace lordaLio.Formatters.FormatterEngine
                             ZipEntry zipEntry = new ZipEntry("stringFormatter");
                             SetEncryption(zip, zipEntry);
                             zip.PutNextEntry(zipEntry);
-                            byte[] tempArr = WriteEncoding.GetBytes(temp);
-                            zip.Write(tempArr, 0, tempArr.Length);
+                            byte[] contentBytes = WriteEncoding.GetBytes(content);
+                            zip.Write(contentBytes, 0, contentBytes.Length);
                             // With IsStreamOwner false, Close finishes the archive without
                             // disposing the memory stream, which ToArray still reads. Close must
                             // come before ToArray so the buffer holds the complete package.
