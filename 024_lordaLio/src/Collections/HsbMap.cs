@@ -245,20 +245,20 @@ namespace lordaLio.Collections
 		/// </summary>
 		void CreateFromFormatter(string fileName, IFileFormatterEngine formatter)
 		{
-			HsbMap temp = formatter.Read();
-			CopyMapToSelf(temp as HsbMap);
+			HsbMap readMap = formatter.Read();
+			CopyMapToSelf(readMap as HsbMap);
 			// Originaly not Here - Checking on Constructor for this.Key value as Key could be already claimed by subclass, but it was needed at construction
-			if (temp.Key != string.Empty || temp.Key != null)
-				this.Key = temp.Key;
+			if (readMap.Key != string.Empty || readMap.Key != null)
+				this.Key = readMap.Key;
 			else
-				temp.Key = fileName;
+				readMap.Key = fileName;
 
-			mapType = temp.MapType;
+			mapType = readMap.MapType;
 
 			// whenever a map is (re)created we need to set the unitsystem to its value before creation.
-			SetUnitSystem(temp.UnitSystem, ApplyUnitSystem.OnlyToCurrentMap);
+			SetUnitSystem(readMap.UnitSystem, ApplyUnitSystem.OnlyToCurrentMap);
 
-			SetParent = temp.GetParent;
+			SetParent = readMap.GetParent;
 		}
 
 		#region Jig Methods
@@ -2896,20 +2896,20 @@ namespace lordaLio.Collections
 		/// <returns></returns>
 		public override object Clone()
 		{
-			HsbMap temp = new HsbMap(this.Key);
+			HsbMap clone = new HsbMap(this.Key);
 
 			// The unit system is assigned before any entry is added. The setter pushes its value
 			// into child maps, so assigning it after the loop would replace the cloned child maps'
 			// own unit systems with this one.
-			temp.UnitSystem = this.UnitSystem.Clone();
-			temp.mapType = this.MapType;
+			clone.UnitSystem = this.UnitSystem.Clone();
+			clone.mapType = this.MapType;
 			// Add sets each cloned child map's parent to the clone. The clone itself has no
 			// parent, no HsbMapChanged handlers and no formatter engine.
 			foreach (var mapentry in this.items)
 			{
-				temp.Add(mapentry.Clone() as HsbMapEntry);
+				clone.Add(mapentry.Clone() as HsbMapEntry);
 			}
-			return temp;
+			return clone;
 
 		}
 		#endregion
@@ -3705,9 +3705,9 @@ namespace lordaLio.Collections
 		}
 		public T GetMapPrimitive<T>(System.Predicate<T> predicate, Boolean lookInSubMaps, T defaultValue)
 		{
-			T temp = default(T);
-			if (GetMapPrimitive<T>(predicate, lookInSubMaps, out temp))
-				return temp;
+			T value = default(T);
+			if (GetMapPrimitive<T>(predicate, lookInSubMaps, out value))
+				return value;
 
 			return defaultValue;
 		}

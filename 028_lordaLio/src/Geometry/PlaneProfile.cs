@@ -419,7 +419,7 @@ namespace lordaLio.Geometry
             
             // Null rings, null plines and rings with fewer than two vertices are ignored, so a
             // profile without rings counts as nothing.
-            bool b = true;
+            bool isNothing = true;
             foreach (Ring r in this.AllRings())
             {
                 if (r == null)
@@ -432,7 +432,7 @@ namespace lordaLio.Geometry
                 }
                 if (r.PLine.GetVertexPoints.Count >= 2)
                 {
-                    b = false;
+                    isNothing = false;
                     break;
                 }
             }

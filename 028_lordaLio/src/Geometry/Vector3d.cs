@@ -295,13 +295,13 @@ namespace lordaLio.Geometry
 			{
 				return false;
 			}
-			// vecOther is a by-value copy and tmp is a separate copy, so neither the caller's
+			// vecOther is a by-value copy and vecUnit is a separate copy, so neither the caller's
 			// vector nor this one is normalized in place.
 			vecOther.Normalize();
-			Vector3d tmp = new Vector3d(this);
-			tmp.Normalize();
+			Vector3d vecUnit = new Vector3d(this);
+			vecUnit.Normalize();
 
-			double dot = DotProduct(tmp, vecOther);
+			double dot = DotProduct(vecUnit, vecOther);
 
 			// With unit vectors the tolerance applies to the cosine. A zero-length vector stays
 			// zero, so its dot is 0 and it counts as perpendicular.
@@ -329,18 +329,18 @@ namespace lordaLio.Geometry
 				return false;
 			}
 			vecOther.Normalize();
-			Vector3d tmp = new Vector3d(this);
-			tmp.Normalize();
+			Vector3d vecUnit = new Vector3d(this);
+			vecUnit.Normalize();
 
 			// Flipping the other unit vector when the dot is negative makes opposite directions
 			// count as parallel. For example, (1,0,0) and (-2,0,0) give (1,0,0) and (-1,0,0);
 			// after the flip the difference is 0.
-			if (vecOther.DotProduct(tmp) < 0.0)
+			if (vecOther.DotProduct(vecUnit) < 0.0)
 			{
 				vecOther = - vecOther;
 			}
 
-			double diff = (tmp - vecOther).Length();
+			double diff = (vecUnit - vecOther).Length();
 
 			return Tolerance.AreValuesEqual(diff, 0.0, tol, Tolerance.ComparisonType.Vector);
 		}
@@ -361,10 +361,10 @@ namespace lordaLio.Geometry
 				return false;
 			}
 			vecOther.Normalize();
-			Vector3d tmp = new Vector3d(this);
-			tmp.Normalize();
+			Vector3d vecUnit = new Vector3d(this);
+			vecUnit.Normalize();
 
-			double diff = (tmp - vecOther).Length();
+			double diff = (vecUnit - vecOther).Length();
 
 			return Tolerance.AreValuesEqual(diff, 0.0, tol, Tolerance.ComparisonType.Vector);
 		}

@@ -20,27 +20,27 @@ namespace lordaLio.Operations
             
             // Works on a clone so that normalizing the coordinate system never changes the
             // caller's box.
-            var m_Quader = qdrA.Clone() as Quader;
+            var quader = qdrA.Clone() as Quader;
             
-            m_Quader.NormalizeCoordSys();
-            var tmpCsQdr = m_Quader.CoordSys.Inverse();
-            if (tmpCsQdr == null || tmpCsQdr.IsInvalid()) return Result.NotDefined;
-            var tmpPoint0 = tmpCsQdr.TransformPoint(ptA);
-            var dMaxX = m_Quader.Length * 0.5;
-            var dMaxY = m_Quader.Width * 0.5;
-            var dMaxZ = m_Quader.Height * 0.5;
+            quader.NormalizeCoordSys();
+            var worldToQuader = quader.CoordSys.Inverse();
+            if (worldToQuader == null || worldToQuader.IsInvalid()) return Result.NotDefined;
+            var ptLocal = worldToQuader.TransformPoint(ptA);
+            var dMaxX = quader.Length * 0.5;
+            var dMaxY = quader.Width * 0.5;
+            var dMaxZ = quader.Height * 0.5;
 
             // Outside as soon as any local coordinate exceeds its half-extent by more than the
             // tolerance.
-            if (IsAbsABiggerThanAbsB(tmpPoint0.X, dMaxX, dTol) ||
-                IsAbsABiggerThanAbsB(tmpPoint0.Y, dMaxY, dTol) ||
-                IsAbsABiggerThanAbsB(tmpPoint0.Z, dMaxZ, dTol)) return Result.OutsideQuader;
+            if (IsAbsABiggerThanAbsB(ptLocal.X, dMaxX, dTol) ||
+                IsAbsABiggerThanAbsB(ptLocal.Y, dMaxY, dTol) ||
+                IsAbsABiggerThanAbsB(ptLocal.Z, dMaxZ, dTol)) return Result.OutsideQuader;
             // Inside only when all three lie within their half-extents by more than the tolerance.
             // Anything else is on a face. For example, length 4 and tolerance 0.01 put x = 2.005
             // on the surface.
-            if (IsAbsABiggerThanAbsB(dMaxX, tmpPoint0.X, dTol) &&
-                IsAbsABiggerThanAbsB(dMaxY, tmpPoint0.Y, dTol) &&
-                IsAbsABiggerThanAbsB(dMaxZ, tmpPoint0.Z, dTol)) return Result.InSideQuader;
+            if (IsAbsABiggerThanAbsB(dMaxX, ptLocal.X, dTol) &&
+                IsAbsABiggerThanAbsB(dMaxY, ptLocal.Y, dTol) &&
+                IsAbsABiggerThanAbsB(dMaxZ, ptLocal.Z, dTol)) return Result.InSideQuader;
             return Result.OnQuaderSurface;
         }
 

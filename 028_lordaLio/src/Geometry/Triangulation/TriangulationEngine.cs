@@ -634,7 +634,7 @@ namespace lordaLio.Geometry.Triangulation
         {
             Vector3d[] vector = new Vector3d[3];
             Vector3d normal = new Vector3d();
-            Vector3d temp = new Vector3d();
+            Vector3d candidateNormal = new Vector3d();
 
             float maxLength = 0;
 
@@ -653,12 +653,12 @@ namespace lordaLio.Geometry.Triangulation
                 Vector3d vec2 = SubtractVectors(points[polygon3d[i + 1]], points[polygon3d[0]]); 
 
                 //CrossProduct with the 2 Vectors of the Vertex
-                temp = 
+                candidateNormal = 
                     CrossProduct(ref vec1, ref vec2, ref length);
                 
                 if(length>maxLength)
                 {
-                    normal=temp;
+                    normal=candidateNormal;
                     maxLength=length;
                 }
             }
