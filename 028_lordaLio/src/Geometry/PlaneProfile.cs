@@ -436,7 +436,7 @@ namespace lordaLio.Geometry
                     break;
                 }
             }
-            return b;
+            return isNothing;
         }
 
         public override string ToString()
