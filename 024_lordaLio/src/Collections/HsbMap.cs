@@ -246,7 +246,7 @@ namespace lordaLio.Collections
 		void CreateFromFormatter(string fileName, IFileFormatterEngine formatter)
 		{
 			HsbMap readMap = formatter.Read();
-			CopyMapToSelf(readMap as HsbMap);
+			CopyMapToSelf(readMap);
 			// Originaly not Here - Checking on Constructor for this.Key value as Key could be already claimed by subclass, but it was needed at construction
 			if (readMap.Key != string.Empty || readMap.Key != null)
 				this.Key = readMap.Key;
