@@ -609,8 +609,7 @@ namespace lordaLio.Geometry
             // The first corner is repeated to close the outline.
             pts3d.Add(pts3d[0]);
             DoubleCollection dbllst = null;
-            var newRng = new Ring(pts3d, dbllst, vecZ);
-            return newRng;
+            return new Ring(pts3d, dbllst, vecZ);
         }
 
         /// <summary>
@@ -639,8 +638,7 @@ namespace lordaLio.Geometry
             // Each of the two segments gets bulge 1. The trailing 0 belongs to the repeated
             // closing vertex.
             var bulges = new DoubleCollection(3) { 1, 1, 0};
-            var newRng = new Ring(pts3d, bulges, vecNormal);
-            return newRng;
+            return new Ring(pts3d, bulges, vecNormal);
         }
 
         /// <summary>
@@ -661,8 +659,7 @@ namespace lordaLio.Geometry
             // The first hull point is repeated at the end to close the outline.
             lstHull.Add(lstHull[0]);
             DoubleCollection colBulge = null;
-            var newRng = new Ring(lstHull, colBulge, vecNormal);
-            return newRng;
+            return new Ring(lstHull, colBulge, vecNormal);
         }
     }
 }

@@ -938,8 +938,7 @@ namespace lordaLio.Geometry
 		public double Volume()
 		{
 			var points = GetPoints();
-			var myIndices = FaceIndexList;
-			return new SimpleBodyPropertiesCalculator(points, myIndices).Volume();
+			return new SimpleBodyPropertiesCalculator(points, FaceIndexList).Volume();
 		}
 
 		/// <summary>
@@ -949,8 +948,7 @@ namespace lordaLio.Geometry
 		public Point3d Centroid()
 		{
 			var points = GetPoints();
-			var myIndices = FaceIndexList;
-			return new SimpleBodyPropertiesCalculator(points, myIndices).Centroid();
+			return new SimpleBodyPropertiesCalculator(points, FaceIndexList).Centroid();
 		}
 
 		/// <summary>
@@ -960,8 +958,7 @@ namespace lordaLio.Geometry
 		public double Area()
 		{
 			var points = GetPoints();
-			var myIndices = FaceIndexList;
-			return new SimpleBodyPropertiesCalculator(points, myIndices).Area();
+			return new SimpleBodyPropertiesCalculator(points, FaceIndexList).Area();
 		}
 
 		public bool IsNothing()

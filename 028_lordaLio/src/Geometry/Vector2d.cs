@@ -201,9 +201,8 @@ Contact = "")]
         {
             // Each component is compared separately within tolerance, so this tests the box around
             // each coordinate, not the distance between the vectors.
-            bool ret = Tolerance.AreValuesEqual(X, obj.X, tol, Tolerance.ComparisonType.Vector) &&
-                       Tolerance.AreValuesEqual(Y, obj.Y, tol, Tolerance.ComparisonType.Vector);
-            return ret;
+            return Tolerance.AreValuesEqual(X, obj.X, tol, Tolerance.ComparisonType.Vector) &&
+                   Tolerance.AreValuesEqual(Y, obj.Y, tol, Tolerance.ComparisonType.Vector);
         }
 
         public static bool operator == (Vector2d vector1, Vector2d vector2)

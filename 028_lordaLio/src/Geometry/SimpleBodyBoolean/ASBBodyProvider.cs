@@ -23,20 +23,17 @@ namespace lordaLio.Geometry.SimpleBodyBoolean
         {
             // NumberOfDrillFacets sets how many flat facets approximate the cylinder. It defaults
             // to 0 until it is set.
-            var bdRes = new SimpleBody(capsule.SegAxis, capsule.Radius, NumberOfDrillFacets);
-            return bdRes;
+            return new SimpleBody(capsule.SegAxis, capsule.Radius, NumberOfDrillFacets);
         }
 
         public IABody NewExtrudedPolygon(PLine ringToExtrude, Vector3d extrudeDirection, CoordSys coordsys)
         {
-            var bdRes = new SimpleBody(ringToExtrude, extrudeDirection, coordsys);
-            return bdRes;
+            return new SimpleBody(ringToExtrude, extrudeDirection, coordsys);
         }
 
         public IABody NewBrepBody(CoordSys coordsys, Point3dCollection pnts, Indices faceloops)
         {
-            var bdRes = new SimpleBody(coordsys, pnts, faceloops, null);
-            return bdRes;
+            return new SimpleBody(coordsys, pnts, faceloops, null);
         }
 
         public IABody DoBoolean(IABody firstOperand, IABody secondOperand, BodyBooleanOperation operation)
@@ -50,8 +47,7 @@ namespace lordaLio.Geometry.SimpleBodyBoolean
             SimpleBody secondBody = secondOperand as SimpleBody;
             if (secondBody == null) return null;
 
-            var bdRes = firstBody.DoBoolean(secondBody, operation);
-            return bdRes;
+            return firstBody.DoBoolean(secondBody, operation);
         }
 
         public IABody DoPlanarCut(IABody bdOperand, Plane plane)
@@ -59,8 +55,7 @@ namespace lordaLio.Geometry.SimpleBodyBoolean
             SimpleBody body1 = bdOperand as SimpleBody;
             if (body1 == null) return null;
             // The method called is named CutConvexBody, so the operand is expected to be convex.
-            var bdRes = body1.CutConvexBody(plane);
-            return bdRes;
+            return body1.CutConvexBody(plane);
         }
 
         public IABody DoDrill(IABody bdOperand, Capsule cylinder)
@@ -70,8 +65,7 @@ namespace lordaLio.Geometry.SimpleBodyBoolean
             // Drilling subtracts a cylinder built with the same facet count as NewCylinderBody.
             var bd2 = new SimpleBody(cylinder.SegAxis, cylinder.Radius, NumberOfDrillFacets);
             if (bd2 == null) return null;
-            var bdRes = bd1.DoBoolean(bd2, BodyBooleanOperation.Subtract);
-            return bdRes;
+            return bd1.DoBoolean(bd2, BodyBooleanOperation.Subtract);
         }
     }
 }
