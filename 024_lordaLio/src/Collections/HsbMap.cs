@@ -275,16 +275,14 @@ namespace lordaLio.Collections
 		public static HsbMap CreateFromString(string stringRepresetation, FormatterEngineType format)
 		{
 			var formatter = FormatterFactory.CreateStringReadFormatterEngine(format, stringRepresetation);
-			var result = formatter.Read();
-			return result;
+			return formatter.Read();
 		}
 
 		public static HsbMap CreateFromString(string stringRepresetation, FormatterEngineType format, char separator)
 		{
 			IStringFormatterEngine formatter = FormatterFactory.CreateStringReadFormatterEngine(format, stringRepresetation);
 			formatter.Separator = new string(separator, 1);
-			var result = formatter.Read();
-			return result;
+			return formatter.Read();
 		}
 
 		/// <summary>
@@ -295,16 +293,14 @@ namespace lordaLio.Collections
 			IStringFormatterEngine formatter = FormatterFactory.CreateStringReadFormatterEngine(format, stringRepresetation);
 			formatter.Separator = new string(separator, 1);
 			formatter.Escape = new string(escape, 1);
-			var result = formatter.Read();
-			return result;
+			return formatter.Read();
 		}
 		#endregion
 		public string WriteToString(FormatterEngineType format)
 		{
 			IStringFormatterEngine formatter = FormatterFactory.CreateStringWriteFormatterEngine(this, format);
 			formatter.Write();
-			string result = formatter.InputOutputString;
-			return result;
+			return formatter.InputOutputString;
 		}
 
 		public string WriteToString(FormatterEngineType format, char separator)
@@ -765,8 +761,7 @@ namespace lordaLio.Collections
 
 			try
 			{
-				T result = (T)this.GetCorrectValue<T>(index);
-				return result;
+				return (T)this.GetCorrectValue<T>(index);
 			}
 			catch (InvalidCastException ex)
 			{
@@ -793,8 +788,7 @@ namespace lordaLio.Collections
 			index = -1;
 			try
 			{
-				T result = (T)this.GetCorrectValue<T>(key, out index);
-				return result;
+				return (T)this.GetCorrectValue<T>(key, out index);
 			}
 			catch (InvalidCastException ex)
 			{
@@ -863,8 +857,7 @@ namespace lordaLio.Collections
 			if (type == null || key == null)
 				return null;
 
-			object result = this.GetCorrectValue(type, key, out index);
-			return result;
+			return this.GetCorrectValue(type, key, out index);
 		}
 
 		public object Get(Type type, string key)
@@ -872,8 +865,7 @@ namespace lordaLio.Collections
 			if (type == null || key == null)
 				return null;
 
-			object result = this.GetCorrectValue(type, key);
-			return result;
+			return this.GetCorrectValue(type, key);
 		}
 
 		public bool TryGet<T>(out T value)
@@ -3027,8 +3019,7 @@ namespace lordaLio.Collections
 		protected string GetStringFromFormatter(IStringFormatterEngine formatter)
 		{
 			formatter.Write();
-			string result = formatter.InputOutputString;
-			return result;
+			return formatter.InputOutputString;
 		}
 		public virtual string ToString(FormatterEngineType formatterType,
 									   string separator,
@@ -3834,14 +3825,12 @@ namespace lordaLio.Collections
 			{
 			var formatter = FormatterFactory.CreateMMXStringWriteFormatterEngine(this, password);
 			formatter.Write();
-			string result = formatter.InputOutputString;
-			return result;
+			return formatter.InputOutputString;
 		}
 		public static HsbMap CreateFromMMXString( string stringRepresetation, string password)
 		{
 			var formatter = FormatterFactory.CreateMMXStringReadFormatterEngine(stringRepresetation, password);
-			var result = formatter.Read();
-			return result;
+			return formatter.Read();
 		}
 
 		#endregion
