@@ -100,11 +100,11 @@ namespace garviNix.IO.telbeNix
         public RestRequest GetWorkItemStatus(string accessToken, string workItemId)
         {
             // The id is appended as given, so an empty id yields "/da/us-east/v3/workitems/".
-            string somevariableaboutrequest = _dasApi + "/workitems/" + workItemId;
-            var request_ = new RestRequest(somevariableaboutrequest, Method.Get);
-            request_.AddHeader("Authorization", "Bearer " + accessToken);
-            request_.AddHeader("Content-Type", "application/json");
-            return request_;
+            string workItemPath = _dasApi + "/workitems/" + workItemId;
+            var request = new RestRequest(workItemPath, Method.Get);
+            request.AddHeader("Authorization", "Bearer " + accessToken);
+            request.AddHeader("Content-Type", "application/json");
+            return request;
         }
 
         /// <summary>

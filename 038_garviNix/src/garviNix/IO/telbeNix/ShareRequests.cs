@@ -41,15 +41,15 @@ namespace garviNix.IO.telbeNix
         }
         public RestRequest ShareRequestLogin(string email, string password)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.email = email;
-            myObject.password = password;
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.email = email;
+            bodyData.password = password;
             // Always requests a long-lived session. The refresh token from this login feeds
             // ShareRequestGetToken and ShareRevokeRefreshToken.
-            myObject.stay_authenticated = true;
+            bodyData.stay_authenticated = true;
             // ExpandoObject members serialize as JSON properties named exactly as assigned, so
             // these member names form the wire contract.
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("login", Method.Post);
             request.AddHeader("Content-type", "application/json");
             if (!string.IsNullOrEmpty(jsonBody))
@@ -61,12 +61,12 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareRequestAddProjectModelNode(string access_token, string group, string projectId, string externalRef, string itemType)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.itemtype = itemType;
-            myObject.group = group;
-            myObject.projectId = projectId;
-            myObject.externalRef = externalRef;
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.itemtype = itemType;
+            bodyData.group = group;
+            bodyData.projectId = projectId;
+            bodyData.externalRef = externalRef;
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("/api/v2/user/role/modelNode", Method.Post);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -79,9 +79,9 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareRequestDeleteNodeDB(string access_token, IEnumerable<string> ids)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.nodeDataIds = ids;
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.nodeDataIds = ids;
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             // A DELETE that carries a JSON body listing the node data ids to remove.
             RestRequest request = new RestRequest("/api/v3/node/data/array", Method.Delete);
             request.AddHeader("Content-type", "application/json");
@@ -95,9 +95,9 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareRequestDeleteItem(string access_token, string path)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.path = path;
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.path = path;
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("/api/v2/efs/datastore/deleteitem", Method.Delete);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -109,8 +109,8 @@ namespace garviNix.IO.telbeNix
         }
         public RestRequest ShareRequestGetToken(string refresh_token)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.refresh_token = refresh_token;
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.refresh_token = refresh_token;
             RestRequest request = new RestRequest("/refresh/accessToken", Method.Get);
             request.AddHeader("Content-type", "application/json");
             // The refresh token travels only in the x-refresh-token header. No body is attached.
@@ -177,11 +177,11 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareAddGuidData(string access_token, string guidData)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
             // Parsing to Object and serializing again sends the caller's JSON as a normalized
             // document. Malformed input throws JsonException here, before any request exists.
-            myObject = JsonSerializer.Deserialize<Object>(guidData);
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            bodyData = JsonSerializer.Deserialize<Object>(guidData);
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("/api/v1/guid/doc", Method.Put);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -261,8 +261,8 @@ namespace garviNix.IO.telbeNix
         public RestRequest ShareCreateModelHsb(string access_token, string projectID, string filename, string modelname, string modelId, string setname)
         {
             // Type is fixed to "hsbmodel" and the entry is always created hidden.
-            var mydata = new { type = "hsbmodel", name = modelname, hsbNoRef = modelId, setName = setname, hide = true };
-            var body = new { modeldata = mydata, path = filename };
+            var modelData = new { type = "hsbmodel", name = modelname, hsbNoRef = modelId, setName = setname, hide = true };
+            var body = new { modeldata = modelData, path = filename };
             RestRequest request = new RestRequest("/api/v2/efs/datastore/addcommfile", Method.Put);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -271,8 +271,8 @@ namespace garviNix.IO.telbeNix
         }
         public RestRequest ShareCreateModelNode(string access_token, string projectID, string fileData, string path = null)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
-            myObject.filedata = JsonSerializer.Deserialize<Object>(fileData);
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
+            bodyData.filedata = JsonSerializer.Deserialize<Object>(fileData);
             var method = Method.Post;
             // A non-empty path means an existing node: PUT, with the path as filename. Otherwise a
             // new node is created with POST. For projectID "p1", that lands in
@@ -280,14 +280,14 @@ namespace garviNix.IO.telbeNix
             if (!String.IsNullOrEmpty(path))
             {
                 method = Method.Put;
-                myObject.filename = path;
+                bodyData.filename = path;
             }
             else
             {
-                myObject.path = "/projects/" + projectID + "/modelnodes/";
-                myObject.filename = ".modelnode";
+                bodyData.path = "/projects/" + projectID + "/modelnodes/";
+                bodyData.filename = ".modelnode";
             }
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("/api/v2/efs/datastore/modelnode", method);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -300,11 +300,11 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareRunAutomationActivity(string access_token, string activityData)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
             // Same round trip as ShareAddGuidData: activityData must be valid JSON or a
             // JsonException is thrown.
-            myObject = JsonSerializer.Deserialize<Object>(activityData);
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            bodyData = JsonSerializer.Deserialize<Object>(activityData);
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             RestRequest request = new RestRequest("api/v2/io/execution/context", Method.Post);
             request.AddHeader("Content-type", "application/json");
             request.AddHeader("x-access-token", access_token);
@@ -317,11 +317,11 @@ namespace garviNix.IO.telbeNix
 
         public RestRequest ShareCreateModelNodeDB(string access_token, string projectID, string shareNodes)
         {
-            dynamic myObject = new System.Dynamic.ExpandoObject();
+            dynamic bodyData = new System.Dynamic.ExpandoObject();
             // shareNodes is parsed so it is embedded as a JSON value under nodeDataArray, not as
             // an escaped string.
-            myObject.nodeDataArray = JsonSerializer.Deserialize<Object>(shareNodes);
-            string jsonBody = JsonSerializer.Serialize(myObject);
+            bodyData.nodeDataArray = JsonSerializer.Deserialize<Object>(shareNodes);
+            string jsonBody = JsonSerializer.Serialize(bodyData);
             var method = Method.Post;
             RestRequest request = new RestRequest("/api/v3/node/data/array/upsert", method);
             request.AddHeader("Content-type", "application/json");
