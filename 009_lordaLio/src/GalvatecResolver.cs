@@ -175,9 +175,9 @@ namespace lordaLio {
         return assembly;
 
       foreach (var folder in folders) {
-        var returnSsembly = FindAssembly(Path.Combine(folder, assemblyName));
-        if (returnSsembly != null)
-          return returnSsembly;
+        var returnAssembly = FindAssembly(Path.Combine(folder, assemblyName));
+        if (returnAssembly != null)
+          return returnAssembly;
       }
 
       // Returning null lets the runtime report the assembly as unresolved.
