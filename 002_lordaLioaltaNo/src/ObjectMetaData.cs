@@ -93,8 +93,8 @@ namespace lordaLio.altaNo
         {
             // retrieve set of fields for type, not including
             // any inherited fields
-            var fs = type.GetFields(flags);
-            foreach (var field in fs)
+            var typeFields = type.GetFields(flags);
+            foreach (var field in typeFields)
             {
                 // Same declared-only filter as for properties, so each field appears once and
                 // private base fields are reached through the recursion.
