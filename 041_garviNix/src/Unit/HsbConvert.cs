@@ -983,23 +983,23 @@ namespace garviNix.Unit
 
 		public static double FormattedDegreesToDouble(string formattedDegrees, bool convertToRadians = false)
 		{
-			double d = double.NaN;
+			double degrees = double.NaN;
 			// remove degree symbols or hyphens and any extra whitespaces
 			if (string.IsNullOrWhiteSpace(formattedDegrees))
-				return d;
+				return degrees;
 
 			var initialValue = formattedDegrees.Trim();
 			// The sign is read first because the Trim below also strips '-'.
 			var sign = initialValue[0] == '-' ? -1 : 1;
 
-			if (!double.TryParse(initialValue.Trim('°','-',' '), out d))
+			if (!double.TryParse(initialValue.Trim('°','-',' '), out degrees))
 				return double.NaN;
 
-			d *= sign;
+			degrees *= sign;
 
-			var radians = d * Math.PI / 180.0;
+			var radians = degrees * Math.PI / 180.0;
 			if (!convertToRadians)
-				return d;
+				return degrees;
 
 			return radians;
 		}
@@ -1180,12 +1180,12 @@ namespace garviNix.Unit
 				}
 			}
 
-			int idx = parts.Count;
+			int partCount = parts.Count;
 			double res = 0;
 			// Three parts are feet, inches and sixteenths; two are inches and sixteenths; one is
 			// sixteenths only. In the relaxed form, four or more parts fall to the default and use
 			// only the first.
-			switch (idx)
+			switch (partCount)
 			{
 				case 3:
 					// standard16th is always 0 here, so feet are always multiplied by 12.
