@@ -1012,10 +1012,9 @@ namespace garviNix.Unit
 			val = 0;
 			digitsRead = 0;
 
-			string x = cptr;
-			for (int i = 0; i < x.Length; i++)
+			for (int i = 0; i < cptr.Length; i++)
 			{
-				var ch = x[i];
+				var ch = cptr[i];
 				if (!Char.IsDigit(ch))
 					break;
 				// Only the digits are read, without a decimal point, and the value builds up left
