@@ -805,11 +805,11 @@ namespace garveVio
                 Point3dCollection pts = allpoints.ToList().ToPoint3dCollection();
                 // The first vertex is repeated to close the outline ring.
                 pts.Add(pts.First());
-                Ring outlince = new Ring(pts, null, vecFaceNormal);
+                Ring outline = new Ring(pts, null, vecFaceNormal);
                 // The ring is reversed when the clockwise area is positive, so the outline gets a
                 // consistent orientation with respect to the face normal.
-                if (outlince.ClockWiseArea() > 0) outlince.PLine.Reverse();
-                MergedPlaneProfile = new PlaneProfile(outlince.PLine);
+                if (outline.ClockWiseArea() > 0) outline.PLine.Reverse();
+                MergedPlaneProfile = new PlaneProfile(outline.PLine);
                 ThePlaneProfiles.Add(MergedPlaneProfile);
             }
             var simpleBody = ThePlaneProfiles.PlaneProfilesToSimpleBody();
@@ -830,9 +830,9 @@ namespace garveVio
             foreach (IXbimFace face in allfaces)
             {
                 Vector3d vecFaceNormal = face.Normal.ToVector();
-                Ring outlince = new Ring(face.OuterBound.Points.ToList().ToPoint3dCollection(), null, vecFaceNormal);
-                if (outlince.ClockWiseArea() > 0) outlince.PLine.Reverse();
-                PLine pline = outlince.PLine;
+                Ring outline = new Ring(face.OuterBound.Points.ToList().ToPoint3dCollection(), null, vecFaceNormal);
+                if (outline.ClockWiseArea() > 0) outline.PLine.Reverse();
+                PLine pline = outline.PLine;
                 bool bNew = false;
                 PlaneProfile PlProf = ThePlaneProfiles.Where(e => e.CoordSys.VecZ.IsCoDirectionalTo(pline.Normal()) && new Plane(e.CoordSys.PtOrg, e.CoordSys.VecZ).IsCoplanarTo(pline.GetPlane())).FirstOrDefault();
                 if (PlProf == null)

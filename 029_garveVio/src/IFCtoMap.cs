@@ -359,8 +359,8 @@ namespace garveVio
             foreach (var face in simpleBody.FaceIndexList)
             {
                 var pts = face.Select(i => points[i]);
-                var nop = new PointsPlanarSetNormal();//Planarity with Tolerance Factored Distance from the Normal
-                var currentVec = nop.Operate(pts);
+                var normalOperation = new PointsPlanarSetNormal();//Planarity with Tolerance Factored Distance from the Normal
+                var currentVec = normalOperation.Operate(pts);
                 if (!currentVec.HasValue || currentVec.Value.IsInvalid())
                 {
                     // A face whose points give no usable plane normal stops the whole correction.
@@ -394,8 +394,8 @@ namespace garveVio
                         //Check each face to find if the ray is a contained part of the face
                         var rels = faces.Select(f =>
                         {
-                            var noop = new Raycast();
-                            var nz = noop.Operate(f.GetPlane(), noorigin, currentVec.Value);
+                            var raycast = new Raycast();
+                            var nz = raycast.Operate(f.GetPlane(), noorigin, currentVec.Value);
 
                             if (nz.IsInvalid())
                             {
@@ -1269,36 +1269,36 @@ namespace garveVio
                                 foreach (var item in openings)
                                 {
                                     var opening = item.RelatedOpeningElement as IIfcOpeningElement;
-                                    var repss = opening.Representation.Representations;
+                                    var openingRepresentations = opening.Representation.Representations;
 
                                     var rels = _ifcmodel.Instances.Where<IIfcRelFillsElement>(r => r.RelatingOpeningElement == opening);
 
 
-                                    foreach (var rep1 in repss)
+                                    foreach (var openingRepresentation in openingRepresentations)
                                     {
-                                        var replected = rep1 as IIfcGeometricRepresentationItem;
-                                        if (replected != null)
+                                        var openingGeometryItem = openingRepresentation as IIfcGeometricRepresentationItem;
+                                        if (openingGeometryItem != null)
                                         {
 
-                                            var iofbject = engine.Create(replected);
-                                            var transuseidded = opening.ObjectPlacement.ToMatrix3D();
+                                            var openingGeometry = engine.Create(openingGeometryItem);
+                                            var openingPlacement = opening.ObjectPlacement.ToMatrix3D();
 
-                                            if (iofbject is IXbimSolid)
+                                            if (openingGeometry is IXbimSolid)
                                             {
-                                                objectstoremove.Add(iofbject.Transform(transuseidded));
+                                                objectstoremove.Add(openingGeometry.Transform(openingPlacement));
                                             }
-                                            else if (iofbject is IXbimSolidSet)
+                                            else if (openingGeometry is IXbimSolidSet)
                                             {
-                                                foreach (var t in (iofbject as IXbimSolidSet))
+                                                foreach (var t in (openingGeometry as IXbimSolidSet))
                                                 {
-                                                    objectstoremove.Add(iofbject.Transform(transuseidded));
+                                                    objectstoremove.Add(openingGeometry.Transform(openingPlacement));
                                                 }
                                             }
-                                            else if (iofbject is IXbimGeometryObjectSet)
+                                            else if (openingGeometry is IXbimGeometryObjectSet)
                                             {
-                                                foreach (var t in (iofbject as IXbimGeometryObjectSet))
+                                                foreach (var t in (openingGeometry as IXbimGeometryObjectSet))
                                                 {
-                                                    objectstoremove.Add(t.Transform(transuseidded));
+                                                    objectstoremove.Add(t.Transform(openingPlacement));
                                                 }
                                             }
                                         }
