@@ -848,9 +848,9 @@ namespace garveVio
         private void addBodyImporterEntity(IIfcElement ifcElement)
         {
             
-            var bodyDatA = GetBodyData(_engine, ifcElement);
+            var bodyData = GetBodyData(_engine, ifcElement);
             var body = HsbxBimExtensions.createSimpleBodyfromIfcTriangulationFaces(ifcElement, _modelcontext, XbimGeometryRepresentationType.OpeningsAndAdditionsIncluded, true);
-            if (bodyDatA == null)
+            if (bodyData == null)
             {
                 return;
             }
