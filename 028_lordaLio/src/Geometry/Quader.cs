@@ -844,17 +844,17 @@ namespace lordaLio.Geometry
 		/// modified, otherwise false.</returns>
 		public bool IsFree(QuaderSide side)
 		{
-			bool value = false;
+			bool isFree = false;
 			switch (side)
 			{
-				case QuaderSide.NegativeX: value = FreeXN != 0; break;
-				case QuaderSide.PositiveX: value = FreeXP != 0; break;
-				case QuaderSide.NegativeY: value = FreeYN != 0; break;
-				case QuaderSide.PositiveY: value = FreeYP != 0; break;
-				case QuaderSide.NegativeZ: value = FreeZN != 0; break;
-				case QuaderSide.PositiveZ: value = FreeZP != 0; break;
+				case QuaderSide.NegativeX: isFree = FreeXN != 0; break;
+				case QuaderSide.PositiveX: isFree = FreeXP != 0; break;
+				case QuaderSide.NegativeY: isFree = FreeYN != 0; break;
+				case QuaderSide.PositiveY: isFree = FreeYP != 0; break;
+				case QuaderSide.NegativeZ: isFree = FreeZN != 0; break;
+				case QuaderSide.PositiveZ: isFree = FreeZP != 0; break;
 			}
-			return value;
+			return isFree;
 		}
 
 		/// <summary>

@@ -18,11 +18,11 @@ namespace lordaLio.Operations
             var firstPoint = pointList.First();
             // Edge vectors from the first point. Summing the cross products of consecutive edges
             // gives the area-weighted normal, which also holds for concave outlines.
-            var v = pointList.Skip(1).Select(p => new Vector3d(p - (Vector3d)firstPoint)).ToList();
-            var x = v.Zip(v.Skip(1), (v1, v2) => v1.CrossProduct(v2));
+            var edges = pointList.Skip(1).Select(p => new Vector3d(p - (Vector3d)firstPoint)).ToList();
+            var crossProducts = edges.Zip(edges.Skip(1), (v1, v2) => v1.CrossProduct(v2));
             var nVec = Vector3d.Zero;
 
-            foreach (var vec in x)
+            foreach (var vec in crossProducts)
             {
                 nVec += vec;
             }
