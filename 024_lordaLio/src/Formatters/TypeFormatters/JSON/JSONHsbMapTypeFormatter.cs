@@ -106,16 +106,16 @@ namespace lordaLio.Formatters.TypeFormatters.JSON
                 writter.Write('[');
                 for (int i = 0; i < map.Count; i++)
                 {
-                    HsbMapEntry o = map.GetMapEntry(i);
+                    HsbMapEntry entry = map.GetMapEntry(i);
 
                     // The formatter is looked up per entry by primitive type, so its map, entry
                     // and parent are set right before each EntryOut.
-                    JSONTypeFormatter formatter = formaterEngine.MapTypeFormatters[o.GetMapPrimitiveType] as JSONTypeFormatter;
+                    JSONTypeFormatter formatter = formaterEngine.MapTypeFormatters[entry.GetMapPrimitiveType] as JSONTypeFormatter;
                     if (formatter.IsMap())
                     {
-                        formatter.SetMap(o.GetMap());
+                        formatter.SetMap(entry.GetMap());
                     }
-                    formatter.OutMapEntry = o;
+                    formatter.OutMapEntry = entry;
                     formatter.ParentJSONObject = map;
                     formatter.EntryOut();
 
