@@ -1400,15 +1400,15 @@ namespace lordaLio.Geometry
         /// </returns>
         public LineSeg ExtentInDir(Vector3d vecDir)
         {
-            LineSeg std = new LineSeg(Point3d.Invalid, Point3d.Invalid);
+            LineSeg extent = new LineSeg(Point3d.Invalid, Point3d.Invalid);
 
             if (vecDir.IsInvalid())
             {
-                return std;
+                return extent;
             }
             if (vecDir.IsZeroLength())
             {
-                return std;
+                return extent;
             }
 
             if (!this.IsProjectedAndResolved)
@@ -1417,12 +1417,12 @@ namespace lordaLio.Geometry
             }
             if (!this.IsProjectedAndResolved)
             {
-                return std;
+                return extent;
             }
 
             if (rings.Count == 0)
             {
-                return std ;
+                return extent ;
             }
 
             CoordSys csi = null;
@@ -1466,8 +1466,8 @@ namespace lordaLio.Geometry
             Point3d end = new Point3d(pl2d.PtEnd);
             end = csi.TransformPoint(end);
 
-            std = new LineSeg(start, end);
-            return std;
+            extent = new LineSeg(start, end);
+            return extent;
         }
 
         /// <summary>
