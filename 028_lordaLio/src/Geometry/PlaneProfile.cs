@@ -1427,15 +1427,15 @@ namespace lordaLio.Geometry
 
             CoordSys csi = null;
 
-            Vector3d extoZ = (this.CoordSys as CoordSys).VecZ;
+            Vector3d extoZ = this.CoordSys.VecZ;
             // When the direction is parallel to the profile normal, the cross product with the
             // normal would be zero. A frame is then built from the profile X axis instead.
             if (vecDir.IsParallelTo(extoZ))
             {
-                Vector3d extoX = (this.CoordSys as CoordSys).VecX;
+                Vector3d extoX = this.CoordSys.VecX;
                 extoZ = vecDir.Normalized();
                 Vector3d extoY = (extoZ.CrossProduct(extoX)).Normalized();
-                csi = new CoordSys((this.CoordSys as CoordSys).PtOrg, extoX, extoY, extoZ);
+                csi = new CoordSys(this.CoordSys.PtOrg, extoX, extoY, extoZ);
             }
             else
             {
@@ -1444,7 +1444,7 @@ namespace lordaLio.Geometry
                 // the projected direction.
                 Vector3d extoX = (extoZ.CrossProduct(vecDir)).Normalized();
                 Vector3d extoY = (extoX.CrossProduct(extoZ)).Normalized();
-                csi = new CoordSys((this.CoordSys as CoordSys).PtOrg, extoY, extoX, extoZ);
+                csi = new CoordSys(this.CoordSys.PtOrg, extoY, extoX, extoZ);
             }
 
             // Here csi maps local to world and cs maps world to local. The ring extents are
