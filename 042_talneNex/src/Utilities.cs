@@ -692,7 +692,7 @@ namespace talneNex
             DeleteFile(strTempPath, bSilent);
 
             long lSize = zenraVio.Utilities.GetDirectorySize(strDestinyPath);
-            if (lSize > 500L * 1024 * 1024)
+            if (lSize > 500 * zenraVio.Files.FileTools.Mb)
             {
                 return false;
             }

@@ -90,7 +90,7 @@ namespace zenraVio
             get
             {
                 //MB = Bytes / (1024 ^ 2)
-                return Math.Round((m_dSize / 1048576), 2);
+                return Math.Round((m_dSize / Files.FileTools.Mb), 2);
             }
         }
 
