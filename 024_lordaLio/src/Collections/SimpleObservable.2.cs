@@ -22,8 +22,8 @@ namespace lordaLio.Collections
         /// </summary>
         public void SetItemList(List<T> list)
         {
-            this.ItemList.Clear();
-            this.ItemList.AddRange(list);
+            this.Items.Clear();
+            this.Items.AddRange(list);
         }
     }
 }
