@@ -272,6 +272,21 @@ class Starter
         }
 
         [Fact]
+        public void AutomaticUpdateSendsTheChosenModulesAndZipFiles()
+        {
+            var dl = new CDownloadLocation("galvatecCad/v28", "v28", softVersionType.Release, downloadSource.hsbWebSite);
+            var au = new AutomaticUpdate(new WebProduct(7, "galvatecCad", "galvatec CAD", false, "", true, new Hashtable(), null), dl,
+                false, new List<Module> { new Module("Frame", new Hashtable()), new Module("Wall", new Hashtable()) },
+                false, new List<zenraVio.Applications.ZipFile> { new zenraVio.Applications.ZipFile(1, "galvatec_Content.zip", DateTime.Now, "") },
+                "install", UpdateMode.UpdateOnlyNewInformation, false, false, false, false);
+
+            var args = new AppArguments();
+            Assert.True(Parser.ParseArgumentsWithUsage(au.ExecutionArguments.Split(' ').Where(a => a.StartsWith("/modsList:") || a.StartsWith("/zipsList:")).ToArray(), args));
+            Assert.Equal(new List<string> { "Frame", "Wall" }, args.GetModulesList());
+            Assert.Equal(new List<string> { "galvatec_Content.zip" }, args.GetZipsList());
+        }
+
+        [Fact]
         public void RefusesUnknownAndMalformedArguments()
         {
             Assert.False(Parser.ParseArgumentsWithUsage(new[] { "/runMod:2", "/bogus:1" }, new AppArguments()));

@@ -316,9 +316,9 @@ namespace zenraVio.Updating
 			// "/softVerType:2".
 			strArguments=strArguments + " /softVerType:" + ((int)m_CDownloadLocation.SoftVersionType);
 			//8- Modules List
-			strArguments=strArguments + " /modsList:All";
+			strArguments=strArguments + " /modsList:" + (m_bUpdateAllModules || m_lstModules==null ? "All" : string.Join(",", m_lstModules.ConvertAll(m => m.Name)));
 			//10- Zip File List
-			strArguments=strArguments + " /zipsList:All";
+			strArguments=strArguments + " /zipsList:" + (m_bUpdateAllZipFiles || m_lstZipFiles==null ? "All" : string.Join(",", m_lstZipFiles.ConvertAll(z => z.Name)));
 			//12- Installation Path
 			strArguments=strArguments + " /instPath:\"" + strInstPath + "\"";
 			//13- Update Mode
