@@ -119,8 +119,6 @@ namespace zenraVio.NetworkInformation
                         using (var doneEvent = new AutoResetEvent(false))
                         {
                             t.HostNameOrAddress = hostNameOrAddress;
-                            // The handlers below are attached only after Trace() is called.
-                            t.Trace();
 
                             int nodeCount = 0;
                             int roundTripMoreThanZero = 0;
@@ -160,6 +158,8 @@ namespace zenraVio.NetworkInformation
                                 if (callback != null)
                                     callback.Invoke(traceResult);
                             };
+
+                            t.Trace();
 
                             // Blocks the worker, still holding the lock, until Done fires; if Done
                             // never fires the thread and lock stay held.
