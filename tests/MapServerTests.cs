@@ -67,6 +67,28 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void RemoveMapReportsSuccessOnlyOnTheServersAnswer()
+        {
+            string address;
+            Process server = StartServer(out address);
+            var facade = new MapServerFacade(address);
+            try
+            {
+                Assert.True(facade.Connect(5000).Success);
+                Assert.True(facade.CreateUser("dan", "pw", "dan@example.org", 5000).Success);
+                Assert.True(facade.LogIn("dan", "pw", 5000).Success);
+            }
+            finally
+            {
+                server.Kill();
+            }
+            server.WaitForExit();
+
+            // The server is gone, so no answer confirms the removal.
+            Assert.Equal(ErrorCode.RequestTimeout, facade.RemoveMap("dan", "roof", "plans", 500).Error);
+        }
+
+        [Fact]
         public void SendsForgotPasswordRequestsAndDeletesALoggedInUser()
         {
             string address;

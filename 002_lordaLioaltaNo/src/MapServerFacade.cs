@@ -61,6 +61,7 @@ namespace lordaLio.altaNo
             didCreateNewUser = null;
             didDeleteUser = null;
             didSendForgetPasswordRequest = null;
+            didRemoveMap = null;
             if (map != null)
             {
                 return new InvokeResult(map);
@@ -183,9 +184,9 @@ namespace lordaLio.altaNo
             ws.RemoveMap(session, mapName, mapCategory);
 
             // Check for results
-            var gotResult = ServerPolling.Start(() => error != null || !mapStore.ContainsKey(key), timeout);
+            var gotResult = ServerPolling.Start(() => error != null || didRemoveMap == key, timeout);
 
-            return GetResultAndReset(error, !mapStore.ContainsKey(key), gotResult, map);
+            return GetResultAndReset(error, didRemoveMap == key, gotResult, didRemoveMap == key ? map : null);
         }
 
         public InvokeResult CreateUser(string username, string password, string email, long timeout = kTimeOut)
@@ -246,6 +247,7 @@ namespace lordaLio.altaNo
         private string didCreateNewUser = null;
         private string didDeleteUser = null;
         private string didSendForgetPasswordRequest = null;
+        private string didRemoveMap = null;
 
         private static string GetMapId(string mapName, string mapCategory)
         {
@@ -275,6 +277,7 @@ namespace lordaLio.altaNo
             {
                 mapStore.Remove(mapId);
             }
+            didRemoveMap = mapId;
         }
 
         void WebSocketProtocol.DidLogIn(string username, string session)
