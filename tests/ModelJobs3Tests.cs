@@ -84,6 +84,20 @@ namespace Galvatec.Tests
             Assert.Equal(new Point3d(100, 0, 22.5), drill.StartPoint);
         }
 
+        // Moving the centre up to the beam axis after a first analysis shortens the hole by 10.
+        [Fact]
+        public void ConeDrillIsAnalysedAgainAfterItsCentreIsSet()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(NewAnalysedTool("ConeDrill"));
+            var drill = (AnalysedConeDrill)beam.AnalysedTools.Last();
+            Assert.Equal(42.5, drill.Depth, 3);
+
+            drill.Center = new Point3d(100, 0, 0);
+
+            Assert.Equal(32.5, drill.Depth, 3);
+        }
+
         // A diagonal notch whose Z runs with a face normal and whose X lies along that face is
         // worked square on that face; tilted, it needs five axes.
         [Theory]

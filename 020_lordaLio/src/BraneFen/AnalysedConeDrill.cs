@@ -497,22 +497,42 @@ namespace lordaLio.BraneFen
         /// Current Hole Radius
         /// </summary>
         [UnitType(UnitType.Length)]
-        public double Radius { get; set; }
+        public double Radius
+        {
+            get { return radius; }
+            set { radius = value; analysed = false; }
+        }
+        double radius;
 
         /// <summary>
         /// Cone Angle of the hole in radians. Cartesian angles (multiples of PI/2) do not add a conical entry to the depth.
         /// </summary>
         [UnitType(UnitType.Angle)]
-        public double ConeAngle { get; set; }
+        public double ConeAngle
+        {
+            get { return coneAngle; }
+            set { coneAngle = value; analysed = false; }
+        }
+        double coneAngle;
 
         /// <summary>
         /// Current Center Point of Hole.
         /// </summary>
-        public Point3d Center { get; set; }
+        public Point3d Center
+        {
+            get { return center; }
+            set { center = value; analysed = false; }
+        }
+        Point3d center;
         /// <summary>
         /// Direction of the hole.
         /// </summary>
-        public Vector3d Direction { get; set; }
+        public Vector3d Direction
+        {
+            get { return direction; }
+            set { direction = value; analysed = false; }
+        }
+        Vector3d direction;
 
         /// <summary>
         /// Initializes a new instance of AnalysedConeDrill.
