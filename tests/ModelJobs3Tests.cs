@@ -98,6 +98,21 @@ namespace Galvatec.Tests
             Assert.Equal(32.5, drill.Depth, 3);
         }
 
+        // Analysed on a quader 20 higher than the beam, the top face lies 10 further up.
+        [Fact]
+        public void ConeDrillIsAnalysedOnTheQuaderItIsGiven()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(NewAnalysedTool("ConeDrill"));
+            var drill = (AnalysedConeDrill)beam.AnalysedTools.Last();
+            Assert.Equal(42.5, drill.Depth, 3);
+
+            drill.Analyse(new Quader(CoordSys.NewIdentity(), 1000, 90, 65), drill.ToolSides, out _);
+
+            Assert.Equal(52.5, drill.Depth, 3);
+            Assert.Equal(new Point3d(100, 0, 32.5), drill.StartPoint);
+        }
+
         // A diagonal notch whose Z runs with a face normal and whose X lies along that face is
         // worked square on that face; tilted, it needs five axes.
         [Theory]

@@ -398,14 +398,14 @@ namespace lordaLio.BraneFen
         /// Builds one candidate per side from the current tool geometry and ranks them. An empty
         /// sides array leaves the engine empty.
         /// </summary>
-        private bool AnalyzeForAllSides(QuaderSide[] sides, IList<SortTableEntry<AnalysedConeDrillType>> typeOrder, ClassificationEngine engine)
+        private bool AnalyzeForAllSides(Quader quader, QuaderSide[] sides, IList<SortTableEntry<AnalysedConeDrillType>> typeOrder, ClassificationEngine engine)
         {
             foreach (var side in sides)
             {
                 ClassificationConeDrill class1 = new ClassificationConeDrill(Center, Direction, Radius, ConeAngle, side);
                 engine.m_array.Add(class1);
             }
-            engine.Analyze(BeamQuader, typeOrder, 0.0);
+            engine.Analyze(quader, typeOrder, 0.0);
 
             return true;
         }
@@ -644,9 +644,9 @@ namespace lordaLio.BraneFen
 			ClassificationEngine engine = new ClassificationEngine();
 			// Computes the front-face values for the fallback result. A later engine result
 			// replaces them.
-			classification.Calculate(BeamQuader);
+			classification.Calculate(quader);
 
-			if (!AnalyzeForAllSides(sides, typeOrder, engine))
+			if (!AnalyzeForAllSides(quader, sides, typeOrder, engine))
 				return;
 
 			// Element 0 is the best-ranked face after the sort.
