@@ -349,5 +349,19 @@ namespace Galvatec.Tests
             Assert.IsType(tool.GetType(), back);
             Assert.Equal(tool.ConvertToMap().WriteToString(FormatterEngineType.JSON), back.ConvertToMap().WriteToString(FormatterEngineType.JSON));
         }
+
+        // Analysed on a quader 20 higher than the beam, the top face lies 10 further up.
+        [Fact]
+        public void SlotIsAnalysedOnTheQuaderItIsGiven()
+        {
+            var beam = NewBeam("Rafter", 0, 1000);
+            beam.AddTool(NewTool("Slot"));
+            var slot = (AnalysedSlot)beam.AnalysedTools.Last();
+            Assert.Equal(40, slot.Depth, 3);
+
+            slot.Analyse(new Quader(CoordSys.NewIdentity(), 1000, 90, 65), slot.ToolSides, out _);
+
+            Assert.Equal(50, slot.Depth, 3);
+        }
     }
 }

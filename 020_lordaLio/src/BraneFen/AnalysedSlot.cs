@@ -368,6 +368,7 @@ namespace lordaLio.BraneFen
 
 
 		void AnalyseForAllSides(
+			Quader quader,
 			QuaderSide[] arSides,
 			List<SortTableEntry<AnalysedSlotType>> typeOrder,
 			ClassificationEngineSlot engine)
@@ -375,7 +376,7 @@ namespace lordaLio.BraneFen
 			for (int i = 0; i < arSides.Length; i++)
 			{
 				QuaderSide eSide = arSides[i];
-				BeamQuader.GetFaceVectors(
+				quader.GetFaceVectors(
 					eSide, out
 					Point3d _,
              		out Vector3d _,
@@ -393,7 +394,7 @@ namespace lordaLio.BraneFen
 			}
 			// The engine calculates, classifies and sorts every candidate. The first entry
 			// afterwards is the preferred face.
-			engine.Analyse(BeamQuader, [.. typeOrder]);
+			engine.Analyse(quader, [.. typeOrder]);
 		}
 		public override void Analyse(
 			Quader quader,
@@ -401,8 +402,8 @@ namespace lordaLio.BraneFen
 			out string[] messages)
 		{
 			ClassificationEngineSlot engine = new();
-			classification.Calculate(BeamQuader);
-			AnalyseForAllSides(sides, TypeOrder, engine);
+			classification.Calculate(quader);
+			AnalyseForAllSides(quader, sides, TypeOrder, engine);
 			// No messages are returned when a face was found.
 			messages = [];
 			if (engine.Classifications.Count > 0)
