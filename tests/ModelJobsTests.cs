@@ -363,5 +363,23 @@ namespace Galvatec.Tests
 
             Assert.Equal(50, slot.Depth, 3);
         }
+
+        // The scarf's Z runs with the top face only: on the front face alone, or on the top face of
+        // a quader turned so that its top faces front, it needs five axes.
+        [Fact]
+        public void SimpleScarfIsAnalysedOnTheQuaderAndSidesItIsGiven()
+        {
+            var beam = NewBeam("Rafter", 0, 1000);
+            beam.AddTool(NewTool("SimpleScarf"));
+            var scarf = (AnalysedSimpleScarf)beam.AnalysedTools.Last();
+            Assert.Equal(AnalysedGenericSimpleType.Perpendicular, scarf.SubType);
+
+            scarf.Analyse(beam.Quader(), new[] { QuaderSide.NegativeY }, out _);
+            Assert.Equal(AnalysedGenericSimpleType.Axis5, scarf.SubType);
+
+            var turned = new Quader(new CoordSys(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldZ, -Vector3d.WorldY), 1000, 45, 90);
+            scarf.Analyse(turned, new[] { QuaderSide.PositiveZ }, out _);
+            Assert.Equal(AnalysedGenericSimpleType.Axis5, scarf.SubType);
+        }
     }
 }

@@ -141,7 +141,7 @@ namespace lordaLio.BraneFen
 		/// <param name="arSides">Die zu analysirenden Seiten des Spantools</param>
 		/// <param name="typeOrder">Die Reihenfolge in der das Spantool klassiziert werden soll</param>
 		/// <returns>true, bei Erfolg</returns>
-		private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEngineSimpleScarf engine)
+		private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEngineSimpleScarf engine)
 		{
 			// Unlike the tenon, no side is filtered out here. TOP, BOT and faces turned away from
 			// the tool all become candidates.
@@ -154,7 +154,7 @@ namespace lordaLio.BraneFen
 				ClassificationSimpleScarf ch = new ClassificationSimpleScarf(this.coordSys.VecZ, side);
 				engine.m_array.Add(ch);
 			}
-			engine.Analyze(this.BeamQuader, typeOrder);
+			engine.Analyze(qdrBeam, typeOrder);
 			return true;
 		}
 
@@ -164,9 +164,9 @@ namespace lordaLio.BraneFen
 			List<AnalysedGenericSimpleType> typeOrder = ClassificationSimpleScarf.StandardTypeOrder();
 			// A new engine for each run means no candidates carry over from an earlier analysis.
 			ClassificationEngineSimpleScarf engine = new ClassificationEngineSimpleScarf();
-			this.m_classification.Calculate(this.BeamQuader);
+			this.m_classification.Calculate(qdrBeam);
 			
-			if (!AnalyzeForAllSides(this.ToolSides, typeOrder, engine))
+			if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
 				return;
 
 			// The first candidate after sorting wins. With an empty side list, the type falls back
