@@ -113,6 +113,22 @@ namespace Galvatec.Tests
             Assert.Equal(new Point3d(100, 0, 32.5), drill.StartPoint);
         }
 
+        // Keeps the sides that AutoAnalyse hands to Analyse.
+        class SideRecorder : AnalysedTool
+        {
+            public QuaderSide[] Sides;
+            public SideRecorder() { BeamQuader = new Quader(); }
+            public QuaderSide[] AutoSides() { AutoAnalyse(null); return Sides; }
+            public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages) { Sides = sides; messages = new string[0]; }
+            public override object Clone() { return this; }
+        }
+
+        [Fact]
+        public void AutoAnalyseOffersAllSixSidesOfTheBeam()
+        {
+            Assert.Equal(6, new SideRecorder().AutoSides().Distinct().Count());
+        }
+
         // A diagonal notch whose Z runs with a face normal and whose X lies along that face is
         // worked square on that face; tilted, it needs five axes.
         [Theory]

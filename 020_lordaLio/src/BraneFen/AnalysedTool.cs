@@ -212,13 +212,13 @@ namespace lordaLio.BraneFen
 
 		protected virtual void AutoAnalyse(string[] messages)
 		{
-			// Top is listed twice, so Analyse receives six entries covering five distinct sides.
+			// All six sides of the beam are handed to Analyse.
 			QuaderSide[] sides =
 			{
 				QuaderSide.PositiveY,
 				QuaderSide.PositiveX,
 				QuaderSide.PositiveZ,
-				QuaderSide.PositiveZ,
+				QuaderSide.NegativeZ,
 				QuaderSide.NegativeY,
 				QuaderSide.NegativeX
 			};
