@@ -143,6 +143,18 @@ namespace Galvatec.Tests
             Assert.False(File.Exists(Path.Combine(company, "BeamAliases.dat")));
         }
 
+        // An angle property's allowed values are angles: converting the exported map to inches leaves them as they are.
+        [Fact]
+        public void TslAnglePropertyKeepsItsAllowedValuesWhenTheExportIsConvertedToInches()
+        {
+            var property = new TslDoubleProperty("Pitch", 0, new[] { 0.5, 0.75 }) { UnitType = UnitType.Angle, Value = 0.5 };
+            var map = property.ToImportModelX();
+
+            map.SetUnitSystem(new lordaLio.Collections.UnitSystem(LengthUnit.Inch, AngleUnit.Degrees), ApplyUnitSystem.ToAllMapsAndConvertContents);
+
+            Assert.Equal(new[] { 0.5, 0.75 }, map.GetMap("Values[]").Select(e => (double)e.Value));
+        }
+
         [Fact]
         public void DetailProfileInInchesKeepsItsDirectionAndAngleThroughTheDetFile()
         {

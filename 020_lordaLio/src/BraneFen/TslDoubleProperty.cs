@@ -156,8 +156,7 @@ namespace lordaLio.BraneFen
 		public override HsbMap ToImportModelX()
 		{
 			HsbMap propertyMap = base.ToImportModelX();
-			// The value keeps its own unit type, while every allowed value below is tagged as
-			// millimetres.
+			// The value and every allowed value below keep the property's own unit type.
 			propertyMap.Add("DVALUE", (double)this.Value, this.UnitType);
 
 			if (this.PropertyValues?.Any() == true)
@@ -165,7 +164,7 @@ namespace lordaLio.BraneFen
 				HsbMap valueMap = new HsbMap();
 				foreach (double value in this.PropertyValues)
 				{
-					valueMap.Add("Value", value, UnitType.Length);
+					valueMap.Add("Value", value, this.UnitType);
 				}
 				propertyMap.SetAddMap("Values[]", valueMap);
 			}
