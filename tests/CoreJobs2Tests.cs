@@ -227,6 +227,16 @@ namespace Galvatec.Tests
                 instance.SetValue(null, kept);
             }
         }
+
+        // The built-in defaults (no local file, no web copy) reach every service over https; the
+        // security service's WSHttpBinding (Transport security) takes https only.
+        [Fact]
+        public void BuiltInDefaultsReachEveryServiceOverHttps()
+        {
+            var defaults = (zenraVio.Settings.ConnectionSettingsManager)Activator.CreateInstance(typeof(zenraVio.Settings.ConnectionSettingsManager),
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new object[] { true }, null);
+            Assert.All(defaults.ConnectionSettingsAssociated, cs => Assert.StartsWith("https://", cs.HttpPath));
+        }
     }
 
     /// <summary>Download locations (CDownloadLocationManager reads its remote folders from the Validation stand-in).</summary>

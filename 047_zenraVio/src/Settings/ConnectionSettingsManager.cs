@@ -232,7 +232,7 @@ namespace zenraVio.Settings
                 m_strHsbSecurityServiceConnectionSettingsName,
                 "CYBEVANSecurityService",
                 "webroot/CYBEVANSecurityService",
-                HttpProtocol.Http,
+                HttpProtocol.Https,
                 FTPProtocol.FTP);
             m_lstConnectionSettings.Add(csHsbSecurityService);
             ConnectionSettings csBelmeVel = new ConnectionSettings(
