@@ -54,6 +54,17 @@ namespace Galvatec.Tests
             Assert.Equal("", GalvatecIO.GetProductInstallationPath(product));
         }
 
+        // Module 3 was deleted: the new module takes the id after the highest, not one already in use.
+        [Fact]
+        public void NewModuleIdFollowsTheHighestLoadedId()
+        {
+            ModuleManager modules = (ModuleManager)Activator.CreateInstance(typeof(ModuleManager), true);
+            modules.AllModules = new System.Collections.Hashtable();
+            foreach (var id in new[] { 1, 2, 4 })
+                modules.AllModules.Add("M" + id, new Module(id, "M" + id, false, "", new System.Collections.Hashtable()));
+            Assert.Equal(5, modules.NewModuleId);
+        }
+
         [Fact]
         public void ZipManagerZipsAFolderAndUnzipsItOverExistingFiles()
         {

@@ -48,10 +48,10 @@ namespace zenraVio.Applications
         {
             get
             {
-                // This assumes ids run 1..Count with no gaps. With ids 1, 2 and 4 loaded it
-                // returns 4, which collides with an existing id. It also throws if the cache was
+                // One above the highest loaded id, as InsertNewModuleSqlSentence takes MAX(MOD_ID) + 1,
+                // so gaps left by deleted modules cause no collision. It throws if the cache was
                 // never loaded.
-                return m_htModules.Count + 1;
+                return m_htModules.Values.Cast<Module>().Select(module => module.ModuleId).DefaultIfEmpty(0).Max() + 1;
             }
         }
 
