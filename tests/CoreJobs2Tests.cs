@@ -47,6 +47,15 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void AnOfficeKeepsItsDataThroughABinaryRoundTrip()
+        {
+            var sm = zenraVio.Serialization.SerializationManager.Instance;
+            var office = (zenraVio.Locations.GalvatecOffice)sm.DeserializeObjectFromBase64(
+                sm.SerializeObjectAsBase64String(new zenraVio.Locations.GalvatecOffice(3, "North", "licences@vendor.example", true)));
+            Assert.Equal("3|North|licences@vendor.example|True", string.Join("|", office.officeId, office.officeName, office.LicenseRegistrationMailAddresses, office.IsMain));
+        }
+
+        [Fact]
         public void HexTextDecodesBackToTheEncodedText()
         {
             var em = zenraVio.Encoding.EncodingManager.Instance;

@@ -11,8 +11,8 @@ using zenraVio.DataBase;
 namespace zenraVio.Locations
 {
     /// <summary>
-    /// Instance fields are marked NonSerialized, so a binary round trip restores id -1 and empty
-    /// strings.
+    /// Instance fields are serialized, so a binary round trip keeps id, name, mail addresses and
+    /// the main flag.
     /// </summary>
     [Serializable]
     public class GalvatecOffice
@@ -20,13 +20,9 @@ namespace zenraVio.Locations
         #region Internal properties
 
                 // Main information
-                [NonSerialized]
                 private int				m_iOfId					= -1;
-                [NonSerialized]
                 private string			m_strOfName				= "";
-                [NonSerialized]
                 private string          m_strLicRegMailAddresses									= "";
-                [NonSerialized]
                 private bool            m_bIsMain               = false;
 
                 // External information
