@@ -104,6 +104,7 @@ class Starter
         W(""newest"", string.Join("","", zenraVio.Licensing.FPSManager.Instance.GetNewestFingerprintsByLicenses(licences,
             new Dictionary<int, List<int>> { { 40, new List<int> { 10 } }, { 41, new List<int> { 10, 11 } } }).Values
             .Select(f => f.FPSId + "":"" + f.ComputerName).OrderBy(x => x)));
+        W(""allCustomers"", string.Join("","", UserManager.Instance.GetCustomersDicByFilters(-1, """", false, """", """", """", """", SiteLicenseStateFilter.All, true).Values.Select(cu => cu.Name)));
         File.WriteAllLines(a[0], s_out);
         return 0;
     }
@@ -274,6 +275,13 @@ class Starter
         {
             // Other holds the Roof module too, but belongs to the South office.
             Assert.Equal("ACME", r["customersOfRoofs"]);
+        }
+
+        [Fact]
+        public void AllCustomersTakesThoseWithAndWithoutASiteLicence()
+        {
+            // Neither ACME nor Other has a site licence.
+            Assert.Equal("ACME,Other", r["allCustomers"]);
         }
 
         [Fact]

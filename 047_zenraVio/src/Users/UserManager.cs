@@ -356,7 +356,7 @@ namespace zenraVio.Users
             short sMinSiteLic = -1;
             short sMaxSiteLic = 0;
 
-            if (customerFilters.SiteLicenseStateFilterAssociated == SiteLicenseStateFilter.All)
+            if (customerFilters.SiteLicenseStateFilterAssociated == SiteLicenseStateFilter.Assigned)
             {
                 sMinSiteLic = -1;
                 sMaxSiteLic = -1;
