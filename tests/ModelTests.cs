@@ -414,6 +414,21 @@ namespace Galvatec.Tests
             Assert.True(((Cut)cut.Clone()).Normal.IsCoDirectionalTo(-Vector3d.WorldZ));
         }
 
+        // An entity that reports itself invalid, so enumerating an EntityList hides it.
+        class InvalidEntity : Entity
+        {
+            public override bool IsValid() { return false; }
+        }
+
+        [Fact]
+        public void EntityListIndexesUpToCountReachTheItemAfterAHiddenOne()
+        {
+            var beam = NewToolBeam();
+            var list = new EntityList<Entity> { new InvalidEntity(), beam };
+
+            Assert.Same(beam, list[list.Count - 1]);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -196,7 +196,7 @@ namespace lordaLio.BraneFen
         public void CopyTo(T[] array, int arrayIndex)
         {
             List<T> tempList = new List<T>();
-            this.ForEach((e) => { tempList.Add(e); }); //resolve proxies
+            for (int i = 0; i < this.internalCollection.Count; i++) tempList.Add(this[i]); //resolve proxies
             tempList.CopyTo(array, arrayIndex);
         }
 
@@ -208,11 +208,9 @@ namespace lordaLio.BraneFen
         {
             get
             {
-                List<T> tempList = new List<T>();
-                // Counts only valid, non-proxy entities, so it can be smaller than the number of
-                // stored items that the indexer accepts.
-                this.ForEach((e) => { tempList.Add(e); }); //resolve proxies
-                return tempList.Count;
+                // Counts every stored item, the same range that the indexer accepts, including
+                // unresolved proxies and invalid entities that enumeration hides.
+                return this.internalCollection.Count;
             }
         }
 
