@@ -146,15 +146,15 @@ namespace lordaLio.BraneFen
             // "Ns.Beam.LENGTH", so lookups for "length" and "Length" share one entry.
             var key = $"{sourceType.FullName}.{memberName.ToUpper()}";
             PropertyInfo result;
-            // Negative results are cached too, so a name that is not a property costs one
-            // reflection scan per type.
-            if (notProperties.Contains(key))
-                return false;
-
             // Both caches are static and shared across threads, so reads and writes happen under
             // one lock.
             lock (cacheLock)
             {
+                // Negative results are cached too, so a name that is not a property costs one
+                // reflection scan per type.
+                if (notProperties.Contains(key))
+                    return false;
+
                 if (!properties.TryGetValue(key, out result))
                 {
                     // First property whose name matches ignoring case; if a type has two that
