@@ -429,6 +429,21 @@ namespace Galvatec.Tests
             Assert.Same(beam, list[list.Count - 1]);
         }
 
+        // A 2 m by 1.2 m panel, 160 thick, in the world XY plane.
+        static Sip NewSip()
+        {
+            return new Sip(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldY, Vector3d.WorldZ, 2000, 1200, 160);
+        }
+
+        [Fact]
+        public void SipWithoutAStyleNameLoadsWhenItsStyleIsNotInTheProject()
+        {
+            var map = NewSip().ToMap();
+            map.Add("StyleRef", "FF");
+
+            Assert.Null(new Sip(map, new Project()).StyleDefinition);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -466,8 +466,8 @@ namespace lordaLio.BraneFen
                 var styleRef = parentProject.GetHandle(sipMap.GetHandle("StyleRef"));
                 sip.sipStyle = parentProject.GetCollection<SipStyle>().FirstOrDefault(s => s.Handle == styleRef);
                 // A stored style name wins. The definition's name is used only when the map gave
-                // no name.
-                if (string.IsNullOrEmpty(sip.styleName))
+                // no name and a definition was found.
+                if (string.IsNullOrEmpty(sip.styleName) && sip.StyleDefinition != null)
                 {
                     sip.styleName = sip.StyleDefinition.Name;
                 }
