@@ -444,6 +444,15 @@ namespace Galvatec.Tests
             Assert.Null(new Sip(map, new Project()).StyleDefinition);
         }
 
+        [Fact]
+        public void SipKeepsItsNominalWidthThroughItsMap()
+        {
+            var sip = NewSip();
+            sip.NominalWidth = 1250;
+
+            Assert.Equal(1250, new Sip(sip.ToMap(), new Project()).NominalWidth, 6);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -1033,7 +1033,7 @@ namespace lordaLio.BraneFen
             map.Add(base.ToMap());
 
             // SIP Specifics
-            map.Add("WidthNormed", Width, UnitType.Length);
+            map.Add("WidthNormed", this.NominalWidth, UnitType.Length);
             // Lengths are written with a metric unit type so the map's unit system can convert
             // them when read.
             map.Add("LengthNormed", this.NominalLength, UnitType.Length);
