@@ -191,14 +191,14 @@ namespace lordaLio.BraneFen
 
             var t = sourceObject.GetType();
 
-            if(notProperties.Contains($"{t.FullName}.{memberName.ToUpper()}"))
-            {
-                return false;
-            }
-
             PropertyInfo propInfo;
             lock(cacheLock)
             {
+                if(notProperties.Contains($"{t.FullName}.{memberName.ToUpper()}"))
+                {
+                    return false;
+                }
+
                 // The cache key is the type's full name plus the upper-cased member, so members
                 // that differ only in case share one entry. The first match found under the
                 // current culture ignoring case is the one kept.
