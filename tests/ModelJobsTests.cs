@@ -291,8 +291,8 @@ namespace Galvatec.Tests
             Assert.Equal(14, back.SubMapX("Rise").GetInt("Steps"));
         }
 
-        // One tool of each further kind, made from the map a CAD host sends: a 40 deep pocket on the
-        // top face of a 1 m beam (90 wide, 45 high) along world X.
+        // One tool of each further kind, mostly made from the map a CAD host sends: at (200, 0) on the
+        // top face of a 1 m beam (90 wide, 45 high) along world X, worked from above; pockets are 40 deep.
         static AnalysedTool NewTool(string kind)
         {
             var frame = new HsbMap
@@ -320,6 +320,8 @@ namespace Galvatec.Tests
                     return new AnalysedRabbet(With(D("dX", 100), D("dY", 20), D("dZ", 80), D("dRadius", 3)));
                 case "SimpleScarf":
                     return new AnalysedSimpleScarf(With(D("dXLength", 150), D("dZHeight", 20)));
+                case "Ari":
+                    return new AnalysedAri(With(I("nEndType", 1), D("dZDepth", 20), D("dTopXWidth", 40), D("dYHeight", 30)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -380,6 +382,26 @@ namespace Galvatec.Tests
             var turned = new Quader(new CoordSys(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldZ, -Vector3d.WorldY), 1000, 45, 90);
             scarf.Analyse(turned, new[] { QuaderSide.PositiveZ }, out _);
             Assert.Equal(AnalysedGenericSimpleType.Axis5, scarf.SubType);
+        }
+
+        // A quader turned a quarter about the beam's length has the beam's top face as its
+        // PositiveY, its front face as PositiveZ and its back face as NegativeZ. Analysed on that
+        // quader and the one side given, a tool is typed by how it stands on that face, which is
+        // not how it stands on the beam.
+        [Theory]
+        [InlineData("Ari", QuaderSide.PositiveZ, "Perpendicular", "None")]
+        public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
+        {
+            var beam = NewBeam("Rafter", 0, 1000);
+            beam.AddTool(NewTool(kind));
+            var tool = beam.AnalysedTools.Last();
+            string SubType() => tool.GetType().GetProperty("SubType").GetValue(tool).ToString();
+            Assert.Equal(onBeam, SubType());
+
+            var turned = new Quader(new CoordSys(new Point3d(0, 0, 0), Vector3d.WorldX, Vector3d.WorldZ, -Vector3d.WorldY), 1000, 45, 90);
+            tool.Analyse(turned, new[] { side }, out _);
+
+            Assert.Equal(onSide, SubType());
         }
     }
 }

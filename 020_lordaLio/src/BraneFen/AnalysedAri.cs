@@ -103,7 +103,7 @@ namespace lordaLio.BraneFen
             toolSideVector = this.BeamQuader.SideToVector(classification.Side);
         }
         //------------------------------------------------------------------------
-        void AnalyzeForAllSides(QuaderSide[] arSides,
+        void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides,
                                 List<AnalysedAriType> typeOrder,
                                 ClassificationEngineAri engine)
         {
@@ -117,7 +117,7 @@ namespace lordaLio.BraneFen
                 if (eSide == QuaderSide.PositiveX || eSide == QuaderSide.NegativeX)
                     continue; 
 
-                BeamQuader.GetFaceVectors(eSide, out Point3d ptFaceCenter, out Vector3d vecU, out Vector3d vecV, out Vector3d vecPerp);
+                quader.GetFaceVectors(eSide, out Point3d ptFaceCenter, out Vector3d vecU, out Vector3d vecV, out Vector3d vecPerp);
 
                 double dPerpComponent;
 
@@ -141,7 +141,7 @@ namespace lordaLio.BraneFen
             }
 
             // Runs even when no candidate was added; sorting an empty list leaves it empty.
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
         }
         //------------------------------------------------------------------------
         /// <summary>
@@ -359,10 +359,10 @@ namespace lordaLio.BraneFen
             ClassificationEngineAri engine = new ClassificationEngineAri();
 
             // first calculate the current classification
-            classification.Calculate(BeamQuader);
+            classification.Calculate(quader);
 
             // now classify each side of the giving vector list sides
-            AnalyzeForAllSides(sides, typeOrder, engine);
+            AnalyzeForAllSides(quader, sides, typeOrder, engine);
 
             if (engine.Classifications.Count > 0)
             {
