@@ -322,6 +322,8 @@ namespace Galvatec.Tests
                     return new AnalysedSimpleScarf(With(D("dXLength", 150), D("dZHeight", 20)));
                 case "Ari":
                     return new AnalysedAri(With(I("nEndType", 1), D("dZDepth", 20), D("dTopXWidth", 40), D("dYHeight", 30)));
+                case "BeamCut":
+                    return new AnalysedBeamCut(With(D("DX", 100), D("DY", 40), D("DZ", 80), I("bIsFreeXP", 0), I("bIsFreeXN", 0), I("bIsFreeYP", 0), I("bIsFreeYN", 0), I("bIsFreeZP", 1), I("bIsFreeZN", 0)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -390,6 +392,7 @@ namespace Galvatec.Tests
         // not how it stands on the beam.
         [Theory]
         [InlineData("Ari", QuaderSide.PositiveZ, "Perpendicular", "None")]
+        [InlineData("BeamCut", QuaderSide.PositiveZ, "SimpleHousing", "None")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

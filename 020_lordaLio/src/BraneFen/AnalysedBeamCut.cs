@@ -480,9 +480,7 @@ namespace lordaLio.BraneFen
       List<SortTableEntry<AnalysedBeamCutType>> order = StandardTypeOrder();
       m_engine.Clear();
 
-      // The quader and sides arguments are ignored. The analysis always runs on the cut's own
-      // quader and BeamQuader.
-      if (!AnalysePrivate(beamCutQuader, BeamQuader, sides, tolerance, order))
+      if (!AnalysePrivate(beamCutQuader, quader, sides, tolerance, order))
       {
         return;
       }
@@ -502,14 +500,14 @@ namespace lordaLio.BraneFen
 
     /// <summary>
     /// This works like the parameterless analysis, but the caller supplies the maximum bevel
-    /// (radians) and the type order. qdrBeam is not used.
+    /// (radians) and the type order.
     /// </summary>
     public void Analyse(Quader qdrBeam, QuaderSide[] arSides, double dMaxBevel, List<SortTableEntry<AnalysedBeamCutType>> typeOrder, out string[] messages)
     {
       messages = new string[0];
       m_engine.Clear();
 
-      if (!AnalysePrivate(beamCutQuader, BeamQuader, arSides, dMaxBevel, typeOrder))
+      if (!AnalysePrivate(beamCutQuader, qdrBeam, arSides, dMaxBevel, typeOrder))
       {
         return;
       }
