@@ -324,6 +324,8 @@ namespace Galvatec.Tests
                     return new AnalysedAri(With(I("nEndType", 1), D("dZDepth", 20), D("dTopXWidth", 40), D("dYHeight", 30)));
                 case "BeamCut":
                     return new AnalysedBeamCut(With(D("DX", 100), D("DY", 40), D("DZ", 80), I("bIsFreeXP", 0), I("bIsFreeXN", 0), I("bIsFreeYP", 0), I("bIsFreeYN", 0), I("bIsFreeZP", 1), I("bIsFreeZN", 0)));
+                case "Chamfer": // along the back top edge
+                    return new AnalysedChamfer { ChamferEdges = { new Vector3d(0, 1, 1) } };
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -393,6 +395,7 @@ namespace Galvatec.Tests
         [Theory]
         [InlineData("Ari", QuaderSide.PositiveZ, "Perpendicular", "None")]
         [InlineData("BeamCut", QuaderSide.PositiveZ, "SimpleHousing", "None")]
+        [InlineData("Chamfer", QuaderSide.PositiveZ, "ExposedSide", "OtherSide")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

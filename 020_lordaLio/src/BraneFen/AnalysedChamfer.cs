@@ -185,8 +185,6 @@ namespace lordaLio.BraneFen
 		/// </summary>
 		public void Analyse()
 		{
-			// Uses the ToolSides property inside Analyse, so the arSides argument passed here does
-			// not change the result.
 			Analyse(BeamQuader, toolSides, out var arMessages);
 			analysed = true;
 			// Sets the flag before deriving the vector; m_eSide of the winning classification
@@ -203,7 +201,7 @@ namespace lordaLio.BraneFen
 		/// <param name="typeOrder"></param>
 		/// <param name="engine"></param>
 		/// <returns></returns>
-		private bool AnalyzeForAllSides(QuaderSide[] arSides,
+		private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides,
 			List<AnalysedChamferType> typeOrder,
 			ClassificationEngineChamfer engine)
 		{
@@ -214,7 +212,7 @@ namespace lordaLio.BraneFen
 				var classification = new ClassificationChamfer(m_classification.m_vecChamferEdges, eSide);
 				engine.m_array.Add(classification);
 			}
-			engine.Analyze(BeamQuader, typeOrder);
+			engine.Analyze(qdrBeam, typeOrder);
 			return true;
 		}
 
@@ -236,8 +234,8 @@ namespace lordaLio.BraneFen
 			m_classification.m_vecChamferEdges = ChamferEdges;
 			var typeOrder = ClassificationChamfer.StandardTypeOrder();
 			var engine = new ClassificationEngineChamfer();
-			m_classification.Calculate(BeamQuader);
-			if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+			m_classification.Calculate(qdrBeam);
+			if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
 				return;
 			// After sorting, index 0 holds the candidate whose type ranks first; with an empty
 			// side list the type falls back to None.
