@@ -326,6 +326,8 @@ namespace Galvatec.Tests
                     return new AnalysedBeamCut(With(D("DX", 100), D("DY", 40), D("DZ", 80), I("bIsFreeXP", 0), I("bIsFreeXN", 0), I("bIsFreeYP", 0), I("bIsFreeYN", 0), I("bIsFreeZP", 1), I("bIsFreeZN", 0)));
                 case "Chamfer": // along the back top edge
                     return new AnalysedChamfer { ChamferEdges = { new Vector3d(0, 1, 1) } };
+                case "ComplexProfile":
+                    return new AnalysedComplexProfile(With());
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -396,6 +398,7 @@ namespace Galvatec.Tests
         [InlineData("Ari", QuaderSide.PositiveZ, "Perpendicular", "None")]
         [InlineData("BeamCut", QuaderSide.PositiveZ, "SimpleHousing", "None")]
         [InlineData("Chamfer", QuaderSide.PositiveZ, "ExposedSide", "OtherSide")]
+        [InlineData("ComplexProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -184,8 +184,6 @@ namespace lordaLio.BraneFen
         private void Analyse()
 		{
 			string[] arMessages;
-			// Analyse reads the ToolSides property, so passing toolSides here has no separate
-			// effect.
 			Analyse(BeamQuader, toolSides, out arMessages);
 			analysed = true;
 			toolSideVector = BeamQuader.SideToVector(m_classification.m_eSide);
@@ -200,7 +198,7 @@ namespace lordaLio.BraneFen
 		/// <param name="typeOrder"></param>
 		/// <param name="engine"></param>
 		/// <returns></returns>
-		private bool AnalyzeForAllSides(QuaderSide[] arSides,
+		private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides,
 			List<AnalysedGenericSimpleType> typeOrder,
 			ClassificationEngineComplexProfile engine)
 		{
@@ -211,7 +209,7 @@ namespace lordaLio.BraneFen
 					new ClassificationComplexProfile(coordSys.VecX, coordSys.VecZ, eSide);
 				engine.m_array.Add(classification);
 			}
-			engine.Analyze(BeamQuader, typeOrder);
+			engine.Analyze(qdrBeam, typeOrder);
 			return true;
 		}
 
@@ -231,8 +229,8 @@ namespace lordaLio.BraneFen
 
 			var typeOrder = ClassificationComplexProfile.StandardTypeOrder();
 			var engine = new ClassificationEngineComplexProfile();
-			m_classification.Calculate(BeamQuader);
-			if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+			m_classification.Calculate(qdrBeam);
+			if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
 				return;
 			// Index 0 is the best ranked candidate after sorting; an empty side list gives None.
 			if (engine.m_array.Count > 0)
