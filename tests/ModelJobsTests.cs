@@ -308,6 +308,7 @@ namespace Galvatec.Tests
             }
             HsbMapEntry D(string key, double value) => new HsbMap { { key, value } }.GetMapEntry(0);
             HsbMapEntry I(string key, int value) => new HsbMap { { key, value } }.GetMapEntry(0);
+            HsbMapEntry V(string key, Vector3d value) => new HsbMap { { key, value } }.GetMapEntry(0);
             switch (kind)
             {
                 case "Slot":
@@ -328,6 +329,8 @@ namespace Galvatec.Tests
                     return new AnalysedChamfer { ChamferEdges = { new Vector3d(0, 1, 1) } };
                 case "ComplexProfile":
                     return new AnalysedComplexProfile(With());
+                case "Cut": // square to the top face, turned 45 degrees in plan
+                    return new AnalysedCut(With(V("Normal", new Vector3d(1, 1, 0).Normalized()), I("MustCut", 0), I("TouchesBody", 0)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -399,6 +402,7 @@ namespace Galvatec.Tests
         [InlineData("BeamCut", QuaderSide.PositiveZ, "SimpleHousing", "None")]
         [InlineData("Chamfer", QuaderSide.PositiveZ, "ExposedSide", "OtherSide")]
         [InlineData("ComplexProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
+        [InlineData("Cut", QuaderSide.PositiveZ, "SimpleAngled", "SimpleBeveled")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

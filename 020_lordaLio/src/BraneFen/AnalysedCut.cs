@@ -359,7 +359,7 @@ namespace lordaLio.BraneFen
 			return new AnalysedCut(ConvertToMap()) {GenBeam = GenBeam, sideVector = sideVector, touchesBody = touchesBody};
 		}
 
-		private bool AnalyzeForAllSides(QuaderSide[] arSides, ClassificationEngineCut engine)
+		private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, ClassificationEngineCut engine)
 		{
 			classification.PtOrg = origin;
 			classification.Vec = normal;
@@ -371,7 +371,7 @@ namespace lordaLio.BraneFen
 				if (eSide != QuaderSide.NegativeX && eSide != QuaderSide.PositiveX)
 				{
 					ClassificationCut classCut = new ClassificationCut(classification.PtOrg, classification.Vec, eSide);
-					classCut.CalculateAngles(BeamQuader);
+					classCut.CalculateAngles(qdrBeam);
 					engine.Array.Add(classCut);
 				}
 			}
@@ -386,7 +386,7 @@ namespace lordaLio.BraneFen
 		{
 			ClassificationEngineCut engine = new ClassificationEngineCut();
 			arMessages = new string[0];
-			if (!AnalyzeForAllSides(arSides, engine))
+			if (!AnalyzeForAllSides(qdrBeam, arSides, engine))
 			{
 				return;
 			}
