@@ -331,6 +331,8 @@ namespace Galvatec.Tests
                     return new AnalysedComplexProfile(With());
                 case "Cut": // square to the top face, turned 45 degrees in plan
                     return new AnalysedCut(With(V("Normal", new Vector3d(1, 1, 0).Normalized()), I("MustCut", 0), I("TouchesBody", 0)));
+                case "DiagonalNotch":
+                    return new AnalysedDiagonalNotch(With(D("dX", 100), D("dY", 40), D("dZ", 20)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -403,6 +405,7 @@ namespace Galvatec.Tests
         [InlineData("Chamfer", QuaderSide.PositiveZ, "ExposedSide", "OtherSide")]
         [InlineData("ComplexProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Cut", QuaderSide.PositiveZ, "SimpleAngled", "SimpleBeveled")]
+        [InlineData("DiagonalNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

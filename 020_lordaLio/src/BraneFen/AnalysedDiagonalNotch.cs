@@ -269,7 +269,7 @@ namespace lordaLio.BraneFen
 			private Vector3d m_vecX;
 			private Vector3d m_vecZ;
 		}
-		private bool AnalyzeForAllSides(QuaderSide[] arSides, System.Collections.Generic.List<AnalysedDiagonalNotchType> typeOrder, ClassificationEngineLogNotch engine)
+		private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, System.Collections.Generic.List<AnalysedDiagonalNotchType> typeOrder, ClassificationEngineLogNotch engine)
 		{
 			for (int i = 0; i < arSides.Length; i++)
 			{
@@ -277,7 +277,7 @@ namespace lordaLio.BraneFen
 				ClassificationLogNotch classLogNotch = new ClassificationLogNotch(coordSys.VecX, coordSys.VecZ, eSide);
 				engine.m_array.Add(classLogNotch);
 			}
-			engine.Analyze(BeamQuader, typeOrder);
+			engine.Analyze(qdrBeam, typeOrder);
 			return true;
 		}
 
@@ -291,10 +291,8 @@ namespace lordaLio.BraneFen
 			System.Collections.Generic.List<AnalysedDiagonalNotchType> typeOrder = ClassificationLogNotch.StandardTypeOrder();
 			ClassificationEngineLogNotch engine = new ClassificationEngineLogNotch();
 			// This result is overwritten below whenever the list has entries.
-			m_classification.Calculate(BeamQuader);
-			// ToolSides is used here rather than arSides, and BeamQuader rather than qdrBeam, so
-			// the parameters passed in do not affect the result.
-			if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+			m_classification.Calculate(qdrBeam);
+			if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
 			{
 				return;
 			}
@@ -304,7 +302,7 @@ namespace lordaLio.BraneFen
 			}
 			else
 			{
-				// This applies only when ToolSides is empty.
+				// This applies only when arSides is empty.
 				m_classification.m_eType = AnalysedDiagonalNotchType.None;
 			}
 		}
