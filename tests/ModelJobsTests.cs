@@ -333,6 +333,8 @@ namespace Galvatec.Tests
                     return new AnalysedCut(With(V("Normal", new Vector3d(1, 1, 0).Normalized()), I("MustCut", 0), I("TouchesBody", 0)));
                 case "DiagonalNotch":
                     return new AnalysedDiagonalNotch(With(D("dX", 100), D("dY", 40), D("dZ", 20)));
+                case "Dove":
+                    return new AnalysedDove(With(I("nEndType", 1), D("dZDepth", 20), D("dXWidth", 40), D("dYHeight", 30)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -406,6 +408,7 @@ namespace Galvatec.Tests
         [InlineData("ComplexProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Cut", QuaderSide.PositiveZ, "SimpleAngled", "SimpleBeveled")]
         [InlineData("DiagonalNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
+        [InlineData("Dove", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

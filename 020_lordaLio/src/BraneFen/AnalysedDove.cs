@@ -654,7 +654,7 @@ namespace lordaLio.BraneFen
       /// <param name="typeOrder"><see cref="AnalysedDoveType"/></param>
       /// <param name="engine"><see cref="ClassificationEngineDove"/></param>
 
-      private void AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedDoveType> typeOrder, ClassificationEngineDove engine)
+      private void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedDoveType> typeOrder, ClassificationEngineDove engine)
       {
          // Each surviving side gets its own copy of the current classification with only the side
          // changed. The engine then analyses all of the copies together.
@@ -669,7 +669,7 @@ namespace lordaLio.BraneFen
                Vector3d vecX = new Vector3d(),
                   vecY = new Vector3d(),
                   vecZ = new Vector3d();
-               BeamQuader.GetFaceVectors(eSide, out ptOrg, out vecX, out vecY, out vecZ);
+               quader.GetFaceVectors(eSide, out ptOrg, out vecX, out vecY, out vecZ);
                double fOrthogonal;
                // For a cut (tool type 1), the dove axis vecZ is compared with the face normal. For
                // every other tool type, vecY is compared instead.
@@ -694,7 +694,7 @@ namespace lordaLio.BraneFen
          }
 
          // The engine analyses whatever was collected, even if the list is empty.
-         engine.Analyze(BeamQuader, typeOrder);
+         engine.Analyze(quader, typeOrder);
       }
 
       #endregion
@@ -988,8 +988,8 @@ namespace lordaLio.BraneFen
          // The stored classification gets its angles calculated against its current side before
          // the per-side copies are made. Those copies reset the type to None and recalculate for
          // themselves in engine.Analyze.
-         this.classification.Calculate(BeamQuader);
-         AnalyzeForAllSides(sides, typeOrder, engine);
+         this.classification.Calculate(quader);
+         AnalyzeForAllSides(quader, sides, typeOrder, engine);
 
          // When no side survives the orientation test, the current classification is kept, its
          // type is set to None, and one message is returned to the caller.
