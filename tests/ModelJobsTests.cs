@@ -335,6 +335,8 @@ namespace Galvatec.Tests
                     return new AnalysedDiagonalNotch(With(D("dX", 100), D("dY", 40), D("dZ", 20)));
                 case "Dove":
                     return new AnalysedDove(With(I("nEndType", 1), D("dZDepth", 20), D("dXWidth", 40), D("dYHeight", 30)));
+                case "Dovesugi":
+                    return new AnalysedDovesugi(With(I("nEndType", 1), D("dSeatHeight", 10), D("dSeatLength", 10), D("dDoveZDepth", 20), D("dDoveXWidth", 40), D("dDoveYHeight", 30), D("dDoveAngle", 0.2)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -409,6 +411,7 @@ namespace Galvatec.Tests
         [InlineData("Cut", QuaderSide.PositiveZ, "SimpleAngled", "SimpleBeveled")]
         [InlineData("DiagonalNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Dove", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
+        [InlineData("Dovesugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -70,8 +70,8 @@ namespace lordaLio.BraneFen
             var engine = new ClassificationEngineDovesugi();
             // Classifies the template on its own Side. This result is kept only when no face
             // candidate is found.
-            classification.Calculate(BeamQuader);
-            AnalyzeForAllSides(sides, typeOrder, engine);
+            classification.Calculate(quader);
+            AnalyzeForAllSides(quader, sides, typeOrder, engine);
             if (engine.Classifications.Count > 0)
             {             
                 classification = engine.Classifications[0];
@@ -87,7 +87,7 @@ namespace lordaLio.BraneFen
         /// Adds one candidate for each side face the tool can approach, then classifies and sorts
         /// them all. The candidates are copies of the template that take a new side and Type None.
         /// </summary>
-        private void AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedDovesugiType> typeOrder, ClassificationEngineDovesugi engine)
+        private void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedDovesugiType> typeOrder, ClassificationEngineDovesugi engine)
         {
             foreach (QuaderSide side in arSides)
             {
@@ -98,7 +98,7 @@ namespace lordaLio.BraneFen
                     Vector3d vecXSide;
                     Vector3d vecYSide;
                     Vector3d vecZSide;
-                    BeamQuader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
+                    quader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
 
                     Double dot;
                     // Tool type 1 compares the face normal with the tool's Z axis. Every other
@@ -121,7 +121,7 @@ namespace lordaLio.BraneFen
                     }
                 }
             }
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
         }
 
         public override HsbMap ConvertToMap()
