@@ -308,6 +308,7 @@ namespace Galvatec.Tests
             }
             HsbMapEntry D(string key, double value) => new HsbMap { { key, value } }.GetMapEntry(0);
             HsbMapEntry I(string key, int value) => new HsbMap { { key, value } }.GetMapEntry(0);
+            HsbMapEntry P(string key, Point3d value) => new HsbMap { { key, value } }.GetMapEntry(0);
             HsbMapEntry V(string key, Vector3d value) => new HsbMap { { key, value } }.GetMapEntry(0);
             switch (kind)
             {
@@ -337,6 +338,8 @@ namespace Galvatec.Tests
                     return new AnalysedDove(With(I("nEndType", 1), D("dZDepth", 20), D("dXWidth", 40), D("dYHeight", 30)));
                 case "Dovesugi":
                     return new AnalysedDovesugi(With(I("nEndType", 1), D("dSeatHeight", 10), D("dSeatLength", 10), D("dDoveZDepth", 20), D("dDoveXWidth", 40), D("dDoveYHeight", 30), D("dDoveAngle", 0.2)));
+                case "Drill":
+                    return new AnalysedDrill(With(D("dDiameter", 10), P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("bUseThisDirection", 1)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -412,6 +415,7 @@ namespace Galvatec.Tests
         [InlineData("DiagonalNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Dove", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("Dovesugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
+        [InlineData("Drill", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

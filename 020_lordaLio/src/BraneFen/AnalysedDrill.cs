@@ -69,7 +69,7 @@ namespace lordaLio.BraneFen
         /// when ZP is free. Faces on the end side, with start and end swapped, are used when ZN is
         /// free and the direction is not fixed. Always returns true.
         /// </summary>
-        bool AnalyzeForAllSides(QuaderSide[] sides, IEnumerable<SortTableEntry<AnalysedDrillType>> typeOrder, ClassificationEngine engine)
+        bool AnalyzeForAllSides(Quader quader, QuaderSide[] sides, IEnumerable<SortTableEntry<AnalysedDrillType>> typeOrder, ClassificationEngine engine)
         {
             Point3d ptOrgSide;
             Vector3d vecXSide;
@@ -78,7 +78,7 @@ namespace lordaLio.BraneFen
             
             foreach (QuaderSide side in sides)
             {
-                BeamQuader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
+                quader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
                 Double dot = classification.VecFree.DotProduct(vecZSide);
                 // Skips faces whose normal points against the drilling direction. A dot of zero
                 // within tolerance is kept, so faces parallel to the axis still become candidates.
@@ -98,7 +98,7 @@ namespace lordaLio.BraneFen
             {
                 foreach (QuaderSide side in sides)
                 {
-                    BeamQuader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
+                    quader.GetFaceVectors(side, out ptOrgSide, out vecXSide, out vecYSide, out vecZSide);
                     Double dot = classification.VecFree.DotProduct(vecZSide);
                     // The mirror of the first pass: only faces facing away from the start side, or
                     // parallel to the axis, are kept.
@@ -114,7 +114,7 @@ namespace lordaLio.BraneFen
                 }
             }
             // A criterion of 0 means X0 and X1 faces get no extra depth allowance when sorting.
-            engine.Analyze(BeamQuader, typeOrder,0.0);
+            engine.Analyze(quader, typeOrder,0.0);
 
             return true;
         }
@@ -348,8 +348,8 @@ namespace lordaLio.BraneFen
             }
             var typeOrder = ClassificationDrill.StandardTypeOrder();
             var engine = new ClassificationEngine();
-            classification.Calculate(BeamQuader);
-            if (!AnalyzeForAllSides(sides, typeOrder, engine))
+            classification.Calculate(quader);
+            if (!AnalyzeForAllSides(quader, sides, typeOrder, engine))
             {
                 return;
             }
