@@ -340,6 +340,8 @@ namespace Galvatec.Tests
                     return new AnalysedDovesugi(With(I("nEndType", 1), D("dSeatHeight", 10), D("dSeatLength", 10), D("dDoveZDepth", 20), D("dDoveXWidth", 40), D("dDoveYHeight", 30), D("dDoveAngle", 0.2)));
                 case "Drill":
                     return new AnalysedDrill(With(D("dDiameter", 10), P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("bUseThisDirection", 1)));
+                case "FrameNail":
+                    return new AnalysedFrameNail(With(P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("toolIndex", 1)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -416,6 +418,7 @@ namespace Galvatec.Tests
         [InlineData("Dove", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("Dovesugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         [InlineData("Drill", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
+        [InlineData("FrameNail", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -507,7 +507,7 @@ namespace lordaLio.BraneFen
 		/// nail treats its own end as the ZP side. A pass adds candidates only if that end is
 		/// flagged free.
 		/// </summary>
-		private bool AnalyzeForAllSides(QuaderSide[] sides, IEnumerable<SortTableEntry<AnalysedFrameNailType>> typeOrder,
+		private bool AnalyzeForAllSides(Quader quader, QuaderSide[] sides, IEnumerable<SortTableEntry<AnalysedFrameNailType>> typeOrder,
 			ClassificationEngine engine)
 		{
 			Point3d point3d;
@@ -517,7 +517,7 @@ namespace lordaLio.BraneFen
 			Vector3d vector3d3;
 			foreach (var quaderSide in sides)
 			{
-				BeamQuader.GetFaceVectors(quaderSide, out point3d, out vector3d1, out vector3d2, out vector3d);
+				quader.GetFaceVectors(quaderSide, out point3d, out vector3d1, out vector3d2, out vector3d);
 				vector3d2 = classification.VecFree;
 				var freeDotNormal = vector3d2.DotProduct(vector3d);
 				if (!Tolerance.IsValueZeroDouble(freeDotNormal) && freeDotNormal <= 0)
@@ -533,7 +533,7 @@ namespace lordaLio.BraneFen
 			}
 			foreach (var quaderSide in sides)
 			{
-				BeamQuader.GetFaceVectors(quaderSide, out point3d, out vector3d2, out vector3d1, out vector3d3);
+				quader.GetFaceVectors(quaderSide, out point3d, out vector3d2, out vector3d1, out vector3d3);
 				vector3d1 = classification.VecFree;
 				var freeDotNormal = vector3d1.DotProduct(vector3d3);
 				if (!Tolerance.IsValueZeroDouble(freeDotNormal) && freeDotNormal >= 0)
@@ -547,7 +547,7 @@ namespace lordaLio.BraneFen
 					engine.m_array.Add(reversedClassification);
 				}
 			}
-			engine.Analyze(BeamQuader, typeOrder, 0);
+			engine.Analyze(quader, typeOrder, 0);
 			return true;
 		}
 
@@ -759,8 +759,8 @@ namespace lordaLio.BraneFen
 			ClassificationEngine classificationEngine = new ClassificationEngine();
 			// This must run before AnalyzeForAllSides, because that method reads VecFree from this
 			// classification.
-			classification.Calculate(BeamQuader);
-			if (!AnalyzeForAllSides(sides, list, classificationEngine))
+			classification.Calculate(quader);
+			if (!AnalyzeForAllSides(quader, sides, list, classificationEngine))
 			{
 				return;
 			}
