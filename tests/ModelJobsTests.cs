@@ -342,6 +342,8 @@ namespace Galvatec.Tests
                     return new AnalysedDrill(With(D("dDiameter", 10), P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("bUseThisDirection", 1)));
                 case "FrameNail":
                     return new AnalysedFrameNail(With(P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("toolIndex", 1)));
+                case "FreeProfile":
+                    return new AnalysedFreeProfile { ZDepth = 20 };
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -419,6 +421,7 @@ namespace Galvatec.Tests
         [InlineData("Dovesugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         [InlineData("Drill", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("FrameNail", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
+        [InlineData("FreeProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -223,25 +223,24 @@ namespace lordaLio.BraneFen {
             toolSideVector = BeamQuader.SideToVector(m_classification.m_eSide);
         }
 
-        private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEngineFreeProfile engine) {
+        private bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, List<AnalysedGenericSimpleType> typeOrder, ClassificationEngineFreeProfile engine) {
             for (int i = 0; i < arSides.Length; i++) {
                 QuaderSide side = arSides[i];
                 ClassificationFreeProfile c = new ClassificationFreeProfile(VecZ, ZDepth, side, bZeroMeansThrough);
                 engine.m_array.Add(c);
             }
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(qdrBeam, typeOrder);
             return true;
         }
         /// <summary>
-        /// Builds one classification per tool side and keeps the one that sorts first. The qdrBeam
-        /// and arSides arguments are not used; BeamQuader and ToolSides are used in their place.
+        /// Builds one classification per tool side and keeps the one that sorts first.
         /// </summary>
         public override void Analyse(Quader qdrBeam, QuaderSide[] arSides, out string[] arMessages) {
             arMessages = new string[] { };
             var typeOrder = ClassificationFreeProfile.StandardTypeOrder();
             var engine = new ClassificationEngineFreeProfile();
-            m_classification.Calculate(BeamQuader);
-            if (!AnalyzeForAllSides(ToolSides, typeOrder, engine))
+            m_classification.Calculate(qdrBeam);
+            if (!AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine))
                 return;
             // If there are no sides, the type becomes None and m_eSide keeps whatever value it
             // already had.
