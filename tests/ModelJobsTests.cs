@@ -422,6 +422,7 @@ namespace Galvatec.Tests
         [InlineData("Drill", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("FrameNail", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("FreeProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
+        [InlineData("House", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonSimpleBeveled")] // on PositiveZ it stands as on the beam
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -487,7 +487,7 @@ namespace lordaLio.BraneFen
         }
 
         // perform analysis and store the results
-        private bool AnalyzeForAllSides(lordaLio.Geometry.QuaderSide[] arSides, 
+        private bool AnalyzeForAllSides(Quader quader, lordaLio.Geometry.QuaderSide[] arSides, 
                                         List<AnalysedHouseType> typeOrder)
         {
             // Builds four candidates per usable beam face, one for each 90 degree turn of the tool
@@ -506,7 +506,7 @@ namespace lordaLio.BraneFen
 
                 Point3d pt;
                 Vector3d vNormal, r1, r2;
-                BeamQuader.GetFaceVectors(side, out pt, out vNormal, out r1, out r2);
+                quader.GetFaceVectors(side, out pt, out vNormal, out r1, out r2);
                 lordaLio.Geometry.Vector3d ToolVec;
                 // For tool type 1, a face is only tried when the tool Z has a component along the
                 // face's second direction r2 of at least the vector tolerance. Faces where the
@@ -532,7 +532,7 @@ namespace lordaLio.BraneFen
 
             // Calculate, Classify and Sort run only after all candidates are in the list, so the
             // sort sees every side and rotation at once.
-            m_engine.Analyze(BeamQuader, typeOrder);
+            m_engine.Analyze(quader, typeOrder);
             return true;
         }
 
@@ -547,8 +547,8 @@ namespace lordaLio.BraneFen
             m_engine.Clear();
             // The current classification is computed against the beam before it is replaced, so
             // its angles and depth stay current if no candidate exists.
-            m_classification.Calculate(BeamQuader);
-            if(!AnalyzeForAllSides(sides, typeorder))
+            m_classification.Calculate(quader);
+            if(!AnalyzeForAllSides(quader, sides, typeorder))
                 return;
 
             // After sorting, index 0 is the best fit and becomes the reported classification. An
