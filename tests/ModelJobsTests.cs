@@ -344,6 +344,9 @@ namespace Galvatec.Tests
                     return new AnalysedFrameNail(With(P("ptStart", new Point3d(200, 0, 22.5)), P("ptEnd", new Point3d(200, 0, -22.5)), I("bZNFree", 0), I("bZPFree", 1), I("toolIndex", 1)));
                 case "FreeProfile":
                     return new AnalysedFreeProfile { ZDepth = 20 };
+                case "Kamatsugi":
+                    return new AnalysedKamatsugi(With(I("nEndType", 1), D("dSeatHeight", 10), D("dTopToBackstep", 5), D("dSeatLength", 10), D("dTenonZDepth", 20), D("dTenonStep", 5),
+                        D("dTenonXWidth", 40), D("dTenonYHeight", 30), D("dExtraTopNeckWidth", 0), D("dReducedTipWidth", 0), D("dFlatWidth", 0)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -423,6 +426,7 @@ namespace Galvatec.Tests
         [InlineData("FrameNail", QuaderSide.PositiveZ, "Perpendicular", "Tilted")]
         [InlineData("FreeProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("House", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonSimpleBeveled")] // on PositiveZ it stands as on the beam
+        [InlineData("Kamatsugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

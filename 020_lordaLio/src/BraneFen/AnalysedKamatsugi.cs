@@ -244,9 +244,9 @@ namespace lordaLio.BraneFen
             ClassificationEngineKamatsugi engine = new ClassificationEngineKamatsugi();
             // Classifies the current side before the search. Only the fallback path, where no face
             // qualifies, keeps this result as the side.
-            classification.Calculate(BeamQuader);
+            classification.Calculate(quader);
 
-            AnalyzeForAllSides(sides, typeOrder, engine);
+            AnalyzeForAllSides(quader, sides, typeOrder, engine);
 
             if (engine.Classifications.Count > 0)
             {
@@ -264,7 +264,7 @@ namespace lordaLio.BraneFen
         /// <summary>
         /// Builds candidates from the given sides and ranks them. End faces are never used.
         /// </summary>
-        private void AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedKamatsugiType> typeOrder, ClassificationEngineKamatsugi engine)
+        private void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedKamatsugiType> typeOrder, ClassificationEngineKamatsugi engine)
         {
             for (int i = 0; i < arSides.Length; i++)
             {
@@ -276,7 +276,7 @@ namespace lordaLio.BraneFen
 
                 Point3d ptOrg;
                 Vector3d vecFaceX, vecFaceY, vecFaceZ;
-                BeamQuader.GetFaceVectors(side, out ptOrg, out vecFaceX, out vecFaceY, out vecFaceZ);
+                quader.GetFaceVectors(side, out ptOrg, out vecFaceX, out vecFaceY, out vecFaceZ);
 
                 // The axis that must face the tool side depends on the end type: Z for type 1, Y
                 // for all others.
@@ -299,7 +299,7 @@ namespace lordaLio.BraneFen
                 engine.Classifications.Add(ch);
             }
 
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
         }
 
         /// <summary>
