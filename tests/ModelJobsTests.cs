@@ -347,6 +347,12 @@ namespace Galvatec.Tests
                 case "Kamatsugi":
                     return new AnalysedKamatsugi(With(I("nEndType", 1), D("dSeatHeight", 10), D("dTopToBackstep", 5), D("dSeatLength", 10), D("dTenonZDepth", 20), D("dTenonStep", 5),
                         D("dTenonXWidth", 40), D("dTenonYHeight", 30), D("dExtraTopNeckWidth", 0), D("dReducedTipWidth", 0), D("dFlatWidth", 0)));
+                case "Klingschrot":
+                    var mill = With(D("dRadius", 10), D("dArcWidth", 10), D("dLeadWidth", 10), D("dSpeed", 1), I("iMillHead", 1));
+                    mill.SetAddVector3d("vecX", Vector3d.WorldY);
+                    mill.SetAddVector3d("vecY", Vector3d.WorldX);
+                    mill.SetAddVector3d("vecZ", -Vector3d.WorldZ);
+                    return new AnalysedKlingschrot(mill);
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -427,6 +433,7 @@ namespace Galvatec.Tests
         [InlineData("FreeProfile", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("House", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonSimpleBeveled")] // on PositiveZ it stands as on the beam
         [InlineData("Kamatsugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
+        [InlineData("Klingschrot", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

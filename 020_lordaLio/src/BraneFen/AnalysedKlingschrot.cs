@@ -215,9 +215,9 @@ namespace lordaLio.BraneFen
             ClassificationEngineKlingschrot engine = new ClassificationEngineKlingschrot();
             // Classifies the current side first. This result is kept only when no candidate face
             // remains.
-            classification.Calculate(BeamQuader);
+            classification.Calculate(quader);
 
-            AnalyzeForAllSides(sides, typeOrder, engine);
+            AnalyzeForAllSides(quader, sides, typeOrder, engine);
 
             if (engine.Classifications.Count > 0)
             {
@@ -234,7 +234,7 @@ namespace lordaLio.BraneFen
         /// Every side except LEFT and RIGHT becomes a candidate. There is no direction filter here,
         /// so the ranking alone picks the face.
         /// </summary>
-        private void AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedKlingschrotType> typeOrder, ClassificationEngineKlingschrot engine)
+        private void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedKlingschrotType> typeOrder, ClassificationEngineKlingschrot engine)
         {
             for (int i = 0; i < arSides.Length; i++)
             {
@@ -246,13 +246,13 @@ namespace lordaLio.BraneFen
 
                 Point3d ptOrg;
                 Vector3d vecFaceX, vecFaceY, vecFaceZ;
-                BeamQuader.GetFaceVectors(side, out ptOrg, out vecFaceX, out vecFaceY, out vecFaceZ);
+                quader.GetFaceVectors(side, out ptOrg, out vecFaceX, out vecFaceY, out vecFaceZ);
 
                 ClassificationKlingschrot ch = new ClassificationKlingschrot(classification, side);
                 engine.Classifications.Add(ch);
             }
 
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
         }
 
         /// <summary>
