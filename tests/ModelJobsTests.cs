@@ -353,6 +353,8 @@ namespace Galvatec.Tests
                     mill.SetAddVector3d("vecY", Vector3d.WorldX);
                     mill.SetAddVector3d("vecZ", -Vector3d.WorldZ);
                     return new AnalysedKlingschrot(mill);
+                case "LogNotch":
+                    return new AnalysedLogNotch(frame.GetCoordSys());
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -434,6 +436,7 @@ namespace Galvatec.Tests
         [InlineData("House", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonSimpleBeveled")] // on PositiveZ it stands as on the beam
         [InlineData("Kamatsugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         [InlineData("Klingschrot", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
+        [InlineData("LogNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -330,7 +330,7 @@ namespace lordaLio.BraneFen
         /// <param name="typeOrder"></param>
         /// <param name="engine"></param>
         /// <returns></returns>
-        bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedLogNotchType> typeOrder, ClassificationEngineLogNotch engine)
+        bool AnalyzeForAllSides(Quader qdrBeam, QuaderSide[] arSides, List<AnalysedLogNotchType> typeOrder, ClassificationEngineLogNotch engine)
         {
             //try all sides
             for (int i = 0; i < arSides.Length; i++)
@@ -343,7 +343,7 @@ namespace lordaLio.BraneFen
             }
 
             //check the gap
-            engine.Analyze(this.BeamQuader, typeOrder);
+            engine.Analyze(qdrBeam, typeOrder);
             // Always true, so the early return in Analyse never runs.
             return true;
         }
@@ -359,10 +359,8 @@ namespace lordaLio.BraneFen
             // Create new calculation Engine and fill in the types and data.
             ClassificationEngineLogNotch engine = new ClassificationEngineLogNotch();
             // The result of this call is replaced below whenever at least one side was tried.
-            m_classification.Calculate(this.BeamQuader);
-            // Uses the ToolSides property, not the arSides argument; the qdrBeam argument is also
-            // ignored in favour of BeamQuader.
-            bool sameDir = AnalyzeForAllSides(this.ToolSides, typeOrder, engine);
+            m_classification.Calculate(qdrBeam);
+            bool sameDir = AnalyzeForAllSides(qdrBeam, arSides, typeOrder, engine);
             if (!sameDir)
             {
                 return;
@@ -377,7 +375,7 @@ namespace lordaLio.BraneFen
             }
             else
             {
-                // Reached only when ToolSides is empty.
+                // Reached only when arSides is empty.
                 m_classification.m_eType = AnalysedLogNotchType.None;
             }
         }
