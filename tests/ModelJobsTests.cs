@@ -355,6 +355,8 @@ namespace Galvatec.Tests
                     return new AnalysedKlingschrot(mill);
                 case "LogNotch":
                     return new AnalysedLogNotch(frame.GetCoordSys());
+                case "Marker":
+                    return new AnalysedMarker(With());
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -437,6 +439,7 @@ namespace Galvatec.Tests
         [InlineData("Kamatsugi", QuaderSide.PositiveZ, "MaleAxis5", "None")]
         [InlineData("Klingschrot", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("LogNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
+        [InlineData("Marker", QuaderSide.PositiveZ, "Visible", "None")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -411,7 +411,7 @@ namespace lordaLio.BraneFen
         /// <param name="typeOrder"></param>
         /// <param name="engine"></param>
         /// <returns></returns>
-        bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedMarkerType> typeOrder, ClassificationEngineMarker engine)
+        bool AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedMarkerType> typeOrder, ClassificationEngineMarker engine)
         {
             //predefine classification for side check
             this.m_classification.m_vecMarkerSide = CoordSys.VecZ;
@@ -422,7 +422,7 @@ namespace lordaLio.BraneFen
                 QuaderSide eSide = arSides[i];
                 Point3d p0;
                 Vector3d vx, vy, vecQuaderSide;
-                BeamQuader.GetFaceVectors(eSide, out p0, out vx, out vy, out vecQuaderSide);
+                quader.GetFaceVectors(eSide, out p0, out vx, out vy, out vecQuaderSide);
 
                 //only accept the side if the side is facing to the marker
                 if (m_classification.m_vecMarkerSide.DotProduct(vecQuaderSide) > .5)
@@ -434,7 +434,7 @@ namespace lordaLio.BraneFen
             }
 
             // Runs even when no face passed, in which case the engine's list stays empty.
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
             return true;
         }
 
@@ -452,10 +452,8 @@ namespace lordaLio.BraneFen
             ClassificationEngineMarker engine = new ClassificationEngineMarker();
             // Runs on the previous classification; its result is replaced whenever at least one
             // face passed the filter.
-            m_classification.Calculate(this.BeamQuader);
-            // Uses the field toolSides, not the sides argument; the quader argument is likewise
-            // ignored.
-            bool sameDir = AnalyzeForAllSides(this.toolSides, typeOrder, engine);
+            m_classification.Calculate(quader);
+            bool sameDir = AnalyzeForAllSides(quader, sides, typeOrder, engine);
             if (!sameDir)
             {
                 return;
@@ -470,7 +468,7 @@ namespace lordaLio.BraneFen
             }
             else
             {
-                // Reached when no face met the dot-product threshold, and also when ToolSides is
+                // Reached when no face met the dot-product threshold, and also when sides is
                 // empty.
                 m_classification.m_eType = AnalysedMarkerType.None;
             }
