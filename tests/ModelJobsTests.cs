@@ -440,6 +440,7 @@ namespace Galvatec.Tests
         [InlineData("Klingschrot", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("LogNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Marker", QuaderSide.PositiveZ, "Visible", "None")]
+        [InlineData("Mortise", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonCompound")] // on PositiveZ it stands as on the beam
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

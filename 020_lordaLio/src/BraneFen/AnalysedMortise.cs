@@ -120,7 +120,7 @@ namespace lordaLio.BraneFen
 			// replace it.
 			classification = new ClassficationMortise(baseClassification, default(QuaderSide));
 
-			Analyse(ToolSides);
+			Analyse(BeamQuader, ToolSides);
 			analysed = true;
 			// The side is only known after Analyse picks the winning candidate, so this must come
 			// last.
@@ -714,6 +714,7 @@ namespace lordaLio.BraneFen
 
 
 		private void AnalyseForAllSides(
+		Quader quader,
 		IEnumerable<QuaderSide> sides,
 				IEnumerable<AnalysedMortiseType> typeOrder)
 		{
@@ -727,7 +728,7 @@ namespace lordaLio.BraneFen
 
 				Point3d origin;
 				Vector3d x, y, z;
-				BeamQuader.GetFaceVectors(side, out origin, out x, out y, out z);
+				quader.GetFaceVectors(side, out origin, out x, out y, out z);
 				// For ToolType 1, a face is only a candidate when the tool's Z axis points along
 				// the face normal. Perpendicular or opposed faces give a dot product below
 				// tolerance and are skipped.
@@ -751,26 +752,26 @@ namespace lordaLio.BraneFen
 
 			// Computes the angles and type of every candidate, then sorts so index 0 is the
 			// preferred one.
-			engine.Analyse(BeamQuader, typeOrder.ToList());
+			engine.Analyse(quader, typeOrder.ToList());
 		}
 
 		public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
 		{
 			messages = new string[0];
 			classification = new ClassficationMortise(baseClassification, default(QuaderSide));
-			Analyse((IEnumerable<QuaderSide>)sides);
+			Analyse(quader, (IEnumerable<QuaderSide>)sides);
 			analysed = true;
-			toolSideVector = BeamQuader.SideToVector(classification.Side);
+			toolSideVector = quader.SideToVector(classification.Side);
 		}
 
-		private void Analyse(IEnumerable<QuaderSide> sides)
+		private void Analyse(Quader quader, IEnumerable<QuaderSide> sides)
 		{
 			var typeOrder = ClassficationMortise.StandardTypeOrder();
 			this.engine.Classifications.Clear();
 			// Fills depth and angles for the fallback used when no face yields a candidate.
-			this.classification.Calculate(BeamQuader);
+			this.classification.Calculate(quader);
 
-			AnalyseForAllSides(sides, typeOrder);
+			AnalyseForAllSides(quader, sides, typeOrder);
 
 			// After sorting, the first candidate has the earliest type in typeOrder, and among
 			// equal types the smallest depth.
