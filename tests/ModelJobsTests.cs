@@ -357,6 +357,8 @@ namespace Galvatec.Tests
                     return new AnalysedLogNotch(frame.GetCoordSys());
                 case "Marker":
                     return new AnalysedMarker(With());
+                case "ShoulderTenon":
+                    return new AnalysedShoulderTenon(With(I("NEndType", 1)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -441,6 +443,7 @@ namespace Galvatec.Tests
         [InlineData("LogNotch", QuaderSide.PositiveZ, "Perpendicular", "Axis5")]
         [InlineData("Marker", QuaderSide.PositiveZ, "Visible", "None")]
         [InlineData("Mortise", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonCompound")] // on PositiveZ it stands as on the beam
+        [InlineData("ShoulderTenon", QuaderSide.PositiveY, "None", "Perpendicular")] // never takes PositiveZ
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -236,7 +236,7 @@ namespace lordaLio.BraneFen
 		/// <param name="arSides">Die zu analysirenden Seiten des Spantools</param>
 		/// <param name="typeOrder">Die Reihenfolge in der das Spantool klassiziert werden soll</param>
 		/// <returns>true, bei Erfolg</returns>
-		private bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedShoulderTenonType> typeOrder)
+		private bool AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedShoulderTenonType> typeOrder)
 		{
 			for (int i = 0; i < arSides.Length; i++)
 			{
@@ -251,7 +251,7 @@ namespace lordaLio.BraneFen
 
 				Point3d org;
 				Vector3d vecX, vecY, vecZ;
-				BeamQuader.GetFaceVectors(side, out org, out vecX, out vecY, out vecZ);
+				quader.GetFaceVectors(side, out org, out vecX, out vecY, out vecZ);
 
 				// A face whose normal points across or against the tool Z is dropped. For example,
 				// a face at 90° gives a dot product of 0, which is below the tolerance.
@@ -263,7 +263,7 @@ namespace lordaLio.BraneFen
 				this.m_engine.m_array.Add(ch);
 			}
 
-			this.m_engine.Analyze(this.BeamQuader, typeOrder);
+			this.m_engine.Analyze(quader, typeOrder);
 			return true;
 		}
 
@@ -280,9 +280,9 @@ namespace lordaLio.BraneFen
 			m_engine.Clear();
 			// Computes angles for the current classification. These remain only when no side
 			// qualifies.
-			this.m_classification.Calculate(this.BeamQuader);
+			this.m_classification.Calculate(quader);
 
-			if (!AnalyzeForAllSides(sides, typeOrder))
+			if (!AnalyzeForAllSides(quader, sides, typeOrder))
 				return;
 
 			// With no candidate, the previous side and coordinate system are kept, but the type
