@@ -359,6 +359,8 @@ namespace Galvatec.Tests
                     return new AnalysedMarker(With());
                 case "ShoulderTenon":
                     return new AnalysedShoulderTenon(With(I("NEndType", 1)));
+                case "SpecialMill":
+                    return new AnalysedSpecialMill(With(I("NEndType", 1), I("nToolIndex", 1), D("dZDepth", 20)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -444,6 +446,7 @@ namespace Galvatec.Tests
         [InlineData("Marker", QuaderSide.PositiveZ, "Visible", "None")]
         [InlineData("Mortise", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonCompound")] // on PositiveZ it stands as on the beam
         [InlineData("ShoulderTenon", QuaderSide.PositiveY, "None", "Perpendicular")] // never takes PositiveZ
+        [InlineData("SpecialMill", QuaderSide.PositiveZ, "Simple", "None")]
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

@@ -476,12 +476,12 @@ namespace lordaLio.BraneFen
         /// Only sides the tool faces become candidates. It always returns true, so the early return
         /// in Analyse never fires.
         /// </summary>
-        bool AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedSpecialMillType> typeOrder)
+        bool AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedSpecialMillType> typeOrder)
         {
             for (int i = 0; i < arSides.Length; i++)
             {
                 QuaderSide eSide = arSides[i];
-                BeamQuader.GetFaceVectors(eSide, out _, out _, out _, out var vecN);
+                quader.GetFaceVectors(eSide, out _, out _, out _, out var vecN);
 
                 if (m_classification.ToolType == 1)
                 {
@@ -497,7 +497,7 @@ namespace lordaLio.BraneFen
             }
 
             // analyze for all these sides
-            m_engine.Analyze(BeamQuader, typeOrder);
+            m_engine.Analyze(quader, typeOrder);
 
             return true;
         }
@@ -505,8 +505,7 @@ namespace lordaLio.BraneFen
         ClassificationEngineSpecialMill m_engine = new ClassificationEngineSpecialMill();
 
         /// <summary>
-        /// The quader argument is unused: all work uses BeamQuader. With no candidate sides the
-        /// type becomes None and a message is returned.
+        /// With no candidate sides the type becomes None and a message is returned.
         /// </summary>
         public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
         {
@@ -516,10 +515,10 @@ namespace lordaLio.BraneFen
             // The engine is reused between runs, so stale candidates from a previous analysis are
             // cleared first.
             m_engine.Clear();
-            m_classification.Calculate(BeamQuader);
+            m_classification.Calculate(quader);
 
             // analyze for all sides of the beam
-            if (!AnalyzeForAllSides(sides, typeOrder))
+            if (!AnalyzeForAllSides(quader, sides, typeOrder))
                 return;
 
             if (m_engine.m_array.Count > 0)
