@@ -361,6 +361,9 @@ namespace Galvatec.Tests
                     return new AnalysedShoulderTenon(With(I("NEndType", 1)));
                 case "SpecialMill":
                     return new AnalysedSpecialMill(With(I("NEndType", 1), I("nToolIndex", 1), D("dZDepth", 20)));
+                case "TirolerSchloss":
+                    return new AnalysedTirolerSchloss(With(D("dMyBeamHeight", 45), D("dMyBeamWidth", 90), D("dAngle", 0), D("dOtherBeamWidth", 90), D("dExtraLength", 0), D("dMyOffset", 0),
+                        D("dDovetailHeight", 10), D("dDovetailAngle", 0.2), I("eConfigurationType", 0)));
                 default:
                     return new AnalysedMarkerLine(new HsbMap
                     {
@@ -447,6 +450,7 @@ namespace Galvatec.Tests
         [InlineData("Mortise", QuaderSide.PositiveY, "TenonSimpleAngled", "TenonCompound")] // on PositiveZ it stands as on the beam
         [InlineData("ShoulderTenon", QuaderSide.PositiveY, "None", "Perpendicular")] // never takes PositiveZ
         [InlineData("SpecialMill", QuaderSide.PositiveZ, "Simple", "None")]
+        [InlineData("TirolerSchloss", QuaderSide.NegativeZ, "Perpendicular", "Axis5")] // never takes PositiveZ
         public void ToolIsAnalysedOnTheQuaderAndSideItIsGiven(string kind, QuaderSide side, string onBeam, string onSide)
         {
             var beam = NewBeam("Rafter", 0, 1000);

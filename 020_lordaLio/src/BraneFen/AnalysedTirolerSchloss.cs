@@ -36,8 +36,7 @@ namespace lordaLio.BraneFen
         }
 
         /// <summary>
-        /// The quader argument is unused. A new engine is used on each call, so no candidates carry
-        /// over from earlier runs.
+        /// A new engine is used on each call, so no candidates carry over from earlier runs.
         /// </summary>
         public override void Analyse(Quader quader, QuaderSide[] sides, out string[] messages)
         {
@@ -47,10 +46,10 @@ namespace lordaLio.BraneFen
 
             // This result is overwritten whenever any side is a candidate. It stands only if all
             // sides are filtered out.
-            classification.Calculate(BeamQuader);
+            classification.Calculate(quader);
 
             // analyze for all sides of the beam
-            AnalyzeForAllSides(sides, typeOrder, engine);
+            AnalyzeForAllSides(quader, sides, typeOrder, engine);
 
             if (engine.Classifications.Count > 0)
                 classification = engine.Classifications[0];
@@ -61,7 +60,7 @@ namespace lordaLio.BraneFen
             }
         }
 
-        private void AnalyzeForAllSides(QuaderSide[] arSides, List<AnalysedTirolerSchlossType> typeOrder, ClassificationEngineTirolerSchloss engine)
+        private void AnalyzeForAllSides(Quader quader, QuaderSide[] arSides, List<AnalysedTirolerSchlossType> typeOrder, ClassificationEngineTirolerSchloss engine)
         {
             // make a copy for each side to get all classifications
             for (int i = 0; i < arSides.Length; i++)
@@ -72,7 +71,7 @@ namespace lordaLio.BraneFen
                     continue;
 
                 // vecN is fetched but not used.
-                BeamQuader.GetFaceVectors(eSide, out _, out _, out _, out var vecN);
+                quader.GetFaceVectors(eSide, out _, out _, out _, out var vecN);
 
                 // Each copy gets Type None and its own Side, and is typed by Calculate.
                 ClassificationTirolerSchloss ch = new ClassificationTirolerSchloss(classification, eSide);
@@ -80,7 +79,7 @@ namespace lordaLio.BraneFen
             }
 
             // analyze for all these sides
-            engine.Analyze(BeamQuader, typeOrder);
+            engine.Analyze(quader, typeOrder);
         }
 
         public override HsbMap ConvertToMap()
