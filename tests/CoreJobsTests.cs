@@ -65,6 +65,18 @@ namespace Galvatec.Tests
             Assert.Equal(5, modules.NewModuleId);
         }
 
+        // Module 4 depends on 2 and 3, which both depend on 1: it is one child of 1, reached along two paths.
+        [Fact]
+        public void ChildModulesAtAllLevelsHoldAModuleReachedAlongTwoPaths()
+        {
+            ModuleManager modules = (ModuleManager)Activator.CreateInstance(typeof(ModuleManager), true);
+            modules.AllModules = new System.Collections.Hashtable();
+            var parents = new[] { new int[0], new[] { 1 }, new[] { 1 }, new[] { 2, 3 } };
+            for (int id = 1; id <= 4; id++)
+                modules.AllModules.Add("M" + id, new Module(id, "M" + id, false, "", new System.Collections.ArrayList(parents[id - 1]), new System.Collections.Hashtable()));
+            Assert.Equal(new[] { "M2", "M3", "M4" }, modules.GetChildModulesAtAllLevels((Module)modules.AllModules["M1"]).Keys.Cast<string>().OrderBy(n => n));
+        }
+
         [Fact]
         public void ZipManagerZipsAFolderAndUnzipsItOverExistingFiles()
         {

@@ -382,19 +382,18 @@ namespace zenraVio.Applications
             Hashtable htChildModules = new Hashtable();
 
             // This reads m_htModules directly, so the cache must already be loaded; a null cache
-            // throws. Hashtable.Add throws on a duplicate name, which happens when a module is
-            // reachable by two paths or lists the same parent twice. A parent cycle recurses
-            // without end.
+            // throws. A module reachable by two paths, or listing the same parent twice, is kept
+            // once under its name. A parent cycle recurses without end.
             foreach (Module modCurrent in m_htModules.Values)
             {
                 foreach (int iParentModuleId in modCurrent.ParentModuleIds)
                 {
                     if (module.ModuleId == iParentModuleId)
                     {
-                        htChildModules.Add(modCurrent.Name, modCurrent);
+                        htChildModules[modCurrent.Name] = modCurrent;
                         foreach (Module modChild in GetChildModulesAtAllLevels(modCurrent).Values)
                         {
-                            htChildModules.Add(modChild.Name, modChild);
+                            htChildModules[modChild.Name] = modChild;
                         }
                     }
                 }
