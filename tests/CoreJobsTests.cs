@@ -191,6 +191,20 @@ namespace Galvatec.Tests
             Assert.Contains("does not contain valid JSON", msg);
         }
 
+        public class DaysByProductSettings : zenraVio.Serialization.SerializationBase
+        {
+            public System.Collections.Generic.Dictionary<string, int> DaysByProduct { get; set; } = new System.Collections.Generic.Dictionary<string, int>();
+        }
+
+        // XmlSerializer cannot write a dictionary: the save, only if changed, reports that instead of success.
+        [Fact]
+        public void SettingsThatXmlCannotHoldAreReportedAsNotSaved()
+        {
+            string xml = Path.Combine(TestFolder.Make(), "settings.xml"), msg = "";
+            Assert.False(zenraVio.Serialization.SerializationBase.SerializeObjectInXml(new DaysByProductSettings(), xml, true, ref msg));
+            Assert.Contains("could not be saved", msg);
+        }
+
         [Fact]
         public void RevitInstallationsAreReadFromTheRegistryByMainVersion()
         {

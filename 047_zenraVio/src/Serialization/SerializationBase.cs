@@ -42,9 +42,10 @@ namespace zenraVio.Serialization
             }
 
             // StringBuilder.Equals compares contents, so an unchanged object reports success
-            // without touching the file. A serialization failure gives an empty builder on both
-            // sides, which also counts as unchanged.
+            // without touching the file. A serialization failure gives an empty snapshot, which
+            // never counts as unchanged, so the save below runs and reports the failure.
             if (bSerializeOnlyIfHashCodeHasChanged &&
+                obj.GetInitialXmlSerializedInBase64().Length > 0 &&
                 obj.GetInitialXmlSerializedInBase64().Equals(obj.GetCurrentXmlSerializedInBase64()))
             {
                 return true;
