@@ -113,6 +113,24 @@ namespace Galvatec.Tests
             Assert.Equal(new[] { 0, 0, 0 }, new[] { pv.Version, pv.ServicePack, pv.Build });
         }
 
+        // A copy of the zip that an earlier failed call left in the shared temp folder is overwritten.
+        [Fact]
+        public void GarviNixVersionOfAZipFolderIsReadOverALeftoverCopy()
+        {
+            string root = TestFolder.Make(), content = Directory.CreateDirectory(Path.Combine(TestFolder.Make(), "Galvatec_arx26")).FullName;
+            CompileVersionedDll(Path.Combine(content, "Galvatec_arx26.arx"), "26.3.7");
+            string zip = Path.Combine(root, "Galvatec_arx26.zip");
+            System.IO.Compression.ZipFile.CreateFromDirectory(content, zip, System.IO.Compression.CompressionLevel.Optimal, true);
+            File.WriteAllText(Path.Combine(root, "galvatec_Content.zip"), "");
+            File.WriteAllText(Path.Combine(root, "galvatec_Maps.zip"), "");
+            File.Copy(zip, Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TempArxFile")).FullName, "Galvatec_arx26.zip"), true);
+
+            var closer = new ModalCloser();
+            var v = closer.Run(() => GarviNixFilesManager.Instance.GetGarviNixVerFromZipFilesDir(root));
+            Assert.True(closer.Texts.Count == 0, closer.AllText);
+            Assert.Equal(new[] { 26, 3, 7 }, new[] { v.Version, v.ServicePack, v.Build });
+        }
+
         [Fact]
         public void ProxySettingsSavedToTheRegistryAreReadBack()
         {

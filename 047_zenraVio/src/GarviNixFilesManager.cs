@@ -124,7 +124,7 @@ namespace zenraVio
                 /* Copiar el archivo a la Carpeta temporal.*/
                 File.Copy(
                     fiGalvatecArxZip.FullName,
-                    strExtractDir + "\\" + fiGalvatecArxZip.Name);
+                    strExtractDir + "\\" + fiGalvatecArxZip.Name, true);
 
                 /* Descomprimir el Archivo.*/
                 ZipManager.Instance.UnzipFile(
