@@ -77,6 +77,25 @@ namespace Galvatec.Tests
             Assert.Equal(new[] { "M2", "M3", "M4" }, modules.GetChildModulesAtAllLevels((Module)modules.AllModules["M1"]).Keys.Cast<string>().OrderBy(n => n));
         }
 
+        // The archives of the given module only: Wall's, not Roof's.
+        [Fact]
+        public void ZipIdsByModulesQueryKeepsToTheGivenModules()
+        {
+            var modules = new System.Collections.Hashtable { { "Wall", new Module(10, "Wall", false, "", new System.Collections.Hashtable()) } };
+            using (var con = new System.Data.SQLite.SQLiteConnection("Data Source=" + Path.Combine(TestFolder.Make(), "modules.db3") + ";Enlist=False"))
+            {
+                con.Open();
+                foreach (string sql in new[] { "CREATE TABLE HSB_MODULE (MOD_ID INTEGER, MOD_MODULE TEXT)", "INSERT INTO HSB_MODULE VALUES (10, 'Wall'), (11, 'Roof')",
+                    "CREATE TABLE HSB_ZIP (ZIP_ID INTEGER)", "INSERT INTO HSB_ZIP VALUES (20), (21)",
+                    "CREATE TABLE HSB_MODULE_ZIP (MOD_ID INTEGER, ZIP_ID INTEGER)", "INSERT INTO HSB_MODULE_ZIP VALUES (10, 20), (11, 21)" })
+                    using (var cmd = new System.Data.SQLite.SQLiteCommand(sql, con))
+                        cmd.ExecuteNonQuery();
+                var zipIds = new System.Data.DataTable();
+                new System.Data.SQLite.SQLiteDataAdapter(ModuleManager.Instance.GetZipIdsByModulesSqlSentence(modules), con).Fill(zipIds);
+                Assert.Equal(new object[] { 20L }, zipIds.Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToArray());
+            }
+        }
+
         [Fact]
         public void ZipManagerZipsAFolderAndUnzipsItOverExistingFiles()
         {

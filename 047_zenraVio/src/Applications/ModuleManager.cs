@@ -919,9 +919,9 @@ namespace zenraVio.Applications
                 return "";
             }
 
-            // The query lists the archive ids of every module linked to any archive; the contents
-            // of htModules do not narrow it.
-            string strSql = " SELECT DISTINCT(MZIP0.ZIP_ID) FROM HSB_MODULE AS MOD0, HSB_ZIP AS ZIP0, HSB_MODULE_ZIP AS MZIP0 WHERE MOD0.MOD_ID = MZIP0.MOD_ID AND ZIP0.ZIP_ID = MZIP0.ZIP_ID";
+            // The query lists the archive ids linked to the modules of htModules, matched by name.
+            List<string> lstEscapedModuleNames = GetModuleNamesFromModules(htModules).Cast<string>().Select(strName => EscapeSqlLiteral(strName)).ToList();
+            string strSql = " SELECT DISTINCT(MZIP0.ZIP_ID) FROM HSB_MODULE AS MOD0, HSB_ZIP AS ZIP0, HSB_MODULE_ZIP AS MZIP0 WHERE MOD0.MOD_ID = MZIP0.MOD_ID AND ZIP0.ZIP_ID = MZIP0.ZIP_ID AND MOD0.MOD_MODULE IN ('" + Utilities.GetStringTokensSeparatedBySeparatorFromList<string>(lstEscapedModuleNames, "','") + "')";
 
             return strSql;
         }
