@@ -266,6 +266,43 @@ namespace Galvatec.Tests
         }
     }
 
+    /// <summary>Core jobs that read the connection settings: mail addresses, modules of the Validation service.</summary>
+    [Collection("Services")]
+    public class CoreServices2Tests
+    {
+        // AllModules was read first (modules without general dependences): the load with them still gives Roof its parent Wall.
+        [Fact]
+        public void ModulesWithGeneralDependenciesReplaceTheModulesReadBefore()
+        {
+            var web = zenraVio.DataBase.GALVATECUserFPWeb.Instance;
+            var fields = new[] { "m_dsAllProductsStructure", "m_dsModulesWithGeneralDependeces", "m_dsZipFilesWithModuleInfo" }
+                .Select(n => web.GetType().GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)).ToArray();
+            object[] kept = fields.Select(f => f.GetValue(web)).ToArray();
+            var structure = new System.Data.DataSet();
+            structure.Tables.Add("MODULE").Columns.AddRange(new[] { "ID", "MODULE", "DESCRIPTION" }.Select(c => new System.Data.DataColumn(c)).ToArray());
+            structure.Tables[0].Rows.Add("10", "Wall", "");
+            structure.Tables[0].Rows.Add("11", "Roof", "");
+            var dependences = new System.Data.DataSet();
+            dependences.Tables.Add().Columns.AddRange(new[] { "MOD_ID", "MOD_DEPENDENCE_ID" }.Select(c => new System.Data.DataColumn(c)).ToArray());
+            dependences.Tables[0].Rows.Add("11", "10");
+            try
+            {
+                fields[0].SetValue(web, structure);
+                fields[1].SetValue(web, dependences);
+                fields[2].SetValue(web, new System.Data.DataSet());
+                ModuleManager modules = (ModuleManager)Activator.CreateInstance(typeof(ModuleManager), true);
+                modules.AllModules = new System.Collections.Hashtable { { "Roof", new Module(11, "Roof", false, "", new System.Collections.Hashtable()) } };
+                Module roof = (Module)modules.GetAllModulesWithGeneralDependencies()["Roof"];
+                Assert.Equal(new object[] { 10 }, roof.ParentModuleIds.ToArray());
+            }
+            finally
+            {
+                for (int i = 0; i < fields.Length; i++)
+                    fields[i].SetValue(web, kept[i]);
+            }
+        }
+    }
+
     /// <summary>Download locations (CDownloadLocationManager reads its remote folders from the Validation stand-in).</summary>
     [Collection("Services")]
     public class DownloadLocations2Tests

@@ -20,6 +20,10 @@ namespace zenraVio.Applications
         /// </summary>
         private static ModuleManager m_Instance;
         private Hashtable m_htModules;
+        /// <summary>
+        /// The table GetAllModulesWithGeneralDependencies last filled and put in m_htModules.
+        /// </summary>
+        private Hashtable m_htModulesWithGeneralDependences;
 
         public static ModuleManager Instance
         {
@@ -300,14 +304,15 @@ namespace zenraVio.Applications
 
         public Hashtable GetAllModulesWithGeneralDependencies()
         {
-            // This shares the cache with GetAllModules, so the loader that runs first decides
-            // whether the cached modules carry general dependences and archives.
-            if (m_htModules != null)
+            // This shares the cache with GetAllModules, but serves it only while it is the table
+            // filled here; a table filled by another loader, whose modules carry no general
+            // dependences, is replaced by a new load.
+            if (m_htModules != null && m_htModules == m_htModulesWithGeneralDependences)
             {
                 return m_htModules;
             }
 
-            m_htModules = new Hashtable();
+            m_htModules = m_htModulesWithGeneralDependences = new Hashtable();
 
             DataSet dsModules = GALVATECUserFPWeb.Instance.GetModulesOrderByName();
             if (dsModules == null || dsModules.Tables.Count == 0)
