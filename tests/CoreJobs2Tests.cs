@@ -270,6 +270,17 @@ namespace Galvatec.Tests
     [Collection("Services")]
     public class CoreServices2Tests
     {
+        [Theory]
+        [InlineData("user@vendor.example", true)]
+        [InlineData(" user@vendor.example", true)]
+        [InlineData("user name@vendor.example", false)]
+        [InlineData("user@vendor.example.", false)]
+        [InlineData("user@vendor.example>", false)]
+        public void AnEmailAddressIsValidOnlyAsAWhole(string address, bool valid)
+        {
+            Assert.Equal(valid, new Email().IsEmailValid(address));
+        }
+
         // AllModules was read first (modules without general dependences): the load with them still gives Roof its parent Wall.
         [Fact]
         public void ModulesWithGeneralDependenciesReplaceTheModulesReadBefore()

@@ -48,7 +48,7 @@ namespace zenraVio
         }
         public bool IsEmailValid(string email)
         {
-            string sValidEmailRegex = @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            string sValidEmailRegex = @"^\s*\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\s*$";
 
             // Regex.IsMatch throws on a null input.
             return System.Text.RegularExpressions.Regex.IsMatch(email, sValidEmailRegex);

@@ -574,7 +574,7 @@ namespace zenraVio {
 			// only char, number and @ ( surrounded by char or number ) are allowed
 
 			// \w is equal to [a-zA-Z_0-9] in conjunction with RegEx.ECMAScript
-			string pattern = @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+			string pattern = @"^\s*\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\s*$";
 			return Regex.IsMatch(email, pattern);
 		}
 
