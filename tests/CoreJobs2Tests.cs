@@ -131,6 +131,14 @@ namespace Galvatec.Tests
             Assert.Equal(new[] { 26, 3, 7 }, new[] { v.Version, v.ServicePack, v.Build });
         }
 
+        // The token is the whole text between the keys, also when it follows the initial key directly.
+        [Fact]
+        public void TokenIsTheWholeTextBetweenTheKeys()
+        {
+            Assert.Equal("26.1", TextManager.GetTokenContainsFromText("Product <Version>26.1</Version>", "<Version>", "</Version>"));
+            Assert.Equal("26.1", zenraVio.Text.RTFtoHTML.GetTokenContainsFromText("Product <Version>26.1</Version>", "<Version>", "</Version>"));
+        }
+
         [Fact]
         public void ProxySettingsSavedToTheRegistryAreReadBack()
         {

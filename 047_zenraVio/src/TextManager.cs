@@ -138,9 +138,8 @@ namespace zenraVio
                     {
                         continue;
                     }
-                    // Skips the key plus one more character, which assumes a single separator
-                    // after the key. For "<a> x</a>" with key "<a>" the start is 3 + 1 = 4.
-                    iInitialKeyPositionFind += strInitialKey.Length + 1;
+                    // Skips the key itself. For "<a>x</a>" with key "<a>" the start is 0 + 3 = 3.
+                    iInitialKeyPositionFind += strInitialKey.Length;
                     bInitialKeyFind = true;
                 }
 

@@ -382,7 +382,7 @@ namespace zenraVio.Text
 						continue;
 					}
 
-					indexInitial = indexInitial+strInitialKey.Length +1;					
+					indexInitial = indexInitial+strInitialKey.Length;					
 					bStart = true;
 				}
 				
