@@ -294,6 +294,23 @@ class Starter
             Assert.False(Parser.ParseArgumentsWithUsage(new[] { "runMod" }, new AppArguments()));
         }
 
+        /// <summary>
+        /// The download's progress bar counts bytes; DlgMain narrows a total above 2 GB to the
+        /// bar's Int32 range, and the steps past it stop at the maximum.
+        /// </summary>
+        [Fact]
+        public void ProgressBarStopsAtAMaximumOfInt32MaxValue()
+        {
+            using (var bar = new gartaNix.galvatecProgressBar())
+            {
+                bar.MaxValue = int.MaxValue;
+                bar.Step = 1 << 20;
+                bar.Value = int.MaxValue - 1000;
+                bar.PerformStep();
+                Assert.Equal(int.MaxValue, bar.Value);
+            }
+        }
+
         [Fact]
         public void TriggerZenleToWritesTheUpdateForIt()
         {

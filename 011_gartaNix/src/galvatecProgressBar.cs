@@ -433,15 +433,15 @@ namespace gartaNix
 		/// </summary>
 		public void PerformStep()
 		{
-			int iValue = this.m_iValue + this.m_iStep;
+			long lValue = (long)this.m_iValue + this.m_iStep;
 
-			if (iValue > this.m_iMaxValue)
+			if (lValue > this.m_iMaxValue)
 			{
 				this.m_iValue = this.m_iMaxValue;
 			}
 			else
 			{
-				this.m_iValue = iValue;
+				this.m_iValue = (int)lValue;
 			}
 
 			ChangeLinearGradient();

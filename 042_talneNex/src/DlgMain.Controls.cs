@@ -150,9 +150,9 @@ namespace talneNex
             else
             {
                 // The progress bar only takes an Int32 range, so the 64-bit value is narrowed
-                // here. Convert.ToInt32 throws OverflowException instead of wrapping when a byte
-                // count exceeds Int32.MaxValue (about 2 GB), for example 3 000 000 000.
-                this.m_hpbProcess.MinValue = Convert.ToInt32(lValue);
+                // here: a byte count above Int32.MaxValue (about 2 GB), for example
+                // 3 000 000 000, is held at Int32.MaxValue.
+                this.m_hpbProcess.MinValue = Convert.ToInt32(Math.Min(lValue, int.MaxValue));
             }
         }
         public void SetProgressMaximum(Int32 iValue)
@@ -180,10 +180,9 @@ namespace talneNex
             }
             else
             {
-                // Same narrowing as for the minimum. Callers passing byte totals above
-                // Int32.MaxValue get an OverflowException on the UI thread, and Invoke rethrows it
-                // to the worker.
-                this.m_hpbProcess.MaxValue = Convert.ToInt32(lValue);
+                // Same narrowing as for the minimum: a byte total above Int32.MaxValue is held at
+                // Int32.MaxValue, and the bar's steps stop there.
+                this.m_hpbProcess.MaxValue = Convert.ToInt32(Math.Min(lValue, int.MaxValue));
             }
         }
         public void PerformStep()
