@@ -281,6 +281,37 @@ namespace Galvatec.Tests
             Assert.Equal(newer, info.FullName);
         }
 
+        sealed class ThumbnailPortal : gartaNix.Portal
+        {
+            public string Image;
+            public override bool decodeThumbnailString(string strImage, ref System.Drawing.Bitmap bmp) { Image = strImage; return false; }
+        }
+
+        [Theory]
+        [InlineData("#MajorVersion 2\n#BeginThumbnail\nABCD\n#End\n")]
+        [InlineData("\uFEFF#MajorVersion 2\r\n#BeginThumbnail\r\nABCD\r\n#End\r\n")]
+        [InlineData("#BeginDescription\r\nS\u00e4gt F\u00fc\u00dfe \u00fcber\r\n#End\r\n#MajorVersion 2\r\n#BeginThumbnail\r\nABCD\r\n#End\r\n")]
+        public void TslInfoReadsTheThumbnailAfterItsTag(string text)
+        {
+            string file = Path.Combine(TestFolder.Make(), "Rafter.mcr");
+            File.WriteAllText(file, text, new System.Text.UTF8Encoding(false));
+            var info = new gartaNix.belviTor.TslInfo();
+            info.setFileName("Rafter.mcr");
+            info.SearchUpdatedFiles(new System.Collections.Generic.List<FileInfo> { new FileInfo(file) });
+            gartaNix.Portal previous = gartaNix.Portal.Imp;
+            var portal = new ThumbnailPortal();
+            gartaNix.Portal.Imp = portal;
+            try
+            {
+                info.getThumbnailCode();
+            }
+            finally
+            {
+                gartaNix.Portal.Imp = previous;
+            }
+            Assert.Equal("ABCD\n", portal.Image);
+        }
+
         [Fact]
         public void HsbConvertParsesAndFormatsImperialLengths()
         {

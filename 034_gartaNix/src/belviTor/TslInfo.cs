@@ -17,7 +17,7 @@ namespace gartaNix.belviTor
         int m_iNewMinorVersion;
         int m_iCurrentMajorVersion;
         int m_iCurrentMinorVersion;
-        long m_lImagePosition;
+        long m_lImagePosition;     // number of lines before the thumbnail data
         System.Drawing.Bitmap m_thumbnail;
 
         public TslInfo()
@@ -138,7 +138,8 @@ namespace gartaNix.belviTor
             {
                 using (var sr = TextManager.GetStreamReaderWithDefEncoding(m_strFullName))
                 {
-                    sr.BaseStream.Seek(m_lImagePosition, SeekOrigin.Begin);
+                    for (long l = 0; l < m_lImagePosition; l++)
+                        sr.ReadLine();
                     while (!sr.EndOfStream)
                     {
                         String strLine = sr.ReadLine();
@@ -200,13 +201,13 @@ namespace gartaNix.belviTor
                 while (!sr.EndOfStream)
                 {
                     String strLine = sr.ReadLine();
-                    lImagePosition += strLine.Length + 2;
+                    lImagePosition++;
 
                     if (strLine.Contains("#BeginDescription"))
                     {
                         while ((strLine = sr.ReadLine()) != null)
                         {
-                            lImagePosition += strLine.Length + 2;
+                            lImagePosition++;
                             if (strLine.StartsWith("#End"))
                             {
                                 break;
