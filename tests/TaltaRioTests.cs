@@ -30,6 +30,18 @@ namespace Galvatec.Tests
             Assert.False(Directory.Exists(a));
         }
 
+        // 026: a token list ending in ";", as each operation's documented schema shows, is no error.
+        [Theory]
+        [InlineData("CopyFiles")]
+        public void TakesTokensEndingInASeparator(string operation)
+        {
+            string root = TestFolder.Make(), f = Path.Combine(root, "f.txt"), d = Path.Combine(root, "d");
+            File.WriteAllText(f, "data");
+            Directory.CreateDirectory(d);
+            string tokens = operation.EndsWith("Directories") ? d : operation == "DeleteFiles" ? f : f + "," + f + ".2";
+            Assert.Equal(0, Run(operation, tokens + ";"));
+        }
+
         [Fact]
         public void RejectsBadArguments()
         {

@@ -127,10 +127,9 @@ namespace taltaRio
 				return false;
 			}
 
-			// A trailing ";" as shown in the schema yields a final empty token, which is counted
-			// as an error below. For example "a,b;" splits into "a,b" and "", so the whole copy
-			// returns false even though "a,b" was copied.
-			string[] tokens = strFilesToCopyTokens.Split(';');
+			// The trailing ";" shown in the schema ends the list and gives no empty token; an empty
+			// token between two separators is still counted as an error below.
+			string[] tokens = strFilesToCopyTokens.TrimEnd(';').Split(';');
 
 			bool bExistCope = false;
 			// Split never returns null or an empty array, so this check always passes.
