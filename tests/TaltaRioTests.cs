@@ -33,6 +33,10 @@ namespace Galvatec.Tests
         // 026: a token list ending in ";", as each operation's documented schema shows, is no error.
         [Theory]
         [InlineData("CopyFiles")]
+        [InlineData("MoveFiles")]
+        [InlineData("DeleteFiles")]
+        [InlineData("CreateDirectories")]
+        [InlineData("DeleteDirectories")]
         public void TakesTokensEndingInASeparator(string operation)
         {
             string root = TestFolder.Make(), f = Path.Combine(root, "f.txt"), d = Path.Combine(root, "d");

@@ -251,9 +251,8 @@ namespace taltaRio
 				return false;
 			}
 
-			// A trailing ";" as in the documented schema gives an empty last token, which makes
-			// the call return false.
-			string[] tokens = strFilesToDeleteTokens.Split(';');
+			// A trailing ";" as in the documented schema ends the list and gives no empty token.
+			string[] tokens = strFilesToDeleteTokens.TrimEnd(';').Split(';');
 			bool bExistDeletion = false;
 			if ((tokens != null) &&
 				(tokens.Count() > 0))
@@ -361,8 +360,8 @@ namespace taltaRio
 				return false;
 			}
 
-			// A trailing ";" gives an empty last token, which sets the error flag.
-			string[] tokens = strFilesToMoveTokens.Split(';');
+			// A trailing ";" ends the list and gives no empty token.
+			string[] tokens = strFilesToMoveTokens.TrimEnd(';').Split(';');
 
 			bool bExistMove = false;
 			if ((tokens != null) &&
@@ -490,8 +489,8 @@ namespace taltaRio
 				return false;
 			}
 
-			// A trailing ";" gives an empty last token, which sets the error flag.
-			string[] tokens = strDirectoriesToCreateTokens.Split(';');
+			// A trailing ";" ends the list and gives no empty token.
+			string[] tokens = strDirectoriesToCreateTokens.TrimEnd(';').Split(';');
 			bool bExistCreation = false;
 			if ((tokens != null) &&
 				(tokens.Count() > 0))
@@ -598,8 +597,8 @@ namespace taltaRio
 				return false;
 			}
 
-			// A trailing ";" gives an empty last token, which sets the error flag.
-			string[] tokens = strDirectoryPathsToBeDeletedTokens.Split(';');
+			// A trailing ";" ends the list and gives no empty token.
+			string[] tokens = strDirectoryPathsToBeDeletedTokens.TrimEnd(';').Split(';');
 			bool bExistDeletion = false;
 			if ((tokens != null) &&
 				(tokens.Count() > 0))
