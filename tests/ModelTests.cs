@@ -453,6 +453,17 @@ namespace Galvatec.Tests
             Assert.Equal(1250, new Sip(sip.ToMap(), new Project()).NominalWidth, 6);
         }
 
+        [Fact]
+        public void MovingACloneOfASipLeavesTheOriginalsEnvelope()
+        {
+            var sip = NewSip();
+            sip.Envelope = new PLine(new Point3d(0, 0, 0), new Point3d(2000, 0, 0), new Point3d(2000, 1200, 0));
+
+            ((Sip)sip.Clone()).TransformBy(new Vector3d(100, 0, 0));
+
+            Assert.Equal(0, sip.Envelope.VertexPoints(true).First().X, 6);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -1237,16 +1237,16 @@ namespace lordaLio.BraneFen
             result.FoamIndex = this.FoamIndex;
             result.styleName = this.styleName;
             result.OpeningCount = this.OpeningCount;
-            // Components, openings, shadow openings and edges are cloned one by one, so the
-            // clone's collections hold their own instances.
+            // Components, outlines, openings, shadow openings and edges are cloned one by one, so
+            // the clone holds its own instances.
             foreach (var component in this.Components)
             {
                 result.Components.Add(component.Clone() as SipComponent);
             }
-            result.Envelope = Envelope;
-            result.EnvelopeCnc = EnvelopeCnc;
-            result.Shadow = Shadow;
-            result.ShadowCnc = ShadowCnc;
+            result.Envelope = Envelope?.Clone() as PLine;
+            result.EnvelopeCnc = EnvelopeCnc?.Clone() as PLine;
+            result.Shadow = Shadow?.Clone() as PLine;
+            result.ShadowCnc = ShadowCnc?.Clone() as PLine;
             foreach (var opening in Openings)
             {
                 result.Openings.Add(opening.Clone() as PLine);
