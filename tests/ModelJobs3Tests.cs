@@ -254,6 +254,17 @@ namespace Galvatec.Tests
             Assert.True(xs.Min() <= -500);
         }
 
+        // A square end cut at 400 and a tilted one beyond it: the steepest (square) cut gives the end's ribs.
+        [Fact]
+        public void BeamEndRibsComeFromItsSteepestCut()
+        {
+            var beam = NewToolBeam();
+            beam.AddTool(new AnalysedCut(beam, new Point3d(400, 0, 0), Vector3d.WorldX));
+            beam.AddTool(new AnalysedCut(beam, new Point3d(450, 0, 0), new Vector3d(1, 0, 1).Normalized()));
+
+            Assert.Equal(400, beam.CutRib1Pos, 6);
+        }
+
         // A lam distribution style keeps its lam sets and layouts through the model map.
         [Fact]
         public void LamDistributionStyleKeepsItsSetsAndLayoutsThroughTheModelMap()

@@ -613,6 +613,11 @@ namespace lordaLio.BraneFen
       double cpS3 = +0.5 * SolidLength;
       double cpS4 = +0.5 * SolidLength;
 
+      // The reference normals start at VecZ (dot with VecX 0) and keep the steepest cut seen on
+      // each side, so angles and ribs come from the steepest cut on that side.
+      Vector3d vecNormalZN = VecZ;
+      Vector3d vecNormalZP = VecZ;
+
       foreach (AnalysedCut cut in AnalysedTools.FilterByType<AnalysedCut>())
       {
         // Cuts parallel to the beam axis never reach an end, so they count toward neither side.
@@ -641,11 +646,6 @@ namespace lordaLio.BraneFen
           cutsindex = -1;
 
         Plane plane = new Plane(cut.Origin, cut.Normal);
-        // The reference normals are reset for every cut. Each end cut is then compared against
-        // VecZ (dot with VecX close to 0), so angles and ribs come from the last qualifying cut on
-        // that side, not from the steepest one.
-        Vector3d vecNormalZN = VecZ;
-        Vector3d vecNormalZP = VecZ;
 
         if (cutsindex == -1)
         {
