@@ -464,6 +464,15 @@ namespace Galvatec.Tests
             Assert.Equal(0, sip.Envelope.VertexPoints(true).First().X, 6);
         }
 
+        [Fact]
+        public void CloneOfASipKeepsItsStyleDefinition()
+        {
+            var sip = NewSip();
+            sip.StyleDefinition = new SipStyle("S1", new SurfaceQualityStyle("B", 2), new SurfaceQualityStyle("T", 3));
+
+            Assert.Equal(3, ((Sip)sip.Clone()).SurfaceQualityTop);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -1260,8 +1260,9 @@ namespace lordaLio.BraneFen
                 result.SipEdges.Add(sipEdge.Clone() as SipEdge);
             }
 
-            // Override definitions are assigned directly, without going through the property
-            // setters, so names and resolution are not touched here.
+            // The style and override definitions are assigned directly, without going through the
+            // property setters, so names and resolution are not touched here.
+            result.sipStyle = this.sipStyle;
             result.surfaceQualityOverrideTopStyle = this.surfaceQualityOverrideTopStyle;
             result.surfaceQualityOverrideBottomStyle = this.surfaceQualityOverrideBottomStyle;
             // Shared base members are copied last, after the SIP-specific state has been set.
