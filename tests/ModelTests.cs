@@ -473,6 +473,16 @@ namespace Galvatec.Tests
             Assert.Equal(3, ((Sip)sip.Clone()).SurfaceQualityTop);
         }
 
+        [Fact]
+        public void SawDetailConvertsItsOffsetWithItsPositions()
+        {
+            var saw = new lordaLio.Cad.Details.DetailSaw(new lordaLio.Collections.UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees)) { XPosition = 254, Offset = 12.7 };
+
+            saw.Convert(new lordaLio.Collections.UnitSystem(LengthUnit.Inch, AngleUnit.Degrees));
+
+            Assert.Equal(0.5, saw.Offset, 6);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -108,6 +108,7 @@ namespace lordaLio.Cad.Details
 
             this.XPosition = Collections.UnitSystem.ConvertLengthUnit(this.UnitSystem.LengthUnit, toUnitSystem.LengthUnit, this.XPosition);
             this.YPosition = Collections.UnitSystem.ConvertLengthUnit(this.UnitSystem.LengthUnit, toUnitSystem.LengthUnit, this.YPosition);
+            this.Offset = Collections.UnitSystem.ConvertLengthUnit(this.UnitSystem.LengthUnit, toUnitSystem.LengthUnit, this.Offset);
 
             base.Convert(toUnitSystem);
         }
