@@ -483,6 +483,20 @@ namespace Galvatec.Tests
             Assert.Equal(0.5, saw.Offset, 6);
         }
 
+        [Fact]
+        public void SawDetailInInchesWritesItsOffsetInTheUnitsOfItsPositions()
+        {
+            string folder = TestFolder.Make();
+            var inches = new lordaLio.Collections.UnitSystem(LengthUnit.Inch, AngleUnit.Degrees);
+            var library = new lordaLio.Cad.Details.Det.DetDetailLibrary(folder, inches);
+            var detail = library.CreateDetail("E1");
+            detail.Items.Add(new lordaLio.Cad.Details.DetailSaw(inches) { XPosition = 2, Offset = 0.5 });
+            library.Save(detail);
+
+            var saw = new lordaLio.Cad.Details.Det.DetDetailLibrary(folder, inches).GetDetail("E1").GetItems<lordaLio.Cad.Details.DetailSaw>().Single();
+            Assert.Equal(saw.XPosition / 4, saw.Offset, 6);
+        }
+
         [Theory]
         [InlineData(1, 255, 0, 0)]
         [InlineData(5, 0, 0, 255)]

@@ -83,14 +83,15 @@ namespace lordaLio.Cad.Details
         /// </summary>
         public string GetCode()
         {
-            // Booleans are written as 1/0 and Offset uses the invariant culture's number format.
-            // Example: Overshoot true, Vacuum false, Offset 12.5, Side 2 gives "1,0,12.5,2".
+            // Booleans are written as 1/0 and Offset, in millimetres like the other lengths of the
+            // code's file, uses the invariant culture's number format.
+            // Example: Overshoot true, Vacuum false, Offset 12.5 mm, Side 2 gives "1,0,12.5,2".
             return string.Format(
                 CultureInfo.InvariantCulture,
                 "{0},{1},{2},{3}",
                 this.Overshoot ? "1" : "0",
                 this.Vacuum ? "1" : "0",
-                this.Offset,
+                Collections.UnitSystem.ConvertLengthUnit(this.UnitSystem.LengthUnit, LengthUnit.Millimeter, this.Offset),
                 this.Side);
         }
 
