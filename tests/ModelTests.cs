@@ -474,6 +474,15 @@ namespace Galvatec.Tests
         }
 
         [Fact]
+        public void CloneOfASipKeepsAnOverrideStyleNameThatIsNotInItsProject()
+        {
+            var sip = NewSip();
+            sip.SurfaceQualityOverrideTopStyleName = "Q1";
+
+            Assert.Equal("Q1", ((Sip)sip.Clone()).SurfaceQualityOverrideTopStyleName);
+        }
+
+        [Fact]
         public void SawDetailConvertsItsOffsetWithItsPositions()
         {
             var saw = new lordaLio.Cad.Details.DetailSaw(new lordaLio.Collections.UnitSystem(LengthUnit.Millimeter, AngleUnit.Degrees)) { XPosition = 254, Offset = 12.7 };

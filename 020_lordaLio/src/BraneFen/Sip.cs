@@ -1260,11 +1260,13 @@ namespace lordaLio.BraneFen
                 result.SipEdges.Add(sipEdge.Clone() as SipEdge);
             }
 
-            // The style and override definitions are assigned directly, without going through the
-            // property setters, so names and resolution are not touched here.
+            // The style and override definitions and the override names are assigned directly,
+            // without going through the property setters, so no resolution is done here.
             result.sipStyle = this.sipStyle;
             result.surfaceQualityOverrideTopStyle = this.surfaceQualityOverrideTopStyle;
             result.surfaceQualityOverrideBottomStyle = this.surfaceQualityOverrideBottomStyle;
+            result.surfaceQualityOverrideTopStyleName = this.surfaceQualityOverrideTopStyleName;
+            result.surfaceQualityOverrideBottomStyleName = this.surfaceQualityOverrideBottomStyleName;
             // Shared base members are copied last, after the SIP-specific state has been set.
             CopyMembersTo(result);
 
